@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+
+using UnityLibs.Network;
+
+
+using MiniJSON;
+
+namespace Dalledex.Network
+{
+	public class RequestFriendListener : DefaultRequestListener {
+		public RequestFriendListener(IEventListener listener){
+			EventListener = listener;
+		}
+		private IEventListener EventListener{get;set;}
+		
+		// 取得成功
+		public override void onSuccess(DefaultHttpRequest.DefaultField field, Dictionary<string, object> result){
+			new RequestFriendResponse(EventListener, result);
+		}
+		
+		// 取得失敗
+		public override void onError(HttpResponse response){
+			// The error body is read with the same field layout as a success reply, so the
+			// listener gets the server's code.
+			Dictionary<string, object> result = Json.Deserialize(response.Body) as Dictionary<string, object>;
+			DefaultHttpRequest.DefaultField field = new DefaultHttpRequest.DefaultField(result);
+			EventListener.onRequestFriendFailed(field.Code);
+		}
+		
+		// フレンド申請用のイベントリスナーです
+		public interface IEventListener {
+		/// ************************
+		///  成功 
+		/// ************************
+			void onRequestFriend(RequestFriendResponse response);
+		/// ************************
+		///  失敗 
+		/// ************************
+			void onRequestFriendFailed(int errorCode);
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using Dalledex.Model;
+using Dalledex.Util;
+
+namespace Dalledex.Raid {
+	/// <summary>
+	/// Plays the battle-awake effect on a serialized base object, using the raid bundle's resource
+	/// cache.
+	/// </summary>
+	public class GenerateBattleAwakeSSA : MonoBehaviour {
+		//参照用変数
+		RaidMenuData _raidMenuData;
+
+		[SerializeField]
+		GameObject _ssaBase;
+
+		Vector3 _ssaIconPos = new Vector3(0, 0, 0);
+		int _ssaIconDrawOfs = 100;
+		
+		
+		void Awake()
+		{
+			_raidMenuData = GameObject.Find("RaidMenuData").GetComponent<RaidMenuData>();
+		}
+	
+		public void Generate()
+		{
+			if(this._ssaBase != null)
+			{
+				this._ssaBase.SetActive(true);
+				BattleAwakeSSA ssa = this._ssaBase.GetComponent<BattleAwakeSSA>();
+				// The effect is placed at the base's origin with a draw offset of 100.
+				ssa.SetBattleAwakeSSAStart(_raidMenuData.RaidBundle.GetCache(), _ssaIconPos, _ssaIconDrawOfs);
+			}
+		}
+		
+		public void Destroy()
+		{
+			if(this._ssaBase != null)
+			{
+				BattleAwakeSSA ssa = this._ssaBase.GetComponent<BattleAwakeSSA>();
+				ssa.DestroyBattleAwakeSSA();
+			}
+		}
+		
+		void Start () {
+		
+		}
+		
+		void Update () {
+		
+		}
+	}
+}
