@@ -1,43 +1,25 @@
-// Stands in for NGUI's SpringPanel: springs a scroll view's panel to a target position over the frames, then calls onFinished.
+// Stands in for NGUI's SpringPanel: springs a scroll view's panel to a target position over the frames.
 using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
-	public delegate void OnFinished();
-
-	public static SpringPanel current;
-
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
-	public OnFinished onFinished;
-
+	Vector3 mTarget = Vector3.zero;
+	float mStrength = 10f;
 	UIPanel mPanel;
 
-	void Start() { mPanel = GetComponent<UIPanel>(); }
-
-	void Update() { AdvanceTowardsPosition(); }
-
-	protected virtual void AdvanceTowardsPosition()
+	void Update()
 	{
 		if (mPanel == null) mPanel = GetComponent<UIPanel>();
-		bool trigger = false;
 		Vector3 before = transform.localPosition;
-		Vector3 after = Vector3.Lerp(before, target, SpringLerp(strength, RealTime.deltaTime));
-		if ((after - target).sqrMagnitude < 0.01f) { after = target; enabled = false; trigger = true; }
+		Vector3 after = Vector3.Lerp(before, mTarget, SpringLerp(mStrength, RealTime.deltaTime));
+		if ((after - mTarget).sqrMagnitude < 0.01f) { after = mTarget; enabled = false; }
 		transform.localPosition = after;
 		if (mPanel != null)
 		{
-			Vector3 offset = after - before;
 			Vector2 cr = mPanel.clipOffset;
-			cr.x -= offset.x;
-			cr.y -= offset.y;
+			cr.x -= after.x - before.x;
+			cr.y -= after.y - before.y;
 			mPanel.clipOffset = cr;
-		}
-		if (trigger && onFinished != null)
-		{
-			current = this;
-			onFinished();
-			current = null;
 		}
 	}
 
@@ -51,13 +33,12 @@ public class SpringPanel : MonoBehaviour
 		return cumulative;
 	}
 
-	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
+	internal static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{
 		SpringPanel sp = go.GetComponent<SpringPanel>();
 		if (sp == null) sp = go.AddComponent<SpringPanel>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.onFinished = null;
+		sp.mTarget = pos;
+		sp.mStrength = strength;
 		sp.enabled = true;
 		return sp;
 	}

@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIButton: runs its onClick EventDelegates when clicked while enabled; swaps its sprite per state.
+// Stands in for NGUI's UIButton: runs its onClick EventDelegates when clicked while enabled; shows its sprite per state.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,10 +6,8 @@ public class UIButton : UIButtonColor
 {
 	public static UIButton current;
 
-	public bool dragHighlight = false;
 	public string hoverSprite;
 	public string pressedSprite;
-	public string disabledSprite;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	[SerializeField] bool mIsEnabled = true;
@@ -23,8 +21,8 @@ public class UIButton : UIButtonColor
 		{
 			if (isEnabled == value) return;
 			mIsEnabled = value;
-			if (!enabled && value) enabled = true;
-			SetState(value ? State.Normal : State.Disabled, false);
+			if (value) enabled = true;
+			SetState(value ? State.Normal : State.Disabled);
 		}
 	}
 
@@ -46,6 +44,13 @@ public class UIButton : UIButtonColor
 		if (mSprite != null) mNormalSprite = mSprite.spriteName;
 	}
 
+	protected override void SetState(State state)
+	{
+		base.SetState(state);
+		string sp = state == State.Normal ? mNormalSprite : state == State.Hover ? hoverSprite : state == State.Pressed ? pressedSprite : null;
+		if (mSprite != null && !string.IsNullOrEmpty(sp)) mSprite.spriteName = sp;
+	}
+
 	protected virtual void OnClick()
 	{
 		if (current == null && isEnabled)
@@ -54,23 +59,5 @@ public class UIButton : UIButtonColor
 			try { EventDelegate.Execute(onClick); }
 			finally { current = null; }
 		}
-	}
-
-	public override void SetState(State state, bool immediate)
-	{
-		base.SetState(state, immediate);
-		if (mSprite == null) return;
-		switch (state)
-		{
-			case State.Normal: SetSprite(mNormalSprite); break;
-			case State.Hover: SetSprite(hoverSprite); break;
-			case State.Pressed: SetSprite(pressedSprite); break;
-			case State.Disabled: SetSprite(disabledSprite); break;
-		}
-	}
-
-	protected void SetSprite(string sp)
-	{
-		if (mSprite != null && !string.IsNullOrEmpty(sp) && mSprite.spriteName != sp) mSprite.spriteName = sp;
 	}
 }

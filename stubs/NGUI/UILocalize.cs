@@ -17,12 +17,7 @@ public class UILocalize : MonoBehaviour
 			UIWidget w = GetComponent<UIWidget>();
 			UILabel lbl = w as UILabel;
 			UISprite sp = w as UISprite;
-			if (lbl != null)
-			{
-				UIInput input = NGUITools.FindInParents<UIInput>(lbl.gameObject);
-				if (input != null && input.label == lbl) input.defaultText = value;
-				else lbl.text = value;
-			}
+			if (lbl != null) lbl.text = value;
 			else if (sp != null) sp.spriteName = value;
 		}
 	}

@@ -3,30 +3,20 @@ using UnityEngine;
 
 public class UIPanel : UIRect
 {
-	public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
-
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] int mDepth = 0;
-	[SerializeField] Clipping mClipping = Clipping.None;
 	[SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-	[SerializeField] Vector2 mClipSoftness = new Vector2(4f, 4f);
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
-
-	public int sortingOrder = 0;
-	public int startingRenderQueue = 3000;
 
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
-	public Clipping clipping { get { return mClipping; } set { mClipping = value; } }
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
 	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
-	public Vector2 clipSoftness { get { return mClipSoftness; } set { mClipSoftness = value; } }
-	public Vector4 finalClipRegion
+	public float height { get { return mClipRange.w; } }
+	internal Vector4 finalClipRegion
 	{
 		get { return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w); }
 	}
-	public float width { get { return mClipping != Clipping.None ? mClipRange.z : Screen.width; } }
-	public float height { get { return mClipping != Clipping.None ? mClipRange.w : Screen.height; } }
 
 	public override void SetRect(float x, float y, float width, float height)
 	{
@@ -34,6 +24,4 @@ public class UIPanel : UIRect
 		int finalHeight = Mathf.Max(2, (Mathf.FloorToInt(height + 0.5f) >> 1) << 1);
 		baseClipRegion = new Vector4(Mathf.Floor(x + 0.5f), Mathf.Floor(y + 0.5f), finalWidth, finalHeight);
 	}
-
-	public void Refresh() { }
 }

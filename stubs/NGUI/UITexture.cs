@@ -4,10 +4,6 @@ using UnityEngine;
 public class UITexture : UIWidget
 {
 	[SerializeField] Texture mTexture;
-	[SerializeField] Material mMat;
-	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
-	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
-	public Material material { get { return mMat; } set { mMat = value; } }
-	public Rect uvRect { get { return mRect; } set { mRect = value; } }
+	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 }

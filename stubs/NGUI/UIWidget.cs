@@ -11,15 +11,14 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mHeight = 100;
 	[SerializeField] protected int mDepth = 0;
 
-	public virtual Color color { get { return mColor; } set { mColor = value; } }
-	public override float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; color = c; } }
-	public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(value, minWidth); } }
-	public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(value, minHeight); } }
-	public virtual int minWidth { get { return 2; } }
-	public virtual int minHeight { get { return 2; } }
+	public Color color { get { return mColor; } set { mColor = value; } }
+	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
+	public int width { get { return mWidth; } set { mWidth = Mathf.Max(value, 2); } }
+	public int height { get { return mHeight; } set { mHeight = Mathf.Max(value, 2); } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
-	public virtual Pivot pivot { get { return mPivot; } set { mPivot = value; } }
-	public Vector2 pivotOffset { get { return PivotOffset(mPivot); } }
+	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
+
+	public void SetDimensions(int w, int h) { width = w; height = h; }
 
 	// Where the pivot sits inside the rectangle: x from the left, y from the bottom, 0..1 (NGUIMath.GetPivotOffset).
 	internal static Vector2 PivotOffset(Pivot pv)
@@ -31,15 +30,10 @@ public class UIWidget : UIRect
 		else if (pv == Pivot.TopLeft || pv == Pivot.Top || pv == Pivot.TopRight) v.y = 1f;
 		return v;
 	}
-	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-	public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
-	public virtual Texture mainTexture { get { return null; } set { } }
-
-	public void SetDimensions(int w, int h) { width = w; height = h; }
 
 	public override void SetRect(float x, float y, float width, float height)
 	{
-		Vector2 po = pivotOffset;
+		Vector2 po = PivotOffset(mPivot);
 		float fx = Mathf.Lerp(x, x + width, po.x);
 		float fy = Mathf.Lerp(y, y + height, po.y);
 		int finalWidth = Mathf.FloorToInt(width + 0.5f);
@@ -55,25 +49,23 @@ public class UIWidget : UIRect
 	}
 
 	// The drawn rectangle in the widget's own space: x0, y0, x1, y1.
-	public virtual Vector4 drawingDimensions
+	public Vector4 drawingDimensions
 	{
 		get
 		{
-			Vector2 po = pivotOffset;
+			Vector2 po = PivotOffset(mPivot);
 			float x0 = -po.x * mWidth, y0 = -po.y * mHeight;
 			return new Vector4(x0, y0, x0 + mWidth, y0 + mHeight);
 		}
 	}
-	public virtual void MarkAsChanged() { }
 
 	// Corners in the widget's own space, as NGUI computes them from the pivot and size.
-	public Vector3[] localCorners
+	internal Vector3[] localCorners
 	{
 		get
 		{
-			Vector2 po = pivotOffset;
-			float x0 = -po.x * mWidth, y0 = -po.y * mHeight, x1 = x0 + mWidth, y1 = y0 + mHeight;
-			return new Vector3[] { new Vector3(x0, y0, 0f), new Vector3(x0, y1, 0f), new Vector3(x1, y1, 0f), new Vector3(x1, y0, 0f) };
+			Vector4 d = drawingDimensions;
+			return new Vector3[] { new Vector3(d.x, d.y, 0f), new Vector3(d.x, d.w, 0f), new Vector3(d.z, d.w, 0f), new Vector3(d.z, d.y, 0f) };
 		}
 	}
 }

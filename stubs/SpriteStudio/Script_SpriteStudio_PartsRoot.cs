@@ -9,29 +9,26 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 	// Long enough for every frame number the callers wait for (up to 210).
 	const int DefaultFrameCount = 240;
 	const float FramePerSecond = 30f;
-	const string LabelStart = "_start";
-	const string LabelEnd = "_end";
 
 	public Material[] TableMaterial = new Material[0];
-	public int AnimationNo = 0;
 	public int PlayTimes = 1;
-	public float RateSpeed = 1f;
-	public bool FlagStylePingpong = false;
-	public string NameLabelStart = LabelStart;
+	public string NameLabelStart = "_start";
 	public int OffsetFrameStart = 0;
-	public string NameLabelEnd = LabelEnd;
+	public string NameLabelEnd = "_end";
 	public int OffsetFrameEnd = 0;
 	public int FrameNoInitial = 0;
 	public Library_SpriteStudio.FunctionCallBackPlayEnd FunctionPlayEnd;
 
+	float mRateSpeed = 1f;
+	bool mPingpong = false;
 	bool mPlaying = false;
 	bool mPaused = false;
 	bool mBackward = false;
 	int mLoops = 0;
 	float mFrame = 0f;
 
-	// Labels other than _start/_end have no frame here (no animation data): they stand for the range's ends.
-	public int FrameNoStart { get { return Mathf.Clamp(OffsetFrameStart, 0, DefaultFrameCount - 1); } }
+	// No animation data, so no labels: the range runs from the first frame to the last, moved by the offsets.
+	int FrameNoStart { get { return Mathf.Clamp(OffsetFrameStart, 0, DefaultFrameCount - 1); } }
 	public int FrameNoEnd { get { return Mathf.Clamp(DefaultFrameCount - 1 + OffsetFrameEnd, FrameNoStart, DefaultFrameCount - 1); } }
 	public int FrameNoNow { get { return Mathf.FloorToInt(mFrame); } set { mFrame = Mathf.Clamp(value, FrameNoStart, FrameNoEnd); } }
 
@@ -42,10 +39,9 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 		PlayStyle KindStylePlay = PlayStyle.NO_CHANGE, string LabelStart = "", int OffsetStart = int.MinValue,
 		string LabelEnd = "", int OffsetEnd = int.MaxValue)
 	{
-		if (No >= 0) AnimationNo = No;
 		if (CountLoop != -1) PlayTimes = CountLoop;
-		if (RateTime != 0.0f) RateSpeed = RateTime;
-		if (KindStylePlay != PlayStyle.NO_CHANGE) FlagStylePingpong = KindStylePlay == PlayStyle.PINGPONG;
+		if (RateTime != 0.0f) mRateSpeed = RateTime;
+		if (KindStylePlay != PlayStyle.NO_CHANGE) mPingpong = KindStylePlay == PlayStyle.PINGPONG;
 		if (!string.IsNullOrEmpty(LabelStart)) NameLabelStart = LabelStart;
 		if (OffsetStart != int.MinValue) OffsetFrameStart = OffsetStart;
 		if (!string.IsNullOrEmpty(LabelEnd)) NameLabelEnd = LabelEnd;
@@ -63,7 +59,6 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 	public void AnimationStop() { mPlaying = false; mPaused = false; }
 	public void AnimationPause(bool FlagSwitch) { if (mPlaying) mPaused = FlagSwitch; }
 	public bool AnimationCheckPlay() { return mPlaying; }
-	public bool AnimationCheckPause() { return mPlaying && mPaused; }
 
 	// Applies the current frame at once; there is nothing to draw here.
 	public void AnimationFraming() { }
@@ -71,32 +66,34 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 	void Update()
 	{
 		if (!mPlaying || mPaused) return;
-		float step = Time.deltaTime * FramePerSecond * RateSpeed;
 		int start = FrameNoStart, end = FrameNoEnd;
+		float step = Time.deltaTime * FramePerSecond * mRateSpeed;
 		mFrame += mBackward ? -step : step;
-
-		bool finished = false;
-		while (!finished && (mFrame > end + 1 || mFrame < start))
+		while (true)
 		{
-			if (FlagStylePingpong && !mBackward)
+			if (!mBackward && mFrame >= end + 1)
 			{
-				mBackward = true;
-				mFrame = end - (mFrame - (end + 1));
-				continue;
+				if (mPingpong) { mBackward = true; mFrame = end - (mFrame - (end + 1)); continue; }
+				if (LoopEnded()) return;
+				mFrame -= end + 1 - start;
 			}
-			++mLoops;
-			if (PlayTimes > 0 && mLoops >= PlayTimes) { finished = true; break; }
-			if (FlagStylePingpong) { mBackward = false; mFrame = start + (start - mFrame); }
-			else mFrame = start + (mFrame - (end + 1));
+			else if (mBackward && mFrame < start)
+			{
+				if (LoopEnded()) return;
+				mBackward = false;
+				mFrame = start + (start - mFrame);
+			}
+			else return;
 		}
-		if (!finished)
-		{
-			mFrame = Mathf.Min(mFrame, end + 0.999f);
-			return;
-		}
+	}
 
-		mFrame = FlagStylePingpong ? start : end;
+	// Counts a finished loop; after the last one (PlayTimes 0 loops for ever) playing stops and FunctionPlayEnd is called.
+	bool LoopEnded()
+	{
+		if (PlayTimes <= 0 || ++mLoops < PlayTimes) return false;
+		mFrame = mPingpong ? FrameNoStart : FrameNoEnd;
 		mPlaying = false;
 		if (FunctionPlayEnd != null && !FunctionPlayEnd(gameObject)) Destroy(gameObject);
+		return true;
 	}
 }
