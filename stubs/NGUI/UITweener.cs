@@ -79,7 +79,6 @@ public abstract class UITweener : MonoBehaviour
 
 			if (current == null)
 			{
-				UITweener before = current;
 				current = this;
 				if (onFinished != null)
 				{
@@ -93,7 +92,7 @@ public abstract class UITweener : MonoBehaviour
 					}
 					mTemp = null;
 				}
-				current = before;
+				current = null;
 			}
 		}
 		else Sample(mFactor, false);
