@@ -686,7 +686,32 @@ public class gv : UniqueComponent<gv> {
 		Daily							= 3,
 		Raid							= 4,
 		PvP								= 5,
+		Event							= 6,
+		Timeline						= 7,
+		Chariot1						= 8,
+		Chariot2						= 9,
+		Hunting							= 10,
+		Urawaza							= 11,
 		All								= 9999,
+	}
+
+	public enum BingoRewardKind : long
+	{
+		None							= 0,
+		Item							= 1,
+		Gold							= 2,
+		Monster							= 3,
+		Fake_Gold						= 4,
+		Paid_Gem						= 5,
+	}
+
+	public enum BingoRewordType : long
+	{
+		None							= 0,
+		Item							= 1,
+		Monster							= 3,
+		Equip							= 4,
+		Region							= 5,
 	}
 
 	public enum Challenge : long
@@ -1082,6 +1107,12 @@ public class gv : UniqueComponent<gv> {
 	{
 		Receipt							= 0,
 		Sender							= 1,
+	}
+
+	public enum Reward : long
+	{
+		Gold							= 1,
+		Suberi							= 2,
 	}
 
 	public enum ShopType : long

@@ -12,6 +12,14 @@ namespace Dalledex
 	public class SystemInfo
 	{
 		/// <summary>
+		/// Store the app was installed from, sent as device_type.
+		/// </summary>
+		public enum DeviceType
+		{
+			GooglePlay = 1,
+		}
+
+		/// <summary>
 		/// Builds a new table on each call. Values are boxed strings, ints and bools under
 		/// snake_case keys, so renaming a key changes what the reader of the table receives.
 		/// </summary>

@@ -580,7 +580,7 @@ namespace Dalledex.Model
 			// Slots 0 to 8 read condition states 1 to 9, and slots 9 to 14 read reward states 1 to
 			// 6. Every other index, including negative ones and 15 or more, reads reward 7, so an
 			// out-of-range index never throws here.
-			gv.BingoStatus status = gv.BingoStatus.UnCleared;
+			gv.BingoStatus status = gv.BingoStatus.None;
 
 			switch(index) {
 				case 0:

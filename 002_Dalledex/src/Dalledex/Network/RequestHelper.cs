@@ -642,7 +642,7 @@ namespace Dalledex.Network
 			Database.Instance.getList<Item>((result) => {
 				listener.onGetItemList(result);
 			},
-			new Column("type", ((Int64)gv.ItemType.Material).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
+			new Column("type", ((Int64)gv.ItemType.Evolve_Material).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
 			new Column("Count", "0", Column.ConditionType.NotEqual, Column.ConjuctionType.And),
 			new Column("item_id", ((Int64)gv.Reward.Gold).ToString(), Column.ConditionType.NotEqual, Column.ConjuctionType.And),
 			new Column("item_id", ((Int64)gv.Reward.Suberi).ToString(), Column.ConditionType.NotEqual, Column.ConjuctionType.And),
@@ -1153,11 +1153,11 @@ namespace Dalledex.Network
 						GetAchieveBingoRequest.send(new GetAchieveBingoListener(listener));
 					}
 					else {
-						listener.onGetAchieveBingoFailed((Int64)Error.MissingBingoAchievement);
+						listener.onGetAchieveBingoFailed((int)Error.MissingBingoAchievement);
 					}
 				}
 				else {
-					listener.onGetAchieveBingoFailed((Int64)Error.MissingBingoAchievement);
+					listener.onGetAchieveBingoFailed((int)Error.MissingBingoAchievement);
 				}
 			},
 			columns);
@@ -1334,7 +1334,7 @@ namespace Dalledex.Network
 					listener.onLoadTurnInterruption(result.Data);
 				}
 				else {
-					listener.onLoadTurnInterruptionFailed((Int64)Error.SaveDataNotFound);
+					listener.onLoadTurnInterruptionFailed((int)Error.SaveDataNotFound);
 				}
 			}, null);
 		}
