@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using MiniJSON;
 using Binding;
-using Cipher;
 using System.Security.Cryptography;
-using Dalledex.Diag;
 
 public class GameConfig
 {

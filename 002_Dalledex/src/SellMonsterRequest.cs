@@ -22,6 +22,6 @@ public class SellMonsterRequest : Dalledex.Network.ContainerHttpRequest
 
     public static void send(Dalledex.Network.DefaultHttpRequest.IEventListener target, List<Monster> sellMonsters)
     {
-        send(new SellMonsterRequest(sellMonsters), target);
+        Dalledex.Network.CipherHttpRequest.send(new SellMonsterRequest(sellMonsters), target);
     }
 }

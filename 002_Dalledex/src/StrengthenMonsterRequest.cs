@@ -12,7 +12,7 @@ public class StrengthenMonsterRequest : ContainerHttpRequest {
     public StrengthenMonsterRequest(Monster baseMonster, List<Monster> materialMonsters)
         : base(GameConfig.Game_Server_Url + @"/strengthen_monster")
     {
-        Body["session_id"] = Dalledex.Network.GameHelper.Instance.SessionId;
+        Body["session_id"] = UniqueComponent<gv>.Instance.SessionId;
         Data["base_monster_id"] = baseMonster.Id;
 
         var materialMonsterLength = materialMonsters.Count;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityLibs;
-using gv = GameVariable;
 
 namespace Dalledex.Model
 {

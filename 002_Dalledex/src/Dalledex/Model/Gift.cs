@@ -1,4 +1,3 @@
-using gv = GameVariable;
 using System;
 using System.Collections.Generic;
 using UnityLibs;

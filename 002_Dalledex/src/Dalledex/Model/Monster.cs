@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityLibs;
-using gv = Dalledex.Joint.GameValue;
 
 namespace Dalledex.Model {
     /// <summary>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using gv;
+using static gv;
 
 namespace Dalledex.Model
 {

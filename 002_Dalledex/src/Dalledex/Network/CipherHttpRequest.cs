@@ -36,7 +36,7 @@ namespace Dalledex.Network
             if( Request.Body.ContainsKey( "data" ) )
             {
                 var json = Json.Serialize( Request.Body["data"] );
-                var crypt = new AesCryptObject( GameHelper.Instance.SharedKey, GameHelper.Instance.SharedKey );
+                var crypt = new AesCryptObject( UniqueComponent<gv>.Instance.SharedKey, UniqueComponent<gv>.Instance.SharedKey );
                 Request.Body["data"] = crypt.encrypt( json );
             }
             base.send();
@@ -47,7 +47,7 @@ namespace Dalledex.Network
             string toStr = result as string;
             toStr = toStr.Replace( @"\\", string.Empty );
             
-            var crypt = new AesCryptObject( GameHelper.Instance.SharedKey, GameHelper.Instance.SharedKey );
+            var crypt = new AesCryptObject( UniqueComponent<gv>.Instance.SharedKey, UniqueComponent<gv>.Instance.SharedKey );
             toStr = crypt.decrypt( System.Convert.FromBase64String( toStr ) );
 
             Logger.info( "Decrypt Text Length : " + ( toStr == null ? 0 : toStr.Length ) );

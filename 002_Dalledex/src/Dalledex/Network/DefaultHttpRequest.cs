@@ -106,7 +106,7 @@ namespace Dalledex.Network
             Logger.info("Body : " + response.Body);
             var decodedJson = Json.Deserialize(response.Body) as Dictionary<string, object>;
             var field = new DefaultField(decodedJson);
-            GameHelper.Instance.Now = new GameHelper.TimeNow( field.Time );
+            UniqueComponent<gv>.Instance.Now = new gv.TimeNow( field.Time );
             Logger.info("Version: " + field.Version + ", Code: " + field.Code + ", Server Time: " + field.Time);
 
             if (isError(field))

@@ -12,7 +12,7 @@ namespace Dalledex.Network
 		/// </summary>
 		public DeniedRequestFriendRequest ( List<string> userId ) : base ( GameConfig.Game_Server_Url + "/denied_request_friend" )
 		{
-			Body[ "session_id" ] = UniqueComponent< GameVariable >.Instance.SessionId;
+			Body[ "session_id" ] = UniqueComponent< gv >.Instance.SessionId;
 
 			Data[ "user_id" ] = userId;
 		}

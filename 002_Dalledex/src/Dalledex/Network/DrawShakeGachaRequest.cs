@@ -7,7 +7,7 @@ namespace Dalledex.Network
 	{
 		public DrawShakeGachaRequest ( string userId ) : base ( GameConfig.Game_Server_Url + "/draw_shake_gacha" )
 		{
-			Body[ "session_id" ] = UniqueComponent< GameVariable >.Instance.SessionId;
+			Body[ "session_id" ] = UniqueComponent< gv >.Instance.SessionId;
 			
 			// Unlike the friend-denial call, a single user id string is sent here, not a list.
 			Data[ "user_id" ] = userId;

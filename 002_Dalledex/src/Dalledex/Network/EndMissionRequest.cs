@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityLibs.Network;
 using UnityEngine;
-using P31RestKit;
 using UnityLibs;
 using System;
 
@@ -54,18 +53,18 @@ namespace Dalledex.Network
 			public string WaveGroupId { get; set;}
 			public long WaveIndex { get; set;}
 			public long PopIndex { get; set;}
-			public GameVariable.EnemyType EnemyType { get; set;}
-			public GameVariable.DropType DropType { get; set;}
+			public gv.EnemyType EnemyType { get; set;}
+			public gv.DropType DropType { get; set;}
 			public long Damage { get; set;}
 			public long KillNum { get; set;}
 			/// <summary>
 			/// The kill fields are enums that are cast to long when sent.
 			/// </summary>
-			public GameVariable.KillEnemy Kill { get; set;}
-			public GameVariable.KillEnemy KillSkill { get; set;}
-			public GameVariable.KillEnemy KillWeak { get; set;}
-			public GameVariable.KillEnemy KillAssistant { get; set;}
-			public GameVariable.KillEnemy KillBigMonster { get; set;}
+			public gv.KillEnemy Kill { get; set;}
+			public gv.KillEnemy KillSkill { get; set;}
+			public gv.KillEnemy KillWeak { get; set;}
+			public gv.KillEnemy KillAssistant { get; set;}
+			public gv.KillEnemy KillBigMonster { get; set;}
 		}
 
 		/// <summary>
@@ -139,7 +138,7 @@ namespace Dalledex.Network
 			}
 			
 			// The session id goes into Body, while the mission payload goes into Data.
-			Body[ "session_id" ] = UniqueComponent< GameVariable >.Instance.SessionId;
+			Body[ "session_id" ] = UniqueComponent< gv >.Instance.SessionId;
 
 			Data[ "result" ] = missionResult;
 			Data[ "wave" ] = missionWave;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityLibs.Network;
-using P31RestKit;
 
 namespace Dalledex.Network
 {
@@ -45,15 +44,15 @@ namespace Dalledex.Network
 			public string WaveGroupId { get; set;}
 			public long WaveIndex { get; set;}
 			public long PopIndex { get; set;}
-			public GameVariable.EnemyType EnemyType { get; set;}
-			public GameVariable.DropType DropType { get; set;}
+			public gv.EnemyType EnemyType { get; set;}
+			public gv.DropType DropType { get; set;}
 			public long Damage { get; set;}
 			public long KillNum { get; set;}
-			public GameVariable.KillEnemy Kill { get; set;}
-			public GameVariable.KillEnemy KillSkill { get; set;}
-			public GameVariable.KillEnemy KillWeak { get; set;}
-			public GameVariable.KillEnemy KillAssistant { get; set;}
-			public GameVariable.KillEnemy KillBigMonster { get; set;}
+			public gv.KillEnemy Kill { get; set;}
+			public gv.KillEnemy KillSkill { get; set;}
+			public gv.KillEnemy KillWeak { get; set;}
+			public gv.KillEnemy KillAssistant { get; set;}
+			public gv.KillEnemy KillBigMonster { get; set;}
 		}
 
 		/// <summary>
@@ -123,7 +122,7 @@ namespace Dalledex.Network
 				}
 			
 			// The session id goes into Body; the boss, damage and lists go into Data.
-			Body[ "session_id" ] = UniqueComponent< GameVariable >.Instance.SessionId;
+			Body[ "session_id" ] = UniqueComponent< gv >.Instance.SessionId;
 			
 			Data[ "boss_id" ] = bossId;
 			Data[ "damage" ] = damage;

@@ -10,7 +10,7 @@ namespace Dalledex.Network
 		/// The session id goes in the outer body and the gift ids in the data section.
 		/// </summary>
 		public ReceiveGiftRequest(List<long> ids) : base(GameConfig.Game_Server_Url + "/receive_gift") {
-			string session_id = UniqueComponent<Config>.Instance.SessionId;
+			string session_id = UniqueComponent<gv>.Instance.SessionId;
 			Body["session_id"] = session_id;
 			
 			Data["gift_ids"] = ids;

@@ -8,7 +8,7 @@ namespace Dalledex.Network
 		/// This request carries only the session id and no data fields.
 		/// </summary>
 		public ReceiveMessageRequest() : base(GameConfig.Game_Server_Url + "/receive_message") {
-			string session_id = UniqueComponent<Config>.Instance.SessionId;
+			string session_id = UniqueComponent<gv>.Instance.SessionId;
 			Body["session_id"] = session_id;
 		}
 

@@ -5,7 +5,7 @@ namespace Dalledex.Network
 	public class RejectFriendRequest : ContainerHttpRequest {
 
 		public RejectFriendRequest(long userId) : base(GameConfig.Game_Server_Url + "/reject_friend") {
-			string session_id = UniqueComponent<Config>.Instance.SessionId;
+			string session_id = UniqueComponent<gv>.Instance.SessionId;
 			Body["session_id"] = session_id;
 
 			// The id of the user whose friend request is being rejected.

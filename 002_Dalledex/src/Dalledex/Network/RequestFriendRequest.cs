@@ -5,7 +5,7 @@ namespace Dalledex.Network
 	public class RequestFriendRequest : ContainerHttpRequest {
 
 		public RequestFriendRequest(long userId) : base(GameConfig.Game_Server_Url + "/request_friend") {
-			string session_id = UniqueComponent<Config>.Instance.SessionId;
+			string session_id = UniqueComponent<gv>.Instance.SessionId;
 			Body["session_id"] = session_id;
 
 			// The id of the user who will receive the friend request.

@@ -23,7 +23,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, List<OtherUser> rescuers)
         {
-            send(new RequestRescueRequest(rescuers), target);
+            CipherHttpRequest.send(new RequestRescueRequest(rescuers), target);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target)
         {
-            send(new SaveReplayRequest(), target);
+            CipherHttpRequest.send(new SaveReplayRequest(), target);
         }
     }
 }

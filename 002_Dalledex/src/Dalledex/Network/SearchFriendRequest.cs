@@ -16,7 +16,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, string friendId)
         {
-            send(new SearchFriendRequest(friendId), target);
+            CipherHttpRequest.send(new SearchFriendRequest(friendId), target);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, long userId, string message)
         {
-            send(new SendFriendMessageRequest(userId, message), target);
+            CipherHttpRequest.send(new SendFriendMessageRequest(userId, message), target);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, string invite_code)
         {
-            send(new SendInviteCodeRequest(invite_code), target);
+            CipherHttpRequest.send(new SendInviteCodeRequest(invite_code), target);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, string userId)
         {
-            send(new ShakeFriendRequest(userId), target);
+            CipherHttpRequest.send(new ShakeFriendRequest(userId), target);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, string areaId, string stageId, long Difficulty, long partyNo, string FriendId)
         {
-            send(new StartMissionRequest(areaId, stageId, Difficulty, partyNo, FriendId), target);
+            CipherHttpRequest.send(new StartMissionRequest(areaId, stageId, Difficulty, partyNo, FriendId), target);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, string bossId, gv.RaidAttackType attackType, long partyNo, string friendId)
         {
-            send( new StartRaidRequest( bossId, attackType, partyNo, friendId), target );
+            CipherHttpRequest.send( new StartRaidRequest( bossId, attackType, partyNo, friendId), target );
         }
     }
 }

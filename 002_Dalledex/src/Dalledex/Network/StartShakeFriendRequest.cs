@@ -16,7 +16,7 @@ namespace Dalledex.Network
 
         public static void send(DefaultHttpRequest.IEventListener target, string userId)
         {
-            send(new StartShakeFriendRequest(userId), target);
+            CipherHttpRequest.send(new StartShakeFriendRequest(userId), target);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Dalledex.Network
         public StartTradeRequest(string userMonsterId, string tradeUserId) :
             base(GameConfig.Game_Server_Url + @"/start_trade")
         {
-            Body["session_id"] = GameHelper.Instance.SessionId;
+            Body["session_id"] = UniqueComponent<gv>.Instance.SessionId;
             Data["user_monster_id"] = userMonsterId;
             Data["trade_user_id"] = tradeUserId;
         }

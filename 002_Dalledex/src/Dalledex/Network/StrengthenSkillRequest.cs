@@ -26,7 +26,7 @@ namespace Dalledex.Network
         public StrengthenSkillRequest(Monster baseMonster, List<Monster> materialMonsters)
             : base(GameConfig.Game_Server_Url + @"/strengthen_skill")
         {
-            Body["session_id"] = Dalledex.Network.GameHelper.Instance.SessionId;
+            Body["session_id"] = UniqueComponent<gv>.Instance.SessionId;
             Data["base_monster_id"] = baseMonster.Id;
             
             var materialMonsterLength = materialMonsters.Count;

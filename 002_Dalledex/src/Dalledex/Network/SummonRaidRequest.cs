@@ -7,7 +7,7 @@ namespace Dalledex.Network
     {
         public SummonRaidRequest() : base( GameConfig.Game_Server_Url + @"/summon_raid" )
         {
-            Body["session_id"] = GameHelper.Instance.SessionId;
+            Body["session_id"] = UniqueComponent<gv>.Instance.SessionId;
         }
 
         public static void send( DefaultHttpRequest.IEventListener target )

@@ -8,7 +8,7 @@ namespace Dalledex.Network
         public TakeoverRequest(string password1, string password2) :
             base(GameConfig.Game_Server_Url + @"/takeover")
         {
-            Body["session_id"] = GameHelper.Instance.SessionId;
+            Body["session_id"] = UniqueComponent<gv>.Instance.SessionId;
             Data["password1"] = password1;
             Data["password2"] = password2;
         }

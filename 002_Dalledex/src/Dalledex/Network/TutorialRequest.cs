@@ -6,7 +6,7 @@ namespace Dalledex.Network
         public TutorialRequest(long flagNo) :
             base(GameConfig.Game_Server_Url + @"/tutorial")
         {
-            Body["session_id"] = GameHelper.Instance.SessionId;
+            Body["session_id"] = UniqueComponent<gv>.Instance.SessionId;
             Data["tutorial_step"] = flagNo;
         }
 

@@ -8,7 +8,7 @@ namespace Dalledex.Network
         public UseItemRequest(string itemId) :
             base(GameConfig.Game_Server_Url + @"/use_item")
         {
-            Body["session_id"] = GameHelper.Instance.SessionId;
+            Body["session_id"] = UniqueComponent<gv>.Instance.SessionId;
             Data["item_id"] = itemId;  
         }
 
