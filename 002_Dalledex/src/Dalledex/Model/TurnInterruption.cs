@@ -39,7 +39,7 @@ namespace Dalledex.Model
 			// Data is written out with MiniJSON, so its values must be types MiniJSON can write,
 			// such as strings, numbers, bools, lists and dictionaries.
 			string data = MiniJSON.Json.Serialize(Data);
-			Dalledex.Logger.info("TurnInterruption.serialize:" + data);
+			Logger.info("TurnInterruption.serialize:" + data);
 			TurnInterruption _value = this;
 			List<UnityLibs.Column> columns = new List<UnityLibs.Column> ();
 			columns.Add (new UnityLibs.Column ("data", data));
@@ -55,12 +55,12 @@ namespace Dalledex.Model
 			                                                as Dictionary<string,object>;
 			Data = data;
 
-			Dalledex.Logger.info("<color=green>TurnInterruption.parse</color>");
+			Logger.info("<color=green>TurnInterruption.parse</color>");
 			foreach(KeyValuePair<string,object> kvp in Data){
 				if (kvp.Value != null) {
-					Dalledex.Logger.info(kvp.Key + ":" + kvp.Value.ToString());
+					Logger.info(kvp.Key + ":" + kvp.Value.ToString());
 				} else {
-					Dalledex.Logger.info(kvp.Key + ":null");
+					Logger.info(kvp.Key + ":null");
 				}
 			}
 		}
