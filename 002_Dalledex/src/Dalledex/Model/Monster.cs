@@ -415,8 +415,8 @@ namespace Dalledex.Model {
             // A SQL comparison or ORDER BY on these columns compares text, so "10" sorts before
             // "9".
             List<Schema> columns = new List<Schema>();
-            // Only "id" carries NOTNULL. Every other column accepts a missing value.
-            columns.Add(new Schema("TEXT", "id", Schema.Attribute.NOTNULL));
+            // "id" is the primary key, so a row the server sends again replaces the stored one.
+            columns.Add(new Schema("TEXT", "id", Schema.Attribute.PRIMARY_KEY));
             // Column names must match the keys written in serialize and read in parse. A renamed
             // column gets no value and makes parse throw KeyNotFoundException.
             columns.Add(new Schema("TEXT", "monster_id"));
