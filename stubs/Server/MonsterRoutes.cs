@@ -1,0 +1,249 @@
+// Stands in for the game's server: the monster box (locks, parties, power-up, skill-up, evolution, selling, picture book) and items.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DalledexServer
+{
+	public static class MonsterRoutes
+	{
+		public static void Map(Dictionary<string, Func<Call, Dictionary<string, object>>> r)
+		{
+			r["change_monster_flag"] = ChangeMonsterFlag;
+			r["change_party"] = ChangeParty;
+			r["strengthen_monster"] = StrengthenMonster;
+			r["strengthen_skill"] = StrengthenSkill;
+			r["evolve_monster"] = EvolveMonster;
+			r["sell_monster"] = SellMonster;
+			r["get_monster_growth"] = GetMonsterGrowth;
+			r["get_monster_library"] = c => Library(c, m => Rows.Monster(c.St, m));
+			r["quick_monster_library"] = c => Library(c, m =>
+			{
+				var row = Rows.Monster(c.St, m);
+				return W.D("id", row["id"], "monster_model_id", row["monster_model_id"], "tap_skill_id", row["tap_skill_id"], "type", row["type"],
+					"element", row["element"], "rarity", row["rarity"], "cost", row["cost"], "library_index", row["library_index"], "is_look", row["is_look"]);
+			});
+			r["get_test_monster"] = GetTestMonster;
+			r["use_item"] = UseItem;
+		}
+
+		/// <summary>The user's monsters with these ids; every id must be owned, none twice.</summary>
+		static List<UserMonster> Owned(Call c, IEnumerable<object> ids, bool free)
+		{
+			var list = new List<UserMonster>();
+			foreach (var id in ids.Select(W.S))
+			{
+				var m = c.U.Monster(id) ?? throw new ApiException(ServerError.MonsterNotExist);
+				if (list.Contains(m)) { throw new ApiException(ServerError.StrengthenMaterialDuplicate); }
+				if (free && m.Locked) { throw new ApiException(ServerError.MonsterLocked); }
+				if (free && c.U.InParty(m.Id)) { throw new ApiException(ServerError.MonsterInParty); }
+				list.Add(m);
+			}
+			return list;
+		}
+
+		static void Remove(Call c, IEnumerable<UserMonster> monsters)
+		{
+			foreach (var m in monsters)
+			{
+				c.T("user_monster", Rows.Monster(c.St, m, true));
+				c.U.Monsters.Remove(m);
+			}
+		}
+
+		static Dictionary<string, object> ChangeMonsterFlag(Call c)
+		{
+			long flag = c.L("flag");
+			if (flag != 1 && flag != 2) { throw new ApiException(ServerError.InvalidArgument); }
+			foreach (var m in Owned(c, c.A("monster_ids"), false))
+			{
+				m.Locked = flag == 1;
+				m.IsNew = false;
+				c.T("user_monster", Rows.Monster(c.St, m));
+			}
+			return W.D();
+		}
+
+		static Dictionary<string, object> ChangeParty(Call c)
+		{
+			var st = c.St;
+			long no = c.L("party_no"), size = st.Cfg("max_party_member_count");
+			if (no < 0 || no >= st.Cfg("max_party_count")) { throw new ApiException(ServerError.ChangePartyMaxCountOver); }
+			var slots = new string[size];
+			foreach (var member in c.A("party_member").Select(W.O))
+			{
+				long slot = W.L(W.G(member, "slot_no"));
+				var id = W.S(W.G(member, "user_monster_id"));
+				if (slot < 0 || slot >= size) { throw new ApiException(ServerError.ChangePartyMaxCountOver); }
+				if (c.U.Monster(id) == null) { throw new ApiException(ServerError.MonsterNotExist); }
+				if (slots.Contains(id)) { throw new ApiException(ServerError.ChangePartyDuplicate); }
+				slots[slot] = id;
+			}
+			if (slots.All(s => s == null)) { throw new ApiException(ServerError.PartyMainAllRemove); }
+			if (slots[0] == null) { throw new ApiException(ServerError.PartyLeaderRemove); }
+			long cost = slots.Where(s => s != null).Sum(s => W.L(st.MasterMonster(c.U.Monster(s).MonsterId)["cost"]));
+			if (cost > W.L(st.UserLevel(c.U.Level)["cost"])) { throw new ApiException(ServerError.ChangePartyCostOver); }
+			c.U.Parties[no] = slots;
+			foreach (var row in Rows.Party(st, c.U, no)) { c.T("user_party", row); }
+			c.T("user", Rows.User(st, c.U));
+			return W.D();
+		}
+
+		/// <summary>Power-up as the client previews it: materials give their material experience (x1.25 on the same element), cost half of it in coins, and pass on their HP/attack additions; a roll can double or halve again the experience.</summary>
+		static Dictionary<string, object> StrengthenMonster(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			var baseMonster = u.Monster(c.S("base_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
+			var master = st.MasterMonster(baseMonster.MonsterId);
+			var materials = Owned(c, c.A("material_monster_ids"), true);
+			if (materials.Count == 0 || materials.Contains(baseMonster)) { throw new ApiException(ServerError.InvalidArgument); }
+			if (materials.Count > st.Cfg("max_material_count")) { throw new ApiException(ServerError.StrengthenMaxMaterialCountOver); }
+			if (baseMonster.Level >= W.L(master["max_level"])) { throw new ApiException(ServerError.StrengthenMaxLv); }
+			long raw = 0;
+			double exp = 0;
+			foreach (var m in materials)
+			{
+				var mm = st.MasterMonster(m.MonsterId);
+				long materialExp = W.L(mm["material_exp"]) * m.Level;
+				raw += materialExp;
+				exp += W.L(mm["element"]) == W.L(master["element"]) ? Math.Ceiling(materialExp * 1.25) : materialExp;
+			}
+			st.Pay(u, "coin", (long)Math.Ceiling(raw / 2.0));
+			int roll = st.Rng.Next(100);
+			long rank = roll < 5 ? 3 : roll < 20 ? 2 : 1;
+			QuestRoutes.GainMonsterExperience(st, baseMonster, (long)(exp * (rank == 3 ? 2 : rank == 2 ? 1.5 : 1)));
+			baseMonster.HpPlus = Math.Min(st.Cfg("max_hp_addition"), baseMonster.HpPlus + materials.Sum(m => m.HpPlus));
+			baseMonster.AttackPlus = Math.Min(st.Cfg("max_attack_addition"), baseMonster.AttackPlus + materials.Sum(m => m.AttackPlus));
+			baseMonster.DefencePlus = Math.Min(st.Cfg("max_defence_addition"), baseMonster.DefencePlus + materials.Sum(m => m.DefencePlus));
+			Remove(c, materials);
+			var row = Rows.Monster(st, baseMonster);
+			c.T("user_monster", row);
+			c.T("user", Rows.User(st, u));
+			return W.D("success_rank", rank, "result_monster", new List<object> { row });
+		}
+
+		/// <summary>Skill-up: each material with the same tap skill raises the skill one step, up to the monster's maximum.</summary>
+		static Dictionary<string, object> StrengthenSkill(Call c)
+		{
+			var st = c.St;
+			var baseMonster = c.U.Monster(c.S("base_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
+			var master = st.MasterMonster(baseMonster.MonsterId);
+			var materials = Owned(c, c.A("material_monster_id"), true);
+			if (materials.Count == 0 || materials.Contains(baseMonster)) { throw new ApiException(ServerError.InvalidArgument); }
+			if (materials.Any(m => W.S(st.MasterMonster(m.MonsterId)["tap"]) != W.S(master["tap"]))) { throw new ApiException(ServerError.NotSameMonsterType); }
+			if (baseMonster.SkillUp + materials.Count > W.L(master["skill_max"])) { throw new ApiException(ServerError.MaxSkillUpOver); }
+			baseMonster.SkillUp += materials.Count;
+			Remove(c, materials);
+			var row = Rows.Monster(st, baseMonster);
+			c.T("user_monster", row);
+			c.T("user", Rows.User(st, c.U));
+			return W.D("result_monster", new List<object> { row });
+		}
+
+		/// <summary>Evolution at maximum level: pays the coins and items, becomes the evolved monster at level 1 (keeping its additions).</summary>
+		static Dictionary<string, object> EvolveMonster(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			var m = u.Monster(c.S("base_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
+			var master = st.MasterMonster(m.MonsterId);
+			var evolve = W.G(master, "evolve") as Dictionary<string, object> ?? throw new ApiException(ServerError.EvolveMonsterNotExist);
+			if (m.Level < W.L(master["max_level"])) { throw new ApiException(ServerError.EvolveNotMaxLevel); }
+			var items = W.A(evolve["items"]).Select(W.A).ToList();
+			if (items.Any(i => u.Item(W.S(i[0])) < W.L(i[1]))) { throw new ApiException(ServerError.EvolveMaterialNotEnough); }
+			st.Pay(u, "coin", W.L(evolve["coin"]));
+			foreach (var i in items)
+			{
+				st.Pay(u, W.S(i[0]), W.L(i[1]));
+				c.T("user_item", Rows.Item(st, W.S(i[0]), u.Item(W.S(i[0]))));
+			}
+			m.MonsterId = W.S(evolve["to"]);
+			m.Level = 1;
+			m.Experience = 0;
+			m.IsFirst = u.Seen.Add(m.MonsterId);
+			var row = Rows.Monster(st, m);
+			c.T("user_monster", row);
+			c.T("user", Rows.User(st, u));
+			return W.D("result_monster", new List<object> { row });
+		}
+
+		/// <summary>Selling pays what the client shows (sell price / max level x level, rounded up) and gear by rarity.</summary>
+		static Dictionary<string, object> SellMonster(Call c)
+		{
+			var st = c.St;
+			var monsters = Owned(c, c.A("sell_monster_ids"), true);
+			if (monsters.Count == 0) { throw new ApiException(ServerError.InvalidArgument); }
+			if (monsters.Count > st.Cfg("max_sell_count")) { throw new ApiException(ServerError.SellMaxCountOver); }
+			long coin = 0, gear = 0;
+			foreach (var m in monsters)
+			{
+				var master = st.MasterMonster(m.MonsterId);
+				coin += (long)Math.Ceiling((double)W.L(master["sell"]) / W.L(master["max_level"]) * m.Level);
+				gear += st.Cfg("sell_gear_value_" + Math.Clamp(W.L(master["rarity"]), 1, 7));
+			}
+			c.U.Coin = Math.Min(st.Cfg("max_coin_count"), c.U.Coin + coin);
+			c.U.Gear += gear;
+			Remove(c, monsters);
+			c.T("user", Rows.User(st, c.U));
+			return W.D("get_coin", coin, "get_gear", gear);
+		}
+
+		static Dictionary<string, object> GetMonsterGrowth(Call c)
+		{
+			var st = c.St;
+			var m = c.U.Monster(c.S("user_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
+			var growth = new List<object>();
+			for (long level = 1; level <= W.L(st.MasterMonster(m.MonsterId)["max_level"]); level++)
+			{
+				var row = Rows.Monster(st, new UserMonster { Id = m.Id, MonsterId = m.MonsterId, Level = level });
+				growth.Add(W.D("user_monster_id", m.Id, "level", level, "need_experience", st.MonsterNeed(m.MonsterId, level),
+					"hp", row["hp"], "attack", row["attack"], "defence", row["defence"]));
+			}
+			return W.D("monster_growth", growth);
+		}
+
+		/// <summary>The picture book: master monsters by library index, marked looked-at when the user has owned one.</summary>
+		static Dictionary<string, object> Library(Call c, Func<UserMonster, Dictionary<string, object>> row)
+		{
+			var all = c.St.Rows("monsters").Where(m => W.L(m["library"]) > 0).OrderBy(m => W.L(m["library"])).ToList();
+			var page = all.Skip((int)Math.Max(0, c.L("index"))).Take((int)Math.Max(0, c.L("count"))).Select(m =>
+			{
+				var r = row(new UserMonster { Id = W.S(m["id"]), MonsterId = W.S(m["id"]), IsNew = false });
+				r["is_look"] = c.U.Seen.Contains(W.S(m["id"]));
+				return (object)r;
+			}).ToList();
+			return W.D("library_monster", page, "max_count", (long)all.Count);
+		}
+
+		static Dictionary<string, object> GetTestMonster(Call c)
+		{
+			var master = c.St.Rows("monsters").FirstOrDefault(m => W.S(m["model"]) == c.S("monster_model_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
+			var monster = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = W.S(master["id"]), Level = Math.Max(1, c.L("level")) });
+			var enemy = W.D("id", "0", "enemy_id", "0", "monster_id", master["id"], "monster_model_id", master["model"], "name", master["name"],
+				"type", master["type"], "tribe", 0L, "level", monster["level"], "hp", monster["hp"], "attack", monster["attack"], "defence", monster["defence"],
+				"element", master["element"], "pop_wave", 1L, "pop_index", 1L, "enemy_type", 0L, "drop_experience", 0L, "drop_coin", 0L, "drop_type", 0L, "skill_up_count", 0L);
+			return W.D("monster", monster, "enemy", enemy);
+		}
+
+		/// <summary>Items used from the menu: the stamina drink fills stamina; other items are not usable here.</summary>
+		static Dictionary<string, object> UseItem(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			var id = c.S("item_id");
+			var item = st.Find("items", id, "item_id") ?? throw new ApiException(ServerError.ItemUnavailable);
+			if (W.S(W.G(item, "use")) != "stamina") { throw new ApiException(ServerError.ItemUnavailable); }
+			if (u.Item(id) <= 0) { throw new ApiException(ServerError.ItemNotEnough); }
+			st.Regen(u);
+			long max = W.L(st.UserLevel(u.Level)["stamina"]);
+			if (u.Stamina >= max) { throw new ApiException(ServerError.StaminaAlreadyFill); }
+			st.Pay(u, id, 1);
+			u.Stamina = max;
+			u.StaminaAt = c.Now;
+			c.T("user_item", Rows.Item(st, id, u.Item(id)));
+			c.T("user", Rows.User(st, u));
+			return W.D();
+		}
+	}
+}

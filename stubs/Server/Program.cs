@@ -1,0 +1,60 @@
+// Stands in for the game's server: the program and the host the tests start in-process.
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+
+namespace DalledexServer
+{
+	public static class ServerHost
+	{
+		/// <summary>Starts the stand-in on <paramref name="urls"/> (port 0 picks a free port) with a fresh state from seed.json.</summary>
+		public static WebApplication Start(string urls = "http://127.0.0.1:0")
+		{
+			var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = System.AppContext.BaseDirectory });
+			builder.WebHost.UseUrls(urls);
+			builder.Logging.SetMinimumLevel(LogLevel.Warning);
+			var state = new ServerState(System.IO.Path.Combine(System.AppContext.BaseDirectory, "seed.json"));
+			builder.Services.AddSingleton(state);
+			var app = builder.Build();
+			app.MapPost("/API/api/{path}", async (string path, HttpRequest request) =>
+			{
+				if (!Transport.Knows(path)) { return Results.NotFound(); }
+				var form = request.HasFormContentType ? await request.ReadFormAsync() : null;
+				string param = form != null ? form["param"].ToString() : "";
+				return Results.Text(Transport.Handle(state, path, param), "text/plain");
+			});
+			app.StartAsync().GetAwaiter().GetResult();
+			return app;
+		}
+
+		/// <summary>The address the started host listens on, e.g. "http://127.0.0.1:50123".</summary>
+		public static string BaseUrl(WebApplication app)
+		{
+			return app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+		}
+
+		/// <summary>The in-memory state (users, sessions, raids, trades) of a started host.</summary>
+		public static ServerState State(WebApplication app)
+		{
+			return app.Services.GetRequiredService<ServerState>();
+		}
+	}
+
+	public static class Program
+	{
+		public static void Main(string[] args)
+		{
+			var urls = "http://127.0.0.1:5080";
+			for (int i = 0; i + 1 < args.Length; i++) { if (args[i] == "--urls") { urls = args[i + 1]; } }
+			var app = ServerHost.Start(urls);
+			System.Console.WriteLine("Server stand-in listening on " + ServerHost.BaseUrl(app) + "/API/api");
+			app.WaitForShutdown();
+		}
+	}
+}

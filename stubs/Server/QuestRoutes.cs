@@ -1,0 +1,356 @@
+// Stands in for the game's server: missions (start, end, continue, resume), helpers and bingo progress.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MiniJSON;
+
+namespace DalledexServer
+{
+	public static class QuestRoutes
+	{
+		public static void Map(Dictionary<string, Func<Call, Dictionary<string, object>>> r)
+		{
+			r["start_mission"] = StartMission;
+			r["end_mission"] = EndMission;
+			r["continue_mission"] = ContinueMission;
+			r["load_mission_interruption"] = c => W.D("mission_interruption_data", Json.Serialize(Mission(c, false).Payload));
+			r["save_replay"] = c => { Mission(c, false); return W.D(); };
+			r["get_assistant"] = GetAssistant;
+		}
+
+		static MissionData Mission(Call c, bool raid)
+		{
+			var m = c.U.Mission;
+			if (m == null || (m.BossId != null) != raid) { throw new ApiException(ServerError.InvalidParams); }
+			return m;
+		}
+
+		/// <summary>The party's monsters in slot order, then the helper's leader (the battle makes the last unit the assistant).</summary>
+		public static List<object> PartyMonsters(Call c, long partyNo, UserData helper)
+		{
+			var list = c.U.Party(partyNo).Where(id => id != null).Select(c.U.Monster).Where(m => m != null).Select(m => (object)Rows.Monster(c.St, m)).ToList();
+			if (list.Count == 0) { throw new ApiException(ServerError.PartyMainAllRemove); }
+			var lead = helper == null ? null : c.St.Leader(helper);
+			if (lead != null) { list.Add(Rows.Monster(c.St, lead)); }
+			return list;
+		}
+
+		public static UserData Helper(Call c, string friendId)
+		{
+			if (friendId == "" || friendId == "0") { return null; }
+			var helper = c.St.User(friendId);
+			if (helper == null || helper == c.U) { throw new ApiException(ServerError.UserNotExist); }
+			return helper;
+		}
+
+		/// <summary>The mission payload of a stage: stage, waves, party, enemies per wave, items per wave.</summary>
+		public static Dictionary<string, object> Payload(Call c, Dictionary<string, object> stage, List<object> party, string friendId, Func<Dictionary<string, object>, Dictionary<string, object>> enemyHook = null)
+		{
+			var waves = new List<object>();
+			var enemies = new List<object>();
+			var pops = new List<object>();
+			var key = Rows.StageKey(stage);
+			var seedWaves = W.A(stage["waves"]);
+			for (int i = 0; i < seedWaves.Count; i++)
+			{
+				var w = W.O(seedWaves[i]);
+				var challenge = W.A(w["challenge"]);
+				var coins = W.A(w["coin"]);
+				var waveId = key + "_" + (i + 1);
+				waves.Add(W.D("wave_group_id", waveId, "index", (long)i, "stage_editor_num", (long)(i + 1), "difficulty", stage["difficulty"],
+					"small_coin", coins[0], "big_coin", coins[1], "type", w["type"], "challenge_type", challenge[0], "challenge_num", challenge[1],
+					"getaway_turn", w["getaway"]));
+				var list = new List<object>();
+				var seedEnemies = W.A(w["enemies"]);
+				for (int j = 0; j < seedEnemies.Count; j++)
+				{
+					var e = W.O(seedEnemies[j]);
+					var m = c.St.MasterMonster(W.S(e["m"]));
+					long level = W.L(e["lv"]);
+					var um = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = W.S(e["m"]), Level = level });
+					var enemy = W.D("id", waveId + "_" + (j + 1), "enemy_id", waveId + "_" + (j + 1), "monster_id", m["id"], "monster_model_id", m["model"],
+						"name", m["name"], "type", m["type"], "tribe", 0L, "level", level, "hp", um["hp"], "attack", um["attack"], "defence", um["defence"],
+						"element", m["element"], "pop_wave", (long)(i + 1), "pop_index", W.G(e, "pop") ?? (long)(j + 1), "enemy_type", e["type"],
+						"drop_experience", W.L(W.G(e, "exp")), "drop_coin", W.L(W.G(e, "coin")), "drop_type", W.L(W.G(e, "drop")), "skill_up_count", 0L,
+						"drop_item", W.S(W.G(e, "item")));
+					list.Add(enemyHook == null ? enemy : enemyHook(enemy));
+				}
+				enemies.Add(list);
+				pops.Add(W.A(w["pop"]).Select(p => (object)W.D("pop_wave", (long)i, "pop_turn", W.A(p)[0], "pop_type", W.A(p)[1])).ToList());
+			}
+			return W.D("stage", new List<object> { Rows.StageInfo(stage, friendId) }, "wave_group", waves, "party_monsters", party,
+				"enemy_monsters", enemies, "pop_items", pops);
+		}
+
+		public static void Spend(Call c, long stamina)
+		{
+			c.St.Regen(c.U);
+			if (c.U.Stamina < stamina) { throw new ApiException(ServerError.StaminaNotEnough); }
+			c.U.Stamina -= stamina;
+		}
+
+		static Dictionary<string, object> StartMission(Call c)
+		{
+			var st = c.St;
+			var stage = st.Rows("stages").FirstOrDefault(s => W.S(s["area"]) == c.S("area_id") && W.S(s["id"]) == c.S("stage_id")
+				&& W.L(s["difficulty"]) == c.L("difficulty")) ?? throw new ApiException(ServerError.InvalidArgument);
+			long areaType = W.L(Rows.Area(st, W.S(stage["area"]))["type"]);
+			if (areaType != 0 && !Rows.OpenStages(st, c.U).Contains(stage)) { throw new ApiException(ServerError.EventNotOpen); }
+			var helper = Helper(c, c.S("friend_id"));
+			var party = PartyMonsters(c, c.L("party_no"), helper);
+			Spend(c, W.L(stage["stamina"]));
+			var payload = Payload(c, stage, party, helper == null ? "0" : helper.Id);
+			c.U.PartyNo = c.L("party_no");
+			c.U.Mission = new MissionData { AreaId = c.S("area_id"), StageId = c.S("stage_id"), Difficulty = c.L("difficulty"), PartyNo = c.U.PartyNo,
+				FriendId = helper == null ? "0" : helper.Id, Payload = payload };
+			c.T("user", Rows.User(st, c.U));
+			return new Dictionary<string, object>(payload);
+		}
+
+		/// <summary>A continue costs one continue drink (item "4") or else one gem.</summary>
+		static Dictionary<string, object> ContinueMission(Call c)
+		{
+			var m = c.U.Mission ?? throw new ApiException(ServerError.InvalidParams);
+			var item = W.S(c.St.Seed["continue_item"]);
+			if (c.U.Item(item) > 0) { c.St.Pay(c.U, item, 1); c.T("user_item", Rows.Item(c.St, item, c.U.Item(item))); }
+			else { c.St.Pay(c.U, "gem", 1); }
+			c.T("user", Rows.User(c.St, c.U));
+			return W.D();
+		}
+
+		/// <summary>Adds experience to a user: level ups refill stamina. Returns the levels passed (before .. after).</summary>
+		public static void GainUserExperience(Call c, long exp)
+		{
+			var u = c.U;
+			u.Experience += exp;
+			while (u.Level < c.St.MaxUserLevel && u.Experience >= W.L(c.St.UserLevel(u.Level + 1)["exp"]))
+			{
+				u.Level++;
+				c.St.Regen(u);
+				u.Stamina = Math.Max(u.Stamina, W.L(c.St.UserLevel(u.Level)["stamina"]));
+			}
+		}
+
+		public static void GainMonsterExperience(ServerState st, UserMonster m, long exp)
+		{
+			long max = W.L(st.MasterMonster(m.MonsterId)["max_level"]);
+			m.Experience = Math.Min(m.Experience + exp, st.MonsterNeed(m.MonsterId, max));
+			while (m.Level < max && m.Experience >= st.MonsterNeed(m.MonsterId, m.Level + 1)) { m.Level++; }
+		}
+
+		/// <summary>The level tables the result screen animates through: thresholds from the level before up to the one after.</summary>
+		public static void LevelTables(Call c, Dictionary<string, object> reply, long before, long after)
+		{
+			var exp = new List<object>();
+			var stamina = new List<object>();
+			var cost = new List<object>();
+			for (long l = before; l <= after + 1; l++)
+			{
+				var row = c.St.UserLevel(l);
+				exp.Add(row["exp"]);
+				stamina.Add(row["stamina"]);
+				cost.Add(row["cost"]);
+			}
+			reply["level_experiences"] = exp;
+			reply["level_stamina"] = stamina;
+			reply["level_cost"] = cost;
+		}
+
+		static Dictionary<string, object> EndMission(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			var mission = Mission(c, false);
+			var result = c.O("result");
+			if (W.S(W.G(result, "area_id")) != mission.AreaId || W.S(W.G(result, "stage_id")) != mission.StageId) { throw new ApiException(ServerError.InvalidParams); }
+			var stage = st.Rows("stages").First(s => W.S(s["area"]) == mission.AreaId && W.S(s["id"]) == mission.StageId && W.L(s["difficulty"]) == mission.Difficulty);
+			u.Mission = null;
+			var key = Rows.StageKey(stage);
+			bool tutorial = W.L(Rows.Area(st, mission.AreaId)["type"]) == 0;
+			if (W.L(stage["type"]) == 30)
+			{
+				if (!u.Stages.ContainsKey(key)) { u.Stages[key] = new StageRecord(); }
+				u.Stages[key].Clear = true;
+				c.T("user_stage_progress", Rows.StageProgress(st, u, stage));
+				return W.D("skit", true);
+			}
+
+			var enemies = W.A(mission.Payload["enemy_monsters"]).SelectMany(W.A).Select(W.O).ToDictionary(e => W.S(e["id"]));
+			var killed = c.A("kill_enemy").Select(W.O).Where(k => W.L(W.G(k, "kill")) == 1 && enemies.ContainsKey(W.S(W.G(k, "enemy_id"))))
+				.Select(k => enemies[W.S(k["enemy_id"])]).Distinct().ToList();
+			var waves = W.A(mission.Payload["wave_group"]).Select(W.O).ToList();
+			var reported = c.A("wave").Select(W.O).ToDictionary(w => W.S(W.G(w, "wave_group_id")), w => W.L(W.G(w, "clear_challenge")));
+			var clearChallenge = waves.Select(w => (object)W.D("clear_challenge", reported.TryGetValue(W.S(w["wave_group_id"]), out var cc) && cc == 2 ? 2L : 1L,
+				"challenge_type", w["challenge_type"], "challenge_num", w["challenge_num"])).ToList();
+			long challenges = clearChallenge.Count(x => W.L(W.O(x)["clear_challenge"]) == 2);
+			bool perfect = challenges == waves.Count;
+
+			long coinCap = Rows.Drops(stage, "coin") + waves.Sum(w => W.L(w["small_coin"]) + W.L(w["big_coin"]));
+			long coin = W.L(stage["coin"]) + Math.Clamp(W.L(W.G(result, "coin")), 0, coinCap) + challenges * W.L(stage["challenge_coin"]);
+			long exp = W.L(stage["experience"]) + killed.Sum(e => W.L(e["drop_experience"]));
+			long turnNum = W.L(stage["turn"]), turn = W.L(W.G(result, "turn")), combo = W.L(W.G(result, "max_combo"));
+			long challengePercent = waves.Count == 0 ? 0 : challenges * 100 / waves.Count;
+			long turnPercent = Math.Clamp((turnNum - turn) * 100 / Math.Max(1, turnNum), 0, 100);
+			long comboPercent = Math.Min(100, combo * 10);
+			long score = challengePercent * st.Cfg("multiply_challenge_percent") + turnPercent * st.Cfg("multiply_turn_percent")
+				+ comboPercent * st.Cfg("multiply_combo_percent") + (perfect ? st.Cfg("add_challenge_perfect") : 0);
+			long maxScore = 100 * (st.Cfg("multiply_challenge_percent") + st.Cfg("multiply_turn_percent") + st.Cfg("multiply_combo_percent")) + st.Cfg("add_challenge_perfect");
+
+			var beforeRanking = Rows.FriendRanking(st, u);
+			long beforeIndex = Rows.StageRanking(st, u, key).FindIndex(p => p.Key == u) + 1;
+			long beforeTotal = Rows.Score(u, 0), beforeLevel = u.Level, beforeExp = u.Experience, beforeCoin = u.Coin;
+			var oldMonsters = new List<object>();
+			var newMonsters = new List<object>();
+			foreach (var id in u.Party(mission.PartyNo).Where(id => id != null))
+			{
+				var m = u.Monster(id);
+				if (m == null) { continue; }
+				oldMonsters.Add(Rows.Monster(st, m));
+				GainMonsterExperience(st, m, exp);
+				var row = Rows.Monster(st, m);
+				newMonsters.Add(row);
+				c.T("user_monster", row);
+			}
+
+			var getMonster = new List<object>();
+			var getItem = new List<object>();
+			var treasures = new List<object>();
+			foreach (var e in killed)
+			{
+				long drop = W.L(e["drop_type"]);
+				if (drop == 1)
+				{
+					if (u.Monsters.Count < u.MaxMonsterBox)
+					{
+						var m = st.AddMonster(u, W.S(e["monster_id"]));
+						m.Level = W.L(e["level"]);
+						m.Experience = st.MonsterNeed(m.MonsterId, m.Level);
+						getMonster.Add(Rows.Monster(st, m));
+						c.T("user_monster", Rows.Monster(st, m));
+					}
+					else
+					{
+						st.AddGift(u, 3, W.S(e["monster_id"]), 1, W.L(e["level"]), W.S(st.Seed["box_full_message"]));
+						c.T("user_gift_box", Rows.Gift(st, u, u.Gifts.Last()));
+					}
+				}
+				else if ((drop == 2 || drop == 3) && W.S(e["drop_item"]) != "")
+				{
+					var item = W.S(e["drop_item"]);
+					u.Items[item] = u.Item(item) + 1;
+					(drop == 2 ? getItem : treasures).Add(Rows.Item(st, item, 1));
+					c.T("user_item", Rows.Item(st, item, u.Items[item]));
+				}
+			}
+
+			u.Coin = Math.Min(u.Coin + coin, st.Cfg("max_coin_count"));
+			GainUserExperience(c, exp);
+			if (!u.Stages.TryGetValue(key, out var rec)) { u.Stages[key] = rec = new StageRecord(); }
+			rec.Clear = true;
+			rec.Perfect |= perfect;
+			rec.BestScore = Math.Max(rec.BestScore, score);
+
+			var helper = st.User(mission.FriendId);
+			Dictionary<string, object> friend = null;
+			if (helper != null)
+			{
+				bool isFriend = u.Friends.Contains(helper.Id);
+				long point = W.L(st.Seed[isFriend ? "friend_point_friend" : "friend_point_other"]);
+				u.FriendPoint += point;
+				helper.FriendPoint += point;
+				helper.HelperName = u.Name;
+				helper.HelperCount++;
+				helper.HelperPoint += point;
+				friend = Rows.Other(st, helper, u);
+			}
+
+			Progress(c, stage, W.D("clear", 1L, "perfect", perfect ? 1L : 0L, "coin", coin, "defeat", (long)killed.Count,
+				"treasure", (long)treasures.Count, "monster", (long)getMonster.Count, "combo", combo, "chain", W.L(W.G(result, "chain_count"))));
+			if (!tutorial) { foreach (var s in Rows.OpenStages(st, u)) { c.T("user_stage_progress", Rows.StageProgress(st, u, s)); } }
+			c.T("user", Rows.User(st, u));
+			Rows.MyRanking(c);
+			var afterRanking = Rows.FriendRanking(st, u);
+			foreach (var row in afterRanking) { c.T("ranking_info", row); }
+
+			var next = u.Level >= st.MaxUserLevel ? st.UserLevel(u.Level) : st.UserLevel(u.Level + 1);
+			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
+			var reply = W.D("new_monster", newMonsters, "old_monster", oldMonsters, "friend", friend, "stage", Rows.StageInfo(stage, mission.FriendId),
+				"result_info", W.D("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
+					"before_index_ranking", beforeIndex, "after_index_ranking", (long)(Rows.StageRanking(st, u, key).FindIndex(p => p.Key == u) + 1),
+					"score", score, "score_of_percent", score * 100 / Math.Max(1, maxScore), "challenge_percent", challengePercent,
+					"turn_percent", turnPercent, "combo_percent", comboPercent, "before_total_score", beforeTotal, "after_total_score", Rows.Score(u, 0),
+					"now_experience_rate", nextExp > levelExp ? (u.Experience - levelExp) * 100 / (nextExp - levelExp) : 100L,
+					"remaining_turn", Math.Max(0, turnNum - turn), "challenge_coin", challenges * W.L(stage["challenge_coin"]),
+					"before_challenge_coin", beforeCoin, "after_challenge_coin", u.Coin),
+				"before_ranking", beforeRanking, "after_ranking", afterRanking, "treasures", treasures.Count > 0 ? treasures : null,
+				"get_monster", getMonster.Count > 0 ? getMonster : null, "clear_challenge", clearChallenge, "get_item", getItem);
+			LevelTables(c, reply, beforeLevel, u.Level);
+			return reply;
+		}
+
+		/// <summary>Helpers: friends first, then other players near the user's level.</summary>
+		static Dictionary<string, object> GetAssistant(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			var friends = u.Friends.Select(st.User).Where(o => o != null).Take((int)st.Cfg("selected_need_friend_number"));
+			var others = st.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)
+				&& o.Level <= u.Level + st.Cfg("selected_upper_level") && o.Level >= u.Level - st.Cfg("selected_lower_level"))
+				.Take((int)st.Cfg("selected_need_other_number"));
+			return W.D("friend_assistant", friends.Select(o => (object)Rows.Other(st, o, u)).ToList(),
+				"other_assistant", others.Select(o => (object)Rows.Other(st, o, u)).ToList());
+		}
+
+		static readonly Dictionary<long, string> StageConditions = new Dictionary<long, string> { { 1, "clear" }, { 2, "perfect" }, { 5, "clear" },
+			{ 6, "perfect" }, { 7, "coin" }, { 8, "defeat" }, { 9, "treasure" }, { 10, "monster" }, { 11, "combo" } };
+		static readonly Dictionary<long, string> RecordConditions = new Dictionary<long, string> { { 100, "clear" }, { 101, "perfect" },
+			{ 104, "coin" }, { 105, "defeat" }, { 106, "treasure" }, { 110, "chain" }, { 111, "combo" }, { 112, "combo" } };
+		static readonly int[][] Lines = { new[] { 0, 1, 2 }, new[] { 3, 4, 5 }, new[] { 6, 7, 8 }, new[] { 0, 3, 6 }, new[] { 1, 4, 7 }, new[] { 2, 5, 8 } };
+
+		/// <summary>Counts a cleared stage into the bingo cards: conditions that reach their count clear (1); a full row or column (rewards 1-6) and the whole card (reward 7) send their reward to the gift box.</summary>
+		public static void Progress(Call c, Dictionary<string, object> stage, Dictionary<string, object> stats)
+		{
+			var st = c.St;
+			foreach (var card in st.Rows("bingo"))
+			{
+				bool areaCard = W.S(card["area_id"]) == W.S(stage["area"]) && W.L(card["difficult"]) == W.L(stage["difficulty"]);
+				if (!c.U.Bingo.TryGetValue(W.S(card["id"]), out var rec)) { c.U.Bingo[W.S(card["id"])] = rec = new BingoRecord(); }
+				bool changed = false;
+				var conditions = W.A(card["conditions"]);
+				for (int n = 0; n < 9; n++)
+				{
+					var cond = W.O(conditions[n]);
+					long type = W.L(cond["type"]), target = W.L(W.G(cond, "target"));
+					string stat = null;
+					if (rec.Condition[n] != 0 || !((areaCard && StageConditions.TryGetValue(type, out stat)) || RecordConditions.TryGetValue(type, out stat))) { continue; }
+					if ((type == 1 || type == 2) && target != W.L(stage["id"])) { continue; }
+					rec.Count[n] = type == 112 ? Math.Max(rec.Count[n], W.L(stats[stat])) : rec.Count[n] + W.L(stats[stat]);
+					if (rec.Count[n] >= W.L(cond["count"])) { rec.Condition[n] = 1; changed = true; }
+				}
+				if (!changed) { continue; }
+				var rewards = W.A(card["rewards"]);
+				for (int line = 0; line < 7; line++)
+				{
+					bool done = line < 6 ? Lines[line].All(n => rec.Condition[n] > 0) : rec.Condition.All(s => s > 0);
+					if (!done || rec.Reward[line] != 0) { continue; }
+					rec.Reward[line] = 1;
+					var g = W.O(rewards[line]);
+					st.AddGift(c.U, W.L(g["kind"]), W.S(g["id"]), W.L(g["count"]), Math.Max(1, W.L(W.G(g, "level"))), W.S(card["name"]));
+					c.T("user_gift_box", Rows.Gift(st, c.U, c.U.Gifts.Last()));
+				}
+				c.T("bingo", Rows.Bingo(st, c.U, card));
+			}
+			foreach (var b in Rows.BingoCatalog(st, c.U)) { c.T("bingo_catalog", b); }
+		}
+
+		/// <summary>A new day: the daily cards (type 3) start again.</summary>
+		public static void NewDailyBingo(Call c)
+		{
+			foreach (var card in c.St.Rows("bingo").Where(b => W.L(b["type"]) == 3))
+			{
+				c.U.Bingo[W.S(card["id"])] = new BingoRecord();
+				c.T("bingo", Rows.Bingo(c.St, c.U, card));
+			}
+		}
+	}
+}

@@ -1,0 +1,208 @@
+// Stands in for the game's server: raid bosses (summon, fight, rescue requests, cheers).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DalledexServer
+{
+	public static class RaidRoutes
+	{
+		public static void Map(Dictionary<string, Func<Call, Dictionary<string, object>>> r)
+		{
+			r["summon_raid"] = SummonRaid;
+			r["start_raid"] = StartRaid;
+			r["end_raid"] = EndRaid;
+			r["get_rescuer"] = GetRescuer;
+			r["request_rescue"] = RequestRescue;
+			r["check_info_raid"] = CheckInfoRaid;
+			r["push_bravo"] = PushBravo;
+		}
+
+		static Dictionary<string, object> Raid(Call c) { return W.O(c.St.Seed["raid"]); }
+
+		static void RaidTables(Call c, RaidBoss b)
+		{
+			c.T("raid_info", Rows.RaidInfo(c.St, c.U, b));
+			foreach (var a in Rows.RaidAttackers(c.St, b)) { c.T("raid_attacker_info", a); }
+			foreach (var id in b.Rescuers.Append(b.SummonerId).Where(id => id != c.U.Id))
+			{
+				var o = c.St.Users[id];
+				o.Push("raid_info", Rows.RaidInfo(c.St, o, b));
+				foreach (var a in Rows.RaidAttackers(c.St, b)) { o.Push("raid_attacker_info", a); }
+			}
+		}
+
+		/// <summary>Summons a boss for a raid ticket; the boss grows a level with each one the user has beaten, and sometimes wakes up stronger.</summary>
+		static Dictionary<string, object> SummonRaid(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			if (st.Raids.Values.Any(b => b.SummonerId == u.Id && Rows.AliveStatus(st, b) == 1)) { throw new ApiException(ServerError.RaidAlreadySummon); }
+			if (u.RaidTickets < 1) { throw new ApiException(ServerError.RaidTicketNotEnough); }
+			u.RaidTickets--;
+			var raid = Raid(c);
+			bool awake = st.Rng.Next(100) < W.L(raid["awake_rate"]);
+			long hp = (W.L(raid["hp"]) + W.L(raid["hp_per_level"]) * (u.RaidLevel - 1)) * (awake ? 2 : 1);
+			var boss = new RaidBoss { Id = st.NewId(), MonsterId = W.S(raid["boss"]), SummonerId = u.Id, Level = u.RaidLevel, Hp = hp, MaxHp = hp,
+				Awake = awake, LastTime = c.Now.AddHours(W.L(raid["hours"])) };
+			st.Raids[boss.Id] = boss;
+			u.RequestRescue = false;
+			RaidTables(c, boss);
+			c.T("user_raid", Rows.UserRaid(u));
+			return W.D("summon_raid", Rows.RaidInfo(st, u, boss), "is_awake", awake);
+		}
+
+		static RaidBoss Boss(Call c, string id)
+		{
+			if (!c.St.Raids.TryGetValue(id, out var b) || !Rows.VisibleRaids(c.St, c.U).Contains(b)) { throw new ApiException(ServerError.RaidNotFound); }
+			long alive = Rows.AliveStatus(c.St, b);
+			if (alive == 2) { throw new ApiException(ServerError.RaidAlreadyDead); }
+			if (alive == 3) { throw new ApiException(ServerError.RaidAlreadyEscape); }
+			return b;
+		}
+
+		/// <summary>A fight against a living boss costs stamina (more for a full-power attack); the boss is the one enemy of its wave, with the HP it has left.</summary>
+		static Dictionary<string, object> StartRaid(Call c)
+		{
+			var b = Boss(c, c.S("boss_id"));
+			var raid = Raid(c);
+			var helper = QuestRoutes.Helper(c, c.S("friend_id"));
+			var party = QuestRoutes.PartyMonsters(c, c.L("party_no"), helper);
+			QuestRoutes.Spend(c, W.L(raid[c.L("attack_type") == 1 ? "fullpower_cost" : "normal_cost"]));
+			var stage = W.O(raid["stage"]);
+			var payload = QuestRoutes.Payload(c, stage, party, helper == null ? "0" : helper.Id, e =>
+			{
+				e["monster_id"] = b.MonsterId; e["level"] = b.Level; e["hp"] = b.Hp; e["enemy_type"] = 3L;
+				return e;
+			});
+			c.U.PartyNo = c.L("party_no");
+			c.U.Mission = new MissionData { AreaId = W.S(stage["area"]), StageId = W.S(stage["id"]), Difficulty = W.L(stage["difficulty"]),
+				PartyNo = c.U.PartyNo, FriendId = helper == null ? "0" : helper.Id, BossId = b.Id, AttackType = c.L("attack_type"), Payload = payload };
+			c.T("user", Rows.User(c.St, c.U));
+			return new Dictionary<string, object>(payload);
+		}
+
+		/// <summary>Applies the damage the fight reports (at most the HP left); a beaten boss pays raid points to everyone who hit it.</summary>
+		static Dictionary<string, object> EndRaid(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			var mission = u.Mission;
+			if (mission == null || mission.BossId == null || mission.BossId != c.S("boss_id")) { throw new ApiException(ServerError.InvalidParams); }
+			var b = st.Raids[mission.BossId];
+			var raid = Raid(c);
+			var stage = W.O(raid["stage"]);
+			u.Mission = null;
+			var beforeRanking = Rows.Ranked(st, u, 1, true).Select((o, i) => (object)Rows.Ranking(st, o, u, 1, i + 1, Rows.Score(o, 1))).ToList();
+			long beforeLevel = u.Level, beforeExp = u.Experience, beforeCoin = u.Coin, beforeScore = u.RaidScore;
+			long damage = Rows.AliveStatus(st, b) == 1 ? Math.Clamp(c.L("damage"), 0, b.Hp) : 0;
+			b.Hp -= damage;
+			b.Damage[u.Id] = (b.Damage.TryGetValue(u.Id, out var d) ? d : 0) + damage;
+			u.RaidScore += damage;
+			bool beaten = b.Hp <= 0;
+			if (beaten)
+			{
+				st.Users[b.SummonerId].RaidLevel++;
+				foreach (var id in b.Damage.Keys)
+				{
+					var o = st.Users[id];
+					o.RaidPoint += W.L(raid["raid_point"]);
+					o.ResultBossId = b.Id;
+					o.RetryBossId = "0";
+					o.RaidEndStatus = b.Awake ? 2 : 1;
+					if (o != u) { o.Push("user", Rows.User(st, o)); o.Push("user_raid", Rows.UserRaid(o)); }
+				}
+			}
+			else { u.RetryBossId = b.Id; u.ResultBossId = b.Id; u.RaidEndStatus = 3; }
+
+			long exp = W.L(stage["experience"]);
+			var oldMonsters = new List<object>();
+			var newMonsters = new List<object>();
+			foreach (var m in u.Party(mission.PartyNo).Where(id => id != null).Select(u.Monster).Where(m => m != null))
+			{
+				oldMonsters.Add(Rows.Monster(st, m));
+				QuestRoutes.GainMonsterExperience(st, m, exp);
+				newMonsters.Add(Rows.Monster(st, m));
+				c.T("user_monster", newMonsters.Last());
+			}
+			u.Coin = Math.Min(st.Cfg("max_coin_count"), u.Coin + W.L(stage["coin"]));
+			QuestRoutes.GainUserExperience(c, exp);
+			var helper = st.User(mission.FriendId);
+			RaidTables(c, b);
+			c.T("user", Rows.User(st, u));
+			c.T("user_raid", Rows.UserRaid(u));
+			Rows.MyRanking(c);
+			var afterRanking = Rows.Ranked(st, u, 1, true).Select((o, i) => (object)Rows.Ranking(st, o, u, 1, i + 1, Rows.Score(o, 1))).ToList();
+			var next = st.UserLevel(Math.Min(u.Level + 1, st.MaxUserLevel));
+			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
+			var reply = W.D("end_status", u.RaidEndStatus, "boss_id", b.Id, "new_monster", newMonsters, "old_monster", oldMonsters,
+				"friend", helper == null ? null : Rows.Other(st, helper, u), "stage", Rows.StageInfo(stage, mission.FriendId),
+				"result_info", W.D("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
+					"before_index_ranking", (long)(beforeRanking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id) + 1),
+					"after_index_ranking", (long)(afterRanking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id) + 1), "score", damage, "score_of_percent",
+					b.MaxHp == 0 ? 0 : damage * 100 / b.MaxHp, "challenge_percent", 0L, "turn_percent", 0L, "combo_percent", 0L,
+					"before_total_score", beforeScore, "after_total_score", u.RaidScore,
+					"now_experience_rate", nextExp > levelExp ? (u.Experience - levelExp) * 100 / (nextExp - levelExp) : 100L, "remaining_turn", 0L,
+					"challenge_coin", 0L, "before_challenge_coin", beforeCoin, "after_challenge_coin", u.Coin),
+				"before_ranking", beforeRanking, "after_ranking", afterRanking);
+			QuestRoutes.LevelTables(c, reply, beforeLevel, u.Level);
+			return reply;
+		}
+
+		static Dictionary<string, object> GetRescuer(Call c)
+		{
+			var counts = W.A(Raid(c)["rescuers"]);
+			var u = c.U;
+			return W.D("max_friend_rescuer_count", counts[0], "max_other_rescuer_count", counts[1],
+				"friend_rescuer", u.Friends.Select(c.St.User).Where(o => o != null).Take((int)W.L(counts[0])).Select(o => (object)Rows.Other(c.St, o, u)).ToList(),
+				"other_rescuer", c.St.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)).Take((int)W.L(counts[1]))
+					.Select(o => (object)Rows.Other(c.St, o, u)).ToList());
+		}
+
+		/// <summary>Asks players to help against the user's living boss, once per boss.</summary>
+		static Dictionary<string, object> RequestRescue(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			var b = st.Raids.Values.FirstOrDefault(x => x.SummonerId == u.Id && Rows.AliveStatus(st, x) == 1) ?? throw new ApiException(ServerError.RaidNotFound);
+			if (u.RequestRescue) { throw new ApiException(ServerError.RaidAlreadyRequestRescue); }
+			var rescuers = c.A("rescuer_user_ids").Select(id => st.User(W.S(id))).ToList();
+			if (rescuers.Count == 0 || rescuers.Any(o => o == null || o == u)) { throw new ApiException(ServerError.UserNotExist); }
+			u.RequestRescue = true;
+			foreach (var o in rescuers) { b.Rescuers.Add(o.Id); }
+			RaidTables(c, b);
+			c.T("user_raid", Rows.UserRaid(u));
+			return W.D("request_users", rescuers.Select(o => (object)Rows.Other(st, o, u)).ToList());
+		}
+
+		static bool CanBravo(Call c) { return c.U.BravoAt.Date != c.Now.Date && Rows.VisibleRaids(c.St, c.U).Any(); }
+
+		static Dictionary<string, object> CheckInfoRaid(Call c)
+		{
+			var st = c.St;
+			var u = c.U;
+			foreach (var b in Rows.VisibleRaids(st, u))
+			{
+				c.T("raid_info", Rows.RaidInfo(st, u, b));
+				foreach (var a in Rows.RaidAttackers(st, b)) { c.T("raid_attacker_info", a); }
+			}
+			c.T("user_raid", Rows.UserRaid(u));
+			c.T("update_time", W.D("name", "raid_server_time", "time", W.Time(c.Now)));
+			var raid = Raid(c);
+			return W.D("bravo_log", u.BravoLog.Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", u.RetryBossId,
+				"ticket_num", u.RaidTickets, "bingo_rate", Rows.BingoRates(st, u, W.S(W.O(raid["stage"])["area"]))[0],
+				"rank", (long)(Rows.Ranked(st, u, 1, false).IndexOf(u) + 1), "event_info_url", raid["event_info_url"],
+				"campaign_info", raid["campaign_info"], "campaign_last_time", W.Time(c.Now.Date.AddDays(W.L(st.Seed["gift_days"]))));
+		}
+
+		/// <summary>A cheer, once a day, to everyone in the user's raids; it shows in their cheer log.</summary>
+		static Dictionary<string, object> PushBravo(Call c)
+		{
+			if (!CanBravo(c)) { throw new ApiException(ServerError.BravoNotEnough); }
+			c.U.BravoAt = c.Now;
+			var ids = Rows.VisibleRaids(c.St, c.U).SelectMany(b => b.Rescuers.Append(b.SummonerId)).Distinct().Where(id => id != c.U.Id);
+			foreach (var id in ids) { c.St.Users[id].BravoLog.Add(W.D("id", c.St.NewId(), "name", c.U.Name, "time", W.Time(c.Now))); }
+			return W.D();
+		}
+	}
+}

@@ -1,0 +1,231 @@
+// Stands in for the game's server: start-up, account, profile, tutorial, gifts, messages and codes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DalledexServer
+{
+	public static class UserRoutes
+	{
+		public static void Map(Dictionary<string, Func<Call, Dictionary<string, object>>> r)
+		{
+			r["launch"] = Launch;
+			r["login"] = Login;
+			r["keep_alive"] = KeepAlive;
+			r["input_takeover"] = InputTakeover;
+			r["create_character"] = CreateCharacter;
+			r["takeover"] = Takeover;
+			r["tutorial"] = Tutorial;
+			r["change_name"] = c => { c.U.Name = Text(c, "name"); c.T("user", Rows.User(c.St, c.U)); return W.D(); };
+			r["change_comment"] = c => { c.U.Message = Text(c, "message"); c.T("user", Rows.User(c.St, c.U)); return W.D(); };
+			r["change_bingo_flag"] = ChangeBingoFlag;
+			r["receive_gift"] = ReceiveGift;
+			r["receive_message"] = c => { foreach (var m in c.U.MessageBox) { c.T("user_message_box", m); } return W.D(); };
+			r["get_preregister_gift"] = c => Code(c, "preregister", W.O(c.St.Seed["preregister_gift"]));
+			r["get_invite_url"] = c => W.D("invite_code", c.U.InviteCode ?? (c.U.InviteCode = c.St.Token(8).ToUpperInvariant()));
+			r["send_invite_code"] = SendInviteCode;
+			r["input_code"] = c => Code(c, c.S("code"), W.G(W.O(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
+			r["input_campaign_code"] = c => Code(c, c.S("code"), W.G(W.O(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
+		}
+
+		/// <summary>A name or comment: not empty, no banned word.</summary>
+		static string Text(Call c, string key)
+		{
+			var text = c.S(key).Trim();
+			if (text.Length == 0) { throw new ApiException(ServerError.EmptyString); }
+			if (W.A(c.St.Seed["banned_words"]).Any(w => text.Contains(W.S(w)))) { throw new ApiException(ServerError.BannedWord); }
+			return text;
+		}
+
+		static Version Ver(string s) { return Version.TryParse(s, out var v) ? v : new Version(0, 0); }
+
+		static Dictionary<string, object> Launch(Call c)
+		{
+			return W.D("asset_bundle", c.St.Seed["asset_bundle"], "is_exam", false,
+				"is_update", Ver(W.S(W.G(c.Body, "app_version"))) < Ver(c.St.AppVersion), "is_skip", false);
+		}
+
+		static Dictionary<string, object> Login(Call c)
+		{
+			var device = W.S(W.G(c.O("system_info"), "device_unique_identifier"));
+			if (device.Length == 0) { throw new ApiException(ServerError.InvalidParams); }
+			var st = c.St;
+			var u = st.ByDevice(device) ?? st.NewUser(device);
+			c.U = u;
+			c.NewDay = st.Touch(u, c.Now);
+			u.SessionId = Guid.NewGuid().ToString("N");
+			u.SharedKey = st.Token(16);
+			var reply = W.D("session_id", u.SessionId, "shared_key", u.SharedKey, "is_new_user", !u.Created,
+				"is_mission_interruption", u.Mission != null && u.Mission.BossId == null, "cache_clear", 0L, "config", new List<object> { st.Config });
+			if (c.NewDay && u.Created)
+			{
+				QuestRoutes.NewDailyBingo(c);
+				reply["daily_bingo"] = 2L;
+			}
+			if (u.HelperCount > 0)
+			{
+				reply["friend_point_history"] = W.D("user_name", u.HelperName, "count", u.HelperCount, "point", u.HelperPoint);
+				u.HelperCount = u.HelperPoint = 0;
+			}
+			u.Pending.Clear();
+			Rows.All(c);
+			return reply;
+		}
+
+		static Dictionary<string, object> KeepAlive(Call c)
+		{
+			var reply = W.D();
+			if (c.NewDay && c.U.Created)
+			{
+				QuestRoutes.NewDailyBingo(c);
+				reply["daily_bingo"] = 2L;
+			}
+			c.T("user", Rows.User(c.St, c.U));
+			c.T("user_status", Rows.Status(c.St, c.U));
+			return reply;
+		}
+
+		static Dictionary<string, object> InputTakeover(Call c)
+		{
+			var device = c.S("device_unique_identifier");
+			var u = c.St.Users.Values.FirstOrDefault(o => o.TakeoverId != "" && o.TakeoverId == c.S("takeover_id"));
+			if (u == null) { throw new ApiException(ServerError.TakeoverNotFound); }
+			if (u.TakeoverPassword != c.S("password")) { throw new ApiException(ServerError.NotSamePasswd); }
+			if (device.Length == 0) { throw new ApiException(ServerError.InvalidParams); }
+			foreach (var old in c.St.Users.Values.Where(o => o.Device == device)) { old.Device = null; old.SessionId = null; }
+			u.Device = device;
+			u.SessionId = null;
+			u.TakeoverId = u.TakeoverPassword = "";
+			return W.D();
+		}
+
+		static Dictionary<string, object> CreateCharacter(Call c)
+		{
+			var u = c.U;
+			if (u.Created) { throw new ApiException(ServerError.UserAlreadyCreated); }
+			u.Name = Text(c, "name");
+			u.Created = true;
+			var st = c.St;
+			var start = W.O(st.Seed["starter"]);
+			u.Coin = W.L(start["coin"]); u.Gem = W.L(start["gem"]); u.FriendPoint = W.L(start["friend_point"]); u.RaidTickets = W.L(start["raid_tickets"]);
+			var party = new List<string>();
+			foreach (var m in W.A(start["monsters"]))
+			{
+				var um = st.AddMonster(u, W.S(W.A(m)[0]));
+				um.Level = W.L(W.A(m)[1]);
+				um.Experience = st.MonsterNeed(um.MonsterId, um.Level);
+				party.Add(um.Id);
+			}
+			u.Parties[0] = party.ToArray();
+			foreach (var i in W.O(start["items"])) { u.Items[i.Key] = W.L(i.Value); }
+			var welcome = W.O(st.Seed["welcome"]);
+			u.MessageBox.Add(W.D("message_id", st.NewId(), "sender_id", "0", "name", welcome["name"], "icon_model", welcome["icon_model"],
+				"message", welcome["message"], "date", W.Time(c.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
+			Rows.All(c);
+			return W.D();
+		}
+
+		static Dictionary<string, object> Takeover(Call c)
+		{
+			string p1 = c.S("password1"), p2 = c.S("password2");
+			if (p1 != "" || p2 != "")
+			{
+				if (p1 != p2) { throw new ApiException(ServerError.NotSamePasswd); }
+				if (c.U.TakeoverId == "") { c.U.TakeoverId = c.St.Token(10).ToUpperInvariant(); }
+				c.U.TakeoverPassword = p1;
+			}
+			return W.D("takeover_id", c.U.TakeoverId, "password", c.U.TakeoverPassword);
+		}
+
+		/// <summary>Steps 1..10 are the opening's progress, 100 and up one-time flags; -1 starts the tutorial again.</summary>
+		static Dictionary<string, object> Tutorial(Call c)
+		{
+			long step = c.L("tutorial_step");
+			if (step == -1) { c.U.TutorialProgress = 0; c.U.TutorialFlags.Clear(); }
+			else if (step >= 1 && step <= 10) { c.U.TutorialProgress = Math.Max(c.U.TutorialProgress, step); }
+			else if (step >= 100) { c.U.TutorialFlags[step] = 1; }
+			else { throw new ApiException(ServerError.InvalidArgument); }
+			c.T("user", Rows.User(c.St, c.U));
+			return W.D();
+		}
+
+		/// <summary>Newly cleared bingo conditions and lines (status 1) become seen (2); the rows go out with the next reply.</summary>
+		static Dictionary<string, object> ChangeBingoFlag(Call c)
+		{
+			foreach (var card in c.St.Rows("bingo"))
+			{
+				if (!c.U.Bingo.TryGetValue(W.S(card["id"]), out var rec) || !rec.Condition.Concat(rec.Reward).Contains(1)) { continue; }
+				for (int i = 0; i < 9; i++) { if (rec.Condition[i] == 1) { rec.Condition[i] = 2; } }
+				for (int i = 0; i < 7; i++) { if (rec.Reward[i] == 1) { rec.Reward[i] = 2; } }
+				c.U.Push("bingo", Rows.Bingo(c.St, c.U, card));
+			}
+			return W.D();
+		}
+
+		/// <summary>Hands over a gift: an item, coins or a monster (a monster needs room in the box).</summary>
+		public static Dictionary<string, object> Give(Call c, long kind, string giftId, long count, long level)
+		{
+			var st = c.St;
+			var u = c.U;
+			if (kind == 1) { u.Items[giftId] = u.Item(giftId) + count; c.T("user_item", Rows.Item(st, giftId, u.Items[giftId])); return null; }
+			if (kind == 2) { u.Coin += count; return null; }
+			UserMonster last = null;
+			for (int i = 0; i < count; i++)
+			{
+				last = st.AddMonster(u, giftId);
+				last.Level = Math.Max(1, level);
+				last.Experience = st.MonsterNeed(giftId, last.Level);
+				c.T("user_monster", Rows.Monster(st, last));
+			}
+			return last == null ? null : Rows.Monster(st, last);
+		}
+
+		static Dictionary<string, object> ReceiveGift(Call c)
+		{
+			var u = c.U;
+			var ids = c.A("gift_ids").Select(W.S).ToList();
+			var gifts = u.Gifts.Where(g => ids.Contains(g.Id)).ToList();
+			if (gifts.Count == 0) { throw new ApiException(ServerError.BoxNotExist); }
+			var first = new List<object>();
+			var got = new List<object>();
+			foreach (var g in gifts)
+			{
+				bool isFirst = g.Kind == 3 && !u.Seen.Contains(g.GiftId);
+				var monster = Give(c, g.Kind, g.GiftId, g.Count, g.Level);
+				if (isFirst && monster != null) { first.Add(monster); }
+				got.Add(Rows.Gift(c.St, u, g));
+				c.T("user_gift_box", Rows.Gift(c.St, u, g, true));
+				u.Gifts.Remove(g);
+			}
+			c.T("user", Rows.User(c.St, u));
+			return W.D("is_first_monster", first.Count > 0 ? first : null, "gift", got);
+		}
+
+		/// <summary>A one-time gift by code (pre-registration, campaign, preregister URL): it goes to the gift box.</summary>
+		static Dictionary<string, object> Code(Call c, string code, Dictionary<string, object> gift)
+		{
+			if (gift == null) { throw new ApiException(ServerError.InvalidArgument); }
+			if (!c.U.Codes.Add(code)) { throw new ApiException(ServerError.AlreadyReceiving); }
+			c.St.AddGift(c.U, W.L(gift["kind"]), W.S(gift["id"]), W.L(gift["count"]), 1, W.S(gift["message"]));
+			c.T("user_gift_box", Rows.Gift(c.St, c.U, c.U.Gifts.Last()));
+			return W.D();
+		}
+
+		/// <summary>An invited player enters the inviter's code once: both get the invite gift.</summary>
+		static Dictionary<string, object> SendInviteCode(Call c)
+		{
+			var code = c.S("invite_code").ToUpperInvariant();
+			var inviter = c.St.Users.Values.FirstOrDefault(o => o.InviteCode != null && o.InviteCode == code);
+			if (inviter == null || inviter == c.U || c.U.InvitedBy) { throw new ApiException(ServerError.InviteCodeInvalid); }
+			c.U.InvitedBy = true;
+			var gift = W.O(c.St.Seed["invite_gift"]);
+			foreach (var u in new[] { c.U, inviter })
+			{
+				c.St.AddGift(u, W.L(gift["kind"]), W.S(gift["id"]), W.L(gift["count"]), 1, W.S(gift["message"]));
+				var row = Rows.Gift(c.St, u, u.Gifts.Last());
+				if (u == c.U) { c.T("user_gift_box", row); } else { u.Push("user_gift_box", row); }
+			}
+			return W.D();
+		}
+	}
+}
