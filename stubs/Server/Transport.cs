@@ -60,6 +60,11 @@ namespace DalledexServer
 	{
 		static readonly Dictionary<string, Func<Call, Dictionary<string, object>>> Routes = new Dictionary<string, Func<Call, Dictionary<string, object>>>();
 		static readonly HashSet<string> Open = new HashSet<string> { "launch", "login", "input_takeover" };
+		/// <summary>Paths whose reply the client reads no tables from: rows they change wait for the user's next reply that carries tables.</summary>
+		static readonly HashSet<string> Uncommitted = new HashSet<string> { "takeover", "change_bingo_flag", "get_monster_growth", "get_monster_library",
+			"quick_monster_library", "get_test_monster", "load_mission_interruption", "save_replay", "get_assistant", "start_shake_friend", "search_friend",
+			"send_friend_message", "get_invite_url", "get_developer_payload", "summon_raid", "start_raid", "get_rescuer", "request_rescue", "push_bravo",
+			"get_ranking" };
 
 		static Transport()
 		{
@@ -106,7 +111,11 @@ namespace DalledexServer
 					}
 					call.Data = data as Dictionary<string, object> ?? new Dictionary<string, object>();
 					var reply = Routes[path](call);
-					if (call.U != null)
+					if (call.U != null && Uncommitted.Contains(path))
+					{
+						foreach (var table in call.Tables) { foreach (var row in (List<object>)table.Value) { call.U.Push(table.Key, row); } }
+					}
+					else if (call.U != null)
 					{
 						foreach (var pending in call.U.Pending)
 						{
@@ -116,7 +125,7 @@ namespace DalledexServer
 						}
 						call.U.Pending.Clear();
 						call.T("update_time", W.D("name", "server_time", "time", W.Time(now)));
-						if (!reply.ContainsKey("tables")) { reply["tables"] = call.Tables; }
+						reply["tables"] = call.Tables;
 					}
 					result = aes != null ? (object)aes.encrypt(Json.Serialize(reply)) : reply;
 				}

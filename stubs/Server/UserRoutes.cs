@@ -149,7 +149,7 @@ namespace DalledexServer
 			return W.D();
 		}
 
-		/// <summary>Newly cleared bingo conditions and lines (status 1) become seen (2); the rows go out with the next reply.</summary>
+		/// <summary>Newly cleared bingo conditions and lines (status 1) become seen (2).</summary>
 		static Dictionary<string, object> ChangeBingoFlag(Call c)
 		{
 			foreach (var card in c.St.Rows("bingo"))
@@ -157,7 +157,7 @@ namespace DalledexServer
 				if (!c.U.Bingo.TryGetValue(W.S(card["id"]), out var rec) || !rec.Condition.Concat(rec.Reward).Contains(1)) { continue; }
 				for (int i = 0; i < 9; i++) { if (rec.Condition[i] == 1) { rec.Condition[i] = 2; } }
 				for (int i = 0; i < 7; i++) { if (rec.Reward[i] == 1) { rec.Reward[i] = 2; } }
-				c.U.Push("bingo", Rows.Bingo(c.St, c.U, card));
+				c.T("bingo", Rows.Bingo(c.St, c.U, card));
 			}
 			return W.D();
 		}
