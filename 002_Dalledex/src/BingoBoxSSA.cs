@@ -1,5 +1,4 @@
 using UnityEngine;
-using Entity;
 using Dalledex.BingoGet;
 
 /// <summary>

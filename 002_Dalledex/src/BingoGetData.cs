@@ -385,9 +385,9 @@ public class BingoGetData : SceneDalledexBase, GetAchieveBingoListener.IEventLis
 			{
 				State.Phase = 0;
 			}
-			else if(_sceneBase.GetDialogEnd() == true && (int)_sceneBase.GetMainBaseErrorDealing() >= (int)SceneDalledexBase.ErrorDealings.Game)
+			else if(_sceneBase.GetDialogEnd() == true && (int)_sceneBase.GetMainBaseErrorDealing() >= (int)SceneDalledexBase.ErrorDealings.Reboot)
 			{
-				// Any dealing at or above Game goes back to phase 1, where the state waits for the
+				// Any dealing at or above Reboot goes back to phase 1, where the state waits for the
 				// server response callback.
 				State.Phase = 1;
 			}

@@ -1,4 +1,3 @@
-using Dalledex.Database;
 using Dalledex.Model;
 using Dalledex.Network;
 using Dalledex.Network.DB;
@@ -438,7 +437,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 			{
 				State.Phase = 0;
 			}
-			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Success)	//アニメ再生
+			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//アニメ再生
 			{
 				State.Phase = 1;
 			}
@@ -529,7 +528,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 			{
 				State.Phase = 0;
 			}
-			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Success)	//アニメ再生
+			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//アニメ再生
 			{
 				State.Phase = 1;
 			}

@@ -25,6 +25,11 @@ public class Director : SingletonBase<Director>
 		Max,
 	}
 
+	public enum EventCategory
+	{
+		UI = 1,
+	}
+
 	private RebootReasons _rebootReason = RebootReasons.None;
 	
 	private int _requestedEvent = 0;

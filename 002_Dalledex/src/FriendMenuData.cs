@@ -538,14 +538,14 @@ public class FriendMenuData
 		
 		case 4:
 			// Phases 3 and 4 are reached only if something else sets the phase. Retry and Warning
-			// restart the request, while App-level and higher errors park the state in phase 1.
+			// restart the request, while Reboot-level and higher errors park the state in phase 1.
 			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry)
 			{
 				_sceneBase.SetLoadActive();
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -618,7 +618,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -712,7 +712,7 @@ public class FriendMenuData
 			{
 				State.Phase = 0;
 			}
-			else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -821,7 +821,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -904,7 +904,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -981,7 +981,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1074,7 +1074,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1151,7 +1151,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1236,7 +1236,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1323,7 +1323,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1448,7 +1448,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1547,7 +1547,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}

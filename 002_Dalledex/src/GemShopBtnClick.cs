@@ -30,7 +30,7 @@ public class GemShopBtnClick : MonoBehaviour
 		if( Director.GameData.IsTutorial == true ) return;
 		if( _btnOn ) return;
 		if( ! _enabled ) return;
-		if( ! Director.RequestEvent( Director.EventCategory.UI ) ) return;
+		if( ! Director.RequestEvent( (int)Director.EventCategory.UI ) ) return;
 
 		var btn_tween = SetBtnClickAnime();
 		btn_tween.ResetToBeginning();
@@ -75,14 +75,14 @@ public class GemShopBtnClick : MonoBehaviour
 
 	TweenScale SetBtnClickAnime()
 	{
-		// Loads the shop data if it is missing. shopData is still null if the GemStoreKitEvent
+		// Loads the shop data if it is missing. shopData is still null if the GemGoogleIABEvent
 		// instance does not exist.
-		GemShopLoad shopData = GemStoreKitEvent.ShopData;
+		GemShopLoad shopData = GemGoogleIABEvent.ShopData;
 		if( shopData == null
-		 && SingletonBase< GemStoreKitEvent>.Instance != null )
+		 && SingletonBase< GemGoogleIABEvent>.Instance != null )
 		{
-			SingletonBase<GemStoreKitEvent>.Instance.SetShopData();
-			shopData = GemStoreKitEvent.ShopData;
+			SingletonBase<GemGoogleIABEvent>.Instance.SetShopData();
+			shopData = GemGoogleIABEvent.ShopData;
 		}
 		shopData.SetMask( true );
 		TweenScale tween = this.GetComponent<TapReaction>().ReleaseTween;

@@ -205,7 +205,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 	/// </summary>
 	public bool GetDialogEnd() {
 		if(this._dialog == null) return true;
-		if (this._dialog.Result != ResultCommon.WAITING) return true;
+		if (this._dialog.Result != DialogCommon.Results.None) return true;
 		return false;
 	}
 
@@ -310,7 +310,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 					LoadingActivate(0.0f, true);
 					_restoreStep = 0;
 					return result;
-				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.BeginRetryFailed) {
+				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.Reboot) {
 					_maskLayer.SetActive(true);
 					_restoreStep = 1;
 					return result;
@@ -463,7 +463,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 					LoadingActivate(0.0f, true);
 					State.Phase = 0;
 					return result;
-				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.BeginRetryFailed) {
+				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.Reboot) {
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
 					return result;
@@ -543,7 +543,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 					LoadingActivate(0.0f, true);
 					State.Phase = 0;
 					return result;
-				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.BeginRetryFailed) {
+				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.Reboot) {
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
 					return result;
@@ -605,7 +605,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 					LoadingActivate(0.0f, true);
 					State.Phase = 0;
 					return result;
-				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.BeginRetryFailed) {
+				} else if (GetErrorDealing(this._lastServerError) >= ErrorDealings.Reboot) {
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
 					return result;

@@ -91,7 +91,7 @@ public class ItemBox : SceneDalledexBase, DB.IGetItemListListener
                     }
                     else
                     {
-                        // Phase 10 waits for the error dialog: Retry restarts at phase 0, ExitGame
+                        // Phase 10 waits for the error dialog: Retry restarts at phase 0, Reboot
                         // or higher moves on, and Warning closes the item box.
                         this._stateStack.Phase = 10;
                         State.Push(StateConnectionError);
@@ -115,7 +115,7 @@ public class ItemBox : SceneDalledexBase, DB.IGetItemListListener
                 {
                     State.Phase = 0;
                 }
-				else if (GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.ExitGame)
+				else if (GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
                 {
                     this._stateStack.Phase++;
 				}
@@ -243,7 +243,7 @@ public class ItemBox : SceneDalledexBase, DB.IGetItemListListener
         {
             return true;
         }
-        else if (this._dialog.Result != DialogManager.Result.NON_SELECT)
+        else if (this._dialog.Result != DialogCommon.Results.None)
         {
             return true;
         }

@@ -26,11 +26,11 @@ public class LineSSA : MonoBehaviour {
 	[SerializeField]
 	private string _seName;
 
-	private Dalledex.BingoGet.BingoGetData _bingoGetData;
+	private BingoGetData _bingoGetData;
 
 	void Awake() {
 		_bingoController = GameObject.Find("BingoPlate").GetComponent<Dalledex.BingoGet.BingoGetAnimController>();
-		_bingoGetData = GameObject.Find("BingoGetData").GetComponent<Dalledex.BingoGet.BingoGetData>();
+		_bingoGetData = GameObject.Find("BingoGetData").GetComponent<BingoGetData>();
 	}
 
 	private void Update() {

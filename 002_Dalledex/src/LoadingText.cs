@@ -2,7 +2,6 @@ using UnityEngine;
 using Dalledex;
 using Dalledex.Model;
 using Dalledex.Network;
-using XFW;
 
 public class LoadingText : MonoBehaviour
 {

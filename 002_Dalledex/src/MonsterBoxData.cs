@@ -982,7 +982,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1071,7 +1071,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1165,7 +1165,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1260,7 +1260,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1354,7 +1354,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1448,7 +1448,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1544,7 +1544,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1644,7 +1644,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1750,7 +1750,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1843,7 +1843,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1930,7 +1930,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.GoTitle)	//返ってエラーはタイトル画面に戻す必要の場合
+				else if(_sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//返ってエラーはタイトル画面に戻す必要の場合
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;

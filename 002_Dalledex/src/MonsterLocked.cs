@@ -1,7 +1,5 @@
 using UnityEngine;
 using MiniJSON;
-using HttpClient;
-using UniqueComponent;
 using Dalledex;
 using Dalledex.Menu;
 

@@ -72,7 +72,7 @@ public class OptionMenuData : SceneBase
 		_noffer = true;
 		_aoffer = true;
 		_event = true;
-		Dalledex.Menu.GameHelper.Log("Pref保存");		
+		GameHelper.Log("Pref保存");		
 	}
 	
 	protected override void Start ()

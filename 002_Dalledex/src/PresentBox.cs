@@ -7,7 +7,7 @@ using Dalledex.Network.DB;
 using Dalledex.Network;
 using Dalledex.Model;
 
-public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveGiftListener.IEventListener, IGetGiftListListener
+public class PresentBox : SceneDalledexBase , Dalledex.Network.ReceiveGiftListener.IEventListener, IGetGiftListListener
 {
 	public PresentSort m_presentSort ;
 
@@ -149,7 +149,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Retry) {
 				State.Phase = 0 ;
 			}
-			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Return) {
+			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Reboot) {
 				State.Phase++ ;
 			}else if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Warning) {
 				m_presentEnd = true;
@@ -333,7 +333,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Retry) {
 				State.Phase = 0 ;
 			}
-			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Return) {
+			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Reboot) {
 				State.Phase++ ;
 			}else if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Warning) {
 				// On Warning the claim list is not cleared, so the same IDs are still queued for
@@ -440,7 +440,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			return true ;
 		}
 		
-		if( _dialog.Result != Dialog.RESULT.NONE )
+		if( _dialog.Result != DialogCommon.Results.None )
 		{
 			return true ;
 		}

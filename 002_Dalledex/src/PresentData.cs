@@ -1,5 +1,4 @@
 using Dalledex.Model;
-using Dalledex.Control;
 using UnityEngine;
 
 public class PresentData : MonoBehaviour

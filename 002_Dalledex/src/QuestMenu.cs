@@ -218,14 +218,14 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			case 2:
 				_stateStack.Pull();
 				break;
-			// Retry and Warning both restart the request from retryPhase; TitleBack and higher
+			// Retry and Warning both restart the request from retryPhase; Reboot and higher
 			// only step past 10, leaving the way out to the error handling in the base class.
 			case 10: //リトライ分岐
 				if (GetDialogEnd() && GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry)
 				{
 					State.Phase = retryPhase;
 				}
-				else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.TitleBack)
+				else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 				{
 					State.Phase++;
 				}
@@ -324,7 +324,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 				{
 					State.Phase = retryPhase;
 				}
-				else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.TitleBack)
+				else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 				{
 					State.Phase++;
 				}
@@ -439,7 +439,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 		if (State.Begin)
 		{
 			// Players below level 5 get no event area button.
-			if (UniqueComponent<GameDatabase>.Instance.My.Level < 5L)
+			if (UniqueComponent<gv>.Instance.My.Level < 5L)
 			{
 				m_eventBt.SetActive(false);
 			}
@@ -1155,7 +1155,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			{
 				State.Phase = retryPhase;
 			}
-			else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.TitleBack)
+			else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase += 1;
 			}
@@ -1228,7 +1228,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			{
 				State.Phase = retryPhase;
 			}
-			else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.TitleBack)
+			else if (GetDialogEnd() && GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase += 1;
 			}
@@ -1923,7 +1923,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 		// overwritten in order by the server's results.
 		m_rankdata = new QuestRankData.UseData[3];
 		m_rankdata[0].rankNo = 1;
-		m_rankdata[0].name = UniqueComponent<GameDatabase>.Instance.My.Name;
+		m_rankdata[0].name = UniqueComponent<gv>.Instance.My.Name;
 		m_rankdata[0].point = 0;
 
 		m_rankdata[1].rankNo = 2;
@@ -2121,7 +2121,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 		// No dialog counts as finished so the retry branches do not wait forever.
 		if (_dialog == null) { return true; }
 
-		if (_dialog.Result != DialogBase.Results.INVALID )
+		if (_dialog.Result != DialogCommon.Results.None )
 		{
 			return true;
 		}
@@ -2140,8 +2140,8 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 		{
 			return isTutorial;
 		}
-		if (!UniqueComponent<GameDatabase>.Instance.My.TutorialFlag[120L] &&
-			UniqueComponent<GameDatabase>.Instance.My.Level >= UniqueComponent<GameDatabase>.Instance.Config.OpenLevelEventArea)
+		if (!UniqueComponent<gv>.Instance.My.TutorialFlag[120L] &&
+			UniqueComponent<gv>.Instance.My.Level >= UniqueComponent<gv>.Instance.Config.OpenLevelEventArea)
 		{
 			isTutorial = true;
 		}

@@ -8,8 +8,6 @@ using Dalledex.Model;
 using Dalledex.Network;
 using Dalledex.Network.DB;
 using Dalledex.Raid;
-using Database;
-using gv=GlobalVariables;
 /// <summary>
 /// Screen-side data and server plumbing for the raid menu. Each server call follows one pattern: a
 /// public starter shows the input mask, clears a "loaded" flag and pushes a state. Phase 0 of that
@@ -334,11 +332,11 @@ public class RaidMenuData:SceneDalledexBase,
 
 		case 11:
 			// The error dealing is compared in this order. Retry and Warning restart the request.
-			// Anything at or above Disconnect parks the state in phase 1, where nothing more
+			// Anything at or above Reboot parks the state in phase 1, where nothing more
 			// happens.
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -430,7 +428,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -528,7 +526,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -632,7 +630,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -792,7 +790,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -883,7 +881,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -978,7 +976,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -1045,7 +1043,7 @@ public class RaidMenuData:SceneDalledexBase,
 			case 11:
 				if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 					State.Phase = 0;
-				} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+				} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 					State.Phase = 1;
 				} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 					State.Phase = 0;
@@ -1126,7 +1124,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -1205,7 +1203,7 @@ public class RaidMenuData:SceneDalledexBase,
 			case 11:
 				if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 					State.Phase = 0;
-				} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+				} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 					State.Phase = 1;
 				} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 					State.Phase = 0;
@@ -1284,7 +1282,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;
@@ -1377,7 +1375,7 @@ public class RaidMenuData:SceneDalledexBase,
 		case 11:
 			if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Retry) {
 				State.Phase = 0;
-			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Disconnect) {
+			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () >= ErrorDealings.Reboot) {
 				State.Phase = 1;
 			} else if (_sceneBase.GetDialogEnd () && _sceneBase.GetMainBaseErrorDealing () == ErrorDealings.Warning ) {
 				State.Phase = 0;

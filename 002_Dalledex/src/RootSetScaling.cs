@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalledex;
-using Dalledex.Net;
 using Dalledex.Model;
 
 /// <summary>

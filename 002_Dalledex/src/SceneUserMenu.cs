@@ -306,14 +306,14 @@ public class SceneUserMenu : SceneDalledexBase, ChangeCommentListener.IEventList
             {
                 if( GetDialogEnd() )
                 {
-                    // Retry resends. CancelAndReload or higher moves to phase 11, which has no
+                    // Retry resends. Reboot or higher moves to phase 11, which has no
                     // case, so this state stays on the stack. Warning pops back to the page.
                     if( GetMainBaseErrorDealing() == ErrorDealings.Retry )
                     {
                         // やり直し
                         State.Phase = 0;
                     }
-                    else if( GetMainBaseErrorDealing() >= ErrorDealings.CancelAndReload )
+                    else if( GetMainBaseErrorDealing() >= ErrorDealings.Reboot )
                     {
                         // リダウンロード
                         State.Phase ++;
@@ -387,7 +387,7 @@ public class SceneUserMenu : SceneDalledexBase, ChangeCommentListener.IEventList
                         // やり直し
                         State.Phase = 0;
                     }
-                    else if( GetMainBaseErrorDealing() >= ErrorDealings.CancelAndReload )
+                    else if( GetMainBaseErrorDealing() >= ErrorDealings.Reboot )
                     {
                         // リダウンロード
                         State.Phase ++;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Database;
 
 public class ServerSelect : MonoBehaviour
 	, Dalledex.Network.LaunchListener.IEventListener

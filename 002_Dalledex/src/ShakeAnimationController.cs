@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalledex.Database.DalledexDataBase;
 
 /// <summary>
 /// Plays a start clip, then after _startDelayTime switches to the loop clip; an end clip just runs

@@ -1,7 +1,6 @@
 using MiniJSON;
 using P31RestKit;
 using Dalledex;
-using Dalledex.Battle.Arena;
 using Dalledex.Model;
 using Dalledex.Network.DB;
 using Dalledex.Network;
@@ -454,7 +453,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 		State.Push(StateServerFriendConnector);
 	}
 	/// <summary>
-	/// Phases: 0 starts the coroutine, 1 waits for it (or sits forever once a ReturnTitle-level
+	/// Phases: 0 starts the coroutine, 1 waits for it (or sits forever once a Reboot-level
 	/// dealing is chosen), 3 pops the state, 2 waits for the error dialog to open, 4 waits for it
 	/// to close and branches on the chosen dealing.
 	/// </summary>
@@ -501,7 +500,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				} 
-				else if(_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.ReturnTitle)
+				else if(_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
                 {
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -589,7 +588,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.ReturnTitle)
+				else if(_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -678,7 +677,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;
 				}
-				else if(_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.ReturnTitle)
+				else if(_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
 				{
 					_maskLayer.SetActive(true);
 					State.Phase = 1;
@@ -1040,7 +1039,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 	public void onGetStageProgressList(List<StageProgress> result)
 	{
 
-		Dalledex.GameData.StartMissionInfo missionInfo = Director.GameData.MissionInfo;
+		GameData.StartMissionInfo missionInfo = Director.GameData.MissionInfo;
 		SelectStageProg = null;
 		if (result.Count > 0)
 		{

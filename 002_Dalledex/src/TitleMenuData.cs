@@ -194,7 +194,7 @@ public class TitleMenuData : SceneDalledexBase, CreateCharacterListener.IEventLi
 			{
 				//リクエストを再送する
 				State.Phase = 0; 
-			}else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.SpecialRetry)
+			}else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				//元の画面に戻る
 				State.Phase = 1; 

@@ -306,7 +306,7 @@ public class TransferMenuData : SceneDalledexBase, TakeoverListener.IEventListen
         {
             if(_sceneBase.GetDialogEnd())
             {
-                // The errors are checked in order: Retry resends, CancelAndReload or higher parks
+                // The errors are checked in order: Retry resends, Reboot or higher parks
                 // the state in phase 1, and Warning resends.
                 if( _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry )
                 {
@@ -314,7 +314,7 @@ public class TransferMenuData : SceneDalledexBase, TakeoverListener.IEventListen
                     _sceneBase.SetLoadActive();
                     State.Phase = 0;
                 }
-                else if( _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.CancelAndReload )
+                else if( _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot )
                 {
                     // リダウンロード
                     State.Phase = 1;

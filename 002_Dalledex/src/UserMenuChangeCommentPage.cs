@@ -1,6 +1,5 @@
 using Dalledex;
 using UnityEngine;
-using Dalledex.GameSound;
 
 /// <summary>
 /// コメント変更ページ制御クラス

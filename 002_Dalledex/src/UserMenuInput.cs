@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Text;
 using Dalledex;
-using Dalledex.GameSound;
 
 /// <summary>
 /// ユーザーページインプット処理

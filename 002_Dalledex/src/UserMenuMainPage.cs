@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalledex;
-using Dalledex.GameSound;
 
 /// <summary>
 /// ユーザーページのメインページ

@@ -22,7 +22,7 @@ public class WarningBtnWayGemBuy : MonoBehaviour
 	public void OnYesClick()
 	{
 		// The flag is set before the dialog's own object is destroyed.
-		GemStoreKitEvent.ShopData.GemBuyNow = true;
+		GemGoogleIABEvent.ShopData.GemBuyNow = true;
 		if( this._objClone!=null )
 		{
 			DestroyImmediate( this._objClone, true );

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dalledex.Network;
 using Dalledex.Model;
-using Dalledex.Web;
 using Dalledex.Webview;
 using Dalledex.Network.DB;
 using System;
@@ -372,11 +371,11 @@ namespace Dalledex
                     {
                         if (_sceneBase.GetMainBaseErrorDealing() == ErrorDealings.Retry)
                         {
-                            // Retry and Warning both resend from phase 0. Stop or anything above
+                            // Retry and Warning both resend from phase 0. Reboot or anything above
                             // it parks in phase 1 with no request in flight.
                             State.Phase = 0; // リトライ
                         }
-                        else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Stop)
+                        else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
                         {
                             State.Phase = 1; // 処理中に戻る
                         }
@@ -529,7 +528,7 @@ namespace Dalledex
                         {
                             State.Phase = 0; // リトライ
                         }
-                        else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Stop)
+                        else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
                         {
                             State.Phase = 1; // 処理中に戻る
                         }
@@ -687,7 +686,7 @@ namespace Dalledex
                         {
 									State.Phase = 0; // リトライ
 								}
-								else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Stop)
+								else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
 								{
 									State.Phase = 1; // 処理中に戻る
 								}
@@ -820,7 +819,7 @@ namespace Dalledex
                         {
 									State.Phase = 0; // リトライ
 								}
-								else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Stop)
+								else if (_sceneBase.GetMainBaseErrorDealing() >= ErrorDealings.Reboot)
 								{
 									State.Phase = 1; // 処理中に戻る
 								}

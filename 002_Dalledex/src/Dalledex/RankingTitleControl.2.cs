@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDatabase;
 
 namespace Dalledex
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Parameter;
 using Dalledex;
 using Dalledex.Engine;
-using Dalledex.Animation;
 using Dalledex.Network;
 
 namespace Dalledex
@@ -590,7 +588,7 @@ namespace Dalledex
 					return true;
 				}
 
-				if (_dialog.Result == DialogResult.NONE)
+				if (_dialog.Result == DialogCommon.Results.None)
 				{
 					return false;
 				}
@@ -608,7 +606,7 @@ namespace Dalledex
 					return true;
 				}
 				
-				if (_dialog.Result == DialogResult.NONE)
+				if (_dialog.Result == DialogCommon.Results.None)
 				{
 					return true;
 				}
@@ -888,7 +886,7 @@ namespace Dalledex
 						
 						// Once the intro tutorial message is answered, the mask is lifted and the
 						// tutorial arrow is shown.
-						if (_monsterData.TutorialFlag && _monsterData.ArrowTuObj != null && _naviDialog.Result != DialogResult.NONE)
+						if (_monsterData.TutorialFlag && _monsterData.ArrowTuObj != null && _naviDialog.Result != NaviDialog.Results.None)
 						{
 							_monsterData.SetMaskDisp(false);
 							if (_monsterData.ArrowTuObj != null)
@@ -2674,7 +2672,7 @@ namespace Dalledex
 						ObjInCheck();
 						// The tutorial arrow is shown once the tutorial message has been answered,
 						// and only if it is not already active.
-						if (_monsterData.TutorialFlag && _monsterData.ArrowTuObj != null && !_monsterData.ArrowTuObj.activeSelf && _naviDialog.Result != DialogResult.NONE)
+						if (_monsterData.TutorialFlag && _monsterData.ArrowTuObj != null && !_monsterData.ArrowTuObj.activeSelf && _naviDialog.Result != NaviDialog.Results.None)
 						{
 							_monsterData.ArrowTuObj.SetActive(true);
 						}

@@ -110,7 +110,7 @@ namespace Dalledex.Movie
         {
             // With no dialog this returns true, so callers never wait on one.
             if (_dialog == null) return true;	// ダイアログがなければ強制終了
-            if (_dialog.Result != DialogBase.DialogResult.NONE) return true;
+            if (_dialog.Result != DialogCommon.Results.None) return true;
             return false;
         }
 

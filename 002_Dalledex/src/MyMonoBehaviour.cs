@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's own MonoBehaviour base of the developer screens (UI_RequestTest).
+/// </summary>
+public class MyMonoBehaviour : MonoBehaviour
+{
+}
