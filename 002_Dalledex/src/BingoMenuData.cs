@@ -394,7 +394,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 				CoroutineServerGetBingoList_((r)=>
 				{
 					
-					if (r == Dalledex.Network.ErrorCode.OK)
+					if (r == Dalledex.Network.ErrorCode.Error_None)
 					{
 						_maskLayer.SetActive(false);
 						_serverLoaded = true;
@@ -484,7 +484,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 				CoroutineServerGetBingoDetailList_((r)=>
 				{
 					
-					if (r == Dalledex.Network.ErrorCode.OK)
+					if (r == Dalledex.Network.ErrorCode.Error_None)
 					{
 						_maskLayer.SetActive(false);
 
@@ -567,7 +567,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 		// 完了まで待つ
 		yield return StartCoroutine(CoroutineTimeOut(() => {return _isBingoLoad == false || IsServerError() == true; }));
 
-		// The callback receives _lastServerError, and only ErrorCode.OK is treated as success.
+		// The callback receives _lastServerError, and only ErrorCode.Error_None is treated as success.
 		callback(_lastServerError);
 		
 	}

@@ -490,7 +490,7 @@ public class FriendMenuData
 			// The coroutine callback moves the phase from 1 to either 2 or 9. Phase 1 only waits
 			// for it.
 			StartCoroutine(CoroutineServerFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 
@@ -589,7 +589,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 				}
@@ -657,7 +657,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerAcceptFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 
@@ -780,7 +780,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("リクエストフレンド再読み込み");
@@ -859,7 +859,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendList_((r) => {
-				if(r== Dalledex.Network.ErrorCode.Success)
+				if(r== Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("フレンドリスト再読み込み処理終了");
@@ -943,7 +943,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine (CoroutineServerDeniedFriendRequestList_ ((r) => {
-				if(r ==Dalledex.Network.ErrorCode.Success)
+				if(r ==Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase =2;
 					GameHelper.Log("リクエスト拒否処理終了");
@@ -1036,7 +1036,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("リクエストリスト再読み込み処理終了-拒否");
@@ -1114,7 +1114,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerRemoveFriendList_((r) => {
-				if(r ==Dalledex.Network.ErrorCode.Success)
+				if(r ==Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("フレンド解除処理終了");
@@ -1202,7 +1202,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 
@@ -1274,7 +1274,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerSearchRequestFriend_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 				}
@@ -1388,7 +1388,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerSearchFriend_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase =2;
 					// FindFriendCheck reads index 0, so it runs only when a result is present.
@@ -1499,7 +1499,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine (CoroutineServerALLRemoveFriendList_ ((r) => {
-				if(r ==Dalledex.Network.ErrorCode.Success)
+				if(r ==Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 

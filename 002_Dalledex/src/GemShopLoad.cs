@@ -286,7 +286,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 
 			// 通信を行う。帰ってきたらコールバックで指定した関数を実行。
 			StartCoroutine(CoroutineServerGetShopListup(delegate(ErrorCode r) {
-				if(r == ErrorCode.OK) {
+				if(r == ErrorCode.Error_None) {
 					SetMask(false);
 					LoadingDeactivate();
 					_restoreStep = 3;
@@ -440,7 +440,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 			
 			// 通信を行う。帰ってきたらコールバックで指定した関数を実行。
 			StartCoroutine(CoroutineServerGetShopListup(delegate(ErrorCode r) {
-				if(r == ErrorCode.OK) {
+				if(r == ErrorCode.Error_None) {
 					LoadingDeactivate();
 					State.Phase = 3;
 				}
@@ -512,7 +512,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 			
 			// 通信を行う。帰ってきたらコールバックで指定した関数を実行。
 			StartCoroutine(CoroutineServerBuyGem(delegate(ErrorCode r) {
-				if(r == ErrorCode.OK) {
+				if(r == ErrorCode.Error_None) {
 					// The store SKU title and price are looked up only to report the payment. If
 					// no SKU matches, nothing is reported.
 					foreach(GoogleSkuInfo data in GemGoogleIABEvent.SkuInfo) {
@@ -583,7 +583,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 			
 			// 通信を行う。帰ってきたらコールバックで指定した関数を実行。
 			StartCoroutine(CoroutineServerGetDeveloperPayload(delegate(ErrorCode r) {
-				if(r == ErrorCode.OK) {
+				if(r == ErrorCode.Error_None) {
 					LoadingDeactivate();
 					GemGoogleIABEvent.ShopData.ShopCommonObj.SendMessage("GemBuyClick");
 
@@ -634,7 +634,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 		RequestHelper.getShopLineupList(this, gv.ShopType.BuyGem);
 		// Waits until a response callback sets _shopLoaded, or until the timeout.
 		yield return StartCoroutine(CoroutineTimeOut(delegate() { return !this._shopLoaded; }));
-		if (this._serverError == ErrorCode.OK) {
+		if (this._serverError == ErrorCode.Error_None) {
 			this._serverLoaded = true;
 		}
 		callback(this._serverError);
@@ -651,7 +651,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 				GameHelper.Log("Get shop lineup request...");
 				RequestHelper.getShopLineupList(this, gv.ShopType.BuyGem);
 				yield return StartCoroutine(CoroutineTimeOut(delegate() { return !this._shopLoaded; }));
-				if (this._serverError == ErrorCode.OK) {
+				if (this._serverError == ErrorCode.Error_None) {
 					_loadStep = 1;
 				}
 			} else {
@@ -686,7 +686,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 					yield return null;
 				} while(_shopLoaded == false);
 
-				if (this._serverError == ErrorCode.OK) {
+				if (this._serverError == ErrorCode.Error_None) {
 					// The receipt fields are cleared only on success, so a retry sends the same
 					// purchase data again.
 					Receipt = string.Empty;
@@ -696,7 +696,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 			}
 		}
 
-		if (this._serverError == ErrorCode.OK) {
+		if (this._serverError == ErrorCode.Error_None) {
 			// Clearing this releases restore steps 7 and 9 to go to the next purchase.
 			ShopSaveTransaction = false;
 			this._serverLoaded = true;
@@ -710,7 +710,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 		GameHelper.Log("Get shop lineup request...");
 		RequestHelper.getDeveloperPayload(this, GemGoogleIABEvent.ShopData.ShopBuyData.ProductId);
 		yield return StartCoroutine(CoroutineTimeOut(delegate() { return !this._shopLoaded; }));
-		if (this._serverError == ErrorCode.OK) {
+		if (this._serverError == ErrorCode.Error_None) {
 			// The lineup is cleared so the next buy fetches it again.
 			this._shopLineupList.Clear();
 			this._serverLoaded = true;

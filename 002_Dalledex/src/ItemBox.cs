@@ -85,7 +85,7 @@ public class ItemBox : SceneDalledexBase, DB.IGetItemListListener
                 m_nowState = StateType.GET_LIST;
 				base.StartCoroutine(this.ItemLoadCoroutine((r) =>
                 {
-                    if (r == ErrorCode.E_OK)
+                    if (r == ErrorCode.Error_None)
                     {
                         this._stateStack.Phase++;
                     }

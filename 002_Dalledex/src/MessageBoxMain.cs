@@ -140,7 +140,7 @@ public class MessageBoxMain : SceneDalledexBase ,IGetMessageBoxListListener,IRes
 			StartCoroutine( MessageLoadCoroutine(
 				(r) =>
 				{
-					if( r == ErrorCode.None ) {
+					if( r == ErrorCode.Error_None ) {
 						_stateStack.Phase += 1;
 					} else {
 						_stateStack.Phase = 0;
@@ -229,7 +229,7 @@ public class MessageBoxMain : SceneDalledexBase ,IGetMessageBoxListListener,IRes
 			StartCoroutine( OpenMessageCoroutine(
 				(r) =>
 				{
-					if( r == ErrorCode.None ) {
+					if( r == ErrorCode.Error_None ) {
 						_stateStack.Phase += 1;
 					} else {
 						_stateStack.Phase = 0;

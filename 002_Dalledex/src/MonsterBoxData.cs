@@ -941,7 +941,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			StartCoroutine( CoroutineServerConnector_( (r) => {
 				//通信終了
 
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					State.Phase = 3;
@@ -1032,7 +1032,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineServerStrengthenMonster_( (r) => {
 				//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					_sceneBase.SetLoadDeactivate();
@@ -1125,7 +1125,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			StartCoroutine( CoroutineChangePartyMonster_( (r) => {
 				//通信終了
 
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					_sceneBase.SetLoadDeactivate();
@@ -1221,7 +1221,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineServerEvolveMonster_( (r) => {
 				//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					State.Phase = 3;
@@ -1315,7 +1315,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineServerSkillUpMonster_( (r) => {
 				//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					State.Phase = 3;
@@ -1408,7 +1408,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			StartCoroutine( CoroutineServerSellMonster_( (r) => {
 				//通信終了
 
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					_sceneBase.SetLoadDeactivate();
@@ -1500,7 +1500,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineServerResetNewFlag_( (r) => {
 				//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					// The mask is lifted only when no sub-screen is open (root NONE). Otherwise
 					// the screen that is opening keeps the input blocked.
@@ -1604,7 +1604,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineChangeMonsterFlag( (r) => 
 			                                           {	//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					_sceneBase.SetLoadDeactivate();
@@ -1711,7 +1711,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineGetMonsterLibrary( (r) => 
 			                                           {	//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_sceneBase.SetLoadDeactivate();
 					State.Phase = 3;
@@ -1805,7 +1805,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineGetDetailsMonsterLibrary( (r) => {
 				//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_sceneBase.SetLoadDeactivate();
 					State.Phase = 3;
@@ -1891,7 +1891,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			_maskLayer.SetActive(true);
 			StartCoroutine( CoroutineServerGetMonsterGrowthPw( (r) => 
 			                                                  {	//通信終了
-				if(r == ErrorCode.None)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					_sceneBase.SetLoadDeactivate();
@@ -1992,19 +1992,19 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					}
 				}
 
-				if(_serverError == ErrorCode.None)
+				if(_serverError == ErrorCode.Error_None)
 				{
 					_loadStep = 1;
 				}
 			}
-			else if(_serverError == ErrorCode.None)
+			else if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 1;
 			}
 		}
 
 		//ユーザー情報取得
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 1;
 		}
@@ -2022,7 +2022,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				update = true;
 			}
@@ -2069,16 +2069,16 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				}));
 				// Stops at the first failed party. _loadStep stays at 1, so a retry reloads
 				// monsters and all parties again.
-				if(_serverError != ErrorCode.None)
+				if(_serverError != ErrorCode.Error_None)
 				{
 					break;
 				}
 			}
 			
-			if(_serverError == ErrorCode.None && update)
+			if(_serverError == ErrorCode.Error_None && update)
 				_loadStep = 2;
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 2;
 		}
@@ -2097,12 +2097,12 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_evolveItemLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 3;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 3;
 		}
@@ -2124,12 +2124,12 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 4;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 4;
 		}
@@ -2144,18 +2144,18 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 5;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 5;
 		}
 		
 		// _serverLoaded becomes true only when the last attempted step succeeded.
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
 		}
@@ -2188,12 +2188,12 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return null;
 			} while(!_monsterLoaded);
 			
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 1;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 1;
 		}
@@ -2216,7 +2216,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				update = true;
 			}
@@ -2237,7 +2237,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return StartCoroutine(CoroutineTimeOut(() => {
 					return (_teamCount <= 0);
 				}));
-				if(_serverError != ErrorCode.None)
+				if(_serverError != ErrorCode.Error_None)
 				{
 					break;
 				}
@@ -2245,7 +2245,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 
 			// ClearUserData replaced every Monster object. SelectMonster is re-bound by the Id
 			// saved in the strengthen callback so it points at the fresh copy.
-			if(_serverError == ErrorCode.None){
+			if(_serverError == ErrorCode.Error_None){
 				foreach(var mon in Director.GameData.Monsters){
 					if(_selectMonsterId == mon.Id){
 						SelectMonster = mon;
@@ -2334,7 +2334,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_partyLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				// After success the snapshot is updated with the current monster objects. A later
 				// change that re-sends the same team is then seen as unchanged.
@@ -2364,7 +2364,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		}
 
 		// Loaded only when every party was checked or sent; an early break leaves _loadStep short.
-		if(_serverError == ErrorCode.None && _loadStep == (int)gv.PartyNum.NUM)
+		if(_serverError == ErrorCode.Error_None && _loadStep == (int)gv.PartyNum.NUM)
 		{
 			_serverLoaded = true;
 		}
@@ -2391,12 +2391,12 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return null;
 			} while(!_monsterLoaded);
 			
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 1;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 1;
 		}
@@ -2416,7 +2416,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				update = true;
 			}
@@ -2437,16 +2437,16 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return StartCoroutine(CoroutineTimeOut(() => {
 					return (_teamCount <= 0);
 				}));
-				if(_serverError != ErrorCode.None)
+				if(_serverError != ErrorCode.Error_None)
 				{
 					break;
 				}
 			}
 			
-			if(_serverError == ErrorCode.None && update)
+			if(_serverError == ErrorCode.Error_None && update)
 				_loadStep = 2;
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 2;
 		}
@@ -2464,12 +2464,12 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_evolveItemLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 3;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 3;
 		}
@@ -2504,19 +2504,19 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 						return (!_monsterLoaded);
 					}));
 
-					if(_serverError == ErrorCode.None)
+					if(_serverError == ErrorCode.Error_None)
 					{
 						_loadStep = 4;
 					}
 				}
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 4;
 		}
 
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
 		}
@@ -2544,7 +2544,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return null;
 			} while(!_monsterLoaded);
 
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 1;
 			}
@@ -2574,17 +2574,17 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return StartCoroutine(CoroutineTimeOut(() => {
 					return (!_monsterLoaded);
 				}));
-				if(_serverError == ErrorCode.None)
+				if(_serverError == ErrorCode.Error_None)
 				{
 					_loadStep = 2;
 				}
 			}
-			else if(_serverError == ErrorCode.None)
+			else if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 2;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 2;
 		}
@@ -2604,7 +2604,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				update = true;
 			}
@@ -2625,17 +2625,17 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return StartCoroutine(CoroutineTimeOut(() => {
 					return (_teamCount <= 0);
 				}));
-				if(_serverError != ErrorCode.None)
+				if(_serverError != ErrorCode.Error_None)
 				{
 					break;
 				}
 			}
 
-			if(_serverError == ErrorCode.None && update)
+			if(_serverError == ErrorCode.Error_None && update)
 				_loadStep = 3;
 		}
 
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
 		}
@@ -2662,12 +2662,12 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				return (!_monsterLoaded);
 			}));
 			
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 1;
 			}
 		}
-		else if(_serverError == ErrorCode.None)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 1;
 		}
@@ -2687,7 +2687,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
 			}));
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				update = true;
 			}
@@ -2708,13 +2708,13 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				yield return StartCoroutine(CoroutineTimeOut(() => {
 					return (_teamCount <= 0);
 				}));
-				if(_serverError != ErrorCode.None)
+				if(_serverError != ErrorCode.Error_None)
 				{
 					break;
 				}
 			}
 
-			if(_serverError == ErrorCode.None && update)
+			if(_serverError == ErrorCode.Error_None && update)
 			{
 				//Monster Back Color Default
 				MonsterBoxCommon common = GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxCommon>();
@@ -2738,7 +2738,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			}
 		}
 
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
 		}
@@ -2776,7 +2776,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				return (!_monsterLoaded);
 			}));
 
-			if(_serverError == ErrorCode.None)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				SortMonsters();
 			}
@@ -2820,7 +2820,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 			return (!_monsterLoaded);
 		}));
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_monsterLoaded = false;
 
@@ -2896,13 +2896,13 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			yield return StartCoroutine(CoroutineTimeOut(() => {
 				return (!_monsterLoaded);
 			}));
-			if(_serverError != ErrorCode.None)
+			if(_serverError != ErrorCode.Error_None)
 			{
 				break;
 			}
 		}
 
-		if(num != 0 && _serverError == ErrorCode.None)
+		if(num != 0 && _serverError == ErrorCode.Error_None)
 		{
 			_monsterLoaded = false;
 			ClearServerError(false);
@@ -2912,7 +2912,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			}));
 		}
 
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			// The total is taken from what actually arrived, not from the server count.
 			IllustratedMaxCount = _illustratedServerMonsters.Count;
@@ -2965,7 +2965,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		yield return StartCoroutine(CoroutineTimeOut(() => {
 			return (!_monsterLoaded);
 		}));
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			DetailsMonster = IllustratedDetailsMonster;
 			_serverLoaded = true;
@@ -3004,7 +3004,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					return (!_monsterLoaded);
 				}));
 				
-				if(_serverError == ErrorCode.None)
+				if(_serverError == ErrorCode.Error_None)
 				{
 					_loadStep = 1;
 					SortMonsters();
@@ -3035,7 +3035,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			}));
 		}
 
-		if(_serverError == ErrorCode.None)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
 		}

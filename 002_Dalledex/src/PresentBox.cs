@@ -103,7 +103,7 @@ public class PresentBox : SceneDalledexBase , Dalledex.Network.ReceiveGiftListen
 			// The callback sets Phase to 2 on success or 10 on error; the increment below moves to
 			// phase 1 first, which idles until the coroutine finishes.
 			StartCoroutine(PresentLoadCoroutine((r) => {
-				if (r == ErrorCode.NONE) {
+				if (r == ErrorCode.Error_None) {
 					_stateStack.Phase++ ;
 				} else {
 					_stateStack.Phase = 10;
@@ -310,7 +310,7 @@ public class PresentBox : SceneDalledexBase , Dalledex.Network.ReceiveGiftListen
 			m_nowState = StateType.RECIEVE_ONE_PRESENT;
 			LoadingActivate(0.0f);
 			StartCoroutine((OnePresentGetCoroutine((r) => {
-				if (r == ErrorCode.NONE) {
+				if (r == ErrorCode.Error_None) {
 					_stateStack.Phase++ ;
 				} else {
 					_stateStack.Phase = 10;

@@ -202,7 +202,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 				// the callback then moves it to 2 on success, or to 10 for the retry dialog.
 				StartCoroutine(CoroutineKeepAlive((errorCode) =>
 				{
-					if (errorCode == global::Dalledex.Network.ErrorCode.SUCCESS)
+					if (errorCode == global::Dalledex.Network.ErrorCode.Error_None)
 					{
 						_stateStack.Phase++;
 					}
@@ -254,7 +254,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 				// sent again.
 				StartCoroutine(QuestLoadCoroutine((errorCode) =>
 				{
-					if (errorCode == global::Dalledex.Network.ErrorCode.SUCCESS)
+					if (errorCode == global::Dalledex.Network.ErrorCode.Error_None)
 					{
 						_stateStack.Phase++;
 					}
@@ -273,7 +273,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			case 2:
 				StartCoroutine(QuestRankingLoadCoroutine((errorCode) =>
 				{
-					if (errorCode == global::Dalledex.Network.ErrorCode.SUCCESS)
+					if (errorCode == global::Dalledex.Network.ErrorCode.Error_None)
 					{
 						_stateStack.Phase++;
 					}
@@ -296,7 +296,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			case 4:
 				StartCoroutine(CoroutineGetEventInfo((errorCode) =>
 				{
-					if (errorCode == global::Dalledex.Network.ErrorCode.SUCCESS)
+					if (errorCode == global::Dalledex.Network.ErrorCode.Error_None)
 					{
 						_stateStack.Phase++;
 					}
@@ -1124,7 +1124,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			// Flag 120 is the same flag CheckEventTutorial reads, so once saved the tutorial is
 			// not offered again.
 			StartCoroutine (TutorialFlgCoroutine ((errorCode)=>{
-				if(errorCode == global::Dalledex.Network.ErrorCode.SUCCESS)
+				if(errorCode == global::Dalledex.Network.ErrorCode.Error_None)
 					{
 						State.Phase++;
 					}
@@ -1180,7 +1180,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			State.Phase++;
 			StartCoroutine(CoroutineServerGetBingoDetail_((errorCode) =>
 			{
-				if (errorCode == global::Dalledex.Network.ErrorCode.SUCCESS)
+				if (errorCode == global::Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase++;
 				}
@@ -1594,7 +1594,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 
 		// 初期はエラーが発生していないもの
 		ClearServerError();
-		Dalledex.Network.RequestHelper.getCurrentBingo(this, global::Dalledex.Model.Bingo.BingoType.Quest, areaId, diff);
+		Dalledex.Network.RequestHelper.getCurrentBingo(this, gv.BingoType.Quest, areaId, diff);
 		yield return StartCoroutine(CoroutineTimeOut(() =>
 		{
 			bool isTrue = true;
@@ -1955,15 +1955,15 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 
 		switch ((int)result.Type)
 		{
-			case (int)global::Dalledex.Model.Bingo.BingoType.Quest:
+			case (int)gv.BingoType.Quest:
 				_info += string.Format("AreaId : {0} Difficult : {1} Index : {2}", result.AreaId, result.Difficult, result.Index);
 				break;
 
-			case (int)global::Dalledex.Model.Bingo.BingoType.Event:
+			case (int)gv.BingoType.Event:
 				_info += string.Format("AreaId : {0} Index : {1}", result.AreaId, result.Index);
 				break;
 
-			case (int)global::Dalledex.Model.Bingo.BingoType.EventQuest:
+			case (int)gv.BingoType.EventQuest:
 				_info += string.Format("AreaId : {0} Difficult : {1} Index : {2}", result.AreaId, result.Difficult, result.Index);
 				break;
 
@@ -1974,19 +1974,19 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 
 		// The nine conditions are logged as three rows of three, "o" when complete.
 		_info += "|";
-		_info += (result.ConditionStatus1 == Bingo.BingoStatus.Complete) ? "o" : "_";
-		_info += (result.ConditionStatus2 == Bingo.BingoStatus.Complete) ? "o" : "_";
-		_info += (result.ConditionStatus3 == Bingo.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus1 == gv.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus2 == gv.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus3 == gv.BingoStatus.Complete) ? "o" : "_";
 		_info += "|";
-		_info += (result.ConditionStatus4 == Bingo.BingoStatus.Complete) ? "o" : "_";
-		_info += (result.ConditionStatus5 == Bingo.BingoStatus.Complete) ? "o" : "_";
-		_info += (result.ConditionStatus6 == Bingo.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus4 == gv.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus5 == gv.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus6 == gv.BingoStatus.Complete) ? "o" : "_";
 		_info += "|";
-		_info += (result.ConditionStatus7 == Bingo.BingoStatus.Complete) ? "o" : "_";
-		_info += (result.ConditionStatus8 == Bingo.BingoStatus.Complete) ? "o" : "_";
-		_info += (result.ConditionStatus9 == Bingo.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus7 == gv.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus8 == gv.BingoStatus.Complete) ? "o" : "_";
+		_info += (result.ConditionStatus9 == gv.BingoStatus.Complete) ? "o" : "_";
 		_info += "|";
-		_info += (result.RewardStatus7 == Bingo.BingoStatus.Complete) ? "*" : string.Empty;
+		_info += (result.RewardStatus7 == gv.BingoStatus.Complete) ? "*" : string.Empty;
 
 		Logger.info("<color=yellow>" + _info + "</color>");
 
@@ -2000,13 +2000,13 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 		Logger.info("<color=yellow>" + string.Format("CndTxt8 : {0} {1}/{2}", result.ConditionText8, result.ConditionCount8, result.ConditionTarget8) + "</color>");
 		Logger.info("<color=yellow>" + string.Format("CndTxt9 : {0} {1}/{2}", result.ConditionText9, result.ConditionCount9, result.ConditionTarget9) + "</color>");
 
-		Logger.info("<color=yellow>" + string.Format("Reward1 : {0} {1}", result.Reward1, (result.RewardKind1 == global::Dalledex.Model.Bingo.GiftType.Monster) ? result.RewardMonsterLevel1 : result.RewardCount1) + "</color>");
-		Logger.info("<color=yellow>" + string.Format("Reward2 : {0} {1}", result.Reward2, (result.RewardKind2 == global::Dalledex.Model.Bingo.GiftType.Monster) ? result.RewardMonsterLevel2 : result.RewardCount2) + "</color>");
-		Logger.info("<color=yellow>" + string.Format("Reward3 : {0} {1}", result.Reward3, (result.RewardKind3 == global::Dalledex.Model.Bingo.GiftType.Monster) ? result.RewardMonsterLevel3 : result.RewardCount3) + "</color>");
-		Logger.info("<color=yellow>" + string.Format("Reward4 : {0} {1}", result.Reward4, (result.RewardKind4 == global::Dalledex.Model.Bingo.GiftType.Monster) ? result.RewardMonsterLevel4 : result.RewardCount4) + "</color>");
-		Logger.info("<color=yellow>" + string.Format("Reward5 : {0} {1}", result.Reward5, (result.RewardKind5 == global::Dalledex.Model.Bingo.GiftType.Monster) ? result.RewardMonsterLevel5 : result.RewardCount5) + "</color>");
-		Logger.info("<color=yellow>" + string.Format("Reward6 : {0} {1}", result.Reward6, (result.RewardKind6 == global::Dalledex.Model.Bingo.GiftType.Monster) ? result.RewardMonsterLevel6 : result.RewardCount6) + "</color>");
-		Logger.info("<color=yellow>" + string.Format("Reward7 : {0} {1}", result.Reward7, (result.RewardKind7 == global::Dalledex.Model.Bingo.GiftType.Monster) ? result.RewardMonsterLevel7 : result.RewardCount7) + "</color>");
+		Logger.info("<color=yellow>" + string.Format("Reward1 : {0} {1}", result.Reward1, (result.RewardKind1 == gv.GiftType.Monster) ? result.RewardMonsterLevel1 : result.RewardCount1) + "</color>");
+		Logger.info("<color=yellow>" + string.Format("Reward2 : {0} {1}", result.Reward2, (result.RewardKind2 == gv.GiftType.Monster) ? result.RewardMonsterLevel2 : result.RewardCount2) + "</color>");
+		Logger.info("<color=yellow>" + string.Format("Reward3 : {0} {1}", result.Reward3, (result.RewardKind3 == gv.GiftType.Monster) ? result.RewardMonsterLevel3 : result.RewardCount3) + "</color>");
+		Logger.info("<color=yellow>" + string.Format("Reward4 : {0} {1}", result.Reward4, (result.RewardKind4 == gv.GiftType.Monster) ? result.RewardMonsterLevel4 : result.RewardCount4) + "</color>");
+		Logger.info("<color=yellow>" + string.Format("Reward5 : {0} {1}", result.Reward5, (result.RewardKind5 == gv.GiftType.Monster) ? result.RewardMonsterLevel5 : result.RewardCount5) + "</color>");
+		Logger.info("<color=yellow>" + string.Format("Reward6 : {0} {1}", result.Reward6, (result.RewardKind6 == gv.GiftType.Monster) ? result.RewardMonsterLevel6 : result.RewardCount6) + "</color>");
+		Logger.info("<color=yellow>" + string.Format("Reward7 : {0} {1}", result.Reward7, (result.RewardKind7 == gv.GiftType.Monster) ? result.RewardMonsterLevel7 : result.RewardCount7) + "</color>");
 
 		_isBingoLoad = true;
 	}
@@ -2044,10 +2044,10 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 
 		foreach (var info in result)
 		{
-			if (info.Type == EventInfo.EventType.QuestCostStamina || info.Type == EventInfo.EventType.QuestDrop ||
-				info.Type == EventInfo.EventType.QuestBonusWave || info.Type == EventInfo.EventType.QuestGetCoin ||
-				info.Type == EventInfo.EventType.QuestGetExp || info.Type == EventInfo.EventType.QuestGetCertification||
-				info.Type == EventInfo.EventType.QuestTreasure || info.Type == EventInfo.EventType.QuestOpen)//クエストにあるデータは取りに来る
+			if (info.Type == gv.EventType.QuestCostStamina || info.Type == gv.EventType.QuestDrop ||
+				info.Type == gv.EventType.QuestBonusWave || info.Type == gv.EventType.QuestGetCoin ||
+				info.Type == gv.EventType.QuestGetExp || info.Type == gv.EventType.QuestGetCertification||
+				info.Type == gv.EventType.QuestTreasure || info.Type == gv.EventType.QuestOpen)//クエストにあるデータは取りに来る
 			{
 				candidateInfoList.Add(info);
 			}
@@ -2059,7 +2059,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			{
 				// QuestOpen carries its area in Object1 and the other quest events in Object2, so
 				// the two kinds are matched differently.
-				if (info.Type != EventInfo.EventType.QuestOpen)
+				if (info.Type != gv.EventType.QuestOpen)
 				{
 					if( int.Parse(info.Object2) == m_normalUseData[i].areaData.areaID &&
 						int.Parse(info.Object2) == m_normalUseData[i].areaData.areaID)
@@ -2075,7 +2075,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 				// 1000 is the value for an area with no QuestOpen info, which sorts it after areas
 				// that have one.
 				m_eventUseData[i].areaData.areaPriority = 1000;
-				if (info.Type == EventInfo.EventType.QuestOpen)
+				if (info.Type == gv.EventType.QuestOpen)
 				{
 					if (int.Parse(info.Object1) == m_eventUseData[i].areaData.areaID)
 					{

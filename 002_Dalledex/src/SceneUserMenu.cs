@@ -265,7 +265,7 @@ public class SceneUserMenu : SceneDalledexBase, ChangeCommentListener.IEventList
 
                 StartCoroutine(ChangeNameCoroutine(r => {
                     
-                    if( r == ErrorCode.None )
+                    if( r == ErrorCode.Error_None )
                     {
                         // The increment moves phase 1 to 2, because the request was sent from
                         // phase 0 after setting 1.
@@ -346,7 +346,7 @@ public class SceneUserMenu : SceneDalledexBase, ChangeCommentListener.IEventList
 
                 StartCoroutine(ChangeCommentCoroutine(r => {
               
-                    if( r == ErrorCode.None )
+                    if( r == ErrorCode.Error_None )
                     {
                         _stateStack.Phase++;
                     }

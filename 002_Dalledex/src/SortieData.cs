@@ -465,7 +465,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			State.Phase = 1;
 			_maskLayer.SetActive(true);
 			StartCoroutine(CoroutineServerFriendConnector_((r) =>{
-				if(r == ErrorCode.NoError)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					State.Phase = 3;
@@ -553,7 +553,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			State.Phase = 1;
 			_maskLayer.SetActive(true);
 			StartCoroutine(CoroutineServerFriendTutorial((r) =>{
-				if(r == ErrorCode.NoError)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					State.Phase = 3;
@@ -638,7 +638,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			State.Phase = 1;
 			_maskLayer.SetActive(true);
 			StartCoroutine(CoroutineServerUseStaminaItem((r) =>{
-				if(r == ErrorCode.NoError)
+				if(r == ErrorCode.Error_None)
 				{
 					_maskLayer.SetActive(false);
 					// Cleared on both success and failure, so one tap on Go can cause at most one
@@ -724,7 +724,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			GameHelper.Log("Get monster list request.");
 			RequestHelper.getMonsterList(this, false);
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
-			if(_serverError == ErrorCode.NoError)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				monsterFlag = true;
 			}
@@ -745,14 +745,14 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 				// The wait ends once _teamCount is positive. _teamCount is never reset, so only
 				// the first party's request actually waits. Later ones go on at once.
 				yield return StartCoroutine(CoroutineTimeOut(() =>{ return _teamCount <= 0;}));
-				if(_serverError != ErrorCode.NoError)
+				if(_serverError != ErrorCode.Error_None)
 				{
 					break;
 				}
 			}
 			// Both requests must succeed to advance. A monster-list error is kept only in
 			// monsterFlag, because ClearServerError inside the loop wipes _serverError.
-			if(_serverError == ErrorCode.NoError && monsterFlag == true)
+			if(_serverError == ErrorCode.Error_None && monsterFlag == true)
 			{
 				_loadStep = 1;
 			}
@@ -769,12 +769,12 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			GameHelper.Log("Get item request...");
 			RequestHelper.getItemList(this, gv.ItemType.All);
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
-			if(_serverError == ErrorCode.NoError)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 2;
 			}
 		}
-		else if(_serverError == ErrorCode.NoError)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 2;
 		}
@@ -786,12 +786,12 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			GameHelper.Log("Get Assistant list request.");
 			RequestHelper.getAssistant(this);
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
-			if(_serverError == ErrorCode.NoError)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 3;
 			}
 		}
-		else if(_serverError == ErrorCode.NoError)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 3;
 		}
@@ -804,7 +804,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			RequestHelper.getStageProgressList(this, false);
 
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
-			if(_serverError == ErrorCode.NoError)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				// Coming back from a battle restores the party and helper used there. The helper
 				// loop keeps the last id match, and the helper list was filled at step 2.
@@ -825,7 +825,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 				_loadStep = 4;
 			}
 		}
-		else if(_serverError == ErrorCode.NoError)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 4;
 		}
@@ -841,7 +841,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
 		}
 
-		if(_serverError == ErrorCode.NoError)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
         }
@@ -862,7 +862,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 		RequestHelper.tutorial(this, 100L);
 		yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
 
-		if(_serverError == ErrorCode.NoError)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
 		}
@@ -884,7 +884,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			// none, the field is null.
 			RequestHelper.useItem(this, _staminaDrinkItem.ItemId);
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
-			if(_serverError == ErrorCode.NoError)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 1;
 			}
@@ -903,17 +903,17 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			GameHelper.Log("Get item request...");
 			RequestHelper.getItemList(this, gv.ItemType.All);
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
-			if(_serverError == ErrorCode.NoError)
+			if(_serverError == ErrorCode.Error_None)
 			{
 				_loadStep = 2;
 			}
 		}
-		else if(_serverError == ErrorCode.NoError)
+		else if(_serverError == ErrorCode.Error_None)
 		{
 			_loadStep = 2;
 		}
 
-		if(_serverError == ErrorCode.NoError)
+		if(_serverError == ErrorCode.Error_None)
 		{
 			_serverLoaded = true;
 		}

@@ -151,7 +151,7 @@ public class TransferMenuData : SceneDalledexBase, TakeoverListener.IEventListen
             // 引継ぎパスワードの判別
             StartCoroutine( CoroutineServerTakeOverCheck_((r)=>{
 
-                if( r == ErrorCode.None )
+                if( r == ErrorCode.Error_None )
                 {
                     State.Phase = 3;
                 }
@@ -183,7 +183,7 @@ public class TransferMenuData : SceneDalledexBase, TakeoverListener.IEventListen
             {
                 _maskLayer.SetActive( false );
                 Dalledex.Menu.SceneTransferMenu _s = GameObject.Find("TransferMenu").GetComponent<Dalledex.Menu.SceneTransferMenu>();
-                _s.root_id = (int)Dalledex.Menu.SceneTransferMenu.STATETYPE.TransBefore;
+                _s.root_id = (int)Dalledex.Menu.SceneTransferMenu.TransferMenu_ROOT_ID.TRANSFER_GETID;
             }
         }
         else if( State.Phase == 9 )
@@ -253,7 +253,7 @@ public class TransferMenuData : SceneDalledexBase, TakeoverListener.IEventListen
             // 引継ぎパスワードの判別
             StartCoroutine( CoroutineServerTakeOver_((r)=>{
 
-                if( r == ErrorCode.None )
+                if( r == ErrorCode.Error_None )
                 {
                     State.Phase = 3;
 
@@ -262,7 +262,7 @@ public class TransferMenuData : SceneDalledexBase, TakeoverListener.IEventListen
                     _maskLayer.SetActive( false );
 
                     Dalledex.Menu.SceneTransferMenu _s = GameObject.Find("TransferMenu").GetComponent<Dalledex.Menu.SceneTransferMenu>();
-                    _s.root_id = (int)Dalledex.Menu.SceneTransferMenu.STATETYPE.TransAfter;
+                    _s.root_id = (int)Dalledex.Menu.SceneTransferMenu.TransferMenu_ROOT_ID.TRANSFER_CONFIRM;
                 }
                 else if( r == ErrorCode.Error_Not_Same_Passwd )
                 {

@@ -334,7 +334,7 @@ namespace Dalledex
                         (
                             (r) => 
                             {
-                                if(r == ErrorCode.Success)
+                                if(r == ErrorCode.Error_None)
                                 {
                                     State.Phase = 2;
                                     _eventInfoLoaded = true;
@@ -484,7 +484,7 @@ namespace Dalledex
                          (
                             (r) => 
                             {
-                                if(r == ErrorCode.Success)
+                                if(r == ErrorCode.Error_None)
                                 {
                                     State.Phase = 2;
                                     // ネットワークデータの通知
@@ -641,7 +641,7 @@ namespace Dalledex
 						(
 							(r) => 
 							{
-								if(r == ErrorCode.Success)
+								if(r == ErrorCode.Error_None)
 								{
                                     State.Phase = 2;
 									// ネットワークデータの通知
@@ -770,7 +770,7 @@ namespace Dalledex
 						(
 							(r) => 
 							{
-								if(r == ErrorCode.Success)
+								if(r == ErrorCode.Error_None)
 								{
                                     State.Phase = 2;
 									// ネットワークデータの通知

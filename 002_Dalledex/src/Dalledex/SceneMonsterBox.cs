@@ -157,7 +157,7 @@ namespace Dalledex
 				set {_serverErrorCheck = value;}
 			}
 			private bool _objInCheck   = false;
-			private ErrorCode _severErrorCode = ErrorCode.NONE;
+			private ErrorCode _severErrorCode = ErrorCode.Error_None;
 			
 			private GameObject _warningObj = null;
 			public  GameObject WarningObj
@@ -547,7 +547,7 @@ namespace Dalledex
 					{
 						SetLoadDeactivate();
 						ServerErrorCheck = false;
-						if (_severErrorCode == ErrorCode.NONE)
+						if (_severErrorCode == ErrorCode.Error_None)
 						{
 							return true;
 						}

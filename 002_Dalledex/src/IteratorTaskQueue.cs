@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Tasks run one after another: the next starts when the one before has finished.
+/// </summary>
+public class IteratorTaskQueue : IteratorTask
+{
+    private string _name;
+    private List<IteratorTask> _tasks = new List<IteratorTask>();
+
+    public IteratorTaskQueue(string name)
+    {
+        _name = name;
+    }
+
+    public void Append(IteratorTask task)
+    {
+        _tasks.Add(task);
+    }
+
+    public override bool MoveNext()
+    {
+        while (_tasks.Count > 0)
+        {
+            if (_tasks[0].MoveNext())
+            {
+                return true;
+            }
+            _tasks.RemoveAt(0);
+        }
+        return false;
+    }
+}
