@@ -395,7 +395,7 @@ public class SoundManager : SingletonBase<SoundManager>
 
 		foreach(AudioSource item in _sources)
 		{
-			item.Pause();
+			item.UnPause();
 		}
 	}
 	#endregion
