@@ -5151,11 +5151,11 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		foreach(var info in result)
 		{
 			var type = info.Type;
-			// Only event types from MIX_SUPER_SUCCESS_UP to COST_SKILL_UP are kept, each by its
+			// Only event types from MixSuperSuccess to MixCostSkillUp are kept, each by its
 			// offset from the first. If the list holds two events of the same type, the later one
 			// wins.
-			if (type >= gv.EventType.MIX_SUPER_SUCCESS_UP && type <= gv.EventType.COST_SKILL_UP) {
-				switch ((int)(type - gv.EventType.MIX_SUPER_SUCCESS_UP)) {
+			if (type >= gv.EventType.MixSuperSuccess && type <= gv.EventType.MixCostSkillUp) {
+				switch ((int)(type - gv.EventType.MixSuperSuccess)) {
 				case 0:
 					EventInfoMonster.Add(info);
 					_eventInfoMixSuperSuccess = info;

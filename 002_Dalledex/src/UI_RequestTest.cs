@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using System.Reflection;
 
 using Dalledex.Network;
 using Dalledex.Network.DB;

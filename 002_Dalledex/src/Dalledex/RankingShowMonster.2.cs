@@ -255,34 +255,34 @@ namespace Dalledex
 					gv.MonsterType type = _rankingmenuData.SelectRanking[0].LeaderType;
 					switch (type)
 					{
-						case gv.MonsterType.Fire:
+						case gv.MonsterType.Attack:
 							tmp_lcl.key = "MO_28";
 							break;
-						case gv.MonsterType.Water:
+						case gv.MonsterType.PhysicalFitness:
 							tmp_lcl.key = "MO_29";
 							break;
-						case gv.MonsterType.Wind:
+						case gv.MonsterType.combo:
 							tmp_lcl.key = "MO_31";
 							break;
-						case gv.MonsterType.Earth:
+						case gv.MonsterType.chain:
 							tmp_lcl.key = "MO_30";
 							break;
-						case gv.MonsterType.Heart:
+						case gv.MonsterType.HpAddition:
 							tmp_lcl.key = "MO_68";
 							break;
-						case gv.MonsterType.Soul:
+						case gv.MonsterType.AtkAddition:
 							tmp_lcl.key = "MO_69";
 							break;
-						case gv.MonsterType.Altar:
+						case gv.MonsterType.HpAndAtkAddition:
 							tmp_lcl.key = "MO_70";
 							break;
-						case gv.MonsterType.Illusion:
+						case gv.MonsterType.Ring:
 							tmp_lcl.key = "MO_71";
 							break;
-						case gv.MonsterType.Curse:
+						case gv.MonsterType.Material:
 							tmp_lcl.key = "MO_72";
 							break;
-						case gv.MonsterType.Tower:
+						case gv.MonsterType.Normal:
 							tmp_lcl.key = "MO_73";
 							break;
 						// An unlisted type leaves the key from the previous selection, so the

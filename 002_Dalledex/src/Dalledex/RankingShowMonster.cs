@@ -230,43 +230,43 @@ namespace Dalledex
 					default:
 						break;
 
-					case (int) gv.MonsterType.Fire:
+					case (int) gv.MonsterType.Attack:
 						localize.key = "MO_28";
 						break;
 
-					case (int) gv.MonsterType.Water:
+					case (int) gv.MonsterType.PhysicalFitness:
 						localize.key = "MO_29";
 						break;
 
-					case (int) gv.MonsterType.Forest:
+					case (int) gv.MonsterType.combo:
 						localize.key = "MO_31";
 						break;
 
-					case (int) gv.MonsterType.Shine:
+					case (int) gv.MonsterType.chain:
 						localize.key = "MO_30";
 						break;
 
-					case (int) gv.MonsterType.Dark:
+					case (int) gv.MonsterType.HpAddition:
 						localize.key = "MO_68";
 						break;
 
-					case (int) gv.MonsterType.Dragon:
+					case (int) gv.MonsterType.AtkAddition:
 						localize.key = "MO_69";
 						break;
 
-					case (int) gv.MonsterType.Beast:
+					case (int) gv.MonsterType.HpAndAtkAddition:
 						localize.key= "MO_70";
 						break;
 
-					case (int) gv.MonsterType.Mineral:
+					case (int) gv.MonsterType.Ring:
 						localize.key = "MO_71";
 						break;
 
-					case (int) gv.MonsterType.Emotion:
+					case (int) gv.MonsterType.Material:
 						localize.key = "MO_72";
 						break;
 
-					case (int) gv.MonsterType.Glaze:
+					case (int) gv.MonsterType.Normal:
 						localize.key = "MO_73";
 						break;
 					}
