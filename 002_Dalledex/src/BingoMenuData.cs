@@ -1,4 +1,3 @@
-using Dalledex.Database;
 using Dalledex.Model;
 using Dalledex.Network;
 using Dalledex.Network.DB;
@@ -395,7 +394,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 				CoroutineServerGetBingoList_((r)=>
 				{
 					
-					if (r == Dalledex.Network.ErrorCode.OK)
+					if (r == Dalledex.Network.ErrorCode.Error_None)
 					{
 						_maskLayer.SetActive(false);
 						_serverLoaded = true;
@@ -438,7 +437,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 			{
 				State.Phase = 0;
 			}
-			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Success)	//アニメ再生
+			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//アニメ再生
 			{
 				State.Phase = 1;
 			}
@@ -485,7 +484,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 				CoroutineServerGetBingoDetailList_((r)=>
 				{
 					
-					if (r == Dalledex.Network.ErrorCode.OK)
+					if (r == Dalledex.Network.ErrorCode.Error_None)
 					{
 						_maskLayer.SetActive(false);
 
@@ -529,7 +528,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 			{
 				State.Phase = 0;
 			}
-			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Success)	//アニメ再生
+			else if (_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)	//アニメ再生
 			{
 				State.Phase = 1;
 			}
@@ -568,7 +567,7 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 		// 完了まで待つ
 		yield return StartCoroutine(CoroutineTimeOut(() => {return _isBingoLoad == false || IsServerError() == true; }));
 
-		// The callback receives _lastServerError, and only ErrorCode.OK is treated as success.
+		// The callback receives _lastServerError, and only ErrorCode.Error_None is treated as success.
 		callback(_lastServerError);
 		
 	}
