@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalledex.Network.RequestData;
 
 namespace Dalledex.Menu
 {

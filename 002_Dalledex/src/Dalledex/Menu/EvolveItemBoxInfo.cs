@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dalledex.Database;
-using Dalledex.Module;
 using Dalledex.Model;
 
 namespace Dalledex.Menu

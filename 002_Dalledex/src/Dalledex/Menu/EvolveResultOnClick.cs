@@ -1,6 +1,4 @@
 using UnityEngine;
-using Dalledex.Database;
-using Dalledex.Module;
 using Dalledex.Model;
 
 namespace Dalledex.Menu

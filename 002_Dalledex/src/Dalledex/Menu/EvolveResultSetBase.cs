@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using Dalledex.Database;
-using Dalledex.Module;
 using Dalledex.Model;
 
 namespace Dalledex.Menu

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Dalledex.Database;
-using Dalledex.Module;
 using Dalledex.Model;
 
 namespace Dalledex.Menu

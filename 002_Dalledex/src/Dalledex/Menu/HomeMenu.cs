@@ -3,10 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using P31RestKit;
 using Dalledex.Engine;
 using UniqueComponent = UniqueComponent<gv>;
-using HttpClient;
 using Dalledex.BingoGet;
 
 namespace Dalledex.Menu
@@ -378,7 +376,7 @@ namespace Dalledex.Menu
 				State.Phase++;
 				StartCoroutine(CoroutineServerGetBingoDetail_(r =>
 					{
-						if ( r == Dalledex.Network.ErrorCode.Ok ) 
+						if ( r == Dalledex.Network.ErrorCode.Error_None ) 
 						{
 							State.Phase++;
 						}
@@ -424,7 +422,7 @@ namespace Dalledex.Menu
 				{
 					State.Phase = _retryPhase;
 				}
-				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=SceneDalledexBase.ErrorDealings.Quit)
+				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=SceneDalledexBase.ErrorDealings.Reboot)
 				{
 					State.Phase++;
 				}
@@ -778,7 +776,7 @@ namespace Dalledex.Menu
 				State.Phase ++;
 				StartCoroutine(TutorialFlgCoroutine(r =>
 					{
-						if (r == Dalledex.Network.ErrorCode.Ok) 
+						if (r == Dalledex.Network.ErrorCode.Error_None) 
 						{
 							State.Phase ++;
 						} 
@@ -800,7 +798,7 @@ namespace Dalledex.Menu
 			//ミッションスタートボタンを押した後のサーバ応答
 				StartCoroutine(TutorialStartMissionCoroutine(r =>
 					{
-						if (r == Dalledex.Network.ErrorCode.Ok) 
+						if (r == Dalledex.Network.ErrorCode.Error_None) 
 						{
 							State.Phase++;
 						} 
@@ -886,7 +884,7 @@ namespace Dalledex.Menu
 				State.Phase++;
 				StartCoroutine(TutorialFlgCoroutine(r =>
 					{
-						if (r == Dalledex.Network.ErrorCode.Ok) 
+						if (r == Dalledex.Network.ErrorCode.Error_None) 
 						{
 							State.Phase = 300;
 						} 
@@ -921,7 +919,7 @@ namespace Dalledex.Menu
 					State.Phase ++;
 					StartCoroutine ( TutorialNameCoroutine(r => 
 						{	
-							if (r == Dalledex.Network.ErrorCode.Ok) 
+							if (r == Dalledex.Network.ErrorCode.Error_None) 
 							{
 								State.Phase++;
 							}
@@ -953,7 +951,7 @@ namespace Dalledex.Menu
 				State.Phase++;
 				StartCoroutine(TutorialFlgCoroutine(r =>
 					{
-						if (r == Dalledex.Network.ErrorCode.Ok) 
+						if (r == Dalledex.Network.ErrorCode.Error_None) 
 						{
 							State.Phase = 400;
 						} 
@@ -985,7 +983,7 @@ namespace Dalledex.Menu
 				State.Phase++;
 				StartCoroutine(TutorialFlgCoroutine(r =>
 					{
-						if (r == Dalledex.Network.ErrorCode.Ok) 
+						if (r == Dalledex.Network.ErrorCode.Error_None) 
 						{
 							State.Phase++;
 						} 
@@ -1019,7 +1017,7 @@ namespace Dalledex.Menu
 				State.Phase++;
 				StartCoroutine(TutorialFlgCoroutine(r =>
 					{
-						if (r == Dalledex.Network.ErrorCode.Ok) 
+						if (r == Dalledex.Network.ErrorCode.Error_None) 
 						{
 							State.Phase++;
 						} 
@@ -1044,7 +1042,7 @@ namespace Dalledex.Menu
 				{
 					State.Phase = _retryPhase;
 				}
-				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=Dalledex.Menu.SceneDalledexBase.ErrorDealings.Quit)
+				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=SceneDalledexBase.ErrorDealings.Reboot)
 				{
 					State.Phase++;
 				}
@@ -1138,7 +1136,7 @@ namespace Dalledex.Menu
 				// is a wait for the callback.
 				StartCoroutine(PresentLoadCoroutine(r =>
 					{
-						if ( r == Dalledex.Network.ErrorCode.Ok ) 
+						if ( r == Dalledex.Network.ErrorCode.Error_None ) 
 						{
 							State.Phase ++;
 						} 
@@ -1155,7 +1153,7 @@ namespace Dalledex.Menu
 			{
 				StartCoroutine(MessageLoadCoroutine(r =>
 					{
-						if ( r == Dalledex.Network.ErrorCode.Ok ) 
+						if ( r == Dalledex.Network.ErrorCode.Error_None ) 
 						{
 							State.Phase++;
 						}
@@ -1200,7 +1198,7 @@ namespace Dalledex.Menu
 				{
 					State.Phase = _retryPhase;
 				}
-				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=Dalledex.Menu.SceneDalledexBase.ErrorDealings.Quit) 
+				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=SceneDalledexBase.ErrorDealings.Reboot) 
 				{
 					State.Phase++;
 				}
@@ -1274,7 +1272,7 @@ namespace Dalledex.Menu
 				State.Phase++;
 				StartCoroutine(CoroutineInterruptMissionLoad(r =>
 					{
-						if (r == Dalledex.Network.ErrorCode.Ok) 
+						if (r == Dalledex.Network.ErrorCode.Error_None) 
 						{
 							State.Phase++;
 						} 
@@ -1311,7 +1309,7 @@ namespace Dalledex.Menu
 				{
 					State.Phase = _retryPhase;
 				}
-				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=Dalledex.Menu.SceneDalledexBase.ErrorDealings.Quit)
+				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=SceneDalledexBase.ErrorDealings.Reboot)
 				{
 					State.Phase++;
 				}
@@ -1459,7 +1457,7 @@ namespace Dalledex.Menu
 			case 0:
 				StartCoroutine(CoroutineGetEventInfo(r =>
 					{
-						if ( r == Dalledex.Network.ErrorCode.Ok ) 
+						if ( r == Dalledex.Network.ErrorCode.Error_None ) 
 						{
 							++_stateStack.Phase;
 						} 
@@ -1482,7 +1480,7 @@ namespace Dalledex.Menu
 				{
 					State.Phase = 0;
 				}
-				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=Dalledex.Menu.SceneDalledexBase.ErrorDealings.Quit)
+				else if (GetDialogEnd() == true && GetMainBaseErrorDealing()>=SceneDalledexBase.ErrorDealings.Reboot)
 				{
 					State.Phase++;
 				}
@@ -2215,7 +2213,7 @@ namespace Dalledex.Menu
 			{
 				return true;
 			}
-			if (_dialog.Result != Dalledex.Menu.DialogCommon.Results.None)
+			if (_dialog.Result != DialogCommon.Results.None)
 			{
 				return true;
 			}

@@ -1,15 +1,12 @@
 using System;
 using UnityEngine;
-using gcloud.http;
 using MiniJSON;
-using gv;
+using static gv;
 using Dalledex;
 using Dalledex.Model;
 using Dalledex.Network;
 using Dalledex.Engine;
-using Dalledex.DataStore;
 
-using Cipher;
 
 namespace Dalledex.Menu
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalledex.Model;
-using Dalledex.Common.Extensions;
 
 namespace Dalledex.Menu
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Dalledex.Model;
-using Dalledex.Common.Extensions;
-using Dalledex.Arena.Battle;
 
 namespace Dalledex.Menu
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MiniJSON;
-using HttpClient;
-using UniqueComponent;
 using Dalledex;
 using Dalledex.Menu;
 using Dalledex.Model;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Dalledex;
 using Dalledex.Model;
-using P31.Tnmp;
-using Dalledex.Core;
 
 namespace Dalledex.Menu
 {

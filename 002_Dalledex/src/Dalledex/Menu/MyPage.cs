@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSONOwn;
 using System;
-using Database;
-using Dalledex.Local;
 using Dalledex.UI;
 using Dalledex.Network;
 
@@ -717,7 +714,7 @@ namespace Dalledex.Menu
             {
                 return true;
             }
-            if (_dialog.Result != GameData.DialogResult.NONE)
+            if (_dialog.Result != DialogCommon.Results.None)
             {
                 return true;
             }

@@ -1,10 +1,6 @@
 using UnityEngine;
 using Dalledex;
-using Dalledex.Net;
 using Dalledex.Model;
-using Dalledex.Comm;
-using Dalledex.ResourceManager;
-using DB;
 
 namespace Dalledex.Menu
 {

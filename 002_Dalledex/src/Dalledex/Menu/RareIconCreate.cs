@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Dalledex;
-using Dalledex.Net;
 using Dalledex.Model;
-using Dalledex.Comm;
-using Dalledex.ResourceManager;
-using DB;
 
 namespace Dalledex.Menu {
 /// <summary>

@@ -6,7 +6,6 @@ using Dalledex.Network.DB;
 using Dalledex.Engine;
 using Dalledex.Network;
 using Dalledex.Model;
-using Dalledex.Resource;
 using UnityEngine;
 
 namespace Dalledex.Menu

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using Dalledex.Network;
 using Dalledex.Network.DB;
 using Dalledex.Model;
-using KeyBind;
 using UnityEngine;
-using Dalledex.Menu.State;
 
-using Deque = System.Collections.Generic.LinkedList<Dalledex.Menu.PartyMenuData.UnitMemory>;
 namespace Dalledex.Menu
 {
     /// <summary>

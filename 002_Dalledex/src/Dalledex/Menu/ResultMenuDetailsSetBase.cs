@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using Dalledex.Network;
 using Dalledex.Network.DB;
 using Dalledex.Model;
-using KeyBind;
 using Dalledex.Engine;
-using Dalledex.Menu.State;
-using Dalledex.Resource;
 using UnityEngine;
 
-using Deque = System.Collections.Generic.LinkedList<Dalledex.Menu.PartyMenuData.UnitMemory>;
 
 namespace Dalledex.Menu
 {

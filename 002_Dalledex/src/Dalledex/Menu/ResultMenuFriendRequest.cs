@@ -261,7 +261,7 @@ public class ResultMenuFriendRequest : MonoBehaviour, Dalledex.Network.RequestFr
 				// _isWarning decides what happens after that: true leaves the popup, false returns
 				// to SubStart and sends the request again.
 				switch(r) {
-				case Dalledex.Network.ErrorCode.None:
+				case Dalledex.Network.ErrorCode.Error_None:
 					GameHelper.Log("Error_None");
 					_isWarning = true;
 					subMode = (int)SubMode.SubExtra;

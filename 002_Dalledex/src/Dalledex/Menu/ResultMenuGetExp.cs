@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Dalledex;
-using Database;
 using Dalledex.Engine;
 using Dalledex.Model;
 using Dalledex.Network;

@@ -3,10 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Dalledex.Network;
-using Dalledex.Database;
 using Dalledex.Model;
 using Dalledex.Engine;
-using Dalledex.Utility;
 
 namespace Dalledex.Menu
 {

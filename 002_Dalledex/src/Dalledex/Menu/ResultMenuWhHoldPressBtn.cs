@@ -4,7 +4,6 @@
 /// </summary>
 ///-----------------------------------------------------
 using UnityEngine;
-using Dalledex.Database;
 using Dalledex.Menu;
 
 namespace Dalledex.Menu

@@ -127,7 +127,7 @@ namespace Dalledex.Menu
 
                     ServerErrorCheck = false;
 
-                    if (_severErrorCode == ErrorCode.OK)
+                    if (_severErrorCode == ErrorCode.Error_None)
                     {
                         return true;
                     }
@@ -170,7 +170,7 @@ namespace Dalledex.Menu
                 return ( true );
             }
 
-            if (_dialog.Result != Dialog.DialogResult.NONE)
+            if (_dialog.Result != DialogCommon.Results.None)
             {
                 return ( true );
             }
@@ -189,7 +189,7 @@ namespace Dalledex.Menu
                 return ( true );
             }
 
-            if (_dialog.Result == Dialog.DialogResult.NONE)
+            if (_dialog.Result == DialogCommon.Results.None)
             {
                 return ( true );
             }

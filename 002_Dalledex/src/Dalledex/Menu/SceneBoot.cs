@@ -33,7 +33,7 @@ namespace Dalledex.Menu
 
             switch (Director.RebootReason)
             {
-            case Director.RebootReasons.Nothing:
+            case Director.RebootReasons.None:
                 State.Push(StateBoot_);
                 break;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Dalledex;
 using Dalledex.Network;
 using Dalledex.Menu;
-using P31RestKit;
 using MiniJSON;
 
 namespace Dalledex.Menu

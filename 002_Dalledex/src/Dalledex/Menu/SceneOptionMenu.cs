@@ -54,7 +54,7 @@ namespace Dalledex.Menu
 			if (_uiRoot != null)
 			{
 				_uiRoot.fitHeight = true;
-				_uiRoot.manualHeight = Dalledex.Director.UIHeight;
+				_uiRoot.manualHeight = Director.UIHeight;
 			}
 
 			_optionmenu_root = GameObject.Find ("OptionMenuRoot");
@@ -109,7 +109,7 @@ namespace Dalledex.Menu
 		}
 
 		/// <summary>
-		/// Returns true when no server check is pending or the load finished with ErrorCode.OK;
+		/// Returns true when no server check is pending or the load finished with ErrorCode.Error_None;
 		/// returns false while waiting, and on an error it resets root_id and opens the error
 		/// dialog.
 		/// </summary>
@@ -125,7 +125,7 @@ namespace Dalledex.Menu
 
 					ServerErrorCheck = false;
 
-					if (_severErrorCode == ErrorCode.OK)
+					if (_severErrorCode == ErrorCode.Error_None)
 					{
 						return true;
 					}
@@ -167,7 +167,7 @@ namespace Dalledex.Menu
 				return true;
 			}
 
-			if( _dialog.Result != CommonDialog.ResultCode.PENDING ){
+			if( _dialog.Result != DialogCommon.Results.None ){
 				return true;
 			}
 
@@ -184,7 +184,7 @@ namespace Dalledex.Menu
 				return true;
 			}
 
-			if( _dialog.Result == CommonDialog.ResultCode.PENDING ){
+			if( _dialog.Result == DialogCommon.Results.None ){
 				return true;
 			}
 
@@ -326,7 +326,7 @@ namespace Dalledex.Menu
 
 				if (root_id == (int)OptionMenu_ROOT_ID.OPTION_MYPAGE)
 				{
-					Director.LoadLevel("MyPage",Dalledex.Director.TransitionModes.Transparent, 0.5f, true);
+					Director.LoadLevel("MyPage",Director.TransitionModes.Transparent, 0.5f, true);
 					_stateStack.Pull();
 				}								
 				else if (root_id == (int)OptionMenu_ROOT_ID.OPTION_HOME)

@@ -8,7 +8,7 @@ using Dalledex.Network;
 using Dalledex.Engine;
 using Dalledex.Model;
 
-using Library_SpriteStudio.DrawManager;
+using static Library_SpriteStudio.DrawManager;
 
 namespace Dalledex.Menu
 {
@@ -767,7 +767,7 @@ public class SceneResultMenu : SceneDalledexBase
 			// Phase 1 waits for the callback. On failure it returns to phase 0 under the error
 			// state, so the request is retried after the error state is pulled.
 			IEnumerator endMission = resultMenuData.CoroutineEndMission_((ErrorCode r) => {
-				if(r == ErrorCode.SUCCESS){
+				if(r == ErrorCode.Error_None){
 					_stateStack.Phase = 2;
 				}else{
 					_stateStack.Phase = 0;
@@ -869,7 +869,7 @@ public class SceneResultMenu : SceneDalledexBase
 			// Same retry scheme as StateEndMission_: on error it goes back to phase 0 under the
 			// error state.
 			IEnumerator BingoCheck = resultMenuData.CoroutineBingoCheck_((ErrorCode r) => {
-				if(r == ErrorCode.SUCCESS){
+				if(r == ErrorCode.Error_None){
 					_stateStack.Phase = 2;
 				}else{
 					_stateStack.Phase = 0;

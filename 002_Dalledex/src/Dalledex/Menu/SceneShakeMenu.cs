@@ -2,16 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Dalledex.Asset;
-using Dalledex.Database.SqliteRequest;
 using Dalledex.Engine;
 using Dalledex.Menu;
 using Dalledex.Model;
 using Dalledex.Network;
-using Dalledex.Property;
-using Dalledex.Property.Variable;
-using Dalledex.Resource;
-using Dalledex.UnityEngine;
 
 namespace Dalledex.Menu
 {
@@ -272,7 +266,7 @@ namespace Dalledex.Menu
 				LoadingActivate(0.0f, true);
 				StartCoroutine(CoroutineKeepAlive_(
 					r => {
-						if(r == ErrorCode.OK)
+						if(r == ErrorCode.Error_None)
 						{
 							GameHelper.Log("KeepAlive Success");
 							// Phase 2 removes the overlay and pops this state. Nothing else ever
@@ -1289,7 +1283,7 @@ namespace Dalledex.Menu
 			}
 			
 			_severErrorCode = (ErrorCode)this._btm.recvErrorCode;
-			if(_severErrorCode == ErrorCode.OK)
+			if(_severErrorCode == ErrorCode.Error_None)
 			{
 				return true;
 			}
@@ -1319,7 +1313,7 @@ namespace Dalledex.Menu
 				{
 					LoadingDeactivate();
 					ServerErrorCheck = false;
-					if(_severErrorCode == ErrorCode.OK)
+					if(_severErrorCode == ErrorCode.Error_None)
 					{
 						return true;
 					}
@@ -1371,9 +1365,9 @@ namespace Dalledex.Menu
 	                return StateStack.Result.Continue;
 	            }
 				
-				// Errors handled as Discard or worse show the generic connection dialog without a
+				// Errors handled as Retry or worse show the generic connection dialog without a
 				// code. Only milder errors get a specific message.
-				if((int)GetErrorDealing(_lastServerError) >= (int)ErrorDealings.Discard )
+				if((int)GetErrorDealing(_lastServerError) >= (int)ErrorDealings.Retry )
 				{
 		            _dialog.Id = "ConnectionError";
 				}

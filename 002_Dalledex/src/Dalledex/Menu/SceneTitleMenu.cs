@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Dalledex;
 using Dalledex.UI;
-using P31;
 
 
 namespace Dalledex.Menu
@@ -244,7 +243,7 @@ namespace Dalledex.Menu
 				return true;
 			}else
 			{
-				if(_dialog.Result != DialogCommon.Results.Not_Set)
+				if(_dialog.Result != DialogCommon.Results.None)
 				{
 					return true;
 				}else
@@ -266,7 +265,7 @@ namespace Dalledex.Menu
 				return true;
 			}else
 			{
-				if(_dialog.Result == DialogCommon.Results.Not_Set)
+				if(_dialog.Result == DialogCommon.Results.None)
 				{
 					return true;
 				}else

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalledex.Menu;
-using Dalledex.Database;
 using Dalledex.Network;
 
 namespace Dalledex.Menu
@@ -187,7 +186,7 @@ namespace Dalledex.Menu
           // an error.
           SetLoadDeactivate();
           ServerErrorCheck = false;
-          if (_severErrorCode == ErrorCode.None)
+          if (_severErrorCode == ErrorCode.Error_None)
           {
             return true;
           }
@@ -258,7 +257,7 @@ namespace Dalledex.Menu
     public bool GetDialogEnd()
     {
       if (_dialog == null) return true;	// ダイアログがなければ強制終了
-      if (_dialog.Result != DialogBase.DialogResult.NONE) return true;
+      if (_dialog.Result != DialogCommon.Results.None) return true;
       return false;
     }
 
@@ -269,7 +268,7 @@ namespace Dalledex.Menu
     public bool GetDialogOpenEnd()
     {
       if (_dialog == null) return true;	// ダイアログがなければ強制終了
-      if (_dialog.Result == DialogBase.DialogResult.NONE) return true;
+      if (_dialog.Result == DialogCommon.Results.None) return true;
       return false;
     }
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using Dalledex;
-using Dalledex.RestAPI;
-using Dalledex.Menu.MonsterParty;
 
 namespace Dalledex.Menu
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Dalledex.Menu.MonsterParty;
 using Dalledex.Model;
 
 namespace Dalledex.Menu

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using MiniJSON;
 using Dalledex;
-using Dalledex.Database;
 using Dalledex.Engine;
 using Dalledex.Model;
 using Dalledex.Network;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dalledex.Database;
 using Dalledex.Engine;
 using Dalledex.Model;
 using UnityEngine;

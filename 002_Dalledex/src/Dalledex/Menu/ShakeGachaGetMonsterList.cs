@@ -1,5 +1,3 @@
-using Dalledex.Database;
-using Dalledex.Menu.Tutorial;
 using Dalledex.Model;
 using UnityEngine;
 

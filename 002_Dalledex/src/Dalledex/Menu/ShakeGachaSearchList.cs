@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dialog;
 
 namespace Dalledex.Menu
 {
@@ -280,7 +279,7 @@ namespace Dalledex.Menu
         public void onBackButton()
         {
             shakeMenuData.SePlay ("se_button_decide");
-            Dialog.Director.GameData.ShakeData.SetLastShakeTime();
+            Director.GameData.ShakeData.SetLastShakeTime();
             // 検索終了を送る
             BTMessage.SendStopSearch();
 
@@ -322,7 +321,7 @@ namespace Dalledex.Menu
         public void onHomeButton()
         {
             shakeMenuData.SePlay ("se_button_decide");
-            Dialog.Director.GameData.ShakeData.SetLastShakeTime();
+            Director.GameData.ShakeData.SetLastShakeTime();
 
             // TOP画面へ戻る
             shakeMenu.btm.SendStopSearch();

@@ -4,8 +4,6 @@ namespace Dalledex.Menu
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Runtime.CompilerServices;
-	using gv = Dalledex.Conf.Defines;
-	using Dalledex.Conf;
 	using Dalledex.Renrarex;
 	using Dalledex.Model;
 	using Dalledex.Network;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dialog;
 
 namespace Dalledex.Menu
 {

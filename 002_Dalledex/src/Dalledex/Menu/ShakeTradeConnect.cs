@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Dalledex.Common;
-using Dalledex.Retention;
-using Dalledex.Database;
 using Dalledex.Model;
 using Dalledex.Network;
 

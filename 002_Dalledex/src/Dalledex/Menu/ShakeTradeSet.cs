@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalledex.Database;
 
 using Dalledex.Model;
 using Dalledex.Engine;

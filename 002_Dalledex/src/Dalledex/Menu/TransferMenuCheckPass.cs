@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalledex.Menu.Util;
 namespace Dalledex.Menu
 {
     public class TransferMenuCheckPass : MonoBehaviour

@@ -36,7 +36,7 @@ namespace Dalledex.Menu
             _transferData.SetMaskDisp(false);
 
             SceneTransferMenu _s = GameObject.Find("TransferMenu").GetComponent<SceneTransferMenu>();
-            _s.root_id = (int)SceneTransferMenu.STATETYPE.Home;
+            _s.root_id = (int)SceneTransferMenu.TransferMenu_ROOT_ID.TRANSFER_HOME;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Dalledex.Menu
             _transferData.SePlay(_seName);
 
             SceneTransferMenu _s = GameObject.Find("TransferMenu").GetComponent<SceneTransferMenu>();
-            _s.root_id = (int)SceneTransferMenu.STATETYPE.TransBefore;
+            _s.root_id = (int)SceneTransferMenu.TransferMenu_ROOT_ID.TRANSFER_GETID;
         }
     }
 }
