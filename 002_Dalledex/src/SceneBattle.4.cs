@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 
 using Dalledex.Engine;
 
-using pl = Dalledex.Language;
 
 using Dalledex.Network;
 

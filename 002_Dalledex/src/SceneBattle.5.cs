@@ -1,12 +1,8 @@
 using UnityEngine;
-using Dalledex.GameScenes;
 using Dalledex.Battle;
 using Dalledex.Engine;
 using Dalledex.Network;
-using Dalledex.Rendering;
-using Dalledex.Database;
-using Dalledex.Transition;
-using gv;
+using static gv;
 
 /// <summary>
 /// バトルシーンです。
@@ -255,9 +251,9 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 			// into an empty point.
 			if (popPoint == null || popPoint.transform.childCount != 0) continue;
 			GameObject prefab = null;
-			if (item == PopItem.Potion) prefab = _scenePrefabs[(int)ScenePrefabType.ItemPotion];
-			else if (item == PopItem.Huge) prefab = _scenePrefabs[(int)ScenePrefabType.ItemHuge];
-			else if (item == PopItem.Guard) prefab = _scenePrefabs[(int)ScenePrefabType.ItemGuard];
+			if (item == PopItem.Potion) prefab = _scenePrefabs[(int)PrefabIds.ItemPotion];
+			else if (item == PopItem.Huge) prefab = _scenePrefabs[(int)PrefabIds.ItemHuge];
+			else if (item == PopItem.Guard) prefab = _scenePrefabs[(int)PrefabIds.ItemGuard];
 			if (prefab == null) continue;
 			var go = Instantiate(prefab) as GameObject;
 			var goodsBehavior = go.GetComponent<BattleGoods>();
@@ -639,7 +635,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 		else if (State.Phase == 1)
 		{
 			Director.SoundManager.Play("SE_bossalart", 1f);
-			var go = Instantiate(_scenePrefabs[(int)ScenePrefabType.BossDoppel]) as GameObject;
+			var go = Instantiate(_scenePrefabs[(int)PrefabIds.Doppel]) as GameObject;
 			go.name = "Doppel";
 			go.GetComponent<BattleDoppel>().Type = BattleDoppel.Types.BossEnter;
 			go.GetComponent<BattleDoppel>().Unit = bossUnit;

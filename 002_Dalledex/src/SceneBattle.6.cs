@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Dalledex.Engine;
 using Dalledex.Model;
-using Dalledex.Database;
 using Dalledex.Network;
 using Dalledex.Network.DB;
 using Dalledex.Battle;
-using Dalledex.Boss;
 using Dalledex.Renrarex;
 
 public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IEventListener, EndMissionListener.IEventListener, GetTestMonsterListener.IEventListener, TutorialListener.IEventListener, IGetItemListener

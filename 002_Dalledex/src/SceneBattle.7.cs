@@ -14,7 +14,7 @@ public partial class SceneBattle : SceneDalledexBase,
 	EndMissionListener.IEventListener,
 	GetTestMonsterListener.IEventListener,
 	TutorialListener.IEventListener,
-	DB.IGetItemListener
+	Dalledex.Network.DB.IGetItemListener
 {
 
         	/// <summary>

@@ -228,14 +228,7 @@ public partial class SceneBattle : SceneDalledexBase,
     private List<PLBtlUnit> _aiParty = new List<PLBtlUnit>();
     private List<PLBtlUnit> _aiEnemy = new List<PLBtlUnit>();
 
-    private enum TutorialAPIState
-    {
-        Waiting,
-        Connecting,
-        Success,
-        Failure,
-    };
-    private TutorialAPIState _tutorialAPIState = TutorialAPIState.Waiting;
+    private TutorialAPIState _tutorialAPIState = TutorialAPIState.None;
     private Vector3 _tutorialForce = Vector3.zero;
     private GameObject _tutorialFinger = null;
     private GameObject _tutorialTap = null;

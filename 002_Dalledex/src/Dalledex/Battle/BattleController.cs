@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using gv = GameDefine;
 using Dalledex;
 using Dalledex.Network;
 using Dalledex.Engine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Dalledex.Model;
-using Dalledex.Util.Debug;
 
 namespace Dalledex.Engine
 {

@@ -1,6 +1,5 @@
-using gv;
+using static gv;
 using MiniJSON;
-using Dalledex.Assets;
 using Dalledex.Battle;
 using Dalledex.Model;
 using System;
