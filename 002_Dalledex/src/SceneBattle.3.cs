@@ -234,7 +234,7 @@ public partial class SceneBattle : SceneDalledexBase,
 		{
 			partyUnits[partyUnits.Count - 1].IsAssistant = true;
 		}
-		_selectedUnit = SelectAnyPartyUnit(0, reverse: true);
+		_selectedUnit = SelectAnyPartyUnit(0, reset: true);
 		StageInfo missionStageInfo = Director.GameData.GetMissionStageInfo();
 		// The shown turn is the current turn clamped to the stage turn count, minus one, and never
 		// below 0. Turn 1 shows 0. Turn 12 on a 10-turn stage shows 9.
@@ -249,7 +249,7 @@ public partial class SceneBattle : SceneDalledexBase,
 			num = 0;
 		}
 		_turnUI.Value = num;
-		SetPartyIconState("Stay", "Stay", isMove: false);
+		SetPartyIconState("Stay", "Stay", cursor: false);
 		SetPartyIconTrue();
 		State.Pull();
 		return result;
@@ -274,7 +274,7 @@ public partial class SceneBattle : SceneDalledexBase,
 		{
 			_challengeUI.ApplyWaveInit();
 			PlayTweenWithTagId("PauseEnter");
-			SetPartyIconState("Home", "Home", isMove: false);
+			SetPartyIconState("Home", "Home", cursor: false);
 			_player.ApplyRequestSequence(PLObjUnit.SkillEnter);
 			State.Phase++;
 		}
@@ -385,11 +385,11 @@ public partial class SceneBattle : SceneDalledexBase,
 			_powerGauge.ApplyModeIdle();
 			if (_camera.IsPartySide)
 			{
-				SetPartyIconState("Select", "Home", isMove: true);
+				SetPartyIconState("Select", "Home", cursor: true);
 			}
 			else
 			{
-				SetPartyIconState("Stay", "Stay", isMove: false);
+				SetPartyIconState("Stay", "Stay", cursor: false);
 			}
 			if (_nowWeakPoint != null)
 			{
@@ -458,7 +458,7 @@ public partial class SceneBattle : SceneDalledexBase,
 		StateStack.Result result = StateStack.Result.Yield;
 		if (State.Begin)
 		{
-			SetPartyIconState("Stay", "Stay", isMove: false);
+			SetPartyIconState("Stay", "Stay", cursor: false);
 			MultiTouch = false;
 		}
 		if (!IsMouseHold)
@@ -560,7 +560,7 @@ public partial class SceneBattle : SceneDalledexBase,
 			{
 				Director.SoundManager.Play("se_throw_ready", 1f);
 				_player.ApplyRequestSequence(PLBtlUnit.SkillPull);
-				SetPartyIconPullState("Select", "Stay", isMove: true);
+				SetPartyIconPullState("Select", "Stay", cursor: true);
 				_pullKeepForce = _powerGauge.Force * _controller.BallMass;
 				_pullKeepValue = 0f;
 				_throwForce = Vector2.zero;
@@ -622,7 +622,7 @@ public partial class SceneBattle : SceneDalledexBase,
 			_powerGauge.ApplyModeIdle();
 			_player.ApplyRequestSequence(PLObjUnit.SkillIdle);
 			_player.OffsetObject.transform.localEulerAngles = Vector3.zero;
-			SetPartyIconState("Select", "Home", isMove: true);
+			SetPartyIconState("Select", "Home", cursor: true);
 			State.Swap(StateIdle_);
 			PushStateWaitForDeltaSeconds(0.25f);
 		}
@@ -635,7 +635,7 @@ public partial class SceneBattle : SceneDalledexBase,
 		_isPauseEnabled = true;
 		if (State.Begin)
 		{
-			SetPartyIconState("Stay", "Stay", isMove: false);
+			SetPartyIconState("Stay", "Stay", cursor: false);
 			_iconSlideUI.ApplyStartSlide(_selectedUnit);
 			_selectInfo.SlideHide();
 			SetPartyIconFalse();
@@ -813,7 +813,7 @@ public partial class SceneBattle : SceneDalledexBase,
 					_selectedUnit.transform.localScale = localScale;
 					_selectedUnit.ApplyRequestSequence(PLObjUnit.SkillEnter);
 					// Moves the selection on from the unit that was just spawned.
-					_selectedUnit = SelectAnyPartyUnit(_selectedUnit.UnitIndex, reverse: false);
+					_selectedUnit = SelectAnyPartyUnit(_selectedUnit.UnitIndex, reset: false);
 				}
 				// Each state is pushed before the one that runs before it, so they run from the
 				// last push upward. The order is unit wait, a 1 s wait, party AI, and on up to the
@@ -878,7 +878,7 @@ public partial class SceneBattle : SceneDalledexBase,
 					localScale2.x = Mathf.Abs(localScale2.x);
 					_selectedUnit.transform.localScale = localScale2;
 					_selectedUnit.ApplyRequestSequence(PLBtlUnit.SkillTap);
-					_selectedUnit = SelectAnyPartyUnit(_selectedUnit.UnitIndex, reverse: false);
+					_selectedUnit = SelectAnyPartyUnit(_selectedUnit.UnitIndex, reset: false);
 					KillBall_();
 				}
 				else

@@ -708,7 +708,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 			string cnv = popCoin.name;
 
 			int coinId = int.Parse(cnv.Substring(1, 2));
-			BattleGoods.Types ctn = (cnv[0] == 'S') ? (BattleGoods.Types.CoinS) : (BattleGoods.Types.CoinB);
+			BattleGoods.Types ctn = (cnv[0] == 'S') ? (BattleGoods.Types.CoinS) : (BattleGoods.Types.CoinL);
 			if (ctn == BattleGoods.Types.CoinS)
 			{
 				// A coin is spawned only if the controller still reports it as existing, so coins

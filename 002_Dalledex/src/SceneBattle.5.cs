@@ -639,7 +639,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 			go.name = "Doppel";
 			go.GetComponent<BattleDoppel>().Type = BattleDoppel.Types.BossEnter;
 			go.GetComponent<BattleDoppel>().Unit = bossUnit;
-			_shadeUI.ApplySetEnabled(0.85f, isForce : true);
+			_shadeUI.ApplySetEnabled(0.85f, value : true);
 			State.Phase += 1;
 			PushStateWaitForDeltaSeconds(18f / 60f);
 		}
@@ -767,7 +767,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
     		{
     			++State.Phase;
     			State.Push(StateWaveLeave_);
-    			_shadeUI.ApplySetEnabled(0.375f, isForce : true);
+    			_shadeUI.ApplySetEnabled(0.375f, value : true);
     			_camera.ApplyWholeMode();
     			_camera.TimeWeight = 2f;
     		}

@@ -208,7 +208,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 
             if (_gameOverSpot != null)
             {
-                _gameOverSpot.PlayWithTag(0, 18);
+                _gameOverSpot.PlayWithTag(0, 18, 0);
             }
 
             _shadeUI.ApplySetDisabled();
@@ -323,7 +323,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
         {
             if (_gameOverSpot != null)
             {
-                _gameOverSpot.PlayWithTag(0, 18);
+                _gameOverSpot.PlayWithTag(0, 18, 0);
             }
             // The closing animation runs after its setup. CloseInit is pushed on top so it runs
             // first, then CloseMain plays the curtain and moves to QuestMenu.

@@ -551,13 +551,13 @@ namespace Dalledex.Battle
          case gv.ChallengeTypes.NoItem:
             IsChallengeCleared = DefeatCount >= DefeatMax && !IsItemUsed;
             break;
-         case gv.ChallengeTypes.LastTapOrChain:
+         case gv.ChallengeTypes.TapOrChainLast:
             IsChallengeCleared = DefeatLastWithTap || DefeatLastWithChain;
             break;
-         case gv.ChallengeTypes.LastAttack:
+         case gv.ChallengeTypes.AttackLast:
             IsChallengeCleared = DefeatLastWithAttack;
             break;
-         case gv.ChallengeTypes.TurnLimit:
+         case gv.ChallengeTypes.TurnsWithin:
             // Needs all enemies down or the boss defeated, within fewer than ChallengeNum wave
             // turns. With a limit of 3, a kill during wave turn 2 counts and one during turn 3
             // does not.
@@ -613,11 +613,11 @@ namespace Dalledex.Battle
             return GameData.GetLocalizedText("CH_05", string.Empty);
          case gv.ChallengeTypes.NoItem:
             return GameData.GetLocalizedText("CH_06", string.Empty);
-         case gv.ChallengeTypes.LastTapOrChain:
+         case gv.ChallengeTypes.TapOrChainLast:
             return GameData.GetLocalizedText("CH_07", string.Empty);
-         case gv.ChallengeTypes.LastAttack:
+         case gv.ChallengeTypes.AttackLast:
             return GameData.GetLocalizedText("CH_08", string.Empty);
-         case gv.ChallengeTypes.TurnLimit:
+         case gv.ChallengeTypes.TurnsWithin:
             return string.Format(GameData.GetLocalizedText("CH_09", string.Empty), param);
          case gv.ChallengeTypes.TapOrChainDefeat:
             return string.Format(GameData.GetLocalizedText("CH_10", string.Empty), param);

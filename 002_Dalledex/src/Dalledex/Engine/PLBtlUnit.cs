@@ -1830,7 +1830,7 @@ namespace Dalledex.Engine
 			case EnemyType.Boss:
 				Role = Roles.Boss;
 				break;
-			case EnemyType.Raid:
+			case EnemyType.RaidBoss:
 				Role = Roles.Raid;
 				break;
 			case EnemyType.Treasure:

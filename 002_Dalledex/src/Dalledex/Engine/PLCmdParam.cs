@@ -191,11 +191,11 @@ namespace Dalledex.Engine
 				}
 				else if (PLCmdParam.Effects.NaviHuge == this._effect)
 				{
-					unit.ApplyHuge();
+					unit.ApplyHuge(true);
 				}
 				else if (PLCmdParam.Effects.NaviWall == this._effect)
 				{
-					unit.ApplyGuard();
+					unit.ApplyGuard(true);
 				}
 			}
 			
