@@ -837,7 +837,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 			}
 			StartCoroutine(CoroutineEndMission_((r) =>
 			{
-				if (r == ErrorCode.Success)	// 成功ならリザルト
+				if (r == ErrorCode.Error_None)	// 成功ならリザルト
 				{
 					Director.LoadLevelWithCallback("ResultMenu", Director.TransitionModes.WhiteFade, (15f / 60) * 2, () =>
 					{

@@ -117,7 +117,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                     // The callback runs after CoroutineTimeOut finishes, with _lastServerError as
                     // set by the listener callbacks. OK moves on to picking a payment, anything
                     // else goes to the error handling at 50.
-                    State.Phase = (error == ErrorCode.OK) ? 20 : 50;
+                    State.Phase = (error == ErrorCode.Error_None) ? 20 : 50;
                 }
             ));
         }
@@ -173,7 +173,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                     {
                         // OK moves on to applying the continue, anything else goes to the error
                         // handling at 60, which can retry the confirm step at 30.
-                        State.Phase = (error == ErrorCode.OK) ? 40 : 60;
+                        State.Phase = (error == ErrorCode.Error_None) ? 40 : 60;
                     }
                 ));
             }
@@ -602,7 +602,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                     party[_testMonsterIndex].MonsterModelId, party[_testMonsterIndex].Level,
                     (error) =>
                     {
-                        State.Phase = (error == ErrorCode.OK) ? 2 : 9;
+                        State.Phase = (error == ErrorCode.Error_None) ? 2 : 9;
                     }
                 ));
             }
@@ -626,7 +626,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                 enemies[_testMonsterWaves][_testMonsterIndex].MonsterModelId, enemies[_testMonsterWaves][_testMonsterIndex].Level,
                 (error) =>
                 {
-                    State.Phase = (error == ErrorCode.OK) ? 12 : 19;
+                    State.Phase = (error == ErrorCode.Error_None) ? 12 : 19;
                 }
             ));
         }

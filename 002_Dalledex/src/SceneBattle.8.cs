@@ -348,7 +348,7 @@ public partial class SceneBattle : SceneDalledexBase,
         _tutorialAPIState = TutorialAPIState.Request;
         Dalledex.Network.RequestHelper.tutorial(this, value);
         yield return StartCoroutine(CoroutineTimeOut(() => { return _tutorialAPIState == TutorialAPIState.Request; }));
-        // The callback receives the last server error, so ErrorCode.OK is what marks success.
+        // The callback receives the last server error, so ErrorCode.Error_None is what marks success.
         callback(_lastServerError);
     }
     private StateStack.Result StateTutorialClear_()
@@ -359,7 +359,7 @@ public partial class SceneBattle : SceneDalledexBase,
             // the reply is pending.
             State.Phase = 1;
             StartCoroutine(CoroutineTutorial_(6, (result_) => {
-                State.Phase = (result_ == ErrorCode.OK) ? 2 : 9;
+                State.Phase = (result_ == ErrorCode.Error_None) ? 2 : 9;
             }));
         }
         else if (State.Phase == 1) {
@@ -426,7 +426,7 @@ public partial class SceneBattle : SceneDalledexBase,
         else if (State.Phase == 10) {
             State.Phase = 11;
             StartCoroutine(CoroutineTutorial_(101, (result_) => {
-                State.Phase = (result_ == ErrorCode.OK) ? 12 : 19;
+                State.Phase = (result_ == ErrorCode.Error_None) ? 12 : 19;
             }));
         }
         else if (State.Phase == 11) {

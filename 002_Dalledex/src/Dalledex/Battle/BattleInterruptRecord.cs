@@ -1240,7 +1240,7 @@ namespace Dalledex.Battle
 			// WaveAt + 1 >= waves.Length means the last wave. For example, WaveAt 4 with 5 waves
 			// qualifies. Results are shown only when that wave is cleared and the end-mission
 			// request was not sent and carries an error.
-			if (IsWaveClear() && currentTurnData.WaveAt + 1 >= waves.Length && endMissionState.IsSend == false && endMissionState.Error != Dalledex.Network.ErrorCode.NONE)
+			if (IsWaveClear() && currentTurnData.WaveAt + 1 >= waves.Length && endMissionState.IsSend == false && endMissionState.Error != Dalledex.Network.ErrorCode.Error_None)
 				return true;
 
 			return false;
