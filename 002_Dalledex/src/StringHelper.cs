@@ -130,4 +130,9 @@ public class StringHelper
         }
         return n;
     }
+    public static int IntValue(string value) { return IntValue(value, 0); }
+    public static long LongValue(string value) { return LongValue(value, 0); }
+    public static ulong UlongValue(string value) { return UlongValue(value, 0); }
+    public static float FloatValue(string value) { return FloatValue(value, 0.0f); }
+    public static bool BooleanValue(string value) { return BooleanValue(value, false); }
 }
