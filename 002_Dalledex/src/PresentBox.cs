@@ -7,7 +7,7 @@ using Dalledex.Network.DB;
 using Dalledex.Network;
 using Dalledex.Model;
 
-public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveGiftListener.IEventListener, IGetGiftListListener
+public class PresentBox : SceneDalledexBase , Dalledex.Network.ReceiveGiftListener.IEventListener, IGetGiftListListener
 {
 	public PresentSort m_presentSort ;
 
@@ -103,7 +103,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			// The callback sets Phase to 2 on success or 10 on error; the increment below moves to
 			// phase 1 first, which idles until the coroutine finishes.
 			StartCoroutine(PresentLoadCoroutine((r) => {
-				if (r == ErrorCode.NONE) {
+				if (r == ErrorCode.Error_None) {
 					_stateStack.Phase++ ;
 				} else {
 					_stateStack.Phase = 10;
@@ -149,7 +149,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Retry) {
 				State.Phase = 0 ;
 			}
-			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Return) {
+			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Reboot) {
 				State.Phase++ ;
 			}else if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Warning) {
 				m_presentEnd = true;
@@ -310,7 +310,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			m_nowState = StateType.RECIEVE_ONE_PRESENT;
 			LoadingActivate(0.0f);
 			StartCoroutine((OnePresentGetCoroutine((r) => {
-				if (r == ErrorCode.NONE) {
+				if (r == ErrorCode.Error_None) {
 					_stateStack.Phase++ ;
 				} else {
 					_stateStack.Phase = 10;
@@ -333,7 +333,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Retry) {
 				State.Phase = 0 ;
 			}
-			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Return) {
+			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Reboot) {
 				State.Phase++ ;
 			}else if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Warning) {
 				// On Warning the claim list is not cleared, so the same IDs are still queued for
@@ -440,7 +440,7 @@ public class PresentBox : Dalledex.SceneDalledexBase , Dalledex.Network.ReceiveG
 			return true ;
 		}
 		
-		if( _dialog.Result != Dialog.RESULT.NONE )
+		if( _dialog.Result != DialogCommon.Results.None )
 		{
 			return true ;
 		}
