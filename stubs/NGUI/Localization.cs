@@ -22,37 +22,22 @@ public static class Localization
 		}
 	}
 
-	static bool SelectLanguage(string lang)
+	static void SelectLanguage(string lang)
 	{
-		mLanguageIndex = -1;
-		if (mLanguages == null) return false;
-		for (int i = 0; i < mLanguages.Length; ++i)
-			if (mLanguages[i] == lang) { mLanguageIndex = i; return true; }
-		return false;
+		mLanguageIndex = mLanguages == null ? -1 : System.Array.IndexOf(mLanguages, lang);
 	}
 
-	// First row: "KEY,<language>,<language>..."; each further row: key followed by its text in each language.
-	public static bool LoadCSV(TextAsset asset, bool merge = false)
+	// First row: "KEY,<language>,<language>..."; each further row: a key followed by its text in each language.
+	public static bool LoadCSV(TextAsset asset)
 	{
 		if (asset == null) return false;
 		string text = asset.bytes != null ? Encoding.UTF8.GetString(asset.bytes) : asset.text;
 		List<List<string>> rows = ParseCSV((text ?? "").TrimStart('\uFEFF'));
 		if (rows.Count == 0 || rows[0].Count < 2) return false;
-		List<string> header = rows[0];
-		string[] languages = header.GetRange(1, header.Count - 1).ToArray();
-		if (!merge || mLanguages == null) { mLanguages = languages; mDictionary.Clear(); }
+		mLanguages = rows[0].GetRange(1, rows[0].Count - 1).ToArray();
+		mDictionary.Clear();
 		for (int r = 1; r < rows.Count; ++r)
-		{
-			List<string> row = rows[r];
-			if (row.Count == 0 || string.IsNullOrEmpty(row[0])) continue;
-			string[] values = new string[mLanguages.Length];
-			for (int i = 0; i < languages.Length && i + 1 < row.Count; ++i)
-			{
-				int idx = System.Array.IndexOf(mLanguages, languages[i]);
-				if (idx >= 0) values[idx] = row[i + 1];
-			}
-			mDictionary[row[0]] = values;
-		}
+			if (rows[r].Count > 0 && !string.IsNullOrEmpty(rows[r][0])) mDictionary[rows[r][0]] = rows[r].GetRange(1, rows[r].Count - 1).ToArray();
 		SelectLanguage(mLanguage);
 		UILocalize.LocalizeAll();
 		return true;
