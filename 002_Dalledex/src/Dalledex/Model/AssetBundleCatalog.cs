@@ -25,7 +25,7 @@ namespace Dalledex.Model {
 		/// </summary>
 		protected override void setSchema( List<Schema> param ) {
 			List<Schema> modelSchema = new List<Schema>() {
-				new Schema( "TEXT", "name", Schema.Attribute.KEY ),
+				new Schema( "TEXT", "name", Schema.Attribute.PRIMARY_KEY ),
 				new Schema( "TEXT", "version"),
 				new Schema( "TEXT", "crc" ),
 				new Schema( "TEXT", "load_timing" ),

@@ -198,7 +198,7 @@ namespace Dalledex.Model
 			// Every column is TEXT, numbers and enums included. serialize turns each value into a
 			// string, and parse converts it back.
 			List<Schema> schema = new List<Schema> {
-				new Schema( "TEXT", "id", Schema.Attribute.PRIMARY ),
+				new Schema( "TEXT", "id", Schema.Attribute.PRIMARY_KEY ),
 
 				new Schema( "TEXT", "name" ),
 				new Schema( "TEXT", "type" ),

@@ -121,7 +121,7 @@ namespace Dalledex.Model
 		{
 			var schema = new List<UnityLibs.Schema>();
 			// id is the primary key, so two records with the same Id cannot coexist in the table.
-			schema.Add(new UnityLibs.Schema("TEXT", "id", new UnityLibs.Schema.Attribute[]{ UnityLibs.Schema.Attribute.CONSTRAINT_PRIMARY_KEY }));
+			schema.Add(new UnityLibs.Schema("TEXT", "id", new UnityLibs.Schema.Attribute[]{ UnityLibs.Schema.Attribute.PRIMARY_KEY }));
 			schema.Add(new UnityLibs.Schema("TEXT", "user_id"));
 			schema.Add(new UnityLibs.Schema("TEXT", "name"));
 			schema.Add(new UnityLibs.Schema("TEXT", "experience"));

@@ -66,7 +66,7 @@ namespace Dalledex.Model
 			var schemas = new System.Collections.Generic.List<UnityLibs.Schema>();
 			// id is the key column. Every other column is plain TEXT, so numbers and flags are
 			// stored as their string form and parsed back.
-			schemas.Add(new UnityLibs.Schema("TEXT", "id", UnityLibs.Schema.Attribute.Key));
+			schemas.Add(new UnityLibs.Schema("TEXT", "id", UnityLibs.Schema.Attribute.PRIMARY_KEY));
 			schemas.Add(new UnityLibs.Schema("TEXT", "user_id"));
 			schemas.Add(new UnityLibs.Schema("TEXT", "name"));
 			schemas.Add(new UnityLibs.Schema("TEXT", "experience"));
@@ -113,47 +113,47 @@ namespace Dalledex.Model
 		{
 			var self = this;
 			var columns = new System.Collections.Generic.List<UnityLibs.Column>();
-			columns.Add(new UnityLibs.Column("id", Id, UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("user_id", UserId, UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("id", Id, UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("user_id", UserId, UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			// Name, Message, UserFriendMessage, LeaderName, LeaderAttackName and
 			// LeaderAttackDescription are Base64-encoded here. These are the same six fields that
 			// decode reverses, so a field added to one list must be added to the other.
-			columns.Add(new UnityLibs.Column("name", encodeBase64(Name.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("experience", Experience.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("level", Level.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("message", encodeBase64(Message.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("name", encodeBase64(Name.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("experience", Experience.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("level", Level.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("message", encodeBase64(Message.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			
-			columns.Add(new UnityLibs.Column("friend_message", encodeBase64(UserFriendMessage.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("friend_message", encodeBase64(UserFriendMessage.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			// bool.ToString writes "True" or "False". bool.Parse in parse accepts either case, so
 			// the stored value reads back unchanged.
-			columns.Add(new UnityLibs.Column("is_friend", IsFriend.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("start_date", StartDate, UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("latest_date", LatestDate, UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("is_friend", IsFriend.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("start_date", StartDate, UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("latest_date", LatestDate, UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			
-			columns.Add(new UnityLibs.Column("leader_id", LeaderId, UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_monster_id", LeaderMonsterId, UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_monster_model_id", LeaderMonsterModelId, UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_id", LeaderId, UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_monster_id", LeaderMonsterId, UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_monster_model_id", LeaderMonsterModelId, UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			// The enum is stored as its underlying number, not its name. For example, a value of 3
 			// is written as "3", and parse casts it back the same way.
-			columns.Add(new UnityLibs.Column("leader_type", ((long)LeaderType).ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_name", encodeBase64(LeaderName.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_level", LeaderLevel.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_experience", LeaderExperience.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_next_experience", LeaderNextExperience.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_hp", LeaderHp.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_hp_addition", LeaderHpAddition.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_attack", LeaderAttack.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_attack_addition", LeaderAttackAddition.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_defence", LeaderDefence.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_power_up_count", LeaderPowerUpCount.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_skill_up_count", LeaderSkillUpCount.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_element", LeaderElement.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_rarity", LeaderRarity.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_attack_name", encodeBase64(LeaderAttackName.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_attack_skill_id", LeaderAttackSkillId.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_attack_description", encodeBase64(LeaderAttackDescription.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_sell_price", LeaderSellPrice.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("leader_material_experience", LeaderMaterialExperience.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_type", ((long)LeaderType).ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_name", encodeBase64(LeaderName.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_level", LeaderLevel.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_experience", LeaderExperience.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_next_experience", LeaderNextExperience.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_hp", LeaderHp.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_hp_addition", LeaderHpAddition.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_attack", LeaderAttack.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_attack_addition", LeaderAttackAddition.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_defence", LeaderDefence.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_power_up_count", LeaderPowerUpCount.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_skill_up_count", LeaderSkillUpCount.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_element", LeaderElement.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_rarity", LeaderRarity.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_attack_name", encodeBase64(LeaderAttackName.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_attack_skill_id", LeaderAttackSkillId.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_attack_description", encodeBase64(LeaderAttackDescription.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_sell_price", LeaderSellPrice.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("leader_material_experience", LeaderMaterialExperience.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			
 			return self.serialize(columns);
 		}

@@ -43,7 +43,7 @@ namespace Dalledex.Model
 		protected override void setSchema (System.Collections.Generic.List<UnityLibs.Schema> param)
 		{
 			var schemas = new System.Collections.Generic.List<UnityLibs.Schema>();
-			schemas.Add(new UnityLibs.Schema("TEXT", "id", UnityLibs.Schema.Attribute.Key));
+			schemas.Add(new UnityLibs.Schema("TEXT", "id", UnityLibs.Schema.Attribute.PRIMARY_KEY));
 			schemas.Add(new UnityLibs.Schema("TEXT", "gacha_id"));
 			schemas.Add(new UnityLibs.Schema("TEXT", "item_id"));
 			schemas.Add(new UnityLibs.Schema("TEXT", "type"));
@@ -73,26 +73,26 @@ namespace Dalledex.Model
 		{
 			var self = this;
 			var columns = new System.Collections.Generic.List<UnityLibs.Column>();
-			columns.Add(new UnityLibs.Column("id", Id.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("gacha_id", GachaId.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("item_id", ItemId.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("type", ((long)Type).ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("price", Price.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("first_price", FirstPrice.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("is_first_price", IsFirstPrice.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("count", Count.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("draw_count", DrawCount.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("id", Id.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("gacha_id", GachaId.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("item_id", ItemId.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("type", ((long)Type).ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("price", Price.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("first_price", FirstPrice.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("is_first_price", IsFirstPrice.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("count", Count.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("draw_count", DrawCount.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			// Only Name, Description and SalePitch are encoded, matching the three fields that
 			// decode reverses.
-			columns.Add(new UnityLibs.Column("name", encodeBase64(Name.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("description", encodeBase64(Description.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("movie", this.Movie.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("lineup", Lineup.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("sale_pitch", encodeBase64(SalePitch.ToString()), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("time_limit", TimeLimit.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("start_date", StartDate.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("end_date", EndDate.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
-			columns.Add(new UnityLibs.Column("priority", Priority.ToString(), UnityLibs.Column.ConditionType.Equals, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("name", encodeBase64(Name.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("description", encodeBase64(Description.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("movie", this.Movie.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("lineup", Lineup.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("sale_pitch", encodeBase64(SalePitch.ToString()), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("time_limit", TimeLimit.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("start_date", StartDate.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("end_date", EndDate.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
+			columns.Add(new UnityLibs.Column("priority", Priority.ToString(), UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And));
 			
 			return self.serialize(columns);
 		}

@@ -37,7 +37,7 @@ namespace Dalledex.Model
 		protected override void setSchema(List<Schema> param)
 		{
 			var schema_list = new List<Schema>();
-			schema_list.Add(new Schema("TEXT", "id", Schema.Attribute.PRIMALY_KEY));
+			schema_list.Add(new Schema("TEXT", "id", Schema.Attribute.PRIMARY_KEY));
 			schema_list.Add(new Schema("TEXT", "monster_id"));
 			schema_list.Add(new Schema("TEXT", "monster_model_id"));
 			schema_list.Add(new Schema("TEXT", "name"));

@@ -247,7 +247,7 @@ namespace Dalledex.Model
         {
             List<UnityLibs.Schema> schemas = new List<UnityLibs.Schema>();
             // Id is the primary key, so two records with the same Id map to one row.
-            schemas.Add(new UnityLibs.Schema( "TEXT", "id", new UnityLibs.Schema.Attribute[]{ UnityLibs.Schema.Attribute.Primary } ));
+            schemas.Add(new UnityLibs.Schema( "TEXT", "id", new UnityLibs.Schema.Attribute[]{ UnityLibs.Schema.Attribute.PRIMARY_KEY } ));
             schemas.Add(new UnityLibs.Schema( "TEXT", "area_id" ));
             // Enum columns such as area_type and stage_type hold the numeric value of the enum,
             // not its name. Renumbering AreaType or StageType would change the meaning of rows

@@ -41,7 +41,7 @@ namespace Dalledex.Model
 			List<UnityLibs.Schema> schemas = new List<UnityLibs.Schema> ();
 			// name is the primary key, so there is one time stored per name.
 			schemas.Add (new UnityLibs.Schema ("TEXT", "name", new UnityLibs.Schema.Attribute[] {
-				UnityLibs.Schema.Attribute.Primary
+				UnityLibs.Schema.Attribute.PRIMARY_KEY
 			}));
 			schemas.Add (new UnityLibs.Schema ("TEXT", "time"));
 

@@ -87,7 +87,7 @@ namespace Dalledex.Model {
 			// wave_group_id is the only primary key, so two waves that share a WaveGroupId but
 			// have different Index values map to the same key.
 			schemas.Add (new UnityLibs.Schema ("TEXT", "wave_group_id", new UnityLibs.Schema.Attribute[] {
-				UnityLibs.Schema.Attribute.Primary
+				UnityLibs.Schema.Attribute.PRIMARY_KEY
 			}));
 			schemas.Add (new UnityLibs.Schema ("TEXT", "index"));
 			schemas.Add (new UnityLibs.Schema ("TEXT", "stage_editor_num"));

@@ -38,7 +38,7 @@ namespace Dalledex.Network
 					}
 					Database.Instance.execute (queryList);
 				},
-				new Column("delete_flag", 0, Column.ConditionType.IS_EQUAL)
+				new Column("delete_flag", 0, Column.ConditionType.EQUAL)
 				);
 		}
 	}

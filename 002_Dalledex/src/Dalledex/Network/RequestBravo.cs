@@ -183,7 +183,7 @@ namespace Dalledex.Network
 				UniqueComponent<gv>.Instance.Raid.EndStatus = gv.RaidEndStatus.None;
 			}, new Column[]
 			{
-				new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.AND)
+				new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And)
 			});
 		}
 

@@ -140,7 +140,7 @@ namespace Dalledex.Network
 			{
 				// With no stored server_time row, an empty string is sent as the last update time.
 				LoginRequest.send(new LoginListener(listener), result != null ? result.Time : string.Empty);
-			}, new Column("name", "server_time", Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			}, new Column("name", "server_time", Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 		}
 		// 起動処理(api_name = launch_api)
 		public static void launch(LaunchListener.IEventListener listener)
@@ -155,7 +155,7 @@ namespace Dalledex.Network
 				// Sends the same stored server_time as login, or an empty string when none is
 				// stored.
 				KeepAliveRequest.send(new KeepAliveListener(listener), result != null ? result.Time : string.Empty);
-			}, new Column("name", "server_time", Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			}, new Column("name", "server_time", Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 		}
 		#endregion
 
@@ -367,9 +367,9 @@ namespace Dalledex.Network
 			Database.Instance.get<MyRanking>((result) => {
 				listener.onGetMyRanking(result);
 			},
-			new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
-			new Column("ranking_id", rankingId, Column.ConditionType.ExactMatch, Column.ConjuctionType.And),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.NONE),
+			new Column("ranking_id", rankingId, Column.ConditionType.EQUAL, Column.ConjuctionType.And),
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// 自分の全てランキングデータ取得 (api_name = None)
 		public static void getMyRankingList(IGetMyRankingListener listener)
@@ -411,7 +411,7 @@ namespace Dalledex.Network
 				// Raid checks track their own "raid_server_time" row, separate from the login
 				// server_time.
 				CheckInfoRaidRequest.send(new CheckInfoRaidListener(listener), result != null ? result.Time : string.Empty);
-			}, new Column("name", "raid_server_time", Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			}, new Column("name", "raid_server_time", Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 		}
 		// ブラボー送信(api_name = PushBravo_api)
 		public static void pushBravo(PushBravoListener.IEventListener listener)
@@ -428,7 +428,7 @@ namespace Dalledex.Network
 				listener.onGetMonster(result);
 			},
 			new Column("id", userMonsterId),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// モンスター一覧取得
 		public static void getMonsterListAndRsertNewFlag(IGetMonsterListListener listener, List<string> userMonsterIds)
@@ -443,7 +443,7 @@ namespace Dalledex.Network
 			for (int i = 0; i < len; i++) {
 				// The first id condition is joined to delete_flag with And, and the rest with Or.
 				// With no ids, only the delete_flag condition remains.
-				columns[i + 1] = new Column("id", userMonsterIds[i], Column.ConditionType.ExactMatch, (i == 0 ? Column.ConjuctionType.And : Column.ConjuctionType.Or));
+				columns[i + 1] = new Column("id", userMonsterIds[i], Column.ConditionType.EQUAL, (i == 0 ? Column.ConjuctionType.And : Column.ConjuctionType.Or));
 			}
 			Database.Instance.getList<Monster>((List<Monster> result) =>
 			{
@@ -496,7 +496,7 @@ namespace Dalledex.Network
 			for (int i = 0; i < len; i++) {
 				// Same column layout as the id-list overload, built from each party slot's
 				// UserMonsterId.
-				columns[i + 1] = new Column("id", party[i].UserMonsterId, Column.ConditionType.ExactMatch, (i == 0 ? Column.ConjuctionType.And : Column.ConjuctionType.Or));
+				columns[i + 1] = new Column("id", party[i].UserMonsterId, Column.ConditionType.EQUAL, (i == 0 ? Column.ConjuctionType.And : Column.ConjuctionType.Or));
 			}
 			Database.Instance.getList<Monster>((List<Monster> result) =>
 			{
@@ -513,7 +513,7 @@ namespace Dalledex.Network
 				listener.onGetMonsterExperience(result);
 			},
 			new Column("level", level.ToString()),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		public static void getMonsterExperienceList(IGetMonsterExperienceListener listener, Int64 expRate = 10000)
 		{
@@ -547,7 +547,7 @@ namespace Dalledex.Network
 				monster.NextExperience = result.NeedExperience * monster.ExperienceRate / 10000;
 			},
 			new Column("level", (monster.Level+1).ToString()),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 
 		// モンスター育成(api_name = GetMonsterGrowth_api)
@@ -586,7 +586,7 @@ namespace Dalledex.Network
 				listener.onGetParty(result);
 			},
 			new Column("party_no", partyNumber.ToString()),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// パーティーランク情報取得
 		public static void getPartyRank(IGetPartyRankListener listener)
@@ -616,7 +616,7 @@ namespace Dalledex.Network
 				listener.onGetItem(result);
 			},
 			new Column("item_id", itemId),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// アイテム一覧取得
 		public static void getItemList(IGetItemListListener listener, gv.ItemType type)
@@ -624,12 +624,12 @@ namespace Dalledex.Network
 			List<Column> columnList = new List<Column>();
 			// Only items whose Count column is not "0" are listed, so items the player does not
 			// hold are left out.
-			columnList.Add(new Column("Count", "0", Column.ConditionType.NotEqual, Column.ConjuctionType.None));
+			columnList.Add(new Column("Count", "0", Column.ConditionType.NotEqual, Column.ConjuctionType.NONE));
 			// ItemType.All adds no type condition.
 			if (type != gv.ItemType.All) {
-				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
-			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			Column[] columns = columnList.ToArray();
 			Database.Instance.getList<Item>((List<Item> result) => {
 				listener.onGetItemList(result);
@@ -642,11 +642,11 @@ namespace Dalledex.Network
 			Database.Instance.getList<Item>((result) => {
 				listener.onGetItemList(result);
 			},
-			new Column("type", ((Int64)gv.ItemType.Evolve_Material).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
+			new Column("type", ((Int64)gv.ItemType.Evolve_Material).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.NONE),
 			new Column("Count", "0", Column.ConditionType.NotEqual, Column.ConjuctionType.And),
 			new Column("item_id", ((Int64)gv.Reward.Gold).ToString(), Column.ConditionType.NotEqual, Column.ConjuctionType.And),
 			new Column("item_id", ((Int64)gv.Reward.Suberi).ToString(), Column.ConditionType.NotEqual, Column.ConjuctionType.And),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// 全アイテム一覧取得
 		public static void getAllItemList(IGetItemListListener listener, gv.ItemType type)
@@ -655,11 +655,11 @@ namespace Dalledex.Network
 			// Unlike getItemList, there is no Count filter, so zero-count items are included. With
 			// All, only delete_flag is checked.
 			if (type == gv.ItemType.All) {
-				columnList.Add(new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+				columnList.Add(new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 			}
 			else {
-				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
-				columnList.Add(new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
+				columnList.Add(new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			Column[] columns = columnList.ToArray();
 			Database.Instance.getList<Item>((List<Item> result) => {
@@ -822,7 +822,7 @@ namespace Dalledex.Network
 				listener.onResetMessageBoxFlag(result);
 			},
 			new Column("message_id", messageId),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		#endregion
 
@@ -834,7 +834,7 @@ namespace Dalledex.Network
 				listener.onGetEventInfo(result);
 			},
 			new Column("id", eventId),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// 開催しているイベント情報を取得
 		public static void getEventInfo(IGetEventInfoListener listener, gv.EventType type)
@@ -852,8 +852,8 @@ namespace Dalledex.Network
 					listener.onGetEventInfo(null);
 				}
 			},
-			new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.NONE),
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// 全てのイベント情報を取得
 		public static void getEventInfoList(IGetEventInfoListener listener)
@@ -875,8 +875,8 @@ namespace Dalledex.Network
 				});
 				listener.onGetEventInfoList(result);
 			},
-			new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.NONE),
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		#endregion
 		
@@ -931,7 +931,7 @@ namespace Dalledex.Network
 				listener.onGetGachaMonsterList(monsters);
 			},
 			new Column("gacha_id", gachaId),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		private static void convertGachaMonster(List<GachaMonster> srcList, List<Monster> dstList)
 		{
@@ -955,8 +955,8 @@ namespace Dalledex.Network
 			Database.Instance.getList<ShopLineup>((result) => {
 				listener.onGetShopLineupList(result);
 			},
-			new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.NONE),
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		#endregion
 
@@ -1000,24 +1000,24 @@ namespace Dalledex.Network
 				listener.onGetBingo(result);
 			},
 			new Column("id", id),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// ビンゴ情報Listを取得
 		public static void getBingoList(IGetBingoListener listener, gv.BingoType type = gv.BingoType.All, 
 			string areaId = "0", QuestMenu.DifficultType difficult = QuestMenu.DifficultType.NONE)
 		{
 			List<Column> columnList = new List<Column>();
-			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 			if (type != gv.BingoType.All) {
-				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			// "0" is the sentinel for no area filter. BingoType.All and DifficultType.NONE
 			// likewise add no condition.
 			if (areaId != "0") {
-				columnList.Add(new Column("area_id", areaId, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("area_id", areaId, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			if (difficult != QuestMenu.DifficultType.NONE) {
-				columnList.Add(new Column("difficult", ((Int64)difficult).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("difficult", ((Int64)difficult).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			Column[] columns = columnList.ToArray();
 			Database.Instance.getList<Bingo>((result) => {
@@ -1064,16 +1064,16 @@ namespace Dalledex.Network
 			QuestMenu.DifficultType difficult = QuestMenu.DifficultType.NONE)
 		{
 			List<Column> columnList = new List<Column>();
-			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 			if (type != gv.BingoType.All) {
-				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("type", ((Int64)type).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			// Same filter sentinels as getBingoList.
 			if (areaId != "0") {
-				columnList.Add(new Column("area_id", areaId, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("area_id", areaId, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			if (difficult != QuestMenu.DifficultType.NONE) {
-				columnList.Add(new Column("difficult", ((Int64)difficult).ToString(), Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("difficult", ((Int64)difficult).ToString(), Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			Column[] columns = columnList.ToArray();
 			Database.Instance.getList<Bingo>((result) => {
@@ -1125,14 +1125,14 @@ namespace Dalledex.Network
 			List<Column> columnList = new List<Column>();
 			// All sixteen conditions are Or-joined and there is no delete_flag condition. Deleted
 			// rows can therefore match and are filtered out in memory below.
-			columnList.Add(new Column("condition_status1", "1", Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			columnList.Add(new Column("condition_status1", "1", Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 			for (int i = 2; i <= 9; i++)
 			{
-				columnList.Add(new Column(string.Format("condition_status{0}", i), "1", Column.ConditionType.ExactMatch, Column.ConjuctionType.Or));
+				columnList.Add(new Column(string.Format("condition_status{0}", i), "1", Column.ConditionType.EQUAL, Column.ConjuctionType.Or));
 			}
 			for (int i = 1; i <= 7; i++)
 			{
-				columnList.Add(new Column(string.Format("reward_status{0}", i), "1", Column.ConditionType.ExactMatch, Column.ConjuctionType.Or));
+				columnList.Add(new Column(string.Format("reward_status{0}", i), "1", Column.ConditionType.EQUAL, Column.ConjuctionType.Or));
 			}
 			Column[] columns = columnList.ToArray();
 			Database.Instance.getList<Bingo>((result) => {
@@ -1170,14 +1170,14 @@ namespace Dalledex.Network
 			List<Column> columnList = new List<Column>();
 			// Same Or-joined status query as getAchieveBingoList, also without delete_flag, so
 			// deleted rows are filtered in memory.
-			columnList.Add(new Column("condition_status1", "1", Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			columnList.Add(new Column("condition_status1", "1", Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 			for (int i = 2; i <= 9; i++)
 			{
-				columnList.Add(new Column(string.Format("condition_status{0}", i), "1", Column.ConditionType.ExactMatch, Column.ConjuctionType.Or));
+				columnList.Add(new Column(string.Format("condition_status{0}", i), "1", Column.ConditionType.EQUAL, Column.ConjuctionType.Or));
 			}
 			for (int i = 1; i <= 7; i++)
 			{
-				columnList.Add(new Column(string.Format("reward_status{0}", i), "1", Column.ConditionType.ExactMatch, Column.ConjuctionType.Or));
+				columnList.Add(new Column(string.Format("reward_status{0}", i), "1", Column.ConditionType.EQUAL, Column.ConjuctionType.Or));
 			}
 			Column[] columns = columnList.ToArray();
 			Database.Instance.getList<Bingo>((result) => {
@@ -1227,7 +1227,7 @@ namespace Dalledex.Network
 				listener.onGetRaidInfo(result);
 			},
 			new Column("id", id),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// レイド情報Listを取得
 		public static void getRaidInfoList(IGetRaidInfoListener listener)
@@ -1248,16 +1248,16 @@ namespace Dalledex.Network
 				listener.onGetRaidAttackerInfo(result);
 			},
 			new Column("id", id),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		// レイド攻撃者情報Listを取得
 		public static void getRaidAttackerInfoList(IGetRaidInfoListener listener, string bossId = "")
 		{
 			List<Column> columnList = new List<Column>();
-			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.None));
+			columnList.Add(new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.NONE));
 			// An empty bossId means no boss filter, so attackers for all bosses are returned.
 			if (bossId != string.Empty) {
-				columnList.Add(new Column("boss_id", bossId, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				columnList.Add(new Column("boss_id", bossId, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			}
 			Column[] columns = columnList.ToArray();
 			Database.Instance.getList<RaidAttackerInfo>((result) => {
@@ -1294,11 +1294,11 @@ namespace Dalledex.Network
 						Database.Instance.replace(item.TableName, item.serialize().ToArray());
 					}
 				},
-				new Column("boss_id", bossId, Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
-				new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+				new Column("boss_id", bossId, Column.ConditionType.EQUAL, Column.ConjuctionType.NONE),
+				new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 			},
-			new Column("id", bossId, Column.ConditionType.ExactMatch, Column.ConjuctionType.None),
-			new Column("delete_flag", 0, Column.ConditionType.ExactMatch, Column.ConjuctionType.And));
+			new Column("id", bossId, Column.ConditionType.EQUAL, Column.ConjuctionType.NONE),
+			new Column("delete_flag", 0, Column.ConditionType.EQUAL, Column.ConjuctionType.And));
 		}
 		#endregion
 
