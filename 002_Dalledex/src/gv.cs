@@ -692,6 +692,7 @@ public class gv : UniqueComponent<gv> {
 		Chariot2						= 9,
 		Hunting							= 10,
 		Urawaza							= 11,
+		EventQuest						= 12,
 		All								= 9999,
 	}
 
