@@ -1,0 +1,38 @@
+// Stands in for the Unity engine: UnityEngine.Debug (prints to the console).
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static bool isDebugBuild => true;
+		public static void Log(object message) => Write(LogType.Log, message, null);
+		public static void Log(object message, Object context) => Write(LogType.Log, message, null);
+		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
+		public static void LogWarning(object message) => Write(LogType.Warning, message, null);
+		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, null);
+		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
+		public static void LogError(object message) => Write(LogType.Error, message, null);
+		public static void LogError(object message, Object context) => Write(LogType.Error, message, null);
+		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
+		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+		public static void LogException(Exception exception, Object context) => LogException(exception);
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+		public static void Break() { }
+
+		static void Write(LogType type, object message, string stack)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			if (type == LogType.Log) Console.Out.WriteLine(text);
+			else (type == LogType.Warning ? Console.Out : Console.Error).WriteLine(type + ": " + text + (stack != null ? "\n" + stack : ""));
+			Application.RaiseLog(text, stack ?? "", type);
+		}
+	}
+
+	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+}
