@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		internal static string s_LoadedLevelName = "";
 		internal static int s_LoadedLevel = -1;
-		static string s_DataPath;
+		internal static string s_DataPath;
 
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;

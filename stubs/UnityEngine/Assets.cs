@@ -149,9 +149,9 @@ namespace UnityEngine
 		{
 			var o = (ScriptableObject)Activator.CreateInstance(type, true);
 			o.name = "";
-			var m = Engine.FindMethod(type, "Awake", false);
+			var m = Engine.FindMethod(type, "Awake", 0);
 			if (m != null) m.Invoke(o, null);
-			m = Engine.FindMethod(type, "OnEnable", false);
+			m = Engine.FindMethod(type, "OnEnable", 0);
 			if (m != null) m.Invoke(o, null);
 			return o;
 		}

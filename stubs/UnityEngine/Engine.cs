@@ -17,7 +17,7 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<GameObject> s_Pending = new List<GameObject>();
-		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		internal static readonly List<string> s_SceneOrder = new List<string>();
 		static int s_DeferDepth;
@@ -140,9 +140,11 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		internal static MethodInfo FindMethod(Type type, string name, bool withArg)
+		// Lifecycle messages and Invoke take no parameter; SendMessage takes the method with one parameter when a value is given.
+		internal static MethodInfo FindMethod(Type type, string name, bool withArg) => FindMethod(type, name, withArg ? 1 : 2);
+		internal static MethodInfo FindMethod(Type type, string name, int mode)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + withArg;
+			var key = (type, name, mode);
 			if (s_Methods.TryGetValue(key, out var found)) return found;
 			MethodInfo zero = null, one = null;
 			for (var t = type; t != null && t != typeof(MonoBehaviour) && zero == null && one == null; t = t.BaseType)
@@ -152,11 +154,11 @@ namespace UnityEngine
 					int n = m.GetParameters().Length;
 					if (n == 0 && zero == null) zero = m; else if (n == 1 && one == null) one = m;
 				}
-			found = withArg ? one ?? zero : zero ?? one;
+			found = mode == 0 ? zero : mode == 1 ? one ?? zero : zero ?? one;
 			s_Methods[key] = found;
 			return found;
 		}
-		internal static bool Call(MonoBehaviour mb, string name) => Invoke(mb, FindMethod(mb.GetType(), name, false), null);
+		internal static bool Call(MonoBehaviour mb, string name) => Invoke(mb, FindMethod(mb.GetType(), name, 0), null);
 		static bool Invoke(MonoBehaviour mb, MethodInfo m, object arg)
 		{
 			if (m == null) return false;
@@ -409,7 +411,7 @@ namespace UnityEngine
 				foreach (var x in (IList)v) nl.Add(CopyValue(x, map));
 				return nl;
 			}
-			if (t.IsSerializable && !IsFramework(t))
+			if (t.IsDefined(typeof(SerializableAttribute), false) && !IsFramework(t))
 			{
 				var n = RuntimeHelpers.GetUninitializedObject(t);
 				map[v] = n;
@@ -540,6 +542,11 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics2D.Reset();
+			Camera.s_All.Clear();
+			Resources.Reset();
+			Application.s_DataPath = null;
+			PlayerPrefs.Reload();
+			SystemInfo.Reset();
 		}
 	}
 }

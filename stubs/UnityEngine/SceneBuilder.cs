@@ -27,7 +27,7 @@ namespace UnityEngine
 			for (var t = c.GetType(); t != null && t.Assembly != typeof(SceneBuilder).Assembly; t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 					var ft = f.FieldType;
 					if (ft.ContainsGenericParameters || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
 					if (ft.IsAbstract || f.GetValue(c) != null) continue;
