@@ -425,16 +425,15 @@ namespace UnityEngine
 		static bool IsFramework(Type t) => t.Assembly == typeof(object).Assembly || (t.Namespace ?? "").StartsWith("System");
 
 		// ---- queries ----
-		internal static List<Object> FindObjects(Type type, bool includeInactive)
+		internal static List<Object> FindObjects(Type type, bool includeInactive) => new List<Object>(EachObject(type, includeInactive));
+		internal static IEnumerable<Object> EachObject(Type type, bool includeInactive)
 		{
-			var l = new List<Object>();
 			foreach (var g in LiveObjects())
 			{
 				if (!includeInactive && !g.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(g)) { l.Add(g); continue; }
-				foreach (var c in g.m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) l.Add(c);
+				if (type.IsInstanceOfType(g)) { yield return g; continue; }
+				foreach (var c in g.m_Components.ToArray()) if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
 			}
-			return l;
 		}
 		internal static GameObject Find(string name)
 		{

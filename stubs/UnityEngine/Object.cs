@@ -55,7 +55,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 
-		public static Object FindObjectOfType(Type type) { foreach (var o in Engine.FindObjects(type, false)) return o; return null; }
+		public static Object FindObjectOfType(Type type) { foreach (var o in Engine.EachObject(type, false)) return o; return null; }
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
 		public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray();
