@@ -1,12 +1,8 @@
 using UnityEngine;
-using Dalledex.GameScenes;
 using Dalledex.Battle;
 using Dalledex.Engine;
 using Dalledex.Network;
-using Dalledex.Rendering;
-using Dalledex.Database;
-using Dalledex.Transition;
-using gv;
+using static gv;
 
 /// <summary>
 /// バトルシーンです。
@@ -255,9 +251,9 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 			// into an empty point.
 			if (popPoint == null || popPoint.transform.childCount != 0) continue;
 			GameObject prefab = null;
-			if (item == PopItem.Potion) prefab = _scenePrefabs[(int)ScenePrefabType.ItemPotion];
-			else if (item == PopItem.Huge) prefab = _scenePrefabs[(int)ScenePrefabType.ItemHuge];
-			else if (item == PopItem.Guard) prefab = _scenePrefabs[(int)ScenePrefabType.ItemGuard];
+			if (item == PopItem.Potion) prefab = _scenePrefabs[(int)PrefabIds.ItemPotion];
+			else if (item == PopItem.Huge) prefab = _scenePrefabs[(int)PrefabIds.ItemHuge];
+			else if (item == PopItem.Guard) prefab = _scenePrefabs[(int)PrefabIds.ItemGuard];
 			if (prefab == null) continue;
 			var go = Instantiate(prefab) as GameObject;
 			var goodsBehavior = go.GetComponent<BattleGoods>();
@@ -639,11 +635,11 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 		else if (State.Phase == 1)
 		{
 			Director.SoundManager.Play("SE_bossalart", 1f);
-			var go = Instantiate(_scenePrefabs[(int)ScenePrefabType.BossDoppel]) as GameObject;
+			var go = Instantiate(_scenePrefabs[(int)PrefabIds.Doppel]) as GameObject;
 			go.name = "Doppel";
 			go.GetComponent<BattleDoppel>().Type = BattleDoppel.Types.BossEnter;
 			go.GetComponent<BattleDoppel>().Unit = bossUnit;
-			_shadeUI.ApplySetEnabled(0.85f, isForce : true);
+			_shadeUI.ApplySetEnabled(0.85f, value : true);
 			State.Phase += 1;
 			PushStateWaitForDeltaSeconds(18f / 60f);
 		}
@@ -771,7 +767,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
     		{
     			++State.Phase;
     			State.Push(StateWaveLeave_);
-    			_shadeUI.ApplySetEnabled(0.375f, isForce : true);
+    			_shadeUI.ApplySetEnabled(0.375f, value : true);
     			_camera.ApplyWholeMode();
     			_camera.TimeWeight = 2f;
     		}
@@ -841,7 +837,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 			}
 			StartCoroutine(CoroutineEndMission_((r) =>
 			{
-				if (r == ErrorCode.Success)	// 成功ならリザルト
+				if (r == ErrorCode.Error_None)	// 成功ならリザルト
 				{
 					Director.LoadLevelWithCallback("ResultMenu", Director.TransitionModes.WhiteFade, (15f / 60) * 2, () =>
 					{

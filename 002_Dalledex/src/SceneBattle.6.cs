@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Dalledex.Engine;
 using Dalledex.Model;
-using Dalledex.Database;
 using Dalledex.Network;
 using Dalledex.Network.DB;
 using Dalledex.Battle;
-using Dalledex.Boss;
 using Dalledex.Renrarex;
 
 public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IEventListener, EndMissionListener.IEventListener, GetTestMonsterListener.IEventListener, TutorialListener.IEventListener, IGetItemListener
@@ -119,7 +117,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                     // The callback runs after CoroutineTimeOut finishes, with _lastServerError as
                     // set by the listener callbacks. OK moves on to picking a payment, anything
                     // else goes to the error handling at 50.
-                    State.Phase = (error == ErrorCode.OK) ? 20 : 50;
+                    State.Phase = (error == ErrorCode.Error_None) ? 20 : 50;
                 }
             ));
         }
@@ -175,7 +173,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                     {
                         // OK moves on to applying the continue, anything else goes to the error
                         // handling at 60, which can retry the confirm step at 30.
-                        State.Phase = (error == ErrorCode.OK) ? 40 : 60;
+                        State.Phase = (error == ErrorCode.Error_None) ? 40 : 60;
                     }
                 ));
             }
@@ -210,7 +208,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 
             if (_gameOverSpot != null)
             {
-                _gameOverSpot.PlayWithTag(0, 18);
+                _gameOverSpot.PlayWithTag(0, 18, 0);
             }
 
             _shadeUI.ApplySetDisabled();
@@ -325,7 +323,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
         {
             if (_gameOverSpot != null)
             {
-                _gameOverSpot.PlayWithTag(0, 18);
+                _gameOverSpot.PlayWithTag(0, 18, 0);
             }
             // The closing animation runs after its setup. CloseInit is pushed on top so it runs
             // first, then CloseMain plays the curtain and moves to QuestMenu.
@@ -604,7 +602,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                     party[_testMonsterIndex].MonsterModelId, party[_testMonsterIndex].Level,
                     (error) =>
                     {
-                        State.Phase = (error == ErrorCode.OK) ? 2 : 9;
+                        State.Phase = (error == ErrorCode.Error_None) ? 2 : 9;
                     }
                 ));
             }
@@ -628,7 +626,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                 enemies[_testMonsterWaves][_testMonsterIndex].MonsterModelId, enemies[_testMonsterWaves][_testMonsterIndex].Level,
                 (error) =>
                 {
-                    State.Phase = (error == ErrorCode.OK) ? 12 : 19;
+                    State.Phase = (error == ErrorCode.Error_None) ? 12 : 19;
                 }
             ));
         }
