@@ -30,6 +30,8 @@ namespace UnityLibs {
 			Directory.CreateDirectory(Application.persistentDataPath);
 			SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
 			builder.DataSource = Path.Combine(Application.persistentDataPath, FileName);
+			// Unpooled, so each call opens the file that persistentDataPath names now.
+			builder.Pooling = false;
 			SqliteConnection connection = new SqliteConnection(builder.ToString());
 			connection.Open();
 			return connection;
