@@ -490,7 +490,7 @@ public class FriendMenuData
 			// The coroutine callback moves the phase from 1 to either 2 or 9. Phase 1 only waits
 			// for it.
 			StartCoroutine(CoroutineServerFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 
@@ -538,14 +538,14 @@ public class FriendMenuData
 		
 		case 4:
 			// Phases 3 and 4 are reached only if something else sets the phase. Retry and Warning
-			// restart the request, while App-level and higher errors park the state in phase 1.
+			// restart the request, while Reboot-level and higher errors park the state in phase 1.
 			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry)
 			{
 				_sceneBase.SetLoadActive();
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -589,7 +589,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 				}
@@ -618,7 +618,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -657,7 +657,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerAcceptFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 
@@ -712,7 +712,7 @@ public class FriendMenuData
 			{
 				State.Phase = 0;
 			}
-			else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -780,7 +780,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("リクエストフレンド再読み込み");
@@ -821,7 +821,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -859,7 +859,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendList_((r) => {
-				if(r== Dalledex.Network.ErrorCode.Success)
+				if(r== Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("フレンドリスト再読み込み処理終了");
@@ -904,7 +904,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -943,7 +943,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine (CoroutineServerDeniedFriendRequestList_ ((r) => {
-				if(r ==Dalledex.Network.ErrorCode.Success)
+				if(r ==Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase =2;
 					GameHelper.Log("リクエスト拒否処理終了");
@@ -981,7 +981,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1036,7 +1036,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendRequestList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("リクエストリスト再読み込み処理終了-拒否");
@@ -1074,7 +1074,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1114,7 +1114,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerRemoveFriendList_((r) => {
-				if(r ==Dalledex.Network.ErrorCode.Success)
+				if(r ==Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 					GameHelper.Log("フレンド解除処理終了");
@@ -1151,7 +1151,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1202,7 +1202,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerFriendList_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 
@@ -1236,7 +1236,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1274,7 +1274,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerSearchRequestFriend_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 				}
@@ -1323,7 +1323,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1388,7 +1388,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine(CoroutineServerSearchFriend_((r) => {
-				if(r == Dalledex.Network.ErrorCode.Success)
+				if(r == Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase =2;
 					// FindFriendCheck reads index 0, so it runs only when a result is present.
@@ -1448,7 +1448,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}
@@ -1499,7 +1499,7 @@ public class FriendMenuData
 			State.Phase = 1;
 			ClearServerError(false);
 			StartCoroutine (CoroutineServerALLRemoveFriendList_ ((r) => {
-				if(r ==Dalledex.Network.ErrorCode.Success)
+				if(r ==Dalledex.Network.ErrorCode.Error_None)
 				{
 					State.Phase = 2;
 
@@ -1547,7 +1547,7 @@ public class FriendMenuData
 				State.Phase = 0;
 			}
 			else
-			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.App)
+			if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot)
 			{
 				State.Phase = 1;
 			}

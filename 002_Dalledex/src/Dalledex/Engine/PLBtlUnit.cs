@@ -1,6 +1,5 @@
-using gv;
+using static gv;
 using MiniJSON;
-using Dalledex.Assets;
 using Dalledex.Battle;
 using Dalledex.Model;
 using System;
@@ -1831,7 +1830,7 @@ namespace Dalledex.Engine
 			case EnemyType.Boss:
 				Role = Roles.Boss;
 				break;
-			case EnemyType.Raid:
+			case EnemyType.RaidBoss:
 				Role = Roles.Raid;
 				break;
 			case EnemyType.Treasure:
