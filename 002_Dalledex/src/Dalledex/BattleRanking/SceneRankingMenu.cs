@@ -2,7 +2,6 @@ namespace Dalledex.BattleRanking
 {
 	using UnityEngine;
 	using System.Collections.Generic;
-	using Entity;
 	using Engine;
 	using Dalledex;
 	using Dalledex.Webview;

@@ -1,6 +1,5 @@
 namespace Dalledex.BingoGet{
 	using UnityEngine;
-	using Entity;
 	using Dalledex;
 
 	/// <summary>

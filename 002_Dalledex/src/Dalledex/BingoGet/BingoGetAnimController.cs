@@ -1,10 +1,8 @@
 using UnityEngine;
-using Generics;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using UniLinq;
 
 namespace Dalledex.BingoGet{
 	/// <summary>

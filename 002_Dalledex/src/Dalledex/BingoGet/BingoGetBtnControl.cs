@@ -1,5 +1,4 @@
 using UnityEngine;
-using Generics;
 
 namespace Dalledex.BingoGet{
 	/// <summary>

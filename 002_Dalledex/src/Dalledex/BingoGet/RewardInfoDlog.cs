@@ -1,7 +1,6 @@
 using Dalledex;
 using Dalledex.Engine;
 using Dalledex.Network;
-using AssetBundles;
 using UnityEngine;
 
 namespace Dalledex.BingoGet

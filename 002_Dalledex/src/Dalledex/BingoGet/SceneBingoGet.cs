@@ -3,7 +3,6 @@ using UnityEngine;
 using Dalledex.Engine;
 using Dalledex.Network;
 using Dalledex.BingoGet;
-using AssetBundles;
 
 namespace Dalledex.BingoGet
 {

@@ -139,7 +139,7 @@ namespace Dalledex.PVPRanking
 
 			// モード変更
 			var sce = GameObject.Find("RankingMenu").GetComponent<SceneRankingMenu>();
-			sce.root_id = (int)SceneRankingMenu.RankingMenu_ROOT_ID.MODE_BASE;
+			sce.root_id = (int)SceneRankingMenu.Ranking_ROOT_ID.DETAILS;
 
 			// The parent is named "RankingCell" plus its index, so 11 characters are skipped to
 			// get the index into RankingList.

@@ -35,7 +35,7 @@ namespace Dalledex.PVPRanking
 			_rankingmenuData.SePlay (_seName);
 			_rankingmenuData.SetMaskDisp (false);
 			var sce = GameObject.Find("RankingMenu").GetComponent<SceneRankingMenu>();
-			sce.root_id = (int)SceneRankingMenu.RankingMenu_ROOT_ID.NONE;
+			sce.root_id = (int)SceneRankingMenu.Ranking_ROOT_ID.RAID;
 		}
 
 		/**
@@ -55,7 +55,7 @@ namespace Dalledex.PVPRanking
 			_rankingmenuData.SePlay (_seName);
 			_rankingmenuData.SetMaskDisp (false);
 			var sce = GameObject.Find("RankingMenu").GetComponent<SceneRankingMenu>();
-			sce.root_id = (int)SceneRankingMenu.RankingMenu_ROOT_ID.MENU_BASE;
+			sce.root_id = (int)SceneRankingMenu.Ranking_ROOT_ID.RANKING;
 			// The detail monster model is destroyed when leaving the details, so the next opening
 			// builds a fresh one.
 			if(_rankingmenuData.DetaileMonsterObj != null)

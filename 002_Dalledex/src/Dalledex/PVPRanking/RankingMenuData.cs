@@ -5,7 +5,6 @@ using System.Linq;
 using Dalledex.Model;
 using Dalledex.Network;
 using Dalledex.Network.DB;
-using gv = Dalledex.Network.Global;
 
 namespace Dalledex.PVPRanking
 {

@@ -43,7 +43,7 @@ namespace Dalledex.PVPRanking
 
 			SceneRankingMenu sce = GameObject.Find("RankingMenu").GetComponent<SceneRankingMenu>();
 			// Setting root_id asks the scene to move to the home screen.
-			sce.root_id = (int)DefinesTrans.Root_ID.Home;
+			sce.root_id = (int)SceneRankingMenu.Ranking_ROOT_ID.HOME;
 		}
 	}
 }

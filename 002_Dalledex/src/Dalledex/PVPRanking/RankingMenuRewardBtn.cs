@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalledex.Events;
 
 namespace Dalledex.PVPRanking {
 	public class RankingMenuRewardBtn : MonoBehaviour {	

@@ -1,22 +1,17 @@
 using UnityEngine;
 using Dalledex.Raid;
 using Dalledex.RaidRanking;
-using Dalledex.Collection;
 using Dalledex.Engine;
 using Dalledex;
-using Dalledex.Home;
 using Dalledex.Network;
 using Dalledex.Network.DB;
-using Dalledex.Network.Model;
-using Dalledex.Network.Protocol;
-using Dalledex.RaidMain;
 using Dalledex.Webview;
 using System.Collections.Generic;
 
 
 namespace Dalledex.PVPRanking
 {
-	public class SceneRankingMenu : Dalledex.SceneDalledexBase
+	public class SceneRankingMenu : SceneDalledexBase
 	{
 		public enum SCENE_MODE 
 		{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Dalledex.Model;
-using Dalledex.Util;
 
 namespace Dalledex.Raid {
 	/// <summary>

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 using Dalledex.Model;
-using Dalledex.Util;
-using Dalledex.WebApi;
-using P31RestKit;
-using P31RestKit.MiniJSON;
 
 namespace Dalledex.Raid {
 	/// <summary>

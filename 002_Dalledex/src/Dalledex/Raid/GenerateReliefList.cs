@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dalledex.Model;
-using Dalledex.Util;
-using P31RestKit;
 
 namespace Dalledex.Raid {
 	/// <summary>

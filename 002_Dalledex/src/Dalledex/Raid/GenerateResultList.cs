@@ -1,7 +1,5 @@
 using UnityEngine;
 using Dalledex.Model;
-using Dalledex.Util;
-using P31RestKit;
 
 namespace Dalledex.Raid {
 	/// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameData;
 
 namespace Dalledex.Raid
 {

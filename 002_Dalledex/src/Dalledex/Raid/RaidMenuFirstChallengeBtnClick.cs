@@ -104,7 +104,7 @@ namespace Dalledex.Raid
 			_scene.WarningDisp( false, "WarningRaidMenuFirstChallenge", string.Empty);
 			// Both the scene name and root_id are set so the scene moves to the sortie menu.
 			_scene.ChangeSceneName = "SortieMenu";
-			_scene.root_id = end_id.SortieMenu;
+			_scene.root_id = (int)SceneRaidMenu.RaidMenu_ROOT_ID.FOREIGN;
 		}
 	}
 }

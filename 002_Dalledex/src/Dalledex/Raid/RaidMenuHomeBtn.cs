@@ -44,7 +44,7 @@ namespace Dalledex.Raid
 			_raidmenuData.SetMaskDisp(false);
 			var _scene = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu>();
 			// The screen change goes through root_id instead of a direct load.
-			_scene.root_id = end_id.RaidMenu;
+			_scene.root_id = (int)SceneRaidMenu.RaidMenu_ROOT_ID.HOME;
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace Dalledex.Raid
 			var _scene = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu>();
 			_scene.WarningDisp( false, "WarningRaidMenuMonsterMax", string.Empty);
 			// Opens the creature menu so the player can make room.
-			_scene.root_id = end_id.CreatureMenu;
+			_scene.root_id = (int)SceneRaidMenu.RaidMenu_ROOT_ID.MONSTERBOX;
 		}
 		
 		// ショップクリック
@@ -59,7 +59,7 @@ namespace Dalledex.Raid
 			var _scene = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu>();
 			_scene.WarningDisp( false, "WarningRaidMenuMonsterMax", string.Empty);
 			// Same close as the monster box button, but this one goes to the shop.
-			_scene.root_id = end_id.ShopMenu;
+			_scene.root_id = (int)SceneRaidMenu.RaidMenu_ROOT_ID.RENRAREX;
 		}
 	}
 }

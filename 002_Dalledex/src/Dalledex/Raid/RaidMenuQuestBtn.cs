@@ -44,7 +44,7 @@ namespace Dalledex.Raid
 			_raidmenuData.SetMaskDisp(false);
 			var _scene = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu>();
 			// The flow is the same as the home button, only the destination differs.
-			_scene.root_id = end_id.AdventureListMenu;
+			_scene.root_id = (int)SceneRaidMenu.RaidMenu_ROOT_ID.QUEST;
 		}
 		//RaidMenuHomeBtnからコピペ
 		

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System;
 using Dalledex;
 using Dalledex.Network.DB;
-using gv;
+using static gv;
 using Dalledex.Network;
 
 namespace Dalledex.RaidRanking

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using gv;
+using static gv;
 using Dalledex;
 using Dalledex.Engine;
 using Dalledex.Model;

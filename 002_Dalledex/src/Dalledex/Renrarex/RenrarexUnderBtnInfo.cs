@@ -1,5 +1,4 @@
 using UnityEngine;
-using Miscellaneous;
 using Dalledex;
 using Dalledex.Model;
 using Dalledex.Network;

@@ -4,14 +4,8 @@ namespace Dalledex.Renrarex {
     using UnityEngine;
     using Dalledex.Menu;
     using Dalledex.Model;
-    using Dalledex.Unit;
     using Dalledex.Network;
     using Dalledex.Engine;
-    using Database;
-    using gca = Database.gcApp;
-    using gs = Database.gcSave;
-    using gv = Database.gcViewData;
-    using gg = Database.gcGameData;
 
     public class SceneRenrarex : SceneDalledexBase {
 

@@ -3,14 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Dalledex.Menu;
-using Dalledex.Npc;
-using Dalledex.Sound;
-using Dalledex.Select;
 using Dalledex.Network;
 using MiniJSON;
 using Dalledex.Engine;
-using Dalledex.Effect;
-using Dalledex.Balloon;
 
 
 namespace Dalledex.Sortie

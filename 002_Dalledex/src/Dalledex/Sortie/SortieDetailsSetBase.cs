@@ -1,7 +1,6 @@
 using UnityEngine;
-using gv;
+using static gv;
 using Dalledex.Model;
-using Dalledex.Util;
 
 namespace Dalledex.Sortie
 {
