@@ -61,10 +61,10 @@ namespace Dalledex.BattleRanking
 	
 		Dalledex.Raid.RaidAnimationController _navicontent = null;
 
-		Dalledex.RaidRanking.RankingAnimationController _rmainContent = null;
-		Dalledex.RaidRanking.RankingAnimationController _rmainBackBtn = null;
+		Dalledex.BattleRanking.RankingAnimationController _rmainContent = null;
+		Dalledex.BattleRanking.RankingAnimationController _rmainBackBtn = null;
 
-		Dalledex.Network.ErrorCode _severErrorCode = Dalledex.Network.ErrorCode.None;
+		Dalledex.Network.ErrorCode _severErrorCode = Dalledex.Network.ErrorCode.Error_None;
 
 		// 外部BGM設定
 		string _bgmMenu = "bgm_mainmenu";
@@ -205,7 +205,7 @@ namespace Dalledex.BattleRanking
 					this.SetLoadDeactivate();
 					this.ServerErrorCheck = false;
 
-					if(this._severErrorCode == Dalledex.Network.ErrorCode.None)
+					if(this._severErrorCode == Dalledex.Network.ErrorCode.Error_None)
 					{
 						return true;
 					}
@@ -239,7 +239,7 @@ namespace Dalledex.BattleRanking
 				return true;
 			}
 
-			if(_dialog.Result != DialogController.DialogResult.NONE )
+			if(_dialog.Result != DialogCommon.Results.None )
 			{
 				return true;
 			}
@@ -258,7 +258,7 @@ namespace Dalledex.BattleRanking
 				return true;
 			}
 
-			if(_dialog.Result == DialogController.DialogResult.NONE )
+			if(_dialog.Result == DialogCommon.Results.None )
 			{
 				return true;
 			}
@@ -525,11 +525,11 @@ namespace Dalledex.BattleRanking
 					this._stateStack.Swap(StateDetail_, 0, 0);
 				}else if( this.root_id ==(int)Ranking_ROOT_ID.RAID )
 				{
-					this.Director.LoadLevel("QuestMenu", 0.5f, true);
+					Director.LoadLevel("QuestMenu", 0.5f, true);
 					this._stateStack.Pull();
 				}else if( this.root_id ==(int)Ranking_ROOT_ID.HOME )
 				{
-					this.Director.LoadLevel("HomeMenu", 0.5f, true);
+					Director.LoadLevel("HomeMenu", 0.5f, true);
 					this._stateStack.Pull();
 				}
 				// Continue with NONE lets the swapped-in state run in the same frame without
@@ -607,11 +607,11 @@ namespace Dalledex.BattleRanking
 					this._stateStack.Swap(StateRaidRanking_, 0, 0);
 				}else if( this.root_id ==(int)Ranking_ROOT_ID.RAID )
 				{
-					this.Director.LoadLevel("RaidMenu", 0.5f, true);
+					Director.LoadLevel("RaidMenu", 0.5f, true);
 					this._stateStack.Pull();
 				}else if( this.root_id ==(int)Ranking_ROOT_ID.HOME )
 				{
-					this.Director.LoadLevel("HomeMenu", 0.5f, true);
+					Director.LoadLevel("HomeMenu", 0.5f, true);
 					this._stateStack.Pull();
 				}
 				next = StateStack.Result.Continue;

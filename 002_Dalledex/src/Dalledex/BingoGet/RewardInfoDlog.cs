@@ -672,7 +672,7 @@ namespace Dalledex.BingoGet
             // left blank, not given a name it cannot resolve.
             if (unitIconSprite.atlas != null)
             {    
-                unitIconSprite.spriteName   = GameHelper.GenerateMonsterIconName(modelID, is_latest: true);
+                unitIconSprite.spriteName   = GameHelper.GenerateMonsterIconName(modelID, isNGUI: true);
             }
         }
     //******
@@ -690,7 +690,7 @@ namespace Dalledex.BingoGet
 
             if (unitIconSprite.atlas != null)
             {    
-                unitIconSprite.spriteName   = GameHelper.GenerateItemIconName(modelID, is_latest: true);
+                unitIconSprite.spriteName   = GameHelper.GenerateItemIconName(modelID, isNGUI: true);
             }
         }
 

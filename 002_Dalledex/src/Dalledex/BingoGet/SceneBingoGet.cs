@@ -129,7 +129,7 @@ public class SceneBingoGet : SceneDalledexBase {
     }
 
     /// <summary>
-    /// Returns true when no check is pending or the server result was SUCCESS. While the load is
+    /// Returns true when no check is pending or the server result was Error_None. While the load is
     /// pending it returns false and keeps the check armed; on failure it clears the route and opens
     /// the error dialog.
     /// </summary>
@@ -141,7 +141,7 @@ public class SceneBingoGet : SceneDalledexBase {
             {
                 SetLoadDeactivate();
                 ServerErrorCheck = false;
-                if (_severErrorCode == ErrorCode.SUCCESS)
+                if (_severErrorCode == ErrorCode.Error_None)
                 {
                     return true;
                 }
@@ -172,7 +172,7 @@ public class SceneBingoGet : SceneDalledexBase {
     {
         if (_dialog == null) { return true; }
         // Any result other than Yield counts as closed; having no dialog counts as ended too.
-        if (_dialog.Result != SceneDalledexBase.Dialog.ResultType.Yield)
+        if (_dialog.Result != DialogCommon.Results.None)
         {
             return true;
         }
@@ -181,7 +181,7 @@ public class SceneBingoGet : SceneDalledexBase {
     public bool GetDialogOpenEnd()
     {
         if (_dialog == null) { return true; }
-        if (_dialog.Result == SceneDalledexBase.Dialog.ResultType.Yield)
+        if (_dialog.Result == DialogCommon.Results.None)
         {
             return true;
         }

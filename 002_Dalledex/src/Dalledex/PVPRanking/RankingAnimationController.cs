@@ -45,7 +45,7 @@ namespace Dalledex.PVPRanking
 		{
 			if (_delayTime > 0f)
 			{
-				_delayTime -= Dalledex.Director.DeltaTime;
+				_delayTime -= Director.DeltaTime;
 				
 				if (_delayTime <= 0f)
 				{

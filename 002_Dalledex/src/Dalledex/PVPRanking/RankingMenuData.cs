@@ -277,7 +277,7 @@ namespace Dalledex.PVPRanking
 				StartCoroutine(CoroutineServerEventInfoConnector_((ErrorCode r) =>{
 					// On success this state goes straight on to loading the first ranking page, so
 					// the mask set here stays on until that load ends.
-					if(r == ErrorCode.OK){
+					if(r == ErrorCode.Error_None){
 						State.Phase = 2;
 						_eventInfoLoaded = true;
 						
@@ -306,7 +306,7 @@ namespace Dalledex.PVPRanking
 				if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry){
 					State.Phase = 0;//サーバーデータも取得しなおし
 				}
-				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.ToLogin){
+				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot){
 					State.Phase = 1;//サーバーからの取得処理を抜けない
 				}
 				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning){
@@ -388,7 +388,7 @@ namespace Dalledex.PVPRanking
 					
 					ClearServerError (false);
 					StartCoroutine(CoroutineServerRankingLiveListConnector_((ErrorCode r) =>{
-					if(r == ErrorCode.OK){
+					if(r == ErrorCode.Error_None){
 						State.Phase = 2;
 							SetMaskDisp(false);
 							_rankingListUpdateFlag = true;
@@ -420,7 +420,7 @@ namespace Dalledex.PVPRanking
 						//リトライさせてあげる
 						State.Phase = 0;//サーバーデータも取得しなおし
 					}
-					else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.ToLogin){
+					else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot){
 						State.Phase = 1;//サーバーからの取得処理を抜けない
 					}
 					else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning){
@@ -505,7 +505,7 @@ namespace Dalledex.PVPRanking
 				
 				ClearServerError (false);
 				StartCoroutine(CoroutineServerRankingListConnector_((ErrorCode r) =>{
-					if(r == ErrorCode.OK){
+					if(r == ErrorCode.Error_None){
 						State.Phase = 2;
 						RankingAction_ ();
 						
@@ -539,7 +539,7 @@ namespace Dalledex.PVPRanking
 					//リトライさせてあげる
 					State.Phase = 0;//サーバーデータも取得しなおし
 				}
-				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.ToLogin){
+				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot){
 					State.Phase = 1;//サーバーからの取得処理を抜けない
 				}
 				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning){
@@ -602,7 +602,7 @@ namespace Dalledex.PVPRanking
 				
 				ClearServerError (false);
 				StartCoroutine(CoroutineServerRankingListConnector_((ErrorCode r) =>{
-					if(r == ErrorCode.OK){
+					if(r == ErrorCode.Error_None){
 						State.Phase = 2;
 						RankingAction_ ();
 						
@@ -644,7 +644,7 @@ namespace Dalledex.PVPRanking
 					//リトライさせてあげる
 					State.Phase = 0;//サーバーデータも取得しなおし
 				}
-				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.ToLogin){
+				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() >= SceneDalledexBase.ErrorDealings.Reboot){
 					State.Phase = 1;//サーバーからの取得処理を抜けない
 				}
 				else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning){

@@ -152,7 +152,7 @@ namespace Dalledex.PVPRanking
 		{
 			State.Phase = 0 ;
 			SetServerError( _severErrorCode ) ;
-			State.Push(new System.Func<Dalledex.StateStack.Result>(StateConnectionError),0,0,0.0f,null);
+			State.Push(new System.Func<StateStack.Result>(StateConnectionError),0,0,0.0f,null);
 		}
 		
 		public ErrorDealings GetMainBaseErrorDealing()
@@ -172,7 +172,7 @@ namespace Dalledex.PVPRanking
 				{
 					SetLoadDeactivate();
 					ServerErrorCheck = false;
-					if (_severErrorCode == ErrorCode.NONE) 
+					if (_severErrorCode == ErrorCode.Error_None) 
 					{
 						return true;
 					} 
@@ -210,7 +210,7 @@ namespace Dalledex.PVPRanking
 				return true ;
 			}
 			
-			if( _dialog.Result != Dialog.RESULT.NONE )
+			if( _dialog.Result != DialogCommon.Results.None )
 			{
 				return true ;
 			}
@@ -229,7 +229,7 @@ namespace Dalledex.PVPRanking
 				return true ;
 			}
 
-			if( _dialog.Result == Dialog.RESULT.NONE )
+			if( _dialog.Result == DialogCommon.Results.None )
 			{
 				return true ;
 			}
@@ -257,12 +257,12 @@ namespace Dalledex.PVPRanking
 			
 			// States run last-pushed first, so this runs after the connect, asset, BGM and SE
 			// loaders; StateStartDataLoad is pushed first so it runs last.
-			_stateStack.Push(new System.Func<Dalledex.StateStack.Result>(StateStartDataLoad),0,0,0.0f,null);
-			_stateStack.Push(new System.Func<Dalledex.StateStack.Result>(StateSELoader_),0,0,0.0f,null);
-			_stateStack.Push(new System.Func<Dalledex.StateStack.Result>(StateBGMLoader_),0,0,0.0f,null);
+			_stateStack.Push(new System.Func<StateStack.Result>(StateStartDataLoad),0,0,0.0f,null);
+			_stateStack.Push(new System.Func<StateStack.Result>(StateSELoader_),0,0,0.0f,null);
+			_stateStack.Push(new System.Func<StateStack.Result>(StateBGMLoader_),0,0,0.0f,null);
 			
-			_stateStack.Push(new System.Func<Dalledex.StateStack.Result>(StateAssetsLoader),0,0,0.0f,null);
-			_stateStack.Push(new System.Func<Dalledex.StateStack.Result>(StateConnect),0,0,0.0f,null);
+			_stateStack.Push(new System.Func<StateStack.Result>(StateAssetsLoader),0,0,0.0f,null);
+			_stateStack.Push(new System.Func<StateStack.Result>(StateConnect),0,0,0.0f,null);
 			
 			
 		}
@@ -296,7 +296,7 @@ namespace Dalledex.PVPRanking
 				_stateStack.Pull();
 				
 				Director.MusicManager.Play(_bgmMenu, true, 1.0f);
-				_stateStack.Push(new System.Func<Dalledex.StateStack.Result>(StateRankingDataLoad), 0, 0, 0.0f, null);
+				_stateStack.Push(new System.Func<StateStack.Result>(StateRankingDataLoad), 0, 0, 0.0f, null);
 			}
 			return result ;
 		}	
@@ -307,7 +307,7 @@ namespace Dalledex.PVPRanking
 			if( State.Begin ) 
 			{
 				AddRequestBGM(_bgmMenu);
-				State.Push(new System.Func<Dalledex.StateStack.Result>(StateBGMLoader),0,0,0.0f,null);
+				State.Push(new System.Func<StateStack.Result>(StateBGMLoader),0,0,0.0f,null);
 			} 
 			else 
 			{
@@ -327,7 +327,7 @@ namespace Dalledex.PVPRanking
 				AddRequestSE(_seButtonSelect);
 				AddRequestSE(_seCountUp);
 				
-				State.Push(new System.Func<Dalledex.StateStack.Result>(StateSELoader),0,0,0.0f,null);
+				State.Push(new System.Func<StateStack.Result>(StateSELoader),0,0,0.0f,null);
 			} 
 			else 
 			{
@@ -364,7 +364,7 @@ namespace Dalledex.PVPRanking
 					root_id = (int)Ranking_ROOT_ID.NONE;
 					_stateStack.Pull();
 					
-					_stateStack.Push(new System.Func<Dalledex.StateStack.Result>(StateRaidRanking_), 0,0,0.0f,null);
+					_stateStack.Push(new System.Func<StateStack.Result>(StateRaidRanking_), 0,0,0.0f,null);
 				}
 			}
 			
@@ -388,7 +388,7 @@ namespace Dalledex.PVPRanking
 			{
 				AddRequestUnit(monsterID);
 			}			
-			State.Push(new System.Func<Dalledex.StateStack.Result>(StateMonsterDataLoader_), 0,0,0.0f,null);
+			State.Push(new System.Func<StateStack.Result>(StateMonsterDataLoader_), 0,0,0.0f,null);
 		}
 		
 		protected StateStack.Result StateMonsterDataLoader_()
@@ -494,7 +494,7 @@ namespace Dalledex.PVPRanking
 					switch( root_id )
 					{
 						case (int)Ranking_ROOT_ID.DETAILS:
-							_stateStack.Swap(new System.Func<Dalledex.StateStack.Result>(StateDetail_), 0, 0, 0.0f, null);
+							_stateStack.Swap(new System.Func<StateStack.Result>(StateDetail_), 0, 0, 0.0f, null);
 							break;
 						case (int)Ranking_ROOT_ID.RAID:
 							Director.LoadLevel("RaidMenu", 0.5f);
@@ -581,7 +581,7 @@ namespace Dalledex.PVPRanking
 				switch( root_id )
 				{
 				case (int)Ranking_ROOT_ID.RANKING:
-					_stateStack.Swap(new System.Func<Dalledex.StateStack.Result>(StateRaidRanking_), 0,0,0.0f,null);
+					_stateStack.Swap(new System.Func<StateStack.Result>(StateRaidRanking_), 0,0,0.0f,null);
 					break;
 				case (int)Ranking_ROOT_ID.RAID:
 					Director.LoadLevel( "RaidMenu", 0.5f);

@@ -243,13 +243,13 @@ namespace Dalledex.Raid
 
 
 			//種別取得
-			long rewKind1 = _raidmenuData.BingoDetailList[bingoNum].RewardKind1;
-			long rewKind2 = _raidmenuData.BingoDetailList[bingoNum].RewardKind2;
-			long rewKind3 = _raidmenuData.BingoDetailList[bingoNum].RewardKind3;
-			long rewKind4 = _raidmenuData.BingoDetailList[bingoNum].RewardKind4;
-			long rewKind5 = _raidmenuData.BingoDetailList[bingoNum].RewardKind5;
-			long rewKind6 = _raidmenuData.BingoDetailList[bingoNum].RewardKind6;
-			long rewKind7 = _raidmenuData.BingoDetailList[bingoNum].RewardKind7;
+			long rewKind1 = (long)_raidmenuData.BingoDetailList[bingoNum].RewardKind1;
+			long rewKind2 = (long)_raidmenuData.BingoDetailList[bingoNum].RewardKind2;
+			long rewKind3 = (long)_raidmenuData.BingoDetailList[bingoNum].RewardKind3;
+			long rewKind4 = (long)_raidmenuData.BingoDetailList[bingoNum].RewardKind4;
+			long rewKind5 = (long)_raidmenuData.BingoDetailList[bingoNum].RewardKind5;
+			long rewKind6 = (long)_raidmenuData.BingoDetailList[bingoNum].RewardKind6;
+			long rewKind7 = (long)_raidmenuData.BingoDetailList[bingoNum].RewardKind7;
 
 			//受け取り済みであるかのチェック
 			rck1.SetActive(false);

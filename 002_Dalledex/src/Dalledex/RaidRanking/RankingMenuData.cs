@@ -268,7 +268,7 @@ namespace Dalledex.RaidRanking
 
 				ClearServerError(false);
 				StartCoroutine(CoroutineServerEventInfoConnector_(delegate(ErrorCode r) {
-					if(r == ErrorCode.None) {
+					if(r == ErrorCode.Error_None) {
 						// The ranking state is pushed from inside this callback, above this state.
 						// This state pops only after the pushed one is done.
 						State.Phase = 2;
@@ -293,7 +293,7 @@ namespace Dalledex.RaidRanking
 			} else if(State.Phase == 4) {
 				if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry) {
 					State.Phase = 0;  // 処理開始から実行しなおしてもう一回通信
-				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Close <= _sceneBase.GetMainBaseErrorDealing()) {
+				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Reboot <= _sceneBase.GetMainBaseErrorDealing()) {
 					State.Phase = 1;
 				} else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning) {
 					State.Phase = 0;// 一から実行しなおし
@@ -361,7 +361,7 @@ namespace Dalledex.RaidRanking
 				
 				ClearServerError(false);
 				StartCoroutine(CoroutineServerRankingLiveListConnector_(delegate(ErrorCode r) {
-					if(r == ErrorCode.None) {
+					if(r == ErrorCode.Error_None) {
 						State.Phase = 2;
 						
 						SetMaskDisp( false );
@@ -387,7 +387,7 @@ namespace Dalledex.RaidRanking
 			} else if(State.Phase == 4) {
 				if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry) {
 					State.Phase = 0;  // 処理開始から実行しなおしてもう一回通信
-				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Close <= _sceneBase.GetMainBaseErrorDealing()) {
+				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Reboot <= _sceneBase.GetMainBaseErrorDealing()) {
 					State.Phase = 1;
 				} else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning) {
 					State.Phase = 0;// 一から実行しなおし
@@ -456,7 +456,7 @@ namespace Dalledex.RaidRanking
 
 				ClearServerError(false);
 				StartCoroutine(CoroutineServerRankingListConnector_(delegate(ErrorCode r) {
-					if(r == ErrorCode.None) {
+					if(r == ErrorCode.Error_None) {
 						State.Phase = 2;
 
 
@@ -485,7 +485,7 @@ namespace Dalledex.RaidRanking
 				if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry) {
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;  // 処理開始から実行しなおしてもう一回通信
-				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Close <= _sceneBase.GetMainBaseErrorDealing()) {
+				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Reboot <= _sceneBase.GetMainBaseErrorDealing()) {
 					State.Phase = 1;
 				} else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning) {
 					State.Phase = 0;// 一から実行しなおし
@@ -533,7 +533,7 @@ namespace Dalledex.RaidRanking
 				
 				ClearServerError(false);
 				StartCoroutine(CoroutineServerRankingListConnector_(delegate(ErrorCode r) {
-					if(r == ErrorCode.None) {
+					if(r == ErrorCode.Error_None) {
 						State.Phase = 2;
 
 						RankingAction_();
@@ -564,7 +564,7 @@ namespace Dalledex.RaidRanking
 				if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Retry) {
 					_sceneBase.SetLoadActive();
 					State.Phase = 0;  // 処理開始から実行しなおしてもう一回通信
-				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Close <= _sceneBase.GetMainBaseErrorDealing()) {
+				} else if(_sceneBase.GetDialogEnd() && SceneDalledexBase.ErrorDealings.Reboot <= _sceneBase.GetMainBaseErrorDealing()) {
 					State.Phase = 1;
 				} else if(_sceneBase.GetDialogEnd() && _sceneBase.GetMainBaseErrorDealing() == SceneDalledexBase.ErrorDealings.Warning) {
 					State.Phase = 0;// 一から実行しなおし

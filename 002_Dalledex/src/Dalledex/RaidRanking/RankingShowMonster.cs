@@ -277,52 +277,52 @@ namespace Dalledex.RaidRanking {
                 var type_cal = transform.FindChild("TypeFont1").gameObject.GetComponent<UILocalize>();
                 // モンスターの種類表示を合わせる
                 MonsterType monster_type = _rankingmenuData.SelectRanking[0].LeaderType;
-                if (monster_type >= MonsterType.Powerful && monster_type < MonsterType.MAX)
+                if (monster_type >= MonsterType.Attack && monster_type <= MonsterType.Normal)
                 {
                     // The case labels are one below the type shown, so each type takes the key of
-                    // its predecessor's label; Powerful lands on Softwardness. Types outside the
+                    // its predecessor's label; Attack lands on None. Types outside the
                     // range leave the key from the previous entry.
                     switch (monster_type - 1)
                     {
                         // 10種
-                        case MonsterType.Softwardness:
+                        case MonsterType.None:
 							type_cal.key = "MO_28"; 
                             break;
 
-                        case MonsterType.Water:
+                        case MonsterType.Attack:
                             type_cal.key = "MO_29";
                             break;
 
-                        case MonsterType.Soil:
+                        case MonsterType.PhysicalFitness:
                             type_cal.key = "MO_31";
                             break;
 
-                        case MonsterType.Flame:
+                        case MonsterType.combo:
                             type_cal.key = "MO_30";
                             break;
 
-                        case MonsterType.Block:
+                        case MonsterType.chain:
                             type_cal.key = "MO_68";
                             break;
 
 
-                        case MonsterType.Gust:
+                        case MonsterType.HpAddition:
                             type_cal.key = "MO_69";
                             break;
 
-                        case MonsterType.Polygon:
+                        case MonsterType.AtkAddition:
                             type_cal.key = "MO_70";
                             break;
 
-                        case MonsterType.Square:
+                        case MonsterType.HpAndAtkAddition:
                             type_cal.key = "MO_71";
                             break;
 
-                        case MonsterType.Valuable:
+                        case MonsterType.Ring:
                             type_cal.key = "MO_72";
                             break;
 
-                        case MonsterType.Manaloss:
+                        case MonsterType.Material:
                             type_cal.key = "MO_73";
                             break;
                     }

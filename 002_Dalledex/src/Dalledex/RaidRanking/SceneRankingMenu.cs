@@ -217,7 +217,7 @@ namespace Dalledex.RaidRanking
                 {
                     SetLoadDeactivate();
                     ServerErrorCheck = false;
-                    if (_severErrorCode == ErrorCode.Success)
+                    if (_severErrorCode == ErrorCode.Error_None)
                     {
                         return true;
                     }

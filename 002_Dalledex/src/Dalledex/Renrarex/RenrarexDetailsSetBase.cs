@@ -227,34 +227,34 @@ namespace Dalledex.Renrarex
 			// A type not listed here keeps whatever key the label already had.
 			switch (_renrarexData.DetailsMonster.Type)
 			{
-			case gv.MonsterType.BEAST:
+			case gv.MonsterType.Attack:
 				loc_label.key = "MO_28";
 				break;
-			case gv.MonsterType.UNDEAD:
+			case gv.MonsterType.PhysicalFitness:
 				loc_label.key = "MO_29";
 				break;
-			case gv.MonsterType.MIST:
+			case gv.MonsterType.combo:
 				loc_label.key = "MO_31";
 				break;
-			case gv.MonsterType.METAL:
+			case gv.MonsterType.chain:
 				loc_label.key = "MO_30";
 				break;
-			case gv.MonsterType.CAT:
+			case gv.MonsterType.HpAddition:
 				loc_label.key = "MO_68";
 				break;
-			case gv.MonsterType.FLOWER:
+			case gv.MonsterType.AtkAddition:
 				loc_label.key = "MO_69";
 				break;
-			case gv.MonsterType.GOLEM:
+			case gv.MonsterType.HpAndAtkAddition:
 				loc_label.key = "MO_70";
 				break;
-			case gv.MonsterType.MERMAID:
+			case gv.MonsterType.Ring:
 				loc_label.key = "MO_71";
 				break;
-			case gv.MonsterType.NECROMANCER:
+			case gv.MonsterType.Material:
 				loc_label.key = "MO_72";
 				break;
-			case gv.MonsterType.PICKY:
+			case gv.MonsterType.Normal:
 				loc_label.key = "MO_73";
 				break;
 			}

@@ -602,7 +602,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPreTicOne.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoPreTicOne.FirstPrice < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PremiumGachaTicetFirstPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumGachaTicetFirstPrice.ToString();
 						}
 					}
 					else
@@ -610,13 +610,13 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPreTicOne.Price.ToString();
 						if( _renrarexData.RenrarexInfoPreTicOne.Price < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PremiumGachaTicetPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumGachaTicetPrice.ToString();
 						}
 					}
 				}
 				else
 				{
-					atsumaru.text = DataCenter.Instance.Config.PremiumGachaTicetPrice.ToString();
+					atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumGachaTicetPrice.ToString();
 				}
 				_renrarexData.SetRenrarexTicketAtlas( _premiumCampaign.transform.FindChild("RenrarexOnceBtn/TicketIcon").gameObject );
 				_premiumCampaign.transform.FindChild("RenrarexOnceBtn/TicketIcon").gameObject.SetActive( true );
@@ -631,7 +631,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPreOne.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoPreOne.FirstPrice < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PremiumGachaGemFirstPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumGachaGemFirstPrice.ToString();
 						}
 					}
 					else
@@ -639,13 +639,13 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPreOne.Price.ToString();
 						if( _renrarexData.RenrarexInfoPreOne.Price < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PremiumGachaGemPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice.ToString();
 						}
 					}
 				}
 				else
 				{
-					atsumaru.text = DataCenter.Instance.Config.PremiumGachaGemPrice.ToString();
+					atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice.ToString();
 				}
 				_premiumCampaign.transform.FindChild("RenrarexOnceBtn/TicketIcon").gameObject.SetActive( false );
 				_premiumCampaign.transform.FindChild("RenrarexOnceBtn/GachaIcon").gameObject.SetActive( true );
@@ -661,7 +661,7 @@ namespace Dalledex.Renrarex
 					{
 						// The multi-draw fallback is the single configured price times 10. For
 						// example, a configured price of 300 shows 3000.
-						atsumaru.text = ( DataCenter.Instance.Config.PremiumGachaGemFirstPrice * 10 ).ToString();
+						atsumaru.text = ( UniqueComponent<gv>.Instance.Config.PremiumGachaGemFirstPrice * 10 ).ToString();
 					}
 				}
 				else
@@ -669,13 +669,13 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoPreTen.Price.ToString();
 					if( _renrarexData.RenrarexInfoPreTen.Price < 0 )
 					{
-						atsumaru.text = ( DataCenter.Instance.Config.PremiumGachaGemPrice * 10 ).ToString();
+						atsumaru.text = ( UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice * 10 ).ToString();
 					}
 				}
 			}
 			else
 			{
-				atsumaru.text = ( DataCenter.Instance.Config.PremiumGachaGemPrice * 10 ).ToString();
+				atsumaru.text = ( UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice * 10 ).ToString();
 			}
 
 			// ガチャ説明文
@@ -708,7 +708,7 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoFriOne.FirstPrice.ToString();
 					if( _renrarexData.RenrarexInfoFriOne.FirstPrice < 0 )
 					{
-						atsumaru.text = DataCenter.Instance.Config.FriendGachaFirstPrice.ToString();
+						atsumaru.text = UniqueComponent<gv>.Instance.Config.FriendGachaFirstPrice.ToString();
 					}
 				}
 				else
@@ -716,13 +716,13 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoFriOne.Price.ToString();
 					if( _renrarexData.RenrarexInfoFriOne.Price < 0 )
 					{
-						atsumaru.text = DataCenter.Instance.Config.FriendGachaPrice.ToString();
+						atsumaru.text = UniqueComponent<gv>.Instance.Config.FriendGachaPrice.ToString();
 					}
 				}
 			}
 			else
 			{
-				atsumaru.text = DataCenter.Instance.Config.FriendGachaPrice.ToString();
+				atsumaru.text = UniqueComponent<gv>.Instance.Config.FriendGachaPrice.ToString();
 			}
 
 			atsumaru = _friendCampaign.transform.FindChild("RenrarexTenTimesBtn/UseNumFont").gameObject.GetComponent<UILabel>();
@@ -735,7 +735,7 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoFriTen.FirstPrice.ToString();
 					if( _renrarexData.RenrarexInfoFriTen.FirstPrice < 0 )
 					{
-						atsumaru.text = DataCenter.Instance.Config.FriendGachaFirstPrice.ToString();
+						atsumaru.text = UniqueComponent<gv>.Instance.Config.FriendGachaFirstPrice.ToString();
 					}
 					GameObject tenFriendIcon = _friendCampaign.transform.FindChild("RenrarexTenTimesBtn/FriendIcon").gameObject;
 					Vector3 posa = tenFriendIcon.transform.localPosition;
@@ -757,7 +757,7 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoFriTen.Price.ToString();
 					if( _renrarexData.RenrarexInfoFriTen.Price < 0 )
 					{
-						atsumaru.text = DataCenter.Instance.Config.FriendGachaPrice.ToString();
+						atsumaru.text = UniqueComponent<gv>.Instance.Config.FriendGachaPrice.ToString();
 					}
 					GameObject tenFriendIcon = _friendCampaign.transform.FindChild("RenrarexTenTimesBtn/FriendIcon").gameObject;
 					Vector3 posa = tenFriendIcon.transform.localPosition;
@@ -781,7 +781,7 @@ namespace Dalledex.Renrarex
 			}
 			else
 			{
-				atsumaru.text = DataCenter.Instance.Config.FriendGachaPrice.ToString();
+				atsumaru.text = UniqueComponent<gv>.Instance.Config.FriendGachaPrice.ToString();
 				// Without multi-draw info, the count shows "1" with the single configured price.
 				kaisu.text = "1";
 				GameObject tenFriendIcon = _friendCampaign.transform.FindChild("RenrarexTenTimesBtn/FriendIcon").gameObject;
@@ -804,7 +804,7 @@ namespace Dalledex.Renrarex
 			switch( _renrarexData.UnderBtnId )
 			{
 			case RenrarexData.UnderBtnIdType.Pvp:
-				atsumaru.text = DataCenter.Instance.Config.PvpGachaPrice.ToString();
+				atsumaru.text = UniqueComponent<gv>.Instance.Config.PvpGachaPrice.ToString();
 				if( _renrarexData.RenrarexInfoPvpTen != null )
 				{
 					if( _renrarexData.RenrarexInfoPvpTen.IsFirstPrice == true )
@@ -812,7 +812,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPvpTen.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoPvpTen.FirstPrice < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PvpGachaPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PvpGachaPrice.ToString();
 						}
 					}
 					else
@@ -820,7 +820,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPvpTen.Price.ToString();
 						if( _renrarexData.RenrarexInfoPvpTen.Price < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PvpGachaPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PvpGachaPrice.ToString();
 						}
 					}
 					kaisu.text = _renrarexData.RenrarexInfoPvpTen.DrawCount.ToString();
@@ -837,7 +837,7 @@ namespace Dalledex.Renrarex
 				}
 				break;
 			case RenrarexData.UnderBtnIdType.Raid:
-				atsumaru.text = DataCenter.Instance.Config.RaidGachaPrice.ToString();
+				atsumaru.text = UniqueComponent<gv>.Instance.Config.RaidGachaPrice.ToString();
 				if( _renrarexData.RenrarexInfoRaidTen != null )
 				{
 					if( _renrarexData.RenrarexInfoRaidTen.IsFirstPrice == true )
@@ -845,7 +845,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoRaidTen.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoRaidTen.FirstPrice < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.RaidGachaPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.RaidGachaPrice.ToString();
 						}
 					}
 					else
@@ -853,7 +853,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoRaidTen.Price.ToString();
 						if( _renrarexData.RenrarexInfoRaidTen.Price < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.RaidGachaPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.RaidGachaPrice.ToString();
 						}
 					}
 					kaisu.text = _renrarexData.RenrarexInfoRaidTen.DrawCount.ToString();
@@ -873,7 +873,7 @@ namespace Dalledex.Renrarex
 			default:
 				// The fallback is ten draws at the single configured special price, matching the
 				// "10" count set when the info is absent.
-				atsumaru.text = ( DataCenter.Instance.Config.SpecialGachaPrice * 10 ).ToString();
+				atsumaru.text = ( UniqueComponent<gv>.Instance.Config.SpecialGachaPrice * 10 ).ToString();
 				if( _renrarexData.RenrarexInfoSpTen != null )
 				{
 					if( _renrarexData.RenrarexInfoSpTen.IsFirstPrice == true )
@@ -881,7 +881,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoSpTen.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoSpTen.FirstPrice < 0 )
 						{
-							atsumaru.text = ( DataCenter.Instance.Config.SpecialGachaFirstPrice * 10 ).ToString();
+							atsumaru.text = ( UniqueComponent<gv>.Instance.Config.SpecialGachaFirstPrice * 10 ).ToString();
 						}
 					}
 					else
@@ -889,7 +889,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoSpTen.Price.ToString();
 						if( _renrarexData.RenrarexInfoSpTen.Price < 0 )
 						{
-							atsumaru.text = ( DataCenter.Instance.Config.SpecialGachaPrice * 10 ).ToString();
+							atsumaru.text = ( UniqueComponent<gv>.Instance.Config.SpecialGachaPrice * 10 ).ToString();
 						}
 					}
 					kaisu.text = _renrarexData.RenrarexInfoSpTen.DrawCount.ToString();
@@ -951,7 +951,7 @@ namespace Dalledex.Renrarex
 			switch( _renrarexData.UnderBtnId )
 			{
 			case RenrarexData.UnderBtnIdType.Pvp:
-				atsumaru.text = DataCenter.Instance.Config.PvpGachaPrice.ToString();
+				atsumaru.text = UniqueComponent<gv>.Instance.Config.PvpGachaPrice.ToString();
 				if( _renrarexData.RenrarexInfoPvpOne != null )
 				{
 					if( _renrarexData.RenrarexInfoPvpOne.IsFirstPrice == true )
@@ -959,7 +959,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPvpOne.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoPvpOne.FirstPrice < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PvpGachaFirstPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PvpGachaFirstPrice.ToString();
 						}
 					}
 					else
@@ -967,14 +967,14 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoPvpOne.Price.ToString();
 						if( _renrarexData.RenrarexInfoPvpOne.Price < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.PvpGachaPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.PvpGachaPrice.ToString();
 						}
 					}
 				}
 				offsetPosY = _gemIconOfsX * ( atsumaru.text.Length - 1 );
 				break;
 			case RenrarexData.UnderBtnIdType.Raid:
-				atsumaru.text = DataCenter.Instance.Config.RaidGachaPrice.ToString();
+				atsumaru.text = UniqueComponent<gv>.Instance.Config.RaidGachaPrice.ToString();
 				if( _renrarexData.RenrarexInfoRaidOne != null )
 				{
 					if( _renrarexData.RenrarexInfoRaidOne.IsFirstPrice == true )
@@ -982,7 +982,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoRaidOne.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoRaidOne.FirstPrice < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.RaidGachaFirstPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.RaidGachaFirstPrice.ToString();
 						}
 					}
 					else
@@ -990,7 +990,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoRaidOne.Price.ToString();
 						if( _renrarexData.RenrarexInfoRaidOne.Price < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.RaidGachaPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.RaidGachaPrice.ToString();
 						}
 					}
 				}
@@ -1000,7 +1000,7 @@ namespace Dalledex.Renrarex
 			case RenrarexData.UnderBtnIdType.Limited:
 			case RenrarexData.UnderBtnIdType.Shop:
 			default:
-				atsumaru.text = DataCenter.Instance.Config.SpecialGachaPrice.ToString();
+				atsumaru.text = UniqueComponent<gv>.Instance.Config.SpecialGachaPrice.ToString();
 				if( _renrarexData.RenrarexInfoSpOne != null )
 				{
 					if( _renrarexData.RenrarexInfoSpOne.IsFirstPrice == true )
@@ -1008,7 +1008,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoSpOne.FirstPrice.ToString();
 						if( _renrarexData.RenrarexInfoSpOne.FirstPrice < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.SpecialGachaFirstPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.SpecialGachaFirstPrice.ToString();
 						}
 					}
 					else
@@ -1016,7 +1016,7 @@ namespace Dalledex.Renrarex
 						atsumaru.text = _renrarexData.RenrarexInfoSpOne.Price.ToString();
 						if( _renrarexData.RenrarexInfoSpOne.Price < 0 )
 						{
-							atsumaru.text = DataCenter.Instance.Config.SpecialGachaPrice.ToString();
+							atsumaru.text = UniqueComponent<gv>.Instance.Config.SpecialGachaPrice.ToString();
 						}
 					}
 				}
@@ -1070,7 +1070,7 @@ namespace Dalledex.Renrarex
 			UILabel kaisu = _limitCampaign.transform.FindChild("RenrarexTenTimesBtn/TenFont").gameObject.GetComponent<UILabel>();
 			// This default is overwritten below when RenrarexInfoLimTicTen is present and its price
 			// is not negative.
-			atsumaru.text = ( DataCenter.Instance.Config.PremiumLimitedGachaTicetPrice * 10 ).ToString();
+			atsumaru.text = ( UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetPrice * 10 ).ToString();
 			if( _renrarexData.RenrarexInfoLimTicTen != null )
 			{
 				if( _renrarexData.RenrarexInfoLimTicTen.IsFirstPrice == true )
@@ -1078,7 +1078,7 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoLimTicTen.FirstPrice.ToString();
 					if( _renrarexData.RenrarexInfoLimTicTen.FirstPrice < 0 )
 					{
-						atsumaru.text = (DataCenter.Instance.Config.PremiumLimitedGachaTicetFirstPrice * 10).ToString();
+						atsumaru.text = (UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetFirstPrice * 10).ToString();
 					}
 				}
 				else
@@ -1086,7 +1086,7 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoLimTicTen.Price.ToString();
 					if( _renrarexData.RenrarexInfoLimTicTen.Price < 0 )
 					{
-						atsumaru.text = (DataCenter.Instance.Config.PremiumLimitedGachaTicetPrice * 10).ToString();
+						atsumaru.text = (UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetPrice * 10).ToString();
 					}
 				}
 				kaisu.text = _renrarexData.RenrarexInfoLimTicTen.DrawCount.ToString();
@@ -1113,7 +1113,7 @@ namespace Dalledex.Renrarex
 
 			// １回ガチャ
 			atsumaru = _limitCampaign.transform.FindChild("RenrarexOnceBtn/UseNumFont").gameObject.GetComponent<UILabel>();
-			atsumaru.text = DataCenter.Instance.Config.PremiumLimitedGachaTicetPrice.ToString();
+			atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetPrice.ToString();
 			if( _renrarexData.RenrarexInfoLimTicOne != null )
 			{
 				if( _renrarexData.RenrarexInfoLimTicOne.IsFirstPrice == true )
@@ -1121,7 +1121,7 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoLimTicOne.FirstPrice.ToString();
 					if( _renrarexData.RenrarexInfoLimTicOne.FirstPrice < 0 )
 					{
-						atsumaru.text = DataCenter.Instance.Config.PremiumLimitedGachaTicetFirstPrice.ToString();
+						atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetFirstPrice.ToString();
 					}
 				}
 				else
@@ -1129,7 +1129,7 @@ namespace Dalledex.Renrarex
 					atsumaru.text = _renrarexData.RenrarexInfoLimTicOne.Price.ToString();
 					if( _renrarexData.RenrarexInfoLimTicOne.Price < 0 )
 					{
-						atsumaru.text = DataCenter.Instance.Config.PremiumLimitedGachaTicetPrice.ToString();
+						atsumaru.text = UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetPrice.ToString();
 					}
 				}
 			}

@@ -66,7 +66,7 @@ namespace Dalledex.Renrarex {
 
 		private bool	_serverErrorCheck = false;
 
-		private ErrorCode	_severErrorCode = ErrorCode.OK;
+		private ErrorCode	_severErrorCode = ErrorCode.Error_None;
 
 		private ResourceCache _cache = new ResourceCache();
 
@@ -354,7 +354,7 @@ namespace Dalledex.Renrarex {
 				if(_renrarexData.ServerLoaded){
 					LoadingDeactivate();
 					ServerErrorCheck = false;
-					if(_severErrorCode == ErrorCode.OK){
+					if(_severErrorCode == ErrorCode.Error_None){
 						return true;
 					}
 					// On an error the pending page move is dropped, and the error dialog is shown
@@ -380,12 +380,12 @@ namespace Dalledex.Renrarex {
 
 		/// <summary>
 		/// Counts a missing dialog as finished; otherwise it is finished once its result is no
-		/// longer INIT.
+		/// longer None.
 		/// </summary>
 		public bool GetDialogEnd(){
 			if(_dialog == null){
 				return true;
-			}else if (_dialog.Result != SceneDalledexBase.DialogResult.INIT){
+			}else if (_dialog.Result != DialogCommon.Results.None){
 				return true;
 			}else{
 				return false;
@@ -393,12 +393,12 @@ namespace Dalledex.Renrarex {
 		}
 
 		/// <summary>
-		/// Counts a missing dialog as open; otherwise it is open while its result is still INIT.
+		/// Counts a missing dialog as open; otherwise it is open while its result is still None.
 		/// </summary>
 		public bool GetDialogOpenEnd(){
 			if(_dialog == null){
 				return true;
-			}else if (_dialog.Result == SceneDalledexBase.DialogResult.INIT){
+			}else if (_dialog.Result == DialogCommon.Results.None){
 				return true;
 			}else{
 				return false;

@@ -53,7 +53,7 @@ namespace Dalledex.Sortie
 					pos.x = ((lb.text.Length + 2) * _mojiOfsX) + party.transform.localPosition.x;
 					exc.transform.localPosition = pos;
 				}
-				else if (Director.GameData.Monsters.Count > Dalledex.UniqueComponent<GameVariable>.Instance.My.MaxMonsterBoxCount) {
+				else if (Director.GameData.Monsters.Count > UniqueComponent<gv>.Instance.My.MaxMonsterBoxCount) {
 					// モンスターボックスが最大数に達していた
 					if (_naviBase != null) {
 						_naviBase.SetActive(false);

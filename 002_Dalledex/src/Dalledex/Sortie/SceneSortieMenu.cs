@@ -617,7 +617,7 @@ namespace Dalledex.Sortie
 		/// </summary>
 		public bool GetDialogEnd() {
 			if (this._dialog == null) { return true; }
-			if (this._dialog.Result != DialogCommon.RESULT.NONE) { return true; }
+			if (this._dialog.Result != DialogCommon.Results.None) { return true; }
 			return false;
 		}
 
@@ -626,7 +626,7 @@ namespace Dalledex.Sortie
 		/// </summary>
 		public bool GetDialogOpenEnd() {
 			if (this._dialog == null) { return true; }
-			if (this._dialog.Result == DialogCommon.RESULT.NONE) { return true; }
+			if (this._dialog.Result == DialogCommon.Results.None) { return true; }
 			return false;
 		}
 
@@ -835,9 +835,7 @@ namespace Dalledex.Sortie
 						SetLoadActive();
 						this._firstDone = true;
 						this._battleStep = 0;
-					}else if ((GetMainBaseErrorDealing() == ErrorDealings.GoBack_Top) 
-					          || (GetMainBaseErrorDealing() == ErrorDealings.GoBack_Gatcha)
-					          || (GetMainBaseErrorDealing() == ErrorDealings.GoBack_Mission)) {
+					}else if (GetMainBaseErrorDealing() >= ErrorDealings.Reboot) {
 
 						if (this._missionCode == 29) {
 							this._sortieData.SetMaskDisp(true);

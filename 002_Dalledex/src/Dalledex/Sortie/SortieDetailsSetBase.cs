@@ -401,52 +401,52 @@ namespace Dalledex.Sortie
 			
 			switch (_sortieData.SelectMonster.Type)
 			{
-			case MonsterType.Type1:
+			case MonsterType.Attack:
 				{
 					labelLoc.key = "MO_28";
 					break;
 				}
-			case MonsterType.Type2:
+			case MonsterType.PhysicalFitness:
 				{
 					labelLoc.key = "MO_29";
 					break;
 				}
-			case MonsterType.Type3:
+			case MonsterType.combo:
 				{
 					labelLoc.key = "MO_31";
 					break;
 				}
-			case MonsterType.Type4:
+			case MonsterType.chain:
 				{
 					labelLoc.key = "MO_30";
 					break;
 				}
-			case MonsterType.Type5:
+			case MonsterType.HpAddition:
 				{
 					labelLoc.key = "MO_68";
 					break;
 				}
-			case MonsterType.Type6:
+			case MonsterType.AtkAddition:
 				{
 					labelLoc.key = "MO_69";
 					break;
 				}
-			case MonsterType.Type7:
+			case MonsterType.HpAndAtkAddition:
 				{
 					labelLoc.key = "MO_70";
 					break;
 				}
-			case MonsterType.Type8:
+			case MonsterType.Ring:
 				{
 					labelLoc.key = "MO_71";
 					break;
 				}
-			case MonsterType.Type9:
+			case MonsterType.Material:
 				{
 					labelLoc.key = "MO_72";
 					break;
 				}
-			case MonsterType.Type10:
+			case MonsterType.Normal:
 				{
 					labelLoc.key = "MO_73";
 					break;
@@ -685,52 +685,52 @@ namespace Dalledex.Sortie
 			
 			switch (_sortieData.SelectAssistant.LeaderType)
 			{
-			case MonsterType.Type1:
+			case MonsterType.Attack:
 				{
 					labelLoc.key = "MO_28";
 					break;
 				}
-			case MonsterType.Type2:
+			case MonsterType.PhysicalFitness:
 				{
 					labelLoc.key = "MO_29";
 					break;
 				}
-			case MonsterType.Type3:
+			case MonsterType.combo:
 				{
 					labelLoc.key = "MO_31";
 					break;
 				}
-			case MonsterType.Type4:
+			case MonsterType.chain:
 				{
 					labelLoc.key = "MO_30";
 					break;
 				}
-			case MonsterType.Type5:
+			case MonsterType.HpAddition:
 				{
 					labelLoc.key = "MO_68";
 					break;
 				}
-			case MonsterType.Type6:
+			case MonsterType.AtkAddition:
 				{
 					labelLoc.key = "MO_69";
 					break;
 				}
-			case MonsterType.Type7:
+			case MonsterType.HpAndAtkAddition:
 				{
 					labelLoc.key = "MO_70";
 					break;
 				}
-			case MonsterType.Type8:
+			case MonsterType.Ring:
 				{
 					labelLoc.key = "MO_71";
 					break;
 				}
-			case MonsterType.Type9:
+			case MonsterType.Material:
 				{
 					labelLoc.key = "MO_72";
 					break;
 				}
-			case MonsterType.Type10:
+			case MonsterType.Normal:
 				{
 					labelLoc.key = "MO_73";
 					break;
