@@ -1,7 +1,6 @@
 using Dalledex;
 using Dalledex.Engine;
 using Dalledex.Network;
-using AssetBundles;
 using UnityEngine;
 
 namespace Dalledex.BingoGet
@@ -673,7 +672,7 @@ namespace Dalledex.BingoGet
             // left blank, not given a name it cannot resolve.
             if (unitIconSprite.atlas != null)
             {    
-                unitIconSprite.spriteName   = GameHelper.GenerateMonsterIconName(modelID, is_latest: true);
+                unitIconSprite.spriteName   = GameHelper.GenerateMonsterIconName(modelID, isNGUI: true);
             }
         }
     //******
@@ -691,7 +690,7 @@ namespace Dalledex.BingoGet
 
             if (unitIconSprite.atlas != null)
             {    
-                unitIconSprite.spriteName   = GameHelper.GenerateItemIconName(modelID, is_latest: true);
+                unitIconSprite.spriteName   = GameHelper.GenerateItemIconName(modelID, isNGUI: true);
             }
         }
 

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 using Dalledex.Model;
-using Dalledex.Util;
-using Dalledex.WebApi;
-using P31RestKit;
-using P31RestKit.MiniJSON;
 
 namespace Dalledex.Raid {
 	/// <summary>
@@ -71,7 +67,7 @@ namespace Dalledex.Raid {
 			foreach(RaidInfo info in _raidmenuData.RaidInfo)
 			{
 				//自分が出してるモンスターがあった場合
-				if((int)(long)info.SummonStatus == (int)RaidSummonStatus.PLAYER_SUMMON)
+				if((int)(long)info.SummonStatus == (int)gv.RaidSummonStatus.Self)
 				{
 					PlayerSummon = true;
 				}	
