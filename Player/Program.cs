@@ -1,0 +1,44 @@
+using System;
+using System.Threading;
+using UnityEngine;
+
+namespace DalledexPlayer
+{
+	/// <summary>
+	/// `dotnet run --project Player -- --server http://127.0.0.1:PORT/API/api`: starts the game from its Boot scene,
+	/// runs frames, and reads the player's touches from standard input between them.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int at = Array.IndexOf(args, "--server");
+			if (at >= 0 && at + 1 < args.Length) Runner.Configure(args[at + 1]);
+			Runner.Boot();
+
+			string pending = null;
+			var lineRead = new AutoResetEvent(false);
+			var lineTaken = new AutoResetEvent(false);
+			var reader = new Thread(() =>
+			{
+				string line;
+				while ((line = Console.ReadLine()) != null) { pending = line; lineRead.Set(); lineTaken.WaitOne(); }
+				pending = "quit"; lineRead.Set();
+			}) { IsBackground = true };
+			reader.Start();
+
+			while (!EngineLoop.QuitRequested)
+			{
+				if (lineRead.WaitOne(0))
+				{
+					var line = pending;
+					lineTaken.Set();
+					if (!Runner.Execute(line, Console.Out)) break;
+				}
+				EngineLoop.Step();
+				Thread.Sleep((int)(EngineLoop.FrameTime * 1000));
+			}
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace DalledexPlayer
+{
+	/// <summary>
+	/// Unity's part and no more: points the game at a server, registers the scenes, loads "Boot", runs frames
+	/// and plays the player's typed touches (tap, type, wait, look, load, quit).
+	/// </summary>
+	public static class Runner
+	{
+		/// <summary>Points GameConfig's server URLs at <paramref name="serverUrl"/> (".../API/api") and its host.</summary>
+		public static void Configure(string serverUrl)
+		{
+			GameConfig.Game_Server_Url = serverUrl.TrimEnd('/');
+			var host = new Uri(GameConfig.Game_Server_Url).GetLeftPart(UriPartial.Authority);
+			GameConfig.Asset_Server_Base_Url = host + "/AssetBundle";
+			GameConfig.Asset_Server_Url = GameConfig.Asset_Server_Base_Url + "/android";
+			GameConfig.Movie_Base_Url = host + "/Movie";
+			GameConfig.HTML_Base_Url = host + "/HTML";
+		}
+
+		/// <summary>Registers the scene builders and loads the first scene of the build.</summary>
+		public static void Boot()
+		{
+			Scenes.Register();
+			Application.LoadLevel("Boot");
+			EngineLoop.Step();
+		}
+
+		/// <summary>Runs one typed line; false once the player has quit.</summary>
+		public static bool Execute(string line, TextWriter output)
+		{
+			var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0) return true;
+			switch (parts[0])
+			{
+				case "tap":
+					var target = Find(parts.Skip(1));
+					if (target == null) output.WriteLine("no active object " + string.Join(" ", parts.Skip(1)));
+					else UICamera.Tap(target);
+					break;
+				case "type":
+					var input = parts.Length > 1 ? Find(parts.Skip(1).Take(1))?.GetComponent<UIInput>() : null;
+					if (input == null) output.WriteLine("no input " + (parts.Length > 1 ? parts[1] : ""));
+					else input.value = parts.Length > 2 ? parts[2] : "";
+					break;
+				case "wait":
+					Frames(parts.Length > 1 && int.TryParse(parts[1], out var n) ? n : 1);
+					break;
+				case "look":
+					Look(output);
+					break;
+				case "load":
+					if (parts.Length > 1) Application.LoadLevel(string.Join(" ", parts.Skip(1)));
+					Frames(1);
+					break;
+				case "quit":
+					return false;
+				default:
+					output.WriteLine("commands: tap NAME, type NAME TEXT, wait N, look, load NAME, quit");
+					break;
+			}
+			return true;
+		}
+
+		/// <summary>Runs frames at the game's pace, so that replies from the server arrive between them.</summary>
+		public static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				EngineLoop.Step();
+				System.Threading.Thread.Sleep(5);
+			}
+		}
+
+		/// <summary>The scene's name, then each active label's object name and text.</summary>
+		public static void Look(TextWriter output)
+		{
+			output.WriteLine("scene " + Application.loadedLevelName);
+			foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				output.WriteLine("  " + label.name + ": " + label.text);
+		}
+
+		static GameObject Find(System.Collections.Generic.IEnumerable<string> words)
+		{
+			var name = string.Join(" ", words);
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+				.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+	}
+}
