@@ -388,6 +388,7 @@ namespace DalledexServer
 			long limit = W.L(r["count_limit"]);
 			r["last_count"] = limit > 0 ? limit - (u.ShopUsed.TryGetValue(W.S(s["id"]), out var used) ? used : 0) : 0L;
 			r["last_time"] = W.Time(st.Now.AddDays(W.L(st.Seed["gift_days"])));
+			r["count_limit"] = limit > 0;
 			r["time_limit"] = false;
 			r["delete_flag"] = 0L;
 			return r;
