@@ -351,7 +351,7 @@ namespace Dalledex.Raid
 		}
 		
 		/// <summary>Warning画面表示表示セット</summary>
-		public void WarningDisp(bool disp, string obj_name, string name)
+		public void WarningDisp(bool disp, string obj_name, string name = "")
 		{
 			// FindChild returns null for an unknown name, so obj_name must be a direct child of
 			// this scene object. Only the message and open call are skipped when "Dialog" is
