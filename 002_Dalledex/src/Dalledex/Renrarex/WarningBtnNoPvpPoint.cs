@@ -86,9 +86,7 @@ namespace Dalledex.Renrarex
 				}
 			}
 			uILabel = gameObject2.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
-			// The held amount is read from RaidPoint even though the needed price is a battle
-			// point draw price.
-			uILabel.text = UniqueComponent<gv>.Instance.My.RaidPoint.ToString();
+			uILabel.text = UniqueComponent<gv>.Instance.My.PvpPoint.ToString();
 			uILabel = gameObject2.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
 			uILabel.text = num.ToString();
 			// Both icons use the same fixed sprite name on every open.

@@ -100,8 +100,7 @@ namespace Dalledex.Renrarex
 
 				objMess = objClone.transform.FindChild("HaveNum").gameObject;	//所持数
 				label = objMess.GetComponent<UILabel>();
-				// Raid shows the player's PvpPoint as the owned amount.
-				label.text = UniqueComponent<gv>.Instance.My.PvpPoint.ToString();
+				label.text = UniqueComponent<gv>.Instance.My.RaidPoint.ToString();
 				break;
 				
 			case RenrarexData.UnderBtnIdType.Special:	//Spガチャ
