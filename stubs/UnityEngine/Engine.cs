@@ -176,9 +176,11 @@ namespace UnityEngine
 			catch (ArgumentException ex) { Debug.LogException(ex, mb); }
 			return true;
 		}
+		// Messages reach every script of an active object, enabled or not; an inactive object gets none.
 		internal static bool Send(GameObject go, string name, object value, bool withArg)
 		{
 			bool any = false;
+			if (!go.activeInHierarchy) return false;
 			foreach (var c in go.m_Components.ToArray())
 				if (c is MonoBehaviour mb && !mb.m_Destroyed) any |= Invoke(mb, FindMethod(mb.GetType(), name, withArg), value);
 			return any;
@@ -516,6 +518,7 @@ namespace UnityEngine
 		}
 		internal static void Step()
 		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
 			Time.Advance();
 			RunStarts();
 			CallEach("FixedUpdate");
@@ -530,6 +533,7 @@ namespace UnityEngine
 			Input.EndFrame();
 			s_Objects.RemoveAll(g => g.m_Destroyed);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
+			WWW.PaceFrame(watch);
 		}
 		internal static void Reset()
 		{

@@ -13,6 +13,8 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient();
+		static int s_InFlight;
+		static readonly AutoResetEvent s_Finished = new AutoResetEvent(false);
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 		volatile bool m_Done;
@@ -27,6 +29,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
+			Interlocked.Increment(ref s_InFlight);
 			Task.Run(() => Run(url, postData, headers));
 		}
 		static Dictionary<string, string> ToDictionary(Hashtable h)
@@ -73,7 +76,15 @@ namespace UnityEngine
 				if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 			}
 			catch (Exception ex) { m_Error = ex.Message; }
-			finally { m_Done = true; }
+			finally { m_Done = true; Interlocked.Decrement(ref s_InFlight); s_Finished.Set(); }
+		}
+
+		// While a request is in flight a frame lasts at least its real 1/30 s (as on a phone), unless a request finishes sooner,
+		// so the game's real-time timeouts measure real time.
+		internal static void PaceFrame(System.Diagnostics.Stopwatch frame)
+		{
+			int left = (int)(EngineLoop.FrameTime * 1000f - frame.ElapsedMilliseconds);
+			if (Volatile.Read(ref s_InFlight) > 0 && left > 0) s_Finished.WaitOne(left);
 		}
 
 		public string url { get; }
