@@ -15,22 +15,13 @@ namespace UnityEngine
 		internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
 
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isMobilePlatform => true;
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
-		public static bool isLoadingLevel => false;
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
-		public static string version => "1.0";
-		public static string bundleIdentifier => "com.example.dalledex";
-		public static string unityVersion => "5.3.0f1";
-		public static SystemLanguage systemLanguage => SystemLanguage.Japanese;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string loadedLevelName => s_LoadedLevelName;
 		public static int loadedLevel => s_LoadedLevel;
-		public static int levelCount => Engine.s_SceneOrder.Count;
 		public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-		public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 		public static string persistentDataPath
 		{
 			get
@@ -59,8 +50,4 @@ namespace UnityEngine
 		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
 		WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
 	}
-
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
 }

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: UnityEngine.AssetBundle, a blank placeholder whose assets are blank placeholders named after them.
+// Stands in for the Unity engine: UnityEngine.AssetBundle (a blank placeholder whose assets are blank placeholders named after them) and Caching.
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: blank asset placeholders holding their names (Texture, Texture2D, Sprite, Material, Shader, Font, TextAsset, AudioClip, Mesh); nothing is drawn or played.
+// Stands in for the Unity engine: blank asset placeholders holding their names (Texture, Texture2D, Sprite, Material, Shader, Font, TextAsset, AudioClip); nothing is drawn or played.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -31,14 +31,6 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public bool Resize(int w, int h) { width = w; height = h; m_Pixels = new Color[w * h]; return true; }
-		public bool LoadImage(byte[] data)
-		{
-			// Reads the size from a PNG header; the pixels stay blank.
-			if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
-			Resize((data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19], (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23]);
-			return true;
-		}
-		public byte[] EncodeToPNG() => new byte[0];
 	}
 
 	public class Sprite : Object
@@ -49,9 +41,6 @@ namespace UnityEngine
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100f;
 		public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-			new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
 	}
 
 	public class Shader : Object
@@ -62,7 +51,6 @@ namespace UnityEngine
 			if (!s_Shaders.TryGetValue(name, out var s) || s == null) s_Shaders[name] = s = new Shader { name = name };
 			return s;
 		}
-		public static int PropertyToID(string name) => name.GetHashCode();
 	}
 
 	public class Material : Object
@@ -117,30 +105,6 @@ namespace UnityEngine
 		public int samples { get; internal set; }
 		public int channels { get; internal set; } = 1;
 		public int frequency { get; internal set; } = 44100;
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-			new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
-	}
-
-	public class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public int[] triangles { get; set; } = new int[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get; set; } = new Color32[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Bounds bounds { get; set; }
-		public int vertexCount => vertices.Length;
-		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; normals = new Vector3[0]; }
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			var b = new Bounds(vertices[0], Vector3.zero);
-			foreach (var v in vertices) b.Encapsulate(v);
-			bounds = b;
-		}
-		public void RecalculateNormals() { }
-		public void MarkDynamic() { }
 	}
 
 	public class ScriptableObject : Object

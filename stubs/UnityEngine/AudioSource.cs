@@ -22,10 +22,4 @@ namespace UnityEngine
 		public void Pause() { m_Paused = true; }
 		public void UnPause() { m_Paused = false; }
 	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-	}
 }

@@ -21,14 +21,11 @@ namespace UnityEngine
 		public float pixelWidth => pixelRect.width;
 		public float pixelHeight => pixelRect.height;
 		public float aspect => pixelRect.height == 0f ? 1f : pixelRect.width / pixelRect.height;
-		public RenderTexture targetTexture { get; set; }
 		public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * transform.worldToLocalMatrix;
 
 		// The camera tagged "MainCamera"; a built scene has no tags, so the first enabled camera stands for it.
 		public static Camera main { get { foreach (var c in s_All) if (c.isActiveAndEnabled && c.tag == "MainCamera") return c; foreach (var c in s_All) if (c.isActiveAndEnabled) return c; return null; } }
 		public static Camera current => null;
-		public static Camera[] allCameras { get { var l = new List<Camera>(); foreach (var c in s_All) if (c.isActiveAndEnabled) l.Add(c); return l.ToArray(); } }
-		public static int allCamerasCount => allCameras.Length;
 		internal override void OnAttached() => s_All.Add(this);
 		internal override void OnDetached() => s_All.Remove(this);
 
@@ -56,19 +53,8 @@ namespace UnityEngine
 		}
 		public Vector3 ScreenToViewportPoint(Vector3 position) { var r = pixelRect; return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z); }
 		public Vector3 ViewportToScreenPoint(Vector3 position) { var r = pixelRect; return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z); }
-		public Ray ScreenPointToRay(Vector3 position) { var o = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)); return new Ray(o, transform.forward); }
 		public void Render() { }
 	}
 
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
-	public class RenderTexture : Texture { }
-
-	public struct Ray
-	{
-		public Vector3 origin { get; set; }
-		public Vector3 direction { get; set; }
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) => origin + direction * distance;
-	}
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			Engine.ActiveChanged(this, was);
 		}
-		[Obsolete] public void SetActiveRecursively(bool state) { foreach (var t in transform.GetComponentsInChildren<Transform>(true)) t.gameObject.m_ActiveSelf = state; SetActive(!state); SetActive(state); }
 		public bool CompareTag(string tag) => this.tag == tag;
 
 		public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType);
@@ -117,9 +116,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) => Engine.Find(name);
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) { foreach (var g in Engine.LiveObjects()) if (g.tag == tag && g.activeInHierarchy) return g; return null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { var l = new List<GameObject>(); foreach (var g in Engine.LiveObjects()) if (g.tag == tag && g.activeInHierarchy) l.Add(g); return l.ToArray(); }
 
 		[Obsolete] public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D>();
 		[Obsolete] public Camera camera => GetComponent<Camera>();

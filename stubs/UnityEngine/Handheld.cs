@@ -7,7 +7,5 @@ namespace UnityEngine
 		public static bool PlayFullScreenMovie(string path, Color bgColor) => true;
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) => true;
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) => true;
-		public static void Vibrate() { }
-		public static bool use32BitDisplayBuffer { get; set; } = true;
 	}
 }

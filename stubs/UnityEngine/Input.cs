@@ -25,21 +25,14 @@ namespace UnityEngine
 		internal static void Reset() { EndFrame(); s_Held = false; s_Pos = Vector2.zero; s_Keys.Clear(); }
 
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported => true;
-		public static bool mousePresent => false;
 		public static Vector3 mousePosition => s_Pos;
-		public static Vector2 mouseScrollDelta => Vector2.zero;
 		public static Vector3 acceleration => Vector3.zero;
-		public static bool anyKey => s_Held || s_Keys.Count > 0;
-		public static bool anyKeyDown => s_Down || s_KeysDown.Count > 0;
 		public static bool GetMouseButton(int button) => button == 0 && s_Held;
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
 		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => s_KeysDown.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => s_KeysUp.Contains(key);
-		public static float GetAxis(string axisName) => 0f;
-		public static bool GetButtonDown(string buttonName) => false;
 		public static int touchCount => s_Held || s_Up ? 1 : 0;
 		public static Touch GetTouch(int index)
 		{

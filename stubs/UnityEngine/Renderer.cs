@@ -40,10 +40,5 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class MeshFilter : Component
-	{
-		Mesh m_Mesh;
-		public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-		public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
-	}
+	public class MeshFilter : Component { }
 }

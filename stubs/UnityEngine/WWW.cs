@@ -105,7 +105,6 @@ namespace UnityEngine
 			}
 		}
 		public Dictionary<string, string> responseHeaders { get { lock (m_Headers) return new Dictionary<string, string>(m_Headers); } }
-		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public AssetBundle assetBundle
 		{
 			get
@@ -116,8 +115,6 @@ namespace UnityEngine
 		}
 		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => LoadFromCacheOrDownload(url, version);
-		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
-		public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? "");
 		public void Dispose() { if (!m_Done) m_Cancel.Cancel(); }
 	}
 }
