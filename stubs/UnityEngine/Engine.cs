@@ -385,32 +385,40 @@ namespace UnityEngine
 			}
 			return go;
 		}
+		// Every field is copied (the stand-ins keep their state in plain fields) except what Unity never serializes:
+		// [NonSerialized] fields, delegates and framework objects other than lists and arrays keep the copy's own value.
+		static readonly object s_Keep = new object();
 		static void CopyFields(object src, object dst, Dictionary<object, object> map)
 		{
 			for (var t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					f.SetValue(dst, CopyValue(f.GetValue(src), map));
+				{
+					if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+					var v = CopyValue(f.GetValue(src), map);
+					if (v != s_Keep) f.SetValue(dst, v);
+				}
 		}
 		static object CopyValue(object v, Dictionary<object, object> map)
 		{
 			if (v == null) return null;
 			if (v is Object uo) return map.TryGetValue(uo, out var m) ? m : uo;
 			var t = v.GetType();
-			if (t.IsValueType || v is string || v is Delegate || v is Type) return v;
+			if (v is Delegate) return s_Keep;
+			if (t.IsValueType || v is string || v is Type) return v;
 			if (map.TryGetValue(v, out var done)) return done;
 			if (v is Array a)
 			{
 				var na = (Array)a.Clone();
 				map[v] = na;
 				if (a.Rank == 1 && !t.GetElementType().IsValueType)
-					for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
+					for (int i = 0; i < a.Length; i++) na.SetValue(Element(a.GetValue(i), map), i);
 				return na;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var nl = (IList)Activator.CreateInstance(t);
 				map[v] = nl;
-				foreach (var x in (IList)v) nl.Add(CopyValue(x, map));
+				foreach (var x in (IList)v) nl.Add(Element(x, map));
 				return nl;
 			}
 			if (t.IsDefined(typeof(SerializableAttribute), false) && !IsFramework(t))
@@ -419,11 +427,16 @@ namespace UnityEngine
 				map[v] = n;
 				for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
 					foreach (var f in bt.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-						f.SetValue(n, CopyValue(f.GetValue(v), map));
+					{
+						if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+						var fv = CopyValue(f.GetValue(v), map);
+						if (fv != s_Keep) f.SetValue(n, fv);
+					}
 				return n;
 			}
-			return v;
+			return IsFramework(t) ? s_Keep : v;
 		}
+		static object Element(object v, Dictionary<object, object> map) { var c = CopyValue(v, map); return c == s_Keep ? null : c; }
 		static bool IsFramework(Type t) => t.Assembly == typeof(object).Assembly || (t.Namespace ?? "").StartsWith("System");
 
 		// ---- queries ----
