@@ -13,7 +13,8 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad => time - s_LevelLoadTime;
 		public static float smoothDeltaTime => deltaTime;
 		public static float fixedTime => time;
-		public static float fixedDeltaTime { get => EngineLoop.FrameTime * s_TimeScale; set { } }
+		// FixedUpdate and the physics step run once per frame.
+		public static float fixedDeltaTime => EngineLoop.FrameTime;
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0f ? 0f : value; }
