@@ -97,7 +97,7 @@ public class BingoDetailControl : MonoBehaviour {
 		// last reward
 		string lt_RewardText = null;
 
-		switch (_bingomenuData.BingoDetailList[lt_RewardIndex].RewardKind7) {
+		switch ((gv.BingoRewardKind)_bingomenuData.BingoDetailList[lt_RewardIndex].RewardKind7) {
 
 		case gv.BingoRewardKind.Gold:
 			{
@@ -257,7 +257,7 @@ public class BingoDetailControl : MonoBehaviour {
 
 		// Gold kinds show "x" plus the count, e.g. 300 gives "x300". Every other kind shows "L"
 		// plus the same count field, e.g. 5 gives "L5", and leaves the text null.
-		switch (_bingomenuData.BingoDetailList[i].RewardKind1) {
+		switch ((gv.BingoRewardKind)_bingomenuData.BingoDetailList[i].RewardKind1) {
 
 		case gv.BingoRewardKind.Gold:
 			{
@@ -341,7 +341,7 @@ public class BingoDetailControl : MonoBehaviour {
 
 		string Reword2Text = null;
 
-		switch (_bingomenuData.BingoDetailList[i].RewardKind2) {
+		switch ((gv.BingoRewardKind)_bingomenuData.BingoDetailList[i].RewardKind2) {
 
 		case gv.BingoRewardKind.Gold:
 			{
@@ -422,7 +422,7 @@ public class BingoDetailControl : MonoBehaviour {
 
 		string Reword3Text = null;
 
-		switch (_bingomenuData.BingoDetailList[i].RewardKind3) {
+		switch ((gv.BingoRewardKind)_bingomenuData.BingoDetailList[i].RewardKind3) {
 
 		case gv.BingoRewardKind.Gold:
 			{
@@ -504,7 +504,7 @@ public class BingoDetailControl : MonoBehaviour {
 
 		string Reword4Text = null;
 
-		switch (_bingomenuData.BingoDetailList[i].RewardKind4) {
+		switch ((gv.BingoRewardKind)_bingomenuData.BingoDetailList[i].RewardKind4) {
 
 		case gv.BingoRewardKind.Gold:
 			{
@@ -586,7 +586,7 @@ public class BingoDetailControl : MonoBehaviour {
 
 		string Reword5Text = null;
 
-		switch (_bingomenuData.BingoDetailList[i].RewardKind5) {
+		switch ((gv.BingoRewardKind)_bingomenuData.BingoDetailList[i].RewardKind5) {
 
 		case gv.BingoRewardKind.Gold:
 			{
@@ -668,7 +668,7 @@ public class BingoDetailControl : MonoBehaviour {
 
 		string Reword6Text = null;
 
-		switch (_bingomenuData.BingoDetailList[i].RewardKind6) {
+		switch ((gv.BingoRewardKind)_bingomenuData.BingoDetailList[i].RewardKind6) {
 
 		case gv.BingoRewardKind.Gold:
 			{

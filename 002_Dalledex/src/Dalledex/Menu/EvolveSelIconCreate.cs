@@ -62,7 +62,7 @@ namespace Dalledex.Menu
 				// after all other monsters.
 				if(_monsterData.UseMonsterMainParty(monster.Id)) continue;
 				// Monsters with Type above 4 or with EvolutionCoin 0 are never offered as a base.
-				if(monster.Type > 4) continue;
+				if((long)monster.Type > 4) continue;
 				if (monster.EvolutionCoin == 0) continue;
 
 				// モンスターアイコンを作る
@@ -110,7 +110,7 @@ namespace Dalledex.Menu
 			{
 				Dalledex.Model.Monster monster = _monsterData.SortMonsterList[(int)i];
 				if(!_monsterData.UseMonsterMainParty(monster.Id)) continue;
-				if(monster.Type > 4) continue;
+				if((long)monster.Type > 4) continue;
 				if (monster.EvolutionCoin == 0) continue;
 
 				// モンスターアイコンを作る

@@ -153,34 +153,34 @@ namespace Dalledex.Menu
 				// A type not listed here leaves the key as it was in the prefab, and that key is
 				// then localized below.
 				switch( _monsterData.DetailsMonster.Type ) {
-				case MonsterType.TypeEvil:
+				case MonsterType.Attack:
 					ul.key = "MO_28";
 					break;
-				case MonsterType.TypeBalance:
+				case MonsterType.PhysicalFitness:
 					ul.key = "MO_29";
 					break;
-				case MonsterType.TypeLight:
+				case MonsterType.combo:
 					ul.key = "MO_31";
 					break;
-				case MonsterType.TypeHeal:
+				case MonsterType.chain:
 					ul.key = "MO_30";
 					break;
-				case MonsterType.TypeRecover:
+				case MonsterType.HpAddition:
 					ul.key = "MO_68";
 					break;
-				case MonsterType.TypeDefense:
+				case MonsterType.AtkAddition:
 					ul.key = "MO_69";
 					break;
-				case MonsterType.TypeAttack:
+				case MonsterType.HpAndAtkAddition:
 					ul.key = "MO_70";
 					break;
-				case MonsterType.TypeBreak:
+				case MonsterType.Ring:
 					ul.key = "MO_71";
 					break;
-				case MonsterType.TypeJam:
+				case MonsterType.Material:
 					ul.key = "MO_72";
 					break;
-				case MonsterType.TypeResist:
+				case MonsterType.Normal:
 					ul.key = "MO_73";
 					break;
 				}

@@ -91,8 +91,8 @@ namespace Dalledex.Menu
             for (long j = 0; j < maxNum; j++)
             {
                 Monster mon = _monsterData.SortMonsterList[(int)j];
-                // Types above UNION_ATTACK are left out of both passes.
-                if (mon.Type > MonsterType.UNION_ATTACK)
+                // Types above chain are left out of both passes.
+                if (mon.Type > gv.MonsterType.chain)
                 {
                     continue;
                 }
@@ -150,7 +150,7 @@ namespace Dalledex.Menu
             for (long j = 0; j < maxNum; j++)
             {
                 Monster mon = _monsterData.SortMonsterList[(int)j];
-                if (mon.Type > MonsterType.UNION_ATTACK)
+                if (mon.Type > gv.MonsterType.chain)
                 {
                     continue;
                 }

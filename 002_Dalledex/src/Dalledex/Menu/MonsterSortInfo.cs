@@ -234,7 +234,7 @@ namespace Dalledex.Menu
 
             //属性
             int cnt = 0;
-            bool[] elementFlag = _monsterData.GetSortElementFlagList();
+            bool[] elementFlag = _monsterData.GetSortElementFlagList().ToArray();
             // Each flag at index n tints the icon _sortElementFont[n]. White means the filter is
             // on and 0.3 grey means it is off.
             foreach (bool tapFlag in elementFlag)
@@ -253,7 +253,7 @@ namespace Dalledex.Menu
             //タップ
             cnt = 0;
             // The tab flag count may not exceed the nine _sortTapFont names.
-            bool[] tapFlags = _monsterData.GetSortTapFlagList();
+            bool[] tapFlags = _monsterData.GetSortTapFlagList().ToArray();
             foreach (bool tapFlag in tapFlags)
             {
                 if (tapFlag == true)
@@ -357,7 +357,7 @@ namespace Dalledex.Menu
             int cnt = 0;
             // The collection book shares the five element icons and the nine tab icons with the
             // normal list.
-            bool[] elementFlag = _monsterData.IllSortElementFlag;
+            bool[] elementFlag = _monsterData.IllSortElementFlag.ToArray();
             foreach (bool tapFlag in elementFlag)
             {
                 if (tapFlag == true)
@@ -373,7 +373,7 @@ namespace Dalledex.Menu
 
             //タップ
             cnt = 0;
-            bool[] tapFlags = _monsterData.IllSortTapFlag;
+            bool[] tapFlags = _monsterData.IllSortTapFlag.ToArray();
             foreach (bool tapFlag in tapFlags)
             {
                 if (tapFlag == true)

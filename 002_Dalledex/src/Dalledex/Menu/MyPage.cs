@@ -589,7 +589,7 @@ namespace Dalledex.Menu
             // Expects SystemInfo.operatingSystem to look like "Android OS 4.4.2 API-19". Removing
             // the prefix and cutting at the first space leaves "4.4.2", which gives major 4 and
             // minor 4.
-            string deviceOsVersion = SystemInfo.operatingSystem.Replace( "Android OS ", string.Empty );
+            string deviceOsVersion = UnityEngine.SystemInfo.operatingSystem.Replace( "Android OS ", string.Empty );
             deviceOsVersion = deviceOsVersion.Split( new char[]{' '} )[0];
             string[] osSplitText = deviceOsVersion.Split( new char[]{'.'} );
             // Throws if the string has no dot or non-numeric parts, for example on non-Android

@@ -326,7 +326,7 @@ private enum SubMode{
 			// チャレンジの発生確認
 		for(int i=0;i<endMission.ClearChallenge.Length;i++)
 		{
-			if(endMission.ClearChallenge[i].ChallengeType==(long)gv.ChallengeTypes.NONE){
+			if(endMission.ClearChallenge[i].ChallengeType==(long)gv.ChallengeTypes.None){
 				continue;
 			}
 			clearChallenge.Add(endMission.ClearChallenge[i]);

@@ -383,34 +383,34 @@ namespace Dalledex.Menu
                 {
                     switch ((gv.MonsterType)((long)type - 1))
                     {
-                    case gv.MonsterType.Flowers:
+                    case gv.MonsterType.None:
                         monsterType.key = "MO_28";
                         break;
-                    case gv.MonsterType.Terra:
+                    case gv.MonsterType.Attack:
                         monsterType.key = "MO_29";
                         break;
-                    case gv.MonsterType.Marine:
+                    case gv.MonsterType.PhysicalFitness:
                         monsterType.key = "MO_31";
                         break;
-                    case gv.MonsterType.Frore:
+                    case gv.MonsterType.combo:
                         monsterType.key = "MO_30";
                         break;
-                    case gv.MonsterType.Dragon:
+                    case gv.MonsterType.chain:
                         monsterType.key = "MO_68";
                         break;
-                    case gv.MonsterType.Spirit:
+                    case gv.MonsterType.HpAddition:
                         monsterType.key = "MO_69";
                         break;
-                    case gv.MonsterType.Reaper:
+                    case gv.MonsterType.AtkAddition:
                         monsterType.key = "MO_70";
                         break;
-                    case gv.MonsterType.Dark:
+                    case gv.MonsterType.HpAndAtkAddition:
                         monsterType.key = "MO_71";
                         break;
-                    case gv.MonsterType.Machine:
+                    case gv.MonsterType.Ring:
                         monsterType.key = "MO_72";
                         break;
-                    case gv.MonsterType.Treasure:
+                    case gv.MonsterType.Material:
                         monsterType.key = "MO_73";
                         break;
                     default:

@@ -1266,7 +1266,7 @@ namespace Dalledex.Menu
 
             os.transform.parent = medalObj.transform;
             os.Layer = GameHelper.UILayer;
-            os.RenderMode = Dalledex.Engine.OneShotSSA.RenderModes.Overlay;
+            os.RenderMode = OneShotSSA.RenderModes.Overlay;
             os.transform.localScale = Vector3.one;
             os.transform.localPosition = Vector3.zero;
             // Raises the draw order so the effect renders above the row panels.

@@ -512,7 +512,7 @@ public class SceneResultMenu : SceneDalledexBase
 			// Hides the stage while the details view is shown and restores it when the view ends.
 			detailsBase.FadeCallBack = (ResultMenuDetailsSetBase.ActionBack r) =>
 			{
-				if(r == ResultMenuDetailsSetBase.ActionBack.BACK)
+				if(r == ResultMenuDetailsSetBase.ActionBack.START)
 				{
 					StageObject.SetActive(false);
 				}
@@ -694,7 +694,7 @@ public class SceneResultMenu : SceneDalledexBase
 		{
 			// While the monster view is open the shade and stage are hidden and a separate camera
 			// is used; END reverses all three.
-			if(r == NewMonsterMenu.ActionBack.BACK)
+			if(r == NewMonsterMenu.ActionBack.START)
 			{
 				_shadeObj.SetActive(false);
 

@@ -100,10 +100,10 @@ namespace Dalledex.Menu
 				icon2.SetActive(false);
 	
 				gv.MonsterType type = monster.Type;
-				// Types outside ATTACK..REPAIR leave the icon as it was.
-				if(type >= MonsterType.ATTACK && type <= MonsterType.REPAIR)
+				// Types outside Attack..Normal leave the icon as it was.
+				if(type >= MonsterType.Attack && type <= MonsterType.Normal)
 				{
-					// Subtracting 1 maps ATTACK to case 0; this assumes ATTACK has value 1.
+					// Subtracting 1 maps Attack to case 0; this assumes Attack has value 1.
 					switch((long)(type - 1))
 					{
 					case 0:
