@@ -6,7 +6,6 @@ using Dalledex.BingoGet;
 using Dalledex;
 using Dalledex.Model;
 using Dalledex.Network;
-using P31RestKit;
 
 /// <summary>
 /// Lobby helper that fetches completed bingo cards and plays each card's reward presentation in

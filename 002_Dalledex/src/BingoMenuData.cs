@@ -293,15 +293,15 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
    		{
 			if( _sortFlag == 1 )
 			{
-				if( single.Type == 3 )
+				if( (int)single.Type == 3 )
 				{
 					continue;
 				}
-				if( single.Type == 4  )
+				if( (int)single.Type == 4  )
 				{
 					continue;
 				}
-				if( single.Type == 5  )
+				if( (int)single.Type == 5  )
 				{
 					continue;
 				}
@@ -309,11 +309,11 @@ public class BingoMenuData : SceneDalledexBase, IGetBingoCatalogListener, IGetBi
 			}
 			else if( _sortFlag == 2 )
 			{
-				if( single.Type == 1 )
+				if( (int)single.Type == 1 )
 				{
 					continue;
 				}
-				if( single.Type == 2  )
+				if( (int)single.Type == 2  )
 				{
 					continue;
 				}

@@ -11,7 +11,7 @@ using Dalledex.UI;
 /// purchase confirmation and restore of unconsumed store purchases. _shopLoaded is the shared
 /// "response arrived" flag that every server callback sets.
 /// </summary>
-public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, GetDeveloperPayloadListener.IEventListener, DB.IGetShopLineupListListener {
+public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, GetDeveloperPayloadListener.IEventListener, Dalledex.Network.DB.IGetShopLineupListListener {
 	[SerializeField]
 	private GameObject _warningShopError = null;
 	[SerializeField]

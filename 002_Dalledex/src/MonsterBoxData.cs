@@ -2031,7 +2031,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			OldTeamList.Clear();
 			// OldTeamList is rebuilt with one team per party. It serves as the snapshot that
 			// CoroutineChangePartyMonster_ compares against later.
-			while(OldTeamList.Count < (int)gv.PartyNum.NUM)
+			while(OldTeamList.Count < GameData.TeamMax)
 			{
 				GameData.Team oldTeam = new GameData.Team((int)OldTeamList.Count);
 				OldTeamList.Add(oldTeam);
@@ -2039,7 +2039,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			foreach(GameData.Team oldTeam in OldTeamList)
 			{
 				List<Monster> oldMonsters = new List<Monster>();
-				for(int k  = 0; k < (int)gv.PartySlot.NUM;k++)
+				for(int k  = 0; k < GameData.TeamMonsterMax;k++)
 				{
 					oldMonsters.Add(Director.GameData.GetMonsterAt(k));
 				}
@@ -2047,9 +2047,9 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			}
 
 			GameHelper.Log("Get party list request.");
-			for(int i = 0; i < (int)gv.PartyNum.NUM; i++)
+			for(int i = 0; i < GameData.TeamMax; i++)
 			{
-				for(int j = 0; j < (int)gv.PartySlot.NUM; j++)
+				for(int j = 0; j < GameData.TeamMonsterMax; j++)
 				{
 					// Slots are cleared before each party request. onGetParty only fills slots
 					// present in the response, so empty slots stay null instead of keeping stale
@@ -2224,10 +2224,10 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			//チーム情報取得
 			_teamCount = 0;
 			GameHelper.Log("Get party list request.");
-			for(int i = 0; i < (int)gv.PartyNum.NUM; i++)
+			for(int i = 0; i < GameData.TeamMax; i++)
 			{
 				//モンスター情報リセットする
-				for(int j = 0; j < (int)gv.PartySlot.NUM; j++)
+				for(int j = 0; j < GameData.TeamMonsterMax; j++)
 				{
 					Director.GameData.SetTeamMonsterAt(i, j, null);
 				}
@@ -2275,7 +2275,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 
 		// Starts from _loadStep, so a retry skips parties that were already sent or found
 		// unchanged.
-		for(int k = _loadStep; k < (int)gv.PartyNum.NUM; k++)
+		for(int k = _loadStep; k < GameData.TeamMax; k++)
 		{
 			party.Clear();
 
@@ -2286,7 +2286,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 
 			// A party is sent only if some slot differs from the snapshot: one side empty and the
 			// other filled, or different Ids. Slots empty on both sides are ignored.
-			for(int i = 0; i < (int)gv.PartySlot.NUM; i++)
+			for(int i = 0; i < GameData.TeamMonsterMax; i++)
 			{
 				if(team.Monsters[i] == null && oldTeam[k].Monsters[i] == null)
 				{
@@ -2310,13 +2310,13 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			if(!noUpdate)
 			{
 				// Unchanged parties still advance _loadStep. The completion check below needs it
-				// to reach PartyNum.NUM.
+				// to reach GameData.TeamMax.
 				_loadStep ++;
 				continue;
 			}
 
 			// Only filled slots are sent; empty slots are left out of the request.
-			for(int i = 0; i < (int)gv.PartySlot.NUM; i++)
+			for(int i = 0; i < GameData.TeamMonsterMax; i++)
 			{
 				if(team.Monsters[i] != null)
 				{
@@ -2338,7 +2338,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			{
 				// After success the snapshot is updated with the current monster objects. A later
 				// change that re-sends the same team is then seen as unchanged.
-				for(int i = 0; i < (int)gv.PartySlot.NUM; i++)
+				for(int i = 0; i < GameData.TeamMonsterMax; i++)
 				{
 					if(team.Monsters[i] == null)
 					{
@@ -2364,7 +2364,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		}
 
 		// Loaded only when every party was checked or sent; an early break leaves _loadStep short.
-		if(_serverError == ErrorCode.Error_None && _loadStep == (int)gv.PartyNum.NUM)
+		if(_serverError == ErrorCode.Error_None && _loadStep == GameData.TeamMax)
 		{
 			_serverLoaded = true;
 		}
@@ -2424,10 +2424,10 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			//チーム情報取得
 			_teamCount = 0;
 			GameHelper.Log("Get party list request.");
-			for(int i = 0; i < (int)gv.PartyNum.NUM; i++)
+			for(int i = 0; i < GameData.TeamMax; i++)
 			{
 				//モンスター情報リセットする
-				for(int j = 0; j < (int)gv.PartySlot.NUM; j++)
+				for(int j = 0; j < GameData.TeamMonsterMax; j++)
 				{
 					Director.GameData.SetTeamMonsterAt(i, j, null);
 				}
@@ -2612,10 +2612,10 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			//チーム情報取得
 			_teamCount = 0;
 			GameHelper.Log("Get party list request.");
-			for(int i = 0; i < (int)gv.PartyNum.NUM; i++)
+			for(int i = 0; i < GameData.TeamMax; i++)
 			{
 				//モンスター情報リセットする
-				for(int j = 0; j < (int)gv.PartySlot.NUM; j++)
+				for(int j = 0; j < GameData.TeamMonsterMax; j++)
 				{
 					Director.GameData.SetTeamMonsterAt(i, j, null);
 				}
@@ -2695,10 +2695,10 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			//チーム情報取得
 			_teamCount = 0;
 			GameHelper.Log("Get party list request.");
-			for(int i = 0; i < (int)gv.PartyNum.NUM; i++)
+			for(int i = 0; i < GameData.TeamMax; i++)
 			{
 				//モンスター情報リセットする
-				for(int j = 0; j < (int)gv.PartySlot.NUM; j++)
+				for(int j = 0; j < GameData.TeamMonsterMax; j++)
 				{
 					Director.GameData.SetTeamMonsterAt(i, j, null);
 				}
@@ -3150,9 +3150,9 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			return false;
 		}
 
-		for(int i = 0; i < (int)gv.PartyNum.NUM; i ++)
+		for(int i = 0; i < GameData.TeamMax; i ++)
 		{
-			for(int j = 0; j < (int)gv.PartySlot.NUM; j ++)
+			for(int j = 0; j < GameData.TeamMonsterMax; j ++)
 			{
 				if(Director.GameData.GetTeamMonsterAt(i, j) == null)
 				{
@@ -3178,7 +3178,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		// Only party 0 is checked here.
 		int i = 0;
 		{	//メインパーティ以外
-			for(int j = 0; j < (int)gv.PartySlot.NUM; j ++)
+			for(int j = 0; j < GameData.TeamMonsterMax; j ++)
 			{
 				if(Director.GameData.GetTeamMonsterAt(i, j) == null)
 				{
@@ -3201,7 +3201,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			return false;
 		}
 		
-		for(int j = 0; j < (int)gv.PartySlot.NUM; j ++)
+		for(int j = 0; j < GameData.TeamMonsterMax; j ++)
 		{
 			if(Director.GameData.GetTeamMonsterAt(party, j) == null)
 			{
@@ -3221,7 +3221,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 	/// </summary>
 	public int GetPartyUseMonsterSlotNo(string id, int party)
 	{
-		for(int j = 0; j < (int)gv.PartySlot.NUM; j ++)
+		for(int j = 0; j < GameData.TeamMonsterMax; j ++)
 		{
 			if(Director.GameData.GetTeamMonsterAt(party, j) == null)
 			{

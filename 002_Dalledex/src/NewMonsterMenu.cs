@@ -5,6 +5,7 @@ using Dalledex.Engine;
 using Dalledex.Network;
 using UnityEngine;
 using DB = Dalledex.Network.DB;
+using static Dalledex.Renrarex.RenrarexUtils;
 
 public class NewMonsterMenu : SceneDalledexBase
 {

@@ -1661,7 +1661,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 		// EASY comes out 1-1 EASY, 1-2 EASY, 2-1 HARD.
 		var orderedResult = result.OrderBy(stage => int.Parse(stage.StageId)).OrderBy(stage => stage.StageDifficulty).OrderBy(stage => int.Parse(stage.AreaId));
 
-		var normal_result = orderedResult.Where(stage => stage.AreaType == StageProgress.AreaType.Normal);
+		var normal_result = orderedResult.Where(stage => stage.AreaType == gv.AreaType.Normal);
 
 		// Distinct keeps the first appearance, so area indexes follow ascending AreaId.
 		var areaArray = normal_result.Select(stage => int.Parse(stage.AreaId)).Distinct();
@@ -1766,7 +1766,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 
 
 		// Everything not Normal is treated as an event area.
-		var areaResult = orderedResult.Where(stage => stage.AreaType != StageProgress.AreaType.Normal);
+		var areaResult = orderedResult.Where(stage => stage.AreaType != gv.AreaType.Normal);
 
 		var eventAreaArray = areaResult.Select(stage => int.Parse(stage.AreaId)).Distinct();
 		int[] eventAreaNoArray = eventAreaArray.ToArray();
@@ -1861,7 +1861,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 				//ノーマルタブで行く時
 				if(stage.StageId == "1" && stage.StageDifficulty == (int)DifficultType.EASY)
 				{
-					if (stage.AreaType == StageProgress.AreaType.Normal)
+					if (stage.AreaType == gv.AreaType.Normal)
 					{
 						m_NewOpen = true;
 						m_dontTouchArea.SetActive(true);
@@ -1879,7 +1879,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 					m_SelectDifficult = DifficultType.EASY;
 				}
 				//エリアまでpush
-				else if (stage.AreaType == StageProgress.AreaType.Normal)
+				else if (stage.AreaType == gv.AreaType.Normal)
 				{
 					// Any other open normal stage jumps straight to its area's stage list at that
 					// difficulty, cursor on the first stage.

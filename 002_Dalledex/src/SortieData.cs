@@ -1,5 +1,4 @@
 using MiniJSON;
-using P31RestKit;
 using Dalledex;
 using Dalledex.Model;
 using Dalledex.Network.DB;

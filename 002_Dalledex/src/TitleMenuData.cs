@@ -4,8 +4,6 @@ using System.Collections;
 using Dalledex;
 using Dalledex.UI;
 using Dalledex.Menu;
-using P31RestKit.Network.JSON;
-using P31;
 using Dalledex.Network;
 
 

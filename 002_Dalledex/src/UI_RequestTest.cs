@@ -1094,10 +1094,10 @@ public class UI_RequestTest : MyMonoBehaviour
 	{
 		Logger.info("<color=green>onContinueMission</color>");
 
-		Database.Instance.getList<Item>( onGetItemList , new UnityLibs.Column[]{
-						new UnityLibs.Column("item_id","1", UnityLibs.Column.ConditionType.Equal, UnityLibs.Column.ConjuctionType.And)
-					,	new UnityLibs.Column("item_id","1", UnityLibs.Column.ConditionType.Equal, UnityLibs.Column.ConjuctionType.Or)
-					,	new UnityLibs.Column("item_id","4", UnityLibs.Column.ConditionType.Equal, UnityLibs.Column.ConjuctionType.Or)
+		UnityLibs.Database.Instance.getList<Item>( onGetItemList , new UnityLibs.Column[]{
+						new UnityLibs.Column("item_id","1", UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.And)
+					,	new UnityLibs.Column("item_id","1", UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.Or)
+					,	new UnityLibs.Column("item_id","4", UnityLibs.Column.ConditionType.EQUAL, UnityLibs.Column.ConjuctionType.Or)
 				});
 	}
 	public void onContinueMissionFailed(int errorCode)

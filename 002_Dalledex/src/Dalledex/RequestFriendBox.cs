@@ -59,7 +59,7 @@ public class RequestFriendBox : ModelBase {
 	/// </summary>
 	protected override void setSchema(List<Schema> param) {
 		List<Schema> list = new List<Schema>();
-		list.Add(new Schema("TEXT", "id", Schema.Attribute.notNull));
+		list.Add(new Schema("TEXT", "id", Schema.Attribute.NOTNULL));
 		list.Add(new Schema("TEXT", "user_id"));
 		list.Add(new Schema("TEXT", "name"));
 		list.Add(new Schema("TEXT", "experience"));

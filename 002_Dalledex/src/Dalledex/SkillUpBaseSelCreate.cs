@@ -73,7 +73,7 @@ public class SkillUpBaseSelCreate : MonoBehaviour {
 					continue;												//違うモンスターの時は次へ
 				if (monster.SkillUpCount > 0)								//スキル上限突破済み
 					continue;												//次へ
-				if (monster.Type > 4)										//属性制限
+				if ((int)monster.Type > 4)										//属性制限
 					continue;												//次へ
 
 				GameObject	iconObj = NGUITools.AddChild(monsterIconParent, _iconObject);		//オブジェクトの追加
@@ -141,7 +141,7 @@ public class SkillUpBaseSelCreate : MonoBehaviour {
 				Monster monster = _monsterData.SortMonsterList[(int)idx];		// モンスター情報
 				if(_monsterData.UseMonsterMainParty(monster.Id))					// 非表示出ない
 					continue;
-				if(monster.Type > 4) 											// 属性制限
+				if((int)monster.Type > 4) 											// 属性制限
 					continue;													// 次へ
 				if(!(_monsterData.SkillUpBaseMonsterCheck(monster)))
 					continue;												//次へ
@@ -193,7 +193,7 @@ public class SkillUpBaseSelCreate : MonoBehaviour {
 				Monster monster = _monsterData.SortMonsterList[(int)idx];		// モンスター情報
 				if(!(_monsterData.UseMonsterMainParty(monster.Id)))					// 非表示出ない
 					continue;
-				if(monster.Type > 4) 											// 属性制限
+				if((int)monster.Type > 4) 											// 属性制限
 					continue;													// 次へ
 				if(!(_monsterData.SkillUpBaseMonsterCheck(monster)))
 					continue;												//次へ
