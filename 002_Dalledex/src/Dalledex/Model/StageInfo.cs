@@ -1,12 +1,20 @@
 using System.Collections.Generic;
+using UnityLibs;
 
 namespace Dalledex.Model
 {
 	/// <summary>
-	/// The stage of a mission or raid, as the start/end replies send it.
+	/// The stage of a mission or raid, as the start/end replies send it (kept in memory; GameData dumps it as a row).
 	/// </summary>
-	public class StageInfo
+	public class StageInfo : ModelBase
 	{
+		public override string TableName { get { return "stage_info"; } }
+
+		private static readonly string[] Keys = {
+			"area_id", "stage_id", "difficulty", "type", "recommended_party_rank", "stamina", "experience", "turn_num", "coin",
+			"challenge_coin", "drop_coin", "drop_experience", "assistant_id", "bg", "normal_bgm", "treasure_bgm", "boss_bgm"
+		};
+
 		public string AreaId { get; set; }
 		public string StageId { get; set; }
 		public long Difficulty { get; set; }
@@ -25,7 +33,33 @@ namespace Dalledex.Model
 		public string TreasureBgm { get; set; }
 		public string BossBgm { get; set; }
 
-		public void parse(Dictionary<string, object> param)
+		protected override void setSchema(List<Schema> param)
+		{
+			List<Schema> schema = new List<Schema>();
+			foreach (string key in Keys) {
+				schema.Add(new Schema("TEXT", key));
+			}
+			base.setSchema(schema);
+		}
+
+		public override List<Column> serialize()
+		{
+			object[] values = {
+				AreaId, StageId, Difficulty, (long)Type, RecommendedPartyRank, Stamina, Experience, TurnNum, Coin,
+				ChallengeCoin, DropCoin, DropExperience, AssistantId, Bg, NormalBgm, TreasureBgm, BossBgm
+			};
+			List<Column> column = new List<Column>();
+			for (int i = 0; i < Keys.Length; i++) {
+				column.Add(new Column(Keys[i], System.Convert.ToString(values[i])));
+			}
+			return serialize(column);
+		}
+
+		public override void decode()
+		{
+		}
+
+		public override void parse(Dictionary<string, object> param)
 		{
 			AreaId = param["area_id"].ToString();
 			StageId = param["stage_id"].ToString();
