@@ -46,6 +46,8 @@ namespace UnityEngine
 		internal static void EndDefer()
 		{
 			if (--s_DeferDepth > 0) return;
+			s_DeferDepth++;
+			try { SceneBuilder.FillBuilt(); } finally { s_DeferDepth--; }
 			var list = s_Pending.ToArray();
 			s_Pending.Clear();
 			foreach (var g in list) g.m_WakePending = false;
@@ -359,7 +361,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneObject(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			var go = new GameObject(src.name) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags };
+			var go = new GameObject(src.name) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags, m_Placeholder = src.m_Placeholder };
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = go;
 			map[src.m_Transform] = go.m_Transform;

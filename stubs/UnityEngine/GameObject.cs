@@ -9,6 +9,9 @@ namespace UnityEngine
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true, m_IsAsset, m_DontDestroy, m_WakePending;
+		// Made by a scene builder in place of the missing scene file: what the code asks of it (a component,
+		// a child by name) is there, as the scene file would have had it.
+		internal bool m_Placeholder;
 		public int layer;
 		public string tag = "Untagged";
 
@@ -44,7 +47,11 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(string className) { var t = Engine.FindType(className); return t == null ? null : AddComponent(t); }
 
-		public Component GetComponent(Type type) { foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c; return null; }
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+			return m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : null;
+		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(string type) { foreach (var c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c; return null; }
 		public Component[] GetComponents(Type type) { var l = new List<Component>(); foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) l.Add(c); return l.ToArray(); }

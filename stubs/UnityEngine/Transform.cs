@@ -123,6 +123,12 @@ namespace UnityEngine
 				if (part.Length == 0) continue;
 				Transform found = null;
 				foreach (var c in t.m_Children) if (!c.m_Destroyed && c.m_GameObject.name == part) { found = c; break; }
+				if (found == null && t.m_GameObject.m_Placeholder && !t.m_Destroyed)
+				{
+					var child = new GameObject(part) { m_Placeholder = true };
+					child.transform.SetParent(t, false);
+					found = child.transform;
+				}
 				if (found == null) return null;
 				t = found;
 			}
