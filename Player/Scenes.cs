@@ -20,36 +20,61 @@ namespace DalledexPlayer
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView" },
+
 			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu", "TitleMenuData", "Dalledex.Menu.TitleMenuStartBtn",
 				"Dalledex.Menu.TitleMenuTransferBtn", "Dalledex.Menu.TitleMovieBtn", "Dalledex.Menu.TitleMenuReturnBtn",
 				"Dalledex.Menu.TitleMenuOKBtn", "Dalledex.Menu.TitleMenuInputChange", "Dalledex.Menu.TitleMenuPosition",
 				"Dalledex.Menu.TitleTimer@TouchScreenFont", "Dalledex.Menu.ShowTransfer", "Dalledex.Menu.WarningTransfer",
 				"Dalledex.Menu.WarningNoInput" },
+
 			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu", "Dalledex.Movie.TitleMovie" },
+
 			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene", "PresentBox", "MessageBoxMain", "HomeBanner", "HomeBannerData",
 				"HomeWebView", "FromHomeTween", "BingoGetData", "BingoBundleLoad@BundleData", "RaidMenuData" },
+
 			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView" },
+
 			["QuestMenu"] = new[] { "QuestMenu", "QuestBundleLoad@BundleLoader", "RaidMenuData" },
+
 			["SortieMenu"] = new[] { "Dalledex.Sortie.SceneSortieMenu@SortieMain", "SortieData", "Dalledex.Sortie.SortieBundleLoad@BundleData" },
+
 			["Battle"] = new[] { "SceneBattle" },
+
 			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu", "Dalledex.Menu.ResultMenuData" },
+
 			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet", "BingoGetData", "BingoBundleLoad@BundleData" },
+
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData" },
+
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox", "MonsterBoxData", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData" },
+
 			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData" },
+
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData" },
+
 			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData" },
+
 			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
+
 			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
+
 			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.RankingMenuData" },
+
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
+
 			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData" },
+
 			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu", "TransferMenuData", "TransferMenuShowID" },
+
 			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData" },
+
 			["Skit"] = new[] { "SceneSkit", "SceneSkitCamera" },
+
 			["DebugMenu"] = new[] { "SceneDebugMenu" },
 			// Dev screens no scene loads: only `load NAME` opens them.
+
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },
+
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
 

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using DalledexPlayer;
+using DalledexServer;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+
+namespace Dalledex.Tests
+{
+	/// <summary>
+	/// One play session as the Player runs it: a fresh engine and data folder, the server stand-in on 127.0.0.1,
+	/// the Player's scene table, and the player's touches.
+	/// </summary>
+	public sealed class Game : IDisposable
+	{
+		public readonly WebApplication Server;
+		public readonly ServerState State;
+		readonly string _data = Path.Combine(Path.GetTempPath(), "dalledex-test-" + Guid.NewGuid().ToString("N"));
+
+		public Game()
+		{
+			Environment.SetEnvironmentVariable("DALLEDEX_DATA_PATH", _data);
+			EngineLoop.Reset();
+			Server = ServerHost.Start();
+			State = ServerHost.State(Server);
+			Runner.Configure(ServerHost.BaseUrl(Server) + "/API/api");
+			Scenes.Register();
+		}
+
+		/// <summary>Loads a scene as the Player's `load` does ("Boot" starts the game as it starts).</summary>
+		public void Load(string scene) => Runner.Execute("load " + scene, TextWriter.Null);
+
+		/// <summary>Runs frames until the condition holds; false when it never does.</summary>
+		public bool Until(Func<bool> condition, int frames = 3000)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				if (condition()) return true;
+				Runner.Frames(1);
+			}
+			return condition();
+		}
+
+		public string Scene => Application.loadedLevelName;
+
+		/// <summary>Taps the active object of that name, as the Player's `tap` does; false when there is none.</summary>
+		public bool Tap(string name)
+		{
+			var output = new StringWriter();
+			Runner.Execute("tap " + name, output);
+			return output.ToString().Length == 0;
+		}
+
+		/// <summary>The text of the first active label on an object of that name, or null.</summary>
+		public string Label(string name) =>
+			UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.name == name)?.text;
+
+		public void Dispose()
+		{
+			Server.StopAsync().Wait();
+			EngineLoop.Reset();
+			try { Directory.Delete(_data, true); } catch (IOException) { }
+		}
+	}
+}
