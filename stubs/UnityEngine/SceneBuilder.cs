@@ -14,6 +14,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Makes the object; its fields are filled once the whole scene is made (before anything wakes), so that,
 		/// as in a scene file, a field whose type is one of the scene's top-level objects (or a kept one) points at it.
+		/// A null component makes a plain object.
 		/// </summary>
 		public static GameObject Create(Type component, string objectName = null)
 		{
@@ -21,7 +22,7 @@ namespace UnityEngine
 			try
 			{
 				var go = new GameObject(objectName ?? component.Name) { m_Placeholder = true };
-				var c = go.AddComponent(component);
+				var c = component == null ? null : go.AddComponent(component);
 				if (c != null) s_Built.Add(c);
 				return go;
 			}
@@ -35,7 +36,7 @@ namespace UnityEngine
 			foreach (var c in built) if (c != null) Fill(c, 1);
 		}
 
-		static Component TopLevel(Type type) => Object.FindObjectsOfType(type).OfType<Component>()
+		static Component TopLevel(Type type) => Engine.EachObject(type, true).OfType<Component>()
 			.FirstOrDefault(o => o.transform.parent == null);
 
 		static void Fill(Component c, int depth)
@@ -58,13 +59,14 @@ namespace UnityEngine
 						f.SetValue(c, linked);
 						continue;
 					}
-					var child = new GameObject(f.Name) { m_Placeholder = true };
-					child.transform.SetParent(c.transform, false);
+					// A child the scene already made under that name is the one the field points at.
+					var child = c.transform.m_Children.Select(t => t.m_GameObject).FirstOrDefault(g => g.name == f.Name && !g.m_Destroyed);
+					if (child == null) { child = new GameObject(f.Name) { m_Placeholder = true }; child.transform.SetParent(c.transform, false); }
 					if (ft == typeof(GameObject)) f.SetValue(c, child);
 					else if (ft == typeof(Transform)) f.SetValue(c, child.transform);
 					else
 					{
-						var nc = child.AddComponent(ft);
+						var nc = child.GetComponent(ft) ?? child.AddComponent(ft);
 						f.SetValue(c, nc);
 						if (nc != null) Fill(nc, depth + 1);
 					}
