@@ -19,15 +19,23 @@ namespace DalledexPlayer
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
-			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView" },
+			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView", "!NaviDialog" },
 
-			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu", "TitleMenuData", "Dalledex.Menu.TitleMenuStartBtn",
-				"Dalledex.Menu.TitleMenuTransferBtn", "Dalledex.Menu.TitleMovieBtn", "Dalledex.Menu.TitleMenuReturnBtn",
-				"Dalledex.Menu.TitleMenuOKBtn", "Dalledex.Menu.TitleMenuInputChange", "Dalledex.Menu.TitleMenuPosition",
-				"Dalledex.Menu.TitleTimer@TouchScreenFont", "Dalledex.Menu.ShowTransfer", "Dalledex.Menu.WarningTransfer",
-				"Dalledex.Menu.WarningNoInput" },
+			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu", "TitleMenuData", "!NaviDialog",
+				"@TitleMenuRoot/TitleMenuSplash", "@TitleMenuRoot/TitleMenuTitle", "@TitleMenuRoot/TitleMenuMovie",
+				"Dalledex.Menu.TitleMenuStartBtn@TitleMenuRoot/TitleMenuTitle/StartBtn>OnHomeBtnClick",
+				"Dalledex.Menu.TitleMovieBtn@TitleMenuRoot/TitleMenuTitle/MovieBtn>OnBtnClick",
+				"Dalledex.Menu.TitleTimer@TitleMenuRoot/TitleMenuTitle/TouchScreenFont",
+				"Dalledex.Menu.TitleMenuTransferBtn@TitleMenu/_transButton>OnBtnClick",
+				"Dalledex.Menu.ShowTransfer+Dalledex.Menu.TitleMenuPosition@TitleMenuRoot/TitleMenuTransfer/TransferPlate",
+				"@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW1DefaultTextFont", "@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW2DefaultTextFont",
+				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW1",
+				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2",
+				"Dalledex.Menu.TitleMenuOKBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_OKBtn>BtnClickAnim",
+				"Dalledex.Menu.TitleMenuReturnBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_CancelBtn>BtnClickAnim",
+				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" },
 
-			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu", "Dalledex.Movie.TitleMovie" },
+			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu", "@TitleMenuRoot", "Dalledex.Movie.TitleMovie@TitleMenuMovie", "!NaviDialog" },
 
 			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene", "PresentBox", "MessageBoxMain", "HomeBanner", "HomeBannerData",
 				"HomeWebView", "FromHomeTween", "BingoGetData", "BingoBundleLoad@BundleData", "RaidMenuData" },
@@ -78,7 +86,8 @@ namespace DalledexPlayer
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
 
-		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes();
+		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
+		static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
 
 		/// <summary>Registers a builder for every scene name of the table.</summary>
 		public static void Register()
@@ -92,6 +101,7 @@ namespace DalledexPlayer
 
 		static void Build(string[] entries)
 		{
+			Made.Clear();
 			foreach (var entry in Persistent)
 			{
 				var types = Resolve(entry);
@@ -100,20 +110,57 @@ namespace DalledexPlayer
 			foreach (var entry in entries) Create(entry, Resolve(entry));
 		}
 
+		/// <summary>
+		/// "[!]Classes[@Parent/Name][&gt;Handler]": "!" = the object starts inactive; no classes = a plain object; a path
+		/// puts it under the named object (made when missing); "&gt;Method" or "&gt;Class.Method" = a UIButton whose onClick
+		/// runs that method of this object (or of the scene's Class object).
+		/// </summary>
 		static void Create(string entry, Type[] types)
 		{
-			if (types.Length == 0) return;
-			int at = entry.IndexOf('@');
-			var go = SceneBuilder.Create(types[0], at >= 0 ? entry.Substring(at + 1) : null);
+			var (names, path, inactive, handler) = Parse(entry);
+			if (types.Length < names.Length) return;
+			int slash = path?.LastIndexOf('/') ?? -1;
+			var go = SceneBuilder.Create(types.FirstOrDefault(), path?.Substring(slash + 1));
 			for (int i = 1; i < types.Length; i++) go.AddComponent(types[i]);
+			if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
+			Made[path ?? go.name] = go;
+			if (handler != null)
+			{
+				int dot = handler.LastIndexOf('.');
+				var target = dot < 0 ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(handler, Flags) != null)
+					: UnityEngine.Object.FindObjectOfType(Resolve(handler.Substring(0, dot)).Single()) as MonoBehaviour;
+				go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, handler.Substring(dot + 1)));
+			}
+			if (inactive) go.SetActive(false);
+		}
+
+		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+
+		static GameObject Node(string path)
+		{
+			if (Made.TryGetValue(path, out var go)) return go;
+			int slash = path.LastIndexOf('/');
+			go = SceneBuilder.Create(null, path.Substring(slash + 1));
+			if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
+			return Made[path] = go;
+		}
+
+		static (string[] names, string path, bool inactive, string handler) Parse(string entry)
+		{
+			bool inactive = entry.StartsWith("!");
+			if (inactive) entry = entry.Substring(1);
+			int gt = entry.IndexOf('>');
+			string handler = gt >= 0 ? entry.Substring(gt + 1) : null;
+			if (gt >= 0) entry = entry.Substring(0, gt);
+			int at = entry.IndexOf('@');
+			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
+			return (names, at >= 0 ? entry.Substring(at + 1) : null, inactive, handler);
 		}
 
 		static Type[] Resolve(string entry)
 		{
-			int at = entry.IndexOf('@');
-			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+');
 			var types = new List<Type>();
-			foreach (var name in names)
+			foreach (var name in Parse(entry).names)
 			{
 				var found = GameTypes.Where(t => t.FullName == name).ToArray();
 				if (found.Length == 0) found = GameTypes.Where(t => t.Name == name).ToArray();
