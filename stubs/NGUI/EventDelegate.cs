@@ -4,13 +4,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	MonoBehaviour mTarget;
 	string mMethodName;
-	Callback mCachedCallback;
+	[NonSerialized] Callback mCachedCallback;
 	public bool oneShot = false;
 
 	public EventDelegate(Callback call)

@@ -10,21 +10,35 @@ namespace UnityEngine
 	{
 		const int MaxDepth = 3;
 		static readonly List<Component> s_Built = new List<Component>();
+		/// <summary>Classes that root a scene: a field of such a class points at the scene's one, never at a new child.</summary>
+		public static readonly HashSet<Type> SceneRoots = new HashSet<Type>();
 
 		/// <summary>
 		/// Makes the object; its fields are filled once the whole scene is made (before anything wakes), so that,
 		/// as in a scene file, a field whose type is one of the scene's top-level objects (or a kept one) points at it.
-		/// A null component makes a plain object.
+		/// A null component makes a plain object; an asset is a prefab (not in the scene; Instantiate copies it).
 		/// </summary>
-		public static GameObject Create(Type component, string objectName = null)
+		public static GameObject Create(Type component, string objectName = null, bool asset = false)
 		{
 			Engine.BeginDefer();
 			try
 			{
-				var go = new GameObject(objectName ?? component.Name) { m_Placeholder = true };
-				var c = component == null ? null : go.AddComponent(component);
-				if (c != null) s_Built.Add(c);
+				var go = new GameObject(objectName ?? component.Name, asset) { m_Placeholder = true };
+				if (component != null) Add(go, component);
 				return go;
+			}
+			finally { Engine.EndDefer(); }
+		}
+
+		/// <summary>Adds a component to an object of the scene; its fields are filled as those of a made object.</summary>
+		public static Component Add(GameObject go, Type component)
+		{
+			Engine.BeginDefer();
+			try
+			{
+				var c = go.AddComponent(component);
+				if (c != null) s_Built.Add(c);
+				return c;
 			}
 			finally { Engine.EndDefer(); }
 		}
@@ -47,7 +61,12 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 					var ft = f.FieldType;
-					if (ft.ContainsGenericParameters || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || f.GetValue(c) != null) continue;
+					if (ft.ContainsGenericParameters || !typeof(Object).IsAssignableFrom(ft) || f.GetValue(c) != null) continue;
+					if (ft.IsAbstract || SceneRoots.Contains(ft))
+					{
+						if (typeof(Component).IsAssignableFrom(ft) && TopLevel(ft) is Component root) f.SetValue(c, root);
+						continue;
+					}
 					if (!(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)))
 					{
 						// Art, sound and data the scene pointed at are missing: a blank placeholder named after the field.
@@ -61,7 +80,7 @@ namespace UnityEngine
 					}
 					// A child the scene already made under that name is the one the field points at.
 					var child = c.transform.m_Children.Select(t => t.m_GameObject).FirstOrDefault(g => g.name == f.Name && !g.m_Destroyed);
-					if (child == null) { child = new GameObject(f.Name) { m_Placeholder = true }; child.transform.SetParent(c.transform, false); }
+					if (child == null) { child = new GameObject(f.Name, c.gameObject.m_IsAsset) { m_Placeholder = true }; child.transform.SetParent(c.transform, false); }
 					if (ft == typeof(GameObject)) f.SetValue(c, child);
 					else if (ft == typeof(Transform)) f.SetValue(c, child.transform);
 					else
