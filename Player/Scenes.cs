@@ -16,12 +16,22 @@ namespace DalledexPlayer
 		static readonly string[] Persistent = { "Director", "gv", "Dalledex.Network.RegularHttpRequest",
 			"Dalledex.Engine.AssetsController", "Dalledex.Battle.BattleController", "GemGoogleIABEvent+GemShopLoad" };
 
+		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
+		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
+		static readonly string[] Dialogs = { "!DialogCommon{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message}",
+			"TweenScale@DialogCommon/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+			"TweenScale@DialogCommon/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+			"@DialogCommon/Base/YesBt>DialogCommon.OnYesBtnClick", "@DialogCommon/Base/NoBt>DialogCommon.OnNoBtnClick",
+			"!NaviDialog{_messageBox=MessageBox}", "NaviMessageBox@NaviDialog/MessageBox{_decideButton=DecideBt;_cancelButton=CancelBt;_inputName=InputName}",
+			"@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
+			"Dalledex.UI.UIOverlay" };
+
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
-			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView", "!NaviDialog" },
+			["Boot"] = new[] { "Dalledex.Menu.SceneBoot{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneBoot/UILoading", "BootWebView" }.Concat(Dialogs).ToArray(),
 
-			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu", "TitleMenuData", "!NaviDialog",
+			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "TitleMenuData",
 				"@TitleMenuRoot/TitleMenuSplash", "@TitleMenuRoot/TitleMenuTitle", "@TitleMenuRoot/TitleMenuMovie",
 				"Dalledex.Menu.TitleMenuStartBtn@TitleMenuRoot/TitleMenuTitle/StartBtn>OnHomeBtnClick",
 				"Dalledex.Menu.TitleMovieBtn@TitleMenuRoot/TitleMenuTitle/MovieBtn>OnBtnClick",
@@ -33,12 +43,33 @@ namespace DalledexPlayer
 				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2",
 				"Dalledex.Menu.TitleMenuOKBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_OKBtn>BtnClickAnim",
 				"Dalledex.Menu.TitleMenuReturnBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_CancelBtn>BtnClickAnim",
-				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" },
+				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" }.Concat(Dialogs).ToArray(),
 
-			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu", "@TitleMenuRoot", "Dalledex.Movie.TitleMovie@TitleMenuMovie", "!NaviDialog" },
+			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "@TitleMenuRoot", "Dalledex.Movie.TitleMovie@TitleMenuMovie" }.Concat(Dialogs).ToArray(),
 
-			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene", "PresentBox", "MessageBoxMain", "HomeBanner", "HomeBannerData",
-				"HomeWebView", "FromHomeTween", "BingoGetData", "BingoBundleLoad@BundleData", "RaidMenuData" },
+			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene{_uiLoading=UILoading;m_headerIn=Header;m_homeCamera=Camera;m_presentBt=PresentBt;m_messageBt=MessageBt}",
+				"Dalledex.UI.UILoading@Scene/UILoading", "Camera@Scene/Camera", "HeaderAreaUpdate+TweenPosition@Scene/Header",
+				"@Scene/QuestBt>Dalledex.Menu.HomeMenu.OnClickQuest", "@Scene/MonsterBt>Dalledex.Menu.HomeMenu.OnClickMonster",
+				"@Scene/GachaBt>Dalledex.Menu.HomeMenu.OnClickGacha", "@Scene/MyPageBt>Dalledex.Menu.HomeMenu.OnClickMyPage",
+				"@Scene/PresentBt>Dalledex.Menu.HomeMenu.OnClickPresent", "@Scene/MessageBt>Dalledex.Menu.HomeMenu.OnClickMessage",
+				"PresentBox{m_presentSort=PresentScroll/PresentGrid;m_presentDialog=PresentDialog;m_getAllPresentBt=GetAllBt;m_getNoMonsterBt=GetNoMonsterBt;m_camera=/Scene/Camera;m_scrollPanel=PresentScroll}",
+				"QuestAnimationController@PresentBox/m_presentButton{_endDelayTime=0.3}", "QuestAnimationController@PresentBox/m_presentBoxFrame{_endDelayTime=0.3}",
+				"PresentSort@PresentBox/PresentScroll/PresentGrid{prefab_PresentData=/PresentData;_PresentScrollView=/PresentBox/PresentScroll}",
+				"~PresentData{label_description=Description1,Description2}",
+				"@PresentBox/GetAllBt>PresentBox.OnClickAllPresent", "@PresentBox/GetNoMonsterBt>PresentBox.OnClickAllMonster",
+				"@PresentBox/HomeBt>PresentBox.OnClickHome", "PresentDialog@PresentBox/PresentDialog", "@PresentBox/PresentDialog/OKBt>PresentBox.OnClickDialogOK",
+				"MessageBoxMain{m_messageSort=MessageScroll/MessageGrid;m_messageDialog=MessageDialog;m_MessageGrid=MessageDialog/MessageScrolView/MessageGrid;m_BackButton=BackBt}",
+				"QuestAnimationController@MessageBoxMain/m_messageButton{_endDelayTime=0.3}", "QuestAnimationController@MessageBoxMain/m_messageBoxFrame{_endDelayTime=0.3}",
+				"MessageSort@MessageBoxMain/MessageScroll/MessageGrid{prefab_MessageData=/MessageData;_MessageScrollView=/MessageBoxMain/MessageScroll}",
+				"~MessageData{label_description=Description1,Description2}", "~@MessageLine", "~@MessageBlankLine",
+				"@MessageBoxMain/BackBt>MessageBoxMain.OnClickBack", "@MessageBoxMain/HomeBt>MessageBoxMain.OnClickHome",
+				"MessageDialog@MessageBoxMain/MessageDialog{prefab_message=/MessageLine;prefab_line=/MessageBlankLine;messageScrolView=MessageScrolView;messageGrid=MessageScrolView/MessageGrid}",
+				"@MessageBoxMain/MessageDialog/OKBt>MessageBoxMain.OnClickDialogOK",
+				"HomeBanner{bannerPref=/HomeBannerData}", "~HomeBannerData>OnClickBanner",
+				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"FromHomeTween+TweenPosition", "BingoGetData", "@BingoGetData/BingoGetWindow/OKBtn", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(Dialogs).ToArray(),
 
 			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView" },
 
@@ -88,6 +119,9 @@ namespace DalledexPlayer
 
 		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
 		static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
+		static readonly HashSet<string> Prefabs = new HashSet<string>();
+		static readonly List<Action> Links = new List<Action>();
+		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
 		/// <summary>Registers a builder for every scene name of the table.</summary>
 		public static void Register()
@@ -95,6 +129,7 @@ namespace DalledexPlayer
 			foreach (var scene in Table)
 			{
 				var entries = scene.Value;
+				SceneBuilder.SceneRoots.UnionWith(Resolve(entries[0]));
 				EngineLoop.RegisterScene(scene.Key, () => Build(entries));
 			}
 		}
@@ -102,59 +137,112 @@ namespace DalledexPlayer
 		static void Build(string[] entries)
 		{
 			Made.Clear();
+			Prefabs.Clear();
+			Links.Clear();
+			// The scene's own objects come first (its UI root is the first object a search finds); objects of a scene
+			// wake in no set order, as in Unity.
+			foreach (var entry in entries) Create(entry, Resolve(entry));
 			foreach (var entry in Persistent)
 			{
 				var types = Resolve(entry);
 				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types);
 			}
-			foreach (var entry in entries) Create(entry, Resolve(entry));
+			foreach (var link in Links) link();
 		}
 
 		/// <summary>
-		/// "[!]Classes[@Parent/Name][&gt;Handler]": "!" = the object starts inactive; no classes = a plain object; a path
-		/// puts it under the named object (made when missing); "&gt;Method" or "&gt;Class.Method" = a UIButton whose onClick
-		/// runs that method of this object (or of the scene's Class object).
+		/// "[!][~]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]": "!" = the object starts inactive; "~" = a prefab
+		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
+		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
+		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array field
+		/// takes several), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
+		/// "Class.Method" one of the nearest such object above it (else the scene's).
 		/// </summary>
 		static void Create(string entry, Type[] types)
 		{
-			var (names, path, inactive, handler) = Parse(entry);
+			var (names, path, inactive, prefab, fields, handler) = Parse(entry);
 			if (types.Length < names.Length) return;
-			int slash = path?.LastIndexOf('/') ?? -1;
-			var go = SceneBuilder.Create(types.FirstOrDefault(), path?.Substring(slash + 1));
-			for (int i = 1; i < types.Length; i++) go.AddComponent(types[i]);
-			if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
-			Made[path ?? go.name] = go;
-			if (handler != null)
+			path ??= types[0].Name;
+			if (prefab) Prefabs.Add(path);
+			int slash = path.LastIndexOf('/');
+			if (!Made.TryGetValue(path, out var go))
 			{
-				int dot = handler.LastIndexOf('.');
-				var target = dot < 0 ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(handler, Flags) != null)
-					: UnityEngine.Object.FindObjectOfType(Resolve(handler.Substring(0, dot)).Single()) as MonoBehaviour;
-				go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, handler.Substring(dot + 1)));
+				go = SceneBuilder.Create(null, path.Substring(slash + 1), Prefabs.Contains(path.Split('/')[0]));
+				if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
+				Made[path] = go;
 			}
+			var made = types.Select(t => SceneBuilder.Add(go, t)).ToArray();
+			if (fields != null)
+				foreach (var assignment in fields.Split(';'))
+				{
+					int eq = assignment.IndexOf('=');
+					Links.Add(() => Assign(made, path, assignment.Substring(0, eq), assignment.Substring(eq + 1)));
+				}
+			if (handler != null) Links.Add(() => go.GetComponent<UIButton>().onClick.Add(Call(go, handler)));
 			if (inactive) go.SetActive(false);
 		}
 
-		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		static EventDelegate Call(GameObject go, string handler)
+		{
+			int dot = handler.LastIndexOf('.');
+			var type = dot < 0 ? null : Resolve(handler.Substring(0, dot)).Single();
+			string method = handler.Substring(dot + 1);
+			var target = type == null ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, Flags) != null)
+				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+			return new EventDelegate(target as MonoBehaviour, method);
+		}
+
+		static void Assign(Component[] made, string path, string name, string value)
+		{
+			foreach (var c in made)
+				for (var t = c.GetType(); t != null; t = t.BaseType)
+				{
+					var f = t.GetField(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
+					var p = t.GetProperty(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
+					if (f == null && p?.SetMethod != null && p.PropertyType.IsPrimitive) { p.SetValue(c, Convert.ChangeType(value, p.PropertyType)); return; }
+					if (f == null) continue;
+					if (value.StartsWith(">")) { ((List<EventDelegate>)f.GetValue(c)).Add(Call(c.gameObject, value.Substring(1))); return; }
+					var refs = value.Split(',');
+					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					if (type.IsPrimitive || type == typeof(string)) { f.SetValue(c, Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture)); return; }
+					var values = refs.Select(r => Node(r.StartsWith("/") ? r.Substring(1) : path + "/" + r))
+						.Select(o => type == typeof(GameObject) ? (object)o : o.GetComponent(type)).ToArray();
+					if (!f.FieldType.IsArray) f.SetValue(c, values[0]);
+					else
+					{
+						var array = Array.CreateInstance(type, values.Length);
+						for (int i = 0; i < values.Length; i++) array.SetValue(values[i], i);
+						f.SetValue(c, array);
+					}
+					return;
+				}
+		}
 
 		static GameObject Node(string path)
 		{
 			if (Made.TryGetValue(path, out var go)) return go;
 			int slash = path.LastIndexOf('/');
-			go = SceneBuilder.Create(null, path.Substring(slash + 1));
+			go = SceneBuilder.Create(null, path.Substring(slash + 1), Prefabs.Contains(path.Split('/')[0]));
 			if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
 			return Made[path] = go;
 		}
 
-		static (string[] names, string path, bool inactive, string handler) Parse(string entry)
+		static (string[] names, string path, bool inactive, bool prefab, string fields, string handler) Parse(string entry)
 		{
 			bool inactive = entry.StartsWith("!");
 			if (inactive) entry = entry.Substring(1);
-			int gt = entry.IndexOf('>');
+			bool prefab = entry.StartsWith("~");
+			if (prefab) entry = entry.Substring(1);
+			int gt = entry.IndexOf('>', Math.Max(0, entry.IndexOf('}')));
 			string handler = gt >= 0 ? entry.Substring(gt + 1) : null;
 			if (gt >= 0) entry = entry.Substring(0, gt);
+			int lb = entry.IndexOf('{');
+			string fields = lb >= 0 ? entry.Substring(lb + 1, entry.Length - lb - 2) : null;
+			if (lb >= 0) entry = entry.Substring(0, lb);
 			int at = entry.IndexOf('@');
 			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
-			return (names, at >= 0 ? entry.Substring(at + 1) : null, inactive, handler);
+			return (names, at >= 0 ? entry.Substring(at + 1) : null, inactive, prefab, fields, handler);
 		}
 
 		static Type[] Resolve(string entry)
