@@ -387,20 +387,23 @@ namespace UnityEngine
 			}
 			return go;
 		}
-		// Every field is copied (the stand-ins keep their state in plain fields) except what Unity never serializes:
-		// [NonSerialized] fields, delegates and framework objects other than lists and arrays keep the copy's own value.
+		// As Unity serializes: the game's public and [SerializeField] fields of serializable types are copied; its other fields
+		// keep the copy's own initial value. The stand-ins keep their state in plain fields: all of theirs are copied
+		// but [NonSerialized] ones. Delegates and framework objects other than lists and arrays keep the copy's own value.
 		static readonly object s_Keep = new object();
+		static bool Serialized(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly &&
+			(f.DeclaringType.Assembly == typeof(Engine).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		static void CopyFields(object src, object dst, Dictionary<object, object> map)
 		{
 			for (var t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					var v = CopyValue(f.GetValue(src), map);
+					if (!Serialized(f)) continue;
+					var v = CopyValue(f.GetValue(src), map, f.DeclaringType.Assembly == typeof(Engine).Assembly);
 					if (v != s_Keep) f.SetValue(dst, v);
 				}
 		}
-		static object CopyValue(object v, Dictionary<object, object> map)
+		static object CopyValue(object v, Dictionary<object, object> map, bool stand)
 		{
 			if (v == null) return null;
 			if (v is Object uo) return map.TryGetValue(uo, out var m) ? m : uo;
@@ -413,14 +416,14 @@ namespace UnityEngine
 				var na = (Array)a.Clone();
 				map[v] = na;
 				if (a.Rank == 1 && !t.GetElementType().IsValueType)
-					for (int i = 0; i < a.Length; i++) na.SetValue(Element(a.GetValue(i), map), i);
+					for (int i = 0; i < a.Length; i++) na.SetValue(Element(a.GetValue(i), map, stand), i);
 				return na;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var nl = (IList)Activator.CreateInstance(t);
 				map[v] = nl;
-				foreach (var x in (IList)v) nl.Add(Element(x, map));
+				foreach (var x in (IList)v) nl.Add(Element(x, map, stand));
 				return nl;
 			}
 			if (t.IsDefined(typeof(SerializableAttribute), false) && !IsFramework(t))
@@ -431,14 +434,14 @@ namespace UnityEngine
 					foreach (var f in bt.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 					{
 						if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-						var fv = CopyValue(f.GetValue(v), map);
+						var fv = CopyValue(f.GetValue(v), map, stand);
 						if (fv != s_Keep) f.SetValue(n, fv);
 					}
 				return n;
 			}
-			return IsFramework(t) ? s_Keep : v;
+			return IsFramework(t) || !stand ? s_Keep : v;
 		}
-		static object Element(object v, Dictionary<object, object> map) { var c = CopyValue(v, map); return c == s_Keep ? null : c; }
+		static object Element(object v, Dictionary<object, object> map, bool stand) { var c = CopyValue(v, map, stand); return c == s_Keep ? null : c; }
 		static bool IsFramework(Type t) => t.Assembly == typeof(object).Assembly || (t.Namespace ?? "").StartsWith("System");
 
 		// ---- queries ----
