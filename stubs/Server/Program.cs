@@ -29,6 +29,13 @@ namespace DalledexServer
 				string param = form != null ? form["param"].ToString() : "";
 				return Results.Text(Transport.Handle(state, path, param), "text/plain");
 			});
+			// Asset bundles the launch catalog names: the file lists the bundle's assets ("Type name" a line).
+			app.MapGet("/AssetBundle/{**path}", (string path) =>
+			{
+				var file = System.IO.Path.GetFileNameWithoutExtension(path);
+				var entry = W.Rows(state.Seed["asset_bundle"]).FirstOrDefault(b => string.Equals(W.S(b["name"]).Split('/').Last(), file, System.StringComparison.OrdinalIgnoreCase));
+				return entry == null ? Results.NotFound() : Results.Text(string.Join("\n", W.A(W.G(entry, "assets")).Select(W.S)), "application/octet-stream");
+			});
 			app.StartAsync().GetAwaiter().GetResult();
 			return app;
 		}

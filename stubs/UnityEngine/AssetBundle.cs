@@ -1,18 +1,26 @@
-// Stands in for the Unity engine: UnityEngine.AssetBundle (a blank placeholder whose assets are blank placeholders named after them) and Caching.
+// Stands in for the Unity engine: UnityEngine.AssetBundle (a blank placeholder whose assets are blank placeholders named after them, those its file lists among them) and Caching.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
 		Object m_Main;
-		internal AssetBundle(string name) { this.name = name; }
+		readonly string[] m_Listed;
+		// The server's bundle file lists the bundle's assets, one "Type name" a line (e.g. "Sprite tutorial_navi").
+		internal AssetBundle(string name, byte[] listing = null)
+		{
+			this.name = name;
+			m_Listed = listing == null ? new string[0] : System.Text.Encoding.UTF8.GetString(listing).Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+		}
 		public Object mainAsset => m_Main ??= Placeholder.Create(typeof(GameObject), name);
 		public bool Contains(string name) => !m_Destroyed;
 		public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
 		public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
 		public Object LoadAsset(string name, Type type) => m_Destroyed ? null : Placeholder.Create(type, name);
-		public Object[] LoadAllAssets() => new[] { mainAsset };
+		public Object[] LoadAllAssets() => new[] { mainAsset }.Concat(m_Listed.Select(l => l.Split(' ', 2)).Where(p => p.Length == 2)
+			.Select(p => Placeholder.Create(Engine.FindType(p[0]) ?? typeof(Object), p[1])).Where(o => o != null)).ToArray();
 		public Object[] LoadAllAssets(Type type) => type.IsInstanceOfType(mainAsset) ? new[] { mainAsset } : new Object[0];
 		[Obsolete] public Object Load(string name) => LoadAsset(name);
 		[Obsolete] public Object Load(string name, Type type) => LoadAsset(name, type);
