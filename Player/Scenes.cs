@@ -22,7 +22,7 @@ namespace DalledexPlayer
 			"TweenScale@DialogCommon/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 			"TweenScale@DialogCommon/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 			"@DialogCommon/Base/YesBt>DialogCommon.OnYesBtnClick", "@DialogCommon/Base/NoBt>DialogCommon.OnNoBtnClick",
-			"!NaviDialog{_messageBox=MessageBox}", "NaviMessageBox@NaviDialog/MessageBox{_decideButton=DecideBt;_cancelButton=CancelBt;_inputName=InputName}",
+			"!NaviDialog{_messageBox=MessageBox;_mask=Mask}", "@NaviDialog/Mask>NaviDialog.OnDecideClicked", "NaviMessageBox@NaviDialog/MessageBox{_decideButton=DecideBt;_cancelButton=CancelBt;_inputName=InputName}",
 			"@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
 			"Dalledex.UI.UIOverlay" };
 
