@@ -136,7 +136,9 @@ namespace DalledexServer
 			long max = W.L(level["stamina"]);
 			var leader = st.Leader(u);
 			var lm = leader == null ? null : st.MasterMonster(leader.MonsterId);
+			// Every feature tutorial's flag: 1 once done, else 0.
 			var flags = new Dictionary<string, object>();
+			foreach (var f in W.A(st.Seed["tutorial_flags"])) { flags[W.S(f)] = 0L; }
 			foreach (var f in u.TutorialFlags) { flags[f.Key.ToString()] = f.Value; }
 			return W.D("id", u.Id, "user_id", u.Id, "name", u.Name, "message", u.Message, "friend_code", u.FriendCode,
 				"friend_count", u.Friends.Count.ToString(), "request_friend_count", st.Incoming(u).Count.ToString(), "level", u.Level, "party_no", u.PartyNo,
