@@ -19,8 +19,10 @@ namespace UnityEngine
 		public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
 		public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
 		public Object LoadAsset(string name, Type type) => m_Destroyed ? null : Placeholder.Create(type, name);
+		// The main asset is the bundle's atlas (named after the bundle), the texture its sprites are packed into too.
 		public Object[] LoadAllAssets() => new[] { mainAsset }.Concat(m_Listed.Select(l => l.Split(' ', 2)).Where(p => p.Length == 2)
-			.Select(p => Placeholder.Create(Engine.FindType(p[0]) ?? typeof(Object), p[1])).Where(o => o != null)).ToArray();
+			.Select(p => Placeholder.Create(Engine.FindType(p[0]) ?? typeof(Object), p[1])).Where(o => o != null)
+			.Select(o => { if (o is Sprite s) s.texture = new Texture2D(2, 2) { name = name }; return o; })).ToArray();
 		public Object[] LoadAllAssets(Type type) => type.IsInstanceOfType(mainAsset) ? new[] { mainAsset } : new Object[0];
 		[Obsolete] public Object Load(string name) => LoadAsset(name);
 		[Obsolete] public Object Load(string name, Type type) => LoadAsset(name, type);

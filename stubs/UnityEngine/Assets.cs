@@ -35,7 +35,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
+		public Texture2D texture { get; internal set; }
 		public Rect rect { get; private set; }
 		public Rect textureRect => rect;
 		public Vector2 pivot { get; private set; }
