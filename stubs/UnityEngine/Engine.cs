@@ -70,7 +70,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type)
+		internal static Component AddComponent(GameObject go, Type type) => AddComponent(go, type, false);
+		/// <summary>fromScene: the component was in the scene file (built, or asked of a placeholder), so it has the scene's values.</summary>
+		internal static Component AddComponent(GameObject go, Type type, bool fromScene)
 		{
 			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform))
 			{
@@ -82,6 +84,7 @@ namespace UnityEngine
 					if (req != null && req != typeof(Transform) && go.GetComponent(req) == null) AddComponent(go, req);
 			var c = Create(type);
 			Attach(go, c);
+			if (fromScene) SceneBuilder.FromScene(c, s_DeferDepth == 0);
 			if (c is MonoBehaviour mb && !go.m_WakePending && go.activeInHierarchy) Wake(mb);
 			return c;
 		}
@@ -498,6 +501,7 @@ namespace UnityEngine
 			Application.s_LoadedLevel = s_SceneOrder.IndexOf(name);
 			Time.s_LevelLoadTime = Time.time;
 			BeginDefer();
+			SceneBuilder.ClearValues();
 			try { s_Scenes[name](); }
 			catch (Exception ex) { Debug.LogException(ex); }
 			finally { EndDefer(); }
@@ -554,7 +558,7 @@ namespace UnityEngine
 		{
 			foreach (var g in LiveObjects()) if (g.m_Transform.m_Parent == null) DestroyGameObject(g);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear();
-			s_Scenes.Clear(); s_SceneOrder.Clear();
+			s_Scenes.Clear(); s_SceneOrder.Clear(); SceneBuilder.ClearValues();
 			s_DeferDepth = 0; s_PendingScene = null; s_PendingOp = null; s_QuitRequested = false;
 			Application.s_LoadedLevelName = ""; Application.s_LoadedLevel = -1;
 			Time.Reset();

@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly List<Component> s_Built = new List<Component>();
 
 		/// <summary>
-		/// Makes the object; its fields are filled once the whole scene is made (before anything wakes), so that,
+		/// Makes the object (a plain one when component is null); its fields are filled once the whole scene is made (before anything wakes), so that,
 		/// as in a scene file, a field whose type is one of the scene's top-level objects (or a kept one) points at it.
 		/// </summary>
 		public static GameObject Create(Type component, string objectName = null)
@@ -21,11 +21,36 @@ namespace UnityEngine
 			try
 			{
 				var go = new GameObject(objectName ?? component.Name) { m_Placeholder = true };
-				var c = go.AddComponent(component);
+				var c = component == null ? null : Engine.AddComponent(go, component, true);
 				if (c != null) s_Built.Add(c);
 				return go;
 			}
 			finally { Engine.EndDefer(); }
+		}
+
+		static readonly List<(FieldInfo field, object value)> s_Values = new List<(FieldInfo, object)>();
+
+		/// <summary>A value the scene file gave this serialized field in every component of its type in the scene being built.</summary>
+		public static void SetValue(Type type, string field, string value)
+		{
+			var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null) { Debug.LogError("SceneBuilder: no field " + field + " in " + type); return; }
+			s_Values.Add((f, Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture)));
+		}
+		internal static void ClearValues() => s_Values.Clear();
+		/// <summary>
+		/// A component of the scene file, before it wakes: serialized strings are never null in Unity ("" unless the scene
+		/// says), then the scene's values; one a placeholder gets when asked for it also has its fields filled (fill).
+		/// </summary>
+		internal static void FromScene(Component c, bool fill)
+		{
+			for (var t = c.GetType(); t != null && t.Assembly != typeof(SceneBuilder).Assembly; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (f.FieldType == typeof(string) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(c) == null) f.SetValue(c, "");
+			foreach (var (f, v) in s_Values) if (f.DeclaringType.IsInstanceOfType(c)) f.SetValue(c, v);
+			if (!fill) return;
+			Engine.BeginDefer();
+			try { Fill(c, 1); } finally { Engine.EndDefer(); }
 		}
 
 		internal static void FillBuilt()
@@ -58,13 +83,18 @@ namespace UnityEngine
 						f.SetValue(c, linked);
 						continue;
 					}
-					var child = new GameObject(f.Name) { m_Placeholder = true };
-					child.transform.SetParent(c.transform, false);
+					// The scene may already hold the child the field points at (made under that name by its builder).
+					var child = c.transform.m_Children.Select(t => t.gameObject).FirstOrDefault(g => g.name == f.Name && g.m_Placeholder);
+					if (child == null)
+					{
+						child = new GameObject(f.Name) { m_Placeholder = true };
+						child.transform.SetParent(c.transform, false);
+					}
 					if (ft == typeof(GameObject)) f.SetValue(c, child);
 					else if (ft == typeof(Transform)) f.SetValue(c, child.transform);
 					else
 					{
-						var nc = child.AddComponent(ft);
+						var nc = child.GetComponent(ft);
 						f.SetValue(c, nc);
 						if (nc != null) Fill(nc, depth + 1);
 					}
