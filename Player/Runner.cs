@@ -87,6 +87,7 @@ namespace DalledexPlayer
 		static GameObject Find(System.Collections.Generic.IEnumerable<string> words)
 		{
 			var name = string.Join(" ", words);
+			if (name.Contains('/')) return GameObject.Find(name);
 			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
 				.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
