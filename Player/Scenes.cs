@@ -16,7 +16,7 @@ namespace DalledexPlayer
 		static readonly string[] Persistent = { "Director", "gv", "Dalledex.Network.RegularHttpRequest",
 			"Dalledex.Engine.AssetsController", "Dalledex.Battle.BattleController", "GemGoogleIABEvent+GemShopLoad" };
 
-		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
+		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object, "Class.field=value").</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView" },
@@ -46,7 +46,25 @@ namespace DalledexPlayer
 
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData" },
 
-			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox", "MonsterBoxData", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData" },
+			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon",
+				"Dalledex.Menu.MonsterMenuBundleLoad@BundleData", "@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg",
+				"@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm", "@PowerUpConfirm", "@PowerUpDirect",
+				"@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult", "@SellMonster",
+				"@EvolveItemBox", "@MonsterList", "@SkillUpBaseSel", "@SkillUpConfirm", "@SkillUpMatSel", "@SkillUpDirect",
+				"@SkillUpResult", "@IllustratedSel", "Dalledex.Menu.MonsterBoxMainContent._startDelayTime=0.3",
+				"Dalledex.Menu.MonsterBoxMainContent._endDelayTime=0.3",
+				"Dalledex.Menu.HeaderAreaUpdate@MonsterBox/_headerBtnObj/HeaderArea", "Dalledex.Menu.MonsterHomeBtn.OnHomeBtnClick()@MonsterBox/_homeBtnObj/HomeBtn",
+				"Dalledex.Menu.MonsterBoxHaveNumChange@MonsterBoxRoot/MainContent/MonsterHaveNum",
+				"Dalledex.Menu.MonsterMenuBtnClick.PartyDetailsBtnClick()@MonsterBoxRoot/MainContent/PartyBtn",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnPowerUpSelBtnClick()@MonsterBoxRoot/MainContent/PowerUpBtn",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnEvolveBaseSelBtnClick()@MonsterBoxRoot/MainContent/EvolveBtn",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnSkillUpBaseSelBtnClick()@MonsterBoxRoot/MainContent/SkillUpBtn",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnSellMonsterBtnClick()@MonsterBoxRoot/MainContent/SellBtn",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnMonsterListBtnClick()@MonsterBoxRoot/MainContent/ListBtn",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnIllustratedSelBtnClick()@MonsterBoxRoot/MainContent/IllustratedBtn",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnEvolveItemBoxBtnClick()@MonsterBoxRoot/MainContent/EvolveItemBtn",
+				"Dalledex.Menu.IllustratedHave@IllustratedSel/MainContent/IllustratedHave",
+				"Dalledex.Menu.MonsterMenuBtnClick.ReturnMonsterMenuBtnClick()@IllustratedSel/MainBackBtn/IllustratedBackBtn" },
 
 			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData" },
 
@@ -97,24 +115,49 @@ namespace DalledexPlayer
 				var types = Resolve(entry);
 				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types);
 			}
-			foreach (var entry in entries) Create(entry, Resolve(entry));
+			foreach (var entry in entries.Where(e => e.Contains('=')))
+			{
+				// "Class.field=value": a value the scene file gave that field in each such component of the scene.
+				int eq = entry.IndexOf('='), dot = entry.LastIndexOf('.', eq);
+				foreach (var type in Resolve(entry.Substring(0, dot))) SceneBuilder.SetValue(type, entry.Substring(dot + 1, eq - dot - 1), entry.Substring(eq + 1));
+			}
+			foreach (var entry in entries.Where(e => !e.Contains('='))) Create(entry, Resolve(entry));
 		}
 
+		/// <summary>"A+B@Parent/Name": the object under the scene's object Parent ("@Name": a plain object);
+		/// "Class.Method()" also gives the object a UIButton whose onClick runs that method, as the scene file wired it.</summary>
 		static void Create(string entry, Type[] types)
 		{
-			if (types.Length == 0) return;
 			int at = entry.IndexOf('@');
-			var go = SceneBuilder.Create(types[0], at >= 0 ? entry.Substring(at + 1) : null);
+			if (types.Length == 0 && at != 0) return;
+			var path = at >= 0 ? entry.Substring(at + 1) : null;
+			int slash = path == null ? -1 : path.LastIndexOf('/');
+			var go = SceneBuilder.Create(types.FirstOrDefault(), slash >= 0 ? path.Substring(slash + 1) : path);
 			for (int i = 1; i < types.Length; i++) go.AddComponent(types[i]);
+			if (slash >= 0)
+			{
+				var parent = path.Substring(0, slash).Split('/', 2);
+				var top = GameObject.Find(parent[0]).transform;
+				go.transform.SetParent(parent.Length > 1 ? top.Find(parent[1]) : top, false);
+			}
+			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+');
+			for (int i = 0; i < names.Length; i++)
+				if (names[i].EndsWith("()"))
+				{
+					var button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+					var method = names[i].Substring(names[i].LastIndexOf('.') + 1).TrimEnd('(', ')');
+					EventDelegate.Add(button.onClick, new EventDelegate((MonoBehaviour)go.GetComponent(types[i]), method), false);
+				}
 		}
 
 		static Type[] Resolve(string entry)
 		{
 			int at = entry.IndexOf('@');
-			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+');
+			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
 			var types = new List<Type>();
-			foreach (var name in names)
+			foreach (var call in names)
 			{
+				var name = call.EndsWith("()") ? call.Substring(0, call.LastIndexOf('.')) : call;
 				var found = GameTypes.Where(t => t.FullName == name).ToArray();
 				if (found.Length == 0) found = GameTypes.Where(t => t.Name == name).ToArray();
 				if (found.Length == 1 && typeof(Component).IsAssignableFrom(found[0])) types.Add(found[0]);
