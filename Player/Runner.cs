@@ -57,9 +57,6 @@ namespace DalledexPlayer
 					if (parts.Length > 1) Application.LoadLevel(string.Join(" ", parts.Skip(1)));
 					Frames(1);
 					break;
-				case "tree": //DEBUG
-					foreach (var g in Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == parts[1])) Tree(g.transform, "", output);
-					break;
 				case "quit":
 					return false;
 				default:
@@ -87,11 +84,6 @@ namespace DalledexPlayer
 				output.WriteLine("  " + label.name + ": " + label.text);
 		}
 
-		static void Tree(Transform t, string ind, TextWriter o) //DEBUG
-		{
-			o.WriteLine(ind + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " [" + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)) + "]");
-			if (ind.Length < 16) foreach (Transform c in t) Tree(c, ind + "  ", o);
-		}
 		static GameObject Find(System.Collections.Generic.IEnumerable<string> words)
 		{
 			var name = string.Join(" ", words);
