@@ -85,7 +85,53 @@ namespace DalledexPlayer
 
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData" },
 
-			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox", "MonsterBoxData", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData" },
+			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
+					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_warningObjList=/WarningSell}",
+				"Dalledex.UI.UILoading@MonsterBox/UILoading", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData",
+				"@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg", "@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm",
+				"@PowerUpConfirm", "@PowerUpDirect", "@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult",
+				"@SellMonster", "@EvolveItemBox", "@MonsterList", "@SkillUpBaseSel", "@SkillUpConfirm", "@SkillUpMatSel", "@SkillUpDirect", "@SkillUpResult",
+				"@IllustratedSel", "*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"Dalledex.Menu.HeaderAreaUpdate@MonsterBox/_headerBtnObj/HeaderArea", "Dalledex.Menu.MonsterHomeBtn@MonsterBox/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				"Dalledex.Menu.MonsterBoxHaveNumChange@MonsterBoxRoot/MainContent/MonsterHaveNum",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PartyBtn>PartyDetailsBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PowerUpBtn>ReturnPowerUpSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/EvolveBtn>ReturnEvolveBaseSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/SkillUpBtn>ReturnSkillUpBaseSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/SellBtn>ReturnSellMonsterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/ListBtn>ReturnMonsterListBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/IllustratedBtn>ReturnIllustratedSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/EvolveItemBtn>ReturnEvolveItemBoxBtnClick",
+				// Picture book
+				"Dalledex.Menu.IllustratedHave@IllustratedSel/MainContent/IllustratedHave",
+				"Dalledex.Menu.IllustratedIconCreate@IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate",
+				"Dalledex.Menu.MonsterMenuBtnClick@IllustratedSel/MainBackBtn/IllustratedBackBtn>ReturnMonsterMenuBtnClick",
+				// Party: a party's five slots, the member list, the member change
+				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
+					+ "_iconObject1=/PartySlot1;_iconObject2=/PartySlot2;_iconObject3=/PartySlot3;_iconObject4=/PartySlot4;_iconObject5=/PartySlot5}", "~@PartyPanel",
+				"~@PartySlot1", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyIcon1>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot2", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyIcon2>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot3", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyIcon3>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot4", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot4/PartyIcon4>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot4/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot5", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyIcon5>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyNoIcon>ReturnMemberAddBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainEnterBtn/PartyEnterBtn>ReturnMonsterMenuEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainBackBtn/PartyBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.MonsterBoxMenberIconCreate@MemberSel/MainContent/MemberScroll/MemberIconCreate{_iconObject=/MemberIcon;_cancelObject=/MemberCancelIcon}",
+				"~@MemberIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberIcon/Icon>ReturnMemberChangeBtnClick", "~@MemberCancelIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberCancelIcon/Icon>PartyMemberTakeoffBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MemberSel/MainBackBtn/MemberBackBtn>PartyDetailsMemberBackBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeEnterBtn>PartyMemberChangeEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeCancelBtn>PartyMemberChangeCancelBtnClick",
+				// Sell: the monsters, the chosen ones' dialog
+				"Dalledex.Menu.SellMonsterIconCreate@SellMonster/MainContent/SellScroll/SellMonsterIconCreate{_iconObject=/SellIcon}",
+				"~@SellIcon", "Dalledex.Menu.SellMonsterSetIcon@SellIcon/Icon>OnClickIcon",
+				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainEnterBtn/SellEnterBtn>ReturnSellMonsterEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainBackBtn/SellBackBtn>ReturnMonsterMenuBtnClick",
+			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}") }.SelectMany(w => new[] {
+				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData" },
 
@@ -141,7 +187,12 @@ namespace DalledexPlayer
 			Links.Clear();
 			// The scene's own objects come first (its UI root is the first object a search finds); objects of a scene
 			// wake in no set order, as in Unity.
-			foreach (var entry in entries) Create(entry, Resolve(entry));
+			// "*Class{field=value;…}": values the scene file gave that field in each such object of the scene.
+			foreach (var entry in entries.Where(e => e.StartsWith("*")))
+				foreach (var type in Resolve(entry.Substring(1)))
+					foreach (var assignment in Parse(entry.Substring(1)).fields.Split(';'))
+						SceneBuilder.SetValue(type, assignment.Substring(0, assignment.IndexOf('=')), assignment.Substring(assignment.IndexOf('=') + 1));
+			foreach (var entry in entries.Where(e => !e.StartsWith("*"))) Create(entry, Resolve(entry));
 			foreach (var entry in Persistent)
 			{
 				var types = Resolve(entry);
@@ -151,10 +202,11 @@ namespace DalledexPlayer
 		}
 
 		/// <summary>
-		/// "[!][~]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]": "!" = the object starts inactive; "~" = a prefab
+		/// "[!][~]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]" ("*Class{field=value;…}": that class's values in
+		/// every such object of the scene, also those the code asks a scene object for): "!" = the object starts inactive; "~" = a prefab
 		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
-		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array field
+		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
 		/// takes several), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
 		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
 		/// "Class.Method" one of the nearest such object above it (else the scene's).
@@ -204,11 +256,13 @@ namespace DalledexPlayer
 					if (f == null) continue;
 					if (value.StartsWith(">")) { ((List<EventDelegate>)f.GetValue(c)).Add(Call(c.gameObject, value.Substring(1))); return; }
 					var refs = value.Split(',');
-					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
 					if (type.IsPrimitive || type == typeof(string)) { f.SetValue(c, Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture)); return; }
 					var values = refs.Select(r => Node(r.StartsWith("/") ? r.Substring(1) : path + "/" + r))
 						.Select(o => type == typeof(GameObject) ? (object)o : o.GetComponent(type)).ToArray();
-					if (!f.FieldType.IsArray) f.SetValue(c, values[0]);
+					if (list) { var l = (System.Collections.IList)Activator.CreateInstance(f.FieldType); foreach (var v in values) l.Add(v); f.SetValue(c, l); }
+					else if (!f.FieldType.IsArray) f.SetValue(c, values[0]);
 					else
 					{
 						var array = Array.CreateInstance(type, values.Length);
