@@ -7,7 +7,7 @@ namespace DalledexPlayer
 {
 	/// <summary>
 	/// Unity's part and no more: points the game at a server, registers the scenes, loads "Boot", runs frames
-	/// and plays the player's typed touches (tap, type, wait, look, load, quit).
+	/// and plays the player's typed touches (tap, type, drag, wait, look, load, quit).
 	/// </summary>
 	public static class Runner
 	{
@@ -50,6 +50,11 @@ namespace DalledexPlayer
 				case "wait":
 					Frames(parts.Length > 1 && int.TryParse(parts[1], out var n) ? n : 1);
 					break;
+				case "drag":
+					var n = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+					if (n.Length < 4 || n.Any(float.IsNaN)) output.WriteLine("drag X1 Y1 X2 Y2 [FRAMES]");
+					else Drag(new Vector2(n[0], n[1]), new Vector2(n[2], n[3]), n.Length > 4 ? Math.Max(1, (int)n[4]) : 10);
+					break;
 				case "look":
 					Look(output);
 					break;
@@ -60,7 +65,7 @@ namespace DalledexPlayer
 				case "quit":
 					return false;
 				default:
-					output.WriteLine("commands: tap NAME, type NAME TEXT, wait N, look, load NAME, quit");
+					output.WriteLine("commands: tap NAME, type NAME TEXT, drag X1 Y1 X2 Y2 [FRAMES], wait N, look, load NAME, quit");
 					break;
 			}
 			return true;
@@ -74,6 +79,20 @@ namespace DalledexPlayer
 				EngineLoop.Step();
 				System.Threading.Thread.Sleep(5);
 			}
+		}
+
+		/// <summary>A finger put down at one screen point (pixels, origin bottom-left), moved to another over frames and lifted there.</summary>
+		public static void Drag(Vector2 from, Vector2 to, int frames)
+		{
+			Input.SetTap(from, true);
+			Frames(1);
+			for (int i = 1; i <= frames; i++)
+			{
+				Input.SetTap(Vector2.Lerp(from, to, (float)i / frames), true);
+				Frames(1);
+			}
+			Input.SetTap(to, false);
+			Frames(1);
 		}
 
 		/// <summary>The scene's name, then each active label's object name and text.</summary>

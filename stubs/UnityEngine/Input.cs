@@ -6,12 +6,13 @@ namespace UnityEngine
 	public static class Input
 	{
 		static bool s_Held, s_Down, s_Up;
-		static Vector2 s_Pos;
+		static Vector2 s_Pos, s_Delta;
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
 
-		// Control members (not Unity's): a finger/left button goes down or up at a screen point; it shows from the next frame.
+		// Control members (not Unity's): a finger/left button goes down, moves (down again elsewhere) or up at a screen point; it shows from the next frame.
 		public static void SetTap(Vector2 position, bool down)
 		{
+			if (down && s_Held) s_Delta += position - s_Pos;
 			s_Pos = position;
 			if (down && !s_Held) { s_Held = true; s_Down = true; }
 			else if (!down && s_Held) { s_Held = false; s_Up = true; }
@@ -21,7 +22,7 @@ namespace UnityEngine
 			if (down && s_Keys.Add(key)) s_KeysDown.Add(key);
 			else if (!down && s_Keys.Remove(key)) s_KeysUp.Add(key);
 		}
-		internal static void EndFrame() { s_Down = s_Up = false; s_KeysDown.Clear(); s_KeysUp.Clear(); }
+		internal static void EndFrame() { s_Down = s_Up = false; s_Delta = Vector2.zero; s_KeysDown.Clear(); s_KeysUp.Clear(); }
 		internal static void Reset() { EndFrame(); s_Held = false; s_Pos = Vector2.zero; s_Keys.Clear(); }
 
 		public static bool multiTouchEnabled { get; set; } = true;
@@ -37,7 +38,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			if (index != 0 || touchCount == 0) throw new System.ArgumentException("Index out of bounds.");
-			return new Touch { fingerId = 0, position = s_Pos, rawPosition = s_Pos, tapCount = 1, phase = s_Down ? TouchPhase.Began : s_Up ? TouchPhase.Ended : TouchPhase.Stationary };
+			return new Touch { fingerId = 0, position = s_Pos, rawPosition = s_Pos, deltaPosition = s_Delta, deltaTime = Time.deltaTime, tapCount = 1,
+				phase = s_Down ? TouchPhase.Began : s_Up ? TouchPhase.Ended : s_Delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary };
 		}
 		public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
 	}
