@@ -545,6 +545,7 @@ namespace UnityEngine
 			RunCoroutines(false);
 			RunInvokes();
 			CallEach("LateUpdate");
+			CallEach("OnGUI");
 			RunCoroutines(true);
 			RunDestroys();
 			LoadPending();
