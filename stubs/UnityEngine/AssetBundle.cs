@@ -1,19 +1,40 @@
-// Stands in for the Unity engine: UnityEngine.AssetBundle (a blank placeholder whose assets are blank placeholders named after them) and Caching.
+// Stands in for the Unity engine: UnityEngine.AssetBundle (a blank placeholder whose assets are blank placeholders named after them, or the prefabs a plain data bundle holds) and Caching.
 using System;
+using System.Collections.Generic;
+using System.Text.Json;
 
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
 		Object m_Main;
+		// A plain data bundle (the served bytes are a JSON prefab, or an array of them, the first the main asset) holds those prefabs.
+		readonly List<GameObject> m_Assets;
 		internal AssetBundle(string name) { this.name = name; }
-		public Object mainAsset => m_Main ??= Placeholder.Create(typeof(GameObject), name);
-		public bool Contains(string name) => !m_Destroyed;
+		internal AssetBundle(string name, byte[] bytes) : this(name)
+		{
+			int i = 0;
+			while (i < bytes.Length && bytes[i] <= ' ') i++;
+			if (i == bytes.Length || (bytes[i] != '{' && bytes[i] != '[')) return;
+			using var doc = JsonDocument.Parse(bytes);
+			m_Assets = new List<GameObject>();
+			if (doc.RootElement.ValueKind == JsonValueKind.Array) foreach (var e in doc.RootElement.EnumerateArray()) m_Assets.Add(Resources.BuildPrefab(e, null));
+			else m_Assets.Add(Resources.BuildPrefab(doc.RootElement, null));
+			m_Main = m_Assets.Count > 0 ? m_Assets[0] : null;
+		}
+		public Object mainAsset => m_Assets != null ? m_Main : m_Main ??= Placeholder.Create(typeof(GameObject), name);
+		public bool Contains(string name) => !m_Destroyed && (m_Assets == null || m_Assets.Exists(a => a.name == name));
 		public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
 		public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-		public Object LoadAsset(string name, Type type) => m_Destroyed ? null : Placeholder.Create(type, name);
-		public Object[] LoadAllAssets() => new[] { mainAsset };
-		public Object[] LoadAllAssets(Type type) => type.IsInstanceOfType(mainAsset) ? new[] { mainAsset } : new Object[0];
+		public Object LoadAsset(string name, Type type)
+		{
+			if (m_Destroyed) return null;
+			if (m_Assets == null) return Placeholder.Create(type, name);
+			var go = m_Assets.Find(a => string.Equals(a.name, name, StringComparison.OrdinalIgnoreCase));
+			return go == null ? null : type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
+		}
+		public Object[] LoadAllAssets() => m_Assets != null ? m_Assets.ToArray() : new[] { mainAsset };
+		public Object[] LoadAllAssets(Type type) => Array.FindAll(LoadAllAssets(), a => type.IsInstanceOfType(a));
 		[Obsolete] public Object Load(string name) => LoadAsset(name);
 		[Obsolete] public Object Load(string name, Type type) => LoadAsset(name, type);
 		[Obsolete] public Object[] LoadAll() => LoadAllAssets();

@@ -1,7 +1,10 @@
 // Stands in for the Unity engine: UnityEngine.Resources, reading <output>/Resources (prefabs as <path>.prefab.json).
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -62,21 +65,62 @@ namespace UnityEngine
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindObjects(typeof(T), true).ConvertAll(o => (T)o).ToArray();
 		internal static void Reset() => s_Cache.Clear();
 
-		static GameObject BuildPrefab(JsonElement e, Transform parent)
+		// A prefab: {"name", "active", "layer", "position": [x,y,z], "scale": [x,y,z], "components": ["Type" or {"type": "Type", "field": value...}], "children": [...]}.
+		internal static GameObject BuildPrefab(JsonElement e, Transform parent)
 		{
 			var go = new GameObject(e.TryGetProperty("name", out var n) ? n.GetString() : "GameObject", true);
 			go.m_ActiveSelf = !e.TryGetProperty("active", out var a) || a.GetBoolean();
+			if (e.TryGetProperty("layer", out var l)) go.layer = l.GetInt32();
 			if (parent != null) { go.m_Transform.m_Parent = parent; parent.m_Children.Add(go.m_Transform); }
+			if (e.TryGetProperty("position", out var p)) go.m_Transform.localPosition = (Vector3)Read(typeof(Vector3), p);
+			if (e.TryGetProperty("scale", out var sc)) go.m_Transform.localScale = (Vector3)Read(typeof(Vector3), sc);
 			if (e.TryGetProperty("components", out var cs))
 				foreach (var c in cs.EnumerateArray())
 				{
-					var t = Engine.FindType(c.GetString());
-					if (t == null) Debug.LogError("Resources: no component type " + c.GetString());
-					else if (t != typeof(Transform) && go.GetComponent(t) == null) go.AddComponent(t);
+					string typeName = c.ValueKind == JsonValueKind.Object ? c.GetProperty("type").GetString() : c.GetString();
+					var t = Engine.FindType(typeName);
+					if (t == null) { Debug.LogError("Resources: no component type " + typeName); continue; }
+					var comp = t == typeof(Transform) ? go.m_Transform : go.GetComponent(t) ?? go.AddComponent(t);
+					if (c.ValueKind == JsonValueKind.Object)
+						foreach (var f in c.EnumerateObject()) if (f.Name != "type") Set(comp, f.Name, f.Value);
 				}
 			if (e.TryGetProperty("children", out var ch))
 				foreach (var c in ch.EnumerateArray()) BuildPrefab(c, go.m_Transform);
 			return go;
+		}
+
+		// A field (or settable property) of a component, as the prefab file gives it.
+		static void Set(object target, string name, JsonElement value)
+		{
+			const BindingFlags flags = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			for (var t = target.GetType(); t != null; t = t.BaseType)
+			{
+				var f = t.GetField(name, flags);
+				if (f != null) { f.SetValue(target, Read(f.FieldType, value)); return; }
+				var pr = t.GetProperty(name, flags);
+				if (pr != null && pr.CanWrite) { pr.SetValue(target, Read(pr.PropertyType, value)); return; }
+			}
+			Debug.LogError("Resources: no field " + name + " on " + target.GetType().Name);
+		}
+
+		static object Read(Type t, JsonElement v)
+		{
+			if (t == typeof(string)) return v.GetString();
+			if (t == typeof(bool)) return v.GetBoolean();
+			if (t.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString()) : Enum.ToObject(t, v.GetInt64());
+			if (t.IsPrimitive) return Convert.ChangeType(v.GetDouble(), t, CultureInfo.InvariantCulture);
+			var items = new List<JsonElement>(v.EnumerateArray());
+			float F(int i) => i < items.Count ? items[i].GetSingle() : 0f;
+			if (t == typeof(Vector2)) return new Vector2(F(0), F(1));
+			if (t == typeof(Vector3)) return new Vector3(F(0), F(1), F(2));
+			if (t == typeof(Color)) return new Color(F(0), F(1), F(2), items.Count > 3 ? F(3) : 1f);
+			var element = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+			var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+			foreach (var item in items) list.Add(Read(element, item));
+			if (!t.IsArray) return list;
+			var array = Array.CreateInstance(element, list.Count);
+			list.CopyTo(array, 0);
+			return array;
 		}
 	}
 }

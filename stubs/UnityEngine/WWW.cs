@@ -110,7 +110,7 @@ namespace UnityEngine
 			get
 			{
 				if (!m_Done || m_Error != null) return null;
-				return m_Bundle ??= new AssetBundle(Path.GetFileNameWithoutExtension(new Uri(url.Replace("jar:", "").Split('!')[0]).AbsolutePath));
+				return m_Bundle ??= new AssetBundle(Path.GetFileNameWithoutExtension(new Uri(url.Replace("jar:", "").Split('!')[0]).AbsolutePath), m_Bytes);
 			}
 		}
 		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
