@@ -29,6 +29,7 @@ namespace DalledexServer
 				string param = form != null ? form["param"].ToString() : "";
 				return Results.Text(Transport.Handle(state, path, param), "text/plain");
 			});
+			app.MapGet("/AssetBundle/android/{file}", (string file) => AssetRoutes.Serve(state, file) is string bundle ? Results.Text(bundle, "application/octet-stream") : Results.NotFound());
 			app.StartAsync().GetAwaiter().GetResult();
 			return app;
 		}

@@ -41,7 +41,7 @@ namespace DalledexServer
 
 		static Dictionary<string, object> Launch(Call c)
 		{
-			return W.D("asset_bundle", c.St.Seed["asset_bundle"], "is_exam", false,
+			return W.D("asset_bundle", AssetRoutes.Catalog(c.St), "is_exam", false,
 				"is_update", Ver(W.S(W.G(c.Body, "app_version"))) < Ver(c.St.AppVersion), "is_skip", false);
 		}
 

@@ -1,0 +1,55 @@
+// Stands in for the game's asset server: the bundle catalog /launch returns and the bundles served under /AssetBundle/android/.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace DalledexServer
+{
+	/// <summary>
+	/// The battle's bundles, made from plain data files (AssetBundle/*.json, the engine's prefab format): every monster model
+	/// of the master data is the one unit shape, the balls and the player their own shapes, every stage the one stage shape,
+	/// the shared stage parts and backgrounds empty; the loading curtain and the game-over effects are plain animations.
+	/// </summary>
+	public static class AssetRoutes
+	{
+		const long Effect = 21, Monster = 51, Stage = 52, Always = 0, EachTime = 2;
+
+		/// <summary>Bundle name (lower case, as the client looks it up) → data file, type, load timing.</summary>
+		static Dictionary<string, (string File, long Type, long Timing)> Bundles(ServerState st)
+		{
+			var d = new Dictionary<string, (string, long, long)>();
+			foreach (var m in st.Rows("monsters")) { d[W.S(m["model"]).ToLowerInvariant()] = ("unit", Monster, EachTime); }
+			for (int e = 0; e <= 5; e++) { d["m0000_" + e + "_r0"] = ("ball", Monster, EachTime); }
+			d["m9800_0_r0"] = ("player", Monster, EachTime);
+			foreach (var s in st.Rows("stages").Append(W.O(W.O(st.Seed["raid"])["stage"])))
+			{
+				d[string.Format("ar{0:D3}st{1:D3}", W.L(s["area"]), W.L(s["id"])) + "aabcdefghijklmnopqrstuvwxyz"[(int)W.L(s["difficulty"])]] = ("stage", Stage, EachTime);
+				d[W.S(s["bg"]).ToLowerInvariant()] = ("empty", Stage, EachTime);
+			}
+			d["stagecommon"] = ("empty", Stage, EachTime);
+			d["ui_curtain"] = ("curtain", Effect, EachTime);
+			d["sef_br_spotlight"] = ("effect", Effect, Always);
+			d["sef_gameover"] = ("effect", Effect, Always);
+			return d;
+		}
+
+		public static List<object> Catalog(ServerState st)
+		{
+			return W.A(st.Seed["asset_bundle"]).Concat(Bundles(st).Select(b => (object)W.D("name", b.Key, "version", "1.0.0", "crc", 0L,
+				"load_timing", b.Value.Timing, "type", b.Value.Type))).ToList();
+		}
+
+		/// <summary>The bundle "name.unity3d": its data file, the main prefab named after the bundle; null when there is none.</summary>
+		public static string Serve(ServerState st, string file)
+		{
+			var name = Path.GetFileNameWithoutExtension(file).ToLowerInvariant();
+			if (!file.EndsWith(".unity3d") || !Bundles(st).TryGetValue(name, out var b)) { return null; }
+			var node = JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "AssetBundle", b.File + ".json")), null,
+				new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
+			if (node is JsonObject prefab) { prefab["name"] = name; }
+			return node.ToJsonString();
+		}
+	}
+}
