@@ -51,9 +51,9 @@ namespace DalledexPlayer
 					Frames(parts.Length > 1 && int.TryParse(parts[1], out var n) ? n : 1);
 					break;
 				case "drag":
-					var n = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
-					if (n.Length < 4 || n.Any(float.IsNaN)) output.WriteLine("drag X1 Y1 X2 Y2 [FRAMES]");
-					else Drag(new Vector2(n[0], n[1]), new Vector2(n[2], n[3]), n.Length > 4 ? Math.Max(1, (int)n[4]) : 10);
+					var p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+					if (p.Length < 4 || p.Any(float.IsNaN)) output.WriteLine("drag X1 Y1 X2 Y2 [FRAMES]");
+					else Drag(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), p.Length > 4 ? Math.Max(1, (int)p[4]) : 10);
 					break;
 				case "look":
 					Look(output);
