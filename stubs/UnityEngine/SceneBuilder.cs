@@ -46,14 +46,15 @@ namespace UnityEngine
 		static readonly List<(FieldInfo field, object value)> s_Values = new List<(FieldInfo, object)>();
 
 		/// <summary>A value the scene file gave this serialized field in every component of its type in the scene being built
-		/// (a number, text or enum name; for a list or array, values parted by ',').</summary>
+		/// (a number, text or enum name, or the name of a (blank) art asset; for a list or array, values parted by ',').</summary>
 		public static void SetValue(Type type, string field, string value)
 		{
 			var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) { Debug.LogError("SceneBuilder: no field " + field + " in " + type); return; }
 			var ft = f.FieldType;
 			var et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-			Func<string, Type, object> read = (v, t) => t.IsEnum ? Enum.Parse(t, v) : Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
+			Func<string, Type, object> read = (v, t) => t.IsEnum ? Enum.Parse(t, v) : typeof(Object).IsAssignableFrom(t) ? Placeholder.Create(t, v)
+				: Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
 			if (et == null) { s_Values.Add((f, read(value, ft))); return; }
 			var items = value.Split(',').Select(v => read(v, et)).ToArray();
 			var array = Array.CreateInstance(et, items.Length);
