@@ -77,7 +77,22 @@ namespace DalledexPlayer
 
 			["SortieMenu"] = new[] { "Dalledex.Sortie.SceneSortieMenu@SortieMain", "SortieData", "Dalledex.Sortie.SortieBundleLoad@BundleData" },
 
-			["Battle"] = new[] { "SceneBattle" },
+			// Battle: the field camera (the battle camera's own) and the UI camera; the battle's UI parts; the controller's and the
+			// scene's prefabs (icons, coins, items, gauges, numbers). Units, balls and the stage come from the asset server's bundles.
+			["Battle"] = new[] { "SceneBattle{_uiLoading=UILoading;_scenePrefabs=/EnemyIcon,/Coin,/ItemPotion,/ItemHuge,/ItemGuard,/Locus,/Doppel;_weakPrefab=/WeakPoint}",
+				"Dalledex.UI.UILoading@SceneBattle/UILoading",
+				"Dalledex.Battle.BattleCamera+Camera@BattleCamera{_camera=/BattleCamera}", "Camera@StateCamera",
+				"Dalledex.Battle.BattleController{_cameraController=/BattleCamera;_stateCamera=/StateCamera;"
+					+ "_objects=/BattleUI/CoinIcon,/BattleUI/ExprIcon,/BattleUI/DropIcon,/BattleUI/TreasureIcon,/BattleUI/LifeGaugePool,/BattleUI/BossGaugeRoot,/BattleUI/ChallengeStar;"
+					+ "_prefabs=/UnitLifeGauge,/BossLifeGauge,/HpNumber,/Critical,/Drop}",
+				"*Dalledex.Battle.BattleController{_sprites=enemy_icon_on,enemy_icon_off}",
+				"*Dalledex.Battle.BattlePowerGauge{_ballSprites=ball_0,ball_1,ball_2,ball_3,ball_4,ball_5}", "*Dalledex.Battle.BattleChangeBall{sprite=ball_0,ball_1,ball_2,ball_3,ball_4,ball_5}",
+				"*Dalledex.Battle.BattleSelectInfo{tapSprite=tap_1,tap_2,tap_3}",
+				"SpriteRenderer@BattleUI/TreasureIcon", "@BattleUI/CoinIcon", "@BattleUI/ExprIcon", "@BattleUI/DropIcon", "@BattleUI/LifeGaugePool", "@BattleUI/BossGaugeRoot", "@BattleUI/ChallengeStar",
+				"~SpriteRenderer@EnemyIcon", "~Dalledex.Battle.BattleGoods@Coin", "~Dalledex.Battle.BattleGoods@ItemPotion", "~Dalledex.Battle.BattleGoods@ItemHuge",
+				"~Dalledex.Battle.BattleGoods@ItemGuard", "~@Locus", "~Dalledex.Battle.BattleDoppel@Doppel", "~Dalledex.Battle.BattleWeakPoint@WeakPoint",
+				"~Dalledex.Battle.BattleLifeGauge@UnitLifeGauge", "~Dalledex.Battle.BattleLifeGauge@BossLifeGauge{_isBoss=true}", "~Dalledex.Battle.BattleHpNumber@HpNumber",
+				"~@Critical", "~Dalledex.Battle.BattleDrops@Drop" }.Concat(Dialogs).ToArray(),
 
 			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu", "Dalledex.Menu.ResultMenuData" },
 
