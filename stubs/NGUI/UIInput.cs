@@ -1,9 +1,10 @@
-// Stands in for NGUI's UIInput: a text field keeping its value, shown on its label (or the default text when empty).
+// Stands in for NGUI's UIInput: a text field keeping its value, shown on its label (or the default text when empty); a changed value runs onChange.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
+	public System.Collections.Generic.List<EventDelegate> onChange = new System.Collections.Generic.List<EventDelegate>();
 
 	[SerializeField] protected string mValue;
 	[System.NonSerialized] protected string mDefaultText = "";
@@ -21,8 +22,10 @@ public class UIInput : MonoBehaviour
 		set
 		{
 			if (mDoInit) Init();
+			bool changed = (mValue ?? "") != (value ?? "");
 			mValue = value ?? "";
 			UpdateLabel();
+			if (changed) EventDelegate.Execute(onChange);
 		}
 	}
 
