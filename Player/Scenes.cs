@@ -23,7 +23,7 @@ namespace DalledexPlayer
 			"TweenScale@DialogCommon/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 			"@DialogCommon/Base/YesBt>DialogCommon.OnYesBtnClick", "@DialogCommon/Base/NoBt>DialogCommon.OnNoBtnClick",
 			"!NaviDialog{_messageBox=MessageBox;_mask=Mask}", "@NaviDialog/Mask>NaviDialog.OnDecideClicked", "NaviMessageBox@NaviDialog/MessageBox{_decideButton=DecideBt;_cancelButton=CancelBt;_inputName=InputName}",
-			"@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
+			"UIInput@NaviDialog/MessageBox/InputName{label=Label;onChange=>NaviMessageBox.onInputEnd}", "@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
 			"Dalledex.UI.UIOverlay" };
 
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
