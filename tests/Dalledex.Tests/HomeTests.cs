@@ -16,8 +16,7 @@ namespace Dalledex.Tests
 		/// <summary>A player the server knows, on the phone the game runs on, at that tutorial step.</summary>
 		static UserData Player(Game game, long tutorial)
 		{
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, "user_id.txt"), "phone-1");
-			var u = game.State.NewUser("phone-1");
+			var u = game.State.NewUser(Binding.BindCYLauncher.GetUUID());
 			u.Created = true;
 			u.Name = "Mika";
 			u.TutorialProgress = tutorial;
