@@ -64,6 +64,19 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
+		public void CampaignCodeOfTheLaunchLinkPutsItsGiftInThePresentBox()
+		{
+			using var game = new Game();
+			var u = Player(game, (long)gv.TutorialStep.End);
+			PlayerPrefs.SetString("URLScheme", "dalledex://open?code=GIFT1000");
+			Start(game);
+			CloseNotice(game);
+			var gift = Assert.Single(u.Gifts);
+			Assert.Equal(1000, gift.Count);
+			Assert.Equal("1", GameObject.Find("PresentBt").transform.Find("Sprite/Label").GetComponent<UILabel>().text);
+		}
+
+		[Fact]
 		public void ReceivingAllPresentsHandsThemOverOnTheServerAndEmptiesTheBox()
 		{
 			using var game = new Game();
