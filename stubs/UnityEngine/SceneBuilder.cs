@@ -36,11 +36,46 @@ namespace UnityEngine
 			Engine.BeginDefer();
 			try
 			{
-				var c = go.AddComponent(component);
+				var c = Engine.AddComponent(go, component, true);
 				if (c != null) s_Built.Add(c);
 				return c;
 			}
 			finally { Engine.EndDefer(); }
+		}
+
+		static readonly List<(FieldInfo field, object value)> s_Values = new List<(FieldInfo, object)>();
+
+		/// <summary>A value the scene file gave this serialized field in every component of its type in the scene being built
+		/// (a number, text or enum name; for a list or array, values parted by ',').</summary>
+		public static void SetValue(Type type, string field, string value)
+		{
+			var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null) { Debug.LogError("SceneBuilder: no field " + field + " in " + type); return; }
+			var ft = f.FieldType;
+			var et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+			Func<string, Type, object> read = (v, t) => t.IsEnum ? Enum.Parse(t, v) : Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
+			if (et == null) { s_Values.Add((f, read(value, ft))); return; }
+			var items = value.Split(',').Select(v => read(v, et)).ToArray();
+			var array = Array.CreateInstance(et, items.Length);
+			items.CopyTo(array, 0);
+			s_Values.Add((f, ft.IsArray ? array : Activator.CreateInstance(ft, array)));
+		}
+		internal static void ClearValues() => s_Values.Clear();
+
+		/// <summary>
+		/// A component of the scene file, before it wakes: serialized strings are never null in Unity ("" unless the scene
+		/// says), then the scene's values for its class; one a placeholder gets when asked for it also has its fields filled.
+		/// </summary>
+		internal static void FromScene(Component c, bool fill)
+		{
+			for (var t = c.GetType(); t != null && t.Assembly != typeof(SceneBuilder).Assembly; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (f.FieldType == typeof(string) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(c) == null) f.SetValue(c, "");
+			foreach (var (f, v) in s_Values)
+				if (f.DeclaringType.IsInstanceOfType(c)) f.SetValue(c, v is System.Collections.ICollection && !(v is Array) ? Activator.CreateInstance(v.GetType(), v) : v is Array a ? a.Clone() : v);
+			if (!fill) return;
+			Engine.BeginDefer();
+			try { Fill(c, 1); } finally { Engine.EndDefer(); }
 		}
 
 		internal static void FillBuilt()
