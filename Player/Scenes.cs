@@ -40,7 +40,43 @@ namespace DalledexPlayer
 			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene", "PresentBox", "MessageBoxMain", "HomeBanner", "HomeBannerData",
 				"HomeWebView", "FromHomeTween", "BingoGetData", "BingoBundleLoad@BundleData", "RaidMenuData" },
 
-			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView" },
+			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView", "!NaviDialog", "@Camera", "!@Prefabs",
+				"QuestAnimationController@MyPage/m_myPageTopCenterBt" + Delays, "QuestAnimationController@MyPage/m_myPageTopRightBt" + Delays,
+				"QuestAnimationController@MyPage/m_headerAreaController" + Delays, "Dalledex.Menu.HeaderAreaUpdate@MyPage/m_headerAreaController/HeaderArea",
+				"@MyPage/m_myPageTopCenterBt/UserMenuBtn>MyPage.OnClickUserMenu", "@MyPage/m_myPageTopCenterBt/ItemBtn>MyPage.OnClickItem",
+				"@MyPage/m_myPageTopCenterBt/MessageBoxBtn>MyPage.OnClickMessageBox", "@MyPage/m_myPageTopCenterBt/FriendBtn>MyPage.OnClickFriend",
+				"@MyPage/m_myPageTopCenterBt/ShakeBtn>MyPage.OnClickShake", "@MyPage/m_myPageTopCenterBt/BingoBtn>MyPage.OnClickBingo",
+				"@MyPage/m_myPageTopCenterBt/OptionBtn>MyPage.OnClickOption", "@MyPage/m_myPageTopCenterBt/TakeOverIdBtn>MyPage.OnClickTakeOverId",
+				"@MyPage/m_myPageTopRightBt/NoticeBtn>MyPage.OnClickNotice", "@MyPage/m_myPageTopRightBt/HelpBtn>MyPage.OnClickHelp",
+				"@MyPage/m_myPageTopRightBt/HintsBtn>MyPage.OnClickHints", "@MyPage/m_myPageTopRightBt/ReviewBtn>MyPage.OnClickReview",
+				"@MyPage/m_headerAreaController/MyPageHomeBtn>MyPage.OnClickHome",
+				// Item box: a row is made from the prefab (kept out of the scene under an inactive holder) for each item.
+				"QuestAnimationController@ItemBox/m_itemButton" + Delays, "QuestAnimationController@ItemBox/m_itemBoxFrame" + Delays,
+				"@ItemBox/m_itemButton/ItemBoxBackBtn>ItemBox.OnClickBack", "@ItemBox/m_itemButton/ItemBoxHomeBtn>ItemBox.OnClickHome",
+				"ItemData@Prefabs/ItemData#label_description=Prefabs/ItemData/label_description1,Prefabs/ItemData/label_description2",
+				"ItemSort@ItemBox/m_itemSort#prefab_ItemData=Prefabs/ItemData",
+				// Profile: main page, name page, comment page; an input tells its page when it is entered and left.
+				"QuestAnimationController@SceneUserMenu/m_MainPage/m_frameController" + Delays, "QuestAnimationController@SceneUserMenu/m_MainPage/m_buttonController" + Delays,
+				"NumberSprite@SceneUserMenu/m_MainPage/m_monsterLv#mAtlas=Prefabs/NumberAtlas",
+				"@SceneUserMenu/m_MainPage/m_buttonController/NamePageBtn>SceneUserMenu.OnClickNextNamePage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/CommentPageBtn>SceneUserMenu.OnClickNextCommentPage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuBackBtn>SceneUserMenu.OnClickUserMenuEnd",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuHomeBtn>SceneUserMenu.OnClickHome",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_frameController" + Delays, "QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_buttonController" + Delays,
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeNamePage/m_uiInput#IsNameInput=true#m_PageObject=SceneUserMenu/m_ChangeNamePage",
+				"@SceneUserMenu/m_ChangeNamePage/m_decisionButton>SceneUserMenu.OnClickNameChange",
+				"@SceneUserMenu/m_ChangeNamePage/m_buttonController/NameBackBtn>SceneUserMenu.OnClickNextMainPage",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_frameController" + Delays, "QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_buttonController" + Delays,
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeCommentPage/m_uiInput#m_PageObject=SceneUserMenu/m_ChangeCommentPage#label=SceneUserMenu/m_ChangeCommentPage/m_uiInput/CommentLabel",
+				"@SceneUserMenu/m_ChangeCommentPage/m_decisionButton>SceneUserMenu.OnClickCommentChange",
+				"@SceneUserMenu/m_ChangeCommentPage/m_buttonController/CommentBackBtn>SceneUserMenu.OnClickNextMainPage",
+				// Message box (list from the local database) and the web view window (notice, help, hints).
+				"QuestAnimationController@MessageBoxMain/m_messageButton" + Delays, "QuestAnimationController@MessageBoxMain/m_messageBoxFrame" + Delays,
+				"@MessageBoxMain/MessageScroll", "@MessageBoxMain/m_BackButton>MessageBoxMain.OnClickBack",
+				"Dalledex.Webview.WindowAnimation@HomeWebView/normalViewObj/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/normalViewObj/WebViewWindow/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn@HomeWebView/normalViewObj/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"Dalledex.Webview.WebViewBackBtn@HomeWebView/normalViewObj/WebViewWindow/WebViewBackBtn>BtnClickAnim",
+				"@HomeWebView#normalViewContens=HomeWebView/normalViewObj/WebViewWindow/WebViewContents#normalWindow=HomeWebView/normalViewObj/WebViewWindow" },
 
 			["QuestMenu"] = new[] { "QuestMenu", "QuestBundleLoad@BundleLoader", "RaidMenuData" },
 
@@ -86,6 +122,9 @@ namespace DalledexPlayer
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
 
+		/// <summary>An animation controller's start and end times, as set in the scenes.</summary>
+		const string Delays = "#_startDelayTime=0.5#_endDelayTime=0.5";
+
 		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
 		static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
 
@@ -112,18 +151,23 @@ namespace DalledexPlayer
 
 		/// <summary>
 		/// "[!]Classes[@Parent/Name][&gt;Handler]": "!" = the object starts inactive; no classes = a plain object; a path
-		/// puts it under the named object (made when missing); "&gt;Method" or "&gt;Class.Method" = a UIButton whose onClick
-		/// runs that method of this object (or of the scene's Class object).
+		/// puts it under the named object (made when missing; a path made before gets the classes added); "&gt;Method" or "&gt;Class.Method" = a UIButton whose onClick
+		/// runs that method of this object (or of the scene's Class object); "#field=value" sets a field of its classes as the
+		/// scene file does (an object field takes the path of an object made before, an array field paths split by ',').
 		/// </summary>
 		static void Create(string entry, Type[] types)
 		{
 			var (names, path, inactive, handler) = Parse(entry);
 			if (types.Length < names.Length) return;
 			int slash = path?.LastIndexOf('/') ?? -1;
-			var go = SceneBuilder.Create(types.FirstOrDefault(), path?.Substring(slash + 1));
-			for (int i = 1; i < types.Length; i++) go.AddComponent(types[i]);
-			if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
-			Made[path ?? go.name] = go;
+			if (path == null || !Made.TryGetValue(path, out var go))
+			{
+				go = SceneBuilder.Create(types.FirstOrDefault(), path?.Substring(slash + 1));
+				types = types.Skip(1).ToArray();
+				if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
+				Made[path ?? go.name] = go;
+			}
+			foreach (var type in types) go.AddComponent(type);
 			if (handler != null)
 			{
 				int dot = handler.LastIndexOf('.');
@@ -131,7 +175,26 @@ namespace DalledexPlayer
 					: UnityEngine.Object.FindObjectOfType(Resolve(handler.Substring(0, dot)).Single()) as MonoBehaviour;
 				go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, handler.Substring(dot + 1)));
 			}
+			foreach (var set in entry.Split('#').Skip(1)) Assign(go, set.Substring(0, set.IndexOf('=')), set.Substring(set.IndexOf('=') + 1));
 			if (inactive) go.SetActive(false);
+		}
+
+		static void Assign(GameObject go, string name, string value)
+		{
+			foreach (var c in go.GetComponents<Component>())
+				for (var t = c.GetType(); t != null; t = t.BaseType)
+					if (t.GetField(name, Flags | System.Reflection.BindingFlags.DeclaredOnly) is var f && f != null)
+					{
+						var ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+						Func<string, object> read = v => ft == typeof(GameObject) ? Node(v) : typeof(Component).IsAssignableFrom(ft) ? Node(v).GetComponent(ft)
+							: Convert.ChangeType(v, ft, System.Globalization.CultureInfo.InvariantCulture);
+						if (!f.FieldType.IsArray) { f.SetValue(c, read(value)); return; }
+						var items = value.Split(',');
+						var array = Array.CreateInstance(ft, items.Length);
+						for (int i = 0; i < items.Length; i++) array.SetValue(read(items[i]), i);
+						f.SetValue(c, array);
+						return;
+					}
 		}
 
 		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
@@ -147,6 +210,7 @@ namespace DalledexPlayer
 
 		static (string[] names, string path, bool inactive, string handler) Parse(string entry)
 		{
+			entry = entry.Split('#')[0];
 			bool inactive = entry.StartsWith("!");
 			if (inactive) entry = entry.Substring(1);
 			int gt = entry.IndexOf('>');
