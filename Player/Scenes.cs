@@ -72,8 +72,9 @@ namespace DalledexPlayer
 				"@SceneUserMenu/m_ChangeCommentPage/m_buttonController/CommentBackBtn>SceneUserMenu.OnClickNextMainPage",
 				// Message box (list from the local database) and the web view window (notice, help, hints).
 				"QuestAnimationController@MessageBoxMain/m_messageButton" + Delays, "QuestAnimationController@MessageBoxMain/m_messageBoxFrame" + Delays,
-				"@MessageBoxMain/MessageScroll", "@MessageBoxMain/m_BackButton>MessageBoxMain.OnClickBack",
-				"Dalledex.Webview.WindowAnimation@HomeWebView/normalViewObj/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/normalViewObj/WebViewWindow/WebViewContents",
+				"MessageData@Prefabs/MessageData#label_description=Prefabs/MessageData/label_description1,Prefabs/MessageData/label_description2",
+				"MessageSort@MessageBoxMain/m_messageSort#prefab_MessageData=Prefabs/MessageData", "@MessageBoxMain/MessageScroll", "@MessageBoxMain/m_BackButton>MessageBoxMain.OnClickBack",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/normalViewObj/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/normalViewObj/WebViewWindow/WebViewContents",
 				"Dalledex.Webview.WebViewCloseBtn@HomeWebView/normalViewObj/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
 				"Dalledex.Webview.WebViewBackBtn@HomeWebView/normalViewObj/WebViewWindow/WebViewBackBtn>BtnClickAnim",
 				"@HomeWebView#normalViewContens=HomeWebView/normalViewObj/WebViewWindow/WebViewContents#normalWindow=HomeWebView/normalViewObj/WebViewWindow" },
@@ -106,9 +107,42 @@ namespace DalledexPlayer
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
 
-			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData" },
+			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData", "!NaviDialog", "!@Prefabs",
+				"OptionAnimationController@OptionMenuRoot/MainContent" + Delays, "OptionAnimationController@OptionMenuRoot/MainHomeBtn" + Delays,
+				"OptionAnimationController@OptionMenuRoot/MainBackBtn" + Delays,
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainHomeBtn/OptionHomeBtn>HomeBtnClickAnim",
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainBackBtn/OptionBackBtn>BackBtnClickAnim",
+				// Volumes: a slider and its value in figures.
+				"Dalledex.Menu.OptionMenuBGMGroup@OptionMenuRoot/MainContent/BGMGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar#_baloonID=0",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue#mAtlas=Prefabs/NumberAtlas",
+				"Dalledex.Menu.OptionMenuSEGroup@OptionMenuRoot/MainContent/SEGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar#_baloonID=1",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue#mAtlas=Prefabs/NumberAtlas",
+				// Notifications: stamina recovery, rescue requests (normal, awakened), event news.
+				"Dalledex.Menu.OptionMenuNotificationGroup@OptionMenuRoot/MainContent/NotificationGroup",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Stamina>OnChangeToggle#_toggleID=0",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_NOffer>OnChangeToggle#_toggleID=1",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_AOffer>OnChangeToggle#_toggleID=2",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Event>OnChangeToggle#_toggleID=3" },
 
-			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu", "TransferMenuData", "TransferMenuShowID" },
+			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu", "TransferMenuData", "!NaviDialog", "@TransferMenuRoot",
+				"TransferAnimationController@MainHeader" + Delays,
+				// New ID: two passwords, the OK button shows once they match.
+				"Dalledex.Menu.TransferMenuPosition@TransferMenuGetID", "TransferAnimationController@TransferMenuGetID/MainContent" + Delays,
+				"TransferAnimationController@TransferMenuGetID/MainHomeBtn" + Delays, "TransferAnimationController@TransferMenuGetID/MainBackBtn" + Delays,
+				"Dalledex.Menu.TransferMenuCheckPass@TransferMenuGetID/TransBefore", "@TransferMenuGetID/InputWarning",
+				"@TransferMenuGetID/TransBefore/PW1DefaultTextFont", "@TransferMenuGetID/TransBefore/PW2DefaultTextFont",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW1#InputID=0",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW2#InputID=1",
+				"Dalledex.Menu.TransferMenuOKBtn@TransferMenuGetID/MainOKButton>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuGetID/MainHomeBtn/GetIDHomeBtn>BtnClickAnim",
+				// The ID and password issued.
+				"@TransferMenuConfirm", "TransferAnimationController@TransferMenuConfirm/MainContent" + Delays,
+				"TransferAnimationController@TransferMenuConfirm/MainHomeBtn" + Delays, "TransferAnimationController@TransferMenuConfirm/MainBackBtn" + Delays,
+				"TransferMenuShowID@TransferMenuConfirm/MainContent/TransConfirm",
+				"Dalledex.Menu.TransferMenuReturnBtn@TransferMenuConfirm/MainBackBtn/ConfirmReturnBtn>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuConfirm/MainHomeBtn/ConfirmHomeBtn>BtnClickAnim" },
 
 			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData" },
 
@@ -150,7 +184,7 @@ namespace DalledexPlayer
 		}
 
 		/// <summary>
-		/// "[!]Classes[@Parent/Name][&gt;Handler]": "!" = the object starts inactive; no classes = a plain object; a path
+		/// "[!]Classes[@Parent/Name][&gt;Handler][#field=value]...": "!" = the object starts inactive; no classes = a plain object; a path
 		/// puts it under the named object (made when missing; a path made before gets the classes added); "&gt;Method" or "&gt;Class.Method" = a UIButton whose onClick
 		/// runs that method of this object (or of the scene's Class object); "#field=value" sets a field of its classes as the
 		/// scene file does (an object field takes the path of an object made before, an array field paths split by ',').
