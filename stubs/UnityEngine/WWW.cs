@@ -53,6 +53,8 @@ namespace UnityEngine
 					else m_Error = "Couldn't open file " + path;
 					return;
 				}
+				// The phone reaches this machine only: another host (the fixed servers the code names) is unreachable.
+				if (!new Uri(url).IsLoopback) { m_Error = "Cannot connect to destination host"; return; }
 				using var req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
 				if (postData != null) req.Content = new ByteArrayContent(postData);
 				if (headers != null)
