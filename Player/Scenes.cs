@@ -144,11 +144,18 @@ namespace DalledexPlayer
 				"Dalledex.Menu.TransferMenuReturnBtn@TransferMenuConfirm/MainBackBtn/ConfirmReturnBtn>BtnClickAnim",
 				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuConfirm/MainHomeBtn/ConfirmHomeBtn>BtnClickAnim" },
 
-			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData" },
+			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData", "!NaviDialog",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@WebViewWindow",
+				"Dalledex.Webview.WebViewContets@WebViewWindow/WebViewContents#WebURL=http://app.game.example/HTML/top_and.php",
+				"Dalledex.Webview.WebViewBackBtn@WebViewWindow/WebViewBackBtn>BtnClickAnim", "Dalledex.Webview.PageBackBtn@PageBackBtn>BackBtnClick",
+				"Dalledex.Webview.BackBtn@BackBtn>BtnClickAnim", "Dalledex.Webview.HomeBtn@HomeBtn>BtnClickAnim" },
 
 			["Skit"] = new[] { "SceneSkit", "SceneSkitCamera" },
 
-			["DebugMenu"] = new[] { "SceneDebugMenu" },
+			["DebugMenu"] = new[] { "SceneDebugMenu", "!NaviDialog" }.Concat(new[] { "ToHomeMenu_", "ToMyPage_", "ToMonsterBox_", "ToQuestMenu_",
+				"ToRaidMenu_", "ToSortieMenu_", "ToResultMenu_", "ToTitleMenu_", "ToBingoMenu_", "ToWebViewMenu_", "ToFriendMenu_", "ToOptionMenu_",
+				"ToRenrarexShop_", "ToExit_", "LogIn_", "ResetTutorial_", "CleanCache_", "MakeDebugData", "DumpMonsters_", "DumpTeams_", "DumpMissionData_" }
+				.Select(b => "@" + b.TrimEnd('_') + ">SceneDebugMenu.OnButton" + b)).ToArray(),
 			// Dev screens no scene loads: only `load NAME` opens them.
 
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },

@@ -58,6 +58,8 @@ namespace Dalledex.Webview
 										_uiRoot.manualHeight = Director.UIHeight;
 								}
 		
+						_easyWeb_root = GameObject.Find ("WebViewWindow");
+
 						// Starts at NONE so the state loop does not act until a button sets a
 						// target.
 						root_id = (int)Webview_ROOT_ID.NONE;
@@ -177,8 +179,6 @@ namespace Dalledex.Webview
 						}
 						else {
 				
-								// Uses _easyWeb_root, which is never assigned in this class, so it
-								// must be set before phase 2 runs.
 								_easyWeb_root.SetActive (false);
 				
 								switch (root_id) {
