@@ -16,12 +16,25 @@ namespace DalledexPlayer
 		static readonly string[] Persistent = { "Director", "gv", "Dalledex.Network.RegularHttpRequest",
 			"Dalledex.Engine.AssetsController", "Dalledex.Battle.BattleController", "GemGoogleIABEvent+GemShopLoad" };
 
+		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
+		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
+		static readonly string[] Dialogs = { "!DialogCommon{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message}",
+			"TweenScale@DialogCommon/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+			"TweenScale@DialogCommon/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+			"@DialogCommon/Base/YesBt>DialogCommon.OnYesBtnClick", "@DialogCommon/Base/NoBt>DialogCommon.OnNoBtnClick",
+			"!NaviDialog{_messageBox=MessageBox;_mask=Mask}", "@NaviDialog/Mask>NaviDialog.OnDecideClicked", "NaviMessageBox@NaviDialog/MessageBox{_decideButton=DecideBt;_cancelButton=CancelBt;_inputName=InputName}",
+			"@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
+			"Dalledex.UI.UIOverlay" };
+
+		/// <summary>An animation controller's start and end times, as the scenes set them.</summary>
+		const string Delays = "_startDelayTime=0.3;_endDelayTime=0.3";
+
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
-			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView", "!NaviDialog" },
+			["Boot"] = new[] { "Dalledex.Menu.SceneBoot{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneBoot/UILoading", "BootWebView" }.Concat(Dialogs).ToArray(),
 
-			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu", "TitleMenuData", "!NaviDialog",
+			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "TitleMenuData",
 				"@TitleMenuRoot/TitleMenuSplash", "@TitleMenuRoot/TitleMenuTitle", "@TitleMenuRoot/TitleMenuMovie",
 				"Dalledex.Menu.TitleMenuStartBtn@TitleMenuRoot/TitleMenuTitle/StartBtn>OnHomeBtnClick",
 				"Dalledex.Menu.TitleMovieBtn@TitleMenuRoot/TitleMenuTitle/MovieBtn>OnBtnClick",
@@ -33,16 +46,37 @@ namespace DalledexPlayer
 				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2",
 				"Dalledex.Menu.TitleMenuOKBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_OKBtn>BtnClickAnim",
 				"Dalledex.Menu.TitleMenuReturnBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_CancelBtn>BtnClickAnim",
-				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" },
+				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" }.Concat(Dialogs).ToArray(),
 
-			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu", "@TitleMenuRoot", "Dalledex.Movie.TitleMovie@TitleMenuMovie", "!NaviDialog" },
+			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "@TitleMenuRoot", "Dalledex.Movie.TitleMovie@TitleMenuMovie" }.Concat(Dialogs).ToArray(),
 
-			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene", "PresentBox", "MessageBoxMain", "HomeBanner", "HomeBannerData",
-				"HomeWebView", "FromHomeTween", "BingoGetData", "BingoBundleLoad@BundleData", "RaidMenuData" },
+			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene{_uiLoading=UILoading;m_headerIn=Header;m_homeCamera=Camera;m_presentBt=PresentBt;m_messageBt=MessageBt}",
+				"Dalledex.UI.UILoading@Scene/UILoading", "Camera@Scene/Camera", "HeaderAreaUpdate+TweenPosition@Scene/Header",
+				"@Scene/QuestBt>Dalledex.Menu.HomeMenu.OnClickQuest", "@Scene/MonsterBt>Dalledex.Menu.HomeMenu.OnClickMonster",
+				"@Scene/GachaBt>Dalledex.Menu.HomeMenu.OnClickGacha", "@Scene/MyPageBt>Dalledex.Menu.HomeMenu.OnClickMyPage",
+				"@Scene/PresentBt>Dalledex.Menu.HomeMenu.OnClickPresent", "@Scene/MessageBt>Dalledex.Menu.HomeMenu.OnClickMessage",
+				"PresentBox{m_presentSort=PresentScroll/PresentGrid;m_presentDialog=PresentDialog;m_getAllPresentBt=GetAllBt;m_getNoMonsterBt=GetNoMonsterBt;m_camera=/Scene/Camera;m_scrollPanel=PresentScroll}",
+				"QuestAnimationController@PresentBox/m_presentButton{_endDelayTime=0.3}", "QuestAnimationController@PresentBox/m_presentBoxFrame{_endDelayTime=0.3}",
+				"PresentSort@PresentBox/PresentScroll/PresentGrid{prefab_PresentData=/PresentData;_PresentScrollView=/PresentBox/PresentScroll}",
+				"~PresentData{label_description=Description1,Description2}",
+				"@PresentBox/GetAllBt>PresentBox.OnClickAllPresent", "@PresentBox/GetNoMonsterBt>PresentBox.OnClickAllMonster",
+				"@PresentBox/PresentHomeBt>PresentBox.OnClickHome", "PresentDialog@PresentBox/PresentDialog", "@PresentBox/PresentDialog/PresentOKBt>PresentBox.OnClickDialogOK",
+				"MessageBoxMain{m_messageSort=MessageScroll/MessageGrid;m_messageDialog=MessageDialog;m_MessageGrid=MessageDialog/MessageScrolView/MessageGrid;m_BackButton=BackBt}",
+				"QuestAnimationController@MessageBoxMain/m_messageButton{_endDelayTime=0.3}", "QuestAnimationController@MessageBoxMain/m_messageBoxFrame{_endDelayTime=0.3}",
+				"MessageSort@MessageBoxMain/MessageScroll/MessageGrid{prefab_MessageData=/MessageData;_MessageScrollView=/MessageBoxMain/MessageScroll}",
+				"~MessageData{label_description=Description1,Description2}", "~@MessageLine", "~@MessageBlankLine",
+				"@MessageBoxMain/BackBt>MessageBoxMain.OnClickBack", "@MessageBoxMain/MessageHomeBt>MessageBoxMain.OnClickHome",
+				"!MessageDialog@MessageBoxMain/MessageDialog{prefab_message=/MessageLine;prefab_line=/MessageBlankLine;messageScrolView=MessageScrolView;messageGrid=MessageScrolView/MessageGrid}",
+				"@MessageBoxMain/MessageDialog/MessageOKBt>MessageBoxMain.OnClickDialogOK",
+				"HomeBanner{bannerPref=/HomeBannerData}", "~HomeBannerData>OnClickBanner",
+				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"FromHomeTween+TweenPosition", "BingoGetData", "@BingoGetData/BingoGetWindow/OKBtn", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(Dialogs).ToArray(),
 
-			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView", "!NaviDialog", "@Camera", "!@Prefabs",
-				"QuestAnimationController@MyPage/m_myPageTopCenterBt" + Delays, "QuestAnimationController@MyPage/m_myPageTopRightBt" + Delays,
-				"QuestAnimationController@MyPage/m_headerAreaController" + Delays, "Dalledex.Menu.HeaderAreaUpdate@MyPage/m_headerAreaController/HeaderArea",
+			["MyPage"] = new[] { "Dalledex.Menu.MyPage{_uiLoading=UILoading}", "Dalledex.UI.UILoading@MyPage/UILoading", "Camera@MyPage/Camera", "~UIAtlas@NumberAtlas",
+				"QuestAnimationController@MyPage/m_myPageTopCenterBt{" + Delays + "}", "QuestAnimationController@MyPage/m_myPageTopRightBt{" + Delays + "}",
+				"QuestAnimationController@MyPage/m_headerAreaController{" + Delays + "}", "Dalledex.Menu.HeaderAreaUpdate@MyPage/m_headerAreaController/HeaderArea",
 				"@MyPage/m_myPageTopCenterBt/UserMenuBtn>MyPage.OnClickUserMenu", "@MyPage/m_myPageTopCenterBt/ItemBtn>MyPage.OnClickItem",
 				"@MyPage/m_myPageTopCenterBt/MessageBoxBtn>MyPage.OnClickMessageBox", "@MyPage/m_myPageTopCenterBt/FriendBtn>MyPage.OnClickFriend",
 				"@MyPage/m_myPageTopCenterBt/ShakeBtn>MyPage.OnClickShake", "@MyPage/m_myPageTopCenterBt/BingoBtn>MyPage.OnClickBingo",
@@ -50,34 +84,39 @@ namespace DalledexPlayer
 				"@MyPage/m_myPageTopRightBt/NoticeBtn>MyPage.OnClickNotice", "@MyPage/m_myPageTopRightBt/HelpBtn>MyPage.OnClickHelp",
 				"@MyPage/m_myPageTopRightBt/HintsBtn>MyPage.OnClickHints", "@MyPage/m_myPageTopRightBt/ReviewBtn>MyPage.OnClickReview",
 				"@MyPage/m_headerAreaController/MyPageHomeBtn>MyPage.OnClickHome",
-				// Item box: a row is made from the prefab (kept out of the scene under an inactive holder) for each item.
-				"QuestAnimationController@ItemBox/m_itemButton" + Delays, "QuestAnimationController@ItemBox/m_itemBoxFrame" + Delays,
+				// Item box: a row from its prefab for each item.
+				"ItemBox", "QuestAnimationController@ItemBox/m_itemButton{" + Delays + "}", "QuestAnimationController@ItemBox/m_itemBoxFrame{" + Delays + "}",
 				"@ItemBox/m_itemButton/ItemBoxBackBtn>ItemBox.OnClickBack", "@ItemBox/m_itemButton/ItemBoxHomeBtn>ItemBox.OnClickHome",
-				"ItemData@Prefabs/ItemData#label_description=Prefabs/ItemData/label_description1,Prefabs/ItemData/label_description2",
-				"ItemSort@ItemBox/m_itemSort#prefab_ItemData=Prefabs/ItemData",
+				"ItemSort@ItemBox/m_itemSort{prefab_ItemData=/ItemData}", "~ItemData{label_description=Description1,Description2}",
 				// Profile: main page, name page, comment page; an input tells its page when it is entered and left.
-				"QuestAnimationController@SceneUserMenu/m_MainPage/m_frameController" + Delays, "QuestAnimationController@SceneUserMenu/m_MainPage/m_buttonController" + Delays,
-				"NumberSprite@SceneUserMenu/m_MainPage/m_monsterLv#mAtlas=Prefabs/NumberAtlas",
+				"SceneUserMenu", "QuestAnimationController@SceneUserMenu/m_MainPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_MainPage/m_buttonController{" + Delays + "}", "NumberSprite@SceneUserMenu/m_MainPage/m_monsterLv{mAtlas=/NumberAtlas}",
 				"@SceneUserMenu/m_MainPage/m_buttonController/NamePageBtn>SceneUserMenu.OnClickNextNamePage",
 				"@SceneUserMenu/m_MainPage/m_buttonController/CommentPageBtn>SceneUserMenu.OnClickNextCommentPage",
 				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuBackBtn>SceneUserMenu.OnClickUserMenuEnd",
 				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuHomeBtn>SceneUserMenu.OnClickHome",
-				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_frameController" + Delays, "QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_buttonController" + Delays,
-				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeNamePage/m_uiInput#IsNameInput=true#m_PageObject=SceneUserMenu/m_ChangeNamePage",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeNamePage/m_uiInput{IsNameInput=true;m_PageObject=/SceneUserMenu/m_ChangeNamePage;m_naviMessage=}",
 				"@SceneUserMenu/m_ChangeNamePage/m_decisionButton>SceneUserMenu.OnClickNameChange",
 				"@SceneUserMenu/m_ChangeNamePage/m_buttonController/NameBackBtn>SceneUserMenu.OnClickNextMainPage",
-				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_frameController" + Delays, "QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_buttonController" + Delays,
-				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeCommentPage/m_uiInput#m_PageObject=SceneUserMenu/m_ChangeCommentPage#label=SceneUserMenu/m_ChangeCommentPage/m_uiInput/CommentLabel",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeCommentPage/m_uiInput{m_PageObject=/SceneUserMenu/m_ChangeCommentPage;m_naviMessage=;label=CommentLabel}",
 				"@SceneUserMenu/m_ChangeCommentPage/m_decisionButton>SceneUserMenu.OnClickCommentChange",
 				"@SceneUserMenu/m_ChangeCommentPage/m_buttonController/CommentBackBtn>SceneUserMenu.OnClickNextMainPage",
-				// Message box (list from the local database) and the web view window (notice, help, hints).
-				"QuestAnimationController@MessageBoxMain/m_messageButton" + Delays, "QuestAnimationController@MessageBoxMain/m_messageBoxFrame" + Delays,
-				"MessageData@Prefabs/MessageData#label_description=Prefabs/MessageData/label_description1,Prefabs/MessageData/label_description2",
-				"MessageSort@MessageBoxMain/m_messageSort#prefab_MessageData=Prefabs/MessageData", "@MessageBoxMain/MessageScroll", "@MessageBoxMain/m_BackButton>MessageBoxMain.OnClickBack",
-				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/normalViewObj/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/normalViewObj/WebViewWindow/WebViewContents",
-				"Dalledex.Webview.WebViewCloseBtn@HomeWebView/normalViewObj/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
-				"Dalledex.Webview.WebViewBackBtn@HomeWebView/normalViewObj/WebViewWindow/WebViewBackBtn>BtnClickAnim",
-				"@HomeWebView#normalViewContens=HomeWebView/normalViewObj/WebViewWindow/WebViewContents#normalWindow=HomeWebView/normalViewObj/WebViewWindow" },
+				// Message box (from the local database) and the web view window (notice, help, hints).
+				"MessageBoxMain{m_messageSort=MessageScroll/MessageGrid;m_messageDialog=MessageDialog;m_MessageGrid=MessageDialog/MessageScrolView/MessageGrid;m_BackButton=BackBt}",
+				"QuestAnimationController@MessageBoxMain/m_messageButton{" + Delays + "}", "QuestAnimationController@MessageBoxMain/m_messageBoxFrame{" + Delays + "}",
+				"MessageSort@MessageBoxMain/MessageScroll/MessageGrid{prefab_MessageData=/MessageData;_MessageScrollView=/MessageBoxMain/MessageScroll}",
+				"~MessageData{label_description=Description1,Description2}", "~@MessageLine", "~@MessageBlankLine",
+				"@MessageBoxMain/BackBt>MessageBoxMain.OnClickBack", "@MessageBoxMain/MessageHomeBt>MessageBoxMain.OnClickHome",
+				"!MessageDialog@MessageBoxMain/MessageDialog{prefab_message=/MessageLine;prefab_line=/MessageBlankLine;messageScrolView=MessageScrolView;messageGrid=MessageScrolView/MessageGrid}",
+				"@MessageBoxMain/MessageDialog/MessageOKBt>MessageBoxMain.OnClickDialogOK",
+				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["QuestMenu"] = new[] { "QuestMenu", "QuestBundleLoad@BundleLoader", "RaidMenuData" },
 
@@ -107,55 +146,56 @@ namespace DalledexPlayer
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
 
-			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData", "!NaviDialog", "!@Prefabs",
-				"OptionAnimationController@OptionMenuRoot/MainContent" + Delays, "OptionAnimationController@OptionMenuRoot/MainHomeBtn" + Delays,
-				"OptionAnimationController@OptionMenuRoot/MainBackBtn" + Delays,
+			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@OptionMenu/UILoading", "OptionMenuData",
+				"~UIAtlas@NumberAtlas", "OptionAnimationController@OptionMenuRoot/MainContent{" + Delays + "}", "OptionAnimationController@OptionMenuRoot/MainHomeBtn{" + Delays + "}",
+				"OptionAnimationController@OptionMenuRoot/MainBackBtn{" + Delays + "}",
 				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainHomeBtn/OptionHomeBtn>HomeBtnClickAnim",
 				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainBackBtn/OptionBackBtn>BackBtnClickAnim",
 				// Volumes: a slider and its value in figures.
 				"Dalledex.Menu.OptionMenuBGMGroup@OptionMenuRoot/MainContent/BGMGroup",
-				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar#_baloonID=0",
-				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue#mAtlas=Prefabs/NumberAtlas",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue{mAtlas=/NumberAtlas}",
 				"Dalledex.Menu.OptionMenuSEGroup@OptionMenuRoot/MainContent/SEGroup",
-				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar#_baloonID=1",
-				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue#mAtlas=Prefabs/NumberAtlas",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue{mAtlas=/NumberAtlas}",
 				// Notifications: stamina recovery, rescue requests (normal, awakened), event news.
 				"Dalledex.Menu.OptionMenuNotificationGroup@OptionMenuRoot/MainContent/NotificationGroup",
-				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Stamina>OnChangeToggle#_toggleID=0",
-				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_NOffer>OnChangeToggle#_toggleID=1",
-				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_AOffer>OnChangeToggle#_toggleID=2",
-				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Event>OnChangeToggle#_toggleID=3" },
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Stamina{_toggleID=0}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_NOffer{_toggleID=1}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_AOffer{_toggleID=2}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Event{_toggleID=3}>OnChangeToggle" }.Concat(Dialogs).ToArray(),
 
-			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu", "TransferMenuData", "!NaviDialog", "@TransferMenuRoot",
-				"TransferAnimationController@MainHeader" + Delays,
+			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TransferMenu/UILoading",
+				"TransferMenuData", "@TransferMenuRoot", "TransferAnimationController@MainHeader{" + Delays + "}",
 				// New ID: two passwords, the OK button shows once they match.
-				"Dalledex.Menu.TransferMenuPosition@TransferMenuGetID", "TransferAnimationController@TransferMenuGetID/MainContent" + Delays,
-				"TransferAnimationController@TransferMenuGetID/MainHomeBtn" + Delays, "TransferAnimationController@TransferMenuGetID/MainBackBtn" + Delays,
+				"Dalledex.Menu.TransferMenuPosition@TransferMenuGetID", "TransferAnimationController@TransferMenuGetID/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuGetID/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuGetID/MainBackBtn{" + Delays + "}",
 				"Dalledex.Menu.TransferMenuCheckPass@TransferMenuGetID/TransBefore", "@TransferMenuGetID/InputWarning",
 				"@TransferMenuGetID/TransBefore/PW1DefaultTextFont", "@TransferMenuGetID/TransBefore/PW2DefaultTextFont",
-				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW1#InputID=0",
-				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW2#InputID=1",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW1{InputID=0}",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW2{InputID=1}",
 				"Dalledex.Menu.TransferMenuOKBtn@TransferMenuGetID/MainOKButton>BtnClickAnim",
 				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuGetID/MainHomeBtn/GetIDHomeBtn>BtnClickAnim",
 				// The ID and password issued.
-				"@TransferMenuConfirm", "TransferAnimationController@TransferMenuConfirm/MainContent" + Delays,
-				"TransferAnimationController@TransferMenuConfirm/MainHomeBtn" + Delays, "TransferAnimationController@TransferMenuConfirm/MainBackBtn" + Delays,
+				"@TransferMenuConfirm", "TransferAnimationController@TransferMenuConfirm/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuConfirm/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuConfirm/MainBackBtn{" + Delays + "}",
 				"TransferMenuShowID@TransferMenuConfirm/MainContent/TransConfirm",
 				"Dalledex.Menu.TransferMenuReturnBtn@TransferMenuConfirm/MainBackBtn/ConfirmReturnBtn>BtnClickAnim",
-				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuConfirm/MainHomeBtn/ConfirmHomeBtn>BtnClickAnim" },
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuConfirm/MainHomeBtn/ConfirmHomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData", "!NaviDialog",
-				"Dalledex.Webview.WindowAnimation+TweenPosition@WebViewWindow",
-				"Dalledex.Webview.WebViewContets@WebViewWindow/WebViewContents#WebURL=http://app.game.example/HTML/top_and.php",
-				"Dalledex.Webview.WebViewBackBtn@WebViewWindow/WebViewBackBtn>BtnClickAnim", "Dalledex.Webview.PageBackBtn@PageBackBtn>BackBtnClick",
-				"Dalledex.Webview.BackBtn@BackBtn>BtnClickAnim", "Dalledex.Webview.HomeBtn@HomeBtn>BtnClickAnim" },
+			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview{_uiLoading=UILoading}", "Dalledex.UI.UILoading@Webview/UILoading",
+				"Dalledex.Webview.WebViewData", "Dalledex.Webview.WindowAnimation+TweenPosition@WebViewWindow",
+				"Dalledex.Webview.WebViewContets@WebViewWindow/WebViewContents{WebURL=http://app.game.example/HTML/top_and.php}",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@WebViewWindow/WebViewBackBtn>BtnClickAnim",
+				"Dalledex.Webview.PageBackBtn@PageBackBtn>BackBtnClick", "Dalledex.Webview.BackBtn@BackBtn>BtnClickAnim",
+				"Dalledex.Webview.HomeBtn@HomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["Skit"] = new[] { "SceneSkit", "SceneSkitCamera" },
 
-			["DebugMenu"] = new[] { "SceneDebugMenu", "!NaviDialog" }.Concat(new[] { "ToHomeMenu_", "ToMyPage_", "ToMonsterBox_", "ToQuestMenu_",
-				"ToRaidMenu_", "ToSortieMenu_", "ToResultMenu_", "ToTitleMenu_", "ToBingoMenu_", "ToWebViewMenu_", "ToFriendMenu_", "ToOptionMenu_",
-				"ToRenrarexShop_", "ToExit_", "LogIn_", "ResetTutorial_", "CleanCache_", "MakeDebugData", "DumpMonsters_", "DumpTeams_", "DumpMissionData_" }
-				.Select(b => "@" + b.TrimEnd('_') + ">SceneDebugMenu.OnButton" + b)).ToArray(),
+			["DebugMenu"] = new[] { "SceneDebugMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneDebugMenu/UILoading" }.Concat(new[] { "ToHomeMenu_",
+				"ToMyPage_", "ToMonsterBox_", "ToQuestMenu_", "ToRaidMenu_", "ToSortieMenu_", "ToResultMenu_", "ToTitleMenu_", "ToBingoMenu_", "ToWebViewMenu_",
+				"ToFriendMenu_", "ToOptionMenu_", "ToRenrarexShop_", "ToExit_", "LogIn_", "ResetTutorial_", "CleanCache_", "MakeDebugData", "DumpMonsters_",
+				"DumpTeams_", "DumpMissionData_" }.Select(b => "@" + b.TrimEnd('_') + ">SceneDebugMenu.OnButton" + b)).Concat(Dialogs).ToArray(),
 			// Dev screens no scene loads: only `load NAME` opens them.
 
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },
@@ -163,11 +203,11 @@ namespace DalledexPlayer
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
 
-		/// <summary>An animation controller's start and end times, as set in the scenes.</summary>
-		const string Delays = "#_startDelayTime=0.5#_endDelayTime=0.5";
-
 		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
 		static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
+		static readonly HashSet<string> Prefabs = new HashSet<string>();
+		static readonly List<Action> Links = new List<Action>();
+		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
 		/// <summary>Registers a builder for every scene name of the table.</summary>
 		public static void Register()
@@ -175,6 +215,7 @@ namespace DalledexPlayer
 			foreach (var scene in Table)
 			{
 				var entries = scene.Value;
+				SceneBuilder.SceneRoots.UnionWith(Resolve(entries[0]));
 				EngineLoop.RegisterScene(scene.Key, () => Build(entries));
 			}
 		}
@@ -182,84 +223,113 @@ namespace DalledexPlayer
 		static void Build(string[] entries)
 		{
 			Made.Clear();
+			Prefabs.Clear();
+			Links.Clear();
+			// The scene's own objects come first (its UI root is the first object a search finds); objects of a scene
+			// wake in no set order, as in Unity.
+			foreach (var entry in entries) Create(entry, Resolve(entry));
 			foreach (var entry in Persistent)
 			{
 				var types = Resolve(entry);
 				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types);
 			}
-			foreach (var entry in entries) Create(entry, Resolve(entry));
+			foreach (var link in Links) link();
 		}
 
 		/// <summary>
-		/// "[!]Classes[@Parent/Name][&gt;Handler][#field=value]...": "!" = the object starts inactive; no classes = a plain object; a path
-		/// puts it under the named object (made when missing; a path made before gets the classes added); "&gt;Method" or "&gt;Class.Method" = a UIButton whose onClick
-		/// runs that method of this object (or of the scene's Class object); "#field=value" sets a field of its classes as the
-		/// scene file does (an object field takes the path of an object made before, an array field paths split by ',').
+		/// "[!][~]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]": "!" = the object starts inactive; "~" = a prefab
+		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
+		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
+		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array field
+		/// takes several; none leaves it empty), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
+		/// "Class.Method" one of the nearest such object above it (else the scene's).
 		/// </summary>
 		static void Create(string entry, Type[] types)
 		{
-			var (names, path, inactive, handler) = Parse(entry);
+			var (names, path, inactive, prefab, fields, handler) = Parse(entry);
 			if (types.Length < names.Length) return;
-			int slash = path?.LastIndexOf('/') ?? -1;
-			if (path == null || !Made.TryGetValue(path, out var go))
+			path ??= types[0].Name;
+			if (prefab) Prefabs.Add(path);
+			int slash = path.LastIndexOf('/');
+			if (!Made.TryGetValue(path, out var go))
 			{
-				go = SceneBuilder.Create(types.FirstOrDefault(), path?.Substring(slash + 1));
-				types = types.Skip(1).ToArray();
+				go = SceneBuilder.Create(null, path.Substring(slash + 1), Prefabs.Contains(path.Split('/')[0]));
 				if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
-				Made[path ?? go.name] = go;
+				Made[path] = go;
 			}
-			foreach (var type in types) go.AddComponent(type);
-			if (handler != null)
-			{
-				int dot = handler.LastIndexOf('.');
-				var target = dot < 0 ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(handler, Flags) != null)
-					: UnityEngine.Object.FindObjectOfType(Resolve(handler.Substring(0, dot)).Single()) as MonoBehaviour;
-				go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, handler.Substring(dot + 1)));
-			}
-			foreach (var set in entry.Split('#').Skip(1)) Assign(go, set.Substring(0, set.IndexOf('=')), set.Substring(set.IndexOf('=') + 1));
+			var made = types.Select(t => SceneBuilder.Add(go, t)).ToArray();
+			if (fields != null)
+				foreach (var assignment in fields.Split(';'))
+				{
+					int eq = assignment.IndexOf('=');
+					Links.Add(() => Assign(made, path, assignment.Substring(0, eq), assignment.Substring(eq + 1)));
+				}
+			if (handler != null) Links.Add(() => go.GetComponent<UIButton>().onClick.Add(Call(go, handler)));
 			if (inactive) go.SetActive(false);
 		}
 
-		static void Assign(GameObject go, string name, string value)
+		static EventDelegate Call(GameObject go, string handler)
 		{
-			foreach (var c in go.GetComponents<Component>())
-				for (var t = c.GetType(); t != null; t = t.BaseType)
-					if (t.GetField(name, Flags | System.Reflection.BindingFlags.DeclaredOnly) is var f && f != null)
-					{
-						var ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-						Func<string, object> read = v => ft == typeof(GameObject) ? Node(v) : typeof(Component).IsAssignableFrom(ft) ? Node(v).GetComponent(ft)
-							: Convert.ChangeType(v, ft, System.Globalization.CultureInfo.InvariantCulture);
-						if (!f.FieldType.IsArray) { f.SetValue(c, read(value)); return; }
-						var items = value.Split(',');
-						var array = Array.CreateInstance(ft, items.Length);
-						for (int i = 0; i < items.Length; i++) array.SetValue(read(items[i]), i);
-						f.SetValue(c, array);
-						return;
-					}
+			int dot = handler.LastIndexOf('.');
+			var type = dot < 0 ? null : Resolve(handler.Substring(0, dot)).Single();
+			string method = handler.Substring(dot + 1);
+			var target = type == null ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, Flags) != null)
+				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+			return new EventDelegate(target as MonoBehaviour, method);
 		}
 
-		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		static void Assign(Component[] made, string path, string name, string value)
+		{
+			foreach (var c in made)
+				for (var t = c.GetType(); t != null; t = t.BaseType)
+				{
+					var f = t.GetField(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
+					var p = t.GetProperty(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
+					if (f == null && p?.SetMethod != null && p.PropertyType.IsPrimitive) { p.SetValue(c, Convert.ChangeType(value, p.PropertyType)); return; }
+					if (f == null) continue;
+					if (value.Length == 0) { SceneBuilder.LeaveEmpty(c, name); return; }
+					if (value.StartsWith(">")) { ((List<EventDelegate>)f.GetValue(c)).Add(Call(c.gameObject, value.Substring(1))); return; }
+					var refs = value.Split(',');
+					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					if (type.IsPrimitive || type == typeof(string)) { f.SetValue(c, Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture)); return; }
+					var values = refs.Select(r => Node(r.StartsWith("/") ? r.Substring(1) : path + "/" + r))
+						.Select(o => type == typeof(GameObject) ? (object)o : o.GetComponent(type)).ToArray();
+					if (!f.FieldType.IsArray) f.SetValue(c, values[0]);
+					else
+					{
+						var array = Array.CreateInstance(type, values.Length);
+						for (int i = 0; i < values.Length; i++) array.SetValue(values[i], i);
+						f.SetValue(c, array);
+					}
+					return;
+				}
+		}
 
 		static GameObject Node(string path)
 		{
 			if (Made.TryGetValue(path, out var go)) return go;
 			int slash = path.LastIndexOf('/');
-			go = SceneBuilder.Create(null, path.Substring(slash + 1));
+			go = SceneBuilder.Create(null, path.Substring(slash + 1), Prefabs.Contains(path.Split('/')[0]));
 			if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
 			return Made[path] = go;
 		}
 
-		static (string[] names, string path, bool inactive, string handler) Parse(string entry)
+		static (string[] names, string path, bool inactive, bool prefab, string fields, string handler) Parse(string entry)
 		{
-			entry = entry.Split('#')[0];
 			bool inactive = entry.StartsWith("!");
 			if (inactive) entry = entry.Substring(1);
-			int gt = entry.IndexOf('>');
+			bool prefab = entry.StartsWith("~");
+			if (prefab) entry = entry.Substring(1);
+			int gt = entry.IndexOf('>', Math.Max(0, entry.IndexOf('}')));
 			string handler = gt >= 0 ? entry.Substring(gt + 1) : null;
 			if (gt >= 0) entry = entry.Substring(0, gt);
+			int lb = entry.IndexOf('{');
+			string fields = lb >= 0 ? entry.Substring(lb + 1, entry.Length - lb - 2) : null;
+			if (lb >= 0) entry = entry.Substring(0, lb);
 			int at = entry.IndexOf('@');
 			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
-			return (names, at >= 0 ? entry.Substring(at + 1) : null, inactive, handler);
+			return (names, at >= 0 ? entry.Substring(at + 1) : null, inactive, prefab, fields, handler);
 		}
 
 		static Type[] Resolve(string entry)
