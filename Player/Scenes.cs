@@ -26,6 +26,9 @@ namespace DalledexPlayer
 			"UIInput@NaviDialog/MessageBox/InputName{label=Label;onChange=>NaviMessageBox.onInputEnd}", "@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
 			"Dalledex.UI.UIOverlay" };
 
+		/// <summary>An animation controller's start and end times, as the scenes set them.</summary>
+		const string Delays = "_startDelayTime=0.3;_endDelayTime=0.3";
+
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
@@ -71,7 +74,49 @@ namespace DalledexPlayer
 				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
 				"FromHomeTween+TweenPosition", "BingoGetData", "@BingoGetData/BingoGetWindow/OKBtn", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(Dialogs).ToArray(),
 
-			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView" },
+			["MyPage"] = new[] { "Dalledex.Menu.MyPage{_uiLoading=UILoading}", "Dalledex.UI.UILoading@MyPage/UILoading", "Camera@MyPage/Camera", "~UIAtlas@NumberAtlas",
+				"QuestAnimationController@MyPage/m_myPageTopCenterBt{" + Delays + "}", "QuestAnimationController@MyPage/m_myPageTopRightBt{" + Delays + "}",
+				"QuestAnimationController@MyPage/m_headerAreaController{" + Delays + "}", "Dalledex.Menu.HeaderAreaUpdate@MyPage/m_headerAreaController/HeaderArea",
+				"@MyPage/m_myPageTopCenterBt/UserMenuBtn>MyPage.OnClickUserMenu", "@MyPage/m_myPageTopCenterBt/ItemBtn>MyPage.OnClickItem",
+				"@MyPage/m_myPageTopCenterBt/MessageBoxBtn>MyPage.OnClickMessageBox", "@MyPage/m_myPageTopCenterBt/FriendBtn>MyPage.OnClickFriend",
+				"@MyPage/m_myPageTopCenterBt/ShakeBtn>MyPage.OnClickShake", "@MyPage/m_myPageTopCenterBt/BingoBtn>MyPage.OnClickBingo",
+				"@MyPage/m_myPageTopCenterBt/OptionBtn>MyPage.OnClickOption", "@MyPage/m_myPageTopCenterBt/TakeOverIdBtn>MyPage.OnClickTakeOverId",
+				"@MyPage/m_myPageTopRightBt/NoticeBtn>MyPage.OnClickNotice", "@MyPage/m_myPageTopRightBt/HelpBtn>MyPage.OnClickHelp",
+				"@MyPage/m_myPageTopRightBt/HintsBtn>MyPage.OnClickHints", "@MyPage/m_myPageTopRightBt/ReviewBtn>MyPage.OnClickReview",
+				"@MyPage/m_headerAreaController/MyPageHomeBtn>MyPage.OnClickHome",
+				// Item box: a row from its prefab for each item.
+				"ItemBox", "QuestAnimationController@ItemBox/m_itemButton{" + Delays + "}", "QuestAnimationController@ItemBox/m_itemBoxFrame{" + Delays + "}",
+				"@ItemBox/m_itemButton/ItemBoxBackBtn>ItemBox.OnClickBack", "@ItemBox/m_itemButton/ItemBoxHomeBtn>ItemBox.OnClickHome",
+				"ItemSort@ItemBox/m_itemSort{prefab_ItemData=/ItemData}", "~ItemData{label_description=Description1,Description2}",
+				// Profile: main page, name page, comment page; an input tells its page when it is entered and left.
+				"SceneUserMenu", "QuestAnimationController@SceneUserMenu/m_MainPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_MainPage/m_buttonController{" + Delays + "}", "NumberSprite@SceneUserMenu/m_MainPage/m_monsterLv{mAtlas=/NumberAtlas}",
+				"@SceneUserMenu/m_MainPage/m_buttonController/NamePageBtn>SceneUserMenu.OnClickNextNamePage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/CommentPageBtn>SceneUserMenu.OnClickNextCommentPage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuBackBtn>SceneUserMenu.OnClickUserMenuEnd",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuHomeBtn>SceneUserMenu.OnClickHome",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeNamePage/m_uiInput{IsNameInput=true;m_PageObject=/SceneUserMenu/m_ChangeNamePage;m_naviMessage=}",
+				"@SceneUserMenu/m_ChangeNamePage/m_decisionButton>SceneUserMenu.OnClickNameChange",
+				"@SceneUserMenu/m_ChangeNamePage/m_buttonController/NameBackBtn>SceneUserMenu.OnClickNextMainPage",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeCommentPage/m_uiInput{m_PageObject=/SceneUserMenu/m_ChangeCommentPage;m_naviMessage=;label=CommentLabel}",
+				"@SceneUserMenu/m_ChangeCommentPage/m_decisionButton>SceneUserMenu.OnClickCommentChange",
+				"@SceneUserMenu/m_ChangeCommentPage/m_buttonController/CommentBackBtn>SceneUserMenu.OnClickNextMainPage",
+				// Message box (from the local database) and the web view window (notice, help, hints).
+				"MessageBoxMain{m_messageSort=MessageScroll/MessageGrid;m_messageDialog=MessageDialog;m_MessageGrid=MessageDialog/MessageScrolView/MessageGrid;m_BackButton=BackBt}",
+				"QuestAnimationController@MessageBoxMain/m_messageButton{" + Delays + "}", "QuestAnimationController@MessageBoxMain/m_messageBoxFrame{" + Delays + "}",
+				"MessageSort@MessageBoxMain/MessageScroll/MessageGrid{prefab_MessageData=/MessageData;_MessageScrollView=/MessageBoxMain/MessageScroll}",
+				"~MessageData{label_description=Description1,Description2}", "~@MessageLine", "~@MessageBlankLine",
+				"@MessageBoxMain/BackBt>MessageBoxMain.OnClickBack", "@MessageBoxMain/MessageHomeBt>MessageBoxMain.OnClickHome",
+				"!MessageDialog@MessageBoxMain/MessageDialog{prefab_message=/MessageLine;prefab_line=/MessageBlankLine;messageScrolView=MessageScrolView;messageGrid=MessageScrolView/MessageGrid}",
+				"@MessageBoxMain/MessageDialog/MessageOKBt>MessageBoxMain.OnClickDialogOK",
+				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["QuestMenu"] = new[] { "QuestMenu", "QuestBundleLoad@BundleLoader", "RaidMenuData" },
 
@@ -147,15 +192,56 @@ namespace DalledexPlayer
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
 
-			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData" },
+			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@OptionMenu/UILoading", "OptionMenuData",
+				"~UIAtlas@NumberAtlas", "OptionAnimationController@OptionMenuRoot/MainContent{" + Delays + "}", "OptionAnimationController@OptionMenuRoot/MainHomeBtn{" + Delays + "}",
+				"OptionAnimationController@OptionMenuRoot/MainBackBtn{" + Delays + "}",
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainHomeBtn/OptionHomeBtn>HomeBtnClickAnim",
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainBackBtn/OptionBackBtn>BackBtnClickAnim",
+				// Volumes: a slider and its value in figures.
+				"Dalledex.Menu.OptionMenuBGMGroup@OptionMenuRoot/MainContent/BGMGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue{mAtlas=/NumberAtlas}",
+				"Dalledex.Menu.OptionMenuSEGroup@OptionMenuRoot/MainContent/SEGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue{mAtlas=/NumberAtlas}",
+				// Notifications: stamina recovery, rescue requests (normal, awakened), event news.
+				"Dalledex.Menu.OptionMenuNotificationGroup@OptionMenuRoot/MainContent/NotificationGroup",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Stamina{_toggleID=0}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_NOffer{_toggleID=1}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_AOffer{_toggleID=2}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Event{_toggleID=3}>OnChangeToggle" }.Concat(Dialogs).ToArray(),
 
-			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu", "TransferMenuData", "TransferMenuShowID" },
+			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TransferMenu/UILoading",
+				"TransferMenuData", "@TransferMenuRoot", "TransferAnimationController@MainHeader{" + Delays + "}",
+				// New ID: two passwords, the OK button shows once they match.
+				"Dalledex.Menu.TransferMenuPosition@TransferMenuGetID", "TransferAnimationController@TransferMenuGetID/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuGetID/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuGetID/MainBackBtn{" + Delays + "}",
+				"Dalledex.Menu.TransferMenuCheckPass@TransferMenuGetID/TransBefore", "@TransferMenuGetID/InputWarning",
+				"@TransferMenuGetID/TransBefore/PW1DefaultTextFont", "@TransferMenuGetID/TransBefore/PW2DefaultTextFont",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW1{InputID=0}",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW2{InputID=1}",
+				"Dalledex.Menu.TransferMenuOKBtn@TransferMenuGetID/MainOKButton>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuGetID/MainHomeBtn/GetIDHomeBtn>BtnClickAnim",
+				// The ID and password issued.
+				"@TransferMenuConfirm", "TransferAnimationController@TransferMenuConfirm/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuConfirm/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuConfirm/MainBackBtn{" + Delays + "}",
+				"TransferMenuShowID@TransferMenuConfirm/MainContent/TransConfirm",
+				"Dalledex.Menu.TransferMenuReturnBtn@TransferMenuConfirm/MainBackBtn/ConfirmReturnBtn>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuConfirm/MainHomeBtn/ConfirmHomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData" },
+			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview{_uiLoading=UILoading}", "Dalledex.UI.UILoading@Webview/UILoading",
+				"Dalledex.Webview.WebViewData", "Dalledex.Webview.WindowAnimation+TweenPosition@WebViewWindow",
+				"Dalledex.Webview.WebViewContets@WebViewWindow/WebViewContents{WebURL=http://app.game.example/HTML/top_and.php}",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@WebViewWindow/WebViewBackBtn>BtnClickAnim",
+				"Dalledex.Webview.PageBackBtn@PageBackBtn>BackBtnClick", "Dalledex.Webview.BackBtn@BackBtn>BtnClickAnim",
+				"Dalledex.Webview.HomeBtn@HomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["Skit"] = new[] { "SceneSkit", "SceneSkitCamera" },
 
-			["DebugMenu"] = new[] { "SceneDebugMenu" },
+			["DebugMenu"] = new[] { "SceneDebugMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneDebugMenu/UILoading" }.Concat(new[] { "ToHomeMenu_",
+				"ToMyPage_", "ToMonsterBox_", "ToQuestMenu_", "ToRaidMenu_", "ToSortieMenu_", "ToResultMenu_", "ToTitleMenu_", "ToBingoMenu_", "ToWebViewMenu_",
+				"ToFriendMenu_", "ToOptionMenu_", "ToRenrarexShop_", "ToExit_", "LogIn_", "ResetTutorial_", "CleanCache_", "MakeDebugData", "DumpMonsters_",
+				"DumpTeams_", "DumpMissionData_" }.Select(b => "@" + b.TrimEnd('_') + ">SceneDebugMenu.OnButton" + b)).Concat(Dialogs).ToArray(),
 			// Dev screens no scene loads: only `load NAME` opens them.
 
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },
@@ -207,7 +293,7 @@ namespace DalledexPlayer
 		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
 		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
-		/// takes several), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// takes several; none leaves it empty), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
 		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
 		/// "Class.Method" one of the nearest such object above it (else the scene's).
 		/// </summary>
@@ -254,6 +340,7 @@ namespace DalledexPlayer
 					var p = t.GetProperty(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
 					if (f == null && p?.SetMethod != null && p.PropertyType.IsPrimitive) { p.SetValue(c, Convert.ChangeType(value, p.PropertyType)); return; }
 					if (f == null) continue;
+					if (value.Length == 0) { SceneBuilder.LeaveEmpty(c, name); return; }
 					if (value.StartsWith(">")) { ((List<EventDelegate>)f.GetValue(c)).Add(Call(c.gameObject, value.Substring(1))); return; }
 					var refs = value.Split(',');
 					bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);

@@ -12,6 +12,7 @@ namespace UnityEngine
 		static readonly List<Component> s_Built = new List<Component>();
 		/// <summary>Classes that root a scene: a field of such a class points at the scene's one, never at a new child.</summary>
 		public static readonly HashSet<Type> SceneRoots = new HashSet<Type>();
+		static readonly HashSet<(Component, string)> s_Empty = new HashSet<(Component, string)>();
 
 		/// <summary>
 		/// Makes the object; its fields are filled once the whole scene is made (before anything wakes), so that,
@@ -42,6 +43,9 @@ namespace UnityEngine
 			}
 			finally { Engine.EndDefer(); }
 		}
+
+		/// <summary>A field the scene file leaves empty: no object is filled in.</summary>
+		public static void LeaveEmpty(Component c, string field) => s_Empty.Add((c, field));
 
 		static readonly List<(FieldInfo field, object value)> s_Values = new List<(FieldInfo, object)>();
 
@@ -83,6 +87,7 @@ namespace UnityEngine
 			var built = s_Built.ToArray();
 			s_Built.Clear();
 			foreach (var c in built) if (c != null) Fill(c, 1);
+			s_Empty.Clear();
 		}
 
 		static Component TopLevel(Type type) => Engine.EachObject(type, true).OfType<Component>()
@@ -95,6 +100,7 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+					if (s_Empty.Contains((c, f.Name))) continue;
 					var ft = f.FieldType;
 					if (ft.ContainsGenericParameters || !typeof(Object).IsAssignableFrom(ft) || f.GetValue(c) != null) continue;
 					if (ft.IsAbstract || SceneRoots.Contains(ft))
