@@ -7,7 +7,7 @@ namespace DalledexPlayer
 {
 	/// <summary>
 	/// Unity's part and no more: points the game at a server, registers the scenes, loads "Boot", runs frames
-	/// and plays the player's typed touches (tap, type, wait, look, load, quit).
+	/// and plays the player's typed touches (tap, hold, type, wait, look, load, quit).
 	/// </summary>
 	public static class Runner
 	{
@@ -42,6 +42,13 @@ namespace DalledexPlayer
 					if (target == null) output.WriteLine("no active object " + string.Join(" ", parts.Skip(1)));
 					else UICamera.Tap(target);
 					break;
+				case "hold":
+					var held = parts.Length > 1 ? Find(parts.Skip(1).Take(1)) : null;
+					if (held == null) { output.WriteLine("no active object " + (parts.Length > 1 ? parts[1] : "")); break; }
+					UICamera.Press(held);
+					Frames(parts.Length > 2 && int.TryParse(parts[2], out var f) ? f : 30);
+					UICamera.Release(held);
+					break;
 				case "type":
 					var input = parts.Length > 1 ? Find(parts.Skip(1).Take(1))?.GetComponent<UIInput>() : null;
 					if (input == null) output.WriteLine("no input " + (parts.Length > 1 ? parts[1] : ""));
@@ -60,7 +67,7 @@ namespace DalledexPlayer
 				case "quit":
 					return false;
 				default:
-					output.WriteLine("commands: tap NAME, type NAME TEXT, wait N, look, load NAME, quit");
+					output.WriteLine("commands: tap NAME, hold NAME FRAMES, type NAME TEXT, wait N, look, load NAME, quit");
 					break;
 			}
 			return true;

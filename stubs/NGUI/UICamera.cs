@@ -37,6 +37,13 @@ public class UICamera : MonoBehaviour
 	// and OnClick, each sent to the components of go (a UIButton there runs its onClick EventDelegates).
 	public static void Tap(GameObject go)
 	{
+		Press(go);
+		Release(go);
+	}
+
+	// The two halves of a tap; frames may run between them while the finger stays down (a long press).
+	public static void Press(GameObject go)
+	{
 		if (go == null) return;
 		MouseOrTouch touch = new MouseOrTouch();
 		touch.pos = lastTouchPosition;
@@ -46,6 +53,16 @@ public class UICamera : MonoBehaviour
 		hoveredObject = go;
 		Notify(go, "OnPress", true);
 		selectedObject = go;
+		currentTouch = null;
+	}
+
+	public static void Release(GameObject go)
+	{
+		if (go == null) return;
+		MouseOrTouch touch = new MouseOrTouch();
+		touch.pos = lastTouchPosition;
+		touch.current = go;
+		touch.pressed = go;
 		currentTouch = touch;
 		Notify(go, "OnPress", false);
 		currentTouch = touch;
