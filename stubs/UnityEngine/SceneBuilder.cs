@@ -30,6 +30,9 @@ namespace UnityEngine
 			finally { Engine.EndDefer(); }
 		}
 
+		/// <summary>An object of the scene that holds only what it was given: asking it for a missing part finds none.</summary>
+		public static void Complete(GameObject go) => go.m_Placeholder = false;
+
 		/// <summary>Adds a component to an object of the scene; its fields are filled as those of a made object.</summary>
 		public static Component Add(GameObject go, Type component)
 		{
