@@ -86,7 +86,8 @@ namespace DalledexPlayer
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData" },
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
-					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_warningObjList=/WarningSell}",
+					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_powerUpMatPanelObj=/PowerUpMatSel/MainContent/MatPanel;_skillUpMatPanelObj=/SkillUpMatSel/MainContent/MatPanel;"
+					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver}",
 				"Dalledex.UI.UILoading@MonsterBox/UILoading", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData",
 				"@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg", "@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm",
 				"@PowerUpConfirm", "@PowerUpDirect", "@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult",
@@ -104,7 +105,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/EvolveItemBtn>ReturnEvolveItemBoxBtnClick",
 				// Picture book
 				"Dalledex.Menu.IllustratedHave@IllustratedSel/MainContent/IllustratedHave",
-				"Dalledex.Menu.IllustratedIconCreate@IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate",
+				"Dalledex.Menu.IllustratedIconCreate@IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate{_hitObject=/MonsterBoxHit}", "~^@MonsterBoxHit",
 				"Dalledex.Menu.MonsterMenuBtnClick@IllustratedSel/MainBackBtn/IllustratedBackBtn>ReturnMonsterMenuBtnClick",
 				// Party: a party's five slots, the member list, the member change
 				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
@@ -116,17 +117,67 @@ namespace DalledexPlayer
 				"~@PartySlot5", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyIcon5>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyNoIcon>ReturnMemberAddBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainEnterBtn/PartyEnterBtn>ReturnMonsterMenuEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainBackBtn/PartyBackBtn>ReturnMonsterMenuBtnClick",
-				"Dalledex.Menu.MonsterBoxMenberIconCreate@MemberSel/MainContent/MemberScroll/MemberIconCreate{_iconObject=/MemberIcon;_cancelObject=/MemberCancelIcon}",
+				"Dalledex.Menu.MonsterBoxMenberIconCreate@MemberSel/MainContent/MemberScroll/MemberIconCreate{_iconObject=/MemberIcon;_cancelObject=/MemberCancelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
 				"~@MemberIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberIcon/Icon>ReturnMemberChangeBtnClick", "~@MemberCancelIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberCancelIcon/Icon>PartyMemberTakeoffBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MemberSel/MainBackBtn/MemberBackBtn>PartyDetailsMemberBackBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeEnterBtn>PartyMemberChangeEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeCancelBtn>PartyMemberChangeCancelBtnClick",
 				// Sell: the monsters, the chosen ones' dialog
-				"Dalledex.Menu.SellMonsterIconCreate@SellMonster/MainContent/SellScroll/SellMonsterIconCreate{_iconObject=/SellIcon}",
+				"Dalledex.Menu.SellMonsterIconCreate@SellMonster/MainContent/SellScroll/SellMonsterIconCreate{_iconObject=/SellIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
 				"~@SellIcon", "Dalledex.Menu.SellMonsterSetIcon@SellIcon/Icon>OnClickIcon",
 				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainEnterBtn/SellEnterBtn>ReturnSellMonsterEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainBackBtn/SellBackBtn>ReturnMonsterMenuBtnClick",
-			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}") }.SelectMany(w => new[] {
+				// Power-up: the base, its confirmation, the materials, the preview, the effect, the result
+				"Dalledex.Menu.PowerUpSelIconCreate@PowerUpBaseSel/MainContent/PowerUpSelScroll/PowerUpSelIconCreate{_iconObject=/PowerUpSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@PowerUpSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@PowerUpSelIcon/Icon>ReturnPowerUpSelConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpBaseSel/MainBackBtn/PowerUpSelBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpSelConfirm/SelConfirmEnterBtn>ReturnPowerUpConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpSelConfirm/SelConfirmCancelBtn>ReturnPowerUpSelCancelBtnClick",
+				"Dalledex.Menu.PowerUpConSetIcon@PowerUpConfirm/MainContent/PowerUpConInfo", "Dalledex.Menu.PowerUpMatIconCreate@PowerUpConfirm/MainContent/PowerUpMatIcons",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpConfirm/MainContent/MatSelBtn>ReturnPowerUpMatSelBtnClick",
+				"Dalledex.Menu.PowerUpEnterBtn+Dalledex.Menu.MonsterMenuBtnClick@PowerUpConfirm/MainContent/PowerUpEnterBtn>ReturnPowerUpResultBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpConfirm/MainBackBtn/PowerUpConBackBtn>ReturnPowerUpConBackBtnClick",
+				"Dalledex.Menu.PowerUpMatSelIconCreate@PowerUpMatSel/MainContent/PowerUpMatSelScroll/PowerUpMatSelIconCreate{_iconObject=/PowerUpMatSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@PowerUpMatSelIcon", "Dalledex.Menu.PowerUpMatSelSetIcon@PowerUpMatSelIcon/Icon>OnClickIcon",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainEnterBtn/MatSelEnterBtn>ReturnPowerUpMatSelEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainBackBtn/MatSelBackBtn>ReturnPowerUpMatSelBackBtnClick",
+				"Dalledex.Menu.PowerUpDirectCreate@PowerUpDirect",
+				"Dalledex.Menu.PowerUpResultSetBase+Dalledex.Menu.PowerUpResultOnClick@PowerUpResult{_baseObj=/PowerUpResult}",
+				"Dalledex.Menu.PowerUpSelConSetIcon@PowerUpSelConfirm/SelConInfo",
+				// Skill-up: the base, the confirmation, the materials, the effect, the result
+				"SkillUpBaseSelCreate@SkillUpBaseSel/MainContent/SkillUpBaseScroll/SkillUpBaseSelIconCreate{_iconObject=/SkillUpBaseSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@SkillUpBaseSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@SkillUpBaseSelIcon/Icon>ReturnSkillUpConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpBaseSel/MainBackBtn/SkillUpSelBackBtn>ReturnMonsterMenuBtnClick",
+				"SkillUpConSetIcon@SkillUpConfirm/MainContent/SkillUpConInfo", "Dalledex.Menu.SkillUpMatIconCreate@SkillUpConfirm/MainContent/SkillUpMatIcons",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpConfirm/MainContent/SkillUpMatSelBtn>ReturnSkillUpMatSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpConfirm/MainContent/SkillUpEnterBtn>ReturnSkillUpResultBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpConfirm/MainBackBtn/SkillUpConBackBtn>ReturnSkillUpConBackBtnClick",
+				"Dalledex.Menu.SkillUpMatSelIconCreate@SkillUpMatSel/MainContent/SkillUpMatSelScroll/SkillUpMatSelIconCreate{_iconObject=/SkillUpMatSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@SkillUpMatSelIcon", "Dalledex.Menu.SkillUpMatSelSetIcon@SkillUpMatSelIcon/Icon>OnClickIcon",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpMatSel/MainEnterBtn/SkillUpMatSelEnterBtn>ReturnSkillUpMatSelEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpMatSel/MainBackBtn/SkillUpMatSelBackBtn>ReturnSkillUpMatSelBackBtnClick",
+				"Dalledex.Menu.SkillUpDirectCreate@SkillUpDirect", "Dalledex.Menu.SkillUpResultSetBase+Dalledex.Menu.SkillUpResultOnClick@SkillUpResult",
+				// Evolution: the base, the confirmation (the evolved monster), the effect, the result
+				"Dalledex.Menu.EvolveSelIconCreate@EvolveBaseSel/MainContent/EvolveSelScroll/EvolveSelIconCreate{_iconObject=/EvolveSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@EvolveSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@EvolveSelIcon/Icon>ReturnEvolveConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveBaseSel/MainBackBtn/EvolveSelBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.DetailsSetBase@EvolveConfirm/MainContent/EvolveBefore", "Dalledex.Menu.EvolveAfterMonster@EvolveConfirm/MainContent/EvolveAfter",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainContent/EvolveEnterBtn>ReturnEvolveResultBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainBackBtn/EvolveConBackBtn>ReturnEvolveBaseSelCancelBtnClick",
+				"Dalledex.Menu.EvolveDirectCreate@EvolveDirect", "Dalledex.Menu.EvolveResultSetBase+Dalledex.Menu.EvolveResultOnClick@EvolveResult",
+				"Dalledex.Menu.EvolveItemBoxInfo@EvolveItemBox/MainContent/EvolveItems",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveItemBox/MainBackBtn/EvolveItemBackBtn>ReturnMonsterMenuBtnClick",
+				// Monster list and details (a long press on an icon), with the lock
+				"Dalledex.Menu.MonsterListIconCreate@MonsterList/MainContent/MonsterListScroll/MonsterListIconCreate{_iconObject=/MonsterListIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~Dalledex.Menu.WhHoldPressBtn+UIDragScrollView@MonsterListIcon/Icon",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterList/MainBackBtn/MonsterListBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.DetailsSetBase@MonsterDetails/MainContent/Details", "MonsterLocked@MonsterDetails/MainContent/Details/LockedIconBtn>OnBtnClick",
+				"Dalledex.Menu.DetailsOnClick@MonsterDetails/MainBackBtn/DetailsBackBtn>OnBackBtnClick",
+			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
+				("WarningSellRare", "Dalledex.Menu.WarningBtnSellRare+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
+				("WarningPowerUpRare", "Dalledex.Menu.WarningBtnPowerUpRare+RareIconCreate{_dialogObject=Dialog}"),
+				("WarningSkillUpRare", "Dalledex.Menu.WarningBtnSkillUpRare+RareIconCreate{_dialogObject=Dialog}"),
+				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver") }.SelectMany(w => new[] {
 				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
@@ -202,8 +253,9 @@ namespace DalledexPlayer
 		}
 
 		/// <summary>
-		/// "[!][~]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]" ("*Class{field=value;…}": that class's values in
-		/// every such object of the scene, also those the code asks a scene object for): "!" = the object starts inactive; "~" = a prefab
+		/// "[!][~][^]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]" ("*Class{field=value;…}": that class's values in
+		/// every such object of the scene, also those the code asks a scene object for): "!" = the object starts inactive; "^" = it holds only what the table
+		/// gives it (the code finds no other parts in it); "~" = a prefab
 		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
 		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
@@ -224,6 +276,7 @@ namespace DalledexPlayer
 				if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
 				Made[path] = go;
 			}
+			if (entry.TrimStart('!', '~').StartsWith("^")) SceneBuilder.Complete(go);
 			var made = types.Select(t => SceneBuilder.Add(go, t)).ToArray();
 			if (fields != null)
 				foreach (var assignment in fields.Split(';'))
@@ -288,6 +341,7 @@ namespace DalledexPlayer
 			if (inactive) entry = entry.Substring(1);
 			bool prefab = entry.StartsWith("~");
 			if (prefab) entry = entry.Substring(1);
+			if (entry.StartsWith("^")) entry = entry.Substring(1);
 			int gt = entry.IndexOf('>', Math.Max(0, entry.IndexOf('}')));
 			string handler = gt >= 0 ? entry.Substring(gt + 1) : null;
 			if (gt >= 0) entry = entry.Substring(0, gt);
