@@ -184,7 +184,52 @@ namespace DalledexPlayer
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
-			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData" },
+			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain{_uiLoading=UILoading;_warningObjList=/WarningRenrarexConfirm,"
+					+ "/WarningFriendRenrarexConfirm,/WarningRenrarexNoGem,/WarningRenrarexNoPoint,/WarningGemChangeConfirm,/WarningGearChangeConfirm,/WarningGearNoPoint,"
+					+ "/WarningChangeItem,/GemShopDisp}",
+				"Dalledex.UI.UILoading@RenrarexMain/UILoading", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData",
+				"@RenrarexTop", "@RenrarexGetPossible", "@GetMonsterList", "@ShopTop", "@GemExchangeTop", "@GearExchangeTop", "@MonsterDetails", "@RenrarexDirect",
+				"*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"Dalledex.Menu.HeaderAreaUpdate@RenrarexMain/_headerBtnObj/HeaderArea", "Dalledex.Renrarex.CatshaHomeBtn@RenrarexMain/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexMain/_gemBtnObj/GemShopBtn>OnCatshaGemShopBtnClick",
+				// The tabs under the draws and each draw's buttons
+				"Dalledex.Renrarex.RenrarexUnderBtnInfo@RenrarexUnderBtnMain",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumBtn>OnCatshaPremiumBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendBtn>OnCatshaFriendBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_shopBtn>OnShopTopBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumCampaign/RenrarexOnceBtn>OnCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumCampaign/RenrarexTenTimesBtn>OnCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexOnceBtn>OnFriendCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexTenTimesBtn>OnFriendCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexDirectCreate@RenrarexDirect",
+				"Dalledex.Renrarex.RenrarexBtnClick@GetMonsterList/MainBackBtn/GetMonsterBackBtn>OnCatshaTopBackBtnClick",
+				// Shop: gem and gear exchanges
+				"Dalledex.Renrarex.RenrarexBtnClick@ShopTop/MainContent/GemExchangeBtn>OnGemExchangeBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@ShopTop/MainContent/GearExchangeBtn>OnGearExchangeBtnClick",
+				"Dalledex.Renrarex.GemExchangeCreate@GemExchangeTop/MainContent/GemExchangeScroll/GemExchangeCreate{_goItemNormal=/ExchangeItem;_hitObj=/RenrarexHit}",
+				"Dalledex.Renrarex.GearExchangeCreate@GearExchangeTop/MainContent/GearExchangeScroll/GearExchangeCreate{_goItemNormal=/GearExchangeItem;_hitObj=/RenrarexHit}",
+				"~@ExchangeItem", "Dalledex.Renrarex.GemChangeBtnClick@ExchangeItem/ExchangeBtn>OnGemChangeClick",
+				"~@GearExchangeItem", "Dalledex.Renrarex.GemChangeBtnClick@GearExchangeItem/ExchangeBtn>OnGearChangeClick", "~^@RenrarexHit",
+				"Dalledex.Renrarex.RenrarexBtnClick@GemExchangeTop/MainBackBtn/GemExchangeBackBtn>OnShopTopBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@GearExchangeTop/MainBackBtn/GearExchangeBackBtn>OnShopTopBtnClick",
+				// The gem shop (billing)
+				"~Dalledex.Renrarex.GemShopEnd@GemShopDisp", "Dalledex.Renrarex.GemShopCommon@GemShopDisp/GemShop{_signalObject=/GemShopDisp;_goBase=Base;_goDelBtn=Base/DelBtn;"
+					+ "_goScrollView=Base/ShopScroll;_goShopItemNormal=/GemShopItem;_hitObj=/RenrarexHit;_hitObjAdjust=/RenrarexHit}",
+				"TweenScale@GemShopDisp/GemShop/Base{tweenGroup=0;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenOpenFinished}",
+				"TweenScale@GemShopDisp/GemShop/Base{tweenGroup=1;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenCloseFinished}",
+				"@GemShopDisp/GemShop/Base/DelBtn>Dalledex.Renrarex.GemShopCommon.OnDelBtnClick",
+				"TweenScale@GemShopDisp/GemShop/Base/DelBtn{tweenGroup=0;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickReturn}",
+				"TweenScale@GemShopDisp/GemShop/Base/DelBtn{tweenGroup=1;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickEnd}",
+				"~@GemShopItem", "GemBuyBtnClick@GemShopItem/BoxBg/PriceBg>OnGemBuyClick",
+			}.Concat(new[] { ("WarningRenrarexConfirm", "Dalledex.Renrarex.WarningBtnRenrarexConf"), ("WarningFriendRenrarexConfirm", "Dalledex.Renrarex.WarningBtnFriendRenrarexConf"),
+				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint"),
+				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
+				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
+				"~" + w.Item2 + "@" + w.Item1,
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData" },
 
