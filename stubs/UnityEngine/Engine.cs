@@ -549,6 +549,7 @@ namespace UnityEngine
 			RunCoroutines(false);
 			RunInvokes();
 			CallEach("LateUpdate");
+			CallEach("OnGUI");
 			RunCoroutines(true);
 			RunDestroys();
 			LoadPending();
