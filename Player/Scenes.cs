@@ -141,7 +141,7 @@ namespace DalledexPlayer
 				"~@PowerUpMatSelIcon", "Dalledex.Menu.PowerUpMatSelSetIcon@PowerUpMatSelIcon/Icon>OnClickIcon",
 				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainEnterBtn/MatSelEnterBtn>ReturnPowerUpMatSelEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainBackBtn/MatSelBackBtn>ReturnPowerUpMatSelBackBtnClick",
-				"Dalledex.Menu.PowerUpDirectCreate@PowerUpDirect",
+				"Dalledex.Menu.PowerUpDirectCreate@PowerUpDirect{_itemObjList=/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem}", "~@PowerUpItem",
 				"Dalledex.Menu.PowerUpResultSetBase+Dalledex.Menu.PowerUpResultOnClick@PowerUpResult{_baseObj=/PowerUpResult}",
 				"Dalledex.Menu.PowerUpSelConSetIcon@PowerUpSelConfirm/SelConInfo",
 				// Skill-up: the base, the confirmation, the materials, the effect, the result
