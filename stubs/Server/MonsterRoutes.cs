@@ -203,11 +203,11 @@ namespace DalledexServer
 			return W.D("monster_growth", growth);
 		}
 
-		/// <summary>The picture book: master monsters by library index, marked looked-at when the user has owned one.</summary>
+		/// <summary>The picture book: master monsters by library index (index = the first one's, from 1), marked looked-at when the user has owned one.</summary>
 		static Dictionary<string, object> Library(Call c, Func<UserMonster, Dictionary<string, object>> row)
 		{
 			var all = c.St.Rows("monsters").Where(m => W.L(m["library"]) > 0).OrderBy(m => W.L(m["library"])).ToList();
-			var page = all.Skip((int)Math.Max(0, c.L("index"))).Take((int)Math.Max(0, c.L("count"))).Select(m =>
+			var page = all.Skip((int)Math.Max(0, c.L("index") - 1)).Take((int)Math.Max(0, c.L("count"))).Select(m =>
 			{
 				var r = row(new UserMonster { Id = W.S(m["id"]), MonsterId = W.S(m["id"]), IsNew = false });
 				r["is_look"] = c.U.Seen.Contains(W.S(m["id"]));
