@@ -16,7 +16,10 @@ namespace DalledexPlayer
 		static readonly string[] Persistent = { "Director", "gv", "Dalledex.Network.RegularHttpRequest",
 			"Dalledex.Engine.AssetsController", "Dalledex.Battle.BattleController", "GemGoogleIABEvent+GemShopLoad" };
 
-		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
+		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object). As a scene file
+		/// has them, an entry may also name an object inside another ("A+B@Top/Child/Name"; "@Path" a plain one, "!..." an
+		/// inactive one, e.g. a holder of prefabs), a button ("Class.Method()": its UIButton runs that method) and a
+		/// reference ("Path#field=Path": that field of the object's component points at the other object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView" },
@@ -52,7 +55,76 @@ namespace DalledexPlayer
 
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData" },
 
-			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData" },
+			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData+Dalledex.Menu.FriendMenuCommon",
+				"!DialogCommon@FriendMenu/Dialog", "FriendMenu#_dialog=FriendMenu/Dialog",
+				"!DialogCommon@FriendMenuData/Dialog", "FriendMenuData#_dialog=FriendMenuData/Dialog",
+				// Prefabs: a friend cell, a request cell (accept and deny buttons), the profile shown in the detail views.
+				"!@FriendMenu/Prefabs", "Dalledex.Menu.FriendMenuListBtnClick.FriendListInGameDetailBtnClickAnim()@FriendMenu/Prefabs/FriendCell",
+				"Dalledex.Menu.FriendRequestListBtnClick.AceptRequestAnim()@FriendMenu/Prefabs/FriendRequestCell/AcceptBtn",
+				"Dalledex.Menu.FriendRequestListBtnClick.DeniedRequestAnim()@FriendMenu/Prefabs/FriendRequestCell/DenyBtn",
+				"@FriendMenu/Prefabs/FriendInfo/FriendMonsterICN", "UISprite@FriendMenu/Prefabs/FriendInfo/FriendRANK",
+				"UISprite@FriendMenu/Prefabs/FriendCell/FriendListCellRank", "UISprite@FriendMenu/Prefabs/FriendRequestCell/FriendListCellRank",
+				"NumberOfSprites@FriendMenu/Prefabs/FriendInfo/FriendMonsterLevel", "NumberOfSprites@FriendMenu/Prefabs/FriendCell/FriendListCellFriendLevel",
+				"NumberOfSprites@FriendMenu/Prefabs/FriendRequestCell/FriendListCellFriendLevel", "UIAtlas@FriendMenu/Prefabs/Atlas", "FriendMenu/Prefabs/FriendInfo/FriendRANK#mAtlas=FriendMenu/Prefabs/Atlas",
+				"FriendMenu/Prefabs/FriendCell/FriendListCellRank#mAtlas=FriendMenu/Prefabs/Atlas",
+				"FriendMenu/Prefabs/FriendRequestCell/FriendListCellRank#mAtlas=FriendMenu/Prefabs/Atlas",
+				"FriendMenu/Prefabs/FriendInfo/FriendMonsterLevel#mAtlas=FriendMenu/Prefabs/Atlas",
+				"FriendMenu/Prefabs/FriendCell/FriendListCellFriendLevel#mAtlas=FriendMenu/Prefabs/Atlas",
+				"FriendMenu/Prefabs/FriendRequestCell/FriendListCellFriendLevel#mAtlas=FriendMenu/Prefabs/Atlas",
+				// Menu.
+				"Dalledex.Menu.FriendMenuBtnClick.FriendListBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendListBtn",
+				"Dalledex.Menu.FriendMenuBtnClick.FriendRequestListBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendRequestListBtn",
+				"Dalledex.Menu.FriendMenuBtnClick.FriendSerchBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendSearchBtn",
+				"Dalledex.Menu.FriendMenuBackBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainBackBtn",
+				"Dalledex.Menu.FriendMenuHomeBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainHomeBtn",
+				// Friend list.
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNowListFont", "@FriendMenu/FriendListInGame/MainContent/InGameFriendListMaxListFont",
+				"@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
+				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid",
+				"FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid#CellSpriteObj=FriendMenu/Prefabs/FriendCell",
+				"Dalledex.Menu.FriendMenuBtnClick.FriendRequestListTabBtnClickAnim()@FriendMenu/FriendListInGame/RequestListTab",
+				"Dalledex.Menu.FriendMenuBtnClick.FriendSearchTabBtnClickAnim()@FriendMenu/FriendListInGame/SearchTab",
+				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendListInGame/MainBackBtn",
+				// Friend detail.
+				"Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents",
+				"FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents#FriendSpriteObj=FriendMenu/Prefabs/FriendInfo",
+				"Dalledex.Menu.FriendRejectBtn.BtnClickAnim()@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn",
+				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendInGameListBtnClickAnim()@FriendMenu/FriendDetailInGame/MainBackBtn",
+				// Requests received.
+				"FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListNowFont",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListMaxFont",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestInfoFont", "@FriendMenu/FriendRequestList/MainContent/FriendRequestNoFont",
+				"Dalledex.Menu.GenerateFriendRequestList+UIGrid@FriendMenu/FriendRequestList/MainContent/FriendRequestListScrollView/FriendRequestListGrid",
+				"FriendMenu/FriendRequestList/MainContent/FriendRequestListScrollView/FriendRequestListGrid#CellSpriteObj=FriendMenu/Prefabs/FriendRequestCell",
+				"Dalledex.Menu.FriendAllDeniedBtn.DeniedAllRequestAnim()@FriendMenu/FriendRequestList/MainCancelBtn/RejectButton",
+				"Dalledex.Menu.FriendMenuBtnClick.FriendListTabBtnClickAnim()@FriendMenu/FriendRequestList/FriendListTab",
+				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendRequestList/MainBackBtn",
+				// Search and its result.
+				"@FriendMenu/FriendSearch/MainContent/MyIDFont", "Dalledex.Menu.FriendMenuSearchUI@FriendMenu/FriendSearch/MainContent",
+				"@FriendMenu/FriendSearch/MainContent/DefaultText1Font", "@FriendMenu/FriendSearch/MainContent/DefaultText2Font",
+				"UIInput+Dalledex.Menu.FriendMenuInputChange@FriendMenu/FriendSearch/MainContent/InputFriendID",
+				"Dalledex.Menu.FriendIDInputBtnClick.BtnClickAnim()@FriendMenu/FriendSearch/MainContent/SearchBtn",
+				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendSearch/MainBackBtn",
+				"Dalledex.Menu.FriendMenuSearchResultUI@FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents",
+				"FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents#FriendSpriteObj=FriendMenu/Prefabs/FriendInfo",
+				"Dalledex.Menu.FriendRequestBtnClick.FriendRequestSendBtnClickAnim()@FriendMenu/FriendSearchResult/MainContent/FriendRequestSendBtn",
+				"Dalledex.Menu.FriendMenuBackBtn.FriendSearchClickAnim()@FriendMenu/FriendSearchResult/MainBackBtn",
+				// Warnings: a dialog whose answer goes to the warning's own class, or buttons of their own.
+				"!Dalledex.Menu.WarningSendFriendRequest@FriendMenu/WarningSendFriendRequest", "DialogCommon@FriendMenu/WarningSendFriendRequest/Dialog",
+				"FriendMenu/WarningSendFriendRequest/Dialog#_signalObject=FriendMenu/WarningSendFriendRequest",
+				"!Dalledex.Menu.WarningFriendRemoveConfirm@FriendMenu/WarningFriendRemoveConfirm", "DialogCommon@FriendMenu/WarningFriendRemoveConfirm/Dialog",
+				"FriendMenu/WarningFriendRemoveConfirm/Dialog#_signalObject=FriendMenu/WarningFriendRemoveConfirm",
+				"!Dalledex.Menu.WarningFriendRejectConfirm@FriendMenu/WarningFriendRejectConfirm", "DialogCommon@FriendMenu/WarningFriendRejectConfirm/Dialog",
+				"FriendMenu/WarningFriendRejectConfirm/Dialog#_signalObject=FriendMenu/WarningFriendRejectConfirm",
+				"!Dalledex.Menu.WarningMaxFriend@FriendMenu/WarningMaxFriend", "DialogCommon@FriendMenu/WarningMaxFriend/Dialog",
+				"FriendMenu/WarningMaxFriend/Dialog#_signalObject=FriendMenu/WarningMaxFriend",
+				"!@FriendMenu/WarningFriendAgreementConfirm", "DialogCommon@FriendMenu/WarningFriendAgreementConfirm/Dialog",
+				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningAceptRequestAnim()@FriendMenu/WarningFriendAgreementConfirm/AgreeBtn",
+				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningCancelAceptRequestAnim()@FriendMenu/WarningFriendAgreementConfirm/AgreeCancelBtn",
+				"!@FriendMenu/WarningAllRequestRejectConfirm", "DialogCommon@FriendMenu/WarningAllRequestRejectConfirm/Dialog",
+				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningAllDeniedRequestAnim()@FriendMenu/WarningAllRequestRejectConfirm/AllDenyBtn",
+				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningCancelAllDeniedRequestAnim()@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn" },
 
 			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
 
@@ -78,7 +150,7 @@ namespace DalledexPlayer
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
 
-		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes();
+		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
 
 		/// <summary>Registers a builder for every scene name of the table.</summary>
 		public static void Register()
@@ -90,31 +162,97 @@ namespace DalledexPlayer
 			}
 		}
 
+		/// <summary>The top-level objects of the scene being built, by name.</summary>
+		static readonly Dictionary<string, Transform> Made = new Dictionary<string, Transform>();
+
 		static void Build(string[] entries)
 		{
+			Made.Clear();
 			foreach (var entry in Persistent)
 			{
 				var types = Resolve(entry);
-				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types);
+				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types, true);
 			}
-			foreach (var entry in entries) Create(entry, Resolve(entry));
+			foreach (var entry in entries)
+			{
+				if (entry.Contains('=')) Link(entry);
+				else Create(entry.TrimStart('!'), Resolve(entry.TrimStart('!')), entry[0] != '!');
+			}
 		}
 
-		static void Create(string entry, Type[] types)
+		static void Create(string entry, Type[] types, bool active)
 		{
-			if (types.Length == 0) return;
 			int at = entry.IndexOf('@');
-			var go = SceneBuilder.Create(types[0], at >= 0 ? entry.Substring(at + 1) : null);
+			string path = at < 0 ? null : entry.Substring(at + 1);
+			if (types.Length == 0 && path == null) return;
+			int slash = path == null ? -1 : path.LastIndexOf('/');
+			var go = types.Length > 0 ? SceneBuilder.Create(types[0], slash < 0 ? path : path.Substring(slash + 1))
+				: slash >= 0 ? Path(path).gameObject : new GameObject(path);
 			for (int i = 1; i < types.Length; i++) go.AddComponent(types[i]);
+			if (slash >= 0 && types.Length > 0) go.transform.SetParent(Path(path.Substring(0, slash)), false);
+			if (slash < 0) Made[go.name] = go.transform;
+			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < names.Length && i < types.Length; i++)
+				if (names[i].EndsWith("()"))
+				{
+					var button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+					button.onClick.Add(new EventDelegate((MonoBehaviour)go.GetComponent(types[i]), names[i].Substring(names[i].LastIndexOf('.') + 1).TrimEnd('(', ')')));
+				}
+			if (types.Contains(typeof(DialogCommon))) Dialog((DialogCommon)go.GetComponent(typeof(DialogCommon)));
+			if (!active) go.SetActive(false);
+		}
+
+		/// <summary>The dialog prefab's parts: the base with its open and close tweens, the Yes and No buttons.</summary>
+		static void Dialog(DialogCommon d)
+		{
+			GameObject Part(string field, string name)
+			{
+				var part = d.transform.Find(name).gameObject;
+				typeof(DialogCommon).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(d, part);
+				return part;
+			}
+			var goBase = Part("_goBase", "Base");
+			foreach (var tag in new[] { "OnOpen", "OnClose" })
+			{
+				var tween = goBase.AddComponent<TweenScale>();
+				tween.tweenTagId = tag;
+				tween.duration = 0.2f;
+				tween.enabled = false;
+				tween.onFinished.Add(new EventDelegate(d, tag == "OnOpen" ? "OnTweenOpenFinished" : "OnTweenCloseFinished"));
+			}
+			Part("_goYes", "YesBtn").AddComponent<UIButton>().onClick.Add(new EventDelegate(d, "OnYesBtnClick"));
+			Part("_goNo", "NoBtn").AddComponent<UIButton>().onClick.Add(new EventDelegate(d, "OnNoBtnClick"));
+		}
+
+		/// <summary>The object at "Top/Child/...": Top is a top-level object, the rest is found (or made) under it.</summary>
+		static Transform Path(string path)
+		{
+			int slash = path.IndexOf('/');
+			var top = Made[slash < 0 ? path : path.Substring(0, slash)];
+			return slash < 0 ? top : top.Find(path.Substring(slash + 1));
+		}
+
+		static void Link(string entry)
+		{
+			int hash = entry.IndexOf('#'), eq = entry.IndexOf('=');
+			string field = entry.Substring(hash + 1, eq - hash - 1);
+			var target = Path(entry.Substring(eq + 1)).gameObject;
+			foreach (var c in Path(entry.Substring(0, hash)).GetComponents<MonoBehaviour>())
+				for (var t = c.GetType(); t != null; t = t.BaseType)
+				{
+					var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+					if (f != null) { f.SetValue(c, f.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(f.FieldType)); return; }
+				}
 		}
 
 		static Type[] Resolve(string entry)
 		{
 			int at = entry.IndexOf('@');
-			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+');
+			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
 			var types = new List<Type>();
-			foreach (var name in names)
+			foreach (var call in names)
 			{
+				var name = call.EndsWith("()") ? call.Substring(0, call.LastIndexOf('.')) : call;
 				var found = GameTypes.Where(t => t.FullName == name).ToArray();
 				if (found.Length == 0) found = GameTypes.Where(t => t.Name == name).ToArray();
 				if (found.Length == 1 && typeof(Component).IsAssignableFrom(found[0])) types.Add(found[0]);

@@ -67,7 +67,6 @@ namespace Dalledex.Menu
             for (int i = 0; i < _panelNames.Length; i++)
             {
                 _panels[i] = transform.FindChild(_panelNames[i]).gameObject;
-                _panels[i].SetActive(false);
             }
 
             root_id = ROOT_ID.NONE;
@@ -75,11 +74,16 @@ namespace Dalledex.Menu
         }
 
         /// <summary>
-        /// The stack runs the last push first: connect, then assets, BGM and SE, and the friend
-        /// data load last.
+        /// The panels are hidden once every object of the scene is awake (FriendMenuData finds the
+        /// request grid in them). The stack runs the last push first: connect, then assets, BGM
+        /// and SE, and the friend data load last.
         /// </summary>
         protected override void Start()
         {
+            foreach (GameObject panel in _panels)
+            {
+                panel.SetActive(false);
+            }
             State.Push(StateFriendDataLoad);
             State.Push(StateSELoader_);
             State.Push(StateBGMLoader_);
