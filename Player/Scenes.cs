@@ -77,20 +77,18 @@ namespace DalledexPlayer
 				"Dalledex.Menu.FriendMenuBtnClick.FriendSerchBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendSearchBtn",
 				"Dalledex.Menu.FriendMenuBackBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainBackBtn",
 				"Dalledex.Menu.FriendMenuHomeBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainHomeBtn",
-				// Friend list.
-				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNowListFont", "@FriendMenu/FriendListInGame/MainContent/InGameFriendListMaxListFont",
+				// Panels: the request list is up while the scene loads, the others wait to be opened.
+				"!@FriendMenu/FriendListInGame", "@FriendMenu/FriendListInGame/MainContent/InGameFriendListNowListFont", "@FriendMenu/FriendListInGame/MainContent/InGameFriendListMaxListFont",
 				"@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
 				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid",
 				"FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid#CellSpriteObj=FriendMenu/Prefabs/FriendCell",
 				"Dalledex.Menu.FriendMenuBtnClick.FriendRequestListTabBtnClickAnim()@FriendMenu/FriendListInGame/RequestListTab",
 				"Dalledex.Menu.FriendMenuBtnClick.FriendSearchTabBtnClickAnim()@FriendMenu/FriendListInGame/SearchTab",
 				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendListInGame/MainBackBtn",
-				// Friend detail.
-				"Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents",
+				"!@FriendMenu/FriendDetailInGame", "Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents",
 				"FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents#FriendSpriteObj=FriendMenu/Prefabs/FriendInfo",
 				"Dalledex.Menu.FriendRejectBtn.BtnClickAnim()@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn",
 				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendInGameListBtnClickAnim()@FriendMenu/FriendDetailInGame/MainBackBtn",
-				// Requests received.
 				"FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListNowFont",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListMaxFont",
@@ -100,13 +98,12 @@ namespace DalledexPlayer
 				"Dalledex.Menu.FriendAllDeniedBtn.DeniedAllRequestAnim()@FriendMenu/FriendRequestList/MainCancelBtn/RejectButton",
 				"Dalledex.Menu.FriendMenuBtnClick.FriendListTabBtnClickAnim()@FriendMenu/FriendRequestList/FriendListTab",
 				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendRequestList/MainBackBtn",
-				// Search and its result.
 				"@FriendMenu/FriendSearch/MainContent/MyIDFont", "Dalledex.Menu.FriendMenuSearchUI@FriendMenu/FriendSearch/MainContent",
 				"@FriendMenu/FriendSearch/MainContent/DefaultText1Font", "@FriendMenu/FriendSearch/MainContent/DefaultText2Font",
 				"UIInput+Dalledex.Menu.FriendMenuInputChange@FriendMenu/FriendSearch/MainContent/InputFriendID",
 				"Dalledex.Menu.FriendIDInputBtnClick.BtnClickAnim()@FriendMenu/FriendSearch/MainContent/SearchBtn",
 				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendSearch/MainBackBtn",
-				"Dalledex.Menu.FriendMenuSearchResultUI@FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents",
+				"!@FriendMenu/FriendSearchResult", "Dalledex.Menu.FriendMenuSearchResultUI@FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents",
 				"FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents#FriendSpriteObj=FriendMenu/Prefabs/FriendInfo",
 				"Dalledex.Menu.FriendRequestBtnClick.FriendRequestSendBtnClickAnim()@FriendMenu/FriendSearchResult/MainContent/FriendRequestSendBtn",
 				"Dalledex.Menu.FriendMenuBackBtn.FriendSearchClickAnim()@FriendMenu/FriendSearchResult/MainBackBtn",

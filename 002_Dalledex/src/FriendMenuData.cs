@@ -2386,11 +2386,11 @@ public class FriendMenuData
 
 		// _infofriendUserID comes from the last search result through FindFriendCheck. It must
 		// parse as Int64, or this throws.
+		_friendrequestLoaded = false;
 		Dalledex.Network.RequestHelper.requestFriend(this,System.Int64.Parse(this._infofriendUserID));
 		
-		// This wait depends only on a server error being recorded. onRequestFriend does not set
-		// any flag this wait reads.
-		yield return StartCoroutine(CoroutineTimeOut(() => { return !IsServerError();} ));
+		// Both onRequestFriend and onRequestFriendFailed set _friendrequestLoaded.
+		yield return StartCoroutine(CoroutineTimeOut(() => { return !_friendrequestLoaded;} ));
 		callback(_lastServerError);
 	}
 	

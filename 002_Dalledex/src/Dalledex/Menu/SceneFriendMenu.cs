@@ -74,16 +74,11 @@ namespace Dalledex.Menu
         }
 
         /// <summary>
-        /// The panels are hidden once every object of the scene is awake (FriendMenuData finds the
-        /// request grid in them). The stack runs the last push first: connect, then assets, BGM
-        /// and SE, and the friend data load last.
+        /// The stack runs the last push first: connect, then assets, BGM and SE, and the friend
+        /// data load last.
         /// </summary>
         protected override void Start()
         {
-            foreach (GameObject panel in _panels)
-            {
-                panel.SetActive(false);
-            }
             State.Push(StateFriendDataLoad);
             State.Push(StateSELoader_);
             State.Push(StateBGMLoader_);
@@ -167,7 +162,8 @@ namespace Dalledex.Menu
 
         /// <summary>
         /// ToMain waits for login and starts both loads; Main waits until FriendMenuData has the
-        /// request list (it loads after the friend list), then the menu panel opens.
+        /// request list (it loads after the friend list, into the request panel the scene starts
+        /// with), then the panels are hidden and the menu panel opens.
         /// </summary>
         private StateStack.Result StateFriendDataLoad()
         {
@@ -186,6 +182,10 @@ namespace Dalledex.Menu
             else if (_friendmenudata.FriendRequestLoading == false)
             {
                 _sceneId = FriendMenuData.FRIEND_SCENE_MODE.ToMain;
+                foreach (GameObject panel in _panels)
+                {
+                    panel.SetActive(false);
+                }
                 Director.MusicManager.Enqueue(_bgmMenu, true);
                 root_id = ROOT_ID.NONE;
                 _panelId = ROOT_ID.MENU;
