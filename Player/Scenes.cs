@@ -71,14 +71,15 @@ namespace DalledexPlayer
 				"FriendMenu/Prefabs/FriendInfo/FriendMonsterLevel#mAtlas=FriendMenu/Prefabs/Atlas",
 				"FriendMenu/Prefabs/FriendCell/FriendListCellFriendLevel#mAtlas=FriendMenu/Prefabs/Atlas",
 				"FriendMenu/Prefabs/FriendRequestCell/FriendListCellFriendLevel#mAtlas=FriendMenu/Prefabs/Atlas",
-				// Menu.
-				"Dalledex.Menu.FriendMenuBtnClick.FriendListBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendListBtn",
+				// Panels: the request list is up while the scene loads, the others wait to be opened.
+				"!@FriendMenu/FriendMenuRoot", "Dalledex.Menu.FriendMenuBtnClick.FriendListBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendListBtn",
 				"Dalledex.Menu.FriendMenuBtnClick.FriendRequestListBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendRequestListBtn",
 				"Dalledex.Menu.FriendMenuBtnClick.FriendSerchBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendSearchBtn",
 				"Dalledex.Menu.FriendMenuBackBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainBackBtn",
 				"Dalledex.Menu.FriendMenuHomeBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainHomeBtn",
-				// Panels: the request list is up while the scene loads, the others wait to be opened.
-				"!@FriendMenu/FriendListInGame", "@FriendMenu/FriendListInGame/MainContent/InGameFriendListNowListFont", "@FriendMenu/FriendListInGame/MainContent/InGameFriendListMaxListFont",
+				"!@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListNowListFont",
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListMaxListFont",
 				"@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
 				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid",
 				"FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid#CellSpriteObj=FriendMenu/Prefabs/FriendCell",
@@ -98,7 +99,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.FriendAllDeniedBtn.DeniedAllRequestAnim()@FriendMenu/FriendRequestList/MainCancelBtn/RejectButton",
 				"Dalledex.Menu.FriendMenuBtnClick.FriendListTabBtnClickAnim()@FriendMenu/FriendRequestList/FriendListTab",
 				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendRequestList/MainBackBtn",
-				"@FriendMenu/FriendSearch/MainContent/MyIDFont", "Dalledex.Menu.FriendMenuSearchUI@FriendMenu/FriendSearch/MainContent",
+				"!@FriendMenu/FriendSearch", "Dalledex.Menu.FriendMenuSearchUI@FriendMenu/FriendSearch/MainContent/MyIDFont",
 				"@FriendMenu/FriendSearch/MainContent/DefaultText1Font", "@FriendMenu/FriendSearch/MainContent/DefaultText2Font",
 				"UIInput+Dalledex.Menu.FriendMenuInputChange@FriendMenu/FriendSearch/MainContent/InputFriendID",
 				"Dalledex.Menu.FriendIDInputBtnClick.BtnClickAnim()@FriendMenu/FriendSearch/MainContent/SearchBtn",
