@@ -7,6 +7,7 @@ namespace UnityEngine
 	{
 		static bool s_Held, s_Down, s_Up;
 		static Vector2 s_Pos;
+		static Vector3 s_Accel;
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
 
 		// Control members (not Unity's): a finger/left button goes down or up at a screen point; it shows from the next frame.
@@ -21,12 +22,14 @@ namespace UnityEngine
 			if (down && s_Keys.Add(key)) s_KeysDown.Add(key);
 			else if (!down && s_Keys.Remove(key)) s_KeysUp.Add(key);
 		}
+		// The phone's accelerometer (in g) while the device is held or shaken.
+		public static void SetAcceleration(Vector3 value) => s_Accel = value;
 		internal static void EndFrame() { s_Down = s_Up = false; s_KeysDown.Clear(); s_KeysUp.Clear(); }
-		internal static void Reset() { EndFrame(); s_Held = false; s_Pos = Vector2.zero; s_Keys.Clear(); }
+		internal static void Reset() { EndFrame(); s_Held = false; s_Pos = Vector2.zero; s_Accel = Vector3.zero; s_Keys.Clear(); }
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition => s_Pos;
-		public static Vector3 acceleration => Vector3.zero;
+		public static Vector3 acceleration => s_Accel;
 		public static bool GetMouseButton(int button) => button == 0 && s_Held;
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
