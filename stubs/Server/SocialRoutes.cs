@@ -27,6 +27,7 @@ namespace DalledexServer
 				var o = Target(c, c.S("user_id"));
 				if (c.U.Friends.Contains(o.Id)) { throw new ApiException(ServerError.AlreadyFriends); }
 				c.U.ShakeFriendPartner = o.Id;
+				o.ShakeFriendPartner = c.U.Id;
 				return W.D();
 			};
 			r["shake_friend"] = ShakeFriend;
@@ -152,6 +153,7 @@ namespace DalledexServer
 			if (c.U.ShakeGachaToday >= c.St.Cfg("shake_gacha_count")) { throw new ApiException(ServerError.ShakeFiveTimesADay); }
 			if (c.U.ShakenToday.Contains(o.Id)) { throw new ApiException(ServerError.ShakeWithUserOncePerDay); }
 			c.U.ShakePartner = o.Id;
+			o.ShakePartner = c.U.Id;
 			c.T("user_status", Rows.Status(c.St, c.U));
 			return W.D("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
 		}
@@ -173,14 +175,16 @@ namespace DalledexServer
 			return W.D("get_monsters", got, "other_user", new List<object> { Rows.Other(c.St, o, c.U) });
 		}
 
+		/// <summary>Both phones of a started shake send it: the first makes them friends, the partner's then finds them friends.</summary>
 		static Dictionary<string, object> ShakeFriend(Call c)
 		{
 			var o = Target(c, c.S("user_id"));
 			if (c.U.ShakeFriendPartner != o.Id) { throw new ApiException(ServerError.InvalidParams); }
-			CheckRoom(c.U, o);
+			bool made = c.U.Friends.Contains(o.Id) && o.ShakeFriendPartner != c.U.Id;
+			if (!made) { CheckRoom(c.U, o); }
 			c.U.ShakeFriendPartner = "";
 			c.U.ShakeCount++;
-			Befriend(c, o);
+			if (!made) { Befriend(c, o); }
 			return W.D();
 		}
 
