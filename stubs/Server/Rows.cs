@@ -309,8 +309,8 @@ namespace DalledexServer
 			for (int n = 0; n < 9; n++)
 			{
 				var c = W.O(conditions[n]);
-				r["condition_type" + (n + 1)] = c["type"]; r["condition_text" + (n + 1)] = c["text"]; r["condition_count" + (n + 1)] = c["count"];
-				r["condition_target" + (n + 1)] = W.L(W.G(c, "target")); r["condition_status" + (n + 1)] = rec.Condition[n];
+				r["condition_type" + (n + 1)] = c["type"]; r["condition_text" + (n + 1)] = c["text"]; r["condition_count" + (n + 1)] = rec.Count[n];
+				r["condition_target" + (n + 1)] = c["count"]; r["condition_status" + (n + 1)] = rec.Condition[n];
 			}
 			return r;
 		}
