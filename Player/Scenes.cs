@@ -47,7 +47,42 @@ namespace DalledexPlayer
 
 			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet", "BingoGetData", "BingoBundleLoad@BundleData" },
 
-			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData" },
+			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData",
+				"!DialogCommon@BingoMenu/Dialog", "BingoMenu#_dialog=BingoMenu/Dialog",
+				"!DialogCommon@BingoMenuData/Dialog", "BingoMenuData#_dialog=BingoMenuData/Dialog",
+				// Prefabs: a bingo card of each type for the list (tapped to open it) and for the card screen.
+				"!@BingoMenu/Prefabs", "UIAtlas@BingoMenu/Prefabs/Atlas" }.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
+				"Dalledex.Menu.BingoCard@BingoMenu/Prefabs/" + card, "Dalledex.Menu.SelectBingoCard@BingoMenu/Prefabs/Select" + card,
+				"@BingoMenu/Prefabs/" + card + "/Card", "@BingoMenu/Prefabs/" + card + "/BingoPlate",
+				"BingoMenu/Prefabs/" + card + "#bingo_card_type=" + (i + 1), "BingoMenu/Prefabs/" + card + "#bingoAchieve=0,0,0",
+				"BingoMenu/Prefabs/" + card + "#m_label_areaName=BingoMenu/Prefabs/" + card + "/AreaName",
+				"BingoMenu/Prefabs/" + card + "#m_label_bingo_achieve=BingoMenu/Prefabs/" + card + "/Easy,BingoMenu/Prefabs/" + card + "/Normal,BingoMenu/Prefabs/" + card + "/Hard",
+				"BingoMenu/Prefabs/Select" + card + "#bingoAchieve=0,0,0", "BingoMenu/Prefabs/Select" + card + "#m_label_areaName=BingoMenu/Prefabs/Select" + card + "/AreaName",
+				"BingoMenu/Prefabs/Select" + card + "#m_label_bingo_achieve=BingoMenu/Prefabs/Select" + card + "/Easy,BingoMenu/Prefabs/Select" + card + "/Normal,BingoMenu/Prefabs/Select" + card + "/Hard" })).Concat(new[] {
+				// The card list, the card screen with its difficulty buttons, the detail window.
+				"@BingoMenu/BingoMenuRoot", "Dalledex.Menu.BingoMenuHomeBtn.BtnClickAnim()@BingoMenu/BingoMenuRoot/MainHomeBtn",
+				"Dalledex.Menu.BingoMenuHomeBtn.MyPageBtnClickAnim()@BingoMenu/BingoMenuRoot/MainBackBtn",
+				"Dalledex.Menu.BingoSortBtn.BtnClickAnim()@BingoMenu/BingoMenuRoot/MainDispSortBtn",
+				"Dalledex.Menu.GenerateBingoList+UIPanel+UIScrollView@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView", "UIGrid@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView/BingoListGrid",
+				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#QuestObj=BingoMenu/Prefabs/Quest", "BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#RecordObj=BingoMenu/Prefabs/Record",
+				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#EventObj=BingoMenu/Prefabs/Event", "BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#RBossObj=BingoMenu/Prefabs/RBoss",
+				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#PVPObj=BingoMenu/Prefabs/PVP",
+				"@BingoMenu/BingoMenuSelect", "Dalledex.Menu.GenerateBingoCard@BingoMenu/BingoMenuSelect/MainContent",
+				"BingoMenu/BingoMenuSelect/MainContent#QuestObj=BingoMenu/Prefabs/SelectQuest", "BingoMenu/BingoMenuSelect/MainContent#RecordObj=BingoMenu/Prefabs/SelectRecord",
+				"BingoMenu/BingoMenuSelect/MainContent#EventObj=BingoMenu/Prefabs/SelectEvent", "BingoMenu/BingoMenuSelect/MainContent#RBossObj=BingoMenu/Prefabs/SelectRBoss",
+				"BingoMenu/BingoMenuSelect/MainContent#PVPObj=BingoMenu/Prefabs/SelectPVP",
+				"Dalledex.Menu.BingoMenuBtnClick.BtnClickAnim()@BingoMenu/BingoMenuSelect/MainBackBtn",
+				"Dalledex.Menu.BingoMenuHomeBtn.BtnClickAnim()@BingoMenu/BingoMenuSelect/MainHomeBtn",
+				"Dalledex.Menu.GenerateDetailBingoList+UIScrollView@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView",
+				"UIGrid@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView/BingoDetailListGrid",
+				"Dalledex.Menu.BingoMenuShowDetailBtn.OnShowDetailAnim()@BingoMenu/Prefabs/BingoPlateCell", "!@BingoMenu/Prefabs/BingoPlateCell/Complete",
+				"BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView#BingoPlateObj=BingoMenu/Prefabs/BingoPlateCell",
+				"Dalledex.Menu.BingoDetailControl+Dalledex.Menu.BingoBtnControl@BingoMenu/BingoMenuDetail/BingoPlate",
+				"Dalledex.Menu.BingoMenuCloseBtn.BtnClickAnim()@BingoMenu/BingoMenuDetail/BingoPlate/CloseBtn" }).Concat(Enumerable.Range(1, 9).SelectMany(n => new[] {
+				"Dalledex.Menu.BIngoNumBtn.OnSelectBtnAnim()@BingoMenu/BingoMenuDetail/BingoPlate/BingoNumBtn" + n, "BingoMenu/BingoMenuDetail/BingoPlate/BingoNumBtn" + n + "#id=" + n,
+				"!@BingoMenu/BingoMenuDetail/BingoPlate/BingoAchieveMark/Achieve" + n })).Concat(Enumerable.Range(1, 6).SelectMany(n => new[] {
+				"NumberOfSprites@BingoMenu/BingoMenuDetail/BingoPlate/RewordIcn/Reword" + n + "/R" + n + "Level",
+				"BingoMenu/BingoMenuDetail/BingoPlate/RewordIcn/Reword" + n + "/R" + n + "Level#mAtlas=BingoMenu/Prefabs/Atlas" })).ToArray(),
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox", "MonsterBoxData", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData" },
 
@@ -230,16 +265,24 @@ namespace DalledexPlayer
 			return slash < 0 ? top : top.Find(path.Substring(slash + 1));
 		}
 
+		/// <summary>"Path#field=Path,...": the field of the object's component points at those objects (or takes those values).</summary>
 		static void Link(string entry)
 		{
 			int hash = entry.IndexOf('#'), eq = entry.IndexOf('=');
 			string field = entry.Substring(hash + 1, eq - hash - 1);
-			var target = Path(entry.Substring(eq + 1)).gameObject;
+			var values = entry.Substring(eq + 1).Split(',');
 			foreach (var c in Path(entry.Substring(0, hash)).GetComponents<MonoBehaviour>())
 				for (var t = c.GetType(); t != null; t = t.BaseType)
 				{
 					var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-					if (f != null) { f.SetValue(c, f.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(f.FieldType)); return; }
+					if (f == null) continue;
+					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					var array = Array.CreateInstance(type, values.Length);
+					for (int i = 0; i < values.Length; i++)
+						array.SetValue(type.IsPrimitive || type == typeof(string) ? Convert.ChangeType(values[i], type, System.Globalization.CultureInfo.InvariantCulture)
+							: type == typeof(GameObject) ? Path(values[i]).gameObject : (object)Path(values[i]).GetComponent(type), i);
+					f.SetValue(c, f.FieldType.IsArray ? array : array.GetValue(0));
+					return;
 				}
 		}
 
