@@ -62,7 +62,8 @@ namespace DalledexPlayer
 				// The card list, the card screen with its difficulty buttons, the detail window.
 				"@BingoMenu/BingoMenuRoot", "Dalledex.Menu.BingoMenuHomeBtn.BtnClickAnim()@BingoMenu/BingoMenuRoot/MainHomeBtn",
 				"Dalledex.Menu.BingoMenuHomeBtn.MyPageBtnClickAnim()@BingoMenu/BingoMenuRoot/MainBackBtn",
-				"Dalledex.Menu.BingoSortBtn.BtnClickAnim()@BingoMenu/BingoMenuRoot/MainDispSortBtn",
+				"Dalledex.Menu.BingoSortBtn.BtnClickAnim()@BingoMenu/BingoMenuRoot/MainDispSortBtn", "UISprite@BingoMenu/BingoMenuRoot/MainDispSortBtn/SortBtnTitle",
+				"BingoMenu/BingoMenuRoot/MainDispSortBtn/SortBtnTitle#mAtlas=BingoMenu/Prefabs/Atlas",
 				"Dalledex.Menu.GenerateBingoList+UIPanel+UIScrollView@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView", "UIGrid@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView/BingoListGrid",
 				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#QuestObj=BingoMenu/Prefabs/Quest", "BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#RecordObj=BingoMenu/Prefabs/Record",
 				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#EventObj=BingoMenu/Prefabs/Event", "BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#RBossObj=BingoMenu/Prefabs/RBoss",
