@@ -18,8 +18,9 @@ namespace DalledexPlayer
 
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object). As a scene file
 		/// has them, an entry may also name an object inside another ("A+B@Top/Child/Name"; "@Path" a plain one, "!..." an
-		/// inactive one, e.g. a holder of prefabs), a button ("Class.Method()": its UIButton runs that method) and a
-		/// reference ("Path#field=Path": that field of the object's component points at the other object).</summary>
+		/// inactive one, e.g. a holder of prefabs), a button ("Class.Method()@Path": its UIButton runs that method of its
+		/// class; "@Path>Class.Method": of the nearest such object above it) and a reference ("Path#field=Path,...": that
+		/// field of the object's component points at the other objects or takes those values).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
 			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView" },
@@ -89,7 +90,66 @@ namespace DalledexPlayer
 
 			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData" },
 
-			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData" },
+			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData",
+				"UI Root#_uiRoot=UI Root", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage", "UI Root#btmObj=UI Root/BlueToothMessage",
+				"UI Root#ShakeMenuDataObj=ShakeMenuData", "!DialogCommon@UI Root/Dialog", "UI Root#_dialog=UI Root/Dialog",
+				"!DialogCommon@UI Root/ShakeDialog", "UI Root#shakeDialog=UI Root/ShakeDialog", "UI Root/ShakeDialog#_signalObject=UI Root",
+				"!DialogCommon@ShakeMenuData/Dialog", "ShakeMenuData#_dialog=ShakeMenuData/Dialog",
+				"!@UI Root/Prefabs", "UIAtlas@UI Root/Prefabs/Atlas",
+				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
+				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
+				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop", "UI Root/MainContent/ShakeTop#ShakeMenuDataObj=ShakeMenuData",
+				"UI Root/MainContent/ShakeTop#SceneShakeMenuObj=UI Root" }.Concat(new[] { "Friend", "Gacha", "Trade" }.SelectMany(kind => new[] {
+				"@UI Root/MainContent/ShakeTop/" + kind + "Base>Dalledex.Menu.ShakeTop.on" + kind + "Button",
+				"UI Root/MainContent/ShakeTop#" + kind + "Base=UI Root/MainContent/ShakeTop/" + kind + "Base" })).Concat(new[] {
+				"UI Root/MainContent/ShakeTop#ShakeFriend=UI Root/MainContent/ShakeFriend", "UI Root/MainContent/ShakeTop#ShakeGacha=UI Root/MainContent/ShakeGacha",
+				"UI Root/MainContent/ShakeTop#ShakeTrade=UI Root/MainContent/ShakeTradeSet", "UI Root#ShakeTopObj=UI Root/MainContent/ShakeTop",
+				// Shake for a friend: shake, the partners found, the partner's window.
+				"!Dalledex.Menu.ShakeFriend@UI Root/MainContent/ShakeFriend", "@UI Root/MainContent/ShakeFriend/ShakeBtn>Dalledex.Menu.ShakeFriend.onShakeButton",
+				"@UI Root/MainContent/ShakeFriend/BackBtn>Dalledex.Menu.ShakeFriend.onBackButton", "@UI Root/MainContent/ShakeFriend/HomeBtn>Dalledex.Menu.ShakeFriend.onHomeButton",
+				"UI Root/MainContent/ShakeFriend#BackButton=UI Root/MainContent/ShakeFriend/BackBtn", "UI Root/MainContent/ShakeFriend#HomeButton=UI Root/MainContent/ShakeFriend/HomeBtn",
+				"UI Root/MainContent/ShakeFriend#SceneShakeMenuObj=UI Root", "UI Root/MainContent/ShakeFriend#ShakeTop=UI Root/MainContent/ShakeTop",
+				"UI Root/MainContent/ShakeFriend#BTMassageObj=UI Root/BlueToothMessage",
+				"UI Root/MainContent/ShakeFriend#ShakeFriendSearchList=UI Root/MainContent/ShakeFriendSearchList",
+				"!Dalledex.Menu.ShakeFriendConnectWindow@UI Root/MainContent/ShakeFriendConnectWindow",
+				"@UI Root/MainContent/ShakeFriendConnectWindow/OkBtn>Dalledex.Menu.ShakeFriendConnectWindow.onOkButton",
+				"@UI Root/MainContent/ShakeFriendConnectWindow/CancelBtn>Dalledex.Menu.ShakeFriendConnectWindow.onCancelButton",
+				"UI Root/MainContent/ShakeFriendConnectWindow#OkButton=UI Root/MainContent/ShakeFriendConnectWindow/OkBtn",
+				"UI Root/MainContent/ShakeFriendConnectWindow#CancelButton=UI Root/MainContent/ShakeFriendConnectWindow/CancelBtn",
+				"UI Root/MainContent/ShakeFriendConnectWindow#BackButton=UI Root/MainContent/ShakeFriend/BackBtn",
+				"UI Root/MainContent/ShakeFriendConnectWindow#HomeButton=UI Root/MainContent/ShakeFriend/HomeBtn",
+				"UI Root/MainContent/ShakeFriendConnectWindow#ShakeFriend=UI Root/MainContent/ShakeFriend",
+				"UI Root/MainContent/ShakeFriendConnectWindow#BTMassageObj=UI Root/BlueToothMessage",
+				"UI Root/MainContent/ShakeFriendConnectWindow#SceneShakeMenuObj=UI Root" })
+				.Concat(ShakePartner("UI Root/MainContent/ShakeFriendConnectWindow/FriendBase"))
+				.Concat(new[] { "UI Root/MainContent/ShakeFriendConnectWindow#FriendBase=UI Root/MainContent/ShakeFriendConnectWindow/FriendBase" })
+				.Concat(ShakeSearchList("Friend")).Concat(new[] {
+				// The shake gacha: shake, the partners found, the partner's window, the draw.
+				"!Dalledex.Menu.ShakeGacha@UI Root/MainContent/ShakeGacha", "@UI Root/MainContent/ShakeGacha/ShakeBtn>Dalledex.Menu.ShakeGacha.onShakeButton",
+				"@UI Root/MainContent/ShakeGacha/BackBtn>Dalledex.Menu.ShakeGacha.onBackButton", "@UI Root/MainContent/ShakeGacha/HomeBtn>Dalledex.Menu.ShakeGacha.onHomeButton",
+				"UI Root/MainContent/ShakeGacha#BackButton=UI Root/MainContent/ShakeGacha/BackBtn", "UI Root/MainContent/ShakeGacha#HomeButton=UI Root/MainContent/ShakeGacha/HomeBtn",
+				"UI Root/MainContent/ShakeGacha#SceneShakeMenuObj=UI Root", "UI Root/MainContent/ShakeGacha#ShakeMenuDataObj=ShakeMenuData",
+				"UI Root/MainContent/ShakeGacha#ShakeTop=UI Root/MainContent/ShakeTop", "UI Root/MainContent/ShakeGacha#BTMassageObj=UI Root/BlueToothMessage",
+				"UI Root/MainContent/ShakeGacha#ShakeGachaSearchList=UI Root/MainContent/ShakeGachaSearchList",
+				"UI Root/MainContent/ShakeGacha#ShakeGachaConnectWindow=UI Root/MainContent/ShakeGachaConnectWindow",
+				"UI Root#ShakeGachaObj=UI Root/MainContent/ShakeGacha", "UI Root#ShakeGachaFriendObj=UI Root/MainContent/ShakeGachaSearchList",
+				"UI Root#ShakeGachaConnectWindowObj=UI Root/MainContent/ShakeGachaConnectWindow",
+				"!Dalledex.Menu.ShakeGachaConnectWindow@UI Root/MainContent/ShakeGachaConnectWindow",
+				"@UI Root/MainContent/ShakeGachaConnectWindow/OkBtn>Dalledex.Menu.ShakeGachaConnectWindow.onOkButton",
+				"@UI Root/MainContent/ShakeGachaConnectWindow/CancelBtn>Dalledex.Menu.ShakeGachaConnectWindow.onCancelButton",
+				"UI Root/MainContent/ShakeGachaConnectWindow#OkButton=UI Root/MainContent/ShakeGachaConnectWindow/OkBtn",
+				"UI Root/MainContent/ShakeGachaConnectWindow#CancelButton=UI Root/MainContent/ShakeGachaConnectWindow/CancelBtn",
+				"UI Root/MainContent/ShakeGachaConnectWindow#BackButton=UI Root/MainContent/ShakeGacha/BackBtn",
+				"UI Root/MainContent/ShakeGachaConnectWindow#HomeButton=UI Root/MainContent/ShakeGacha/HomeBtn",
+				"UI Root/MainContent/ShakeGachaConnectWindow#ShakeGacha=UI Root/MainContent/ShakeGacha",
+				"UI Root/MainContent/ShakeGachaConnectWindow#BTMassageObj=UI Root/BlueToothMessage",
+				"UI Root/MainContent/ShakeGachaConnectWindow#SceneShakeMenuObj=UI Root", "UI Root/MainContent/ShakeGachaConnectWindow#ShakeMenuDataObj=ShakeMenuData",
+				"UI Root/MainContent/ShakeGachaConnectWindow#FriendBase=UI Root/MainContent/ShakeGachaConnectWindow/FriendBase",
+				"UI Root/MainContent/ShakeGachaConnectWindow#ShakeGachaDirectObj=UI Root/MainContent/ShakeGachaDirect",
+				"UI Root/MainContent/ShakeGachaConnectWindow#shakeGachaDirectCreate=UI Root/MainContent/ShakeGachaDirect",
+				"!Dalledex.Menu.ShakeRenrarexDirectCreate@UI Root/MainContent/ShakeGachaDirect", "UI Root/MainContent/ShakeGachaDirect#ShakeMenuObj=UI Root",
+				"UI Root/MainContent/ShakeGachaDirect#ShakeMenuDataObj=ShakeMenuData", "UI Root/MainContent/ShakeGachaDirect#ShakeGachaDirectObj=UI Root/MainContent/ShakeGachaDirect" })
+				.Concat(ShakePartner("UI Root/MainContent/ShakeGachaConnectWindow/FriendBase")).Concat(ShakeSearchList("Gacha")).ToArray(),
 
 			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData+Dalledex.Menu.FriendMenuCommon",
 				"!DialogCommon@FriendMenu/Dialog", "FriendMenu#_dialog=FriendMenu/Dialog",
@@ -184,6 +244,24 @@ namespace DalledexPlayer
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
 
+		/// <summary>ShakeMenu: a partner's card (name, comment, level, last login, leader icon, rank, leader level).</summary>
+		static IEnumerable<string> ShakePartner(string path) => new[] { "@" + path, "UISprite@" + path + "/FriendListCellRank",
+			"NumberOfSprites@" + path + "/FriendListCellFriendLevel", path + "/FriendListCellRank#mAtlas=UI Root/Prefabs/Atlas",
+			path + "/FriendListCellFriendLevel#mAtlas=UI Root/Prefabs/Atlas" };
+
+		/// <summary>ShakeMenu: the partners a shake of that kind found, a row each (tapped to link with that partner).</summary>
+		static IEnumerable<string> ShakeSearchList(string kind)
+		{
+			string list = "UI Root/MainContent/Shake" + kind + "SearchList", row = "UI Root/Prefabs/" + kind + "Row";
+			return new[] { "!Dalledex.Menu.ShakeGachaSearchList@" + list, "Dalledex.Menu.ShakeSelectFriend.onFriendButton()@" + row }
+				.Concat(ShakePartner(row).Skip(1)).Concat(new[] { list + "#FriendBasepr=" + row, list + "#ShakeMenuDataObj=ShakeMenuData",
+				list + "#BTMassageObj=UI Root/BlueToothMessage", list + "#ShakeTop=UI Root/MainContent/ShakeTop", list + "#ShakeGacha=UI Root/MainContent/ShakeGacha",
+				list + "#ShakeTradeSet=UI Root/MainContent/ShakeTradeSet", list + "#ShakeFriend=UI Root/MainContent/ShakeFriend",
+				list + "#ShakeGachaConnectWindow=UI Root/MainContent/ShakeGachaConnectWindow", list + "#ShakeTradeConnectWindow=UI Root/MainContent/ShakeTradeConnect",
+				list + "#ShakeFriendConnectWindow=UI Root/MainContent/ShakeFriendConnectWindow",
+				"@" + list + "/BackBtn>Dalledex.Menu.ShakeGachaSearchList.onBackButton", "@" + list + "/HomeBtn>Dalledex.Menu.ShakeGachaSearchList.onHomeButton" });
+		}
+
 		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
 
 		/// <summary>Registers a builder for every scene name of the table.</summary>
@@ -207,15 +285,15 @@ namespace DalledexPlayer
 				var types = Resolve(entry);
 				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types, true);
 			}
-			foreach (var entry in entries)
-			{
-				if (entry.Contains('=')) Link(entry);
-				else Create(entry.TrimStart('!'), Resolve(entry.TrimStart('!')), entry[0] != '!');
-			}
+			foreach (var entry in entries.Where(e => !e.Contains('='))) Create(entry.TrimStart('!'), Resolve(entry.TrimStart('!')), entry[0] != '!');
+			foreach (var entry in entries.Where(e => e.Contains('='))) Link(entry);
 		}
 
 		static void Create(string entry, Type[] types, bool active)
 		{
+			int gt = entry.IndexOf('>');
+			string handler = gt < 0 ? null : entry.Substring(gt + 1);
+			if (gt >= 0) entry = entry.Substring(0, gt);
 			int at = entry.IndexOf('@');
 			string path = at < 0 ? null : entry.Substring(at + 1);
 			if (types.Length == 0 && path == null) return;
@@ -232,6 +310,15 @@ namespace DalledexPlayer
 					var button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
 					button.onClick.Add(new EventDelegate((MonoBehaviour)go.GetComponent(types[i]), names[i].Substring(names[i].LastIndexOf('.') + 1).TrimEnd('(', ')')));
 				}
+			if (handler != null)
+			{
+				// "Path>Class.Method": the button runs that method of the nearest such object above it (else the scene's).
+				int dot = handler.LastIndexOf('.');
+				var type = Resolve(handler.Substring(0, dot)).Single();
+				var target = go.GetComponentsInParent(type, true).FirstOrDefault()
+					?? Made.Values.SelectMany(t => t.GetComponentsInChildren(type, true)).FirstOrDefault();
+				(go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)target, handler.Substring(dot + 1)));
+			}
 			if (types.Contains(typeof(DialogCommon))) Dialog((DialogCommon)go.GetComponent(typeof(DialogCommon)));
 			if (!active) go.SetActive(false);
 		}
@@ -289,6 +376,7 @@ namespace DalledexPlayer
 
 		static Type[] Resolve(string entry)
 		{
+			if (entry.Contains('>')) entry = entry.Substring(0, entry.IndexOf('>'));
 			int at = entry.IndexOf('@');
 			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
 			var types = new List<Type>();

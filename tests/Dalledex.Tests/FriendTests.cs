@@ -31,9 +31,8 @@ namespace Dalledex.Tests
 			return reply.RootElement.GetProperty("result_code").GetInt64();
 		}
 
-		/// <summary>The game's own player: the user created after the test's phone.</summary>
-		internal static UserData Me(Game game, UserData phone) =>
-			game.State.Users.Values.Single(u => u.Created && long.Parse(u.Id) > long.Parse(phone.Id));
+		/// <summary>The game's own player on the server.</summary>
+		internal static UserData Me(Game game) => game.State.Users[gv.Instance.My.UserId];
 
 		/// <summary>The id of the dialog waiting for an answer, or null.</summary>
 		internal static string Dialog() => UnityEngine.Object.FindObjectsOfType<DialogCommon>().FirstOrDefault(d => d.Result == DialogCommon.Results.None)?.Id;
@@ -58,7 +57,7 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => UnityEngine.GameObject.Find("FriendSearchBtn") != null));
 			if (before != null)
 			{
-				before(game, Me(game, rival), rival);
+				before(game, Me(game), rival);
 				Reopen(game);
 			}
 			return game;
@@ -88,7 +87,7 @@ namespace Dalledex.Tests
 		static void SearchRival(Game game, UserData rival)
 		{
 			Assert.True(Press(game, "FriendSearchBtn"));
-			Assert.True(game.Until(() => game.Label("MyIDFont") == Me(game, rival).FriendCode, 300));
+			Assert.True(game.Until(() => game.Label("MyIDFont") == Me(game).FriendCode, 300));
 			Type("InputFriendID", rival.FriendCode);
 			Assert.True(Press(game, "SearchBtn"));
 			Assert.True(game.Until(() => game.Label("FriendNameFont") == "Rival", 300));
@@ -100,9 +99,9 @@ namespace Dalledex.Tests
 			using var game = Menu(out var rival);
 			SearchRival(game, rival);
 			Assert.True(Press(game, "FriendRequestSendBtn"));
-			Assert.True(Press(game, "YesBtn", () => Me(game, rival).Requested.Contains(rival.Id)));
+			Assert.True(Press(game, "YesBtn", () => Me(game).Requested.Contains(rival.Id)));
 			Assert.True(game.Until(() => game.Label("MyIDFont") != null && UnityEngine.GameObject.Find("_maskLayer") == null, 300));
-			Assert.Equal(0, Send(game, rival, "accept_request_friend", new Dictionary<string, object> { ["user_id"] = Me(game, rival).Id }));
+			Assert.Equal(0, Send(game, rival, "accept_request_friend", new Dictionary<string, object> { ["user_id"] = Me(game).Id }));
 			Reopen(game);
 			Assert.True(Press(game, "FriendListBtn"));
 			Assert.True(game.Until(() => game.Label("FriendListCellNemeFont") == "Rival", 300));
@@ -116,7 +115,7 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => game.Label("FriendListCellNemeFont") == "Rival", 300));
 			Assert.True(Press(game, "AcceptBtn"));
 			Assert.True(Press(game, "AgreeBtn"));
-			Assert.True(game.Until(() => Me(game, rival).Friends.Contains(rival.Id) && game.Label("FriendRequestListNowFont") == "0", 300));
+			Assert.True(game.Until(() => Me(game).Friends.Contains(rival.Id) && game.Label("FriendRequestListNowFont") == "0", 300));
 			Assert.True(Press(game, "FriendListTab"));
 			Assert.True(game.Until(() => game.Label("FriendListCellNemeFont") == "Rival" && game.Label("InGameFriendListNowListFont") == "1", 300));
 		}
@@ -129,7 +128,7 @@ namespace Dalledex.Tests
 			Assert.True(Press(game, "DenyBtn"));
 			Assert.True(Press(game, "YesBtn"));
 			Assert.True(game.Until(() => rival.Requested.Count == 0 && game.Label("FriendRequestListNowFont") == "0", 300));
-			Assert.DoesNotContain(rival.Id, Me(game, rival).Friends);
+			Assert.DoesNotContain(rival.Id, Me(game).Friends);
 		}
 
 		[Fact]
@@ -149,7 +148,7 @@ namespace Dalledex.Tests
 		public void RefusedSearchAndRequestsShowTheirDialogs()
 		{
 			using var game = Menu(out var rival);
-			var me = Me(game, rival);
+			var me = Me(game);
 			Assert.True(Press(game, "FriendSearchBtn"));
 			Assert.True(game.Until(() => game.Label("MyIDFont") != null, 300));
 			Type("InputFriendID", "999999999");
