@@ -16,25 +16,60 @@ namespace DalledexPlayer
 		static readonly string[] Persistent = { "Director", "gv", "Dalledex.Network.RegularHttpRequest",
 			"Dalledex.Engine.AssetsController", "Dalledex.Battle.BattleController", "GemGoogleIABEvent+GemShopLoad" };
 
-		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object). As a scene file
-		/// has them, an entry may also name an object inside another ("A+B@Top/Child/Name"; "@Path" a plain one, "!..." an
-		/// inactive one, e.g. a holder of prefabs), a button ("Class.Method()@Path": its UIButton runs that method of its
-		/// class; "@Path>Class.Method": of the nearest such object above it) and a reference ("Path#field=Path,...": that
-		/// field of the object's component points at the other objects or takes those values).</summary>
+		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
+		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
+		static readonly string[] Dialogs = { "!DialogCommon{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message}",
+			"TweenScale@DialogCommon/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+			"TweenScale@DialogCommon/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+			"@DialogCommon/Base/YesBt>DialogCommon.OnYesBtnClick", "@DialogCommon/Base/NoBt>DialogCommon.OnNoBtnClick",
+			"!NaviDialog{_messageBox=MessageBox;_mask=Mask}", "@NaviDialog/Mask>NaviDialog.OnDecideClicked", "NaviMessageBox@NaviDialog/MessageBox{_decideButton=DecideBt;_cancelButton=CancelBt;_inputName=InputName}",
+			"@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
+			"Dalledex.UI.UIOverlay" };
+
+		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
-			["Boot"] = new[] { "Dalledex.Menu.SceneBoot", "BootWebView" },
+			["Boot"] = new[] { "Dalledex.Menu.SceneBoot{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneBoot/UILoading", "BootWebView" }.Concat(Dialogs).ToArray(),
 
-			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu", "TitleMenuData", "Dalledex.Menu.TitleMenuStartBtn",
-				"Dalledex.Menu.TitleMenuTransferBtn", "Dalledex.Menu.TitleMovieBtn", "Dalledex.Menu.TitleMenuReturnBtn",
-				"Dalledex.Menu.TitleMenuOKBtn", "Dalledex.Menu.TitleMenuInputChange", "Dalledex.Menu.TitleMenuPosition",
-				"Dalledex.Menu.TitleTimer@TouchScreenFont", "Dalledex.Menu.ShowTransfer", "Dalledex.Menu.WarningTransfer",
-				"Dalledex.Menu.WarningNoInput" },
+			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "TitleMenuData",
+				"@TitleMenuRoot/TitleMenuSplash", "@TitleMenuRoot/TitleMenuTitle", "@TitleMenuRoot/TitleMenuMovie",
+				"Dalledex.Menu.TitleMenuStartBtn@TitleMenuRoot/TitleMenuTitle/StartBtn>OnHomeBtnClick",
+				"Dalledex.Menu.TitleMovieBtn@TitleMenuRoot/TitleMenuTitle/MovieBtn>OnBtnClick",
+				"Dalledex.Menu.TitleTimer@TitleMenuRoot/TitleMenuTitle/TouchScreenFont",
+				"Dalledex.Menu.TitleMenuTransferBtn@TitleMenu/_transButton>OnBtnClick",
+				"Dalledex.Menu.ShowTransfer+Dalledex.Menu.TitleMenuPosition@TitleMenuRoot/TitleMenuTransfer/TransferPlate",
+				"@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW1DefaultTextFont", "@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW2DefaultTextFont",
+				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW1",
+				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2",
+				"Dalledex.Menu.TitleMenuOKBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_OKBtn>BtnClickAnim",
+				"Dalledex.Menu.TitleMenuReturnBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_CancelBtn>BtnClickAnim",
+				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" }.Concat(Dialogs).ToArray(),
 
-			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu", "Dalledex.Movie.TitleMovie" },
+			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "@TitleMenuRoot", "Dalledex.Movie.TitleMovie@TitleMenuMovie" }.Concat(Dialogs).ToArray(),
 
-			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene", "PresentBox", "MessageBoxMain", "HomeBanner", "HomeBannerData",
-				"HomeWebView", "FromHomeTween", "BingoGetData", "BingoBundleLoad@BundleData", "RaidMenuData" },
+			["HomeMenu"] = new[] { "Dalledex.Menu.HomeMenu@Scene{_uiLoading=UILoading;m_headerIn=Header;m_homeCamera=Camera;m_presentBt=PresentBt;m_messageBt=MessageBt}",
+				"Dalledex.UI.UILoading@Scene/UILoading", "Camera@Scene/Camera", "HeaderAreaUpdate+TweenPosition@Scene/Header",
+				"@Scene/QuestBt>Dalledex.Menu.HomeMenu.OnClickQuest", "@Scene/MonsterBt>Dalledex.Menu.HomeMenu.OnClickMonster",
+				"@Scene/GachaBt>Dalledex.Menu.HomeMenu.OnClickGacha", "@Scene/MyPageBt>Dalledex.Menu.HomeMenu.OnClickMyPage",
+				"@Scene/PresentBt>Dalledex.Menu.HomeMenu.OnClickPresent", "@Scene/MessageBt>Dalledex.Menu.HomeMenu.OnClickMessage",
+				"PresentBox{m_presentSort=PresentScroll/PresentGrid;m_presentDialog=PresentDialog;m_getAllPresentBt=GetAllBt;m_getNoMonsterBt=GetNoMonsterBt;m_camera=/Scene/Camera;m_scrollPanel=PresentScroll}",
+				"QuestAnimationController@PresentBox/m_presentButton{_endDelayTime=0.3}", "QuestAnimationController@PresentBox/m_presentBoxFrame{_endDelayTime=0.3}",
+				"PresentSort@PresentBox/PresentScroll/PresentGrid{prefab_PresentData=/PresentData;_PresentScrollView=/PresentBox/PresentScroll}",
+				"~PresentData{label_description=Description1,Description2}",
+				"@PresentBox/GetAllBt>PresentBox.OnClickAllPresent", "@PresentBox/GetNoMonsterBt>PresentBox.OnClickAllMonster",
+				"@PresentBox/PresentHomeBt>PresentBox.OnClickHome", "PresentDialog@PresentBox/PresentDialog", "@PresentBox/PresentDialog/PresentOKBt>PresentBox.OnClickDialogOK",
+				"MessageBoxMain{m_messageSort=MessageScroll/MessageGrid;m_messageDialog=MessageDialog;m_MessageGrid=MessageDialog/MessageScrolView/MessageGrid;m_BackButton=BackBt}",
+				"QuestAnimationController@MessageBoxMain/m_messageButton{_endDelayTime=0.3}", "QuestAnimationController@MessageBoxMain/m_messageBoxFrame{_endDelayTime=0.3}",
+				"MessageSort@MessageBoxMain/MessageScroll/MessageGrid{prefab_MessageData=/MessageData;_MessageScrollView=/MessageBoxMain/MessageScroll}",
+				"~MessageData{label_description=Description1,Description2}", "~@MessageLine", "~@MessageBlankLine",
+				"@MessageBoxMain/BackBt>MessageBoxMain.OnClickBack", "@MessageBoxMain/MessageHomeBt>MessageBoxMain.OnClickHome",
+				"!MessageDialog@MessageBoxMain/MessageDialog{prefab_message=/MessageLine;prefab_line=/MessageBlankLine;messageScrolView=MessageScrolView;messageGrid=MessageScrolView/MessageGrid}",
+				"@MessageBoxMain/MessageDialog/MessageOKBt>MessageBoxMain.OnClickDialogOK",
+				"HomeBanner{bannerPref=/HomeBannerData}", "~HomeBannerData>OnClickBanner",
+				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"FromHomeTween+TweenPosition", "BingoGetData", "@BingoGetData/BingoGetWindow/OKBtn", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(Dialogs).ToArray(),
 
 			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView" },
 
@@ -48,177 +83,161 @@ namespace DalledexPlayer
 
 			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet", "BingoGetData", "BingoBundleLoad@BundleData" },
 
-			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData",
-				"!DialogCommon@BingoMenu/Dialog", "BingoMenu#_dialog=BingoMenu/Dialog",
-				"!DialogCommon@BingoMenuData/Dialog", "BingoMenuData#_dialog=BingoMenuData/Dialog",
-				// Prefabs: a bingo card of each type for the list (tapped to open it) and for the card screen.
-				"!@BingoMenu/Prefabs", "UIAtlas@BingoMenu/Prefabs/Atlas" }.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
-				"Dalledex.Menu.BingoCard@BingoMenu/Prefabs/" + card, "Dalledex.Menu.SelectBingoCard@BingoMenu/Prefabs/Select" + card,
-				"@BingoMenu/Prefabs/" + card + "/Card", "@BingoMenu/Prefabs/" + card + "/BingoPlate",
-				"BingoMenu/Prefabs/" + card + "#bingo_card_type=" + (i + 1), "BingoMenu/Prefabs/" + card + "#bingoAchieve=0,0,0",
-				"BingoMenu/Prefabs/" + card + "#m_label_areaName=BingoMenu/Prefabs/" + card + "/AreaName",
-				"BingoMenu/Prefabs/" + card + "#m_label_bingo_achieve=BingoMenu/Prefabs/" + card + "/Easy,BingoMenu/Prefabs/" + card + "/Normal,BingoMenu/Prefabs/" + card + "/Hard",
-				"BingoMenu/Prefabs/Select" + card + "#bingoAchieve=0,0,0", "BingoMenu/Prefabs/Select" + card + "#m_label_areaName=BingoMenu/Prefabs/Select" + card + "/AreaName",
-				"BingoMenu/Prefabs/Select" + card + "#m_label_bingo_achieve=BingoMenu/Prefabs/Select" + card + "/Easy,BingoMenu/Prefabs/Select" + card + "/Normal,BingoMenu/Prefabs/Select" + card + "/Hard" })).Concat(new[] {
-				// The card list, the card screen with its difficulty buttons, the detail window.
-				"@BingoMenu/BingoMenuRoot", "Dalledex.Menu.BingoMenuHomeBtn.BtnClickAnim()@BingoMenu/BingoMenuRoot/MainHomeBtn",
-				"Dalledex.Menu.BingoMenuHomeBtn.MyPageBtnClickAnim()@BingoMenu/BingoMenuRoot/MainBackBtn",
-				"Dalledex.Menu.BingoSortBtn.BtnClickAnim()@BingoMenu/BingoMenuRoot/MainDispSortBtn", "UISprite@BingoMenu/BingoMenuRoot/MainDispSortBtn/SortBtnTitle",
-				"BingoMenu/BingoMenuRoot/MainDispSortBtn/SortBtnTitle#mAtlas=BingoMenu/Prefabs/Atlas",
-				"Dalledex.Menu.GenerateBingoList+UIPanel+UIScrollView@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView", "UIGrid@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView/BingoListGrid",
-				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#QuestObj=BingoMenu/Prefabs/Quest", "BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#RecordObj=BingoMenu/Prefabs/Record",
-				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#EventObj=BingoMenu/Prefabs/Event", "BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#RBossObj=BingoMenu/Prefabs/RBoss",
-				"BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView#PVPObj=BingoMenu/Prefabs/PVP",
-				"@BingoMenu/BingoMenuSelect", "Dalledex.Menu.GenerateBingoCard@BingoMenu/BingoMenuSelect/MainContent",
-				"BingoMenu/BingoMenuSelect/MainContent#QuestObj=BingoMenu/Prefabs/SelectQuest", "BingoMenu/BingoMenuSelect/MainContent#RecordObj=BingoMenu/Prefabs/SelectRecord",
-				"BingoMenu/BingoMenuSelect/MainContent#EventObj=BingoMenu/Prefabs/SelectEvent", "BingoMenu/BingoMenuSelect/MainContent#RBossObj=BingoMenu/Prefabs/SelectRBoss",
-				"BingoMenu/BingoMenuSelect/MainContent#PVPObj=BingoMenu/Prefabs/SelectPVP",
-				"Dalledex.Menu.BingoMenuBtnClick.BtnClickAnim()@BingoMenu/BingoMenuSelect/MainBackBtn",
-				"Dalledex.Menu.BingoMenuHomeBtn.BtnClickAnim()@BingoMenu/BingoMenuSelect/MainHomeBtn",
-				"Dalledex.Menu.GenerateDetailBingoList+UIScrollView@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView",
+			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
+				"!UIAtlas@Atlas", "*Dalledex.Menu.BingoCard{bingoAchieve=0,0,0}", "*Dalledex.Menu.SelectBingoCard{bingoAchieve=0,0,0}" }
+				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (tapped to open it) and for the card screen.
+				.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
+				"~Dalledex.Menu.BingoCard@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}",
+				"@" + card + "Card/Card", "@" + card + "Card/BingoPlate",
+				"~Dalledex.Menu.SelectBingoCard@Select" + card + "Card{m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}", "@Select" + card + "Card/Card" }))
+				.Concat(new[] { "~Dalledex.Menu.BingoMenuShowDetailBtn@BingoPlateCell>OnShowDetailAnim", "!@BingoPlateCell/Complete",
+				// The card list, the card screen with a plate for each difficulty, the detail window with its 3 x 3 squares and rewards.
+				"@BingoMenu/BingoMenuRoot", "Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuRoot/MainHomeBtn>BtnClickAnim",
+				"Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuRoot/MainBackBtn>MyPageBtnClickAnim",
+				"Dalledex.Menu.BingoSortBtn@BingoMenu/BingoMenuRoot/MainDispSortBtn>BtnClickAnim", "UISprite@BingoMenu/BingoMenuRoot/MainDispSortBtn/SortBtnTitle{mAtlas=/Atlas}",
+				"Dalledex.Menu.GenerateBingoList+UIPanel+UIScrollView@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView{QuestObj=/QuestCard;"
+					+ "RecordObj=/RecordCard;EventObj=/EventCard;RBossObj=/RBossCard;PVPObj=/PVPCard}",
+				"UIGrid@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView/BingoListGrid",
+				"@BingoMenu/BingoMenuSelect", "Dalledex.Menu.GenerateBingoCard@BingoMenu/BingoMenuSelect/MainContent{QuestObj=/SelectQuestCard;"
+					+ "RecordObj=/SelectRecordCard;EventObj=/SelectEventCard;RBossObj=/SelectRBossCard;PVPObj=/SelectPVPCard}",
+				"Dalledex.Menu.BingoMenuBtnClick@BingoMenu/BingoMenuSelect/MainBackBtn>BtnClickAnim",
+				"Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuSelect/MainHomeBtn>BtnClickAnim",
+				"Dalledex.Menu.GenerateDetailBingoList+UIScrollView@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView{BingoPlateObj=/BingoPlateCell}",
 				"UIGrid@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView/BingoDetailListGrid",
-				"Dalledex.Menu.BingoMenuShowDetailBtn.OnShowDetailAnim()@BingoMenu/Prefabs/BingoPlateCell", "!@BingoMenu/Prefabs/BingoPlateCell/Complete",
-				"BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView#BingoPlateObj=BingoMenu/Prefabs/BingoPlateCell",
-				"Dalledex.Menu.BingoDetailControl+Dalledex.Menu.BingoBtnControl@BingoMenu/BingoMenuDetail/BingoPlate",
-				"Dalledex.Menu.BingoMenuCloseBtn.BtnClickAnim()@BingoMenu/BingoMenuDetail/BingoPlate/CloseBtn" }).Concat(Enumerable.Range(1, 9).SelectMany(n => new[] {
-				"Dalledex.Menu.BIngoNumBtn.OnSelectBtnAnim()@BingoMenu/BingoMenuDetail/BingoPlate/BingoNumBtn" + n, "BingoMenu/BingoMenuDetail/BingoPlate/BingoNumBtn" + n + "#id=" + n,
-				"!@BingoMenu/BingoMenuDetail/BingoPlate/BingoAchieveMark/Achieve" + n })).Concat(Enumerable.Range(1, 6).SelectMany(n => new[] {
-				"NumberOfSprites@BingoMenu/BingoMenuDetail/BingoPlate/RewordIcn/Reword" + n + "/R" + n + "Level",
-				"BingoMenu/BingoMenuDetail/BingoPlate/RewordIcn/Reword" + n + "/R" + n + "Level#mAtlas=BingoMenu/Prefabs/Atlas" })).ToArray(),
+				"@BingoMenu/BingoMenuDetail", "Dalledex.Menu.BingoDetailControl+Dalledex.Menu.BingoBtnControl@BingoMenu/BingoMenuDetail/BingoPlate",
+				"Dalledex.Menu.BingoMenuCloseBtn@BingoMenu/BingoMenuDetail/BingoPlate/CloseBtn>BtnClickAnim" })
+				.Concat(Enumerable.Range(1, 9).SelectMany(n => new[] { "!@BingoMenu/BingoMenuDetail/BingoPlate/BingoAchieveMark/Achieve" + n,
+					"Dalledex.Menu.BIngoNumBtn@BingoMenu/BingoMenuDetail/BingoPlate/BingoNumBtn" + n + "{id=" + n + "}>OnSelectBtnAnim" }))
+				.Concat(Enumerable.Range(1, 6).Select(n => "NumberOfSprites@BingoMenu/BingoMenuDetail/BingoPlate/RewordIcn/Reword" + n + "/R" + n + "Level"))
+				.Concat(Dialogs).ToArray(),
 
-			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox", "MonsterBoxData", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData" },
+			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
+					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_warningObjList=/WarningSell}",
+				"Dalledex.UI.UILoading@MonsterBox/UILoading", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData",
+				"@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg", "@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm",
+				"@PowerUpConfirm", "@PowerUpDirect", "@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult",
+				"@SellMonster", "@EvolveItemBox", "@MonsterList", "@SkillUpBaseSel", "@SkillUpConfirm", "@SkillUpMatSel", "@SkillUpDirect", "@SkillUpResult",
+				"@IllustratedSel", "*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"Dalledex.Menu.HeaderAreaUpdate@MonsterBox/_headerBtnObj/HeaderArea", "Dalledex.Menu.MonsterHomeBtn@MonsterBox/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				"Dalledex.Menu.MonsterBoxHaveNumChange@MonsterBoxRoot/MainContent/MonsterHaveNum",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PartyBtn>PartyDetailsBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PowerUpBtn>ReturnPowerUpSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/EvolveBtn>ReturnEvolveBaseSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/SkillUpBtn>ReturnSkillUpBaseSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/SellBtn>ReturnSellMonsterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/ListBtn>ReturnMonsterListBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/IllustratedBtn>ReturnIllustratedSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/EvolveItemBtn>ReturnEvolveItemBoxBtnClick",
+				// Picture book
+				"Dalledex.Menu.IllustratedHave@IllustratedSel/MainContent/IllustratedHave",
+				"Dalledex.Menu.IllustratedIconCreate@IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate",
+				"Dalledex.Menu.MonsterMenuBtnClick@IllustratedSel/MainBackBtn/IllustratedBackBtn>ReturnMonsterMenuBtnClick",
+				// Party: a party's five slots, the member list, the member change
+				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
+					+ "_iconObject1=/PartySlot1;_iconObject2=/PartySlot2;_iconObject3=/PartySlot3;_iconObject4=/PartySlot4;_iconObject5=/PartySlot5}", "~@PartyPanel",
+				"~@PartySlot1", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyIcon1>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot2", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyIcon2>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot3", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyIcon3>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot4", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot4/PartyIcon4>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot4/PartyNoIcon>ReturnMemberAddBtnClick",
+				"~@PartySlot5", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyIcon5>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyNoIcon>ReturnMemberAddBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainEnterBtn/PartyEnterBtn>ReturnMonsterMenuEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainBackBtn/PartyBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.MonsterBoxMenberIconCreate@MemberSel/MainContent/MemberScroll/MemberIconCreate{_iconObject=/MemberIcon;_cancelObject=/MemberCancelIcon}",
+				"~@MemberIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberIcon/Icon>ReturnMemberChangeBtnClick", "~@MemberCancelIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberCancelIcon/Icon>PartyMemberTakeoffBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MemberSel/MainBackBtn/MemberBackBtn>PartyDetailsMemberBackBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeEnterBtn>PartyMemberChangeEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeCancelBtn>PartyMemberChangeCancelBtnClick",
+				// Sell: the monsters, the chosen ones' dialog
+				"Dalledex.Menu.SellMonsterIconCreate@SellMonster/MainContent/SellScroll/SellMonsterIconCreate{_iconObject=/SellIcon}",
+				"~@SellIcon", "Dalledex.Menu.SellMonsterSetIcon@SellIcon/Icon>OnClickIcon",
+				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainEnterBtn/SellEnterBtn>ReturnSellMonsterEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainBackBtn/SellBackBtn>ReturnMonsterMenuBtnClick",
+			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}") }.SelectMany(w => new[] {
+				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData" },
 
-			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData",
-				"UI Root#_uiRoot=UI Root", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage", "UI Root#btmObj=UI Root/BlueToothMessage",
-				"UI Root#ShakeMenuDataObj=ShakeMenuData", "!DialogCommon@UI Root/Dialog", "UI Root#_dialog=UI Root/Dialog",
-				"!DialogCommon@UI Root/ShakeDialog", "UI Root#shakeDialog=UI Root/ShakeDialog", "UI Root/ShakeDialog#_signalObject=UI Root",
-				"!DialogCommon@ShakeMenuData/Dialog", "ShakeMenuData#_dialog=ShakeMenuData/Dialog",
-				"!@UI Root/Prefabs", "UIAtlas@UI Root/Prefabs/Atlas",
+			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
+					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
+					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTradeSet}",
+				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
+				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
 				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
 				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
-				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop", "UI Root/MainContent/ShakeTop#ShakeMenuDataObj=ShakeMenuData",
-				"UI Root/MainContent/ShakeTop#SceneShakeMenuObj=UI Root" }.Concat(new[] { "Friend", "Gacha", "Trade" }.SelectMany(kind => new[] {
-				"@UI Root/MainContent/ShakeTop/" + kind + "Base>Dalledex.Menu.ShakeTop.on" + kind + "Button",
-				"UI Root/MainContent/ShakeTop#" + kind + "Base=UI Root/MainContent/ShakeTop/" + kind + "Base" })).Concat(new[] {
-				"UI Root/MainContent/ShakeTop#ShakeFriend=UI Root/MainContent/ShakeFriend", "UI Root/MainContent/ShakeTop#ShakeGacha=UI Root/MainContent/ShakeGacha",
-				"UI Root/MainContent/ShakeTop#ShakeTrade=UI Root/MainContent/ShakeTradeSet", "UI Root#ShakeTopObj=UI Root/MainContent/ShakeTop",
-				// Shake for a friend: shake, the partners found, the partner's window.
-				"!Dalledex.Menu.ShakeFriend@UI Root/MainContent/ShakeFriend", "@UI Root/MainContent/ShakeFriend/ShakeBtn>Dalledex.Menu.ShakeFriend.onShakeButton",
+				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop{ShakeMenuDataObj=/ShakeMenuData;SceneShakeMenuObj=/UI Root;"
+					+ "ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGacha=/UI Root/MainContent/ShakeGacha;ShakeTrade=/UI Root/MainContent/ShakeTradeSet}",
+				"@UI Root/MainContent/ShakeTop/FriendBase>Dalledex.Menu.ShakeTop.onFriendButton", "@UI Root/MainContent/ShakeTop/GachaBase>Dalledex.Menu.ShakeTop.onGachaButton",
+				"@UI Root/MainContent/ShakeTop/TradeBase>Dalledex.Menu.ShakeTop.onTradeButton",
+				// Shake for a friend, for the shake gacha: shake, the partners found, the partner's window.
+				"!Dalledex.Menu.ShakeFriend@UI Root/MainContent/ShakeFriend{SceneShakeMenuObj=/UI Root;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriendSearchList=/UI Root/MainContent/ShakeFriendSearchList;BackButton=BackBtn;HomeButton=HomeBtn}",
+				"@UI Root/MainContent/ShakeFriend/ShakeBtn>Dalledex.Menu.ShakeFriend.onShakeButton",
 				"@UI Root/MainContent/ShakeFriend/BackBtn>Dalledex.Menu.ShakeFriend.onBackButton", "@UI Root/MainContent/ShakeFriend/HomeBtn>Dalledex.Menu.ShakeFriend.onHomeButton",
-				"UI Root/MainContent/ShakeFriend#BackButton=UI Root/MainContent/ShakeFriend/BackBtn", "UI Root/MainContent/ShakeFriend#HomeButton=UI Root/MainContent/ShakeFriend/HomeBtn",
-				"UI Root/MainContent/ShakeFriend#SceneShakeMenuObj=UI Root", "UI Root/MainContent/ShakeFriend#ShakeTop=UI Root/MainContent/ShakeTop",
-				"UI Root/MainContent/ShakeFriend#BTMassageObj=UI Root/BlueToothMessage",
-				"UI Root/MainContent/ShakeFriend#ShakeFriendSearchList=UI Root/MainContent/ShakeFriendSearchList",
-				"!Dalledex.Menu.ShakeFriendConnectWindow@UI Root/MainContent/ShakeFriendConnectWindow",
-				"@UI Root/MainContent/ShakeFriendConnectWindow/OkBtn>Dalledex.Menu.ShakeFriendConnectWindow.onOkButton",
-				"@UI Root/MainContent/ShakeFriendConnectWindow/CancelBtn>Dalledex.Menu.ShakeFriendConnectWindow.onCancelButton",
-				"UI Root/MainContent/ShakeFriendConnectWindow#OkButton=UI Root/MainContent/ShakeFriendConnectWindow/OkBtn",
-				"UI Root/MainContent/ShakeFriendConnectWindow#CancelButton=UI Root/MainContent/ShakeFriendConnectWindow/CancelBtn",
-				"UI Root/MainContent/ShakeFriendConnectWindow#BackButton=UI Root/MainContent/ShakeFriend/BackBtn",
-				"UI Root/MainContent/ShakeFriendConnectWindow#HomeButton=UI Root/MainContent/ShakeFriend/HomeBtn",
-				"UI Root/MainContent/ShakeFriendConnectWindow#ShakeFriend=UI Root/MainContent/ShakeFriend",
-				"UI Root/MainContent/ShakeFriendConnectWindow#BTMassageObj=UI Root/BlueToothMessage",
-				"UI Root/MainContent/ShakeFriendConnectWindow#SceneShakeMenuObj=UI Root" })
-				.Concat(ShakePartner("UI Root/MainContent/ShakeFriendConnectWindow/FriendBase"))
-				.Concat(new[] { "UI Root/MainContent/ShakeFriendConnectWindow#FriendBase=UI Root/MainContent/ShakeFriendConnectWindow/FriendBase" })
-				.Concat(ShakeSearchList("Friend")).Concat(new[] {
-				// The shake gacha: shake, the partners found, the partner's window, the draw.
-				"!Dalledex.Menu.ShakeGacha@UI Root/MainContent/ShakeGacha", "@UI Root/MainContent/ShakeGacha/ShakeBtn>Dalledex.Menu.ShakeGacha.onShakeButton",
+				"!Dalledex.Menu.ShakeGacha@UI Root/MainContent/ShakeGacha{SceneShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "BTMassageObj=/UI Root/BlueToothMessage;ShakeGachaSearchList=/UI Root/MainContent/ShakeGachaSearchList;"
+					+ "ShakeGachaConnectWindow=/UI Root/MainContent/ShakeGachaConnectWindow;BackButton=BackBtn;HomeButton=HomeBtn}",
+				"@UI Root/MainContent/ShakeGacha/ShakeBtn>Dalledex.Menu.ShakeGacha.onShakeButton",
 				"@UI Root/MainContent/ShakeGacha/BackBtn>Dalledex.Menu.ShakeGacha.onBackButton", "@UI Root/MainContent/ShakeGacha/HomeBtn>Dalledex.Menu.ShakeGacha.onHomeButton",
-				"UI Root/MainContent/ShakeGacha#BackButton=UI Root/MainContent/ShakeGacha/BackBtn", "UI Root/MainContent/ShakeGacha#HomeButton=UI Root/MainContent/ShakeGacha/HomeBtn",
-				"UI Root/MainContent/ShakeGacha#SceneShakeMenuObj=UI Root", "UI Root/MainContent/ShakeGacha#ShakeMenuDataObj=ShakeMenuData",
-				"UI Root/MainContent/ShakeGacha#ShakeTop=UI Root/MainContent/ShakeTop", "UI Root/MainContent/ShakeGacha#BTMassageObj=UI Root/BlueToothMessage",
-				"UI Root/MainContent/ShakeGacha#ShakeGachaSearchList=UI Root/MainContent/ShakeGachaSearchList",
-				"UI Root/MainContent/ShakeGacha#ShakeGachaConnectWindow=UI Root/MainContent/ShakeGachaConnectWindow",
-				"UI Root#ShakeGachaObj=UI Root/MainContent/ShakeGacha", "UI Root#ShakeGachaFriendObj=UI Root/MainContent/ShakeGachaSearchList",
-				"UI Root#ShakeGachaConnectWindowObj=UI Root/MainContent/ShakeGachaConnectWindow",
-				"!Dalledex.Menu.ShakeGachaConnectWindow@UI Root/MainContent/ShakeGachaConnectWindow",
-				"@UI Root/MainContent/ShakeGachaConnectWindow/OkBtn>Dalledex.Menu.ShakeGachaConnectWindow.onOkButton",
-				"@UI Root/MainContent/ShakeGachaConnectWindow/CancelBtn>Dalledex.Menu.ShakeGachaConnectWindow.onCancelButton",
-				"UI Root/MainContent/ShakeGachaConnectWindow#OkButton=UI Root/MainContent/ShakeGachaConnectWindow/OkBtn",
-				"UI Root/MainContent/ShakeGachaConnectWindow#CancelButton=UI Root/MainContent/ShakeGachaConnectWindow/CancelBtn",
-				"UI Root/MainContent/ShakeGachaConnectWindow#BackButton=UI Root/MainContent/ShakeGacha/BackBtn",
-				"UI Root/MainContent/ShakeGachaConnectWindow#HomeButton=UI Root/MainContent/ShakeGacha/HomeBtn",
-				"UI Root/MainContent/ShakeGachaConnectWindow#ShakeGacha=UI Root/MainContent/ShakeGacha",
-				"UI Root/MainContent/ShakeGachaConnectWindow#BTMassageObj=UI Root/BlueToothMessage",
-				"UI Root/MainContent/ShakeGachaConnectWindow#SceneShakeMenuObj=UI Root", "UI Root/MainContent/ShakeGachaConnectWindow#ShakeMenuDataObj=ShakeMenuData",
-				"UI Root/MainContent/ShakeGachaConnectWindow#FriendBase=UI Root/MainContent/ShakeGachaConnectWindow/FriendBase",
-				"UI Root/MainContent/ShakeGachaConnectWindow#ShakeGachaDirectObj=UI Root/MainContent/ShakeGachaDirect",
-				"UI Root/MainContent/ShakeGachaConnectWindow#shakeGachaDirectCreate=UI Root/MainContent/ShakeGachaDirect",
-				"!Dalledex.Menu.ShakeRenrarexDirectCreate@UI Root/MainContent/ShakeGachaDirect", "UI Root/MainContent/ShakeGachaDirect#ShakeMenuObj=UI Root",
-				"UI Root/MainContent/ShakeGachaDirect#ShakeMenuDataObj=ShakeMenuData", "UI Root/MainContent/ShakeGachaDirect#ShakeGachaDirectObj=UI Root/MainContent/ShakeGachaDirect" })
-				.Concat(ShakePartner("UI Root/MainContent/ShakeGachaConnectWindow/FriendBase")).Concat(ShakeSearchList("Gacha")).ToArray(),
+				"!Dalledex.Menu.ShakeRenrarexDirectCreate@UI Root/MainContent/ShakeGachaDirect{ShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;"
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect}" }
+				.Concat(ShakeConnectWindow("Friend", "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriend=/UI Root/MainContent/ShakeFriend;SceneShakeMenuObj=/UI Root"))
+				.Concat(ShakeConnectWindow("Gacha", "BTMassageObj=/UI Root/BlueToothMessage;ShakeGacha=/UI Root/MainContent/ShakeGacha;SceneShakeMenuObj=/UI Root;"
+					+ "ShakeMenuDataObj=/ShakeMenuData;ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect"))
+				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(Dialogs).ToArray(),
 
-			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData+Dalledex.Menu.FriendMenuCommon",
-				"!DialogCommon@FriendMenu/Dialog", "FriendMenu#_dialog=FriendMenu/Dialog",
-				"!DialogCommon@FriendMenuData/Dialog", "FriendMenuData#_dialog=FriendMenuData/Dialog",
-				// Prefabs: a friend cell, a request cell (accept and deny buttons), the profile shown in the detail views.
-				"!@FriendMenu/Prefabs", "Dalledex.Menu.FriendMenuListBtnClick.FriendListInGameDetailBtnClickAnim()@FriendMenu/Prefabs/FriendCell",
-				"Dalledex.Menu.FriendRequestListBtnClick.AceptRequestAnim()@FriendMenu/Prefabs/FriendRequestCell/AcceptBtn",
-				"Dalledex.Menu.FriendRequestListBtnClick.DeniedRequestAnim()@FriendMenu/Prefabs/FriendRequestCell/DenyBtn",
-				"@FriendMenu/Prefabs/FriendInfo/FriendMonsterICN", "UISprite@FriendMenu/Prefabs/FriendInfo/FriendRANK",
-				"UISprite@FriendMenu/Prefabs/FriendCell/FriendListCellRank", "UISprite@FriendMenu/Prefabs/FriendRequestCell/FriendListCellRank",
-				"NumberOfSprites@FriendMenu/Prefabs/FriendInfo/FriendMonsterLevel", "NumberOfSprites@FriendMenu/Prefabs/FriendCell/FriendListCellFriendLevel",
-				"NumberOfSprites@FriendMenu/Prefabs/FriendRequestCell/FriendListCellFriendLevel", "UIAtlas@FriendMenu/Prefabs/Atlas", "FriendMenu/Prefabs/FriendInfo/FriendRANK#mAtlas=FriendMenu/Prefabs/Atlas",
-				"FriendMenu/Prefabs/FriendCell/FriendListCellRank#mAtlas=FriendMenu/Prefabs/Atlas",
-				"FriendMenu/Prefabs/FriendRequestCell/FriendListCellRank#mAtlas=FriendMenu/Prefabs/Atlas",
-				"FriendMenu/Prefabs/FriendInfo/FriendMonsterLevel#mAtlas=FriendMenu/Prefabs/Atlas",
-				"FriendMenu/Prefabs/FriendCell/FriendListCellFriendLevel#mAtlas=FriendMenu/Prefabs/Atlas",
-				"FriendMenu/Prefabs/FriendRequestCell/FriendListCellFriendLevel#mAtlas=FriendMenu/Prefabs/Atlas",
-				// Panels: the request list is up while the scene loads, the others wait to be opened.
-				"!@FriendMenu/FriendMenuRoot", "Dalledex.Menu.FriendMenuBtnClick.FriendListBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendListBtn",
-				"Dalledex.Menu.FriendMenuBtnClick.FriendRequestListBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendRequestListBtn",
-				"Dalledex.Menu.FriendMenuBtnClick.FriendSerchBtnClickAnim()@FriendMenu/FriendMenuRoot/FriendSearchBtn",
-				"Dalledex.Menu.FriendMenuBackBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainBackBtn",
-				"Dalledex.Menu.FriendMenuHomeBtn.BtnClickAnim()@FriendMenu/FriendMenuRoot/MainHomeBtn",
+			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@FriendMenu/UILoading",
+				"FriendMenuData+Dalledex.Menu.FriendMenuCommon", "!UIAtlas@Atlas",
+				// Prefabs: a friend (tapped for the detail), a request received (accept, deny), the profile the detail views show.
+				"~Dalledex.Menu.FriendMenuListBtnClick@FriendCell>FriendListInGameDetailBtnClickAnim", "~@FriendRequestCell",
+				"Dalledex.Menu.FriendRequestListBtnClick@FriendRequestCell/AcceptBtn>AceptRequestAnim",
+				"Dalledex.Menu.FriendRequestListBtnClick@FriendRequestCell/DenyBtn>DeniedRequestAnim",
+				"UISprite@FriendCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendCell/FriendListCellFriendLevel",
+				"UISprite@FriendRequestCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendRequestCell/FriendListCellFriendLevel",
+				"~@FriendInfo/FriendMonsterICN", "UISprite@FriendInfo/FriendRANK{mAtlas=/Atlas}", "NumberOfSprites@FriendInfo/FriendMonsterLevel",
+				// Panels: the request list is up while the scene loads (its list fills it), the others wait to be opened.
+				"!@FriendMenu/FriendMenuRoot", "Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendListBtn>FriendListBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendRequestListBtn>FriendRequestListBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendSearchBtn>FriendSerchBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendMenuRoot/MainBackBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuHomeBtn@FriendMenu/FriendMenuRoot/MainHomeBtn>BtnClickAnim",
 				"!@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
 				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListNowListFont",
-				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListMaxListFont",
-				"@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
-				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid",
-				"FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid#CellSpriteObj=FriendMenu/Prefabs/FriendCell",
-				"Dalledex.Menu.FriendMenuBtnClick.FriendRequestListTabBtnClickAnim()@FriendMenu/FriendListInGame/RequestListTab",
-				"Dalledex.Menu.FriendMenuBtnClick.FriendSearchTabBtnClickAnim()@FriendMenu/FriendListInGame/SearchTab",
-				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendListInGame/MainBackBtn",
-				"!@FriendMenu/FriendDetailInGame", "Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents",
-				"FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents#FriendSpriteObj=FriendMenu/Prefabs/FriendInfo",
-				"Dalledex.Menu.FriendRejectBtn.BtnClickAnim()@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn",
-				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendInGameListBtnClickAnim()@FriendMenu/FriendDetailInGame/MainBackBtn",
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListMaxListFont", "@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
+				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid{CellSpriteObj=/FriendCell}",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/RequestListTab>FriendRequestListTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/SearchTab>FriendSearchTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendDetailInGame", "Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents{FriendSpriteObj=/FriendInfo}",
+				"Dalledex.Menu.FriendRejectBtn@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendDetailInGame/MainBackBtn>ReturnFriendInGameListBtnClickAnim",
 				"FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListNowFont",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListMaxFont",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestInfoFont", "@FriendMenu/FriendRequestList/MainContent/FriendRequestNoFont",
-				"Dalledex.Menu.GenerateFriendRequestList+UIGrid@FriendMenu/FriendRequestList/MainContent/FriendRequestListScrollView/FriendRequestListGrid",
-				"FriendMenu/FriendRequestList/MainContent/FriendRequestListScrollView/FriendRequestListGrid#CellSpriteObj=FriendMenu/Prefabs/FriendRequestCell",
-				"Dalledex.Menu.FriendAllDeniedBtn.DeniedAllRequestAnim()@FriendMenu/FriendRequestList/MainCancelBtn/RejectButton",
-				"Dalledex.Menu.FriendMenuBtnClick.FriendListTabBtnClickAnim()@FriendMenu/FriendRequestList/FriendListTab",
-				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendRequestList/MainBackBtn",
+				"Dalledex.Menu.GenerateFriendRequestList+UIGrid@FriendMenu/FriendRequestList/MainContent/FriendRequestListScrollView/FriendRequestListGrid{CellSpriteObj=/FriendRequestCell}",
+				"Dalledex.Menu.FriendAllDeniedBtn@FriendMenu/FriendRequestList/MainCancelBtn/RejectButton>DeniedAllRequestAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendRequestList/FriendListTab>FriendListTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendRequestList/MainBackBtn>ReturnFriendMenuBtnClickAnim",
 				"!@FriendMenu/FriendSearch", "Dalledex.Menu.FriendMenuSearchUI@FriendMenu/FriendSearch/MainContent/MyIDFont",
 				"@FriendMenu/FriendSearch/MainContent/DefaultText1Font", "@FriendMenu/FriendSearch/MainContent/DefaultText2Font",
 				"UIInput+Dalledex.Menu.FriendMenuInputChange@FriendMenu/FriendSearch/MainContent/InputFriendID",
-				"Dalledex.Menu.FriendIDInputBtnClick.BtnClickAnim()@FriendMenu/FriendSearch/MainContent/SearchBtn",
-				"Dalledex.Menu.FriendMenuBtnClick.ReturnFriendMenuBtnClickAnim()@FriendMenu/FriendSearch/MainBackBtn",
-				"!@FriendMenu/FriendSearchResult", "Dalledex.Menu.FriendMenuSearchResultUI@FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents",
-				"FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents#FriendSpriteObj=FriendMenu/Prefabs/FriendInfo",
-				"Dalledex.Menu.FriendRequestBtnClick.FriendRequestSendBtnClickAnim()@FriendMenu/FriendSearchResult/MainContent/FriendRequestSendBtn",
-				"Dalledex.Menu.FriendMenuBackBtn.FriendSearchClickAnim()@FriendMenu/FriendSearchResult/MainBackBtn",
+				"Dalledex.Menu.FriendIDInputBtnClick@FriendMenu/FriendSearch/MainContent/SearchBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendSearch/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendSearchResult", "Dalledex.Menu.FriendMenuSearchResultUI@FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents{FriendSpriteObj=/FriendInfo}",
+				"Dalledex.Menu.FriendRequestBtnClick@FriendMenu/FriendSearchResult/MainContent/FriendRequestSendBtn>FriendRequestSendBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendSearchResult/MainBackBtn>FriendSearchClickAnim",
 				// Warnings: a dialog whose answer goes to the warning's own class, or buttons of their own.
-				"!Dalledex.Menu.WarningSendFriendRequest@FriendMenu/WarningSendFriendRequest", "DialogCommon@FriendMenu/WarningSendFriendRequest/Dialog",
-				"FriendMenu/WarningSendFriendRequest/Dialog#_signalObject=FriendMenu/WarningSendFriendRequest",
-				"!Dalledex.Menu.WarningFriendRemoveConfirm@FriendMenu/WarningFriendRemoveConfirm", "DialogCommon@FriendMenu/WarningFriendRemoveConfirm/Dialog",
-				"FriendMenu/WarningFriendRemoveConfirm/Dialog#_signalObject=FriendMenu/WarningFriendRemoveConfirm",
-				"!Dalledex.Menu.WarningFriendRejectConfirm@FriendMenu/WarningFriendRejectConfirm", "DialogCommon@FriendMenu/WarningFriendRejectConfirm/Dialog",
-				"FriendMenu/WarningFriendRejectConfirm/Dialog#_signalObject=FriendMenu/WarningFriendRejectConfirm",
-				"!Dalledex.Menu.WarningMaxFriend@FriendMenu/WarningMaxFriend", "DialogCommon@FriendMenu/WarningMaxFriend/Dialog",
-				"FriendMenu/WarningMaxFriend/Dialog#_signalObject=FriendMenu/WarningMaxFriend",
-				"!@FriendMenu/WarningFriendAgreementConfirm", "DialogCommon@FriendMenu/WarningFriendAgreementConfirm/Dialog",
-				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningAceptRequestAnim()@FriendMenu/WarningFriendAgreementConfirm/AgreeBtn",
-				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningCancelAceptRequestAnim()@FriendMenu/WarningFriendAgreementConfirm/AgreeCancelBtn",
-				"!@FriendMenu/WarningAllRequestRejectConfirm", "DialogCommon@FriendMenu/WarningAllRequestRejectConfirm/Dialog",
-				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningAllDeniedRequestAnim()@FriendMenu/WarningAllRequestRejectConfirm/AllDenyBtn",
-				"Dalledex.Menu.FriendMenuWarningBtn.OnWarningCancelAllDeniedRequestAnim()@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn" },
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeBtn>OnWarningAceptRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeCancelBtn>OnWarningCancelAceptRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyBtn>OnWarningAllDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn>OnWarningCancelAllDeniedRequestAnim" }
+				.Concat(new[] { "SendFriendRequest", "FriendRemoveConfirm", "FriendRejectConfirm", "MaxFriend", "FriendAgreementConfirm", "AllRequestRejectConfirm" }
+				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
+				.Concat(Dialogs).ToArray(),
 
 			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
 
@@ -244,25 +263,44 @@ namespace DalledexPlayer
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
 
+		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
+		/// window's own class when it has one.</summary>
+		static IEnumerable<string> Warning(string path, string classes) =>
+			new[] { "!" + classes + "@" + path }.Concat(DialogAt(path + "/Dialog", classes == null ? null : path));
+
+		/// <summary>A dialog as the shared one (open and close tweens, Yes and No), its answer sent to the signal object if any.</summary>
+		static IEnumerable<string> DialogAt(string path, string signal) => new[] {
+			"DialogCommon@" + path + "{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (signal == null ? "" : ";_signalObject=/" + signal) + "}",
+			"TweenScale@" + path + "/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+			"TweenScale@" + path + "/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+			"@" + path + "/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + path + "/Base/NoBt>DialogCommon.OnNoBtnClick" };
+
 		/// <summary>ShakeMenu: a partner's card (name, comment, level, last login, leader icon, rank, leader level).</summary>
-		static IEnumerable<string> ShakePartner(string path) => new[] { "@" + path, "UISprite@" + path + "/FriendListCellRank",
-			"NumberOfSprites@" + path + "/FriendListCellFriendLevel", path + "/FriendListCellRank#mAtlas=UI Root/Prefabs/Atlas",
-			path + "/FriendListCellFriendLevel#mAtlas=UI Root/Prefabs/Atlas" };
+		static IEnumerable<string> ShakePartner(string path) => new[] { "UISprite@" + path + "/FriendListCellRank{mAtlas=/Atlas}",
+			"NumberOfSprites@" + path + "/FriendListCellFriendLevel" };
 
 		/// <summary>ShakeMenu: the partners a shake of that kind found, a row each (tapped to link with that partner).</summary>
-		static IEnumerable<string> ShakeSearchList(string kind)
-		{
-			string list = "UI Root/MainContent/Shake" + kind + "SearchList", row = "UI Root/Prefabs/" + kind + "Row";
-			return new[] { "!Dalledex.Menu.ShakeGachaSearchList@" + list, "Dalledex.Menu.ShakeSelectFriend.onFriendButton()@" + row }
-				.Concat(ShakePartner(row).Skip(1)).Concat(new[] { list + "#FriendBasepr=" + row, list + "#ShakeMenuDataObj=ShakeMenuData",
-				list + "#BTMassageObj=UI Root/BlueToothMessage", list + "#ShakeTop=UI Root/MainContent/ShakeTop", list + "#ShakeGacha=UI Root/MainContent/ShakeGacha",
-				list + "#ShakeTradeSet=UI Root/MainContent/ShakeTradeSet", list + "#ShakeFriend=UI Root/MainContent/ShakeFriend",
-				list + "#ShakeGachaConnectWindow=UI Root/MainContent/ShakeGachaConnectWindow", list + "#ShakeTradeConnectWindow=UI Root/MainContent/ShakeTradeConnect",
-				list + "#ShakeFriendConnectWindow=UI Root/MainContent/ShakeFriendConnectWindow",
-				"@" + list + "/BackBtn>Dalledex.Menu.ShakeGachaSearchList.onBackButton", "@" + list + "/HomeBtn>Dalledex.Menu.ShakeGachaSearchList.onHomeButton" });
-		}
+		static IEnumerable<string> ShakeSearchList(string kind) => new[] { "!Dalledex.Menu.ShakeGachaSearchList@UI Root/MainContent/Shake" + kind + "SearchList{"
+			+ "ShakeMenuDataObj=/ShakeMenuData;BTMassageObj=/UI Root/BlueToothMessage;ShakeTop=/UI Root/MainContent/ShakeTop;ShakeGacha=/UI Root/MainContent/ShakeGacha;"
+			+ "ShakeTradeSet=/UI Root/MainContent/ShakeTradeSet;ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGachaConnectWindow=/UI Root/MainContent/ShakeGachaConnectWindow;"
+			+ "ShakeTradeConnectWindow=/UI Root/MainContent/ShakeTradeConnect;ShakeFriendConnectWindow=/UI Root/MainContent/ShakeFriendConnectWindow;FriendBasepr=/" + kind + "Row}",
+			"@UI Root/MainContent/Shake" + kind + "SearchList/BackBtn>Dalledex.Menu.ShakeGachaSearchList.onBackButton",
+			"@UI Root/MainContent/Shake" + kind + "SearchList/HomeBtn>Dalledex.Menu.ShakeGachaSearchList.onHomeButton",
+			"~Dalledex.Menu.ShakeSelectFriend@" + kind + "Row>onFriendButton" }.Concat(ShakePartner(kind + "Row"));
+
+		/// <summary>ShakeMenu: the window of the partner linked for that kind of shake (the partner's card, OK, Cancel).</summary>
+		static IEnumerable<string> ShakeConnectWindow(string kind, string fields) => new[] {
+			"!Dalledex.Menu.Shake" + kind + "ConnectWindow@UI Root/MainContent/Shake" + kind + "ConnectWindow{" + fields
+				+ ";BackButton=/UI Root/MainContent/Shake" + kind + "/BackBtn;HomeButton=/UI Root/MainContent/Shake" + kind + "/HomeBtn}",
+			"@UI Root/MainContent/Shake" + kind + "ConnectWindow/OkButton>Dalledex.Menu.Shake" + kind + "ConnectWindow.onOkButton",
+			"@UI Root/MainContent/Shake" + kind + "ConnectWindow/CancelButton>Dalledex.Menu.Shake" + kind + "ConnectWindow.onCancelButton" }
+			.Concat(ShakePartner("UI Root/MainContent/Shake" + kind + "ConnectWindow/FriendBase"));
 
 		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
+		static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
+		static readonly HashSet<string> Prefabs = new HashSet<string>();
+		static readonly List<Action> Links = new List<Action>();
+		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
 		/// <summary>Registers a builder for every scene name of the table.</summary>
 		public static void Register()
@@ -270,119 +308,135 @@ namespace DalledexPlayer
 			foreach (var scene in Table)
 			{
 				var entries = scene.Value;
+				SceneBuilder.SceneRoots.UnionWith(Resolve(entries[0]));
 				EngineLoop.RegisterScene(scene.Key, () => Build(entries));
 			}
 		}
 
-		/// <summary>The top-level objects of the scene being built, by name.</summary>
-		static readonly Dictionary<string, Transform> Made = new Dictionary<string, Transform>();
-
 		static void Build(string[] entries)
 		{
 			Made.Clear();
+			Prefabs.Clear();
+			Links.Clear();
+			// The scene's own objects come first (its UI root is the first object a search finds); objects of a scene
+			// wake in no set order, as in Unity.
+			// "*Class{field=value;…}": values the scene file gave that field in each such object of the scene.
+			foreach (var entry in entries.Where(e => e.StartsWith("*")))
+				foreach (var type in Resolve(entry.Substring(1)))
+					foreach (var assignment in Parse(entry.Substring(1)).fields.Split(';'))
+						SceneBuilder.SetValue(type, assignment.Substring(0, assignment.IndexOf('=')), assignment.Substring(assignment.IndexOf('=') + 1));
+			foreach (var entry in entries.Where(e => !e.StartsWith("*"))) Create(entry, Resolve(entry));
 			foreach (var entry in Persistent)
 			{
 				var types = Resolve(entry);
-				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types, true);
+				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types);
 			}
-			foreach (var entry in entries.Where(e => !e.Contains('='))) Create(entry.TrimStart('!'), Resolve(entry.TrimStart('!')), entry[0] != '!');
-			foreach (var entry in entries.Where(e => e.Contains('='))) Link(entry);
+			foreach (var link in Links) link();
 		}
 
-		static void Create(string entry, Type[] types, bool active)
+		/// <summary>
+		/// "[!][~]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]" ("*Class{field=value;…}": that class's values in
+		/// every such object of the scene, also those the code asks a scene object for): "!" = the object starts inactive; "~" = a prefab
+		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
+		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
+		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
+		/// takes several), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
+		/// "Class.Method" one of the nearest such object above it (else the scene's).
+		/// </summary>
+		static void Create(string entry, Type[] types)
 		{
-			int gt = entry.IndexOf('>');
-			string handler = gt < 0 ? null : entry.Substring(gt + 1);
-			if (gt >= 0) entry = entry.Substring(0, gt);
-			int at = entry.IndexOf('@');
-			string path = at < 0 ? null : entry.Substring(at + 1);
-			if (types.Length == 0 && path == null) return;
-			int slash = path == null ? -1 : path.LastIndexOf('/');
-			var go = types.Length > 0 ? SceneBuilder.Create(types[0], slash < 0 ? path : path.Substring(slash + 1))
-				: slash >= 0 ? Path(path).gameObject : new GameObject(path);
-			for (int i = 1; i < types.Length; i++) go.AddComponent(types[i]);
-			if (slash >= 0 && types.Length > 0) go.transform.SetParent(Path(path.Substring(0, slash)), false);
-			if (slash < 0) Made[go.name] = go.transform;
-			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
-			for (int i = 0; i < names.Length && i < types.Length; i++)
-				if (names[i].EndsWith("()"))
+			var (names, path, inactive, prefab, fields, handler) = Parse(entry);
+			if (types.Length < names.Length) return;
+			path ??= types[0].Name;
+			if (prefab) Prefabs.Add(path);
+			int slash = path.LastIndexOf('/');
+			if (!Made.TryGetValue(path, out var go))
+			{
+				go = SceneBuilder.Create(null, path.Substring(slash + 1), Prefabs.Contains(path.Split('/')[0]));
+				if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
+				Made[path] = go;
+			}
+			var made = types.Select(t => SceneBuilder.Add(go, t)).ToArray();
+			if (fields != null)
+				foreach (var assignment in fields.Split(';'))
 				{
-					var button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
-					button.onClick.Add(new EventDelegate((MonoBehaviour)go.GetComponent(types[i]), names[i].Substring(names[i].LastIndexOf('.') + 1).TrimEnd('(', ')')));
+					int eq = assignment.IndexOf('=');
+					Links.Add(() => Assign(made, path, assignment.Substring(0, eq), assignment.Substring(eq + 1)));
 				}
-			if (handler != null)
-			{
-				// "Path>Class.Method": the button runs that method of the nearest such object above it (else the scene's).
-				int dot = handler.LastIndexOf('.');
-				var type = Resolve(handler.Substring(0, dot)).Single();
-				var target = go.GetComponentsInParent(type, true).FirstOrDefault()
-					?? Made.Values.SelectMany(t => t.GetComponentsInChildren(type, true)).FirstOrDefault();
-				(go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)target, handler.Substring(dot + 1)));
-			}
-			if (types.Contains(typeof(DialogCommon))) Dialog((DialogCommon)go.GetComponent(typeof(DialogCommon)));
-			if (!active) go.SetActive(false);
+			if (handler != null) Links.Add(() => go.GetComponent<UIButton>().onClick.Add(Call(go, handler)));
+			if (inactive) go.SetActive(false);
 		}
 
-		/// <summary>The dialog prefab's parts: the base with its open and close tweens, the Yes and No buttons.</summary>
-		static void Dialog(DialogCommon d)
+		static EventDelegate Call(GameObject go, string handler)
 		{
-			GameObject Part(string field, string name)
-			{
-				var part = d.transform.Find(name).gameObject;
-				typeof(DialogCommon).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(d, part);
-				return part;
-			}
-			var goBase = Part("_goBase", "Base");
-			foreach (var tag in new[] { "OnOpen", "OnClose" })
-			{
-				var tween = goBase.AddComponent<TweenScale>();
-				tween.tweenTagId = tag;
-				tween.duration = 0.2f;
-				tween.enabled = false;
-				tween.onFinished.Add(new EventDelegate(d, tag == "OnOpen" ? "OnTweenOpenFinished" : "OnTweenCloseFinished"));
-			}
-			Part("_goYes", "YesBtn").AddComponent<UIButton>().onClick.Add(new EventDelegate(d, "OnYesBtnClick"));
-			Part("_goNo", "NoBtn").AddComponent<UIButton>().onClick.Add(new EventDelegate(d, "OnNoBtnClick"));
+			int dot = handler.LastIndexOf('.');
+			var type = dot < 0 ? null : Resolve(handler.Substring(0, dot)).Single();
+			string method = handler.Substring(dot + 1);
+			var target = type == null ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, Flags) != null)
+				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+			return new EventDelegate(target as MonoBehaviour, method);
 		}
 
-		/// <summary>The object at "Top/Child/...": Top is a top-level object, the rest is found (or made) under it.</summary>
-		static Transform Path(string path)
+		static void Assign(Component[] made, string path, string name, string value)
 		{
-			int slash = path.IndexOf('/');
-			var top = Made[slash < 0 ? path : path.Substring(0, slash)];
-			return slash < 0 ? top : top.Find(path.Substring(slash + 1));
-		}
-
-		/// <summary>"Path#field=Path,...": the field of the object's component points at those objects (or takes those values).</summary>
-		static void Link(string entry)
-		{
-			int hash = entry.IndexOf('#'), eq = entry.IndexOf('=');
-			string field = entry.Substring(hash + 1, eq - hash - 1);
-			var values = entry.Substring(eq + 1).Split(',');
-			foreach (var c in Path(entry.Substring(0, hash)).GetComponents<MonoBehaviour>())
+			foreach (var c in made)
 				for (var t = c.GetType(); t != null; t = t.BaseType)
 				{
-					var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+					var f = t.GetField(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
+					var p = t.GetProperty(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
+					if (f == null && p?.SetMethod != null && p.PropertyType.IsPrimitive) { p.SetValue(c, Convert.ChangeType(value, p.PropertyType)); return; }
 					if (f == null) continue;
-					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-					var array = Array.CreateInstance(type, values.Length);
-					for (int i = 0; i < values.Length; i++)
-						array.SetValue(type.IsPrimitive || type == typeof(string) ? Convert.ChangeType(values[i], type, System.Globalization.CultureInfo.InvariantCulture)
-							: type == typeof(GameObject) ? Path(values[i]).gameObject : (object)Path(values[i]).GetComponent(type), i);
-					f.SetValue(c, f.FieldType.IsArray ? array : array.GetValue(0));
+					if (value.StartsWith(">")) { ((List<EventDelegate>)f.GetValue(c)).Add(Call(c.gameObject, value.Substring(1))); return; }
+					var refs = value.Split(',');
+					bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+					if (type.IsPrimitive || type == typeof(string)) { f.SetValue(c, Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture)); return; }
+					var values = refs.Select(r => Node(r.StartsWith("/") ? r.Substring(1) : path + "/" + r))
+						.Select(o => type == typeof(GameObject) ? (object)o : o.GetComponent(type)).ToArray();
+					if (list) { var l = (System.Collections.IList)Activator.CreateInstance(f.FieldType); foreach (var v in values) l.Add(v); f.SetValue(c, l); }
+					else if (!f.FieldType.IsArray) f.SetValue(c, values[0]);
+					else
+					{
+						var array = Array.CreateInstance(type, values.Length);
+						for (int i = 0; i < values.Length; i++) array.SetValue(values[i], i);
+						f.SetValue(c, array);
+					}
 					return;
 				}
 		}
 
-		static Type[] Resolve(string entry)
+		static GameObject Node(string path)
 		{
-			if (entry.Contains('>')) entry = entry.Substring(0, entry.IndexOf('>'));
+			if (Made.TryGetValue(path, out var go)) return go;
+			int slash = path.LastIndexOf('/');
+			go = SceneBuilder.Create(null, path.Substring(slash + 1), Prefabs.Contains(path.Split('/')[0]));
+			if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
+			return Made[path] = go;
+		}
+
+		static (string[] names, string path, bool inactive, bool prefab, string fields, string handler) Parse(string entry)
+		{
+			bool inactive = entry.StartsWith("!");
+			if (inactive) entry = entry.Substring(1);
+			bool prefab = entry.StartsWith("~");
+			if (prefab) entry = entry.Substring(1);
+			int gt = entry.IndexOf('>', Math.Max(0, entry.IndexOf('}')));
+			string handler = gt >= 0 ? entry.Substring(gt + 1) : null;
+			if (gt >= 0) entry = entry.Substring(0, gt);
+			int lb = entry.IndexOf('{');
+			string fields = lb >= 0 ? entry.Substring(lb + 1, entry.Length - lb - 2) : null;
+			if (lb >= 0) entry = entry.Substring(0, lb);
 			int at = entry.IndexOf('@');
 			var names = (at >= 0 ? entry.Substring(0, at) : entry).Split('+', StringSplitOptions.RemoveEmptyEntries);
+			return (names, at >= 0 ? entry.Substring(at + 1) : null, inactive, prefab, fields, handler);
+		}
+
+		static Type[] Resolve(string entry)
+		{
 			var types = new List<Type>();
-			foreach (var call in names)
+			foreach (var name in Parse(entry).names)
 			{
-				var name = call.EndsWith("()") ? call.Substring(0, call.LastIndexOf('.')) : call;
 				var found = GameTypes.Where(t => t.FullName == name).ToArray();
 				if (found.Length == 0) found = GameTypes.Where(t => t.Name == name).ToArray();
 				if (found.Length == 1 && typeof(Component).IsAssignableFrom(found[0])) types.Add(found[0]);

@@ -99,8 +99,8 @@ namespace Dalledex.Tests
 			using var game = Menu(out var rival);
 			SearchRival(game, rival);
 			Assert.True(Press(game, "FriendRequestSendBtn"));
-			Assert.True(Press(game, "YesBtn", () => Me(game).Requested.Contains(rival.Id)));
-			Assert.True(game.Until(() => game.Label("MyIDFont") != null && UnityEngine.GameObject.Find("_maskLayer") == null, 300));
+			Assert.True(Press(game, "YesBt", () => Me(game).Requested.Contains(rival.Id)));
+			Assert.True(game.Until(() => game.Label("MyIDFont") != null && !UnityEngine.Object.FindObjectOfType<FriendMenuData>()._maskLayer.activeSelf, 300));
 			Assert.Equal(0, Send(game, rival, "accept_request_friend", new Dictionary<string, object> { ["user_id"] = Me(game).Id }));
 			Reopen(game);
 			Assert.True(Press(game, "FriendListBtn"));
@@ -126,7 +126,7 @@ namespace Dalledex.Tests
 			using var game = Menu(out var rival, (g, me, r) => Request(g, r, me));
 			Assert.True(Press(game, "FriendRequestListBtn"));
 			Assert.True(Press(game, "DenyBtn"));
-			Assert.True(Press(game, "YesBtn"));
+			Assert.True(Press(game, "YesBt"));
 			Assert.True(game.Until(() => rival.Requested.Count == 0 && game.Label("FriendRequestListNowFont") == "0", 300));
 			Assert.DoesNotContain(rival.Id, Me(game).Friends);
 		}
@@ -138,7 +138,7 @@ namespace Dalledex.Tests
 			Assert.True(Press(game, "FriendListBtn"));
 			Assert.True(Press(game, "FriendCell0", () => game.Label("FriendListCellNemeFont") == "Rival"));
 			Assert.True(Press(game, "FriendRemoveBtn", () => game.Label("FriendNameFont") == "Rival"));
-			Assert.True(Press(game, "YesBtn"));
+			Assert.True(Press(game, "YesBt"));
 			Assert.True(game.Until(() => rival.Friends.Count == 0 && game.Label("InGameFriendListNowListFont") == "0", 300));
 			Assert.Null(game.Label("FriendListCellNemeFont"));
 		}
@@ -153,7 +153,7 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => game.Label("MyIDFont") != null, 300));
 			Type("InputFriendID", "999999999");
 			Assert.True(Press(game, "SearchBtn"));
-			Assert.True(Press(game, "YesBtn", () => Dialog() == "FriendNotFound"));
+			Assert.True(Press(game, "YesBt", () => Dialog() == "FriendNotFound"));
 			Assert.True(game.Until(() => Dialog() == null, 300));
 			Type("InputFriendID", rival.FriendCode);
 			Assert.True(Press(game, "SearchBtn"));
@@ -173,7 +173,7 @@ namespace Dalledex.Tests
 					refuse();
 				}
 				Assert.True(Press(game, "FriendRequestSendBtn"));
-				Assert.True(Press(game, "YesBtn", () => Dialog() == dialog), dialog);
+				Assert.True(Press(game, "YesBt", () => Dialog() == dialog), dialog);
 				Assert.True(game.Until(() => Dialog() == null, 300));
 			}
 			Assert.Empty(me.Requested);
