@@ -201,7 +201,7 @@ namespace Dalledex.Menu
 	
 					// Factory is given the instance, and only the instance is then destroyed, so
 					// this relies on Factory producing a separate object that outlives it.
-					_nearSSA = SojournSSA.Factory(_nearObj);
+					_nearSSA = SojournSSA.Factory(_nearObj, null, true);
 					if(_nearSSA != null)
 					{
 						_nearSSA.transform.localScale = new Vector3(1.0f,1.0f,1.0f) * 0.01f;
@@ -228,7 +228,7 @@ namespace Dalledex.Menu
 					_boxObj = Instantiate(loadPrefab) as GameObject;
 					_boxObj.name = loadPrefab.name;
 	
-					_boxSSA = SojournSSA.Factory(_boxObj);
+					_boxSSA = SojournSSA.Factory(_boxObj, null, true);
 					if(_boxSSA != null)
 					{
 						_boxSSA.transform.localScale = new Vector3(1.0f,1.0f,1.0f) * 0.01f;
@@ -252,7 +252,7 @@ namespace Dalledex.Menu
 					_farObj = Instantiate(loadPrefab) as GameObject;
 					_farObj.name = loadPrefab.name;
 	
-					_farSSA = SojournSSA.Factory(_farObj);
+					_farSSA = SojournSSA.Factory(_farObj, null, true);
 					if(_farSSA != null)
 					{
 						_farSSA.transform.localScale = new Vector3(1.0f,1.0f,1.0f) * 0.01f;
@@ -296,7 +296,7 @@ namespace Dalledex.Menu
 					_nearObj = Instantiate(loadPrefab) as GameObject;
 					_nearObj.name = loadPrefab.name;
 	
-					_nearSSA = SojournSSA.Factory(_nearObj);
+					_nearSSA = SojournSSA.Factory(_nearObj, null, true);
 					if(_nearSSA != null)
 					{
 						_nearSSA.transform.localScale = new Vector3(1.0f,1.0f,1.0f) * 0.01f;
@@ -320,7 +320,7 @@ namespace Dalledex.Menu
 					_boxObj = Instantiate(loadPrefab) as GameObject;
 					_boxObj.name = loadPrefab.name;
 	
-					_boxSSA = SojournSSA.Factory(_boxObj);
+					_boxSSA = SojournSSA.Factory(_boxObj, null, true);
 					if(_boxSSA != null)
 					{
 						_boxSSA.transform.localScale = new Vector3(1.0f,1.0f,1.0f) * 0.01f;
@@ -344,7 +344,7 @@ namespace Dalledex.Menu
 					_farObj = Instantiate(loadPrefab) as GameObject;
 					_farObj.name = loadPrefab.name;
 	
-					_farSSA = SojournSSA.Factory(_farObj);
+					_farSSA = SojournSSA.Factory(_farObj, null, true);
 					if(_farSSA != null)
 					{
 						_farSSA.transform.localScale = new Vector3(1.0f,1.0f,1.0f) * 0.01f;
