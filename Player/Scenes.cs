@@ -128,7 +128,33 @@ namespace DalledexPlayer
 
 			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet", "BingoGetData", "BingoBundleLoad@BundleData" },
 
-			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData" },
+			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
+				"!UIAtlas@Atlas", "*Dalledex.Menu.BingoCard{bingoAchieve=0,0,0}", "*Dalledex.Menu.SelectBingoCard{bingoAchieve=0,0,0}" }
+				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (tapped to open it) and for the card screen.
+				.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
+				"~Dalledex.Menu.BingoCard@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}",
+				"@" + card + "Card/Card", "@" + card + "Card/BingoPlate",
+				"~Dalledex.Menu.SelectBingoCard@Select" + card + "Card{m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}", "@Select" + card + "Card/Card" }))
+				.Concat(new[] { "~Dalledex.Menu.BingoMenuShowDetailBtn@BingoPlateCell>OnShowDetailAnim", "!@BingoPlateCell/Complete",
+				// The card list, the card screen with a plate for each difficulty, the detail window with its 3 x 3 squares and rewards.
+				"@BingoMenu/BingoMenuRoot", "Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuRoot/MainHomeBtn>BtnClickAnim",
+				"Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuRoot/MainBackBtn>MyPageBtnClickAnim",
+				"Dalledex.Menu.BingoSortBtn@BingoMenu/BingoMenuRoot/MainDispSortBtn>BtnClickAnim", "UISprite@BingoMenu/BingoMenuRoot/MainDispSortBtn/SortBtnTitle{mAtlas=/Atlas}",
+				"Dalledex.Menu.GenerateBingoList+UIPanel+UIScrollView@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView{QuestObj=/QuestCard;"
+					+ "RecordObj=/RecordCard;EventObj=/EventCard;RBossObj=/RBossCard;PVPObj=/PVPCard}",
+				"UIGrid@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView/BingoListGrid",
+				"@BingoMenu/BingoMenuSelect", "Dalledex.Menu.GenerateBingoCard@BingoMenu/BingoMenuSelect/MainContent{QuestObj=/SelectQuestCard;"
+					+ "RecordObj=/SelectRecordCard;EventObj=/SelectEventCard;RBossObj=/SelectRBossCard;PVPObj=/SelectPVPCard}",
+				"Dalledex.Menu.BingoMenuBtnClick@BingoMenu/BingoMenuSelect/MainBackBtn>BtnClickAnim",
+				"Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuSelect/MainHomeBtn>BtnClickAnim",
+				"Dalledex.Menu.GenerateDetailBingoList+UIScrollView@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView{BingoPlateObj=/BingoPlateCell}",
+				"UIGrid@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView/BingoDetailListGrid",
+				"@BingoMenu/BingoMenuDetail", "Dalledex.Menu.BingoDetailControl+Dalledex.Menu.BingoBtnControl@BingoMenu/BingoMenuDetail/BingoPlate",
+				"Dalledex.Menu.BingoMenuCloseBtn@BingoMenu/BingoMenuDetail/BingoPlate/CloseBtn>BtnClickAnim" })
+				.Concat(Enumerable.Range(1, 9).SelectMany(n => new[] { "!@BingoMenu/BingoMenuDetail/BingoPlate/BingoAchieveMark/Achieve" + n,
+					"Dalledex.Menu.BIngoNumBtn@BingoMenu/BingoMenuDetail/BingoPlate/BingoNumBtn" + n + "{id=" + n + "}>OnSelectBtnAnim" }))
+				.Concat(Enumerable.Range(1, 6).Select(n => "NumberOfSprites@BingoMenu/BingoMenuDetail/BingoPlate/RewordIcn/Reword" + n + "/R" + n + "Level"))
+				.Concat(Dialogs).ToArray(),
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
 					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_powerUpMatPanelObj=/PowerUpMatSel/MainContent/MatPanel;_skillUpMatPanelObj=/SkillUpMatSel/MainContent/MatPanel;"
@@ -276,9 +302,83 @@ namespace DalledexPlayer
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
-			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData" },
+			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
+					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
+					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTradeSet}",
+				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
+				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
+				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
+				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
+				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop{ShakeMenuDataObj=/ShakeMenuData;SceneShakeMenuObj=/UI Root;"
+					+ "ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGacha=/UI Root/MainContent/ShakeGacha;ShakeTrade=/UI Root/MainContent/ShakeTradeSet}",
+				"@UI Root/MainContent/ShakeTop/FriendBase>Dalledex.Menu.ShakeTop.onFriendButton", "@UI Root/MainContent/ShakeTop/GachaBase>Dalledex.Menu.ShakeTop.onGachaButton",
+				"@UI Root/MainContent/ShakeTop/TradeBase>Dalledex.Menu.ShakeTop.onTradeButton",
+				// Shake for a friend, for the shake gacha: shake, the partners found, the partner's window.
+				"!Dalledex.Menu.ShakeFriend@UI Root/MainContent/ShakeFriend{SceneShakeMenuObj=/UI Root;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriendSearchList=/UI Root/MainContent/ShakeFriendSearchList;BackButton=BackBtn;HomeButton=HomeBtn}",
+				"@UI Root/MainContent/ShakeFriend/ShakeBtn>Dalledex.Menu.ShakeFriend.onShakeButton",
+				"@UI Root/MainContent/ShakeFriend/BackBtn>Dalledex.Menu.ShakeFriend.onBackButton", "@UI Root/MainContent/ShakeFriend/HomeBtn>Dalledex.Menu.ShakeFriend.onHomeButton",
+				"!Dalledex.Menu.ShakeGacha@UI Root/MainContent/ShakeGacha{SceneShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "BTMassageObj=/UI Root/BlueToothMessage;ShakeGachaSearchList=/UI Root/MainContent/ShakeGachaSearchList;"
+					+ "ShakeGachaConnectWindow=/UI Root/MainContent/ShakeGachaConnectWindow;BackButton=BackBtn;HomeButton=HomeBtn}",
+				"@UI Root/MainContent/ShakeGacha/ShakeBtn>Dalledex.Menu.ShakeGacha.onShakeButton",
+				"@UI Root/MainContent/ShakeGacha/BackBtn>Dalledex.Menu.ShakeGacha.onBackButton", "@UI Root/MainContent/ShakeGacha/HomeBtn>Dalledex.Menu.ShakeGacha.onHomeButton",
+				"!Dalledex.Menu.ShakeRenrarexDirectCreate@UI Root/MainContent/ShakeGachaDirect{ShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;"
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect}" }
+				.Concat(ShakeConnectWindow("Friend", "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriend=/UI Root/MainContent/ShakeFriend;SceneShakeMenuObj=/UI Root"))
+				.Concat(ShakeConnectWindow("Gacha", "BTMassageObj=/UI Root/BlueToothMessage;ShakeGacha=/UI Root/MainContent/ShakeGacha;SceneShakeMenuObj=/UI Root;"
+					+ "ShakeMenuDataObj=/ShakeMenuData;ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect"))
+				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(Dialogs).ToArray(),
 
-			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData" },
+			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@FriendMenu/UILoading",
+				"FriendMenuData+Dalledex.Menu.FriendMenuCommon", "!UIAtlas@Atlas",
+				// Prefabs: a friend (tapped for the detail), a request received (accept, deny), the profile the detail views show.
+				"~Dalledex.Menu.FriendMenuListBtnClick@FriendCell>FriendListInGameDetailBtnClickAnim", "~@FriendRequestCell",
+				"Dalledex.Menu.FriendRequestListBtnClick@FriendRequestCell/AcceptBtn>AceptRequestAnim",
+				"Dalledex.Menu.FriendRequestListBtnClick@FriendRequestCell/DenyBtn>DeniedRequestAnim",
+				"UISprite@FriendCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendCell/FriendListCellFriendLevel",
+				"UISprite@FriendRequestCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendRequestCell/FriendListCellFriendLevel",
+				"~@FriendInfo/FriendMonsterICN", "UISprite@FriendInfo/FriendRANK{mAtlas=/Atlas}", "NumberOfSprites@FriendInfo/FriendMonsterLevel",
+				// Panels: the request list is up while the scene loads (its list fills it), the others wait to be opened.
+				"!@FriendMenu/FriendMenuRoot", "Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendListBtn>FriendListBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendRequestListBtn>FriendRequestListBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendSearchBtn>FriendSerchBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendMenuRoot/MainBackBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuHomeBtn@FriendMenu/FriendMenuRoot/MainHomeBtn>BtnClickAnim",
+				"!@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListNowListFont",
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListMaxListFont", "@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
+				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid{CellSpriteObj=/FriendCell}",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/RequestListTab>FriendRequestListTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/SearchTab>FriendSearchTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendDetailInGame", "Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents{FriendSpriteObj=/FriendInfo}",
+				"Dalledex.Menu.FriendRejectBtn@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendDetailInGame/MainBackBtn>ReturnFriendInGameListBtnClickAnim",
+				"FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListNowFont",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListMaxFont",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestInfoFont", "@FriendMenu/FriendRequestList/MainContent/FriendRequestNoFont",
+				"Dalledex.Menu.GenerateFriendRequestList+UIGrid@FriendMenu/FriendRequestList/MainContent/FriendRequestListScrollView/FriendRequestListGrid{CellSpriteObj=/FriendRequestCell}",
+				"Dalledex.Menu.FriendAllDeniedBtn@FriendMenu/FriendRequestList/MainCancelBtn/RejectButton>DeniedAllRequestAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendRequestList/FriendListTab>FriendListTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendRequestList/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendSearch", "Dalledex.Menu.FriendMenuSearchUI@FriendMenu/FriendSearch/MainContent/MyIDFont",
+				"@FriendMenu/FriendSearch/MainContent/DefaultText1Font", "@FriendMenu/FriendSearch/MainContent/DefaultText2Font",
+				"UIInput+Dalledex.Menu.FriendMenuInputChange@FriendMenu/FriendSearch/MainContent/InputFriendID",
+				"Dalledex.Menu.FriendIDInputBtnClick@FriendMenu/FriendSearch/MainContent/SearchBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendSearch/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendSearchResult", "Dalledex.Menu.FriendMenuSearchResultUI@FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents{FriendSpriteObj=/FriendInfo}",
+				"Dalledex.Menu.FriendRequestBtnClick@FriendMenu/FriendSearchResult/MainContent/FriendRequestSendBtn>FriendRequestSendBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendSearchResult/MainBackBtn>FriendSearchClickAnim",
+				// Warnings: a dialog whose answer goes to the warning's own class, or buttons of their own.
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeBtn>OnWarningAceptRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeCancelBtn>OnWarningCancelAceptRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyBtn>OnWarningAllDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn>OnWarningCancelAllDeniedRequestAnim" }
+				.Concat(new[] { "SendFriendRequest", "FriendRemoveConfirm", "FriendRejectConfirm", "MaxFriend", "FriendAgreementConfirm", "AllRequestRejectConfirm" }
+				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
+				.Concat(Dialogs).ToArray(),
 
 			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
 
@@ -344,6 +444,39 @@ namespace DalledexPlayer
 
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
+
+		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
+		/// window's own class when it has one.</summary>
+		static IEnumerable<string> Warning(string path, string classes) =>
+			new[] { "!" + classes + "@" + path }.Concat(DialogAt(path + "/Dialog", classes == null ? null : path));
+
+		/// <summary>A dialog as the shared one (open and close tweens, Yes and No), its answer sent to the signal object if any.</summary>
+		static IEnumerable<string> DialogAt(string path, string signal) => new[] {
+			"DialogCommon@" + path + "{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (signal == null ? "" : ";_signalObject=/" + signal) + "}",
+			"TweenScale@" + path + "/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+			"TweenScale@" + path + "/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+			"@" + path + "/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + path + "/Base/NoBt>DialogCommon.OnNoBtnClick" };
+
+		/// <summary>ShakeMenu: a partner's card (name, comment, level, last login, leader icon, rank, leader level).</summary>
+		static IEnumerable<string> ShakePartner(string path) => new[] { "UISprite@" + path + "/FriendListCellRank{mAtlas=/Atlas}",
+			"NumberOfSprites@" + path + "/FriendListCellFriendLevel" };
+
+		/// <summary>ShakeMenu: the partners a shake of that kind found, a row each (tapped to link with that partner).</summary>
+		static IEnumerable<string> ShakeSearchList(string kind) => new[] { "!Dalledex.Menu.ShakeGachaSearchList@UI Root/MainContent/Shake" + kind + "SearchList{"
+			+ "ShakeMenuDataObj=/ShakeMenuData;BTMassageObj=/UI Root/BlueToothMessage;ShakeTop=/UI Root/MainContent/ShakeTop;ShakeGacha=/UI Root/MainContent/ShakeGacha;"
+			+ "ShakeTradeSet=/UI Root/MainContent/ShakeTradeSet;ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGachaConnectWindow=/UI Root/MainContent/ShakeGachaConnectWindow;"
+			+ "ShakeTradeConnectWindow=/UI Root/MainContent/ShakeTradeConnect;ShakeFriendConnectWindow=/UI Root/MainContent/ShakeFriendConnectWindow;FriendBasepr=/" + kind + "Row}",
+			"@UI Root/MainContent/Shake" + kind + "SearchList/BackBtn>Dalledex.Menu.ShakeGachaSearchList.onBackButton",
+			"@UI Root/MainContent/Shake" + kind + "SearchList/HomeBtn>Dalledex.Menu.ShakeGachaSearchList.onHomeButton",
+			"~Dalledex.Menu.ShakeSelectFriend@" + kind + "Row>onFriendButton" }.Concat(ShakePartner(kind + "Row"));
+
+		/// <summary>ShakeMenu: the window of the partner linked for that kind of shake (the partner's card, OK, Cancel).</summary>
+		static IEnumerable<string> ShakeConnectWindow(string kind, string fields) => new[] {
+			"!Dalledex.Menu.Shake" + kind + "ConnectWindow@UI Root/MainContent/Shake" + kind + "ConnectWindow{" + fields
+				+ ";BackButton=/UI Root/MainContent/Shake" + kind + "/BackBtn;HomeButton=/UI Root/MainContent/Shake" + kind + "/HomeBtn}",
+			"@UI Root/MainContent/Shake" + kind + "ConnectWindow/OkButton>Dalledex.Menu.Shake" + kind + "ConnectWindow.onOkButton",
+			"@UI Root/MainContent/Shake" + kind + "ConnectWindow/CancelButton>Dalledex.Menu.Shake" + kind + "ConnectWindow.onCancelButton" }
+			.Concat(ShakePartner("UI Root/MainContent/Shake" + kind + "ConnectWindow/FriendBase"));
 
 		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
 		static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
