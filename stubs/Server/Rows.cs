@@ -137,7 +137,7 @@ namespace DalledexServer
 			var leader = st.Leader(u);
 			var lm = leader == null ? null : st.MasterMonster(leader.MonsterId);
 			var flags = new Dictionary<string, object>();
-			foreach (var f in u.TutorialFlags) { flags[f.Key.ToString()] = f.Value; }
+			foreach (var f in W.A(st.Seed["tutorial_flags"])) { flags[W.S(f)] = u.TutorialFlags.TryGetValue(W.L(f), out var v) ? v : 0L; }
 			return W.D("id", u.Id, "user_id", u.Id, "name", u.Name, "message", u.Message, "friend_code", u.FriendCode,
 				"friend_count", u.Friends.Count.ToString(), "request_friend_count", st.Incoming(u).Count.ToString(), "level", u.Level, "party_no", u.PartyNo,
 				"experience", u.Experience, "now_level_experience", level["exp"],
