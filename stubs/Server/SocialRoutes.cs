@@ -248,7 +248,7 @@ namespace DalledexServer
 			long range = c.L("range_type");
 			long start = range == 1 ? 0 : range == 2 ? Math.Max(0, me - count / 2) : Math.Max(0, c.L("index"));
 			var page = list.Skip((int)start).Take((int)count).Select((o, i) => (object)Rows.Ranking(c.St, o, c.U, type, start + i + 1, Rows.Score(o, type))).ToList();
-			return W.D("my_index", (long)me, "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.St.Seed["ranking_gift_url"], "is_event", false);
+			return W.D("my_index", (long)(me + 1), "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.St.Seed["ranking_gift_url"], "is_event", false);
 		}
 	}
 }
