@@ -22,6 +22,7 @@ namespace DalledexServer
 
 		static void RaidTables(Call c, RaidBoss b)
 		{
+			c.T("raid_info", Rows.SummonSlot(c.St, c.U));
 			c.T("raid_info", Rows.RaidInfo(c.St, c.U, b));
 			foreach (var a in Rows.RaidAttackers(c.St, b)) { c.T("raid_attacker_info", a); }
 			foreach (var id in b.Rescuers.Append(b.SummonerId).Where(id => id != c.U.Id))
@@ -42,13 +43,13 @@ namespace DalledexServer
 			u.RaidTickets--;
 			var raid = Raid(c);
 			bool awake = st.Rng.Next(100) < W.L(raid["awake_rate"]);
-			long hp = (W.L(raid["hp"]) + W.L(raid["hp_per_level"]) * (u.RaidLevel - 1)) * (awake ? 2 : 1);
+			long hp = Rows.SummonHp(st, u) * (awake ? 2 : 1);
 			var boss = new RaidBoss { Id = st.NewId(), MonsterId = W.S(raid["boss"]), SummonerId = u.Id, Level = u.RaidLevel, Hp = hp, MaxHp = hp,
 				Awake = awake, LastTime = c.Now.AddHours(W.L(raid["hours"])) };
 			st.Raids[boss.Id] = boss;
 			u.RequestRescue = false;
 			RaidTables(c, boss);
-			c.T("user_raid", Rows.UserRaid(u));
+			c.T("user_raid", Rows.UserRaid(st, u));
 			return W.D("summon_raid", Rows.RaidInfo(st, u, boss), "is_awake", awake);
 		}
 
@@ -110,7 +111,7 @@ namespace DalledexServer
 					o.ResultBossId = b.Id;
 					o.RetryBossId = "0";
 					o.RaidEndStatus = b.Awake ? 2 : 1;
-					if (o != u) { o.Push("user", Rows.User(st, o)); o.Push("user_raid", Rows.UserRaid(o)); }
+					if (o != u) { o.Push("user", Rows.User(st, o)); o.Push("user_raid", Rows.UserRaid(st, o)); }
 				}
 			}
 			else { u.RetryBossId = b.Id; u.ResultBossId = b.Id; u.RaidEndStatus = 3; }
@@ -130,7 +131,7 @@ namespace DalledexServer
 			var helper = st.User(mission.FriendId);
 			RaidTables(c, b);
 			c.T("user", Rows.User(st, u));
-			c.T("user_raid", Rows.UserRaid(u));
+			c.T("user_raid", Rows.UserRaid(st, u));
 			Rows.MyRanking(c);
 			var afterRanking = Rows.Ranked(st, u, 1, true).Select((o, i) => (object)Rows.Ranking(st, o, u, 1, i + 1, Rows.Score(o, 1))).ToList();
 			var next = st.UserLevel(Math.Min(u.Level + 1, st.MaxUserLevel));
@@ -171,25 +172,30 @@ namespace DalledexServer
 			u.RequestRescue = true;
 			foreach (var o in rescuers) { b.Rescuers.Add(o.Id); }
 			RaidTables(c, b);
-			c.T("user_raid", Rows.UserRaid(u));
+			c.T("user_raid", Rows.UserRaid(st, u));
 			return W.D("request_users", rescuers.Select(o => (object)Rows.Other(st, o, u)).ToList());
 		}
 
 		static bool CanBravo(Call c) { return c.U.BravoAt.Date != c.Now.Date && Rows.VisibleRaids(c.St, c.U).Any(); }
 
+		/// <summary>The user's raids, the cheers they got since the time the client last asked (body server_time), and the outcome of their last fight, once.</summary>
 		static Dictionary<string, object> CheckInfoRaid(Call c)
 		{
 			var st = c.St;
 			var u = c.U;
+			c.T("raid_info", Rows.SummonSlot(st, u));
 			foreach (var b in Rows.VisibleRaids(st, u))
 			{
 				c.T("raid_info", Rows.RaidInfo(st, u, b));
 				foreach (var a in Rows.RaidAttackers(st, b)) { c.T("raid_attacker_info", a); }
 			}
-			c.T("user_raid", Rows.UserRaid(u));
+			c.T("user_raid", Rows.UserRaid(st, u));
+			u.RetryBossId = u.ResultBossId = "0";
+			u.RaidEndStatus = 0;
 			c.T("update_time", W.D("name", "raid_server_time", "time", W.Time(c.Now)));
 			var raid = Raid(c);
-			return W.D("bravo_log", u.BravoLog.Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", u.RetryBossId,
+			var since = DateTime.TryParse(W.S(W.G(c.Body, "server_time")), out var t) ? t : DateTime.MinValue;
+			return W.D("bravo_log", u.BravoLog.Where(e => DateTime.Parse(W.S(e["time"])) > since).Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", u.RetryBossId,
 				"ticket_num", u.RaidTickets, "bingo_rate", Rows.BingoRates(st, u, W.S(W.O(raid["stage"])["area"]))[0],
 				"rank", (long)(Rows.Ranked(st, u, 1, false).IndexOf(u) + 1), "event_info_url", raid["event_info_url"],
 				"campaign_info", raid["campaign_info"], "campaign_last_time", W.Time(c.Now.Date.AddDays(W.L(st.Seed["gift_days"]))));

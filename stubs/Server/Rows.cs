@@ -157,9 +157,11 @@ namespace DalledexServer
 				"shake_gacha_to_day", u.ShakeGachaToday, "shake_trade_to_day", u.ShakeTradeToday);
 		}
 
-		public static Dictionary<string, object> UserRaid(UserData u)
+		/// <summary>The outcome of the user's last raid fight, reported once; is_request_rescue: the user lost to their own boss and may still call for rescue.</summary>
+		public static Dictionary<string, object> UserRaid(ServerState st, UserData u)
 		{
-			return W.D("is_request_rescue", u.RequestRescue, "retry_boss_id", u.RetryBossId, "result_boss_id", u.ResultBossId, "end_status", u.RaidEndStatus);
+			bool mayAsk = !u.RequestRescue && st.Raids.TryGetValue(u.RetryBossId, out var b) && b.SummonerId == u.Id && AliveStatus(st, b) == 1;
+			return W.D("is_request_rescue", mayAsk, "retry_boss_id", u.RetryBossId, "result_boss_id", u.ResultBossId, "end_status", u.RaidEndStatus);
 		}
 
 		/// <summary>§2 OtherUser, and the superset Friend, RequestFriend, FriendMessage and RankingInfo parse: the user and the leader of their party.</summary>
@@ -328,6 +330,11 @@ namespace DalledexServer
 
 		public static long AliveStatus(ServerState st, RaidBoss b) { return b.Hp <= 0 ? 2 : st.Now > b.LastTime ? 3 : 1; }
 
+		/// <summary>
+		/// A boss as the user sees it: summon status 1 their own, 3 one they have hit, 2 one they were asked to rescue; the user's own living
+		/// boss comes as alive status 0 (None), as the summon slot does: the raid menu keeps the first row (the lowest status) for it and reaches
+		/// it through the summon and the retry dialogs, and lists the others.
+		/// </summary>
 		public static Dictionary<string, object> RaidInfo(ServerState st, UserData u, RaidBoss b)
 		{
 			var m = st.MasterMonster(b.MonsterId);
@@ -335,10 +342,28 @@ namespace DalledexServer
 			var left = b.LastTime - st.Now;
 			if (left < TimeSpan.Zero) { left = TimeSpan.Zero; }
 			return W.D("id", b.Id, "monster_id", b.MonsterId, "monster_model_id", m["model"], "name", m["name"],
-				"summoner_name", st.Users[b.SummonerId].Name, "summon_status", b.SummonerId != u.Id ? 2L : u.RequestRescue ? 3L : 1L,
-				"alive_status", AliveStatus(st, b), "level", b.Level, "hp", Math.Max(0, b.Hp), "max_hp", b.MaxHp, "normal_cost", raid["normal_cost"],
+				"summoner_name", st.Users[b.SummonerId].Name, "summon_status", b.SummonerId == u.Id ? 1L : b.Damage.ContainsKey(u.Id) ? 3L : 2L,
+				"alive_status", b.SummonerId == u.Id && AliveStatus(st, b) == 1 ? 0L : AliveStatus(st, b), "level", b.Level, "hp", Math.Max(0, b.Hp), "max_hp", b.MaxHp, "normal_cost", raid["normal_cost"],
 				"fullpower_cost", raid["fullpower_cost"], "last_time", W.Time(b.LastTime), "limit_time", new TimeSpan(left.Days, left.Hours, left.Minutes, left.Seconds).ToString("c"),
 				"delete_flag", 0L);
+		}
+
+		public static long SummonHp(ServerState st, UserData u)
+		{
+			var raid = W.O(st.Seed["raid"]);
+			return W.L(raid["hp"]) + W.L(raid["hp_per_level"]) * (u.RaidLevel - 1);
+		}
+
+		/// <summary>The boss the user would summon next (id "0"), while they have no living one; deleted once they have.</summary>
+		public static Dictionary<string, object> SummonSlot(ServerState st, UserData u)
+		{
+			var raid = W.O(st.Seed["raid"]);
+			var m = st.MasterMonster(W.S(raid["boss"]));
+			long hp = SummonHp(st, u), hours = W.L(raid["hours"]);
+			bool summoned = st.Raids.Values.Any(b => b.SummonerId == u.Id && AliveStatus(st, b) == 1);
+			return W.D("id", "0", "monster_id", raid["boss"], "monster_model_id", m["model"], "name", m["name"], "summoner_name", u.Name, "summon_status", 0L,
+				"alive_status", 0L, "level", u.RaidLevel, "hp", hp, "max_hp", hp, "normal_cost", raid["normal_cost"], "fullpower_cost", raid["fullpower_cost"],
+				"last_time", W.Time(st.Now.AddHours(hours)), "limit_time", TimeSpan.FromHours(hours).ToString("c"), "delete_flag", summoned ? 1L : 0L);
 		}
 
 		public static IEnumerable<Dictionary<string, object>> RaidAttackers(ServerState st, RaidBoss b)
@@ -440,7 +465,7 @@ namespace DalledexServer
 			UserData u = c.U;
 			c.T("user", User(st, u));
 			c.T("user_status", Status(st, u));
-			c.T("user_raid", UserRaid(u));
+			c.T("user_raid", UserRaid(st, u));
 			foreach (var m in u.Monsters) { c.T("user_monster", Monster(st, m)); }
 			for (long p = 0; p < st.Cfg("max_party_count"); p++) { foreach (var r in Party(st, u, p)) { c.T("user_party", r); } }
 			foreach (var r in st.Rows("party_ranks")) { c.T("party_rank", r); }
@@ -458,6 +483,7 @@ namespace DalledexServer
 			foreach (var b in st.Rows("bingo")) { c.T("bingo", Bingo(st, u, b)); }
 			var exp = W.A(st.Seed["monster_exp"]);
 			for (int i = 0; i < exp.Count; i++) { c.T("monster_experience", W.D("id", (i + 1).ToString(), "level", (long)(i + 1), "need_experience", exp[i], "delete_flag", 0L)); }
+			c.T("raid_info", SummonSlot(st, u));
 			foreach (var b in VisibleRaids(st, u)) { c.T("raid_info", RaidInfo(st, u, b)); foreach (var a in RaidAttackers(st, b)) { c.T("raid_attacker_info", a); } }
 			MyRanking(c);
 			foreach (var r in FriendRanking(st, u)) { c.T("ranking_info", r); }

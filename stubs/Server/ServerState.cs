@@ -85,7 +85,7 @@ namespace DalledexServer
 		public string Id, Device, SessionId, SharedKey, FriendCode, InviteCode, Name = "", Message = "", TakeoverId = "", TakeoverPassword = "";
 		public bool Created, RequestRescue, InvitedBy;
 		public long Level = 1, Experience, Stamina, Coin, Gem, Gear, FriendPoint, RaidPoint, PvpPoint, PartyNo, TutorialProgress;
-		public long MaxMonsterBox, MaxFriend, RaidTickets, RaidLevel = 1, RaidScore, RaidEndStatus = 1;
+		public long MaxMonsterBox, MaxFriend, RaidTickets, RaidLevel = 1, RaidScore, RaidEndStatus;
 		public long ShakeGachaToday, ShakeTradeToday, ShakeCount, HelperCount, HelperPoint;
 		public string RetryBossId = "0", ResultBossId = "0", HelperName = "", ShakePartner = "", ShakeFriendPartner = "";
 		public DateTime StaminaAt, LastSeen, BravoAt = DateTime.MinValue;
