@@ -99,7 +99,35 @@ namespace DalledexPlayer
 
 			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData" },
 
-			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
+			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData", "@SkipCover",
+				// The tutorial navigator (hidden until a tutorial shows it); a tap on its mask goes on.
+				"NaviDialog", "@NaviDialog/_mask>NaviDialog.OnDecideClicked", "!@NaviDialog",
+				// The menu: its animated parts, home/quest buttons, cheer, bingo and ranking buttons, the raid list (the summon button
+				// and the rows come from prefabs kept under an inactive holder).
+				"Dalledex.Raid.RaidAnimationController@RaidMenuRoot/MainHeader" + Delays, "Dalledex.Raid.RaidAnimationController@RaidMenuRoot/MainHomeBtn" + Delays,
+				"Dalledex.Raid.RaidAnimationController@RaidMenuRoot/MainBackBtn" + Delays, "Dalledex.Raid.RaidAnimationController@RaidMenuRoot/MainContent" + Delays,
+				"Dalledex.Raid.RaidAnimationController@RaidMenuRoot/BravoContent" + Delays, "Dalledex.Raid.RaidAnimationController@RaidMenuRoot/InfoContent" + Delays,
+				"Dalledex.Raid.RaidAnimationController@RaidMenuRoot/PosterContent" + Delays,
+				"Dalledex.Raid.RaidMenuHomeBtn@RaidMenuRoot/MainHomeBtn/HomeBtn>BtnClickAnim", "Dalledex.Raid.RaidMenuQuestBtn@RaidMenuRoot/MainBackBtn/QuestBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBravoBtn@RaidMenuRoot/BravoContent/BravoBtn>BravoAnim", "Dalledex.Raid.RaidMenuRootBtnInfo@RaidMenuRoot/InfoContent",
+				"Dalledex.Raid.ShowRaidBingo@RaidMenuRoot/InfoContent/BINGOinfoBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBtnClick@RaidMenuRoot/InfoContent/RankinginfoBtn>RaidMenuRankingBtnClickAnim",
+				"!@RaidMenuPrefabs", "Dalledex.Raid.RaidMenuRaidSummonsBtn@RaidMenuPrefabs/SummonBtn>RaidListBtnClick",
+				"Dalledex.Raid.RaidMenuRaidListBtn@RaidMenuPrefabs/RaidListBtn>RaidListBtnClick",
+				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList#PlayerObj=RaidMenuPrefabs/SummonBtn#OtherObj=RaidMenuPrefabs/RaidListBtn",
+				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
+				// Dialogs under the scene object (WarningDisp shows them): summon, first challenge.
+				"!Dalledex.Raid.ShowRaidSummonBoss@RaidMenu/WarningRaidMenuSummons",
+				"Dalledex.Raid.RaidInfoSummonPlate@RaidMenu/WarningRaidMenuSummons/RaidSummonInfoPlate",
+				"@RaidMenu/WarningRaidMenuSummons/SummonOKBtn>RaidMenuData.OnServerSummonConnector_",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuSummons/CloseBtn>SummonsCloseBtnClickAnim",
+				"!Dalledex.Raid.ShowFirstRaidBoss@RaidMenu/WarningRaidMenuFirstChallenge",
+				"Dalledex.Raid.RaidFirstInfoPlate@RaidMenu/WarningRaidMenuFirstChallenge/RaidChallengeInfoPlate",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/NormalAttackBtn>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/FullAttackBtn>FirstBtnClickAnim#AttckType=1",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuFirstChallenge/CloseBtn>FirstChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.GenerateNormalSSA@GenerateNormalSSA", "NormalSSA@GenerateNormalSSA/_ssaBase",
+				"Dalledex.Raid.GenerateAwakeSSA@GenerateAwakeSSA", "AwakeSSA@GenerateAwakeSSA/_ssaBase" },
 
 			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
 
