@@ -140,6 +140,7 @@ namespace DalledexPlayer
 			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData" },
 
 			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData", "@SkipCover",
+				"!UIAtlas@NumberAtlas",
 				"*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}", "@RaidMenuRoot/MainHeader",
 				"Dalledex.Raid.RaidMenuHomeBtn@RaidMenuRoot/MainHomeBtn/HomeBtn>BtnClickAnim", "Dalledex.Raid.RaidMenuQuestBtn@RaidMenuRoot/MainBackBtn/QuestBtn>BtnClickAnim",
 				"Dalledex.Raid.RaidMenuBravoBtn@RaidMenuRoot/BravoContent/BravoBtn>BravoAnim", "Dalledex.Raid.RaidMenuRootBtnInfo@RaidMenuRoot/InfoContent",
@@ -267,7 +268,7 @@ namespace DalledexPlayer
 			var type = dot < 0 ? null : Resolve(handler.Substring(0, dot)).Single();
 			string method = handler.Substring(dot + 1);
 			var target = type == null ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, Flags) != null)
-				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponents(type).FirstOrDefault()).FirstOrDefault(c => c != null);
 			return new EventDelegate(target as MonoBehaviour, method);
 		}
 

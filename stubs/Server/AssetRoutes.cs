@@ -30,6 +30,7 @@ namespace DalledexServer
 			}
 			d["stagecommon"] = ("empty", Stage, EachTime);
 			d["ui_curtain"] = ("curtain", Effect, EachTime);
+			d["ui_raidsummon"] = ("raidsummon", Effect, EachTime);
 			d["sef_br_spotlight"] = ("effect", Effect, Always);
 			d["sef_gameover"] = ("effect", Effect, Always);
 			return d;
