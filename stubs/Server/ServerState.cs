@@ -148,7 +148,7 @@ namespace DalledexServer
 			}
 		}
 
-		public DateTime Now { get { return DateTime.Now + ClockOffset; } }
+		public DateTime Now { get { return DateTime.UtcNow.AddHours(9) + ClockOffset; } }
 		public string AppVersion { get { return W.S(Seed["app_version"]); } }
 		public Dictionary<string, object> Config { get { return W.O(Seed["config"]); } }
 		public long Cfg(string key) { return W.L(Config[key]); }
