@@ -380,7 +380,53 @@ namespace DalledexPlayer
 				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
 				.Concat(Dialogs).ToArray(),
 
-			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
+			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData", "@SkipCover",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}", "@RaidMenuRoot/MainHeader",
+				"Dalledex.Raid.RaidMenuHomeBtn@RaidMenuRoot/MainHomeBtn/HomeBtn>BtnClickAnim", "Dalledex.Raid.RaidMenuQuestBtn@RaidMenuRoot/MainBackBtn/QuestBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBravoBtn@RaidMenuRoot/BravoContent/BravoBtn>BravoAnim", "Dalledex.Raid.RaidMenuRootBtnInfo@RaidMenuRoot/InfoContent",
+				"Dalledex.Raid.ShowRaidBingo@RaidMenuRoot/InfoContent/BINGOinfoBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBtnClick@RaidMenuRoot/InfoContent/RankinginfoBtn>RaidMenuRankingBtnClickAnim",
+				// The raid list: the summon button (while the user has no boss) and a row per other boss, from prefabs.
+				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList{PlayerObj=/SummonBtnPrefab;OtherObj=/RaidListBtnPrefab}",
+				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
+				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
+				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight),
+				// call for rescue (the players asked, from a prefab) and the re-challenge prompt after it, the bingo card; the summon effects.
+				"Dalledex.Raid.RaidInfoSummonPlate@RaidMenu/WarningRaidMenuSummons/RaidSummonInfoPlate",
+				"@RaidMenu/WarningRaidMenuSummons/SummonBtn>RaidMenuData.OnServerSummonConnector_",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuSummons/CloseBtn>SummonsCloseBtnClickAnim",
+				"Dalledex.Raid.RaidFirstInfoPlate@RaidMenu/WarningRaidMenuFirstChallenge/RaidChallengeInfoPlate",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/NormalAttackBtn>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/FullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/NonFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuFirstChallenge/CloseBtn>FirstChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuChallenge/CloseBtn>ChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuReChallenge/CloseBtn>ReChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.GenerateReliefList@RaidMenu/WarningRaidMenuReliefRequest/ReliefList{ReliefObj=/ReliefBtnPrefab}", "~@ReliefBtnPrefab",
+				"UIGrid@RaidMenu/WarningRaidMenuReliefRequest/ReliefList/ReliefGrid",
+				"@RaidMenu/WarningRaidMenuReliefRequest/SendBtn>RaidMenuData.OnServerSendRescueConnector_",
+				"Dalledex.Raid.RaidBingoBtnControl+Dalledex.Raid.RaidBingoDetailControl@RaidMenu/BingoInfoWindow/BingoPlate",
+				"Dalledex.Raid.RaidBingoCloseBtn@RaidMenu/BingoInfoWindow/CloseBtn>BtnClickAnim",
+				"Dalledex.Raid.GenerateNormalSSA@GenerateNormalSSA{_ssaBase=NormalSSA}", "NormalSSA@GenerateNormalSSA/NormalSSA",
+				"Dalledex.Raid.GenerateAwakeSSA@GenerateAwakeSSA{_ssaBase=AwakeSSA}", "AwakeSSA@GenerateAwakeSSA/AwakeSSA",
+			}.Concat(new[] { "WarningRaidMenuChallenge", "WarningRaidMenuAfterChallenge" }.SelectMany(w => new[] {
+				"Dalledex.Raid.RaidInfoPlate@RaidMenu/" + w + "/RaidChallengeInfoPlate",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NormalAttackBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FullAttackBtn{AttckType=1}>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NonFullAttackBtn{AttckType=1}>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNormalAttackBtn>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNonFullAttackBtn{AttckType=1}>FirstBtnClickAnim" }))
+			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
+				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
+				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
+				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket") }.SelectMany(w => new[] {
+				"!" + (w.Item2.Contains('{') ? w.Item2.Replace("{", "@RaidMenu/" + w.Item1 + "{") : w.Item2 + "@RaidMenu/" + w.Item1),
+				"DialogCommon@RaidMenu/" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/RaidMenu/" + w.Item1 + "}",
+				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@RaidMenu/" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@RaidMenu/" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
 
@@ -558,7 +604,7 @@ namespace DalledexPlayer
 			var type = dot < 0 ? null : Resolve(handler.Substring(0, dot)).Single();
 			string method = handler.Substring(dot + 1);
 			var target = type == null ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, Flags) != null)
-				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponents(type).FirstOrDefault()).FirstOrDefault(c => c != null);
 			return new EventDelegate(target as MonoBehaviour, method);
 		}
 
