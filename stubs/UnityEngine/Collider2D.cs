@@ -13,6 +13,7 @@ namespace UnityEngine
 		public Rigidbody2D attachedRigidbody { get { for (var t = transform; t != null; t = t.parent) { var rb = t.GetComponent<Rigidbody2D>(); if (rb != null) return rb; } return null; } }
 		internal bool Live => !m_Destroyed && m_Enabled && gameObject.activeInHierarchy;
 		internal float Bounciness { get { var m = sharedMaterial ?? attachedRigidbody?.sharedMaterial; return m != null ? m.bounciness : 0f; } }
+		internal float Friction { get { var m = sharedMaterial ?? attachedRigidbody?.sharedMaterial; return m != null ? m.friction : 0.4f; } }
 		internal abstract bool ContainsLocal(Vector2 p);
 		// Entry/exit of a ray (local space, t in [0,1] along a->b) with the local normal at entry.
 		internal abstract bool RayLocal(Vector2 a, Vector2 b, out float t, out Vector2 normal);

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: UnityEngine.Physics2D, a small 2D world: bodies move with gravity and drag, circles/boxes collide and bounce, queries over live colliders.
+// Stands in for the Unity engine: UnityEngine.Physics2D, a small 2D world: bodies move with gravity and drag, circles/boxes collide, bounce and rub, queries over live colliders.
 using System;
 using System.Collections.Generic;
 
@@ -133,7 +133,7 @@ namespace UnityEngine
 					now[(a, b)] = trigger;
 					if (trigger) continue;
 					Vector2 relVel = (rb != null ? rb.velocity : Vector2.zero) - (ra != null ? ra.velocity : Vector2.zero);
-					Resolve(ra, dynA, rb, dynB, n, depth, Math.Max(a.Bounciness, b.Bounciness));
+					Resolve(ra, dynA, rb, dynB, n, depth, Math.Max(a.Bounciness, b.Bounciness), (float)Math.Sqrt(a.Friction * b.Friction));
 					collisions.Add((a, b, n, point, relVel));
 				}
 			foreach (var (a, b, n, point, relVel) in collisions)
@@ -169,8 +169,8 @@ namespace UnityEngine
 			if (rb != null && rb.gameObject != go && !rb.m_Destroyed) Engine.Send(rb.gameObject, message, arg, true);
 		}
 
-		// n points from a to b.
-		static void Resolve(Rigidbody2D ra, bool dynA, Rigidbody2D rb, bool dynB, Vector2 n, float depth, float e)
+		// n points from a to b; friction takes off sliding speed along the contact, at most mu times the push apart.
+		static void Resolve(Rigidbody2D ra, bool dynA, Rigidbody2D rb, bool dynB, Vector2 n, float depth, float e, float mu)
 		{
 			float ia = dynA ? 1f / Math.Max(ra.mass, 1e-4f) : 0f, ib = dynB ? 1f / Math.Max(rb.mass, 1e-4f) : 0f, sum = ia + ib;
 			if (sum <= 0f) return;
@@ -180,8 +180,11 @@ namespace UnityEngine
 			float vn = Vector2.Dot(vb - va, n);
 			if (vn >= 0f) return;
 			float j = -(1f + e) * vn / sum;
-			if (dynA) ra.velocity = va - n * j * ia;
-			if (dynB) rb.velocity = vb + n * j * ib;
+			va -= n * j * ia; vb += n * j * ib;
+			Vector2 t = new Vector2(-n.y, n.x);
+			float jt = Mathf.Clamp(-Vector2.Dot(vb - va, t) / sum, -mu * j, mu * j);
+			if (dynA) ra.velocity = va - t * jt * ia;
+			if (dynB) rb.velocity = vb + t * jt * ib;
 		}
 
 		// Circles are exact; other shapes are taken as their world bounds.
