@@ -53,7 +53,8 @@ namespace UnityEngine
 		static readonly List<(FieldInfo field, object value)> s_Values = new List<(FieldInfo, object)>();
 
 		/// <summary>A value the scene file gave this serialized field in every component of its type in the scene being built
-		/// (a number, text or enum name, or the name of a (blank) art asset; for a list or array, values parted by ',').</summary>
+		/// (a number, text or enum name, the name of a (blank) art asset, a curve's keys "time:value time:value…" joined by straight
+		/// lines; for a list or array, values parted by ',').</summary>
 		public static void SetValue(Type type, string field, string value)
 		{
 			var f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -61,7 +62,7 @@ namespace UnityEngine
 			var ft = f.FieldType;
 			var et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
 			Func<string, Type, object> read = (v, t) => t.IsEnum ? Enum.Parse(t, v) : typeof(Object).IsAssignableFrom(t) ? Placeholder.Create(t, v)
-				: Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
+				: t == typeof(AnimationCurve) ? Curve(v) : Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
 			if (et == null) { s_Values.Add((f, read(value, ft))); return; }
 			var items = value.Split(',').Select(v => read(v, et)).ToArray();
 			var array = Array.CreateInstance(et, items.Length);
@@ -69,6 +70,18 @@ namespace UnityEngine
 			s_Values.Add((f, ft.IsArray ? array : Activator.CreateInstance(ft, array)));
 		}
 		internal static void ClearValues() => s_Values.Clear();
+
+		static AnimationCurve Curve(string keys)
+		{
+			var p = keys.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(k => k.Split(':').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray()).ToArray();
+			var k = new Keyframe[p.Length];
+			for (int i = 0; i < p.Length; i++)
+			{
+				float slopeIn = i > 0 ? (p[i][1] - p[i - 1][1]) / (p[i][0] - p[i - 1][0]) : 0f, slopeOut = i + 1 < p.Length ? (p[i + 1][1] - p[i][1]) / (p[i + 1][0] - p[i][0]) : 0f;
+				k[i] = new Keyframe(p[i][0], p[i][1], slopeIn, slopeOut);
+			}
+			return new AnimationCurve(k);
+		}
 
 		/// <summary>
 		/// A component of the scene file, before it wakes: serialized strings are never null in Unity ("" unless the scene
