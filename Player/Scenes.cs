@@ -131,8 +131,10 @@ namespace DalledexPlayer
 					+ "_objects=/BattleUI/CoinIcon,/BattleUI/ExprIcon,/BattleUI/DropIcon,/BattleUI/TreasureIcon,/BattleUI/LifeGaugePool,/BattleUI/BossGaugeRoot,/BattleUI/ChallengeStar;"
 					+ "_prefabs=/UnitLifeGauge,/BossLifeGauge,/HpNumber,/Critical,/Drop}",
 				"*Dalledex.Battle.BattleController{_sprites=enemy_icon_on,enemy_icon_off}",
-				"*Dalledex.Battle.BattlePowerGauge{_ballSprites=ball_0,ball_1,ball_2,ball_3,ball_4,ball_5}", "*Dalledex.Battle.BattleChangeBall{sprite=ball_0,ball_1,ball_2,ball_3,ball_4,ball_5}",
-				"*Dalledex.Battle.BattleSelectInfo{tapSprite=tap_1,tap_2,tap_3}",
+				"*Dalledex.Battle.BattlePowerGauge{_ballSprites=ball_0,ball_1,ball_2,ball_3,ball_4,ball_5;_angleCurve=0:0 1:1}", "*Dalledex.Battle.BattleChangeBall{sprite=ball_0,ball_1,ball_2,ball_3,ball_4,ball_5}",
+				"*Dalledex.Battle.BattleSelectInfo{tapSprite=tap_1,tap_2,tap_3}", "*Dalledex.Battle.BattleDrops{_sprites=drop_coin,drop_expr,drop_monster,drop_treasure}",
+				"*SimpleDigit{_numbers=digit_0,digit_1,digit_2,digit_3,digit_4,digit_5,digit_6,digit_7,digit_8,digit_9}",
+				"Dalledex.Battle.BattleComboUI@SceneBattle/_comboUI{_comboNumber=Digit100,Digit10,Digit1}",
 				"SpriteRenderer@BattleUI/TreasureIcon", "@BattleUI/CoinIcon", "@BattleUI/ExprIcon", "@BattleUI/DropIcon", "@BattleUI/LifeGaugePool", "@BattleUI/BossGaugeRoot", "@BattleUI/ChallengeStar",
 				"~SpriteRenderer@EnemyIcon", "~Dalledex.Battle.BattleGoods@Coin", "~Dalledex.Battle.BattleGoods@ItemPotion", "~Dalledex.Battle.BattleGoods@ItemHuge",
 				"~Dalledex.Battle.BattleGoods@ItemGuard", "~@Locus", "~Dalledex.Battle.BattleDoppel@Doppel", "~Dalledex.Battle.BattleWeakPoint@WeakPoint",

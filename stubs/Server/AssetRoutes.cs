@@ -33,6 +33,7 @@ namespace DalledexServer
 			d["ui_raidsummon"] = ("raidsummon", Effect, EachTime);
 			d["sef_br_spotlight"] = ("effect", Effect, Always);
 			d["sef_gameover"] = ("effect", Effect, Always);
+			d["sef_drop"] = ("effect", Effect, Always);
 			return d;
 		}
 
