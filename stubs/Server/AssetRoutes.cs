@@ -10,11 +10,11 @@ namespace DalledexServer
 	/// <summary>
 	/// The battle's bundles, made from plain data files (AssetBundle/*.json, the engine's prefab format): every monster model
 	/// of the master data is the one unit shape, the balls and the player their own shapes, every stage the one stage shape,
-	/// the shared stage parts and backgrounds empty; the loading curtain and the game-over effects are plain animations.
+	/// the shared stage parts and backgrounds empty; the loading curtain and the battle's effects are plain animations, the follow particle a particle system.
 	/// </summary>
 	public static class AssetRoutes
 	{
-		const long Effect = 21, Monster = 51, Stage = 52, Always = 0, EachTime = 2;
+		const long Effect = 21, Particle = 22, Monster = 51, Stage = 52, Always = 0, EachTime = 2;
 
 		/// <summary>Bundle name (lower case, as the client looks it up) → data file, type, load timing.</summary>
 		static Dictionary<string, (string File, long Type, long Timing)> Bundles(ServerState st)
@@ -34,6 +34,7 @@ namespace DalledexServer
 			d["sef_br_spotlight"] = ("effect", Effect, Always);
 			d["sef_gameover"] = ("effect", Effect, Always);
 			d["sef_drop"] = ("effect", Effect, Always);
+			d["pef_follow_0_t01"] = ("particle", Particle, Always);
 			return d;
 		}
 
