@@ -141,7 +141,26 @@ namespace DalledexPlayer
 				"~Dalledex.Battle.BattleLifeGauge@UnitLifeGauge", "~Dalledex.Battle.BattleLifeGauge@BossLifeGauge{_isBoss=true}", "~Dalledex.Battle.BattleHpNumber@HpNumber",
 				"~@Critical", "~Dalledex.Battle.BattleDrops@Drop" }.Concat(Dialogs).ToArray(),
 
-			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu", "Dalledex.Menu.ResultMenuData" },
+			// Result: the steps (experience, helper's friend request, rewards, treasure, score ranking) under the root, as it finds them.
+			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
+				"Dalledex.Menu.ResultMenuData@ResultMenu/ResultMenuData", "Dalledex.Menu.ResultMenuGetExp@ResultMenu/GetExp{expGaugePr=/Expgauge}", "~UIPanel@Expgauge", "UILabel@Expgauge/Expframe/AddExp", "@Expgauge/Expframe/Expbar",
+				"Dalledex.Menu.ResultMenuFriendRequest@ResultMenu/FriendRequest", "Dalledex.Menu.ResultMenuClearRewerd@ResultMenu/ClearRewerd",
+				"Dalledex.Menu.ResultMenuTreasureGain@ResultMenu/TreasureGain", "Dalledex.Menu.ResultMenuScoreRanking@ResultMenu/ScoreRanking{rankingCharPanelPr=/RankingCharPanel}",
+				"~UIPanel@RankingCharPanel", "UISprite@RankingCharPanel/RankingCharBase{mSpriteName=ranking_base}",
+				"@ResultMenu/FriendRequest/Window/YesBtn>ResultMenuFriendRequest.friendInviteYes", "@ResultMenu/FriendRequest/Window/NoBtn>ResultMenuFriendRequest.friendInviteNo",
+				"@ResultMenu/ClearRewerd/MainWindow/DropArea/OKButton>ResultMenuClearRewerd.okButtonPush",
+				"@ResultMenu/TreasureGain/BackBelt/TreasureBox0>ResultMenuTreasureGain.Treasure0Push", "@ResultMenu/TreasureGain/BackBelt/TreasureBox1>ResultMenuTreasureGain.Treasure1Push",
+				"@ResultMenu/TreasureGain/BackBelt/TreasureBox2>ResultMenuTreasureGain.Treasure2Push",
+				"@ResultMenu/ScoreRanking/MainWindow/ScoreArea/OKButton>Dalledex.Menu.ResultMenuScoreRanking.okButtonPush",
+				// The steps' waits and tween times as the scene sets them (a tween of no time reports no end).
+				"*Dalledex.Menu.ResultMenuGetExp{RMGE_INT_Start=0.1;RMGE_INT_AddExp=0.1;RMGE_INT_End=0.1;RMGE_WaitToWinTime=0.2;RMGE_WaitEndWinTime=0.2;RMGE_AddExpUpTime=0.3;RMGE_AddExpFadeTime=0.1;RMGE_ExpGaugeSpeed=0.005}",
+				"*ResultMenuFriendRequest{RMFR_INT_StartWindow=0.1;RMFR_FriendPoint=5;RMFR_WindowScaleTime=0.2;SpotLightScaleBase=1}",
+				"*ResultMenuClearRewerd{RMCR_INT_StartWindow=0.1;RMCR_INT_ExpAdd=0.1;RMCR_INT_ChallengeIn=0.1;RMCR_INT_BonusCoinAdd=0.1;RMCR_INT_ChallengePerfect=0.1;RMCR_INT_DropSet=0.1;"
+					+ "RMCR_INT_OkButton=0.1;RMCR_INT_FirstMonster=0.1;RMCR_INT_LvUpDialog=0.1;RMCR_ExpBarSpeed=0.005;RMCR_WindowScaleTime=0.2;RMCR_ChallengeInInterval=0.1;RMCR_ChallengeInTime=0.2;"
+					+ "RMCR_AddBonusCoinUpTime=0.2;RMCR_AddBonusCoinInterval=0.1;RMCR_DropSetTime=0.2;RMCR_OkButtonOnTime=0.2}",
+				"*ResultMenuTreasureGain{RMTG_INT_StartWindow=0.1;RMTG_WindowScaleTime=0.2;RMTG_TreasureDispWait=0.2}",
+				"*Dalledex.Menu.ResultMenuScoreRanking{RMSR_INT_StartWindow=0.1;RMSR_INT_ScoreAdd=0.1;RMSR_INT_TotalScoreAdd=0.1;RMSR_INT_MoveScoreArea=0.1;RMSR_INT_MoveRanking=0.1;RMSR_INT_OkButton=0.1;"
+					+ "RMSR_INT_SefEnd=0.1;RMSR_RankingMoveTime=0.2;RMSR_RankingScaleTime=0.2;RMSR_WindowScaleTime=0.2;RMSR_BonusAddTime=0.2;RMSR_TotalScoreAddTime=0.2;RMSR_TotalScoreTweenTime=0.2;RMSR_InOkButtonTime=0.2}" }.Concat(Dialogs).ToArray(),
 
 			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet", "BingoGetData", "BingoBundleLoad@BundleData" },
 
