@@ -163,13 +163,13 @@ namespace DalledexPlayer
 
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
 					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
-					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTradeSet}",
+					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade}",
 				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
 				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
 				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
 				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
 				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop{ShakeMenuDataObj=/ShakeMenuData;SceneShakeMenuObj=/UI Root;"
-					+ "ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGacha=/UI Root/MainContent/ShakeGacha;ShakeTrade=/UI Root/MainContent/ShakeTradeSet}",
+					+ "ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGacha=/UI Root/MainContent/ShakeGacha;ShakeTrade=/UI Root/MainContent/ShakeTrade}",
 				"@UI Root/MainContent/ShakeTop/FriendBase>Dalledex.Menu.ShakeTop.onFriendButton", "@UI Root/MainContent/ShakeTop/GachaBase>Dalledex.Menu.ShakeTop.onGachaButton",
 				"@UI Root/MainContent/ShakeTop/TradeBase>Dalledex.Menu.ShakeTop.onTradeButton",
 				// Shake for a friend, for the shake gacha: shake, the partners found, the partner's window.
@@ -183,11 +183,37 @@ namespace DalledexPlayer
 				"@UI Root/MainContent/ShakeGacha/ShakeBtn>Dalledex.Menu.ShakeGacha.onShakeButton",
 				"@UI Root/MainContent/ShakeGacha/BackBtn>Dalledex.Menu.ShakeGacha.onBackButton", "@UI Root/MainContent/ShakeGacha/HomeBtn>Dalledex.Menu.ShakeGacha.onHomeButton",
 				"!Dalledex.Menu.ShakeRenrarexDirectCreate@UI Root/MainContent/ShakeGachaDirect{ShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;"
-					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect}" }
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect}",
+				// The trade: the player's monsters (one tapped to put it up), shake, the partners found, the partner's window (both
+				// monsters sent), the confirmation (the trade on the server) and its closing dialog.
+				"!Dalledex.Menu.ShakeTrade@UI Root/MainContent/ShakeTrade{ShakeTopObj=/UI Root/MainContent/ShakeTop;ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;"
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect}",
+				"@UI Root/MainContent/ShakeTrade/BackBtn>Dalledex.Menu.ShakeTrade.onBackButton", "@UI Root/MainContent/ShakeTrade/HomeBtn>Dalledex.Menu.ShakeTrade.onHomeButton",
+				"Dalledex.Menu.TradeMonsterListIconCreate@UI Root/MainContent/ShakeTrade/MonsterScroll/MonsterIconCreate{_iconObject=/TradeIcon;_hitObject=/TradeHit}",
+				"~@TradeIcon", "Dalledex.Menu.TradeMonsterIconData+Dalledex.Menu.TradeMonsterWhHoldPressBtn@TradeIcon/Icon>SetTradeMyCharactor",
+				"NguiSimpleNumber@TradeIcon/Icon/LevelNumFont/NguiNumberPrefab", "~@TradeHit", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"!Dalledex.Menu.ShakeTradeSet@UI Root/MainContent/ShakeTradeSet{ShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "ShakeTrade=/UI Root/MainContent/ShakeTrade;ShakeTradeSearchList=/UI Root/MainContent/ShakeTradeSearchList;BTMassageObj=/UI Root/BlueToothMessage;"
+					+ "BackButton=BackBtn;HomeButton=HomeBtn}",
+				"UISprite@UI Root/MainContent/ShakeTradeSet/iconRareStar{mAtlas=/Atlas}", "@UI Root/MainContent/ShakeTradeSet/ShakeBtn>Dalledex.Menu.ShakeTradeSet.onShakeButton",
+				"@UI Root/MainContent/ShakeTradeSet/BackBtn>Dalledex.Menu.ShakeTradeSet.onBackButton", "@UI Root/MainContent/ShakeTradeSet/HomeBtn>Dalledex.Menu.ShakeTradeSet.onHomeButton",
+				"!Dalledex.Menu.ShakeTradeConnect@UI Root/MainContent/ShakeTradeConnect{BTMassageObj=/UI Root/BlueToothMessage;ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;"
+					+ "TradeConfirmObj=/UI Root/MainContent/ShakeTradeConfirm;SceneShakeMenuObj=/UI Root}",
+				"@UI Root/MainContent/ShakeTradeConnect/OkButton>Dalledex.Menu.ShakeTradeConnect.onOkButton",
+				"@UI Root/MainContent/ShakeTradeConnect/CancelButton>Dalledex.Menu.ShakeTradeConnect.onCancelButton",
+				"!Dalledex.Menu.ShakeTradeConfirm@UI Root/MainContent/ShakeTradeConfirm{BTMessage=/UI Root/BlueToothMessage;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect;"
+					+ "ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;BackButton=BackBtn;HomeButton=HomeBtn;_goDialog=/TradeDialog;_goDialogBase=/TradeDialogBase}",
+				"UISprite@UI Root/MainContent/ShakeTradeConfirm/myIconRareStar{mAtlas=/Atlas}", "UISprite@UI Root/MainContent/ShakeTradeConfirm/ptIconRareStar{mAtlas=/Atlas}",
+				"@UI Root/MainContent/ShakeTradeConfirm/OkButton>Dalledex.Menu.ShakeTradeConfirm.onOkButton",
+				"@UI Root/MainContent/ShakeTradeConfirm/BackBtn>Dalledex.Menu.ShakeTradeConfirm.onBackButton",
+				"@UI Root/MainContent/ShakeTradeConfirm/HomeBtn>Dalledex.Menu.ShakeTradeConfirm.onHomeButton",
+				"~ShakeTradeDialogCommon@TradeDialog", "TweenScale@TradeDialog/_goBase{enabled=false}", "~ShakeTradeDialogBase@TradeDialogBase>OnYesBtnClick" }
 				.Concat(ShakeConnectWindow("Friend", "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriend=/UI Root/MainContent/ShakeFriend;SceneShakeMenuObj=/UI Root"))
 				.Concat(ShakeConnectWindow("Gacha", "BTMassageObj=/UI Root/BlueToothMessage;ShakeGacha=/UI Root/MainContent/ShakeGacha;SceneShakeMenuObj=/UI Root;"
 					+ "ShakeMenuDataObj=/ShakeMenuData;ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect"))
-				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(Dialogs).ToArray(),
+				.Concat(ShakePartner("UI Root/MainContent/ShakeTradeConnect/FriendBase"))
+				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(ShakeSearchList("Trade")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(Dialogs).ToArray(),
 
 			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@FriendMenu/UILoading",
 				"FriendMenuData+Dalledex.Menu.FriendMenuCommon", "!UIAtlas@Atlas",
