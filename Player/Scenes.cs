@@ -23,8 +23,11 @@ namespace DalledexPlayer
 			"TweenScale@DialogCommon/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 			"@DialogCommon/Base/YesBt>DialogCommon.OnYesBtnClick", "@DialogCommon/Base/NoBt>DialogCommon.OnNoBtnClick",
 			"!NaviDialog{_messageBox=MessageBox;_mask=Mask}", "@NaviDialog/Mask>NaviDialog.OnDecideClicked", "NaviMessageBox@NaviDialog/MessageBox{_decideButton=DecideBt;_cancelButton=CancelBt;_inputName=InputName}",
-			"@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
+			"UIInput@NaviDialog/MessageBox/InputName{label=Label;onChange=>NaviMessageBox.onInputEnd}", "@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
 			"Dalledex.UI.UIOverlay" };
+
+		/// <summary>An animation controller's start and end times, as the scenes set them.</summary>
+		const string Delays = "_startDelayTime=0.3;_endDelayTime=0.3";
 
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
@@ -40,7 +43,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.ShowTransfer+Dalledex.Menu.TitleMenuPosition@TitleMenuRoot/TitleMenuTransfer/TransferPlate",
 				"@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW1DefaultTextFont", "@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW2DefaultTextFont",
 				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW1",
-				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2",
+				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2{InputID=1}",
 				"Dalledex.Menu.TitleMenuOKBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_OKBtn>BtnClickAnim",
 				"Dalledex.Menu.TitleMenuReturnBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_CancelBtn>BtnClickAnim",
 				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" }.Concat(Dialogs).ToArray(),
@@ -71,7 +74,49 @@ namespace DalledexPlayer
 				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
 				"FromHomeTween+TweenPosition", "BingoGetData", "@BingoGetData/BingoGetWindow/OKBtn", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(Dialogs).ToArray(),
 
-			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView" },
+			["MyPage"] = new[] { "Dalledex.Menu.MyPage{_uiLoading=UILoading}", "Dalledex.UI.UILoading@MyPage/UILoading", "Camera@MyPage/Camera", "~UIAtlas@NumberAtlas",
+				"QuestAnimationController@MyPage/m_myPageTopCenterBt{" + Delays + "}", "QuestAnimationController@MyPage/m_myPageTopRightBt{" + Delays + "}",
+				"QuestAnimationController@MyPage/m_headerAreaController{" + Delays + "}", "Dalledex.Menu.HeaderAreaUpdate@MyPage/m_headerAreaController/HeaderArea",
+				"@MyPage/m_myPageTopCenterBt/UserMenuBtn>MyPage.OnClickUserMenu", "@MyPage/m_myPageTopCenterBt/ItemBtn>MyPage.OnClickItem",
+				"@MyPage/m_myPageTopCenterBt/MessageBoxBtn>MyPage.OnClickMessageBox", "@MyPage/m_myPageTopCenterBt/FriendBtn>MyPage.OnClickFriend",
+				"@MyPage/m_myPageTopCenterBt/ShakeBtn>MyPage.OnClickShake", "@MyPage/m_myPageTopCenterBt/BingoBtn>MyPage.OnClickBingo",
+				"@MyPage/m_myPageTopCenterBt/OptionBtn>MyPage.OnClickOption", "@MyPage/m_myPageTopCenterBt/TakeOverIdBtn>MyPage.OnClickTakeOverId",
+				"@MyPage/m_myPageTopRightBt/NoticeBtn>MyPage.OnClickNotice", "@MyPage/m_myPageTopRightBt/HelpBtn>MyPage.OnClickHelp",
+				"@MyPage/m_myPageTopRightBt/HintsBtn>MyPage.OnClickHints", "@MyPage/m_myPageTopRightBt/ReviewBtn>MyPage.OnClickReview",
+				"@MyPage/m_headerAreaController/MyPageHomeBtn>MyPage.OnClickHome",
+				// Item box: a row from its prefab for each item.
+				"ItemBox", "QuestAnimationController@ItemBox/m_itemButton{" + Delays + "}", "QuestAnimationController@ItemBox/m_itemBoxFrame{" + Delays + "}",
+				"@ItemBox/m_itemButton/ItemBoxBackBtn>ItemBox.OnClickBack", "@ItemBox/m_itemButton/ItemBoxHomeBtn>ItemBox.OnClickHome",
+				"ItemSort@ItemBox/m_itemSort{prefab_ItemData=/ItemData}", "~ItemData{label_description=Description1,Description2}",
+				// Profile: main page, name page, comment page; an input tells its page when it is entered and left.
+				"SceneUserMenu", "QuestAnimationController@SceneUserMenu/m_MainPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_MainPage/m_buttonController{" + Delays + "}", "NumberSprite@SceneUserMenu/m_MainPage/m_monsterLv{mAtlas=/NumberAtlas}",
+				"@SceneUserMenu/m_MainPage/m_buttonController/NamePageBtn>SceneUserMenu.OnClickNextNamePage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/CommentPageBtn>SceneUserMenu.OnClickNextCommentPage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuBackBtn>SceneUserMenu.OnClickUserMenuEnd",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuHomeBtn>SceneUserMenu.OnClickHome",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeNamePage/m_uiInput{IsNameInput=true;m_PageObject=/SceneUserMenu/m_ChangeNamePage;m_naviMessage=}",
+				"@SceneUserMenu/m_ChangeNamePage/m_decisionButton>SceneUserMenu.OnClickNameChange",
+				"@SceneUserMenu/m_ChangeNamePage/m_buttonController/NameBackBtn>SceneUserMenu.OnClickNextMainPage",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeCommentPage/m_uiInput{m_PageObject=/SceneUserMenu/m_ChangeCommentPage;m_naviMessage=;label=CommentLabel}",
+				"@SceneUserMenu/m_ChangeCommentPage/m_decisionButton>SceneUserMenu.OnClickCommentChange",
+				"@SceneUserMenu/m_ChangeCommentPage/m_buttonController/CommentBackBtn>SceneUserMenu.OnClickNextMainPage",
+				// Message box (from the local database) and the web view window (notice, help, hints).
+				"MessageBoxMain{m_messageSort=MessageScroll/MessageGrid;m_messageDialog=MessageDialog;m_MessageGrid=MessageDialog/MessageScrolView/MessageGrid;m_BackButton=BackBt}",
+				"QuestAnimationController@MessageBoxMain/m_messageButton{" + Delays + "}", "QuestAnimationController@MessageBoxMain/m_messageBoxFrame{" + Delays + "}",
+				"MessageSort@MessageBoxMain/MessageScroll/MessageGrid{prefab_MessageData=/MessageData;_MessageScrollView=/MessageBoxMain/MessageScroll}",
+				"~MessageData{label_description=Description1,Description2}", "~@MessageLine", "~@MessageBlankLine",
+				"@MessageBoxMain/BackBt>MessageBoxMain.OnClickBack", "@MessageBoxMain/MessageHomeBt>MessageBoxMain.OnClickHome",
+				"!MessageDialog@MessageBoxMain/MessageDialog{prefab_message=/MessageLine;prefab_line=/MessageBlankLine;messageScrolView=MessageScrolView;messageGrid=MessageScrolView/MessageGrid}",
+				"@MessageBoxMain/MessageDialog/MessageOKBt>MessageBoxMain.OnClickDialogOK",
+				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["QuestMenu"] = new[] { "QuestMenu", "QuestBundleLoad@BundleLoader", "RaidMenuData" },
 
@@ -112,7 +157,8 @@ namespace DalledexPlayer
 				.Concat(Dialogs).ToArray(),
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
-					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_warningObjList=/WarningSell}",
+					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_powerUpMatPanelObj=/PowerUpMatSel/MainContent/MatPanel;_skillUpMatPanelObj=/SkillUpMatSel/MainContent/MatPanel;"
+					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver}",
 				"Dalledex.UI.UILoading@MonsterBox/UILoading", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData",
 				"@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg", "@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm",
 				"@PowerUpConfirm", "@PowerUpDirect", "@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult",
@@ -130,7 +176,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/EvolveItemBtn>ReturnEvolveItemBoxBtnClick",
 				// Picture book
 				"Dalledex.Menu.IllustratedHave@IllustratedSel/MainContent/IllustratedHave",
-				"Dalledex.Menu.IllustratedIconCreate@IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate",
+				"Dalledex.Menu.IllustratedIconCreate@IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate{_hitObject=/MonsterBoxHit}", "~^@MonsterBoxHit",
 				"Dalledex.Menu.MonsterMenuBtnClick@IllustratedSel/MainBackBtn/IllustratedBackBtn>ReturnMonsterMenuBtnClick",
 				// Party: a party's five slots, the member list, the member change
 				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
@@ -142,24 +188,119 @@ namespace DalledexPlayer
 				"~@PartySlot5", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyIcon5>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot5/PartyNoIcon>ReturnMemberAddBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainEnterBtn/PartyEnterBtn>ReturnMonsterMenuEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@PartyDetails/MainBackBtn/PartyBackBtn>ReturnMonsterMenuBtnClick",
-				"Dalledex.Menu.MonsterBoxMenberIconCreate@MemberSel/MainContent/MemberScroll/MemberIconCreate{_iconObject=/MemberIcon;_cancelObject=/MemberCancelIcon}",
+				"Dalledex.Menu.MonsterBoxMenberIconCreate@MemberSel/MainContent/MemberScroll/MemberIconCreate{_iconObject=/MemberIcon;_cancelObject=/MemberCancelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
 				"~@MemberIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberIcon/Icon>ReturnMemberChangeBtnClick", "~@MemberCancelIcon", "Dalledex.Menu.MonsterMenuBtnClick@MemberCancelIcon/Icon>PartyMemberTakeoffBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MemberSel/MainBackBtn/MemberBackBtn>PartyDetailsMemberBackBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeEnterBtn>PartyMemberChangeEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MemberChange/ChangeCancelBtn>PartyMemberChangeCancelBtnClick",
 				// Sell: the monsters, the chosen ones' dialog
-				"Dalledex.Menu.SellMonsterIconCreate@SellMonster/MainContent/SellScroll/SellMonsterIconCreate{_iconObject=/SellIcon}",
+				"Dalledex.Menu.SellMonsterIconCreate@SellMonster/MainContent/SellScroll/SellMonsterIconCreate{_iconObject=/SellIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
 				"~@SellIcon", "Dalledex.Menu.SellMonsterSetIcon@SellIcon/Icon>OnClickIcon",
 				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainEnterBtn/SellEnterBtn>ReturnSellMonsterEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainBackBtn/SellBackBtn>ReturnMonsterMenuBtnClick",
-			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}") }.SelectMany(w => new[] {
+				// Power-up: the base, its confirmation, the materials, the preview, the effect, the result
+				"Dalledex.Menu.PowerUpSelIconCreate@PowerUpBaseSel/MainContent/PowerUpSelScroll/PowerUpSelIconCreate{_iconObject=/PowerUpSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@PowerUpSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@PowerUpSelIcon/Icon>ReturnPowerUpSelConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpBaseSel/MainBackBtn/PowerUpSelBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpSelConfirm/SelConfirmEnterBtn>ReturnPowerUpConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpSelConfirm/SelConfirmCancelBtn>ReturnPowerUpSelCancelBtnClick",
+				"Dalledex.Menu.PowerUpConSetIcon@PowerUpConfirm/MainContent/PowerUpConInfo", "Dalledex.Menu.PowerUpMatIconCreate@PowerUpConfirm/MainContent/PowerUpMatIcons",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpConfirm/MainContent/MatSelBtn>ReturnPowerUpMatSelBtnClick",
+				"Dalledex.Menu.PowerUpEnterBtn+Dalledex.Menu.MonsterMenuBtnClick@PowerUpConfirm/MainContent/PowerUpEnterBtn>ReturnPowerUpResultBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpConfirm/MainBackBtn/PowerUpConBackBtn>ReturnPowerUpConBackBtnClick",
+				"Dalledex.Menu.PowerUpMatSelIconCreate@PowerUpMatSel/MainContent/PowerUpMatSelScroll/PowerUpMatSelIconCreate{_iconObject=/PowerUpMatSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@PowerUpMatSelIcon", "Dalledex.Menu.PowerUpMatSelSetIcon@PowerUpMatSelIcon/Icon>OnClickIcon",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainEnterBtn/MatSelEnterBtn>ReturnPowerUpMatSelEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainBackBtn/MatSelBackBtn>ReturnPowerUpMatSelBackBtnClick",
+				"Dalledex.Menu.PowerUpDirectCreate@PowerUpDirect{_itemObjList=/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem}", "~@PowerUpItem",
+				"Dalledex.Menu.PowerUpResultSetBase+Dalledex.Menu.PowerUpResultOnClick@PowerUpResult{_baseObj=/PowerUpResult}",
+				"Dalledex.Menu.PowerUpSelConSetIcon@PowerUpSelConfirm/SelConInfo",
+				// Skill-up: the base, the confirmation, the materials, the effect, the result
+				"SkillUpBaseSelCreate@SkillUpBaseSel/MainContent/SkillUpBaseScroll/SkillUpBaseSelIconCreate{_iconObject=/SkillUpBaseSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@SkillUpBaseSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@SkillUpBaseSelIcon/Icon>ReturnSkillUpConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpBaseSel/MainBackBtn/SkillUpSelBackBtn>ReturnMonsterMenuBtnClick",
+				"SkillUpConSetIcon@SkillUpConfirm/MainContent/SkillUpConInfo", "Dalledex.Menu.SkillUpMatIconCreate@SkillUpConfirm/MainContent/SkillUpMatIcons",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpConfirm/MainContent/SkillUpMatSelBtn>ReturnSkillUpMatSelBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpConfirm/MainContent/SkillUpEnterBtn>ReturnSkillUpResultBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpConfirm/MainBackBtn/SkillUpConBackBtn>ReturnSkillUpConBackBtnClick",
+				"Dalledex.Menu.SkillUpMatSelIconCreate@SkillUpMatSel/MainContent/SkillUpMatSelScroll/SkillUpMatSelIconCreate{_iconObject=/SkillUpMatSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@SkillUpMatSelIcon", "Dalledex.Menu.SkillUpMatSelSetIcon@SkillUpMatSelIcon/Icon>OnClickIcon",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpMatSel/MainEnterBtn/SkillUpMatSelEnterBtn>ReturnSkillUpMatSelEnterBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpMatSel/MainBackBtn/SkillUpMatSelBackBtn>ReturnSkillUpMatSelBackBtnClick",
+				"Dalledex.Menu.SkillUpDirectCreate@SkillUpDirect", "Dalledex.Menu.SkillUpResultSetBase+Dalledex.Menu.SkillUpResultOnClick@SkillUpResult",
+				// Evolution: the base, the confirmation (the evolved monster), the effect, the result
+				"Dalledex.Menu.EvolveSelIconCreate@EvolveBaseSel/MainContent/EvolveSelScroll/EvolveSelIconCreate{_iconObject=/EvolveSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~@EvolveSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@EvolveSelIcon/Icon>ReturnEvolveConfirmBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveBaseSel/MainBackBtn/EvolveSelBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.DetailsSetBase@EvolveConfirm/MainContent/EvolveBefore", "Dalledex.Menu.EvolveAfterMonster@EvolveConfirm/MainContent/EvolveAfter",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainContent/EvolveEnterBtn>ReturnEvolveResultBtnClick",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainBackBtn/EvolveConBackBtn>ReturnEvolveBaseSelCancelBtnClick",
+				"Dalledex.Menu.EvolveDirectCreate@EvolveDirect", "Dalledex.Menu.EvolveResultSetBase+Dalledex.Menu.EvolveResultOnClick@EvolveResult",
+				"Dalledex.Menu.EvolveItemBoxInfo@EvolveItemBox/MainContent/EvolveItems",
+				"Dalledex.Menu.MonsterMenuBtnClick@EvolveItemBox/MainBackBtn/EvolveItemBackBtn>ReturnMonsterMenuBtnClick",
+				// Monster list and details (a long press on an icon), with the lock
+				"Dalledex.Menu.MonsterListIconCreate@MonsterList/MainContent/MonsterListScroll/MonsterListIconCreate{_iconObject=/MonsterListIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
+				"~Dalledex.Menu.WhHoldPressBtn+UIDragScrollView@MonsterListIcon/Icon",
+				"Dalledex.Menu.MonsterMenuBtnClick@MonsterList/MainBackBtn/MonsterListBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.DetailsSetBase@MonsterDetails/MainContent/Details", "MonsterLocked@MonsterDetails/MainContent/Details/LockedIconBtn>OnBtnClick",
+				"Dalledex.Menu.DetailsOnClick@MonsterDetails/MainBackBtn/DetailsBackBtn>OnBackBtnClick",
+			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
+				("WarningSellRare", "Dalledex.Menu.WarningBtnSellRare+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
+				("WarningPowerUpRare", "Dalledex.Menu.WarningBtnPowerUpRare+RareIconCreate{_dialogObject=Dialog}"),
+				("WarningSkillUpRare", "Dalledex.Menu.WarningBtnSkillUpRare+RareIconCreate{_dialogObject=Dialog}"),
+				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver") }.SelectMany(w => new[] {
 				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
-			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData" },
+			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain{_uiLoading=UILoading;_warningObjList=/WarningRenrarexConfirm,"
+					+ "/WarningFriendRenrarexConfirm,/WarningRenrarexNoGem,/WarningRenrarexNoPoint,/WarningGemChangeConfirm,/WarningGearChangeConfirm,/WarningGearNoPoint,"
+					+ "/WarningChangeItem,/GemShopDisp}",
+				"Dalledex.UI.UILoading@RenrarexMain/UILoading", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData",
+				"@RenrarexTop", "@RenrarexGetPossible", "@GetMonsterList", "@ShopTop", "@GemExchangeTop", "@GearExchangeTop", "@MonsterDetails", "@RenrarexDirect",
+				"*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"Dalledex.Menu.HeaderAreaUpdate@RenrarexMain/_headerBtnObj/HeaderArea", "Dalledex.Renrarex.CatshaHomeBtn@RenrarexMain/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexMain/_gemBtnObj/GemShopBtn>OnCatshaGemShopBtnClick",
+				// The tabs under the draws and each draw's buttons
+				"Dalledex.Renrarex.RenrarexUnderBtnInfo@RenrarexUnderBtnMain",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumBtn>OnCatshaPremiumBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendBtn>OnCatshaFriendBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_shopBtn>OnShopTopBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumCampaign/RenrarexOnceBtn>OnCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumCampaign/RenrarexTenTimesBtn>OnCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexOnceBtn>OnFriendCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexTenTimesBtn>OnFriendCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexDirectCreate@RenrarexDirect",
+				"Dalledex.Renrarex.RenrarexBtnClick@GetMonsterList/MainBackBtn/GetMonsterBackBtn>OnCatshaTopBackBtnClick",
+				// Shop: gem and gear exchanges
+				"Dalledex.Renrarex.RenrarexBtnClick@ShopTop/MainContent/GemExchangeBtn>OnGemExchangeBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@ShopTop/MainContent/GearExchangeBtn>OnGearExchangeBtnClick",
+				"Dalledex.Renrarex.GemExchangeCreate@GemExchangeTop/MainContent/GemExchangeScroll/GemExchangeCreate{_goItemNormal=/ExchangeItem;_hitObj=/RenrarexHit}",
+				"Dalledex.Renrarex.GearExchangeCreate@GearExchangeTop/MainContent/GearExchangeScroll/GearExchangeCreate{_goItemNormal=/GearExchangeItem;_hitObj=/RenrarexHit}",
+				"~@ExchangeItem", "Dalledex.Renrarex.GemChangeBtnClick@ExchangeItem/ExchangeBtn>OnGemChangeClick",
+				"~@GearExchangeItem", "Dalledex.Renrarex.GemChangeBtnClick@GearExchangeItem/ExchangeBtn>OnGearChangeClick", "~^@RenrarexHit",
+				"Dalledex.Renrarex.RenrarexBtnClick@GemExchangeTop/MainBackBtn/GemExchangeBackBtn>OnShopTopBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@GearExchangeTop/MainBackBtn/GearExchangeBackBtn>OnShopTopBtnClick",
+				// The gem shop (billing)
+				"~Dalledex.Renrarex.GemShopEnd@GemShopDisp", "Dalledex.Renrarex.GemShopCommon@GemShopDisp/GemShop{_signalObject=/GemShopDisp;_goBase=Base;_goDelBtn=Base/DelBtn;"
+					+ "_goScrollView=Base/ShopScroll;_goShopItemNormal=/GemShopItem;_hitObj=/RenrarexHit;_hitObjAdjust=/RenrarexHit}",
+				"TweenScale@GemShopDisp/GemShop/Base{tweenGroup=0;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenOpenFinished}",
+				"TweenScale@GemShopDisp/GemShop/Base{tweenGroup=1;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenCloseFinished}",
+				"@GemShopDisp/GemShop/Base/DelBtn>Dalledex.Renrarex.GemShopCommon.OnDelBtnClick",
+				"TweenScale@GemShopDisp/GemShop/Base/DelBtn{tweenGroup=0;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickReturn}",
+				"TweenScale@GemShopDisp/GemShop/Base/DelBtn{tweenGroup=1;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickEnd}",
+				"~@GemShopItem", "GemBuyBtnClick@GemShopItem/BoxBg/PriceBg>OnGemBuyClick",
+			}.Concat(new[] { ("WarningRenrarexConfirm", "Dalledex.Renrarex.WarningBtnRenrarexConf"), ("WarningFriendRenrarexConfirm", "Dalledex.Renrarex.WarningBtnFriendRenrarexConf"),
+				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint"),
+				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
+				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
+				"~" + w.Item2 + "@" + w.Item1,
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
 					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
@@ -265,7 +406,53 @@ namespace DalledexPlayer
 				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
 				.Concat(Dialogs).ToArray(),
 
-			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
+			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData", "@SkipCover",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}", "@RaidMenuRoot/MainHeader",
+				"Dalledex.Raid.RaidMenuHomeBtn@RaidMenuRoot/MainHomeBtn/HomeBtn>BtnClickAnim", "Dalledex.Raid.RaidMenuQuestBtn@RaidMenuRoot/MainBackBtn/QuestBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBravoBtn@RaidMenuRoot/BravoContent/BravoBtn>BravoAnim", "Dalledex.Raid.RaidMenuRootBtnInfo@RaidMenuRoot/InfoContent",
+				"Dalledex.Raid.ShowRaidBingo@RaidMenuRoot/InfoContent/BINGOinfoBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBtnClick@RaidMenuRoot/InfoContent/RankinginfoBtn>RaidMenuRankingBtnClickAnim",
+				// The raid list: the summon button (while the user has no boss) and a row per other boss, from prefabs.
+				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList{PlayerObj=/SummonBtnPrefab;OtherObj=/RaidListBtnPrefab}",
+				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
+				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
+				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight),
+				// call for rescue (the players asked, from a prefab) and the re-challenge prompt after it, the bingo card; the summon effects.
+				"Dalledex.Raid.RaidInfoSummonPlate@RaidMenu/WarningRaidMenuSummons/RaidSummonInfoPlate",
+				"@RaidMenu/WarningRaidMenuSummons/SummonBtn>RaidMenuData.OnServerSummonConnector_",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuSummons/CloseBtn>SummonsCloseBtnClickAnim",
+				"Dalledex.Raid.RaidFirstInfoPlate@RaidMenu/WarningRaidMenuFirstChallenge/RaidChallengeInfoPlate",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/NormalAttackBtn>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/FullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/NonFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuFirstChallenge/CloseBtn>FirstChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuChallenge/CloseBtn>ChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuReChallenge/CloseBtn>ReChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.GenerateReliefList@RaidMenu/WarningRaidMenuReliefRequest/ReliefList{ReliefObj=/ReliefBtnPrefab}", "~@ReliefBtnPrefab",
+				"UIGrid@RaidMenu/WarningRaidMenuReliefRequest/ReliefList/ReliefGrid",
+				"@RaidMenu/WarningRaidMenuReliefRequest/SendBtn>RaidMenuData.OnServerSendRescueConnector_",
+				"Dalledex.Raid.RaidBingoBtnControl+Dalledex.Raid.RaidBingoDetailControl@RaidMenu/BingoInfoWindow/BingoPlate",
+				"Dalledex.Raid.RaidBingoCloseBtn@RaidMenu/BingoInfoWindow/CloseBtn>BtnClickAnim",
+				"Dalledex.Raid.GenerateNormalSSA@GenerateNormalSSA{_ssaBase=NormalSSA}", "NormalSSA@GenerateNormalSSA/NormalSSA",
+				"Dalledex.Raid.GenerateAwakeSSA@GenerateAwakeSSA{_ssaBase=AwakeSSA}", "AwakeSSA@GenerateAwakeSSA/AwakeSSA",
+			}.Concat(new[] { "WarningRaidMenuChallenge", "WarningRaidMenuAfterChallenge" }.SelectMany(w => new[] {
+				"Dalledex.Raid.RaidInfoPlate@RaidMenu/" + w + "/RaidChallengeInfoPlate",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NormalAttackBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FullAttackBtn{AttckType=1}>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NonFullAttackBtn{AttckType=1}>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNormalAttackBtn>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNonFullAttackBtn{AttckType=1}>FirstBtnClickAnim" }))
+			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
+				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
+				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
+				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket") }.SelectMany(w => new[] {
+				"!" + (w.Item2.Contains('{') ? w.Item2.Replace("{", "@RaidMenu/" + w.Item1 + "{") : w.Item2 + "@RaidMenu/" + w.Item1),
+				"DialogCommon@RaidMenu/" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/RaidMenu/" + w.Item1 + "}",
+				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@RaidMenu/" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@RaidMenu/" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
 
@@ -273,15 +460,56 @@ namespace DalledexPlayer
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
 
-			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData" },
+			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@OptionMenu/UILoading", "OptionMenuData",
+				"~UIAtlas@NumberAtlas", "OptionAnimationController@OptionMenuRoot/MainContent{" + Delays + "}", "OptionAnimationController@OptionMenuRoot/MainHomeBtn{" + Delays + "}",
+				"OptionAnimationController@OptionMenuRoot/MainBackBtn{" + Delays + "}",
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainHomeBtn/OptionHomeBtn>HomeBtnClickAnim",
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainBackBtn/OptionBackBtn>BackBtnClickAnim",
+				// Volumes: a slider and its value in figures.
+				"Dalledex.Menu.OptionMenuBGMGroup@OptionMenuRoot/MainContent/BGMGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue{mAtlas=/NumberAtlas}",
+				"Dalledex.Menu.OptionMenuSEGroup@OptionMenuRoot/MainContent/SEGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue{mAtlas=/NumberAtlas}",
+				// Notifications: stamina recovery, rescue requests (normal, awakened), event news.
+				"Dalledex.Menu.OptionMenuNotificationGroup@OptionMenuRoot/MainContent/NotificationGroup",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Stamina{_toggleID=0}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_NOffer{_toggleID=1}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_AOffer{_toggleID=2}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Event{_toggleID=3}>OnChangeToggle" }.Concat(Dialogs).ToArray(),
 
-			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu", "TransferMenuData", "TransferMenuShowID" },
+			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TransferMenu/UILoading",
+				"TransferMenuData", "@TransferMenuRoot", "TransferAnimationController@MainHeader{" + Delays + "}",
+				// New ID: two passwords, the OK button shows once they match.
+				"Dalledex.Menu.TransferMenuPosition@TransferMenuGetID", "TransferAnimationController@TransferMenuGetID/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuGetID/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuGetID/MainBackBtn{" + Delays + "}",
+				"Dalledex.Menu.TransferMenuCheckPass@TransferMenuGetID/TransBefore", "@TransferMenuGetID/InputWarning",
+				"@TransferMenuGetID/TransBefore/PW1DefaultTextFont", "@TransferMenuGetID/TransBefore/PW2DefaultTextFont",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW1{InputID=0}",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW2{InputID=1}",
+				"Dalledex.Menu.TransferMenuOKBtn@TransferMenuGetID/MainOKButton>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuGetID/MainHomeBtn/GetIDHomeBtn>BtnClickAnim",
+				// The ID and password issued.
+				"@TransferMenuConfirm", "TransferAnimationController@TransferMenuConfirm/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuConfirm/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuConfirm/MainBackBtn{" + Delays + "}",
+				"TransferMenuShowID@TransferMenuConfirm/MainContent/TransConfirm",
+				"Dalledex.Menu.TransferMenuReturnBtn@TransferMenuConfirm/MainBackBtn/ConfirmReturnBtn>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuConfirm/MainHomeBtn/ConfirmHomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData" },
+			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview{_uiLoading=UILoading}", "Dalledex.UI.UILoading@Webview/UILoading",
+				"Dalledex.Webview.WebViewData", "Dalledex.Webview.WindowAnimation+TweenPosition@WebViewWindow",
+				"Dalledex.Webview.WebViewContets@WebViewWindow/WebViewContents{WebURL=http://app.game.example/HTML/top_and.php}",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@WebViewWindow/WebViewBackBtn>BtnClickAnim",
+				"Dalledex.Webview.PageBackBtn@PageBackBtn>BackBtnClick", "Dalledex.Webview.BackBtn@BackBtn>BtnClickAnim",
+				"Dalledex.Webview.HomeBtn@HomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["Skit"] = new[] { "SceneSkit", "SceneSkitCamera" },
 
-			["DebugMenu"] = new[] { "SceneDebugMenu" },
+			["DebugMenu"] = new[] { "SceneDebugMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneDebugMenu/UILoading" }.Concat(new[] { "ToHomeMenu_",
+				"ToMyPage_", "ToMonsterBox_", "ToQuestMenu_", "ToRaidMenu_", "ToSortieMenu_", "ToResultMenu_", "ToTitleMenu_", "ToBingoMenu_", "ToWebViewMenu_",
+				"ToFriendMenu_", "ToOptionMenu_", "ToRenrarexShop_", "ToExit_", "LogIn_", "ResetTutorial_", "CleanCache_", "MakeDebugData", "DumpMonsters_",
+				"DumpTeams_", "DumpMissionData_" }.Select(b => "@" + b.TrimEnd('_') + ">SceneDebugMenu.OnButton" + b)).Concat(Dialogs).ToArray(),
 			// Dev screens no scene loads: only `load NAME` opens them.
 
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },
@@ -361,12 +589,13 @@ namespace DalledexPlayer
 		}
 
 		/// <summary>
-		/// "[!][~]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]" ("*Class{field=value;…}": that class's values in
-		/// every such object of the scene, also those the code asks a scene object for): "!" = the object starts inactive; "~" = a prefab
+		/// "[!][~][^]Classes[@Parent/Name][{field=ref,ref;…}][&gt;Handler]" ("*Class{field=value;…}": that class's values in
+		/// every such object of the scene, also those the code asks a scene object for): "!" = the object starts inactive; "^" = it holds only what the table
+		/// gives it (the code finds no other parts in it); "~" = a prefab
 		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
 		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
-		/// takes several), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// takes several; none leaves it empty), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
 		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
 		/// "Class.Method" one of the nearest such object above it (else the scene's).
 		/// </summary>
@@ -383,6 +612,7 @@ namespace DalledexPlayer
 				if (slash >= 0) go.transform.SetParent(Node(path.Substring(0, slash)).transform, false);
 				Made[path] = go;
 			}
+			if (entry.TrimStart('!', '~').StartsWith("^")) SceneBuilder.Complete(go);
 			var made = types.Select(t => SceneBuilder.Add(go, t)).ToArray();
 			if (fields != null)
 				foreach (var assignment in fields.Split(';'))
@@ -400,7 +630,7 @@ namespace DalledexPlayer
 			var type = dot < 0 ? null : Resolve(handler.Substring(0, dot)).Single();
 			string method = handler.Substring(dot + 1);
 			var target = type == null ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, Flags) != null)
-				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponents(type).FirstOrDefault()).FirstOrDefault(c => c != null);
 			return new EventDelegate(target as MonoBehaviour, method);
 		}
 
@@ -413,6 +643,7 @@ namespace DalledexPlayer
 					var p = t.GetProperty(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
 					if (f == null && p?.SetMethod != null && p.PropertyType.IsPrimitive) { p.SetValue(c, Convert.ChangeType(value, p.PropertyType)); return; }
 					if (f == null) continue;
+					if (value.Length == 0) { SceneBuilder.LeaveEmpty(c, name); return; }
 					if (value.StartsWith(">")) { ((List<EventDelegate>)f.GetValue(c)).Add(Call(c.gameObject, value.Substring(1))); return; }
 					var refs = value.Split(',');
 					bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
@@ -447,6 +678,7 @@ namespace DalledexPlayer
 			if (inactive) entry = entry.Substring(1);
 			bool prefab = entry.StartsWith("~");
 			if (prefab) entry = entry.Substring(1);
+			if (entry.StartsWith("^")) entry = entry.Substring(1);
 			int gt = entry.IndexOf('>', Math.Max(0, entry.IndexOf('}')));
 			string handler = gt >= 0 ? entry.Substring(gt + 1) : null;
 			if (gt >= 0) entry = entry.Substring(0, gt);
