@@ -199,8 +199,8 @@ namespace Dalledex.Menu
 					_nearObj = Instantiate(loadPrefab) as GameObject;
 					_nearObj.name = loadPrefab.name;
 	
-					// Factory is given the instance, and only the instance is then destroyed, so
-					// this relies on Factory producing a separate object that outlives it.
+					// Factory makes its own copy of the instance at once, so only the instance is
+					// then destroyed.
 					_nearSSA = SojournSSA.Factory(_nearObj, null, true);
 					if(_nearSSA != null)
 					{
