@@ -69,7 +69,7 @@ namespace UnityEngine
 			Object o;
 			if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
 			{
-				var go = new GameObject(name, true) { m_Placeholder = true };
+				var go = new GameObject(name, true) { m_Placeholder = true, m_Blank = true };
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract) return go.AddComponent(type);
 				return type == typeof(Transform) ? go.transform : go;
 			}

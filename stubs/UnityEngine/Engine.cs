@@ -364,7 +364,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneObject(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			var go = new GameObject(src.name) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags, m_Placeholder = src.m_Placeholder };
+			var go = new GameObject(src.name) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags, m_Placeholder = src.m_Placeholder, m_Blank = src.m_Blank };
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = go;
 			map[src.m_Transform] = go.m_Transform;

@@ -12,6 +12,8 @@ namespace UnityEngine
 		// Made by a scene builder in place of the missing scene file: what the code asks of it (a component,
 		// a child by name) is there, as the scene file would have had it.
 		internal bool m_Placeholder;
+		// A blank bundle asset (and its copies): nothing tells which of the game's scripts it held, so it gains only engine parts.
+		internal bool m_Blank;
 		public int layer;
 		public string tag = "Untagged";
 
@@ -52,7 +54,8 @@ namespace UnityEngine
 			foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
 			// A kept object (and what it holds) is a manager the code set up, not part of a scene file: it has only what the code gave it.
 			return m_Placeholder && !m_Transform.root.m_GameObject.m_DontDestroy && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract
-				&& type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component) ? Engine.AddComponent(this, type, true) : null;
+				&& type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component)
+				&& (!m_Blank || type.Assembly == typeof(GameObject).Assembly) ? Engine.AddComponent(this, type, true) : null;
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(string type) { foreach (var c in m_Components) if (!c.m_Destroyed && c.GetType().Name == type) return c; return null; }

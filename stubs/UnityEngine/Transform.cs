@@ -125,7 +125,7 @@ namespace UnityEngine
 				foreach (var c in t.m_Children) if (!c.m_Destroyed && c.m_GameObject.name == part) { found = c; break; }
 				if (found == null && t.m_GameObject.m_Placeholder && !t.m_Destroyed)
 				{
-					var child = new GameObject(part, t.m_GameObject.m_IsAsset) { m_Placeholder = true };
+					var child = new GameObject(part, t.m_GameObject.m_IsAsset) { m_Placeholder = true, m_Blank = t.m_GameObject.m_Blank };
 					child.transform.SetParent(t, false);
 					found = child.transform;
 				}
