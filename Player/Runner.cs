@@ -40,7 +40,7 @@ namespace DalledexPlayer
 				case "tap":
 					var target = Find(parts.Skip(1));
 					if (target == null) output.WriteLine("no active object " + string.Join(" ", parts.Skip(1)));
-					else UICamera.Tap(target);
+					else { EngineLoop.Post(() => UICamera.Tap(target)); Frames(1); }
 					break;
 				case "hold":
 					var held = parts.Length > 1 ? Find(parts.Skip(1).Take(1)) : null;

@@ -44,7 +44,7 @@ public class UICamera : MonoBehaviour
 	// The two halves of a tap; frames may run between them while the finger stays down (a long press).
 	public static void Press(GameObject go)
 	{
-		if (go == null) return;
+		if (!Hit(go)) return;
 		MouseOrTouch touch = new MouseOrTouch();
 		touch.pos = lastTouchPosition;
 		touch.current = go;
@@ -56,9 +56,12 @@ public class UICamera : MonoBehaviour
 		currentTouch = null;
 	}
 
+	// A disabled collider is not hit by the touch's ray.
+	static bool Hit(GameObject go) => go != null && !System.Array.Exists(go.GetComponents<Collider>(), c => !c.enabled);
+
 	public static void Release(GameObject go)
 	{
-		if (go == null) return;
+		if (!Hit(go)) return;
 		MouseOrTouch touch = new MouseOrTouch();
 		touch.pos = lastTouchPosition;
 		touch.current = go;

@@ -538,11 +538,16 @@ namespace UnityEngine
 			foreach (var mb in Running())
 				if (!mb.m_Destroyed && mb.m_Enabled && mb.m_GameObject.activeInHierarchy) Call(mb, name);
 		}
+		// The player's touches, handled in the next frame once the pending Starts have run, as a device delivers them.
+		internal static readonly List<Action> s_Posted = new List<Action>();
 		internal static void Step()
 		{
 			var watch = System.Diagnostics.Stopwatch.StartNew();
 			Time.Advance();
 			RunStarts();
+			var posted = s_Posted.ToArray();
+			s_Posted.Clear();
+			foreach (var action in posted) action();
 			CallEach("FixedUpdate");
 			Physics2D.Simulate(Time.deltaTime);
 			CallEach("Update");
@@ -561,7 +566,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (var g in LiveObjects()) if (g.m_Transform.m_Parent == null) DestroyGameObject(g);
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear();
+			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); s_Posted.Clear();
 			s_Scenes.Clear(); s_SceneOrder.Clear(); SceneBuilder.ClearValues();
 			s_DeferDepth = 0; s_PendingScene = null; s_PendingOp = null; s_QuitRequested = false;
 			Application.s_LoadedLevelName = ""; Application.s_LoadedLevel = -1;

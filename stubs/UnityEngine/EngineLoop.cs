@@ -15,5 +15,7 @@ namespace UnityEngine
 			Engine.s_Scenes[name] = build;
 		}
 		public static bool QuitRequested => Engine.s_QuitRequested;
+		/// <summary>Runs the action in the next frame, after the pending Starts, as a device delivers a touch.</summary>
+		public static void Post(Action action) => Engine.s_Posted.Add(action);
 	}
 }
