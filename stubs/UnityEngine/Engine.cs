@@ -364,7 +364,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneObject(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			var go = new GameObject(src.name) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags, m_Placeholder = src.m_Placeholder };
+			var go = new GameObject(src.name) { layer = src.layer, tag = src.tag, hideFlags = src.hideFlags, m_Placeholder = src.m_Placeholder, m_Blank = src.m_Blank };
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = go;
 			map[src.m_Transform] = go.m_Transform;
@@ -538,11 +538,16 @@ namespace UnityEngine
 			foreach (var mb in Running())
 				if (!mb.m_Destroyed && mb.m_Enabled && mb.m_GameObject.activeInHierarchy) Call(mb, name);
 		}
+		// The player's touches, handled in the next frame once the pending Starts have run, as a device delivers them.
+		internal static readonly List<Action> s_Posted = new List<Action>();
 		internal static void Step()
 		{
 			var watch = System.Diagnostics.Stopwatch.StartNew();
 			Time.Advance();
 			RunStarts();
+			var posted = s_Posted.ToArray();
+			s_Posted.Clear();
+			foreach (var action in posted) action();
 			CallEach("FixedUpdate");
 			Physics2D.Simulate(Time.deltaTime);
 			CallEach("Update");
@@ -561,7 +566,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (var g in LiveObjects()) if (g.m_Transform.m_Parent == null) DestroyGameObject(g);
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear();
+			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); s_Posted.Clear();
 			s_Scenes.Clear(); s_SceneOrder.Clear(); SceneBuilder.ClearValues();
 			s_DeferDepth = 0; s_PendingScene = null; s_PendingOp = null; s_QuitRequested = false;
 			Application.s_LoadedLevelName = ""; Application.s_LoadedLevel = -1;
