@@ -119,7 +119,38 @@ namespace DalledexPlayer
 				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
 				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["QuestMenu"] = new[] { "QuestMenu", "QuestBundleLoad@BundleLoader", "RaidMenuData" },
+			// Quest: three tabs (normal areas, an area's stages, event areas), each a scroll of posters made from a prefab; the focus
+			// point is 62 left of the root's centre (the posters' own focus), where the scroll panels sit.
+			["QuestMenu"] = new[] { "QuestMenu{_uiLoading=UILoading;m_posterSort=NormalArea/Scroll/Posters,StageArea/Scroll/Posters,EventArea/Scroll/Posters;"
+					+ "m_StateAllObject=NormalArea,StageArea,EventArea;m_buttonAnimator=NormalArea/Buttons,StageArea/Buttons,EventArea/Buttons;"
+					+ "m_posterRankAnimator=NormalArea/Scroll,StageArea/Scroll,EventArea/Scroll;m_icon_difficult=StageArea/Difficult/Easy,StageArea/Difficult/Normal,StageArea/Difficult/Hard;"
+					+ "m_headerArea=Header;m_stageAreaData=StageAreaData;m_rankData=Rank;m_homeBt=HomeBt}",
+				"Dalledex.UI.UILoading@QuestMenu/UILoading", "@QuestMenu/BundleLoader", "RaidMenuData",
+				"*QuestAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				"Dalledex.Menu.HeaderAreaUpdate@QuestMenu/Header/HeaderArea", "QuestStageAreaData@QuestMenu/StageAreaData",
+				"QuestCursorSort@QuestMenu/NormalArea/Cursor", "QuestCursorSort@QuestMenu/StageArea/Cursor", "QuestCursorSort@QuestMenu/EventArea/Cursor",
+				"@QuestMenu/NormalArea{localPosition=-62 0 0}", "@QuestMenu/StageArea{localPosition=-62 0 0}", "@QuestMenu/EventArea{localPosition=-62 0 0}",
+				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/NormalArea/Scroll", "UIPanel+UIScrollView+QuestAnimationController@QuestMenu/StageArea/Scroll",
+				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/EventArea/Scroll",
+				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/NormalArea/Scroll/Posters{pref_PosterData=/AreaPoster;m_PosterScroll=/QuestMenu/NormalArea/Scroll;m_cursor=/QuestMenu/NormalArea/Cursor;cellWidth=400}",
+				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/StageArea/Scroll/Posters{pref_PosterData=/StagePoster;m_PosterScroll=/QuestMenu/StageArea/Scroll;m_cursor=/QuestMenu/StageArea/Cursor;cellWidth=400}",
+				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/EventArea/Scroll/Posters{pref_PosterData=/AreaPoster;m_PosterScroll=/QuestMenu/EventArea/Scroll;m_cursor=/QuestMenu/EventArea/Cursor;cellWidth=400}",
+				"@QuestMenu/NormalArea/Buttons/EventBt>QuestMenu.OnClickEventArea", "@QuestMenu/NormalArea/Buttons/RaidBt>QuestMenu.OnClickRaid",
+				"@QuestMenu/NormalArea/Buttons/RankingBt>QuestMenu.OnClickFrendRanking", "@QuestMenu/NormalArea/Buttons/SkitBt>QuestMenu.OnClickSelectSkit",
+				"@QuestMenu/EventArea/Buttons/NormalBt>QuestMenu.OnClickNormalArea",
+				"@QuestMenu/StageArea/Buttons/BackBt>QuestMenu.OnClickStageToArea", "@QuestMenu/StageArea/Buttons/DifficultBt>QuestMenu.OnClickDifficult",
+				"@QuestMenu/StageArea/Buttons/BingoBt>QuestMenu.OnClickBingo", "QuestHomeBtTween@QuestMenu/HomeBt>QuestMenu.OnClickHome",
+				"QuestRankData@QuestMenu/Rank{m_icon_rank_no=R1/Medal,R2/Medal,R3/Medal;m_label_rankname=R1/Name,R2/Name,R3/Name;m_label_rankpoint=R1/Point,R2/Point,R3/Point;"
+					+ "m_label_rank_no=R1/No,R2/No,R3/No;m_icon_noRibon_rank_no=R1/NoRibbon,R2/NoRibbon,R3/NoRibbon}",
+				// An area's poster and a stage's poster, with the slide and select tweens the tabs play on them.
+				"~^QuestAreaData@AreaPoster{m_label_bingo_achieve=Bingo/Easy,Bingo/Normal,Bingo/Hard}",
+				"TweenPosition@AreaPoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestAreaData.SlideTweenEnd}", "TweenPosition@AreaPoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
+				"TweenPosition@AreaPoster{tweenTagId=SelectPosition;duration=0.3;enabled=false}", "TweenScale@AreaPoster{tweenTagId=SelectScale;duration=0.3;enabled=false}",
+				"TweenScale@AreaPoster{tweenTagId=NoSelectScale;duration=0.3;enabled=false}",
+				"~^QuestStageData@StagePoster{m_StaminaObj=Stamina/Default,Stamina/Campaign}",
+				"~UIAtlas@NumberAtlas", "NumberSprite@StagePoster/Stamina/Default/DefaultStamina{mAtlas=/NumberAtlas}",
+				"NumberSprite@StagePoster/Stamina/Campaign/CampaignStamina{mAtlas=/NumberAtlas}", "NumberSprite@StagePoster/m_label_wave{mAtlas=/NumberAtlas}",
+				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}" }.Concat(Dialogs).ToArray(),
 
 			["SortieMenu"] = new[] { "Dalledex.Sortie.SceneSortieMenu@SortieMain", "SortieData", "Dalledex.Sortie.SortieBundleLoad@BundleData" },
 
@@ -633,6 +664,7 @@ namespace DalledexPlayer
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
 		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
 		/// takes several; none leaves it empty), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// localPosition=x y z places the object;
 		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
 		/// "Class.Method" one of the nearest such object above it (else the scene's).
 		/// </summary>
@@ -655,10 +687,18 @@ namespace DalledexPlayer
 				foreach (var assignment in fields.Split(';'))
 				{
 					int eq = assignment.IndexOf('=');
-					Links.Add(() => Assign(made, path, assignment.Substring(0, eq), assignment.Substring(eq + 1)));
+					string name = assignment.Substring(0, eq), value = assignment.Substring(eq + 1);
+					if (name == "localPosition") go.transform.localPosition = V3(value);
+					else Links.Add(() => Assign(made, path, name, value));
 				}
 			if (handler != null) Links.Add(() => go.GetComponent<UIButton>().onClick.Add(Call(go, handler)));
 			if (inactive) go.SetActive(false);
+		}
+
+		static Vector3 V3(string xyz)
+		{
+			var v = xyz.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
 		}
 
 		static EventDelegate Call(GameObject go, string handler)

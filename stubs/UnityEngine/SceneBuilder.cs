@@ -84,14 +84,20 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A component of the scene file, before it wakes: serialized strings are never null in Unity ("" unless the scene
-		/// says), then the scene's values for its class; one a placeholder gets when asked for it also has its fields filled.
+		/// A component of the scene file, before it wakes: serialized strings, arrays and lists are never null in Unity ("" or
+		/// empty unless the scene says), then the scene's values for its class; one a placeholder gets when asked for it also has its fields filled.
 		/// </summary>
 		internal static void FromScene(Component c, bool fill)
 		{
 			for (var t = c.GetType(); t != null && t.Assembly != typeof(SceneBuilder).Assembly; t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if (f.FieldType == typeof(string) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(c) == null) f.SetValue(c, "");
+				{
+					if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
+					var ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(c, "");
+					else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				}
 			foreach (var (f, v) in s_Values)
 				if (f.DeclaringType.IsInstanceOfType(c)) f.SetValue(c, v is System.Collections.ICollection && !(v is Array) ? Activator.CreateInstance(v.GetType(), v) : v is Array a ? a.Clone() : v);
 			if (!fill) return;

@@ -115,9 +115,16 @@ namespace UnityEngine
 		}
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+		// A path that starts with '/' is taken from the scene's top (its first part names a root object), as Unity takes it.
 		public Transform Find(string name)
 		{
 			var t = this;
+			if (name.StartsWith("/"))
+			{
+				var parts = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
+				var top = parts.Length == 0 ? null : GameObject.Find("/" + parts[0]);
+				return top == null ? null : parts.Length == 1 ? top.transform : top.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+			}
 			foreach (var part in name.Split('/'))
 			{
 				if (part.Length == 0) continue;
