@@ -5,12 +5,10 @@ using System.Collections.Generic;
 /// </summary>
 public class IteratorTaskQueue : IteratorTask
 {
-    private string _name;
     private List<IteratorTask> _tasks = new List<IteratorTask>();
 
     public IteratorTaskQueue(string name)
     {
-        _name = name;
     }
 
     public void Append(IteratorTask task)

@@ -196,7 +196,7 @@ public class RaidMenuData:SceneDalledexBase,
 	//監獄による監獄最大数ダイアログを叫ぶ。
 	public void ShowMonsterMaxDlog_(){
 		SceneRaidMenu sce = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu> ();
-		sce.WarningDisp (true, "WarningRaidMenuMonsterMax", string.Empty);
+		sce.WarningDisp (true, "WarningRaidMenuMonsterMax");
 	}
 
 	//Se再生
@@ -498,7 +498,7 @@ public class RaidMenuData:SceneDalledexBase,
 					// The scene is looked up by object name at callback time. A missing "RaidMenu"
 					// object throws here.
 					SceneRaidMenu sce = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu> ();
-					sce.WarningDisp (true, "WarningBravo", string.Empty);
+					sce.WarningDisp (true, "WarningBravo");
 					State.Phase = 2;
 					break;
 
@@ -601,7 +601,7 @@ public class RaidMenuData:SceneDalledexBase,
 					ShowBossFlag=false;
 					AttackListUpdateFlag=false;
 					SceneRaidMenu sce = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu> ();
-					sce.WarningDisp (false, "WarningRaidMenuSummons", string.Empty);
+					sce.WarningDisp (false, "WarningRaidMenuSummons");
 					GameHelper.Log("レイドのチケットが足りない!!");
 					State.Phase = 9;
 					setDialog ("RaidSummonFailure", null);
@@ -665,7 +665,7 @@ public class RaidMenuData:SceneDalledexBase,
 		_playSSAType = 0;
 		SceneRaidMenu sce = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu> ();
 		// colliderオフ
-		sce.WarningDisp (false, "WarningRaidMenuSummons", string.Empty);
+		sce.WarningDisp (false, "WarningRaidMenuSummons");
 		// スキップ用のカバーオン
 		sce.ShowSkipCover ();
 		if ( _summonRaidResponse.IsAwake ) {
@@ -759,7 +759,7 @@ public class RaidMenuData:SceneDalledexBase,
 					// open, so only its list is flagged for redraw.
 					if(!_rescueListRetryFlag){
 						SceneRaidMenu sce = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu> ();
-						sce.WarningDisp (true, "WarningRaidMenuReliefRequest", string.Empty);
+						sce.WarningDisp (true, "WarningRaidMenuReliefRequest");
 					}else{
 						_rescueListUpdateFlag = true;
 					}
@@ -850,7 +850,7 @@ public class RaidMenuData:SceneDalledexBase,
 				switch (ret) {
 				case ErrorCode.Error_None:
 					_maskLayer.SetActive (false);
-					sce.WarningDisp (false, "WarningRaidMenuReliefRequest", string.Empty);
+					sce.WarningDisp (false, "WarningRaidMenuReliefRequest");
 					State.Phase = 2;
 					break;
 				default:
@@ -869,7 +869,7 @@ public class RaidMenuData:SceneDalledexBase,
 			// After a rescue request the boss display is closed and the re-challenge prompt is
 			// shown in its place.
 			ShowBossFlag = false;
-			sce.WarningDisp (true, "WarningRaidMenuReChallenge", string.Empty);
+			sce.WarningDisp (true, "WarningRaidMenuReChallenge");
 			break;
 
 		case 10:
@@ -1338,7 +1338,7 @@ public class RaidMenuData:SceneDalledexBase,
 				switch (ret) {
 				case ErrorCode.Error_None:
 					SceneRaidMenu sce = GameObject.Find ("RaidMenu").GetComponent<SceneRaidMenu> ();
-					sce.WarningDisp (false, "WarningRaidMenuResult", string.Empty);
+					sce.WarningDisp (false, "WarningRaidMenuResult");
 					SetMaskDisp (false);
 					ShowBossFlag=false;
 					RaidResultInfoUpdateFlag = false;
@@ -1349,7 +1349,7 @@ public class RaidMenuData:SceneDalledexBase,
 						// null checks see that it is gone.
 						UnityEngine.Object.DestroyImmediate(DetaileMonsterObj, true);
 						DetaileMonsterObj=null;}
-					sce.WarningDisp (true, "WarningSendFriendRequest", string.Empty);
+					sce.WarningDisp (true, "WarningSendFriendRequest");
 					State.Phase = 2;
 					break;
 				default:

@@ -698,7 +698,6 @@ public class gv : UniqueComponent<gv> {
 
 	public enum BingoRewardKind : long
 	{
-		None							= 0,
 		Item							= 1,
 		Gold							= 2,
 		Monster							= 3,
@@ -708,7 +707,6 @@ public class gv : UniqueComponent<gv> {
 
 	public enum BingoRewordType : long
 	{
-		None							= 0,
 		Item							= 1,
 		Monster							= 3,
 		Equip							= 4,

@@ -86,11 +86,6 @@ namespace Dalledex.Menu
             State.Push(StateConnect);
         }
 
-        protected override void Update()
-        {
-            base.Update();
-        }
-
         public int root_id
         {
             get { return _friend_next_root_id; }
