@@ -13,5 +13,5 @@ public class UISprite : UIWidget
 		set { mAtlas = value; }
 	}
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
-	public UISpriteData GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
+	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(mSpriteName) : null; }
 }

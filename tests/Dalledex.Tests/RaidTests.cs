@@ -52,8 +52,16 @@ namespace Dalledex.Tests
 			Errors.Clear();
 			game.Load("RaidMenu");
 			Assert.True(game.Until(() => game.Label("NowRankingFont") != null));
+			Navi(game);
+		}
+
+		/// <summary>Reads the tutorial navigator's pages away while it shows any.</summary>
+		static void Navi(Game game)
+		{
 			while (game.Until(() => Up("Mask"), 60)) { game.Tap("Mask"); game.Until(() => !Up("Mask"), 120); }
 		}
+
+		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
 
 		static RaidBoss BossOf(Game game, UserData user) { lock (game.State) return game.State.Raids.Values.SingleOrDefault(b => b.SummonerId == user.Id); }
 
@@ -73,6 +81,57 @@ namespace Dalledex.Tests
 			Assert.True(Director.GameData.RaidData.IsFirstRaid);
 			Assert.False(Director.GameData.RaidData.IsFullAttack);
 			Assert.Equal(2, Me(game).RaidTickets);
+			Assert.Empty(Errors);
+		}
+	
+
+		[Fact]
+		public void LostFightCallsTheOtherPlayersForRescue()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			Player(game, "Rival");
+			Player(game, "Other");
+			Assert.Equal(0, Send(game, me, "summon_raid"));
+			var boss = BossOf(game, me);
+			lock (game.State) { me.RetryBossId = me.ResultBossId = boss.Id; me.RaidEndStatus = 3; }
+			Open(game);
+			Assert.True(game.Until(() => Labels("MemberNameFont").Contains("Other")));
+			var asked = Labels("MemberNameFont");
+			Assert.Contains("Rival", asked);
+			Navi(game);
+			Assert.True(Press(game, "SendBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuReChallenge") != null));
+			lock (game.State)
+			{
+				Assert.Equal(asked.OrderBy(n => n), boss.Rescuers.Select(id => game.State.Users[id].Name).OrderBy(n => n));
+				Assert.True(me.RequestRescue);
+			}
+			Assert.Empty(Errors);
+			// The lost fight is reported once: the next visit asks no one.
+			Open(game);
+			Assert.False(game.Until(() => GameObject.Find("WarningRaidMenuReliefRequest") != null, 90));
+		}
+	
+
+		[Fact]
+		public void BossOfAPlayerAskingForRescueIsListedAndChallenged()
+		{
+			using var game = new Game();
+			Open(game);
+			var rival = Player(game, "Rival");
+			Assert.Equal(0, Send(game, rival, "summon_raid"));
+			Assert.Equal(0, Send(game, rival, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { Me(game).Id } }));
+			Open(game);
+			Assert.True(game.Until(() => GameObject.Find("SummonBtn1") != null));
+			Assert.Equal("monsterName_9", game.Label("BossNameFont"));
+			Assert.Equal("Rival", game.Label("SummonPlayerFont"));
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(Press(game, "NormalAttackBtn"));
+			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
+			Assert.Equal(BossOf(game, rival).Id, Director.GameData.RaidData.RaidID);
+			Assert.False(Director.GameData.RaidData.IsFirstRaid);
 			Assert.Empty(Errors);
 		}
 	}
