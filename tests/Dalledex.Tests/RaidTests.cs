@@ -134,5 +134,55 @@ namespace Dalledex.Tests
 			Assert.False(Director.GameData.RaidData.IsFirstRaid);
 			Assert.Empty(Errors);
 		}
+	
+
+		[Fact]
+		public void CheerReachesThePlayersOfTheRaidOnceADay()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			var rival = Player(game, "Rival");
+			Assert.Equal(0, Send(game, me, "summon_raid"));
+			Assert.Equal(0, Send(game, me, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { rival.Id } }));
+			Open(game);
+			Assert.True(Press(game, "BravoBtn"));
+			Assert.True(Press(game, "YesBt"));
+			Assert.True(game.Until(() => GameObject.Find("WarningBravo") == null));
+			lock (game.State) Assert.Equal(me.Name, rival.BravoLog.Single()["name"]);
+			Assert.Empty(Errors);
+			Open(game);
+			Assert.True(game.Until(() => GameObject.Find("BravoBtn") != null && !Up("BravoBtn"), 60));
+		}
+	
+
+		/// <summary>Raid tickets: a summon without one fails (its dialog, no boss); a full attack needs three at the
+		/// first challenge (after the summon's ticket), else the no-ticket warning.</summary>
+		[Fact]
+		public void TicketShortage()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			lock (game.State) me.RaidTickets = 0;
+			Open(game);
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectsOfType<DialogCommon>().Any(d => d.Id == "RaidSummonFailure")));
+			Assert.True(Press(game, "YesBt"));
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectsOfType<DialogCommon>().All(d => d.Result != DialogCommon.Results.None)));
+			Assert.Null(BossOf(game, me));
+			Assert.True(Up("SummonBtn0"));
+
+			lock (game.State) me.RaidTickets = 3;
+			Open(game);
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(game.Until(() => Up("NonFullAttackBtn") && GameObject.Find("FullAttackBtn") == null));
+			Assert.True(Press(game, "NonFullAttackBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningNoTicket") != null && GameObject.Find("WarningRaidMenuFirstChallenge") == null));
+			Assert.Equal("RaidMenu", game.Scene);
+			Assert.Empty(Errors);
+		}
 	}
 }
