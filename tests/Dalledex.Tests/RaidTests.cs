@@ -184,5 +184,28 @@ namespace Dalledex.Tests
 			Assert.Equal("RaidMenu", game.Scene);
 			Assert.Empty(Errors);
 		}
+	
+
+		/// <summary>The raid bingo card of the event (master data the server holds) in the menu's bingo window: its title, the
+		/// condition of the centre square, another square's when tapped.</summary>
+		[Fact]
+		public void BingoWindowShowsTheRaidCard()
+		{
+			using var game = new Game();
+			lock (game.State)
+			{
+				var card = new Dictionary<string, object>(DalledexServer.W.O(DalledexServer.W.A(game.State.Seed["bingo"])[1])) { ["id"] = "9", ["name"] = "bingoName_raid", ["area_id"] = "50", ["type"] = 4L };
+				DalledexServer.W.A(game.State.Seed["bingo"]).Add(card);
+			}
+			Open(game);
+			Assert.True(Press(game, "BINGOinfoBtn"));
+			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_50 bingoName_raid"));
+			Assert.True(game.Until(() => game.Label("MissionDetailFont") == "bingoCond_2_1"));
+			Assert.True(Press(game, "Number1"));
+			Assert.True(game.Until(() => game.Label("MissionDetailFont") == "bingoCond_2_6"));
+			Assert.True(Press(game, "CloseBtn"));
+			Assert.True(game.Until(() => GameObject.Find("BingoInfoWindow") == null));
+			Assert.Empty(Errors);
+		}
 	}
 }
