@@ -189,7 +189,22 @@ namespace DalledexPlayer
 
 			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
 
-			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.RankingMenuData" },
+			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.BattleRanking.RankingMenuData@RankingMenuData",
+				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				"*Dalledex.BattleRanking.RankingAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				// The ranking: its animated parts and title, the rows (from a prefab), the switches all/friends and top/around me, home and back.
+				"Dalledex.Menu.ButtleRankingMenuUI@RankingMenu/RaidMenuRanking", "@RankingMenu/RaidMenuRanking/MainHeader",
+				"Dalledex.BattleRanking.RankingTitleControl@RankingMenu/RaidMenuRanking/MainHeader/Title",
+				"Dalledex.BattleRanking.NaviTitleControl@RankingMenu/RaidMenuRanking/NaviContents/NaviTitle",
+				"Dalledex.BattleRanking.GenerateRankingList+UIScrollView+UIPanel@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView{RankingObj=/RankingCellPrefab}",
+				"UIGrid@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView/RankingGrid", "~@RankingCellPrefab",
+				"Dalledex.BattleRanking.RankingHoldPressBtn@RankingCellPrefab/LeaderICN",
+				"Dalledex.BattleRanking.RankingMenuSortViewBtn@RankingMenu/RaidMenuRanking/MainDispSortBtn/SortViewBtn>BtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
 

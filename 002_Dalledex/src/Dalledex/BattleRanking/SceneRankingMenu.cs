@@ -380,7 +380,7 @@ namespace Dalledex.BattleRanking
 				{
 					this._sceneId = SCENE_MODE.FadeIn;
 					nextState = StateStack.Result.Continue;
-					this.root_id = (int)Ranking_ROOT_ID.RANKING_MENU;
+					this.root_id = (int)Ranking_ROOT_ID.NONE;
 					this._stateStack.Pull ();
 					this._stateStack.Push(StateRaidRanking_,0,0);
 				}
