@@ -187,7 +187,21 @@ namespace DalledexPlayer
 				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@RaidMenu/" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@RaidMenu/" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
-			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
+			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData@RankingMenuData",
+				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				"*Dalledex.RaidRanking.RankingAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				// The ranking: its animated parts and title, the rows (from a prefab), the switches all/friends and top/around me, home and back.
+				"Dalledex.Menu.RaidRankingMenuUI@RankingMenu/RaidMenuRanking", "@RankingMenu/RaidMenuRanking/MainHeader",
+				"Dalledex.RaidRanking.RankingTitleControl@RankingMenu/RaidMenuRanking/MainHeader/Title",
+				"Dalledex.RaidRanking.GenerateRankingList+UIScrollView+UIPanel@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView{RankingObj=/RankingCellPrefab}",
+				"UIGrid@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView/RankingGrid", "~@RankingCellPrefab",
+				"Dalledex.RaidRanking.RankingHoldPressBtn@RankingCellPrefab/LeaderICN",
+				"Dalledex.RaidRanking.RankingMenuSortViewBtn@RankingMenu/RaidMenuRanking/MainDispSortBtn/SortViewBtn>BtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.BattleRanking.RankingMenuData@RankingMenuData",
 				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
@@ -206,7 +220,21 @@ namespace DalledexPlayer
 				"Dalledex.BattleRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
 				"Dalledex.BattleRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
+			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData@RankingMenuData",
+				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				"*Dalledex.PVPRanking.RankingAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				// The ranking: its animated parts and title, the rows (from a prefab), the switches all/friends and top/around me, home and back.
+				"Dalledex.Menu.PVPRankingMenuUI@RankingMenu/RaidMenuRanking", "@RankingMenu/RaidMenuRanking/MainHeader",
+				"Dalledex.PVPRanking.RankingTitleControl@RankingMenu/RaidMenuRanking/MainHeader/Title",
+				"Dalledex.PVPRanking.GenerateRankingList+UIScrollView+UIPanel@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView{RankingObj=/RankingCellPrefab}",
+				"UIGrid@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView/RankingGrid", "~@RankingCellPrefab",
+				"Dalledex.PVPRanking.RankingHoldPressBtn@RankingCellPrefab/LeaderICN",
+				"Dalledex.PVPRanking.RankingMenuSortViewBtn@RankingMenu/RaidMenuRanking/MainDispSortBtn/SortViewBtn>BtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData" },
 
