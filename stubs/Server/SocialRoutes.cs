@@ -239,7 +239,8 @@ namespace DalledexServer
 			return W.D("get_monster", received == null ? null : new List<object> { Rows.Monster(st, received) });
 		}
 
-		/// <summary>Rankings by type (battle score, raid damage, PvP points), among all players or friends, from an index, the top or around the user.</summary>
+		/// <summary>Rankings by type (battle score, raid damage, PvP points), among all players or friends, from an index, the top or around the user;
+		/// my_index: the user's place in the rows sent (from 1; 0 when not among them), where the ranking screens look for their row.</summary>
 		static Dictionary<string, object> GetRanking(Call c)
 		{
 			long type = c.L("type"), count = Math.Max(0, c.L("count"));
@@ -248,7 +249,8 @@ namespace DalledexServer
 			long range = c.L("range_type");
 			long start = range == 1 ? 0 : range == 2 ? Math.Max(0, me - count / 2) : Math.Max(0, c.L("index"));
 			var page = list.Skip((int)start).Take((int)count).Select((o, i) => (object)Rows.Ranking(c.St, o, c.U, type, start + i + 1, Rows.Score(o, type))).ToList();
-			return W.D("my_index", (long)(me + 1), "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.St.Seed["ranking_gift_url"], "is_event", false);
+			long mine = me >= start && me < start + page.Count ? me - start + 1 : 0;
+			return W.D("my_index", mine, "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.St.Seed["ranking_gift_url"], "is_event", false);
 		}
 	}
 }
