@@ -37,7 +37,14 @@ public class UICamera : MonoBehaviour
 	// and OnClick, each sent to the components of go (a UIButton there runs its onClick EventDelegates).
 	public static void Tap(GameObject go)
 	{
-		if (go == null) return;
+		Press(go);
+		Release(go);
+	}
+
+	// The two halves of a tap; frames may run between them while the finger stays down (a long press).
+	public static void Press(GameObject go)
+	{
+		if (!Hit(go)) return;
 		MouseOrTouch touch = new MouseOrTouch();
 		touch.pos = lastTouchPosition;
 		touch.current = go;
@@ -46,6 +53,19 @@ public class UICamera : MonoBehaviour
 		hoveredObject = go;
 		Notify(go, "OnPress", true);
 		selectedObject = go;
+		currentTouch = null;
+	}
+
+	// A disabled collider is not hit by the touch's ray.
+	static bool Hit(GameObject go) => go != null && !System.Array.Exists(go.GetComponents<Collider>(), c => !c.enabled);
+
+	public static void Release(GameObject go)
+	{
+		if (!Hit(go)) return;
+		MouseOrTouch touch = new MouseOrTouch();
+		touch.pos = lastTouchPosition;
+		touch.current = go;
+		touch.pressed = go;
 		currentTouch = touch;
 		Notify(go, "OnPress", false);
 		currentTouch = touch;
