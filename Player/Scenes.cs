@@ -417,7 +417,9 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList{PlayerObj=/SummonBtnPrefab;OtherObj=/RaidListBtnPrefab}",
 				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
 				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
-				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight),
+				"~@ChallengeCellPrefab",
+				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight; the
+				// players who hit the boss, from a prefab),
 				// call for rescue (the players asked, from a prefab) and the re-challenge prompt after it, the bingo card; the summon effects.
 				"Dalledex.Raid.RaidInfoSummonPlate@RaidMenu/WarningRaidMenuSummons/RaidSummonInfoPlate",
 				"@RaidMenu/WarningRaidMenuSummons/SummonBtn>RaidMenuData.OnServerSummonConnector_",
@@ -443,7 +445,10 @@ namespace DalledexPlayer
 				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NonFullAttackBtn{AttckType=1}>BtnClickAnim",
 				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNormalAttackBtn>FirstBtnClickAnim",
 				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
-				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNonFullAttackBtn{AttckType=1}>FirstBtnClickAnim" }))
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNonFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.GenerateChallengeList+UIScrollView@RaidMenu/" + w + "/ChallengeList{ChallengeObj=/ChallengeCellPrefab}",
+				"UIGrid@RaidMenu/" + w + "/ChallengeList/ChallengeGrid", "@RaidMenu/" + w + "/ChallengeNoAttackFont",
+				"@RaidMenu/" + w + "/ChallengeParticipantsBG/ParticipantsNumFont" }))
 			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
 			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),

@@ -65,6 +65,8 @@ namespace Dalledex.Tests
 
 		static RaidBoss BossOf(Game game, UserData user) { lock (game.State) return game.State.Raids.Values.SingleOrDefault(b => b.SummonerId == user.Id); }
 
+		/// <summary>The summon window shows the boss the player would summon; summoned (a ticket), its first challenge leads
+		/// to the party screen with that boss chosen.</summary>
 		[Fact]
 		public void SummonedBossGoesToThePartyScreenForItsFirstChallenge()
 		{
@@ -83,8 +85,9 @@ namespace Dalledex.Tests
 			Assert.Equal(2, Me(game).RaidTickets);
 			Assert.Empty(Errors);
 		}
-	
 
+		/// <summary>Back from a fight lost against their own boss, the player is offered the players to call for rescue and
+		/// calls them.</summary>
 		[Fact]
 		public void LostFightCallsTheOtherPlayersForRescue()
 		{
@@ -113,8 +116,9 @@ namespace Dalledex.Tests
 			Open(game);
 			Assert.False(game.Until(() => GameObject.Find("WarningRaidMenuReliefRequest") != null, 90));
 		}
-	
 
+		/// <summary>A boss whose summoner called the player lists with its name and summoner; its window shows who hit it and
+		/// how hard, and its challenge leads to the party screen.</summary>
 		[Fact]
 		public void BossOfAPlayerAskingForRescueIsListedAndChallenged()
 		{
@@ -123,19 +127,22 @@ namespace Dalledex.Tests
 			var rival = Player(game, "Rival");
 			Assert.Equal(0, Send(game, rival, "summon_raid"));
 			Assert.Equal(0, Send(game, rival, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { Me(game).Id } }));
+			lock (game.State) BossOf(game, rival).Damage[rival.Id] = 1234;
 			Open(game);
 			Assert.True(game.Until(() => GameObject.Find("SummonBtn1") != null));
 			Assert.Equal("monsterName_9", game.Label("BossNameFont"));
 			Assert.Equal("Rival", game.Label("SummonPlayerFont"));
 			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(game.Until(() => game.Label("ParticipantsNumFont") == "1"));
+			Assert.Equal(("Rival", "1,234"), (game.Label("PlayerNameFont"), game.Label("DamageNumFont")));
 			Assert.True(Press(game, "NormalAttackBtn"));
 			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
 			Assert.Equal(BossOf(game, rival).Id, Director.GameData.RaidData.RaidID);
 			Assert.False(Director.GameData.RaidData.IsFirstRaid);
 			Assert.Empty(Errors);
 		}
-	
 
+		/// <summary>A cheer reaches the players of the player's raids; the button is off for the rest of the day.</summary>
 		[Fact]
 		public void CheerReachesThePlayersOfTheRaidOnceADay()
 		{
@@ -154,7 +161,6 @@ namespace Dalledex.Tests
 			Open(game);
 			Assert.True(game.Until(() => GameObject.Find("BravoBtn") != null && !Up("BravoBtn"), 60));
 		}
-	
 
 		/// <summary>Raid tickets: a summon without one fails (its dialog, no boss); a full attack needs three at the
 		/// first challenge (after the summon's ticket), else the no-ticket warning.</summary>
@@ -184,7 +190,6 @@ namespace Dalledex.Tests
 			Assert.Equal("RaidMenu", game.Scene);
 			Assert.Empty(Errors);
 		}
-	
 
 		/// <summary>The raid bingo card of the event (master data the server holds) in the menu's bingo window: its title, the
 		/// condition of the centre square, another square's when tapped.</summary>
@@ -194,8 +199,8 @@ namespace Dalledex.Tests
 			using var game = new Game();
 			lock (game.State)
 			{
-				var card = new Dictionary<string, object>(DalledexServer.W.O(DalledexServer.W.A(game.State.Seed["bingo"])[1])) { ["id"] = "9", ["name"] = "bingoName_raid", ["area_id"] = "50", ["type"] = 4L };
-				DalledexServer.W.A(game.State.Seed["bingo"]).Add(card);
+				var card = new Dictionary<string, object>(W.O(W.A(game.State.Seed["bingo"])[1])) { ["id"] = "9", ["name"] = "bingoName_raid", ["area_id"] = "50", ["type"] = 4L };
+				W.A(game.State.Seed["bingo"]).Add(card);
 			}
 			Open(game);
 			Assert.True(Press(game, "BINGOinfoBtn"));
