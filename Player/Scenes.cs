@@ -418,9 +418,9 @@ namespace DalledexPlayer
 				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
 				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
 				"~@ChallengeCellPrefab",
-				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight; the
-				// players who hit the boss, from a prefab),
-				// call for rescue (the players asked, from a prefab) and the re-challenge prompt after it, the bingo card; the summon effects.
+				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight; with the
+				// players who hit the boss, from a prefab), call for rescue (the players asked, from a prefab) and the re-challenge prompt
+				// after it, the bingo card; the summon effects.
 				"Dalledex.Raid.RaidInfoSummonPlate@RaidMenu/WarningRaidMenuSummons/RaidSummonInfoPlate",
 				"@RaidMenu/WarningRaidMenuSummons/SummonBtn>RaidMenuData.OnServerSummonConnector_",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuSummons/CloseBtn>SummonsCloseBtnClickAnim",
