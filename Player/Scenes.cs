@@ -152,7 +152,32 @@ namespace DalledexPlayer
 				"NumberSprite@StagePoster/Stamina/Campaign/CampaignStamina{mAtlas=/NumberAtlas}", "NumberSprite@StagePoster/m_label_wave{mAtlas=/NumberAtlas}",
 				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}" }.Concat(Dialogs).ToArray(),
 
-			["SortieMenu"] = new[] { "Dalledex.Sortie.SceneSortieMenu@SortieMain", "SortieData", "Dalledex.Sortie.SortieBundleLoad@BundleData" },
+			// Sortie: helper select (a row per helper), party select (the stage, the three parties with the helper, the go button),
+			// details; the header and home button over them; the warnings (stamina short, a stamina drink to use, no helper).
+			["SortieMenu"] = new[] { "Dalledex.Sortie.SceneSortieMenu@SortieMain{_uiLoading=UILoading;"
+					+ "_warningObjList=/WarningStamina,/WarningStaminaUse,/WarningNotFriend,/WarningForeignTutorial,/WarningDetailsTutorial}",
+				"Dalledex.UI.UILoading@SortieMain/UILoading", "SortieData{_sceneBase=/SortieMain}", "Dalledex.Sortie.SortieBundleLoad@BundleData",
+				"Dalledex.Menu.HeaderAreaUpdate@SortieMain/_headerBtnObj/HeaderArea", "Dalledex.Sortie.SortieHomeBtn@SortieMain/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				"*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"@ForeignSel", "Dalledex.Menu.MonsterBoxMainContent@ForeignSel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@ForeignSel/MainBackBtn",
+				"Dalledex.Sortie.SortieBtnClick@ForeignSel/MainBackBtn/BackBtn>ForeignSelBackBtnClick",
+				"UIPanel+UIScrollView@ForeignSel/MainContent/ForeignScroll", "Dalledex.Sortie.ForeignIconCreate@ForeignSel/MainContent/ForeignScroll/ForeignList{_iconObject=/ForeignIcon;_hitObject=/ForeignHit}",
+				"~@ForeignIcon", "Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg>PartySelBtnClick", "~@ForeignHit",
+				"@PartySel", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainBackBtn",
+				"Dalledex.Sortie.SortieBtnClick@PartySel/MainBackBtn/BackBtn>ForeignSelBtnClick",
+				"Dalledex.Sortie.PartySelStageInfo@PartySel/MainContent/StageInfo",
+				"UIPanel+UIScrollView+SpringPanel@PartySel/MainContent/PartyScrollView{enabled=false}",
+				"Dalledex.Sortie.PartySelScrollInfo@PartySel/MainContent/PartyScrollView/PartyList{_scrollObj=/PartySel/MainContent/PartyScrollView;_rootObj=/SortieMain;_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel}",
+				"~@PartyPanel", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
+				"@SortieDetails", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainContent", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainBackBtn",
+			}.Concat(new[] { ("WarningStamina", "Dalledex.Sortie.WarningBtnStamina"), ("WarningStaminaUse", "Dalledex.Sortie.WarningBtnStaminaUse"),
+				("WarningNotFriend", "Dalledex.Sortie.WarningBtnNotFriend"), ("WarningForeignTutorial", "Dalledex.Sortie.WarningBtnForegnTutorial"),
+				("WarningDetailsTutorial", "") }.SelectMany(w => new[] {
+				"~" + w.Item2 + "@" + w.Item1,
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (w.Item2 == "" ? "" : ";_signalObject=/" + w.Item1) + "}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			// Battle: the field camera (the battle camera's own) and the UI camera; the battle's UI parts; the controller's and the
 			// scene's prefabs (icons, coins, items, gauges, numbers). Units, balls and the stage come from the asset server's bundles.
