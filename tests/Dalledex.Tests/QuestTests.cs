@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using DalledexServer;
+using UnityEngine;
+using Xunit;
+
+namespace Dalledex.Tests
+{
+	/// <summary>The quest menu's areas and stages, the stage chosen for the sortie, and the sortie's start when stamina is short.</summary>
+	[Collection("engine")]
+	public class QuestTests
+	{
+		/// <summary>A player past the tutorial, this device's: three monsters in the first party.</summary>
+		internal static UserData Veteran(Game game)
+		{
+			var u = game.State.NewUser(Binding.BindCYLauncher.GetUUID());
+			u.Created = true; u.Name = "Mika"; u.TutorialProgress = 10;
+			foreach (var f in new long[] { 100, 101, 102, 103, 110, 120, 130 }) u.TutorialFlags[f] = 1;
+			u.Parties[0] = new[] { game.State.AddMonster(u, "1").Id, game.State.AddMonster(u, "2").Id, game.State.AddMonster(u, "3").Id };
+			return u;
+		}
+
+		static bool Active(string name) => GameObject.Find(name) != null;
+
+		/// <summary>Active, and its button (if it has one) takes taps.</summary>
+		static bool Up(string name) => GameObject.Find(name) is GameObject go && go.GetComponents<UIButton>().All(b => b.isEnabled);
+
+		/// <summary>Taps the object once it is there (a touch reaches the game in a frame after the object started).</summary>
+		internal static bool Press(Game game, string name, int frames = 600)
+		{
+			if (!game.Until(() => Up(name), frames)) return false;
+			game.Until(() => false, 2);
+			return game.Tap(name);
+		}
+
+		/// <summary>Taps the poster until the menu takes it (a poster takes taps once it has slid to the focus).</summary>
+		static bool PressPoster(Game game, string name, Func<bool> taken)
+		{
+			for (int i = 0; i < 20; i++)
+			{
+				if (Active(name)) game.Tap(name);
+				if (game.Until(taken, 30)) return true;
+			}
+			return false;
+		}
+
+		/// <summary>The quest menu's first area, its first stage, on to the sortie.</summary>
+		internal static void ToSortie(Game game)
+		{
+			game.Load("QuestMenu");
+			Assert.True(PressPoster(game, "AreaData1", () => game.Label("m_label_stageNo") == "001"));
+			Assert.True(PressPoster(game, "StageData1", () => game.Scene == "SortieMenu"));
+		}
+
+		/// <summary>In the sortie: the first helper, then the first party's go button.</summary>
+		internal static void Sortie(Game game)
+		{
+			Assert.True(Press(game, "ForeginIcon0/FriendBg"));
+			Assert.True(Press(game, "EnterBtn"));
+		}
+
+		/// <summary>The stages come from the local database as the server's progress left them: a cleared first stage opens
+		/// the second; the one chosen is the mission the sortie starts.</summary>
+		[Fact]
+		public void StagesOfAnAreaFollowTheProgressAndTheChosenOneIsTheSortiesMission()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Stages["1_1_1"] = new StageRecord { Clear = true };
+			game.Load("QuestMenu");
+			Assert.True(PressPoster(game, "AreaData1", () => Labels("m_label_stageNo").Length == 2));
+			Assert.Equal(new[] { "001", "002" }, Labels("m_label_stageNo").OrderBy(s => s));
+			Assert.Equal("areaName_1", game.Label("m_label_areaname"));
+			Assert.True(PressPoster(game, "StageData2", () => game.Scene == "SortieMenu"));
+			var mission = Director.GameData.MissionInfo;
+			Assert.Equal(("1", "2", 1L), (mission.AreaId, mission.StageId, (long)mission.Difficulty));
+			Assert.True(Press(game, "ForeginIcon0/FriendBg"));
+			Assert.True(game.Until(() => game.Label("StageNumFont") == "002", 300));
+			Assert.Equal("areaName_1", game.Label("StageNameFont"));
+		}
+
+		/// <summary>Too little stamina: the server's code 29 brings the game's stamina-drink offer (no error dialog); taking it
+		/// spends the drink on the server, and the same go button then starts the battle.</summary>
+		[Fact]
+		public void StaminaShortOffersTheDrinkAndThenStarts()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Stamina = 0; u.StaminaAt = game.State.Now; u.Items["10"] = 1;
+			ToSortie(game);
+			Sortie(game);
+			Assert.True(game.Until(() => Active("WarningStaminaUse"), 300));
+			Assert.False(Active("DialogCommon/Base"));
+			Assert.Equal("SortieMenu", game.Scene);
+			Assert.True(Press(game, "WarningStaminaUse/Dialog/Base/YesBt"));
+			Assert.True(game.Until(() => u.Item("10") == 0 && !Active("WarningStaminaUse"), 300));
+			Assert.Equal(20, u.Stamina);
+			Assert.True(Press(game, "EnterBtn"));
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			Assert.Equal(17, u.Stamina);
+		}
+
+		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
+	}
+}
