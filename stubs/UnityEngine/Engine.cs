@@ -317,7 +317,7 @@ namespace UnityEngine
 			if (go.m_Destroyed) return;
 			if (go.activeInHierarchy) SleepObject(go);
 			CallOnDestroy(go);
-			go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
+			go.m_Transform.m_Parent?.m_Children.RemoveAll(t => ReferenceEquals(t, go.m_Transform));
 			go.m_Transform.m_Parent = null;
 		}
 		static void CallOnDestroy(GameObject go)

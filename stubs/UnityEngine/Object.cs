@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static bool operator ==(Object x, Object y) => CompareBaseObjects(x, y);
 		public static bool operator !=(Object x, Object y) => !CompareBaseObjects(x, y);
 		public static implicit operator bool(Object exists) => !IsNull(exists);
-		public override bool Equals(object other) { var o = other as Object; if (other != null && o == null) return false; return CompareBaseObjects(this, o); }
+		public override bool Equals(object other) { var o = other as Object; if (other != null && (object)o == null) return false; return CompareBaseObjects(this, o); }
 		public override int GetHashCode() => m_InstanceID;
 		public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
