@@ -219,7 +219,28 @@ namespace DalledexPlayer
 				"*Dalledex.Menu.ResultMenuScoreRanking{RMSR_INT_StartWindow=0.1;RMSR_INT_ScoreAdd=0.1;RMSR_INT_TotalScoreAdd=0.1;RMSR_INT_MoveScoreArea=0.1;RMSR_INT_MoveRanking=0.1;RMSR_INT_OkButton=0.1;"
 					+ "RMSR_INT_SefEnd=0.1;RMSR_RankingMoveTime=0.2;RMSR_RankingScaleTime=0.2;RMSR_WindowScaleTime=0.2;RMSR_BonusAddTime=0.2;RMSR_TotalScoreAddTime=0.2;RMSR_TotalScoreTweenTime=0.2;RMSR_InOkButtonTime=0.2}" }.Concat(Dialogs).ToArray(),
 
-			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet", "BingoGetData", "BingoBundleLoad@BundleData" },
+			// BingoGet: the card of each bingo just achieved (its cells, lines, rewards) played in turn, each closed by its OK button;
+			// the effects' places are the generators the card's steps find by name.
+			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoGet/UILoading",
+				"BingoGetData{_sceneBase=/BingoGet}", "BingoBundleLoad@BundleData",
+				"TweenScale+Dalledex.BingoGet.ShowBingoGet+Dalledex.BingoGet.BingoGetDetailControl+Dalledex.BingoGet.BingoGetAnimController+Dalledex.BingoGet.BingoGetBtnControl@BingoGetWindow/BingoPlate{duration=0.2;enabled=false}",
+				"UILabel@BingoGetWindow/BingoPlate/BingoTitleFrame/BingoTitleFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark2/RewardDetailFont",
+				"UILabel@BingoGetWindow/BingoPlate/MissonMark1/MissionDetailFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark1/MissionCompFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark1/NumFont",
+				"UILabel@BingoGetWindow/GetRewardFont", "@BingoGetWindow/CompRewardIcon",
+				"Dalledex.BingoGet.BingoGetOKBtn@BingoGetWindow/OKBtn>OKBingo",
+				"Dalledex.BingoGet.GenerateClearSSA@BingoGetWindow/GenerateSSA", "Dalledex.BingoGet.GenerateCompMissionSSA@BingoGetWindow/GenerateCompMissionSSA",
+				"Dalledex.BingoGet.GenerateCompLightSSA@BingoGetWindow/GenerateCompLightSSA", "Dalledex.BingoGet.GenerateBingoBoxSSA@BingoGetWindow/GenerateBingoBoxSSA" }
+				.Concat(Enumerable.Range(1, 9).SelectMany(i => new[] { "@BingoGetWindow/BingoPlate/BingoAchieveMark/Achieve" + i, "@BingoGetWindow/BingoPlate/BingoSelectMark/Select" + i,
+					"Dalledex.BingoGet.GenerateMissionSSA@BingoGetWindow/GenerateMissionSSA" + i }))
+				.Concat(Enumerable.Range(1, 7).Select(i => "@BingoGetWindow/BingoPlate/RewardIcn/Reward" + i + "/Reward" + i + "check"))
+				.Concat(Enumerable.Range(1, 3).SelectMany(i => new[] { "Dalledex.BingoGet.GenerateLineWSSA@BingoGetWindow/GenerateLineWSSA" + i, "Dalledex.BingoGet.GenerateLightWSSA@BingoGetWindow/GenerateLightWSSA" + i,
+					"Dalledex.BingoGet.GenerateLineHSSA@BingoGetWindow/GenerateLineHSSA" + i, "Dalledex.BingoGet.GenerateLightHSSA@BingoGetWindow/GenerateLightHSSA" + i }))
+				// The rewards' windows (one to six rewards), each closed by its button.
+				.Concat(Enumerable.Range(1, 6).SelectMany(i => new[] { "@BingoGetWindow/Get" + i,
+					"Dalledex.BingoGet.RewardInfoDlog+TweenScale@BingoGetWindow/Get" + i + "/RewardWindow{_updateMode=" + i + ";duration=0.2;enabled=false}",
+					"Dalledex.BingoGet.GenerateBingoLineFontSSA@BingoGetWindow/Get" + i + "/RewardWindow/GenerateBingoLineFontSSA",
+					"Dalledex.BingoGet.RewardCloseBtn@BingoGetWindow/Get" + i + "/RewardWindow/CloseBtn{_RewardWindow=/BingoGetWindow/Get" + i + "/RewardWindow;_GetReward=/BingoGetWindow/Get" + i + "}>BtnClickAnim" }))
+				.Concat(Dialogs).ToArray(),
 
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
 				"!UIAtlas@Atlas", "*Dalledex.Menu.BingoCard{bingoAchieve=0,0,0}", "*Dalledex.Menu.SelectBingoCard{bingoAchieve=0,0,0}" }
