@@ -198,7 +198,7 @@ namespace DalledexServer
 
 			var beforeRanking = Rows.FriendRanking(st, u);
 			long beforeIndex = Rows.StageRanking(st, u, key).FindIndex(p => p.Key == u) + 1;
-			long beforeTotal = Rows.Score(u, 0), beforeLevel = u.Level, beforeExp = u.Experience, beforeCoin = u.Coin;
+			long beforeTotal = Rows.Score(u, 0), beforeLevel = u.Level, beforeExp = u.Experience;
 			var oldMonsters = new List<object>();
 			var newMonsters = new List<object>();
 			foreach (var id in u.Party(mission.PartyNo).Where(id => id != null))
@@ -281,7 +281,8 @@ namespace DalledexServer
 					"turn_percent", turnPercent, "combo_percent", comboPercent, "before_total_score", beforeTotal, "after_total_score", Rows.Score(u, 0),
 					"now_experience_rate", nextExp > levelExp ? (u.Experience - levelExp) * 100 / (nextExp - levelExp) : 100L,
 					"remaining_turn", Math.Max(0, turnNum - turn), "challenge_coin", challenges * W.L(stage["challenge_coin"]),
-					"before_challenge_coin", beforeCoin, "after_challenge_coin", u.Coin),
+					// The challenges' bonus coins (the result counts them up to this total); no perfect bonus adds to them here.
+					"before_challenge_coin", challenges * W.L(stage["challenge_coin"]), "after_challenge_coin", challenges * W.L(stage["challenge_coin"])),
 				"before_ranking", beforeRanking, "after_ranking", afterRanking, "treasures", treasures.Count > 0 ? treasures : null,
 				"get_monster", getMonster.Count > 0 ? getMonster : null, "clear_challenge", clearChallenge, "get_item", getItem);
 			LevelTables(c, reply, beforeLevel, u.Level);

@@ -95,7 +95,7 @@ namespace DalledexServer
 			var stage = W.O(raid["stage"]);
 			u.Mission = null;
 			var beforeRanking = Rows.Ranked(st, u, 1, true).Select((o, i) => (object)Rows.Ranking(st, o, u, 1, i + 1, Rows.Score(o, 1))).ToList();
-			long beforeLevel = u.Level, beforeExp = u.Experience, beforeCoin = u.Coin, beforeScore = u.RaidScore;
+			long beforeLevel = u.Level, beforeExp = u.Experience, beforeScore = u.RaidScore;
 			long damage = Rows.AliveStatus(st, b) == 1 ? Math.Clamp(c.L("damage"), 0, b.Hp) : 0;
 			b.Hp -= damage;
 			b.Damage[u.Id] = (b.Damage.TryGetValue(u.Id, out var d) ? d : 0) + damage;
@@ -144,7 +144,7 @@ namespace DalledexServer
 					b.MaxHp == 0 ? 0 : damage * 100 / b.MaxHp, "challenge_percent", 0L, "turn_percent", 0L, "combo_percent", 0L,
 					"before_total_score", beforeScore, "after_total_score", u.RaidScore,
 					"now_experience_rate", nextExp > levelExp ? (u.Experience - levelExp) * 100 / (nextExp - levelExp) : 100L, "remaining_turn", 0L,
-					"challenge_coin", 0L, "before_challenge_coin", beforeCoin, "after_challenge_coin", u.Coin),
+					"challenge_coin", 0L, "before_challenge_coin", 0L, "after_challenge_coin", 0L),
 				"before_ranking", beforeRanking, "after_ranking", afterRanking);
 			QuestRoutes.LevelTables(c, reply, beforeLevel, u.Level);
 			return reply;
