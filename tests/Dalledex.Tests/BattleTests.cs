@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using Dalledex.Battle;
+using Dalledex.Engine;
+using UnityEngine;
+using Xunit;
+
+namespace Dalledex.Tests
+{
+	/// <summary>A mission played in the battle scene, from the sortie's start to the server's end of it, and the damage rules.</summary>
+	[Collection("engine")]
+	public class BattleTests
+	{
+		/// <summary>The battle waits for a throw: the power gauge's ball is up.</summary>
+		internal static bool Ready() => UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name == "_goUIBall" && t.gameObject.activeInHierarchy)
+			&& GameObject.Find("Player") != null && BattleController.Instance.EnemyUnits.Any(e => e.Exists && !e.IsDefeated);
+
+		/// <summary>One throw at the first living enemy, as a player pulls back from the power gauge and lets go: the pull's
+		/// direction and length give the ball a 45° launch at the speed that lands it on the enemy.</summary>
+		internal static void Throw()
+		{
+			var ctrl = BattleController.Instance;
+			var locator = GameObject.Find("Player").transform.Find("Locator");
+			var target = ctrl.EnemyUnits.First(e => e.Exists && !e.IsDefeated).CollisionBounds.center;
+			float g = -Physics2D.gravity.y * ctrl.BallGravity, dx = target.x - locator.position.x, dy = target.y - locator.position.y;
+			float v = Mathf.Sqrt(g * dx * dx / (dx - dy));
+			// The pull's length on screen for that speed.
+			float r = (ctrl.PullSwipeMinR + (v - ctrl.PullForceMin) / (ctrl.PullForceMax - ctrl.PullForceMin) * (ctrl.PullSwipeMaxR - ctrl.PullSwipeMinR)) * Screen.height / (ctrl.OrthoHeight * 2f);
+			Vector2 p0 = ctrl.FieldToScreenPoint(locator.position + ctrl.PullStartP), swipe = ctrl.FieldToScreenPoint(locator.position + ctrl.PullSwipeP), p = p0;
+			Input.SetTap(p0, true);
+			for (int i = 0; i < 30; i++)
+			{
+				DalledexPlayer.Runner.Frames(1);
+				// Down and left of the player, r from the swipe point (the camera follows the pull).
+				Vector2 at = ctrl.FieldToScreenPoint(locator.position), d = swipe - at;
+				float a = (-(d.x + d.y) + Mathf.Sqrt((d.x + d.y) * (d.x + d.y) - 2f * (d.x * d.x + d.y * d.y - r * r))) / 2f;
+				p = Vector2.Lerp(p, at - new Vector2(a, a), Mathf.Min(1f, (i + 1) / 10f));
+				Input.SetTap(p, true);
+			}
+			Input.SetTap(p, false);
+			DalledexPlayer.Runner.Frames(1);
+		}
+
+		/// <summary>Waits until the battle waits for a throw (for half a second, past the ball's entrance); false once it ended.</summary>
+		internal static bool Idle(Game game)
+		{
+			int up = 0;
+			return game.Until(() => (up = Ready() ? up + 1 : 0) > 30 || game.Scene != "Battle", 1200) && game.Scene == "Battle";
+		}
+
+		/// <summary>Taps the object whenever it is up until the condition holds (a screen's steps take taps once their
+		/// animations end).</summary>
+		static bool Step(Game game, string name, Func<bool> done, int tries = 40)
+		{
+			for (int i = 0; i < tries; i++)
+			{
+				if (game.Until(done, 30)) return true;
+				if (GameObject.Find(name) is GameObject go && go.GetComponents<UIButton>().All(b => b.isEnabled)) game.Tap(name);
+			}
+			return done();
+		}
+
+		/// <summary>Quest → sortie (a helper who is no friend yet, the first party) → the battle, thrown at until it ends;
+		/// the server records the win (stage cleared, its coins and experience) and the result shows the experience, asks for
+		/// the helper's friendship (sent to the server), and the bingo cells the win cleared bring the bingo screen, a card at a
+		/// time, which leads back to the quest menu.</summary>
+		[Fact]
+		public void MissionFromTheSortieIsWonAndTheServerAndResultShowIt()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			long coin = u.Coin, exp = u.Experience;
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			var helper = Director.GameData.MissionInfo.FriendUserId;
+			for (int throws = 0; throws < 15 && game.Scene == "Battle"; throws++)
+			{
+				if (Idle(game)) Throw();
+			}
+			Assert.True(game.Until(() => game.Scene == "ResultMenu", 1200));
+			Assert.True(u.Stages["1_1_1"].Clear);
+			Assert.Null(u.Mission);
+			long gotExp = u.Experience - exp, gotCoin = u.Coin - coin;
+			Assert.True(gotExp >= 20 && gotCoin >= 100);
+			// The result: the experience gained, the helper's friend request (sent to the server), the rewards.
+			Assert.True(game.Until(() => game.Label("AddExp") == "＋" + gotExp, 600));
+			Assert.True(Step(game, "FriendRequest/Window/YesBtn", () => u.Requested.Contains(helper)));
+			Assert.True(Step(game, "YesBt", () => GameObject.Find("ClearRewerd/MainWindow/DropArea/OKButton") != null));
+			Assert.True(game.Until(() => game.Label("RewerdExpNum") == "+" + gotExp, 300));
+			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
+			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
+			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
+			Assert.True(Step(game, "OKBtn", () => game.Label("BingoTitleFont") == "areaName_0 bingoName_daily"));
+			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
+		}
+
+		/// <summary>The damage rules, as the game's hit commands apply them: an enemy's attack, tap and chain strike a party
+		/// monster standing in them (150% hits). Damage is the striker's offence (raised by its offence ratios) times the hit's
+		/// ratio, doubled when the striker's element beats the target's (water > fire > wood > water, light and dark beat each
+		/// other), halved the other way, raised by the tap or chain ratio for those hits, less the target's defence, at least 1.</summary>
+		[Fact]
+		public void DamageFollowsElementsTapChainAndDefence()
+		{
+			using var game = new Game();
+			QuestTests.Veteran(game);
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			// The first throw brings the party's first monster onto the field.
+			Assert.True(Idle(game));
+			Throw();
+			Assert.True(Idle(game));
+			var enemy = BattleController.Instance.EnemyUnits.First(e => e.Exists && !e.IsDefeated);
+			var party = UnityEngine.Object.FindObjectsOfType<PLBtlUnit>().First(u => u.IsPartyMonster && u.Exists && !u.IsDefeated && u.gameObject.layer == GameHelper.PartyLayer);
+			int Hit(string skill, int element, int against, int defence = 20, int tap = 0, int chain = 0, int offenceUp = 0)
+			{
+				enemy.Element = element;
+				var striker = enemy.RawParam;
+				striker.Offence = 100; striker.OffenceRatioBase = offenceUp; striker.OffenceRatioWave = 0; striker.OffenceRatioTurn = 0;
+				striker.TapRatio = tap; striker.ChainRatio = chain;
+				party.Element = against;
+				party.RawParam.Defence = defence;
+				party.HpBase = 10000; party.Hp = 10000;
+				party.transform.position = enemy.transform.position;
+				Assert.NotNull(enemy.ApplyAttachSequence(skill, true));
+				game.Until(() => false, 40);
+				return 10000 - party.Hp;
+			}
+			Assert.Equal(130, Hit("Attack", 1, 1));                 // fire on fire: 100 × 1.5 − 20
+			Assert.Equal(280, Hit("Attack", 1, 3));                 // fire beats wood: × 2
+			Assert.Equal(55, Hit("Attack", 1, 2));                  // water beats fire: × 0.5
+			Assert.Equal(280, Hit("Attack", 4, 5));                 // light beats dark
+			Assert.Equal(280, Hit("Attack", 5, 4));                 // and dark beats light
+			Assert.Equal(130, Hit("Attack", 0, 1));                 // no element
+			Assert.Equal(205, Hit("Tap", 1, 1, tap: 50));           // tap: × (1 + 50%)
+			Assert.Equal(130, Hit("Attack", 1, 1, tap: 50));        // the tap ratio only on taps
+			Assert.Equal(280, Hit("Chain", 1, 1, chain: 100));      // chain: × (1 + 100%)
+			Assert.Equal(205, Hit("Attack", 1, 1, offenceUp: 50));  // offence 150
+			Assert.Equal(1, Hit("Attack", 1, 1, defence: 1000));    // at least 1
+		}
+	}
+}
