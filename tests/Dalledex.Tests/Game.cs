@@ -52,6 +52,14 @@ namespace Dalledex.Tests
 			return output.ToString().Length == 0;
 		}
 
+		/// <summary>Holds a finger on the active object of that name for some frames, as the Player's `hold` does.</summary>
+		public bool Hold(string name, int frames)
+		{
+			var output = new StringWriter();
+			Runner.Execute("hold " + name + " " + frames, output);
+			return output.ToString().Length == 0;
+		}
+
 		/// <summary>The text of the first active label on an object of that name, or null.</summary>
 		public string Label(string name) =>
 			UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.name == name)?.text;

@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Dalledex.Menu;
+using Dalledex.Model;
+using Dalledex.Network;
+using Dalledex.Network.DB;
+using DalledexServer;
+using UnityEngine;
+using Xunit;
+
+namespace Dalledex.Tests
+{
+	/// <summary>The monster box: party edit, power-up, skill-up, evolution, selling, the lock, the picture book.</summary>
+	[Collection("engine")]
+	public class MonsterBoxTests
+	{
+		/// <summary>A player the server knows, past the tutorial, on the phone the game runs on; the party is monsters 1, 2, 3.</summary>
+		internal static UserData Player(Game game, long level = 1)
+		{
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "user_id.txt"), "phone-1");
+			var u = game.State.NewUser("phone-1");
+			u.Created = true;
+			u.Name = "Mika";
+			u.Level = level;
+			u.Coin = 1000;
+			u.TutorialProgress = (long)gv.TutorialStep.End;
+			u.Parties[0] = new[] { "1", "2", "3" }.Select(m => game.State.AddMonster(u, m).Id).ToArray();
+			return u;
+		}
+
+		internal static UserMonster Add(Game game, UserData u, string monster, long level = 1)
+		{
+			var m = game.State.AddMonster(u, monster);
+			m.Level = level;
+			m.Experience = game.State.MonsterNeed(monster, level);
+			return m;
+		}
+
+		/// <summary>Boot → title (logged in) → the monster box, up and taking taps.</summary>
+		static void Open(Game game)
+		{
+			game.Load("Boot");
+			Assert.True(game.Until(() => game.Scene == "TitleMenu" && Director.IsLoggedIn));
+			game.Load("MonsterBox");
+			Assert.True(game.Until(() => Find("PartyBtn") != null && Data.ServerLoaded));
+		}
+
+		static MonsterBoxData Data => GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxData>();
+
+		static GameObject Find(string path) => GameObject.Find(path);
+
+		/// <summary>Taps, then waits up to a second for the screen to take it; again while it does not (screens take no tap while they move).</summary>
+		internal static bool TapUntil(Game game, string name, Func<bool> done)
+		{
+			int frame = 0;
+			return game.Until(() => done() || frame++ % 30 == 0 && game.Tap(name) && done());
+		}
+
+		/// <summary>The icon (its "Icon" child) a list made for this monster.</summary>
+		static GameObject Icon(string listName, string monsterId) => UnityEngine.Object.FindObjectsOfType<MonsterIconData>()
+			.Where(d => d.BaseMonster != null && d.BaseMonster.Id == monsterId && d.transform.parent.parent?.name == listName)
+			.Select(d => d.gameObject).FirstOrDefault();
+
+		static bool TapIcon(Game game, string listName, string monsterId, Func<bool> done)
+		{
+			int frame = 0;
+			return game.Until(() =>
+			{
+				if (done()) return true;
+				var icon = Icon(listName, monsterId);
+				if (icon != null && frame++ % 30 == 0) UICamera.Tap(icon);
+				return done();
+			});
+		}
+
+		/// <summary>The monsters of the local database, as the game reads them.</summary>
+		internal static List<Monster> LocalMonsters(Game game)
+		{
+			var reader = new MonsterReader();
+			RequestHelper.getMonsterList(reader);
+			Assert.True(game.Until(() => reader.Result != null, 100));
+			return reader.Result;
+		}
+
+		sealed class MonsterReader : IGetMonsterListListener
+		{
+			public List<Monster> Result;
+			public void onGetMonsterList(List<Monster> result) => Result = result;
+		}
+
+		[Fact]
+		public void TakingAMemberOffThePartyChangesItOnTheServer()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var third = u.Parties[0][2];
+			Open(game);
+			Assert.True(TapUntil(game, "PartyBtn", () => Find("MonsterMenuIcon3/PartyIcon3") != null));
+			Assert.Equal("12", game.Label("CostAllNumFont"));
+			Assert.True(TapUntil(game, "MonsterMenuIcon3/PartyIcon3", () => Find("MemberCancelIcon(Clone)/Icon") != null));
+			Assert.True(TapUntil(game, "MemberCancelIcon(Clone)/Icon", () => Find("PartyEnterBtn") != null));
+			Assert.True(TapUntil(game, "PartyEnterBtn", () => !u.InParty(third)));
+			Assert.Equal(new[] { u.Parties[0][0], u.Parties[0][1] }, u.Parties[0].Where(id => id != null));
+			Assert.True(TapUntil(game, "PartyBtn", () => Find("MonsterMenuIcon3/PartyNoIcon") != null));
+			Assert.Equal("8", game.Label("CostAllNumFont"));
+		}
+
+		[Fact]
+		public void APartyOverTheCostLimitIsRefusedBeforeTheServerSeesIt()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var big = Add(game, u, "9");
+			Open(game);
+			Assert.True(TapUntil(game, "PartyBtn", () => Find("MonsterMenuIcon4/PartyNoIcon") != null));
+			Assert.True(TapUntil(game, "MonsterMenuIcon4/PartyNoIcon", () => Icon("MemberIconCreate", big.Id) != null));
+			Assert.True(TapIcon(game, "MemberIconCreate", big.Id, () => Find("PartyEnterBtn") != null));
+			Assert.True(TapUntil(game, "PartyEnterBtn", () => Find("WarningCostOver") != null));
+			Assert.False(u.InParty(big.Id));
+			Assert.Equal(3, u.Parties[0].Count(id => id != null));
+		}
+
+		[Fact]
+		public void PowerUpFeedsTheMaterialToTheBaseForThePreviewedCoins()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var baseMonster = Add(game, u, "1");
+			var material = Add(game, u, "7");
+			Open(game);
+			Assert.True(TapUntil(game, "PowerUpBtn", () => Icon("PowerUpSelIconCreate", baseMonster.Id) != null));
+			Assert.True(TapIcon(game, "PowerUpSelIconCreate", baseMonster.Id, () => Find("SelConfirmEnterBtn") != null));
+			Assert.True(TapUntil(game, "SelConfirmEnterBtn", () => Find("MatSelBtn") != null));
+			Assert.True(TapUntil(game, "MatSelBtn", () => Find("PowerUpMatSelIcon" + material.Id + "/Icon") != null));
+			Assert.True(game.Tap("PowerUpMatSelIcon" + material.Id + "/Icon"));
+			Assert.True(TapUntil(game, "MatSelEnterBtn", () => Find("PowerUpEnterBtn") != null && game.Label("NeedCoinNumFont") != "0"));
+			// The preview: half the material's experience in coins; the experience x1.25 for the same element.
+			Assert.Equal("25", game.Label("NeedCoinNumFont"));
+			Assert.Equal("63", game.Label("GetExpNumFont"));
+			Assert.True(TapUntil(game, "PowerUpEnterBtn", () => u.Monster(material.Id) == null));
+			Assert.Equal(975, u.Coin);
+			Assert.Contains(baseMonster.Experience, new[] { 63L, 94L, 126L });
+			Assert.True(game.Until(() => Find("PowerUpResult") != null || Find("PowerUpDirect") != null));
+			Assert.True(TapUntil(game, "PowerUpDirect", () => Find("PowerUpResult") != null));
+			Assert.True(game.Until(() => game.Label("LvNowNumFont") == baseMonster.Level.ToString()));
+			Assert.DoesNotContain(LocalMonsters(game), m => m.Id == material.Id);
+		}
+
+		[Fact]
+		public void SkillUpRaisesTheSkillWithAMonsterOfTheSameSkill()
+		{
+			using var game = new Game();
+			var u = Player(game, level: 5);
+			var baseMonster = Add(game, u, "1");
+			var material = Add(game, u, "1");
+			Open(game);
+			Assert.True(TapUntil(game, "SkillUpBtn", () => Find("SkillUpBaseSelIcon" + baseMonster.Id + "/Icon") != null));
+			Assert.True(TapUntil(game, "SkillUpBaseSelIcon" + baseMonster.Id + "/Icon", () => Find("SkillUpMatSelBtn") != null));
+			Assert.True(TapUntil(game, "SkillUpMatSelBtn", () => Find("SkillUpMatSelIcon" + material.Id + "/Icon") != null));
+			Assert.True(game.Tap("SkillUpMatSelIcon" + material.Id + "/Icon"));
+			Assert.True(TapUntil(game, "SkillUpMatSelEnterBtn", () => Find("SkillUpEnterBtn") != null));
+			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => u.Monster(material.Id) == null));
+			Assert.Equal(1, baseMonster.SkillUp);
+			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == baseMonster.Id).SkillUpCount == 1));
+		}
+
+		[Fact]
+		public void EvolutionAtTheMaximumLevelTurnsTheMonsterForCoinsAndItems()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var monster = Add(game, u, "1", level: 10);
+			u.Items["100"] = 1;
+			Open(game);
+			Assert.True(TapUntil(game, "EvolveBtn", () => Icon("EvolveSelIconCreate", monster.Id) != null));
+			Assert.True(TapIcon(game, "EvolveSelIconCreate", monster.Id, () => Find("EvolveEnterBtn") != null));
+			Assert.True(TapUntil(game, "EvolveEnterBtn", () => monster.MonsterId == "4"));
+			Assert.Equal(500, u.Coin);
+			Assert.Equal(0, u.Item("100"));
+			Assert.True(TapUntil(game, "EvolveDirect", () => Find("EvolveResult") != null));
+			Assert.Equal("4", LocalMonsters(game).Single(m => m.Id == monster.Id).MonsterId);
+		}
+
+		[Fact]
+		public void SellingAMonsterRemovesItAndPaysItsPrice()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var sold = Add(game, u, "7");
+			Open(game);
+			Assert.True(TapUntil(game, "SellBtn", () => Find("SellMonsterIcon" + sold.Id + "/Icon") != null));
+			Assert.True(game.Tap("SellMonsterIcon" + sold.Id + "/Icon"));
+			Assert.True(game.Until(() => game.Label("InfoCoinFont") == "6"));
+			Assert.True(TapUntil(game, "SellEnterBtn", () => Find("WarningSell/Dialog/Base/YesBt") != null));
+			Assert.True(TapUntil(game, "WarningSell/Dialog/Base/YesBt", () => u.Monster(sold.Id) == null));
+			Assert.Equal(1006, u.Coin);
+			Assert.True(game.Until(() => game.Label("HeaderCoinFont") == "1006"));
+			Assert.DoesNotContain(LocalMonsters(game), m => m.Id == sold.Id);
+		}
+
+		[Fact]
+		public void TheLockOnAMonsterDetailsPageLocksItOnTheServer()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var monster = Add(game, u, "5");
+			Open(game);
+			Assert.True(TapUntil(game, "ListBtn", () => Find("MonsterListIcon" + monster.Id + "/Icon") != null));
+			// A long press on the icon opens its details.
+			int frame = 0;
+			Assert.True(game.Until(() => Find("LockedIconBtn") != null || frame++ % 60 == 0 && game.Hold("MonsterListIcon" + monster.Id + "/Icon", 30) && false));
+			Assert.True(game.Until(() => game.Label("MonsterNameFont1") == "monsterName_5"));
+			Assert.True(TapUntil(game, "LockedIconBtn", () => monster.Locked));
+			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == monster.Id).Locked));
+		}
+
+		[Fact]
+		public void ThePictureBookCountsTheServersEntries()
+		{
+			using var game = new Game();
+			Player(game);
+			Open(game);
+			Assert.True(TapUntil(game, "IllustratedBtn", () => game.Label("MonsterGetMaxFont") != null));
+			int entries = game.State.Rows("monsters").Count(m => W.L(m["library"]) > 0);
+			Assert.Equal("/" + entries.ToString("D4"), game.Label("MonsterGetMaxFont"));
+		}
+
+		[Fact]
+		public void TheMonsterListSortsByLevelEitherWayWithTiesByAge()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var a = Add(game, u, "7", level: 3);
+			var b = Add(game, u, "5", level: 8);
+			var c = Add(game, u, "6", level: 3);
+			Open(game);
+			Assert.True(TapUntil(game, "ListBtn", () => Find("MonsterListIcon" + a.Id + "/Icon") != null));
+			var data = Data;
+			data.SortMoLiFlagId = (int)MonsterBoxData.SORT_MODE.LEVEL;
+			data.SortMonsters();
+			var order = data.SortMonsterList.Select(m => m.Id).ToList();
+			Assert.True(order.IndexOf(b.Id) < order.IndexOf(a.Id) && order.IndexOf(a.Id) < order.IndexOf(u.Parties[0][0]));
+			Assert.Equal(1, Math.Abs(order.IndexOf(a.Id) - order.IndexOf(c.Id)));
+			data.SortMoLiOrderFlag = !data.SortMoLiOrderFlag;
+			data.SortMonsters();
+			var reversed = data.SortMonsterList.Select(m => m.Id).ToList();
+			Assert.Equal(b.Id, reversed.Last());
+		}
+	}
+}
