@@ -161,7 +161,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.EvolveSelIconCreate@EvolveBaseSel/MainContent/EvolveSelScroll/EvolveSelIconCreate{_iconObject=/EvolveSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
 				"~@EvolveSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@EvolveSelIcon/Icon>ReturnEvolveConfirmBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveBaseSel/MainBackBtn/EvolveSelBackBtn>ReturnMonsterMenuBtnClick",
-				"Dalledex.Menu.DetailsSetBase@EvolveConfirm/MainContent/EvolveBefore", "Dalledex.Menu.EvolveAfterMonster@EvolveConfirm/MainContent/EvolveAfter",
+				"Dalledex.Menu.EvolveAfterMonster@EvolveConfirm/MainContent/EvolveAfter",
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainContent/EvolveEnterBtn>ReturnEvolveResultBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainBackBtn/EvolveConBackBtn>ReturnEvolveBaseSelCancelBtnClick",
 				"Dalledex.Menu.EvolveDirectCreate@EvolveDirect", "Dalledex.Menu.EvolveResultSetBase+Dalledex.Menu.EvolveResultOnClick@EvolveResult",

@@ -51,11 +51,24 @@ namespace Dalledex.Tests
 
 		static GameObject Find(string path) => GameObject.Find(path);
 
-		/// <summary>Taps, then waits up to a second for the screen to take it; again while it does not (screens take no tap while they move).</summary>
-		internal static bool TapUntil(Game game, string name, Func<bool> done)
+		/// <summary>
+		/// Taps once the object has been up a frame (as a finger lands after the screen shows it), then waits up to a second
+		/// for the screen to take it; again while it does not (screens take no tap while they move).
+		/// </summary>
+		internal static bool TapUntil(Game game, string name, Func<bool> done) => TapUntil(game, () => Find(name), done);
+
+		internal static bool TapUntil(Game game, Func<GameObject> target, Func<bool> done)
 		{
 			int frame = 0;
-			return game.Until(() => done() || frame++ % 30 == 0 && game.Tap(name) && done());
+			GameObject seen = null;
+			return game.Until(() =>
+			{
+				if (done()) return true;
+				var now = target();
+				if (now != null && now == seen && frame++ % 30 == 0) UICamera.Tap(now);
+				seen = now;
+				return done();
+			});
 		}
 
 		/// <summary>The icon (its "Icon" child) a list made for this monster.</summary>
@@ -63,17 +76,7 @@ namespace Dalledex.Tests
 			.Where(d => d.BaseMonster != null && d.BaseMonster.Id == monsterId && d.transform.parent.parent?.name == listName)
 			.Select(d => d.gameObject).FirstOrDefault();
 
-		static bool TapIcon(Game game, string listName, string monsterId, Func<bool> done)
-		{
-			int frame = 0;
-			return game.Until(() =>
-			{
-				if (done()) return true;
-				var icon = Icon(listName, monsterId);
-				if (icon != null && frame++ % 30 == 0) UICamera.Tap(icon);
-				return done();
-			});
-		}
+		static bool TapIcon(Game game, string listName, string monsterId, Func<bool> done) => TapUntil(game, () => Icon(listName, monsterId), done);
 
 		/// <summary>The monsters of the local database, as the game reads them.</summary>
 		internal static List<Monster> LocalMonsters(Game game)
@@ -134,7 +137,7 @@ namespace Dalledex.Tests
 			Assert.True(TapIcon(game, "PowerUpSelIconCreate", baseMonster.Id, () => Find("SelConfirmEnterBtn") != null));
 			Assert.True(TapUntil(game, "SelConfirmEnterBtn", () => Find("MatSelBtn") != null));
 			Assert.True(TapUntil(game, "MatSelBtn", () => Find("PowerUpMatSelIcon" + material.Id + "/Icon") != null));
-			Assert.True(game.Tap("PowerUpMatSelIcon" + material.Id + "/Icon"));
+			Assert.True(TapUntil(game, "PowerUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
 			Assert.True(TapUntil(game, "MatSelEnterBtn", () => Find("PowerUpEnterBtn") != null && game.Label("NeedCoinNumFont") != "0"));
 			// The preview: half the material's experience in coins; the experience x1.25 for the same element.
 			Assert.Equal("25", game.Label("NeedCoinNumFont"));
@@ -159,7 +162,7 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "SkillUpBtn", () => Find("SkillUpBaseSelIcon" + baseMonster.Id + "/Icon") != null));
 			Assert.True(TapUntil(game, "SkillUpBaseSelIcon" + baseMonster.Id + "/Icon", () => Find("SkillUpMatSelBtn") != null));
 			Assert.True(TapUntil(game, "SkillUpMatSelBtn", () => Find("SkillUpMatSelIcon" + material.Id + "/Icon") != null));
-			Assert.True(game.Tap("SkillUpMatSelIcon" + material.Id + "/Icon"));
+			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
 			Assert.True(TapUntil(game, "SkillUpMatSelEnterBtn", () => Find("SkillUpEnterBtn") != null));
 			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => u.Monster(material.Id) == null));
 			Assert.Equal(1, baseMonster.SkillUp);
@@ -191,8 +194,7 @@ namespace Dalledex.Tests
 			var sold = Add(game, u, "7");
 			Open(game);
 			Assert.True(TapUntil(game, "SellBtn", () => Find("SellMonsterIcon" + sold.Id + "/Icon") != null));
-			Assert.True(game.Tap("SellMonsterIcon" + sold.Id + "/Icon"));
-			Assert.True(game.Until(() => game.Label("InfoCoinFont") == "6"));
+			Assert.True(TapUntil(game, "SellMonsterIcon" + sold.Id + "/Icon", () => game.Label("InfoCoinFont") == "6"));
 			Assert.True(TapUntil(game, "SellEnterBtn", () => Find("WarningSell/Dialog/Base/YesBt") != null));
 			Assert.True(TapUntil(game, "WarningSell/Dialog/Base/YesBt", () => u.Monster(sold.Id) == null));
 			Assert.Equal(1006, u.Coin);
@@ -210,7 +212,7 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "ListBtn", () => Find("MonsterListIcon" + monster.Id + "/Icon") != null));
 			// A long press on the icon opens its details.
 			int frame = 0;
-			Assert.True(game.Until(() => Find("LockedIconBtn") != null || frame++ % 60 == 0 && game.Hold("MonsterListIcon" + monster.Id + "/Icon", 30) && false));
+			Assert.True(game.Until(() => Find("LockedIconBtn") != null || frame++ % 60 == 1 && game.Hold("MonsterListIcon" + monster.Id + "/Icon", 30) && false));
 			Assert.True(game.Until(() => game.Label("MonsterNameFont1") == "monsterName_5"));
 			Assert.True(TapUntil(game, "LockedIconBtn", () => monster.Locked));
 			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == monster.Id).Locked));
