@@ -388,7 +388,8 @@ namespace DalledexServer
 			foreach (var k in ShopTextKeys) { if (!r.ContainsKey(k)) { r[k] = ""; } }
 			foreach (var k in ShopNumberKeys) { if (!r.ContainsKey(k)) { r[k] = 0L; } }
 			long limit = W.L(r["count_limit"]);
-			r["last_count"] = limit > 0 ? limit - (u.ShopUsed.TryGetValue(W.S(s["id"]), out var used) ? used : 0) : 0L;
+			// Left of a limited row (0 = sold out, which the client hides); an unlimited row has no count (-1).
+			r["last_count"] = limit > 0 ? limit - (u.ShopUsed.TryGetValue(W.S(s["id"]), out var used) ? used : 0) : -1L;
 			r["last_time"] = W.Time(st.Now.AddDays(W.L(st.Seed["gift_days"])));
 			r["count_limit"] = limit > 0;
 			r["time_limit"] = false;
