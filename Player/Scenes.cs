@@ -12,9 +12,15 @@ namespace DalledexPlayer
 	/// </summary>
 	public static class Scenes
 	{
-		/// <summary>Made before any scene, kept across loads (SingletonBase/UniqueComponent finds them).</summary>
+		/// <summary>Made before any scene, kept across loads (SingletonBase/UniqueComponent finds them); the prefabs after
+		/// one ("~…" and what lies under them) come with it.</summary>
 		static readonly string[] Persistent = { "Director", "gv", "Dalledex.Network.RegularHttpRequest",
-			"Dalledex.Engine.AssetsController", "Dalledex.Battle.BattleController", "GemGoogleIABEvent+GemShopLoad" };
+			"Dalledex.Engine.AssetsController", "Dalledex.Battle.BattleController", "GemGoogleIABEvent+GemShopLoad{_warningShopError=/WarningShopError}",
+			"~^WarningBtnShopError@WarningShopError{_dialogBase=Dialog}",
+			"DialogCommon@WarningShopError/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/WarningShopError}",
+			"TweenScale@WarningShopError/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+			"TweenScale@WarningShopError/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+			"@WarningShopError/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick" };
 
 		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
 		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
@@ -213,7 +219,7 @@ namespace DalledexPlayer
 				"Dalledex.Renrarex.RenrarexBtnClick@GemExchangeTop/MainBackBtn/GemExchangeBackBtn>OnShopTopBtnClick",
 				"Dalledex.Renrarex.RenrarexBtnClick@GearExchangeTop/MainBackBtn/GearExchangeBackBtn>OnShopTopBtnClick",
 				// The gem shop (billing)
-				"~Dalledex.Renrarex.GemShopEnd@GemShopDisp", "Dalledex.Renrarex.GemShopCommon@GemShopDisp/GemShop{_signalObject=/GemShopDisp;_goBase=Base;_goDelBtn=Base/DelBtn;"
+				"~^Dalledex.Renrarex.GemShopEnd@GemShopDisp", "Dalledex.Renrarex.GemShopCommon@GemShopDisp/GemShop{_signalObject=/GemShopDisp;_goBase=Base;_goDelBtn=Base/DelBtn;"
 					+ "_goScrollView=Base/ShopScroll;_goShopItemNormal=/GemShopItem;_hitObj=/RenrarexHit;_hitObjAdjust=/RenrarexHit}",
 				"TweenScale@GemShopDisp/GemShop/Base{tweenGroup=0;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenOpenFinished}",
 				"TweenScale@GemShopDisp/GemShop/Base{tweenGroup=1;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenCloseFinished}",
@@ -225,7 +231,7 @@ namespace DalledexPlayer
 				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint"),
 				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
 				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
-				"~" + w.Item2 + "@" + w.Item1,
+				"~^" + w.Item2 + "@" + w.Item1,
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
@@ -289,10 +295,12 @@ namespace DalledexPlayer
 					foreach (var assignment in Parse(entry.Substring(1)).fields.Split(';'))
 						SceneBuilder.SetValue(type, assignment.Substring(0, assignment.IndexOf('=')), assignment.Substring(assignment.IndexOf('=') + 1));
 			foreach (var entry in entries.Where(e => !e.StartsWith("*"))) Create(entry, Resolve(entry));
+			bool made = false;
 			foreach (var entry in Persistent)
 			{
 				var types = Resolve(entry);
-				if (types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types);
+				bool part = entry.StartsWith("~") || (Parse(entry).path?.Contains('/') ?? false);
+				if (part ? made : made = types.Length > 0 && UnityEngine.Object.FindObjectOfType(types[0]) == null) Create(entry, types);
 			}
 			foreach (var link in Links) link();
 		}
