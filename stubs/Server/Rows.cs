@@ -385,6 +385,7 @@ namespace DalledexServer
 		public static Dictionary<string, object> ShopLineup(ServerState st, UserData u, Dictionary<string, object> s)
 		{
 			var r = new Dictionary<string, object>(s);
+			if (!r.ContainsKey("bonus_icon_id")) { r["bonus_icon_id"] = "0"; }
 			foreach (var k in ShopTextKeys) { if (!r.ContainsKey(k)) { r[k] = ""; } }
 			foreach (var k in ShopNumberKeys) { if (!r.ContainsKey(k)) { r[k] = 0L; } }
 			long limit = W.L(r["count_limit"]);
