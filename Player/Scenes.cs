@@ -32,6 +32,9 @@ namespace DalledexPlayer
 			"UIInput@NaviDialog/MessageBox/InputName{label=Label;onChange=>NaviMessageBox.onInputEnd}", "@NaviDialog/MessageBox/DecideBt>NaviDialog.OnDecideClicked", "@NaviDialog/MessageBox/CancelBt>NaviDialog.OnCancelClicked",
 			"Dalledex.UI.UIOverlay" };
 
+		/// <summary>An animation controller's start and end times, as the scenes set them.</summary>
+		const string Delays = "_startDelayTime=0.3;_endDelayTime=0.3";
+
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
@@ -46,10 +49,11 @@ namespace DalledexPlayer
 				"Dalledex.Menu.ShowTransfer+Dalledex.Menu.TitleMenuPosition@TitleMenuRoot/TitleMenuTransfer/TransferPlate",
 				"@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW1DefaultTextFont", "@TitleMenuRoot/TitleMenuTransfer/TransferPlate/PW2DefaultTextFont",
 				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW1",
-				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2",
+				"Dalledex.Menu.TitleMenuInputChange+UIInput@TitleMenuRoot/TitleMenuTransfer/TransferPlate/TransConfirmInput/InputPW2{InputID=1}",
 				"Dalledex.Menu.TitleMenuOKBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_OKBtn>BtnClickAnim",
 				"Dalledex.Menu.TitleMenuReturnBtn@TitleMenuRoot/TitleMenuTransfer/TransferPlate/_CancelBtn>BtnClickAnim",
-				"Dalledex.Menu.WarningTransfer", "Dalledex.Menu.WarningNoInput" }.Concat(Dialogs).ToArray(),
+				}.Concat(Warning("TitleMenu/WarningTransfer", "Dalledex.Menu.WarningTransfer"))
+				.Concat(Warning("TitleMenu/WarningNoInput", "Dalledex.Menu.WarningNoInput")).Concat(Dialogs).ToArray(),
 
 			["TitleMovie"] = new[] { "Dalledex.Movie.SceneTitleMovie@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "@TitleMenuRoot", "Dalledex.Movie.TitleMovie@TitleMenuMovie" }.Concat(Dialogs).ToArray(),
 
@@ -77,7 +81,49 @@ namespace DalledexPlayer
 				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
 				"FromHomeTween+TweenPosition", "BingoGetData", "@BingoGetData/BingoGetWindow/OKBtn", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(Dialogs).ToArray(),
 
-			["MyPage"] = new[] { "Dalledex.Menu.MyPage", "ItemBox", "MessageBoxMain", "SceneUserMenu", "HomeWebView" },
+			["MyPage"] = new[] { "Dalledex.Menu.MyPage{_uiLoading=UILoading}", "Dalledex.UI.UILoading@MyPage/UILoading", "Camera@MyPage/Camera", "~UIAtlas@NumberAtlas",
+				"QuestAnimationController@MyPage/m_myPageTopCenterBt{" + Delays + "}", "QuestAnimationController@MyPage/m_myPageTopRightBt{" + Delays + "}",
+				"QuestAnimationController@MyPage/m_headerAreaController{" + Delays + "}", "Dalledex.Menu.HeaderAreaUpdate@MyPage/m_headerAreaController/HeaderArea",
+				"@MyPage/m_myPageTopCenterBt/UserMenuBtn>MyPage.OnClickUserMenu", "@MyPage/m_myPageTopCenterBt/ItemBtn>MyPage.OnClickItem",
+				"@MyPage/m_myPageTopCenterBt/MessageBoxBtn>MyPage.OnClickMessageBox", "@MyPage/m_myPageTopCenterBt/FriendBtn>MyPage.OnClickFriend",
+				"@MyPage/m_myPageTopCenterBt/ShakeBtn>MyPage.OnClickShake", "@MyPage/m_myPageTopCenterBt/BingoBtn>MyPage.OnClickBingo",
+				"@MyPage/m_myPageTopCenterBt/OptionBtn>MyPage.OnClickOption", "@MyPage/m_myPageTopCenterBt/TakeOverIdBtn>MyPage.OnClickTakeOverId",
+				"@MyPage/m_myPageTopRightBt/NoticeBtn>MyPage.OnClickNotice", "@MyPage/m_myPageTopRightBt/HelpBtn>MyPage.OnClickHelp",
+				"@MyPage/m_myPageTopRightBt/HintsBtn>MyPage.OnClickHints", "@MyPage/m_myPageTopRightBt/ReviewBtn>MyPage.OnClickReview",
+				"@MyPage/m_headerAreaController/MyPageHomeBtn>MyPage.OnClickHome",
+				// Item box: a row from its prefab for each item.
+				"ItemBox", "QuestAnimationController@ItemBox/m_itemButton{" + Delays + "}", "QuestAnimationController@ItemBox/m_itemBoxFrame{" + Delays + "}",
+				"@ItemBox/m_itemButton/ItemBoxBackBtn>ItemBox.OnClickBack", "@ItemBox/m_itemButton/ItemBoxHomeBtn>ItemBox.OnClickHome",
+				"ItemSort@ItemBox/m_itemSort{prefab_ItemData=/ItemData}", "~ItemData{label_description=Description1,Description2}",
+				// Profile: main page, name page, comment page; an input tells its page when it is entered and left.
+				"SceneUserMenu", "QuestAnimationController@SceneUserMenu/m_MainPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_MainPage/m_buttonController{" + Delays + "}", "NumberSprite@SceneUserMenu/m_MainPage/m_monsterLv{mAtlas=/NumberAtlas}",
+				"@SceneUserMenu/m_MainPage/m_buttonController/NamePageBtn>SceneUserMenu.OnClickNextNamePage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/CommentPageBtn>SceneUserMenu.OnClickNextCommentPage",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuBackBtn>SceneUserMenu.OnClickUserMenuEnd",
+				"@SceneUserMenu/m_MainPage/m_buttonController/UserMenuHomeBtn>SceneUserMenu.OnClickHome",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeNamePage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeNamePage/m_uiInput{IsNameInput=true;m_PageObject=/SceneUserMenu/m_ChangeNamePage;m_naviMessage=}",
+				"@SceneUserMenu/m_ChangeNamePage/m_decisionButton>SceneUserMenu.OnClickNameChange",
+				"@SceneUserMenu/m_ChangeNamePage/m_buttonController/NameBackBtn>SceneUserMenu.OnClickNextMainPage",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_frameController{" + Delays + "}",
+				"QuestAnimationController@SceneUserMenu/m_ChangeCommentPage/m_buttonController{" + Delays + "}",
+				"UIInput+UserMenuInput@SceneUserMenu/m_ChangeCommentPage/m_uiInput{m_PageObject=/SceneUserMenu/m_ChangeCommentPage;m_naviMessage=;label=CommentLabel}",
+				"@SceneUserMenu/m_ChangeCommentPage/m_decisionButton>SceneUserMenu.OnClickCommentChange",
+				"@SceneUserMenu/m_ChangeCommentPage/m_buttonController/CommentBackBtn>SceneUserMenu.OnClickNextMainPage",
+				// Message box (from the local database) and the web view window (notice, help, hints).
+				"MessageBoxMain{m_messageSort=MessageScroll/MessageGrid;m_messageDialog=MessageDialog;m_MessageGrid=MessageDialog/MessageScrolView/MessageGrid;m_BackButton=BackBt}",
+				"QuestAnimationController@MessageBoxMain/m_messageButton{" + Delays + "}", "QuestAnimationController@MessageBoxMain/m_messageBoxFrame{" + Delays + "}",
+				"MessageSort@MessageBoxMain/MessageScroll/MessageGrid{prefab_MessageData=/MessageData;_MessageScrollView=/MessageBoxMain/MessageScroll}",
+				"~MessageData{label_description=Description1,Description2}", "~@MessageLine", "~@MessageBlankLine",
+				"@MessageBoxMain/BackBt>MessageBoxMain.OnClickBack", "@MessageBoxMain/MessageHomeBt>MessageBoxMain.OnClickHome",
+				"!MessageDialog@MessageBoxMain/MessageDialog{prefab_message=/MessageLine;prefab_line=/MessageBlankLine;messageScrolView=MessageScrolView;messageGrid=MessageScrolView/MessageGrid}",
+				"@MessageBoxMain/MessageDialog/MessageOKBt>MessageBoxMain.OnClickDialogOK",
+				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["QuestMenu"] = new[] { "QuestMenu", "QuestBundleLoad@BundleLoader", "RaidMenuData" },
 
@@ -89,7 +135,33 @@ namespace DalledexPlayer
 
 			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet", "BingoGetData", "BingoBundleLoad@BundleData" },
 
-			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu", "BingoMenuData" },
+			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
+				"!UIAtlas@Atlas", "*Dalledex.Menu.BingoCard{bingoAchieve=0,0,0}", "*Dalledex.Menu.SelectBingoCard{bingoAchieve=0,0,0}" }
+				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (tapped to open it) and for the card screen.
+				.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
+				"~Dalledex.Menu.BingoCard@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}",
+				"@" + card + "Card/Card", "@" + card + "Card/BingoPlate",
+				"~Dalledex.Menu.SelectBingoCard@Select" + card + "Card{m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}", "@Select" + card + "Card/Card" }))
+				.Concat(new[] { "~Dalledex.Menu.BingoMenuShowDetailBtn@BingoPlateCell>OnShowDetailAnim", "!@BingoPlateCell/Complete",
+				// The card list, the card screen with a plate for each difficulty, the detail window with its 3 x 3 squares and rewards.
+				"@BingoMenu/BingoMenuRoot", "Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuRoot/MainHomeBtn>BtnClickAnim",
+				"Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuRoot/MainBackBtn>MyPageBtnClickAnim",
+				"Dalledex.Menu.BingoSortBtn@BingoMenu/BingoMenuRoot/MainDispSortBtn>BtnClickAnim", "UISprite@BingoMenu/BingoMenuRoot/MainDispSortBtn/SortBtnTitle{mAtlas=/Atlas}",
+				"Dalledex.Menu.GenerateBingoList+UIPanel+UIScrollView@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView{QuestObj=/QuestCard;"
+					+ "RecordObj=/RecordCard;EventObj=/EventCard;RBossObj=/RBossCard;PVPObj=/PVPCard}",
+				"UIGrid@BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView/BingoListGrid",
+				"@BingoMenu/BingoMenuSelect", "Dalledex.Menu.GenerateBingoCard@BingoMenu/BingoMenuSelect/MainContent{QuestObj=/SelectQuestCard;"
+					+ "RecordObj=/SelectRecordCard;EventObj=/SelectEventCard;RBossObj=/SelectRBossCard;PVPObj=/SelectPVPCard}",
+				"Dalledex.Menu.BingoMenuBtnClick@BingoMenu/BingoMenuSelect/MainBackBtn>BtnClickAnim",
+				"Dalledex.Menu.BingoMenuHomeBtn@BingoMenu/BingoMenuSelect/MainHomeBtn>BtnClickAnim",
+				"Dalledex.Menu.GenerateDetailBingoList+UIScrollView@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView{BingoPlateObj=/BingoPlateCell}",
+				"UIGrid@BingoMenu/BingoMenuSelect/MainList/BingoDetailScrollView/BingoDetailListGrid",
+				"@BingoMenu/BingoMenuDetail", "Dalledex.Menu.BingoDetailControl+Dalledex.Menu.BingoBtnControl@BingoMenu/BingoMenuDetail/BingoPlate",
+				"Dalledex.Menu.BingoMenuCloseBtn@BingoMenu/BingoMenuDetail/BingoPlate/CloseBtn>BtnClickAnim" })
+				.Concat(Enumerable.Range(1, 9).SelectMany(n => new[] { "!@BingoMenu/BingoMenuDetail/BingoPlate/BingoAchieveMark/Achieve" + n,
+					"Dalledex.Menu.BIngoNumBtn@BingoMenu/BingoMenuDetail/BingoPlate/BingoNumBtn" + n + "{id=" + n + "}>OnSelectBtnAnim" }))
+				.Concat(Enumerable.Range(1, 6).Select(n => "NumberOfSprites@BingoMenu/BingoMenuDetail/BingoPlate/RewordIcn/Reword" + n + "/R" + n + "Level"))
+				.Concat(Dialogs).ToArray(),
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
 					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_powerUpMatPanelObj=/PowerUpMatSel/MainContent/MatPanel;_skillUpMatPanelObj=/SkillUpMatSel/MainContent/MatPanel;"
@@ -237,11 +309,157 @@ namespace DalledexPlayer
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
-			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root", "Dalledex.Menu.ShakeMenuData" },
+			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
+					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
+					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade}",
+				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
+				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
+				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
+				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
+				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop{ShakeMenuDataObj=/ShakeMenuData;SceneShakeMenuObj=/UI Root;"
+					+ "ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGacha=/UI Root/MainContent/ShakeGacha;ShakeTrade=/UI Root/MainContent/ShakeTrade}",
+				"@UI Root/MainContent/ShakeTop/FriendBase>Dalledex.Menu.ShakeTop.onFriendButton", "@UI Root/MainContent/ShakeTop/GachaBase>Dalledex.Menu.ShakeTop.onGachaButton",
+				"@UI Root/MainContent/ShakeTop/TradeBase>Dalledex.Menu.ShakeTop.onTradeButton",
+				// Shake for a friend, for the shake gacha: shake, the partners found, the partner's window.
+				"!Dalledex.Menu.ShakeFriend@UI Root/MainContent/ShakeFriend{SceneShakeMenuObj=/UI Root;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriendSearchList=/UI Root/MainContent/ShakeFriendSearchList;BackButton=BackBtn;HomeButton=HomeBtn}",
+				"@UI Root/MainContent/ShakeFriend/ShakeBtn>Dalledex.Menu.ShakeFriend.onShakeButton",
+				"@UI Root/MainContent/ShakeFriend/BackBtn>Dalledex.Menu.ShakeFriend.onBackButton", "@UI Root/MainContent/ShakeFriend/HomeBtn>Dalledex.Menu.ShakeFriend.onHomeButton",
+				"!Dalledex.Menu.ShakeGacha@UI Root/MainContent/ShakeGacha{SceneShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "BTMassageObj=/UI Root/BlueToothMessage;ShakeGachaSearchList=/UI Root/MainContent/ShakeGachaSearchList;"
+					+ "ShakeGachaConnectWindow=/UI Root/MainContent/ShakeGachaConnectWindow;BackButton=BackBtn;HomeButton=HomeBtn}",
+				"@UI Root/MainContent/ShakeGacha/ShakeBtn>Dalledex.Menu.ShakeGacha.onShakeButton",
+				"@UI Root/MainContent/ShakeGacha/BackBtn>Dalledex.Menu.ShakeGacha.onBackButton", "@UI Root/MainContent/ShakeGacha/HomeBtn>Dalledex.Menu.ShakeGacha.onHomeButton",
+				"!Dalledex.Menu.ShakeRenrarexDirectCreate@UI Root/MainContent/ShakeGachaDirect{ShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;"
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect}",
+				// The trade: the player's monsters (one tapped to put it up), shake, the partners found, the partner's window (both
+				// monsters sent), the confirmation (the trade on the server) and its closing dialog.
+				"!Dalledex.Menu.ShakeTrade@UI Root/MainContent/ShakeTrade{ShakeTopObj=/UI Root/MainContent/ShakeTop;ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;"
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect}",
+				"@UI Root/MainContent/ShakeTrade/BackBtn>Dalledex.Menu.ShakeTrade.onBackButton", "@UI Root/MainContent/ShakeTrade/HomeBtn>Dalledex.Menu.ShakeTrade.onHomeButton",
+				"Dalledex.Menu.TradeMonsterListIconCreate@UI Root/MainContent/ShakeTrade/MonsterScroll/MonsterIconCreate{_iconObject=/TradeIcon;_hitObject=/TradeHit}",
+				"~@TradeIcon", "Dalledex.Menu.TradeMonsterIconData+Dalledex.Menu.TradeMonsterWhHoldPressBtn@TradeIcon/Icon>SetTradeMyCharactor",
+				"NguiSimpleNumber@TradeIcon/Icon/LevelNumFont/NguiNumberPrefab", "~@TradeHit", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"!Dalledex.Menu.ShakeTradeSet@UI Root/MainContent/ShakeTradeSet{ShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "ShakeTrade=/UI Root/MainContent/ShakeTrade;ShakeTradeSearchList=/UI Root/MainContent/ShakeTradeSearchList;BTMassageObj=/UI Root/BlueToothMessage;"
+					+ "BackButton=BackBtn;HomeButton=HomeBtn}",
+				"UISprite@UI Root/MainContent/ShakeTradeSet/iconRareStar{mAtlas=/Atlas}", "@UI Root/MainContent/ShakeTradeSet/ShakeBtn>Dalledex.Menu.ShakeTradeSet.onShakeButton",
+				"@UI Root/MainContent/ShakeTradeSet/BackBtn>Dalledex.Menu.ShakeTradeSet.onBackButton", "@UI Root/MainContent/ShakeTradeSet/HomeBtn>Dalledex.Menu.ShakeTradeSet.onHomeButton",
+				"!Dalledex.Menu.ShakeTradeConnect@UI Root/MainContent/ShakeTradeConnect{BTMassageObj=/UI Root/BlueToothMessage;ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;"
+					+ "TradeConfirmObj=/UI Root/MainContent/ShakeTradeConfirm;SceneShakeMenuObj=/UI Root}",
+				"@UI Root/MainContent/ShakeTradeConnect/OkButton>Dalledex.Menu.ShakeTradeConnect.onOkButton",
+				"@UI Root/MainContent/ShakeTradeConnect/CancelButton>Dalledex.Menu.ShakeTradeConnect.onCancelButton",
+				"!Dalledex.Menu.ShakeTradeConfirm@UI Root/MainContent/ShakeTradeConfirm{BTMessage=/UI Root/BlueToothMessage;ShakeTop=/UI Root/MainContent/ShakeTop;"
+					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect;"
+					+ "ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;BackButton=BackBtn;HomeButton=HomeBtn;_goDialog=/TradeDialog;_goDialogBase=/TradeDialogBase}",
+				"UISprite@UI Root/MainContent/ShakeTradeConfirm/myIconRareStar{mAtlas=/Atlas}", "UISprite@UI Root/MainContent/ShakeTradeConfirm/ptIconRareStar{mAtlas=/Atlas}",
+				"@UI Root/MainContent/ShakeTradeConfirm/OkButton>Dalledex.Menu.ShakeTradeConfirm.onOkButton",
+				"@UI Root/MainContent/ShakeTradeConfirm/BackBtn>Dalledex.Menu.ShakeTradeConfirm.onBackButton",
+				"@UI Root/MainContent/ShakeTradeConfirm/HomeBtn>Dalledex.Menu.ShakeTradeConfirm.onHomeButton",
+				"~ShakeTradeDialogCommon@TradeDialog", "TweenScale@TradeDialog/_goBase{enabled=false}", "~ShakeTradeDialogBase@TradeDialogBase>OnYesBtnClick" }
+				.Concat(ShakeConnectWindow("Friend", "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriend=/UI Root/MainContent/ShakeFriend;SceneShakeMenuObj=/UI Root"))
+				.Concat(ShakeConnectWindow("Gacha", "BTMassageObj=/UI Root/BlueToothMessage;ShakeGacha=/UI Root/MainContent/ShakeGacha;SceneShakeMenuObj=/UI Root;"
+					+ "ShakeMenuDataObj=/ShakeMenuData;ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect"))
+				.Concat(ShakePartner("UI Root/MainContent/ShakeTradeConnect/FriendBase"))
+				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(ShakeSearchList("Trade")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(Dialogs).ToArray(),
 
-			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu", "FriendMenuData" },
+			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@FriendMenu/UILoading",
+				"FriendMenuData+Dalledex.Menu.FriendMenuCommon", "!UIAtlas@Atlas",
+				// Prefabs: a friend (tapped for the detail), a request received (accept, deny), the profile the detail views show.
+				"~Dalledex.Menu.FriendMenuListBtnClick@FriendCell>FriendListInGameDetailBtnClickAnim", "~@FriendRequestCell",
+				"Dalledex.Menu.FriendRequestListBtnClick@FriendRequestCell/AcceptBtn>AceptRequestAnim",
+				"Dalledex.Menu.FriendRequestListBtnClick@FriendRequestCell/DenyBtn>DeniedRequestAnim",
+				"UISprite@FriendCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendCell/FriendListCellFriendLevel",
+				"UISprite@FriendRequestCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendRequestCell/FriendListCellFriendLevel",
+				"~@FriendInfo/FriendMonsterICN", "UISprite@FriendInfo/FriendRANK{mAtlas=/Atlas}", "NumberOfSprites@FriendInfo/FriendMonsterLevel",
+				// Panels: the request list is up while the scene loads (its list fills it), the others wait to be opened.
+				"!@FriendMenu/FriendMenuRoot", "Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendListBtn>FriendListBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendRequestListBtn>FriendRequestListBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendSearchBtn>FriendSerchBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendMenuRoot/MainBackBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuHomeBtn@FriendMenu/FriendMenuRoot/MainHomeBtn>BtnClickAnim",
+				"!@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListNowListFont",
+				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListMaxListFont", "@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
+				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid{CellSpriteObj=/FriendCell}",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/RequestListTab>FriendRequestListTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/SearchTab>FriendSearchTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendListInGame/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendDetailInGame", "Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents{FriendSpriteObj=/FriendInfo}",
+				"Dalledex.Menu.FriendRejectBtn@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendDetailInGame/MainBackBtn>ReturnFriendInGameListBtnClickAnim",
+				"FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListNowFont",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListMaxFont",
+				"@FriendMenu/FriendRequestList/MainContent/FriendRequestInfoFont", "@FriendMenu/FriendRequestList/MainContent/FriendRequestNoFont",
+				"Dalledex.Menu.GenerateFriendRequestList+UIGrid@FriendMenu/FriendRequestList/MainContent/FriendRequestListScrollView/FriendRequestListGrid{CellSpriteObj=/FriendRequestCell}",
+				"Dalledex.Menu.FriendAllDeniedBtn@FriendMenu/FriendRequestList/MainCancelBtn/RejectButton>DeniedAllRequestAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendRequestList/FriendListTab>FriendListTabBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendRequestList/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendSearch", "Dalledex.Menu.FriendMenuSearchUI@FriendMenu/FriendSearch/MainContent/MyIDFont",
+				"@FriendMenu/FriendSearch/MainContent/DefaultText1Font", "@FriendMenu/FriendSearch/MainContent/DefaultText2Font",
+				"UIInput+Dalledex.Menu.FriendMenuInputChange@FriendMenu/FriendSearch/MainContent/InputFriendID",
+				"Dalledex.Menu.FriendIDInputBtnClick@FriendMenu/FriendSearch/MainContent/SearchBtn>BtnClickAnim",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendSearch/MainBackBtn>ReturnFriendMenuBtnClickAnim",
+				"!@FriendMenu/FriendSearchResult", "Dalledex.Menu.FriendMenuSearchResultUI@FriendMenu/FriendSearchResult/MainContent/FriendSearchResultContents{FriendSpriteObj=/FriendInfo}",
+				"Dalledex.Menu.FriendRequestBtnClick@FriendMenu/FriendSearchResult/MainContent/FriendRequestSendBtn>FriendRequestSendBtnClickAnim",
+				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendSearchResult/MainBackBtn>FriendSearchClickAnim",
+				// Warnings: a dialog whose answer goes to the warning's own class, or buttons of their own.
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeBtn>OnWarningAceptRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeCancelBtn>OnWarningCancelAceptRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyBtn>OnWarningAllDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn>OnWarningCancelAllDeniedRequestAnim" }
+				.Concat(new[] { "SendFriendRequest", "FriendRemoveConfirm", "FriendRejectConfirm", "MaxFriend", "FriendAgreementConfirm", "AllRequestRejectConfirm" }
+				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
+				.Concat(Dialogs).ToArray(),
 
-			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData" },
+			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData", "@SkipCover",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}", "@RaidMenuRoot/MainHeader",
+				"Dalledex.Raid.RaidMenuHomeBtn@RaidMenuRoot/MainHomeBtn/HomeBtn>BtnClickAnim", "Dalledex.Raid.RaidMenuQuestBtn@RaidMenuRoot/MainBackBtn/QuestBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBravoBtn@RaidMenuRoot/BravoContent/BravoBtn>BravoAnim", "Dalledex.Raid.RaidMenuRootBtnInfo@RaidMenuRoot/InfoContent",
+				"Dalledex.Raid.ShowRaidBingo@RaidMenuRoot/InfoContent/BINGOinfoBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuBtnClick@RaidMenuRoot/InfoContent/RankinginfoBtn>RaidMenuRankingBtnClickAnim",
+				// The raid list: the summon button (while the user has no boss) and a row per other boss, from prefabs.
+				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList{PlayerObj=/SummonBtnPrefab;OtherObj=/RaidListBtnPrefab}",
+				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
+				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
+				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight),
+				// call for rescue (the players asked, from a prefab) and the re-challenge prompt after it, the bingo card; the summon effects.
+				"Dalledex.Raid.RaidInfoSummonPlate@RaidMenu/WarningRaidMenuSummons/RaidSummonInfoPlate",
+				"@RaidMenu/WarningRaidMenuSummons/SummonBtn>RaidMenuData.OnServerSummonConnector_",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuSummons/CloseBtn>SummonsCloseBtnClickAnim",
+				"Dalledex.Raid.RaidFirstInfoPlate@RaidMenu/WarningRaidMenuFirstChallenge/RaidChallengeInfoPlate",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/NormalAttackBtn>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/FullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuFirstChallengeBtnClick@RaidMenu/WarningRaidMenuFirstChallenge/NonFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuFirstChallenge/CloseBtn>FirstChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuChallenge/CloseBtn>ChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuReChallenge/CloseBtn>ReChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.GenerateReliefList@RaidMenu/WarningRaidMenuReliefRequest/ReliefList{ReliefObj=/ReliefBtnPrefab}", "~@ReliefBtnPrefab",
+				"UIGrid@RaidMenu/WarningRaidMenuReliefRequest/ReliefList/ReliefGrid",
+				"@RaidMenu/WarningRaidMenuReliefRequest/SendBtn>RaidMenuData.OnServerSendRescueConnector_",
+				"Dalledex.Raid.RaidBingoBtnControl+Dalledex.Raid.RaidBingoDetailControl@RaidMenu/BingoInfoWindow/BingoPlate",
+				"Dalledex.Raid.RaidBingoCloseBtn@RaidMenu/BingoInfoWindow/CloseBtn>BtnClickAnim",
+				"Dalledex.Raid.GenerateNormalSSA@GenerateNormalSSA{_ssaBase=NormalSSA}", "NormalSSA@GenerateNormalSSA/NormalSSA",
+				"Dalledex.Raid.GenerateAwakeSSA@GenerateAwakeSSA{_ssaBase=AwakeSSA}", "AwakeSSA@GenerateAwakeSSA/AwakeSSA",
+			}.Concat(new[] { "WarningRaidMenuChallenge", "WarningRaidMenuAfterChallenge" }.SelectMany(w => new[] {
+				"Dalledex.Raid.RaidInfoPlate@RaidMenu/" + w + "/RaidChallengeInfoPlate",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NormalAttackBtn>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FullAttackBtn{AttckType=1}>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NonFullAttackBtn{AttckType=1}>BtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNormalAttackBtn>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNonFullAttackBtn{AttckType=1}>FirstBtnClickAnim" }))
+			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
+				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
+				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
+				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket") }.SelectMany(w => new[] {
+				"!" + (w.Item2.Contains('{') ? w.Item2.Replace("{", "@RaidMenu/" + w.Item1 + "{") : w.Item2 + "@RaidMenu/" + w.Item1),
+				"DialogCommon@RaidMenu/" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/RaidMenu/" + w.Item1 + "}",
+				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+				"@RaidMenu/" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@RaidMenu/" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
 			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
 
@@ -249,21 +467,95 @@ namespace DalledexPlayer
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
 
-			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu", "OptionMenuData" },
+			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@OptionMenu/UILoading", "OptionMenuData",
+				"~UIAtlas@NumberAtlas", "OptionAnimationController@OptionMenuRoot/MainContent{" + Delays + "}", "OptionAnimationController@OptionMenuRoot/MainHomeBtn{" + Delays + "}",
+				"OptionAnimationController@OptionMenuRoot/MainBackBtn{" + Delays + "}",
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainHomeBtn/OptionHomeBtn>HomeBtnClickAnim",
+				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainBackBtn/OptionBackBtn>BackBtnClickAnim",
+				// Volumes: a slider and its value in figures.
+				"Dalledex.Menu.OptionMenuBGMGroup@OptionMenuRoot/MainContent/BGMGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue{mAtlas=/NumberAtlas}",
+				"Dalledex.Menu.OptionMenuSEGroup@OptionMenuRoot/MainContent/SEGroup",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1}",
+				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue{mAtlas=/NumberAtlas}",
+				// Notifications: stamina recovery, rescue requests (normal, awakened), event news.
+				"Dalledex.Menu.OptionMenuNotificationGroup@OptionMenuRoot/MainContent/NotificationGroup",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Stamina{_toggleID=0}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_NOffer{_toggleID=1}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_AOffer{_toggleID=2}>OnChangeToggle",
+				"Dalledex.Menu.OptionMenuToggleSwitch@OptionMenuRoot/MainContent/NotificationGroup/Toggle_Event{_toggleID=3}>OnChangeToggle" }.Concat(Dialogs).ToArray(),
 
-			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu", "TransferMenuData", "TransferMenuShowID" },
+			["TransferMenu"] = new[] { "Dalledex.Menu.SceneTransferMenu@TransferMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TransferMenu/UILoading",
+				"TransferMenuData", "@TransferMenuRoot", "TransferAnimationController@MainHeader{" + Delays + "}",
+				// New ID: two passwords, the OK button shows once they match.
+				"Dalledex.Menu.TransferMenuPosition@TransferMenuGetID", "TransferAnimationController@TransferMenuGetID/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuGetID/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuGetID/MainBackBtn{" + Delays + "}",
+				"Dalledex.Menu.TransferMenuCheckPass@TransferMenuGetID/TransBefore", "@TransferMenuGetID/InputWarning",
+				"@TransferMenuGetID/TransBefore/PW1DefaultTextFont", "@TransferMenuGetID/TransBefore/PW2DefaultTextFont",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW1{InputID=0}",
+				"UIInput+Dalledex.Menu.TransferMenuInputChange@TransferMenuGetID/TransBefore/InputPW2{InputID=1}",
+				"Dalledex.Menu.TransferMenuOKBtn@TransferMenuGetID/MainOKButton>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuGetID/MainHomeBtn/GetIDHomeBtn>BtnClickAnim",
+				// The ID and password issued.
+				"@TransferMenuConfirm", "TransferAnimationController@TransferMenuConfirm/MainContent{" + Delays + "}",
+				"TransferAnimationController@TransferMenuConfirm/MainHomeBtn{" + Delays + "}", "TransferAnimationController@TransferMenuConfirm/MainBackBtn{" + Delays + "}",
+				"TransferMenuShowID@TransferMenuConfirm/MainContent/TransConfirm",
+				"Dalledex.Menu.TransferMenuReturnBtn@TransferMenuConfirm/MainBackBtn/ConfirmReturnBtn>BtnClickAnim",
+				"Dalledex.Menu.TransferMenuHomeBtn@TransferMenuConfirm/MainHomeBtn/ConfirmHomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview", "Dalledex.Webview.WebViewData" },
+			["WebView"] = new[] { "Dalledex.Webview.SceneWebView@Webview{_uiLoading=UILoading}", "Dalledex.UI.UILoading@Webview/UILoading",
+				"Dalledex.Webview.WebViewData", "Dalledex.Webview.WindowAnimation+TweenPosition@WebViewWindow",
+				"Dalledex.Webview.WebViewContets@WebViewWindow/WebViewContents{WebURL=http://app.game.example/HTML/top_and.php}",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@WebViewWindow/WebViewBackBtn>BtnClickAnim",
+				"Dalledex.Webview.PageBackBtn@PageBackBtn>BackBtnClick", "Dalledex.Webview.BackBtn@BackBtn>BtnClickAnim",
+				"Dalledex.Webview.HomeBtn@HomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["Skit"] = new[] { "SceneSkit", "SceneSkitCamera" },
 
-			["DebugMenu"] = new[] { "SceneDebugMenu" },
+			["DebugMenu"] = new[] { "SceneDebugMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneDebugMenu/UILoading" }.Concat(new[] { "ToHomeMenu_",
+				"ToMyPage_", "ToMonsterBox_", "ToQuestMenu_", "ToRaidMenu_", "ToSortieMenu_", "ToResultMenu_", "ToTitleMenu_", "ToBingoMenu_", "ToWebViewMenu_",
+				"ToFriendMenu_", "ToOptionMenu_", "ToRenrarexShop_", "ToExit_", "LogIn_", "ResetTutorial_", "CleanCache_", "MakeDebugData", "DumpMonsters_",
+				"DumpTeams_", "DumpMissionData_" }.Select(b => "@" + b.TrimEnd('_') + ">SceneDebugMenu.OnButton" + b)).Concat(Dialogs).ToArray(),
 			// Dev screens no scene loads: only `load NAME` opens them.
 
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },
 
 			["ServerSelect"] = new[] { "ServerSelect" },
 		};
+
+		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
+		/// window's own class when it has one.</summary>
+		static IEnumerable<string> Warning(string path, string classes) =>
+			new[] { "!" + classes + "@" + path }.Concat(DialogAt(path + "/Dialog", classes == null ? null : path));
+
+		/// <summary>A dialog as the shared one (open and close tweens, Yes and No), its answer sent to the signal object if any.</summary>
+		static IEnumerable<string> DialogAt(string path, string signal) => new[] {
+			"DialogCommon@" + path + "{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (signal == null ? "" : ";_signalObject=/" + signal) + "}",
+			"TweenScale@" + path + "/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
+			"TweenScale@" + path + "/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
+			"@" + path + "/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + path + "/Base/NoBt>DialogCommon.OnNoBtnClick" };
+
+		/// <summary>ShakeMenu: a partner's card (name, comment, level, last login, leader icon, rank, leader level).</summary>
+		static IEnumerable<string> ShakePartner(string path) => new[] { "UISprite@" + path + "/FriendListCellRank{mAtlas=/Atlas}",
+			"NumberOfSprites@" + path + "/FriendListCellFriendLevel" };
+
+		/// <summary>ShakeMenu: the partners a shake of that kind found, a row each (tapped to link with that partner).</summary>
+		static IEnumerable<string> ShakeSearchList(string kind) => new[] { "!Dalledex.Menu.ShakeGachaSearchList@UI Root/MainContent/Shake" + kind + "SearchList{"
+			+ "ShakeMenuDataObj=/ShakeMenuData;BTMassageObj=/UI Root/BlueToothMessage;ShakeTop=/UI Root/MainContent/ShakeTop;ShakeGacha=/UI Root/MainContent/ShakeGacha;"
+			+ "ShakeTradeSet=/UI Root/MainContent/ShakeTradeSet;ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGachaConnectWindow=/UI Root/MainContent/ShakeGachaConnectWindow;"
+			+ "ShakeTradeConnectWindow=/UI Root/MainContent/ShakeTradeConnect;ShakeFriendConnectWindow=/UI Root/MainContent/ShakeFriendConnectWindow;FriendBasepr=/" + kind + "Row}",
+			"@UI Root/MainContent/Shake" + kind + "SearchList/BackBtn>Dalledex.Menu.ShakeGachaSearchList.onBackButton",
+			"@UI Root/MainContent/Shake" + kind + "SearchList/HomeBtn>Dalledex.Menu.ShakeGachaSearchList.onHomeButton",
+			"~Dalledex.Menu.ShakeSelectFriend@" + kind + "Row>onFriendButton" }.Concat(ShakePartner(kind + "Row"));
+
+		/// <summary>ShakeMenu: the window of the partner linked for that kind of shake (the partner's card, OK, Cancel).</summary>
+		static IEnumerable<string> ShakeConnectWindow(string kind, string fields) => new[] {
+			"!Dalledex.Menu.Shake" + kind + "ConnectWindow@UI Root/MainContent/Shake" + kind + "ConnectWindow{" + fields
+				+ ";BackButton=/UI Root/MainContent/Shake" + kind + "/BackBtn;HomeButton=/UI Root/MainContent/Shake" + kind + "/HomeBtn}",
+			"@UI Root/MainContent/Shake" + kind + "ConnectWindow/OkButton>Dalledex.Menu.Shake" + kind + "ConnectWindow.onOkButton",
+			"@UI Root/MainContent/Shake" + kind + "ConnectWindow/CancelButton>Dalledex.Menu.Shake" + kind + "ConnectWindow.onCancelButton" }
+			.Concat(ShakePartner("UI Root/MainContent/Shake" + kind + "ConnectWindow/FriendBase"));
 
 		static readonly Type[] GameTypes = typeof(GameConfig).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes()).ToArray();
 		static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
@@ -312,7 +604,7 @@ namespace DalledexPlayer
 		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
 		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
-		/// takes several), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// takes several; none leaves it empty), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
 		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
 		/// "Class.Method" one of the nearest such object above it (else the scene's).
 		/// </summary>
@@ -347,7 +639,7 @@ namespace DalledexPlayer
 			var type = dot < 0 ? null : Resolve(handler.Substring(0, dot)).Single();
 			string method = handler.Substring(dot + 1);
 			var target = type == null ? go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, Flags) != null)
-				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+				: go.GetComponentsInParent(type, true).FirstOrDefault() ?? Made.Values.Select(o => o.GetComponents(type).FirstOrDefault()).FirstOrDefault(c => c != null);
 			return new EventDelegate(target as MonoBehaviour, method);
 		}
 
@@ -360,6 +652,7 @@ namespace DalledexPlayer
 					var p = t.GetProperty(name, Flags | System.Reflection.BindingFlags.DeclaredOnly);
 					if (f == null && p?.SetMethod != null && p.PropertyType.IsPrimitive) { p.SetValue(c, Convert.ChangeType(value, p.PropertyType)); return; }
 					if (f == null) continue;
+					if (value.Length == 0) { SceneBuilder.LeaveEmpty(c, name); return; }
 					if (value.StartsWith(">")) { ((List<EventDelegate>)f.GetValue(c)).Add(Call(c.gameObject, value.Substring(1))); return; }
 					var refs = value.Split(',');
 					bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);

@@ -16,8 +16,7 @@ namespace Dalledex.Tests
 		/// <summary>A player the server knows, on the phone the game runs on, at that tutorial step.</summary>
 		static UserData Player(Game game, long tutorial)
 		{
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, "user_id.txt"), "phone-1");
-			var u = game.State.NewUser("phone-1");
+			var u = game.State.NewUser(Binding.BindCYLauncher.GetUUID());
 			u.Created = true;
 			u.Name = "Mika";
 			u.TutorialProgress = tutorial;
@@ -62,6 +61,19 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "Mask", () => u.TutorialProgress == (long)gv.TutorialStep.End));
 			CloseNotice(game);
 			Assert.Equal("Rin", game.Label("HeaderPlayerNameFont"));
+		}
+
+		[Fact]
+		public void CampaignCodeOfTheLaunchLinkPutsItsGiftInThePresentBox()
+		{
+			using var game = new Game();
+			var u = Player(game, (long)gv.TutorialStep.End);
+			PlayerPrefs.SetString("URLScheme", "dalledex://open?code=GIFT1000");
+			Start(game);
+			CloseNotice(game);
+			var gift = Assert.Single(u.Gifts);
+			Assert.Equal(1000, gift.Count);
+			Assert.Equal("1", GameObject.Find("PresentBt").transform.Find("Sprite/Label").GetComponent<UILabel>().text);
 		}
 
 		[Fact]

@@ -67,7 +67,6 @@ namespace Dalledex.Menu
             for (int i = 0; i < _panelNames.Length; i++)
             {
                 _panels[i] = transform.FindChild(_panelNames[i]).gameObject;
-                _panels[i].SetActive(false);
             }
 
             root_id = ROOT_ID.NONE;
@@ -163,7 +162,8 @@ namespace Dalledex.Menu
 
         /// <summary>
         /// ToMain waits for login and starts both loads; Main waits until FriendMenuData has the
-        /// request list (it loads after the friend list), then the menu panel opens.
+        /// request list (it loads after the friend list, into the request panel the scene starts
+        /// with), then the panels are hidden and the menu panel opens.
         /// </summary>
         private StateStack.Result StateFriendDataLoad()
         {
@@ -182,6 +182,10 @@ namespace Dalledex.Menu
             else if (_friendmenudata.FriendRequestLoading == false)
             {
                 _sceneId = FriendMenuData.FRIEND_SCENE_MODE.ToMain;
+                foreach (GameObject panel in _panels)
+                {
+                    panel.SetActive(false);
+                }
                 Director.MusicManager.Enqueue(_bgmMenu, true);
                 root_id = ROOT_ID.NONE;
                 _panelId = ROOT_ID.MENU;
