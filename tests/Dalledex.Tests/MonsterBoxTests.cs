@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Dalledex.Menu;
 using Dalledex.Model;
@@ -16,11 +15,11 @@ namespace Dalledex.Tests
 	[Collection("engine")]
 	public class MonsterBoxTests
 	{
-		/// <summary>A player the server knows, past the tutorial, on the phone the game runs on; the party is monsters 1, 2, 3.</summary>
+		/// <summary>A player the server knows, past the tutorial, on the phone the game runs on (the id the game reads for it,
+		/// once a run); the party is monsters 1, 2, 3.</summary>
 		internal static UserData Player(Game game, long level = 1)
 		{
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, "user_id.txt"), "phone-1");
-			var u = game.State.NewUser("phone-1");
+			var u = game.State.NewUser(CSCyUtils.getUUID());
 			u.Created = true;
 			u.Name = "Mika";
 			u.Level = level;
