@@ -423,8 +423,10 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList{PlayerObj=/SummonBtnPrefab;OtherObj=/RaidListBtnPrefab}",
 				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
 				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
-				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight),
-				// call for rescue (the players asked, from a prefab) and the re-challenge prompt after it, the bingo card; the summon effects.
+				"~@ChallengeCellPrefab",
+				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight; with the
+				// players who hit the boss, from a prefab), call for rescue (the players asked, from a prefab) and the re-challenge prompt
+				// after it, the bingo card; the summon effects.
 				"Dalledex.Raid.RaidInfoSummonPlate@RaidMenu/WarningRaidMenuSummons/RaidSummonInfoPlate",
 				"@RaidMenu/WarningRaidMenuSummons/SummonBtn>RaidMenuData.OnServerSummonConnector_",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuSummons/CloseBtn>SummonsCloseBtnClickAnim",
@@ -449,7 +451,10 @@ namespace DalledexPlayer
 				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/NonFullAttackBtn{AttckType=1}>BtnClickAnim",
 				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNormalAttackBtn>FirstBtnClickAnim",
 				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
-				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNonFullAttackBtn{AttckType=1}>FirstBtnClickAnim" }))
+				"Dalledex.Raid.RaidMenuChallengeBtnClick@RaidMenu/" + w + "/FirstNonFullAttackBtn{AttckType=1}>FirstBtnClickAnim",
+				"Dalledex.Raid.GenerateChallengeList+UIScrollView@RaidMenu/" + w + "/ChallengeList{ChallengeObj=/ChallengeCellPrefab}",
+				"UIGrid@RaidMenu/" + w + "/ChallengeList/ChallengeGrid", "@RaidMenu/" + w + "/ChallengeNoAttackFont",
+				"@RaidMenu/" + w + "/ChallengeParticipantsBG/ParticipantsNumFont" }))
 			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
 			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
@@ -461,11 +466,54 @@ namespace DalledexPlayer
 				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@RaidMenu/" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@RaidMenu/" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
 
-			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData" },
+			["RaidRanking"] = new[] { "Dalledex.RaidRanking.SceneRankingMenu@RankingMenu", "Dalledex.RaidRanking.RankingMenuData@RankingMenuData",
+				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				"*Dalledex.RaidRanking.RankingAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				// The ranking: its animated parts and title, the rows (from a prefab), the switches all/friends and top/around me, home and back.
+				"Dalledex.Menu.RaidRankingMenuUI@RankingMenu/RaidMenuRanking", "@RankingMenu/RaidMenuRanking/MainHeader",
+				"Dalledex.RaidRanking.RankingTitleControl@RankingMenu/RaidMenuRanking/MainHeader/Title",
+				"Dalledex.RaidRanking.GenerateRankingList+UIScrollView+UIPanel@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView{RankingObj=/RankingCellPrefab}",
+				"UIGrid@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView/RankingGrid", "~@RankingCellPrefab", "UISprite@RankingCellPrefab/Medal",
+				"Dalledex.RaidRanking.RankingHoldPressBtn@RankingCellPrefab/LeaderICN",
+				"Dalledex.RaidRanking.RankingMenuSortViewBtn@RankingMenu/RaidMenuRanking/MainDispSortBtn/SortViewBtn>BtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				"Dalledex.RaidRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.RankingMenuData" },
+			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.BattleRanking.RankingMenuData@RankingMenuData",
+				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				"*Dalledex.BattleRanking.RankingAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				// The ranking: its animated parts and title, the rows (from a prefab), the switches all/friends and top/around me, home and back.
+				"Dalledex.Menu.ButtleRankingMenuUI@RankingMenu/RaidMenuRanking", "@RankingMenu/RaidMenuRanking/MainHeader",
+				"Dalledex.BattleRanking.RankingTitleControl@RankingMenu/RaidMenuRanking/MainHeader/Title",
+				"Dalledex.BattleRanking.NaviTitleControl@RankingMenu/RaidMenuRanking/NaviContents/NaviTitle",
+				"Dalledex.BattleRanking.GenerateRankingList+UIScrollView+UIPanel@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView{RankingObj=/RankingCellPrefab}",
+				"UIGrid@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView/RankingGrid", "~@RankingCellPrefab", "UISprite@RankingCellPrefab/Medal",
+				"Dalledex.BattleRanking.RankingHoldPressBtn@RankingCellPrefab/LeaderICN",
+				"Dalledex.BattleRanking.RankingMenuSortViewBtn@RankingMenu/RaidMenuRanking/MainDispSortBtn/SortViewBtn>BtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				"Dalledex.BattleRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData" },
+			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData@RankingMenuData",
+				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
+				"!UIAtlas@NumberAtlas", "*Dalledex.Raid.RaidAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				"*Dalledex.PVPRanking.RankingAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
+				// The ranking: its animated parts and title, the rows (from a prefab), the switches all/friends and top/around me, home and back.
+				"Dalledex.Menu.PVPRankingMenuUI@RankingMenu/RaidMenuRanking", "@RankingMenu/RaidMenuRanking/MainHeader",
+				"Dalledex.PVPRanking.RankingTitleControl@RankingMenu/RaidMenuRanking/MainHeader/Title",
+				"Dalledex.PVPRanking.GenerateRankingList+UIScrollView+UIPanel@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView{RankingObj=/RankingCellPrefab}",
+				"UIGrid@RankingMenu/RaidMenuRanking/MainContent/RankingScrollView/RankingGrid", "~@RankingCellPrefab", "UISprite@RankingCellPrefab/Medal",
+				"Dalledex.PVPRanking.RankingHoldPressBtn@RankingCellPrefab/LeaderICN",
+				"Dalledex.PVPRanking.RankingMenuSortViewBtn@RankingMenu/RaidMenuRanking/MainDispSortBtn/SortViewBtn>BtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				"Dalledex.PVPRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@OptionMenu/UILoading", "OptionMenuData",
 				"~UIAtlas@NumberAtlas", "OptionAnimationController@OptionMenuRoot/MainContent{" + Delays + "}", "OptionAnimationController@OptionMenuRoot/MainHomeBtn{" + Delays + "}",

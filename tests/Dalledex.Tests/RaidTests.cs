@@ -52,11 +52,21 @@ namespace Dalledex.Tests
 			Errors.Clear();
 			game.Load("RaidMenu");
 			Assert.True(game.Until(() => game.Label("NowRankingFont") != null));
+			Navi(game);
+		}
+
+		/// <summary>Reads the tutorial navigator's pages away while it shows any.</summary>
+		static void Navi(Game game)
+		{
 			while (game.Until(() => Up("Mask"), 60)) { game.Tap("Mask"); game.Until(() => !Up("Mask"), 120); }
 		}
 
+		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
+
 		static RaidBoss BossOf(Game game, UserData user) { lock (game.State) return game.State.Raids.Values.SingleOrDefault(b => b.SummonerId == user.Id); }
 
+		/// <summary>The summon window shows the boss the player would summon; summoned (a ticket), its first challenge leads
+		/// to the party screen with that boss chosen.</summary>
 		[Fact]
 		public void SummonedBossGoesToThePartyScreenForItsFirstChallenge()
 		{
@@ -73,6 +83,133 @@ namespace Dalledex.Tests
 			Assert.True(Director.GameData.RaidData.IsFirstRaid);
 			Assert.False(Director.GameData.RaidData.IsFullAttack);
 			Assert.Equal(2, Me(game).RaidTickets);
+			Assert.Empty(Errors);
+		}
+
+		/// <summary>Back from a fight lost against their own boss, the player is offered the players to call for rescue and
+		/// calls them.</summary>
+		[Fact]
+		public void LostFightCallsTheOtherPlayersForRescue()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			Player(game, "Rival");
+			Player(game, "Other");
+			Assert.Equal(0, Send(game, me, "summon_raid"));
+			var boss = BossOf(game, me);
+			lock (game.State) { me.RetryBossId = me.ResultBossId = boss.Id; me.RaidEndStatus = 3; }
+			Open(game);
+			Assert.True(game.Until(() => Labels("MemberNameFont").Contains("Other")));
+			var asked = Labels("MemberNameFont");
+			Assert.Contains("Rival", asked);
+			Navi(game);
+			Assert.True(Press(game, "SendBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuReChallenge") != null));
+			lock (game.State)
+			{
+				Assert.Equal(asked.OrderBy(n => n), boss.Rescuers.Select(id => game.State.Users[id].Name).OrderBy(n => n));
+				Assert.True(me.RequestRescue);
+			}
+			Assert.Empty(Errors);
+			// The lost fight is reported once: the next visit asks no one.
+			Open(game);
+			Assert.False(game.Until(() => GameObject.Find("WarningRaidMenuReliefRequest") != null, 90));
+		}
+
+		/// <summary>A boss whose summoner called the player lists with its name and summoner; its window shows who hit it and
+		/// how hard, and its challenge leads to the party screen.</summary>
+		[Fact]
+		public void BossOfAPlayerAskingForRescueIsListedAndChallenged()
+		{
+			using var game = new Game();
+			Open(game);
+			var rival = Player(game, "Rival");
+			Assert.Equal(0, Send(game, rival, "summon_raid"));
+			Assert.Equal(0, Send(game, rival, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { Me(game).Id } }));
+			lock (game.State) BossOf(game, rival).Damage[rival.Id] = 1234;
+			Open(game);
+			Assert.True(game.Until(() => GameObject.Find("SummonBtn1") != null));
+			Assert.Equal("monsterName_9", game.Label("BossNameFont"));
+			Assert.Equal("Rival", game.Label("SummonPlayerFont"));
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(game.Until(() => game.Label("ParticipantsNumFont") == "1"));
+			Assert.Equal(("Rival", "1,234"), (game.Label("PlayerNameFont"), game.Label("DamageNumFont")));
+			Assert.True(Press(game, "NormalAttackBtn"));
+			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
+			Assert.Equal(BossOf(game, rival).Id, Director.GameData.RaidData.RaidID);
+			Assert.False(Director.GameData.RaidData.IsFirstRaid);
+			Assert.Empty(Errors);
+		}
+
+		/// <summary>A cheer reaches the players of the player's raids; the button is off for the rest of the day.</summary>
+		[Fact]
+		public void CheerReachesThePlayersOfTheRaidOnceADay()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			var rival = Player(game, "Rival");
+			Assert.Equal(0, Send(game, me, "summon_raid"));
+			Assert.Equal(0, Send(game, me, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { rival.Id } }));
+			Open(game);
+			Assert.True(Press(game, "BravoBtn"));
+			Assert.True(Press(game, "YesBt"));
+			Assert.True(game.Until(() => GameObject.Find("WarningBravo") == null));
+			lock (game.State) Assert.Equal(me.Name, rival.BravoLog.Single()["name"]);
+			Assert.Empty(Errors);
+			Open(game);
+			Assert.True(game.Until(() => GameObject.Find("BravoBtn") != null && !Up("BravoBtn"), 60));
+		}
+
+		/// <summary>Raid tickets: a summon without one fails (its dialog, no boss); a full attack needs three at the
+		/// first challenge (after the summon's ticket), else the no-ticket warning.</summary>
+		[Fact]
+		public void TicketShortage()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			lock (game.State) me.RaidTickets = 0;
+			Open(game);
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectsOfType<DialogCommon>().Any(d => d.Id == "RaidSummonFailure")));
+			Assert.True(Press(game, "YesBt"));
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectsOfType<DialogCommon>().All(d => d.Result != DialogCommon.Results.None)));
+			Assert.Null(BossOf(game, me));
+			Assert.True(Up("SummonBtn0"));
+
+			lock (game.State) me.RaidTickets = 3;
+			Open(game);
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(game.Until(() => Up("NonFullAttackBtn") && GameObject.Find("FullAttackBtn") == null));
+			Assert.True(Press(game, "NonFullAttackBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningNoTicket") != null && GameObject.Find("WarningRaidMenuFirstChallenge") == null));
+			Assert.Equal("RaidMenu", game.Scene);
+			Assert.Empty(Errors);
+		}
+
+		/// <summary>The raid bingo card of the event (master data the server holds) in the menu's bingo window: its title, the
+		/// condition of the centre square, another square's when tapped.</summary>
+		[Fact]
+		public void BingoWindowShowsTheRaidCard()
+		{
+			using var game = new Game();
+			lock (game.State)
+			{
+				var card = new Dictionary<string, object>(W.O(W.A(game.State.Seed["bingo"])[1])) { ["id"] = "9", ["name"] = "bingoName_raid", ["area_id"] = "50", ["type"] = 4L };
+				W.A(game.State.Seed["bingo"]).Add(card);
+			}
+			Open(game);
+			Assert.True(Press(game, "BINGOinfoBtn"));
+			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_50 bingoName_raid"));
+			Assert.True(game.Until(() => game.Label("MissionDetailFont") == "bingoCond_2_1"));
+			Assert.True(Press(game, "Number1"));
+			Assert.True(game.Until(() => game.Label("MissionDetailFont") == "bingoCond_2_6"));
+			Assert.True(Press(game, "CloseBtn"));
+			Assert.True(game.Until(() => GameObject.Find("BingoInfoWindow") == null));
 			Assert.Empty(Errors);
 		}
 	}
