@@ -45,9 +45,10 @@ namespace DalledexPlayer
 				case "hold":
 					var held = parts.Length > 1 ? Find(parts.Skip(1).Take(1)) : null;
 					if (held == null) { output.WriteLine("no active object " + (parts.Length > 1 ? parts[1] : "")); break; }
-					UICamera.Press(held);
+					EngineLoop.Post(() => UICamera.Press(held));
 					Frames(parts.Length > 2 && int.TryParse(parts[2], out var f) ? f : 30);
-					UICamera.Release(held);
+					EngineLoop.Post(() => UICamera.Release(held));
+					Frames(1);
 					break;
 				case "type":
 					var input = parts.Length > 1 ? Find(parts.Skip(1).Take(1))?.GetComponent<UIInput>() : null;
