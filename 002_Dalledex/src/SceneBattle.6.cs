@@ -85,7 +85,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 
         if (State.Begin)
         {
-            PushStateDialog("BattleContinue");
+            PushStateDialog("BattleContinue", true);
             return result;
         }
 
@@ -139,13 +139,13 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                 _dialog.SetMessageArgs(name, _continueItemCount.ToString());
                 // Both the drink and the gem case open the same dialog. Only the localized item
                 // name and the count passed in as message arguments differ.
-                PushStateDialog("BattleContinueItemCon");
+                PushStateDialog("BattleContinueItemCon", true);
             }
             else if (UniqueComponent<gv>.Instance.My.Gem > 0) // Has gem.
             {
                 string name = GameData.GetLocalizedText("itemName_1", string.Empty);
                 _dialog.SetMessageArgs(name, UniqueComponent<gv>.Instance.My.Gem.ToString());
-                PushStateDialog("BattleContinueItemCon");
+                PushStateDialog("BattleContinueItemCon", true);
             }
             else
             {
@@ -280,7 +280,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 
         if (State.Begin)
         {
-            PushStateDialog("BattleContinueSure");
+            PushStateDialog("BattleContinueSure", true);
             return result;
         }
 
@@ -340,7 +340,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 
         if (State.Begin)
         {
-            PushStateDialog("BattleContinueGemShop");
+            PushStateDialog("BattleContinueGemShop", true);
             return result;
         }
 
@@ -1000,8 +1000,8 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
     {
         _getItemDone = true;
         // The server count is narrowed to int. This count decides between drink, gem and shop in
-        // the continue loop.
-        _continueItemCount = (int)result.Count;
+        // the continue loop; a drink the player never held has no row, which counts as none.
+        _continueItemCount = result == null ? 0 : (int)result.Count;
     }
 
 
