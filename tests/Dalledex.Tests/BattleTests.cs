@@ -17,11 +17,13 @@ namespace Dalledex.Tests
 
 		/// <summary>One throw at the first living enemy, as a player pulls back from the power gauge and lets go: the pull's
 		/// direction and length give the ball a 45° launch at the speed that lands it on the enemy.</summary>
-		internal static void Throw()
+		internal static void Throw() => Throw(BattleController.Instance.EnemyUnits.First(e => e.Exists && !e.IsDefeated).CollisionBounds.center);
+
+		/// <summary>One throw landing at that point of the field.</summary>
+		internal static void Throw(Vector3 target)
 		{
 			var ctrl = BattleController.Instance;
 			var locator = GameObject.Find("Player").transform.Find("Locator");
-			var target = ctrl.EnemyUnits.First(e => e.Exists && !e.IsDefeated).CollisionBounds.center;
 			float g = -Physics2D.gravity.y * ctrl.BallGravity, dx = target.x - locator.position.x, dy = target.y - locator.position.y;
 			float v = Mathf.Sqrt(g * dx * dx / (dx - dy));
 			// The pull's length on screen for that speed.
@@ -138,6 +140,30 @@ namespace Dalledex.Tests
 			Assert.Equal(280, Hit("Chain", 1, 1, chain: 100));      // chain: × (1 + 100%)
 			Assert.Equal(205, Hit("Attack", 1, 1, offenceUp: 50));  // offence 150
 			Assert.Equal(1, Hit("Attack", 1, 1, defence: 1000));    // at least 1
+		}
+
+		/// <summary>A mission whose turns run out (every throw falls short) is lost: the game's continue offer, declined and
+		/// confirmed, gives up and leads back to the quest menu; the server records no clear.</summary>
+		[Fact]
+		public void MissionWhoseTurnsRunOutIsLostAndGivenUp()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			game.State.Rows("stages").First(s => DalledexServer.W.S(s["area"]) == "1" && DalledexServer.W.S(s["id"]) == "1")["turn"] = 3L;
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			for (int turn = 3; turn > 0; turn--)
+			{
+				Assert.True(Idle(game));
+				Assert.Equal(turn, BattleController.Instance.Turn);
+				Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+			}
+			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
+			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+			Assert.True(Step(game, "DialogCommon/Base/NoBt", () => Dialog()?.Id == "BattleContinueSure"));
+			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => game.Scene == "QuestMenu"));
+			Assert.False(u.Stages.ContainsKey("1_1_1"));
 		}
 	}
 }
