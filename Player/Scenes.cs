@@ -672,7 +672,8 @@ namespace DalledexPlayer
 				"Dalledex.Webview.PageBackBtn@PageBackBtn>BackBtnClick", "Dalledex.Webview.BackBtn@BackBtn>BtnClickAnim",
 				"Dalledex.Webview.HomeBtn@HomeBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
-			["Skit"] = new[] { "SceneSkit", "SceneSkitCamera" },
+			// Skit (a story scene's trial: the camera points of its stage, the first quest stage's, played in turn): its camera and the shared dialogs.
+			["Skit"] = new[] { "SceneSkit{_uiLoading=UILoading;m_SkitCamera=/SceneSkitCamera;_stageBaseAssetName=stagecommon;_stageAreaAssetName=1;_stageDataAssetName=Ar001St001a}", "Dalledex.UI.UILoading@SceneSkit/UILoading", "SceneSkitCamera+Camera{orthographicSize=6.4}" }.Concat(Dialogs).ToArray(),
 
 			["DebugMenu"] = new[] { "SceneDebugMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneDebugMenu/UILoading" }.Concat(new[] { "ToHomeMenu_",
 				"ToMyPage_", "ToMonsterBox_", "ToQuestMenu_", "ToRaidMenu_", "ToSortieMenu_", "ToResultMenu_", "ToTitleMenu_", "ToBingoMenu_", "ToWebViewMenu_",
