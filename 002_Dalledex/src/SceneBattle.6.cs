@@ -1000,8 +1000,8 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
     {
         _getItemDone = true;
         // The server count is narrowed to int. This count decides between drink, gem and shop in
-        // the continue loop; a drink the player never held has no row, which counts as none.
-        _continueItemCount = result == null ? 0 : (int)result.Count;
+        // the continue loop.
+        _continueItemCount = (int)result.Count;
     }
 
 

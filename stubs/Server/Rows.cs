@@ -473,7 +473,8 @@ namespace DalledexServer
 			foreach (var m in u.Monsters) { c.T("user_monster", Monster(st, m)); }
 			for (long p = 0; p < st.Cfg("max_party_count"); p++) { foreach (var r in Party(st, u, p)) { c.T("user_party", r); } }
 			foreach (var r in st.Rows("party_ranks")) { c.T("party_rank", r); }
-			foreach (var i in u.Items) { c.T("user_item", Item(st, i.Key, i.Value)); }
+			// Every item has a row, count 0 when none is held (the client lists only counts other than "0").
+			foreach (var i in st.Rows("items")) { var id = W.S(i["item_id"]); c.T("user_item", Item(st, id, u.Item(id))); }
 			foreach (var g in u.Gifts) { c.T("user_gift_box", Gift(st, u, g)); }
 			foreach (var m in u.MessageBox) { c.T("user_message_box", m); }
 			foreach (var f in u.Friends.Select(st.User).Where(o => o != null)) { c.T("user_friend", Friend(st, f, u)); }
