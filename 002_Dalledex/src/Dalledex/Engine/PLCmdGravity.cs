@@ -29,7 +29,6 @@ namespace Dalledex.Engine
 		
 		
 		#region Property
-		public override string CommandName { get { return "gravity"; } }
 		public float GravityScale { set { this._gravityScale = value; } }
 		#endregion
 	}

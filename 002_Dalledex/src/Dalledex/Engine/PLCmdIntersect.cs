@@ -159,7 +159,6 @@ namespace Dalledex.Engine
 		
 		
 		#region Property
-		public override string CommandName { get { return "intersect"; } }
 		public float Ratio { get { return this._ratio; } set { this._ratio = value; } }
 		#endregion
 	}

@@ -12,7 +12,6 @@ namespace Dalledex.Engine
 		
 		
 		#region Property
-		public override string CommandName { get { return "layer"; } }
 		public bool IsSleep { get { return this._isSleep; } set { this._isSleep = value; } }
 		#endregion
 	}
