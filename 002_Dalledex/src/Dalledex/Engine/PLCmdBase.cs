@@ -52,7 +52,7 @@ namespace Dalledex.Engine
 			
 			for(var t = this.transform; null != t; t = t.parent)
 			{
-				var layer = t.GetComponent<PLCmdLayer>();
+				var layer = PLObjUnit.ComponentOf_<PLCmdLayer>(t);
 				if(null != layer && layer.IsSleep)
 				{
 					return false;

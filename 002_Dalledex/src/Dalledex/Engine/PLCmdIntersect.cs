@@ -82,7 +82,7 @@ namespace Dalledex.Engine
 			
 			for(int i = 0; i < this.transform.childCount; ++i)
 			{
-				var template = this.transform.GetChild(i).GetComponent<PLSeqCtrl>();
+				var template = PLObjUnit.ComponentOf_<PLSeqCtrl>(this.transform.GetChild(i));
 				if(null == template)
 				{
 					continue;

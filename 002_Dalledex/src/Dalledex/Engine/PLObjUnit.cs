@@ -551,11 +551,15 @@ namespace Dalledex.Engine
 		#region Nodes
 		/// <summary>
 		/// The first node of that name in the unit, nearer levels first; sequences and units placed
-		/// inside it are not searched.
+		/// inside it are not searched. Failing that, the transform's own lookup of a child.
 		/// </summary>
 		public GameObject FindObject(string name)
 		{
 			var t = this.FindNode_(this.transform, name);
+			if(null == t && false == string.IsNullOrEmpty(name))
+			{
+				t = this.transform.Find(name);
+			}
 			return null != t ? t.gameObject : null;
 		}
 		
@@ -598,7 +602,7 @@ namespace Dalledex.Engine
 		
 		private bool IsForeign_(Transform t)
 		{
-			return null != t.GetComponent<PLSeqCtrl>() || null != t.GetComponent<PLObjUnit>();
+			return null != ComponentOf_<PLSeqCtrl>(t) || null != ComponentOf_<PLObjUnit>(t);
 		}
 		
 		
@@ -609,13 +613,24 @@ namespace Dalledex.Engine
 		{
 			for(; null != t; t = t.parent)
 			{
-				var unit = t.GetComponent<PLObjUnit>();
+				var unit = ComponentOf_<PLObjUnit>(t);
 				if(null != unit)
 				{
 					return unit;
 				}
 			}
 			return null;
+		}
+		
+		
+		/// <summary>
+		/// The node's component of that type, or null; found among the components the node lists,
+		/// so looking never adds one.
+		/// </summary>
+		internal static T ComponentOf_<T>(Transform t) where T: Component
+		{
+			var found = t.GetComponents<T>();
+			return found.Length > 0 ? found[0] : null;
 		}
 		#endregion
 		

@@ -114,12 +114,12 @@ namespace Dalledex.Engine
 		{
 			for(; null != t; t = t.parent)
 			{
-				var seq = t.GetComponent<PLSeqCtrl>();
+				var seq = PLObjUnit.ComponentOf_<PLSeqCtrl>(t);
 				if(null != seq)
 				{
 					return seq;
 				}
-				if(null != t.GetComponent<PLObjUnit>())
+				if(null != PLObjUnit.ComponentOf_<PLObjUnit>(t))
 				{
 					return null;
 				}
