@@ -13,7 +13,7 @@ namespace UnityLibs {
 		public Schema(string type, string name, params Attribute[] attributes) {
 			Type = type;
 			Name = name;
-			Attributes = attributes ?? new Attribute[0];
+			Attributes = attributes;
 		}
 
 		public string Type { get; private set; }
