@@ -45,11 +45,7 @@ public class UICamera : MonoBehaviour
 	public static void Press(GameObject go)
 	{
 		if (!Hit(go)) return;
-		MouseOrTouch touch = new MouseOrTouch();
-		touch.pos = lastTouchPosition;
-		touch.current = go;
-		touch.pressed = go;
-		currentTouch = touch;
+		currentTouch = Touch(go);
 		hoveredObject = go;
 		Notify(go, "OnPress", true);
 		selectedObject = go;
@@ -59,13 +55,12 @@ public class UICamera : MonoBehaviour
 	// A disabled collider is not hit by the touch's ray.
 	static bool Hit(GameObject go) => go != null && !System.Array.Exists(go.GetComponents<Collider>(), c => !c.enabled);
 
+	static MouseOrTouch Touch(GameObject go) => new MouseOrTouch { pos = lastTouchPosition, current = go, pressed = go };
+
 	public static void Release(GameObject go)
 	{
 		if (!Hit(go)) return;
-		MouseOrTouch touch = new MouseOrTouch();
-		touch.pos = lastTouchPosition;
-		touch.current = go;
-		touch.pressed = go;
+		MouseOrTouch touch = Touch(go);
 		currentTouch = touch;
 		Notify(go, "OnPress", false);
 		currentTouch = touch;
