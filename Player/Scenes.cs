@@ -187,8 +187,21 @@ namespace DalledexPlayer
 
 			// Battle: the field camera (the battle camera's own) and the UI camera; the battle's UI parts; the controller's and the
 			// scene's prefabs (icons, coins, items, gauges, numbers). Units, balls and the stage come from the asset server's bundles.
-			["Battle"] = new[] { "SceneBattle{_uiLoading=UILoading;_scenePrefabs=/EnemyIcon,/Coin,/ItemPotion,/ItemHuge,/ItemGuard,/Locus,/Doppel;_weakPrefab=/WeakPoint}",
+			["Battle"] = new[] { "SceneBattle{_uiLoading=UILoading;_scenePrefabs=/EnemyIcon,/Coin,/ItemPotion,/ItemHuge,/ItemGuard,/Locus,/Doppel;_weakPrefab=/WeakPoint;"
+					+ "_goUITap=TapBtn;_goPauseButton=PauseBtn;_goLayoutPause=LayoutPause;_goCloseButton=LayoutPause/CloseBtn;_goRetireButton=LayoutPause/RetireBtn;_gemShop=GemShop}",
 				"Dalledex.UI.UILoading@SceneBattle/UILoading",
+				// The tap button (tap skills, the tutorial's tap step), pause, and the pause layout's close and give-up buttons.
+				"@SceneBattle/TapBtn>SceneBattle.OnTapClicked_", "@SceneBattle/PauseBtn>SceneBattle.OnPauseClicked_",
+				"@SceneBattle/LayoutPause/CloseBtn>SceneBattle.OnCloseClicked_", "@SceneBattle/LayoutPause/RetireBtn>SceneBattle.OnRetireClicked_",
+				// The gem shop the continue offer opens (closed until then; its close tells the scene by OnDelClick).
+				"!Dalledex.Renrarex.GemShopCommon@SceneBattle/GemShop{_signalObject=/SceneBattle;_goBase=Base;_goDelBtn=Base/DelBtn;"
+					+ "_goScrollView=Base/ShopScroll;_goShopItemNormal=/GemShopItem;_hitObj=/GemShopHit;_hitObjAdjust=/GemShopHit}",
+				"TweenScale@SceneBattle/GemShop/Base{tweenGroup=0;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenOpenFinished}",
+				"TweenScale@SceneBattle/GemShop/Base{tweenGroup=1;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenCloseFinished}",
+				"@SceneBattle/GemShop/Base/DelBtn>Dalledex.Renrarex.GemShopCommon.OnDelBtnClick",
+				"TweenScale@SceneBattle/GemShop/Base/DelBtn{tweenGroup=0;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickReturn}",
+				"TweenScale@SceneBattle/GemShop/Base/DelBtn{tweenGroup=1;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickEnd}",
+				"~@GemShopItem", "GemBuyBtnClick@GemShopItem/BoxBg/PriceBg>OnGemBuyClick", "~^@GemShopHit",
 				"Dalledex.Battle.BattleCamera+Camera@BattleCamera{_camera=/BattleCamera}", "Camera@StateCamera",
 				"Dalledex.Battle.BattleController{_cameraController=/BattleCamera;_stateCamera=/StateCamera;"
 					+ "_objects=/BattleUI/CoinIcon,/BattleUI/ExprIcon,/BattleUI/DropIcon,/BattleUI/TreasureIcon,/BattleUI/LifeGaugePool,/BattleUI/BossGaugeRoot,/BattleUI/ChallengeStar;"
@@ -379,6 +392,8 @@ namespace DalledexPlayer
 					+ "/WarningFriendRenrarexConfirm,/WarningRenrarexNoGem,/WarningRenrarexNoPoint,/WarningGemChangeConfirm,/WarningGearChangeConfirm,/WarningGearNoPoint,"
 					+ "/WarningChangeItem,/GemShopDisp}",
 				"Dalledex.UI.UILoading@RenrarexMain/UILoading", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData",
+				// The background that, coming from the home, starts enlarged and tweens in.
+				"TweenScale@RenrarexMain/_bgFromHome{duration=0.3;enabled=false}",
 				"@RenrarexTop", "@RenrarexGetPossible", "@GetMonsterList", "@ShopTop", "@GemExchangeTop", "@GearExchangeTop", "@MonsterDetails", "@RenrarexDirect",
 				"*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
 				"Dalledex.Menu.HeaderAreaUpdate@RenrarexMain/_headerBtnObj/HeaderArea", "Dalledex.Renrarex.CatshaHomeBtn@RenrarexMain/_homeBtnObj/HomeBtn>OnHomeBtnClick",

@@ -48,7 +48,7 @@ namespace DalledexServer
 				"load_timing", b.Value.Timing, "type", b.Value.Type))).ToList();
 		}
 
-		/// <summary>The bundle "name.unity3d": its data file, the main prefab named after the bundle; null when there is none.</summary>
+		/// <summary>The bundle "name.unity3d": its data file, the main prefab (the file's one, or the one named after the file among several) named after the bundle; null when there is none.</summary>
 		public static string Serve(ServerState st, string file)
 		{
 			var name = Path.GetFileNameWithoutExtension(file).ToLowerInvariant();
@@ -56,6 +56,7 @@ namespace DalledexServer
 			var node = JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "AssetBundle", b.File + ".json")), null,
 				new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
 			if (node is JsonObject prefab) { prefab["name"] = name; }
+			foreach (var part in (node as JsonArray)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>()) { if ((string)part["name"] == b.File) { part["name"] = name; } }
 			return node.ToJsonString();
 		}
 	}

@@ -48,6 +48,8 @@ namespace DalledexServer
 			st.Pay(u, pay, W.L(gacha[drawn == 0 ? "first_price" : "price"]));
 			u.GachaCount[id] = drawn + 1;
 			var got = Draw(c, gacha, count);
+			// The opening tutorial's draw ends its gacha step (progress 6, the mission's result, to 7).
+			if (u.TutorialProgress == 6) { u.TutorialProgress = 7; }
 			if (u.Items.ContainsKey(pay)) { c.T("user_item", Rows.Item(st, pay, u.Item(pay))); }
 			c.T("gacha", Rows.Gacha(st, u, gacha));
 			c.T("user", Rows.User(st, u));

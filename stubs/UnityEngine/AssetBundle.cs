@@ -28,6 +28,7 @@ namespace UnityEngine
 			m_Assets = new List<GameObject>();
 			if (doc.RootElement.ValueKind == JsonValueKind.Array) foreach (var e in doc.RootElement.EnumerateArray()) m_Assets.Add(Resources.BuildPrefab(e, null));
 			else m_Assets.Add(Resources.BuildPrefab(doc.RootElement, null));
+			Resources.Link(m_Assets);
 			m_Main = m_Assets.Count > 0 ? m_Assets[0] : null;
 		}
 		public Object mainAsset => m_Assets != null ? m_Main : m_Main ??= Placeholder.Create(typeof(GameObject), name);

@@ -29,6 +29,7 @@ namespace UnityEngine
 					{
 						using var doc = JsonDocument.Parse(File.ReadAllText(file + ".prefab.json"));
 						s_Cache[path] = o = BuildPrefab(doc.RootElement, null);
+						Link(new List<GameObject> { (GameObject)o });
 					}
 					var go = (GameObject)o;
 					return type == typeof(Object) || type == typeof(GameObject) ? go : go.GetComponent(type);
@@ -65,12 +66,13 @@ namespace UnityEngine
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindObjects(typeof(T), true).ConvertAll(o => (T)o).ToArray();
 		internal static void Reset() => s_Cache.Clear();
 
-		// A prefab: {"name", "active", "layer", "position": [x,y,z], "scale": [x,y,z], "components": ["Type" or {"type": "Type", "field": value...}], "children": [...]}.
+		// A prefab: {"name", "active", "layer" (number or name), "position": [x,y,z], "scale": [x,y,z], "components": ["Type" or {"type": "Type", "field": value...}], "children": [...]};
+		// a field of a serialized class takes {"field": value...}, an object field the name of another prefab of the same file.
 		internal static GameObject BuildPrefab(JsonElement e, Transform parent)
 		{
 			var go = new GameObject(e.TryGetProperty("name", out var n) ? n.GetString() : "GameObject", true);
 			go.m_ActiveSelf = !e.TryGetProperty("active", out var a) || a.GetBoolean();
-			if (e.TryGetProperty("layer", out var l)) go.layer = l.GetInt32();
+			if (e.TryGetProperty("layer", out var l)) go.layer = l.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(l.GetString()) : l.GetInt32();
 			if (parent != null) { go.m_Transform.m_Parent = parent; parent.m_Children.Add(go.m_Transform); }
 			if (e.TryGetProperty("position", out var p)) go.m_Transform.localPosition = (Vector3)Read(typeof(Vector3), p);
 			if (e.TryGetProperty("scale", out var sc)) go.m_Transform.localScale = (Vector3)Read(typeof(Vector3), sc);
@@ -89,6 +91,16 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>Object fields naming another prefab of the file being read, set once all its prefabs are made.</summary>
+		static readonly List<(object target, FieldInfo field, string name)> s_Links = new List<(object, FieldInfo, string)>();
+
+		/// <summary>Points the object fields read since the last call at the prefabs of that name.</summary>
+		internal static void Link(List<GameObject> prefabs)
+		{
+			foreach (var (target, field, name) in s_Links) field.SetValue(target, prefabs.Find(p => p.name == name));
+			s_Links.Clear();
+		}
+
 		// A field (or settable property) of a component, as the prefab file gives it.
 		static void Set(object target, string name, JsonElement value)
 		{
@@ -96,6 +108,7 @@ namespace UnityEngine
 			for (var t = target.GetType(); t != null; t = t.BaseType)
 			{
 				var f = t.GetField(name, flags);
+				if (f != null && typeof(Object).IsAssignableFrom(f.FieldType) && value.ValueKind == JsonValueKind.String) { s_Links.Add((target, f, value.GetString())); return; }
 				if (f != null) { f.SetValue(target, Read(f.FieldType, value)); return; }
 				var pr = t.GetProperty(name, flags);
 				if (pr != null && pr.CanWrite) { pr.SetValue(target, Read(pr.PropertyType, value)); return; }
@@ -109,6 +122,13 @@ namespace UnityEngine
 			if (t == typeof(bool)) return v.GetBoolean();
 			if (t.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString()) : Enum.ToObject(t, v.GetInt64());
 			if (t.IsPrimitive) return Convert.ChangeType(v.GetDouble(), t, CultureInfo.InvariantCulture);
+			if (v.ValueKind == JsonValueKind.Object)
+			{
+				var o = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				foreach (var f in v.EnumerateObject()) Set(o, f.Name, f.Value);
+				return o;
+			}
 			var items = new List<JsonElement>(v.EnumerateArray());
 			float F(int i) => i < items.Count ? items[i].GetSingle() : 0f;
 			if (t == typeof(Vector2)) return new Vector2(F(0), F(1));

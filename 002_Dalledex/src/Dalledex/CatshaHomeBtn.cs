@@ -43,11 +43,11 @@ namespace Dalledex
 				// チュートリアルアニメ中、排出アニメ中はタップを無視
 				if( _renrarexData.TutorialFlag == true )
 				{
-					// During the tutorial the button works only while the current root is already
-					// HOME.
+					// During the tutorial the button works only on the top page, where the home
+					// arrow shows once the draw is done.
 					SceneRenrarex scene = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 				
-					if( scene.root_now_id != SceneRenrarex.RENRAREX_ROOT_ID.HOME )
+					if( scene.root_now_id != SceneRenrarex.RENRAREX_ROOT_ID.RENRAREX_TOP )
 					{
 						return;
 					}
