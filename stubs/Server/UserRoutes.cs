@@ -55,8 +55,11 @@ namespace DalledexServer
 			c.NewDay = st.Touch(u, c.Now);
 			u.SessionId = Guid.NewGuid().ToString("N");
 			u.SharedKey = st.Token(16);
+			// A quest mission left unfinished is offered to resume (the client keeps its turns); the opening tutorial's battle
+			// records no turns (the client starts it again from its tutorial step), so it is none.
 			var reply = W.D("session_id", u.SessionId, "shared_key", u.SharedKey, "is_new_user", !u.Created,
-				"is_mission_interruption", u.Mission != null && u.Mission.BossId == null, "cache_clear", 0L, "config", new List<object> { st.Config });
+				"is_mission_interruption", u.Mission != null && u.Mission.BossId == null && W.L(Rows.Area(st, u.Mission.AreaId)["type"]) != 0,
+				"cache_clear", 0L, "config", new List<object> { st.Config });
 			if (c.NewDay && u.Created)
 			{
 				QuestRoutes.NewDailyBingo(c);

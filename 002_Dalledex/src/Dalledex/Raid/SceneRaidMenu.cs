@@ -157,6 +157,9 @@ namespace Dalledex.Raid
 			// データ取得
 			State.Push(StateRaidDataLoad);
 			
+			// The tutorial bundle, whose navigator pictures the raid's tutorial pages show
+			State.Push(StateTutorialLoader);
+			
 			//SEのロード
 			State.Push(StateSELoader_);
 			
