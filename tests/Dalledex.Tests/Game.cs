@@ -42,6 +42,15 @@ namespace Dalledex.Tests
 			return condition();
 		}
 
+		/// <summary>The player quits and starts the game again on the same phone (its data folder, the server as it is): Boot to the title, logged in.</summary>
+		public void Restart()
+		{
+			EngineLoop.Reset();
+			Scenes.Register();
+			Load("Boot");
+			Until(() => Scene == "TitleMenu" && Director.IsLoggedIn);
+		}
+
 		public string Scene => Application.loadedLevelName;
 
 		/// <summary>Taps the active object of that name, as the Player's `tap` does; false when there is none.</summary>
