@@ -70,7 +70,7 @@ namespace DalledexServer
 					var um = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = W.S(e["m"]), Level = level });
 					var enemy = W.D("id", waveId + "_" + (j + 1), "enemy_id", waveId + "_" + (j + 1), "monster_id", m["id"], "monster_model_id", m["model"],
 						"name", m["name"], "type", m["type"], "tribe", 0L, "level", level, "hp", um["hp"], "attack", um["attack"], "defence", um["defence"],
-						"element", m["element"], "pop_wave", (long)(i + 1), "pop_index", W.G(e, "pop") ?? (long)(j + 1), "enemy_type", e["type"],
+						"element", m["element"], "pop_wave", (long)i, "pop_index", W.G(e, "pop") ?? (long)(j + 1), "enemy_type", e["type"],
 						"drop_experience", W.L(W.G(e, "exp")), "drop_coin", W.L(W.G(e, "coin")), "drop_type", W.L(W.G(e, "drop")), "skill_up_count", 0L,
 						"drop_item", W.S(W.G(e, "item")));
 					list.Add(enemyHook == null ? enemy : enemyHook(enemy));
@@ -185,8 +185,8 @@ namespace DalledexServer
 			long challenges = clearChallenge.Count(x => W.L(W.O(x)["clear_challenge"]) == 2);
 			bool perfect = challenges == waves.Count;
 
-			long coinCap = Rows.Drops(stage, "coin") + waves.Sum(w => W.L(w["small_coin"]) + W.L(w["big_coin"]));
-			long coin = W.L(stage["coin"]) + Math.Clamp(W.L(W.G(result, "coin")), 0, coinCap) + challenges * W.L(stage["challenge_coin"]);
+			// The coins the result shows: the stage's drop coins (its "drop_coin") and the challenges' bonus coins.
+			long coin = Rows.Drops(stage, "coin") + challenges * W.L(stage["challenge_coin"]);
 			long exp = W.L(stage["experience"]) + killed.Sum(e => W.L(e["drop_experience"]));
 			long turnNum = W.L(stage["turn"]), turn = W.L(W.G(result, "turn")), combo = W.L(W.G(result, "max_combo"));
 			long challengePercent = waves.Count == 0 ? 0 : challenges * 100 / waves.Count;
