@@ -76,7 +76,8 @@ namespace DalledexServer
 		{
 			var r = new Dictionary<string, object>(st.Find("items", itemId, "item_id") ?? throw new ApiException(ServerError.ItemUnavailable));
 			r["count"] = count;
-			r["delete_flag"] = count > 0 ? 0L : 1L;
+			// The row stays when the last one is used (count 0), as the login tables hold a row for every item.
+			r["delete_flag"] = 0L;
 			return r;
 		}
 
