@@ -60,7 +60,13 @@ namespace DalledexPlayer
 					break;
 				case "drag":
 					var p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
-					if (p.Length < 4 || p.Any(float.IsNaN)) output.WriteLine("drag X1 Y1 X2 Y2 [FRAMES]");
+					if (p.Length >= 3 && float.IsNaN(p[0]) && !p.Skip(1).Any(float.IsNaN))
+					{
+						var dragged = Find(parts.Skip(1).Take(1));
+						if (dragged == null) output.WriteLine("no active object " + parts[1]);
+						else Drag(dragged, new Vector2(p[1], p[2]), p.Length > 3 ? Math.Max(1, (int)p[3]) : 10);
+					}
+					else if (p.Length < 4 || p.Any(float.IsNaN)) output.WriteLine("drag X1 Y1 X2 Y2 [FRAMES] | drag NAME DX DY [FRAMES]");
 					else Drag(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), p.Length > 4 ? Math.Max(1, (int)p[4]) : 10);
 					break;
 				case "look":
@@ -73,7 +79,7 @@ namespace DalledexPlayer
 				case "quit":
 					return false;
 				default:
-					output.WriteLine("commands: tap NAME, hold NAME FRAMES, type NAME TEXT, drag X1 Y1 X2 Y2 [FRAMES], wait N, look, load NAME, quit");
+					output.WriteLine("commands: tap NAME, hold NAME FRAMES, type NAME TEXT, drag X1 Y1 X2 Y2 [FRAMES], drag NAME DX DY [FRAMES], wait N, look, load NAME, quit");
 					break;
 			}
 			return true;
@@ -100,6 +106,21 @@ namespace DalledexPlayer
 				Frames(1);
 			}
 			Input.SetTap(to, false);
+			Frames(1);
+		}
+
+		/// <summary>A finger put down on an object, moved by a distance (pixels) over frames and lifted, through NGUI's touch
+		/// events (a drag on a scroll view's part moves the scroll view).</summary>
+		public static void Drag(GameObject go, Vector2 distance, int frames)
+		{
+			EngineLoop.Post(() => UICamera.Press(go));
+			Frames(1);
+			for (int i = 0; i < frames; i++)
+			{
+				EngineLoop.Post(() => UICamera.Drag(go, distance / frames));
+				Frames(1);
+			}
+			EngineLoop.Post(() => UICamera.Release(go));
 			Frames(1);
 		}
 

@@ -174,7 +174,7 @@ namespace DalledexPlayer
 				"Dalledex.Sortie.PartySelStageInfo@PartySel/MainContent/StageInfo",
 				"UIPanel+UIScrollView+SpringPanel@PartySel/MainContent/PartyScrollView{enabled=false}",
 				"Dalledex.Sortie.PartySelScrollInfo@PartySel/MainContent/PartyScrollView/PartyList{_scrollObj=/PartySel/MainContent/PartyScrollView;_rootObj=/SortieMain;_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel}",
-				"~@PartyPanel", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
+				"~UIDragScrollView@PartyPanel{scrollView=/PartySel/MainContent/PartyScrollView}", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
 				"@SortieDetails", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainContent", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainBackBtn",
 			}.Concat(new[] { ("WarningStamina", "Dalledex.Sortie.WarningBtnStamina"), ("WarningStaminaUse", "Dalledex.Sortie.WarningBtnStaminaUse"),
 				("WarningNotFriend", "Dalledex.Sortie.WarningBtnNotFriend"), ("WarningForeignTutorial", "Dalledex.Sortie.WarningBtnForegnTutorial"),

@@ -1,4 +1,4 @@
-// Stands in for NGUI's UICamera: the event dispatcher; Tap(go) delivers a tap to an object as NGUI's touch handling does.
+// Stands in for NGUI's UICamera: the event dispatcher; Tap(go) delivers a tap to an object as NGUI's touch handling does, Press/Drag/Release a drag.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -6,6 +6,9 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
+		public Vector2 delta;
+		public Vector2 totalDelta;
+		public bool dragStarted;
 		public GameObject current;
 		public GameObject pressed;
 	}
@@ -15,6 +18,10 @@ public class UICamera : MonoBehaviour
 	public static GameObject hoveredObject;
 	public static GameObject fallThrough;
 	static GameObject mSelected;
+	// The finger that is down, from Press to Release.
+	static MouseOrTouch mTouch;
+	// NGUI's touchDragThreshold and touchClickThreshold (pixels): a move past the first starts a drag, past the second the release is no click.
+	const float dragThreshold = 40f, clickThreshold = 40f;
 
 	public static GameObject selectedObject
 	{
@@ -45,10 +52,27 @@ public class UICamera : MonoBehaviour
 	public static void Press(GameObject go)
 	{
 		if (!Hit(go)) return;
-		currentTouch = Touch(go);
+		currentTouch = mTouch = Touch(go);
 		hoveredObject = go;
 		Notify(go, "OnPress", true);
 		selectedObject = go;
+		currentTouch = null;
+	}
+
+	// The pressed finger moves by delta (screen pixels): past the drag threshold the object gets OnDragStart, then OnDrag(delta).
+	public static void Drag(GameObject go, Vector2 delta)
+	{
+		if (mTouch == null || mTouch.pressed != go) return;
+		mTouch.delta = delta;
+		mTouch.totalDelta += delta;
+		mTouch.pos += delta;
+		currentTouch = mTouch;
+		if (!mTouch.dragStarted && mTouch.totalDelta.magnitude > dragThreshold)
+		{
+			mTouch.dragStarted = true;
+			Notify(go, "OnDragStart", null);
+		}
+		if (mTouch.dragStarted) Notify(go, "OnDrag", delta);
 		currentTouch = null;
 	}
 
@@ -60,11 +84,13 @@ public class UICamera : MonoBehaviour
 	public static void Release(GameObject go)
 	{
 		if (!Hit(go)) return;
-		MouseOrTouch touch = Touch(go);
+		MouseOrTouch touch = mTouch != null && mTouch.pressed == go ? mTouch : Touch(go);
+		mTouch = null;
 		currentTouch = touch;
 		Notify(go, "OnPress", false);
 		currentTouch = touch;
-		Notify(go, "OnClick", null);
+		if (touch.dragStarted) Notify(go, "OnDragEnd", null);
+		if (touch.totalDelta.magnitude < clickThreshold) Notify(go, "OnClick", null);
 		currentTouch = null;
 	}
 }
