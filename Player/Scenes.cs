@@ -156,7 +156,12 @@ namespace DalledexPlayer
 				"~^QuestStageData@StagePoster{m_StaminaObj=Stamina/Default,Stamina/Campaign}",
 				"~UIAtlas@NumberAtlas", "NumberSprite@StagePoster/Stamina/Default/DefaultStamina{mAtlas=/NumberAtlas}",
 				"NumberSprite@StagePoster/Stamina/Campaign/CampaignStamina{mAtlas=/NumberAtlas}", "NumberSprite@StagePoster/m_label_wave{mAtlas=/NumberAtlas}",
-				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}" }.Concat(Dialogs).ToArray(),
+				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
+				// The area's bingo card window (as the raid menu's).
+				"Dalledex.Raid.RaidBingoBtnControl+Dalledex.Raid.RaidBingoDetailControl@QuestMenu/BingoInfoWindow/BingoPlate",
+				"Dalledex.Raid.RaidBingoCloseBtn@QuestMenu/BingoInfoWindow/CloseBtn>BtnClickAnim" }
+				.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@QuestMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+				.Concat(Warning("QuestMenu/BingoInfoWindow", "")).Concat(Dialogs).ToArray(),
 
 			// Sortie: helper select (a row per helper), party select (the stage, the three parties with the helper, the go button),
 			// details; the header and home button over them; the warnings (stamina short, a stamina drink to use, no helper).
