@@ -255,9 +255,11 @@ namespace DalledexPlayer
 
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
 				"!UIAtlas@Atlas", "*Dalledex.Menu.BingoCard{bingoAchieve=0,0,0}", "*Dalledex.Menu.SelectBingoCard{bingoAchieve=0,0,0}" }
-				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (tapped to open it) and for the card screen.
+				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (dragged along it, tapped at its centre to
+				// open it) and for the card screen.
 				.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
-				"~Dalledex.Menu.BingoCard@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}",
+				"~Dalledex.Menu.BingoCard+UIDragScrollView@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard;"
+					+ "scrollView=/BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView}",
 				"@" + card + "Card/Card", "@" + card + "Card/BingoPlate",
 				"~Dalledex.Menu.SelectBingoCard@Select" + card + "Card{m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}", "@Select" + card + "Card/Card" }))
 				.Concat(new[] { "~Dalledex.Menu.BingoMenuShowDetailBtn@BingoPlateCell>OnShowDetailAnim", "!@BingoPlateCell/Complete",

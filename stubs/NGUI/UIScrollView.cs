@@ -10,6 +10,7 @@ public class UIScrollView : MonoBehaviour
 	public OnDragNotification onStoppedMoving;
 
 	protected UIPanel mPanel;
+	Vector2 mLastPos;
 
 	public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
 	internal bool canMoveHorizontally { get { return movement != Movement.Vertical; } }
@@ -94,7 +95,12 @@ public class UIScrollView : MonoBehaviour
 	{
 		if (!enabled || !gameObject.activeInHierarchy || panel == null) return;
 		SpringPanel sp = GetComponent<SpringPanel>();
-		if (pressed) { if (sp != null) sp.enabled = false; return; }
+		if (pressed)
+		{
+			if (sp != null) sp.enabled = false;
+			if (UICamera.currentTouch != null) mLastPos = UICamera.currentTouch.pos;
+			return;
+		}
 		Vector3 constraint = ConstrainOffset(bounds);
 		if (!canMoveHorizontally) constraint.x = 0f;
 		if (!canMoveVertically) constraint.y = 0f;
@@ -106,12 +112,14 @@ public class UIScrollView : MonoBehaviour
 		if (onStoppedMoving != null) onStoppedMoving();
 	}
 
-	// The touch's move in this scroll view's directions (a screen pixel is a UI unit times the root's pixel size adjustment).
+	// The touch's move since the press or the last drag, in this scroll view's directions (a screen pixel is a UI unit
+	// times the root's pixel size adjustment).
 	public void Drag()
 	{
 		if (!enabled || !gameObject.activeInHierarchy || panel == null || UICamera.currentTouch == null) return;
 		UIRoot root = NGUITools.FindInParents<UIRoot>(gameObject);
-		Vector3 offset = UICamera.currentTouch.delta * (root != null ? root.pixelSizeAdjustment : 1f);
+		Vector3 offset = (UICamera.currentTouch.pos - mLastPos) * (root != null ? root.pixelSizeAdjustment : 1f);
+		mLastPos = UICamera.currentTouch.pos;
 		if (!canMoveHorizontally) offset.x = 0f;
 		if (!canMoveVertically) offset.y = 0f;
 		MoveRelative(offset);

@@ -39,6 +39,20 @@ namespace Dalledex.Tests
 			Assert.Equal(("bingoCond_1_6", "(0/10)"), (game.Label("MissionDetailFont"), game.Label("MissionCompFont")));
 		}
 
+		/// <summary>Back from a card, the list is dragged to bring the daily card to the centre, where a tap opens it.</summary>
+		[Fact]
+		public void DailyCardOpensAfterAnotherCard()
+		{
+			using var game = Menu();
+			Assert.True(FriendTests.Press(game, "BingoCell0"));
+			Assert.True(FriendTests.Press(game, "BingoPlateCell0", () => game.Label("titlefont") == "bingoName_1"));
+			Assert.True(FriendTests.Press(game, "BingoMenuSelect/MainBackBtn"));
+			Assert.True(game.Until(() => UnityEngine.GameObject.Find("BingoMenuSelect") == null, 300));
+			DalledexPlayer.Runner.Execute("drag BingoCell1 -200 0", System.IO.TextWriter.Null);
+			Assert.True(FriendTests.Press(game, "BingoCell1"));
+			Assert.True(game.Until(() => game.Label("titlefont") == "bingoName_daily", 300));
+		}
+
 		/// <summary>The filter button goes all cards → quest and record cards → event cards (daily, raid, PvP) → all.</summary>
 		[Fact]
 		public void FilterCyclesThroughCardKinds()
