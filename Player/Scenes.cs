@@ -557,6 +557,8 @@ namespace DalledexPlayer
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuFirstChallenge/CloseBtn>FirstChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuChallenge/CloseBtn>ChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuReChallenge/CloseBtn>ReChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuResult/CloseBtn>ResultCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuAfterResult/CloseBtn>AfterResultCloseBtnClickAnim", "~@ResultCellPrefab",
 				"Dalledex.Raid.GenerateReliefList@RaidMenu/WarningRaidMenuReliefRequest/ReliefList{ReliefObj=/ReliefBtnPrefab}", "~@ReliefBtnPrefab",
 				"UIGrid@RaidMenu/WarningRaidMenuReliefRequest/ReliefList/ReliefGrid",
 				"@RaidMenu/WarningRaidMenuReliefRequest/SendBtn>RaidMenuData.OnServerSendRescueConnector_",
@@ -575,10 +577,17 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateChallengeList+UIScrollView@RaidMenu/" + w + "/ChallengeList{ChallengeObj=/ChallengeCellPrefab}",
 				"UIGrid@RaidMenu/" + w + "/ChallengeList/ChallengeGrid", "@RaidMenu/" + w + "/ChallengeNoAttackFont",
 				"@RaidMenu/" + w + "/ChallengeParticipantsBG/ParticipantsNumFont" }))
+			// The result of a fight the boss lost (awake, or not): the boss and the players who hit it, from a prefab.
+			.Concat(new[] { "WarningRaidMenuResult", "WarningRaidMenuAfterResult" }.SelectMany(w => new[] {
+				"Dalledex.Raid.RaidInfoResultPlate@RaidMenu/" + w + "/RaidResultInfoPlate",
+				"Dalledex.Raid.GenerateResultList+UIScrollView@RaidMenu/" + w + "/ResultList{ResultObj=/ResultCellPrefab}",
+				"UIGrid@RaidMenu/" + w + "/ResultList/ResultGrid", "@RaidMenu/" + w + "/ResultNoAttackFont",
+				"@RaidMenu/" + w + "/ResultParticipantsBG/ParticipantsNumFont" }))
 			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
 			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
 				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
+				("WarningRaidMenuResult", "Dalledex.Raid.ShowResultRaidBoss"), ("WarningRaidMenuAfterResult", "Dalledex.Raid.ShowResultRaidBoss{_resultmode=1}"),
 				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket") }.SelectMany(w => new[] {
 				"!" + (w.Item2.Contains('{') ? w.Item2.Replace("{", "@RaidMenu/" + w.Item1 + "{") : w.Item2 + "@RaidMenu/" + w.Item1),
 				"DialogCommon@RaidMenu/" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/RaidMenu/" + w.Item1 + "}",

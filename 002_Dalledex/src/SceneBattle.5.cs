@@ -837,9 +837,9 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 			}
 			StartCoroutine(CoroutineEndMission_((r) =>
 			{
-				if (r == ErrorCode.Error_None)	// 成功ならリザルト
+				if (r == ErrorCode.Error_None)	// 成功ならリザルト (a raid fight's result shows in the raid menu)
 				{
-					Director.LoadLevelWithCallback("ResultMenu", Director.TransitionModes.WhiteFade, (15f / 60) * 2, () =>
+					Director.LoadLevelWithCallback(Director.GameData.MissionData is StartRaidResponse ? "RaidMenu" : "ResultMenu", Director.TransitionModes.WhiteFade, (15f / 60) * 2, () =>
 					{
 						Director.MusicManager.Enqueue(string.Empty, true);
 						_player.transform.parent = null;

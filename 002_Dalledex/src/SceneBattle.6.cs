@@ -9,7 +9,7 @@ using Dalledex.Network.DB;
 using Dalledex.Battle;
 using Dalledex.Renrarex;
 
-public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IEventListener, EndMissionListener.IEventListener, GetTestMonsterListener.IEventListener, TutorialListener.IEventListener, IGetItemListener
+public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IEventListener, EndMissionListener.IEventListener, GetTestMonsterListener.IEventListener, TutorialListener.IEventListener, IGetItemListener, EndRaidListener.IEventListener
 {
     //--- life loop ---
 
@@ -326,8 +326,9 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
                 _gameOverSpot.PlayWithTag(0, 18, 0);
             }
             // The closing animation runs after its setup. CloseInit is pushed on top so it runs
-            // first, then CloseMain plays the curtain and moves to QuestMenu.
-            State.Swap(StateCloseMain_);
+            // first, then CloseMain plays the curtain and moves to QuestMenu. A raid fight given up
+            // is reported as a won one is (StateStageClear_ sends end_raid and opens the raid menu).
+            State.Swap(Director.GameData.MissionData is StartRaidResponse ? StateStageClear_ : StateCloseMain_);
             State.Push(StateCloseInit_);
         }
 
@@ -873,7 +874,23 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
         g.DumpMissionReport();
 
         ClearServerError(true);
-        RequestHelper.endMission(this, report.StageInfo, report.Waves, report.Items, report.Enemies);
+        if (g.MissionData is StartRaidResponse)
+        {
+            // A raid fight reports the same result with the damage done to the raid boss.
+            EndMissionRequest.Result s = report.StageInfo;
+            PLBtlUnit boss = _controller.EnemyUnits.Find(item => item.IsRaid);
+            RequestHelper.endRaid(this, g.RaidData.RaidID, boss.HpMax - boss.Hp, new EndRaidRequest.Result { AreaId = s.AreaId, StageId = s.StageId,
+                    FriendId = s.FriendId, Turn = s.Turn, Coin = s.Coin, BigCoin = s.BigCoin, MaxCombo = s.MaxCombo, ComboCount = s.ComboCount, ChainCount = s.ChainCount },
+                report.Waves.ConvertAll(w => new EndRaidRequest.Wave { WaveGroupId = w.WaveGroupId, Index = w.Index }),
+                report.Items.ConvertAll(i => new EndRaidRequest.Item { ItemId = i.ItemId }),
+                report.Enemies.ConvertAll(e => new EndRaidRequest.KillEnemy { EnemyId = e.EnemyId, WaveGroupId = e.WaveGroupId, WaveIndex = e.WaveIndex,
+                    PopIndex = e.PopIndex, EnemyType = e.EnemyType, DropType = e.DropType, Damage = e.Damage, KillNum = e.KillNum, Kill = e.Kill,
+                    KillSkill = e.KillSkill, KillWeak = e.KillWeak, KillAssistant = e.KillAssistant, KillBigMonster = e.KillBigMonster }));
+        }
+        else
+        {
+            RequestHelper.endMission(this, report.StageInfo, report.Waves, report.Items, report.Enemies);
+        }
 
         // _missionDone is never reset here. It is set only by onEndMission, so a second call after
         // a success will not wait.
@@ -980,6 +997,18 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
     public void onEndMissionFailed(int errorCode)
     {
         GameHelper.Log("End mission failed(" + errorCode + ").");
+        SetServerError((ErrorCode)errorCode);
+    }
+
+    public void onEndRaid(EndRaidResponse response)
+    {
+        GameHelper.Log("End raid success.");
+        _missionDone = true;
+    }
+
+    public void onEndRaidFailed(int errorCode)
+    {
+        GameHelper.Log("End raid failed(" + errorCode + ").");
         SetServerError((ErrorCode)errorCode);
     }
 

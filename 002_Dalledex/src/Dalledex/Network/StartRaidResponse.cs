@@ -7,7 +7,7 @@ namespace Dalledex.Network
 	/// Raid counterpart of StartMissionResponse. Unlike the mission reply, it never updates tables,
 	/// and pop_items is optional.
 	/// </summary>
-	public class StartRaidResponse
+	public class StartRaidResponse : StartMissionResponse
 	{
         public StartRaidResponse() { }
 
@@ -70,12 +70,6 @@ namespace Dalledex.Network
 
             listener.onStartRaid(this);
         }
-
-        public StageInfo StageData { get; set; }
-        public WaveGroup[] WaveData { get; set; }
-        public Monster[] PartyMonsters { get; set; }
-        public Enemy[][] EnemyMonsters { get; set; }
-        public PopItem[][] PopItems { get; set; }
 
         public Monster createMonster(Dictionary<string, object> node)
         {

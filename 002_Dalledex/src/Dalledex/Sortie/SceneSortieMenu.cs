@@ -959,6 +959,7 @@ namespace Dalledex.Sortie
 		public void onStartRaid(StartRaidResponse response)
 		{
 			GameHelper.Log("*** Start Raid success.");
+			Director.GameData.MissionData = response;
 			this._missionDone = true;
 			this._missionCode = 0;
 		}
