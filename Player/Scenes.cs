@@ -210,7 +210,7 @@ namespace DalledexPlayer
 				"~@Critical", "~Dalledex.Battle.BattleDrops@Drop" }.Concat(Dialogs).ToArray(),
 
 			// Result: the steps (experience, helper's friend request, rewards, treasure, score ranking) under the root, as it finds them.
-			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
+			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading;newMonsterMenuPr=/NewMonsterMenu}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
 				"Dalledex.Menu.ResultMenuData@ResultMenu/ResultMenuData", "Dalledex.Menu.ResultMenuGetExp@ResultMenu/GetExp{expGaugePr=/Expgauge}", "~UIPanel@Expgauge", "UILabel@Expgauge/Expframe/AddExp", "@Expgauge/Expframe/Expbar",
 				"Dalledex.Menu.ResultMenuFriendRequest@ResultMenu/FriendRequest", "Dalledex.Menu.ResultMenuClearRewerd@ResultMenu/ClearRewerd",
 				"Dalledex.Menu.ResultMenuTreasureGain@ResultMenu/TreasureGain", "Dalledex.Menu.ResultMenuScoreRanking@ResultMenu/ScoreRanking{rankingCharPanelPr=/RankingCharPanel}",
@@ -220,6 +220,13 @@ namespace DalledexPlayer
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox0>ResultMenuTreasureGain.Treasure0Push", "@ResultMenu/TreasureGain/BackBelt/TreasureBox1>ResultMenuTreasureGain.Treasure1Push",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox2>ResultMenuTreasureGain.Treasure2Push",
 				"@ResultMenu/ScoreRanking/MainWindow/ScoreArea/OKButton>Dalledex.Menu.ResultMenuScoreRanking.okButtonPush",
+				// A monster caught for the first time: the shade's fade in and out, its name's entrance and exit, a touch to go on.
+				"~NewMonsterMenu", "*NewMonsterMenu{wordPrefab=,,,;lightPrefab=,,,}",
+				"TweenAlpha@NewMonsterMenu{tweenTagId=ShadeIn;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenAlpha@NewMonsterMenu{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenPosition@NewMonsterMenu/monsterName{tweenTagId=NameEnter;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenPosition@NewMonsterMenu/monsterName{tweenTagId=NameLeave;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"@NewMonsterMenu/TouchBtn>NewMonsterMenu.OnClickTouch",
 				// The steps' waits and tween times as the scene sets them (a tween of no time reports no end).
 				"*Dalledex.Menu.ResultMenuGetExp{RMGE_INT_Start=0.1;RMGE_INT_AddExp=0.1;RMGE_INT_End=0.1;RMGE_WaitToWinTime=0.2;RMGE_WaitEndWinTime=0.2;RMGE_AddExpUpTime=0.3;RMGE_AddExpFadeTime=0.1;RMGE_ExpGaugeSpeed=0.005}",
 				"*ResultMenuFriendRequest{RMFR_INT_StartWindow=0.1;RMFR_FriendPoint=5;RMFR_WindowScaleTime=0.2;SpotLightScaleBase=1}",
