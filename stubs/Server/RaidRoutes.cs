@@ -190,12 +190,14 @@ namespace DalledexServer
 				foreach (var a in Rows.RaidAttackers(st, b)) { c.T("raid_attacker_info", a); }
 			}
 			c.T("user_raid", Rows.UserRaid(st, u));
+			// The outcome goes once: the table row above (which the client reads) and the reply carry it, then it is cleared.
+			var retry = u.RetryBossId;
 			u.RetryBossId = u.ResultBossId = "0";
 			u.RaidEndStatus = 0;
 			c.T("update_time", W.D("name", "raid_server_time", "time", W.Time(c.Now)));
 			var raid = Raid(c);
 			var since = DateTime.TryParse(W.S(W.G(c.Body, "server_time")), out var t) ? t : DateTime.MinValue;
-			return W.D("bravo_log", u.BravoLog.Where(e => DateTime.Parse(W.S(e["time"])) > since).Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", u.RetryBossId,
+			return W.D("bravo_log", u.BravoLog.Where(e => DateTime.Parse(W.S(e["time"])) > since).Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", retry,
 				"ticket_num", u.RaidTickets, "bingo_rate", Rows.BingoRates(st, u, W.S(W.O(raid["stage"])["area"]))[0],
 				"rank", (long)(Rows.Ranked(st, u, 1, false).IndexOf(u) + 1), "event_info_url", raid["event_info_url"],
 				"campaign_info", raid["campaign_info"], "campaign_last_time", W.Time(c.Now.Date.AddDays(W.L(st.Seed["gift_days"]))));
