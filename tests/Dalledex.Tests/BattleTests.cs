@@ -63,7 +63,7 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>Quest → sortie (a helper who is no friend yet, the first party) → the battle, thrown at until it ends;
-		/// the server records the win (stage cleared, its coins and experience) and the result shows the experience, asks for
+		/// the server records the win (stage cleared, the kills' experience and drops, the coins the result shows) and the result shows the experience, asks for
 		/// the helper's friendship (sent to the server), and the bingo cells the win cleared bring the bingo screen, a card at a
 		/// time, which leads back to the quest menu.</summary>
 		[Fact]
@@ -84,12 +84,20 @@ namespace Dalledex.Tests
 			Assert.True(u.Stages["1_1_1"].Clear);
 			Assert.Null(u.Mission);
 			long gotExp = u.Experience - exp, gotCoin = u.Coin - coin;
-			Assert.True(gotExp >= 20 && gotCoin >= 100);
+			// Each enemy killed is reported: the stage's experience and theirs (3, 3, 10), and their drops (a monster, item "100").
+			Assert.Equal(3, Director.GameData.MissionReport.Enemies.Count(e => e.Kill == gv.KillEnemy.Kill));
+			Assert.Equal(20 + 3 + 3 + 10, gotExp);
+			Assert.Equal((1, 4), (u.Item("100"), u.Monsters.Count));
 			// The result: the experience gained, the helper's friend request (sent to the server), the rewards.
 			Assert.True(game.Until(() => game.Label("AddExp") == "＋" + gotExp, 600));
 			Assert.True(Step(game, "FriendRequest/Window/YesBtn", () => u.Requested.Contains(helper)));
-			Assert.True(Step(game, "YesBt", () => GameObject.Find("ClearRewerd/MainWindow/DropArea/OKButton") != null));
-			Assert.True(game.Until(() => game.Label("RewerdExpNum") == "+" + gotExp, 300));
+			// The dialogs' OK (the rank-up), then the monster dropped, caught for the first time, is shown until a touch.
+			Assert.True(Step(game, "YesBt", () => game.Label("monsterName") == "monsterName_7"));
+			Assert.Equal("+" + gotExp, game.Label("RewerdExpNum"));
+			Assert.True(Step(game, "TouchBtn", () => game.Label("monsterName") == null));
+			// The coins shown (the stage's drop coins, 5 + 5 + 30, and the challenges' bonus) are the coins credited.
+			Assert.Equal("+40", game.Label("GetCoinNum"));
+			Assert.Equal("+" + (gotCoin - 40), game.Label("BonusCoinNum"));
 			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
 			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
 			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
