@@ -86,6 +86,70 @@ namespace Dalledex.Tests
 			Assert.Empty(Errors);
 		}
 
+		/// <summary>A player past the tutorial summons a boss (left with that HP, if given), challenges it from the raid menu
+		/// (the sortie, start_raid) and throws at it until the battle waits no more.</summary>
+		static RaidBoss Fight(Game game, long hp = 0)
+		{
+			var me = QuestTests.Veteran(game);
+			me.RaidTickets = 3;
+			Player(game, "Rival");
+			Open(game);
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(game.Until(() => BossOf(game, me) != null));
+			var boss = BossOf(game, me);
+			if (hp > 0) lock (game.State) boss.Hp = hp;
+			Assert.True(Press(game, "NormalAttackBtn"));
+			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
+			Navi(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 600));
+			Assert.Equal(boss.Id, me.Mission.BossId);
+			for (int throws = 0; throws < 10 && BattleTests.Idle(game); throws++) BattleTests.Throw();
+			return boss;
+		}
+
+		/// <summary>The fight given up when the party falls is reported (end_raid: the damage done, the boss's HP left); back in
+		/// the raid menu, the players offered for rescue are called.</summary>
+		[Fact]
+		public void BossFoughtFromTheRaidMenuIsReportedAndTheRescueRequestFollows()
+		{
+			using var game = new Game();
+			var boss = Fight(game);
+			var me = Me(game);
+			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
+			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+			Assert.True(Press(game, "DialogCommon/Base/NoBt"));
+			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinueSure"));
+			Assert.True(Press(game, "DialogCommon/Base/YesBt"));
+			Assert.True(game.Until(() => game.Scene == "RaidMenu", 1200));
+			lock (game.State)
+			{
+				Assert.Null(me.Mission);
+				Assert.True(boss.Damage[me.Id] > 0);
+				Assert.Equal(boss.MaxHp - boss.Damage[me.Id], boss.Hp);
+			}
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuReliefRequest") != null));
+			Navi(game);
+			Assert.True(Press(game, "SendBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuReChallenge") != null));
+			lock (game.State) Assert.Contains(game.State.Users.Values.Single(u => u.Name == "Rival").Id, boss.Rescuers);
+		}
+
+		/// <summary>A boss beaten in the fight: the raid menu shows its result (the boss, beaten), closed by its button.</summary>
+		[Fact]
+		public void BeatenBossShowsItsResult()
+		{
+			using var game = new Game();
+			var boss = Fight(game, 40);
+			Assert.True(game.Until(() => game.Scene == "RaidMenu", 1200));
+			lock (game.State) Assert.Equal((0L, 1L), (boss.Hp, Me(game).RaidEndStatus));
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") != null, 600));
+			Assert.Equal(("monsterName_9", "LV.1"), (game.Label("BossNameFont"), game.Label("BossLevelFont")));
+			Assert.True(Press(game, "WarningRaidMenuAfterResult/CloseBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") == null));
+		}
+
 		/// <summary>Back from a fight lost against their own boss, the player is offered the players to call for rescue and
 		/// calls them.</summary>
 		[Fact]
