@@ -150,6 +150,31 @@ namespace Dalledex.Tests
 			Assert.Equal(1, Hit("Attack", 1, 1, defence: 1000));    // at least 1
 		}
 
+		/// <summary>Each time the turns run out, a continue is offered: paid with the continue drink while one is held, then
+		/// with a gem (the used-up drink counts as none), then, with neither, the gem shop is offered.</summary>
+		[Fact]
+		public void ContinuesArePaidWithTheDrinkThenGemsThenTheShopIsOffered()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			u.Items["4"] = 1; u.Gem = 1;
+			game.State.Rows("stages").First(s => DalledexServer.W.S(s["area"]) == "1" && DalledexServer.W.S(s["id"]) == "1")["turn"] = 1L;
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
+			foreach (var (drinks, gems) in new[] { (0L, 1L), (0L, 0L) })
+			{
+				while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+				Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+				Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueItemCon"));
+				Assert.True(Step(game, "DialogCommon/Base/YesBt", () => u.Item("4") == drinks && u.Gem == gems));
+			}
+			while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueGemShop"));
+		}
+
 		/// <summary>A mission whose turns run out (every throw falls short) is lost: the game's continue offer, declined and
 		/// confirmed, gives up and leads back to the quest menu; the server records no clear.</summary>
 		[Fact]
