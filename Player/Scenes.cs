@@ -278,13 +278,14 @@ namespace DalledexPlayer
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
 					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_powerUpMatPanelObj=/PowerUpMatSel/MainContent/MatPanel;_skillUpMatPanelObj=/SkillUpMatSel/MainContent/MatPanel;"
-					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver}",
+					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver,/EvolveGetItemDialog}",
 				"Dalledex.UI.UILoading@MonsterBox/UILoading", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData",
 				"@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg", "@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm",
 				"@PowerUpConfirm", "@PowerUpDirect", "@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult",
 				"@SellMonster", "@EvolveItemBox", "@MonsterList", "@SkillUpBaseSel", "@SkillUpConfirm", "@SkillUpMatSel", "@SkillUpDirect", "@SkillUpResult",
 				"@IllustratedSel", "*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
 				"Dalledex.Menu.HeaderAreaUpdate@MonsterBox/_headerBtnObj/HeaderArea", "Dalledex.Menu.MonsterHomeBtn@MonsterBox/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				"GemShopBtnClick@MonsterBox/_headerBtnObj/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
 				"Dalledex.Menu.MonsterBoxHaveNumChange@MonsterBoxRoot/MainContent/MonsterHaveNum",
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PartyBtn>PartyDetailsBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PowerUpBtn>ReturnPowerUpSelBtnClick",
@@ -301,6 +302,7 @@ namespace DalledexPlayer
 				// Party: a party's five slots, the member list, the member change
 				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
 					+ "_iconObject1=/PartySlot1;_iconObject2=/PartySlot2;_iconObject3=/PartySlot3;_iconObject4=/PartySlot4;_iconObject5=/PartySlot5}", "~@PartyPanel",
+				"Dalledex.Menu.MonsterMenuBtnClick@PartyPanel/PartyOrganizeButton>PartyMonsterMenuDetailsBtnClick",
 				"~@PartySlot1", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyIcon1>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyNoIcon>ReturnMemberAddBtnClick",
 				"~@PartySlot2", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyIcon2>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyNoIcon>ReturnMemberAddBtnClick",
 				"~@PartySlot3", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyIcon3>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyNoIcon>ReturnMemberAddBtnClick",
@@ -356,7 +358,8 @@ namespace DalledexPlayer
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainContent/EvolveEnterBtn>ReturnEvolveResultBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainBackBtn/EvolveConBackBtn>ReturnEvolveBaseSelCancelBtnClick",
 				"Dalledex.Menu.EvolveDirectCreate@EvolveDirect", "Dalledex.Menu.EvolveResultSetBase+Dalledex.Menu.EvolveResultOnClick@EvolveResult",
-				"Dalledex.Menu.EvolveItemBoxInfo@EvolveItemBox/MainContent/EvolveItems",
+				"Dalledex.Menu.EvolveItemBoxInfo@EvolveItemBox/MainContent/EvolveItems{_iconObject=/EvolveItemIcon}",
+				"~@EvolveItemIcon", "Dalledex.Menu.MonsterMenuBtnClick@EvolveItemIcon/Icon>ReturnEvolveGetIconBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveItemBox/MainBackBtn/EvolveItemBackBtn>ReturnMonsterMenuBtnClick",
 				// Monster list and details (a long press on an icon), with the lock
 				"Dalledex.Menu.MonsterListIconCreate@MonsterList/MainContent/MonsterListScroll/MonsterListIconCreate{_iconObject=/MonsterListIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
@@ -364,11 +367,17 @@ namespace DalledexPlayer
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterList/MainBackBtn/MonsterListBackBtn>ReturnMonsterMenuBtnClick",
 				"Dalledex.Menu.DetailsSetBase@MonsterDetails/MainContent/Details", "MonsterLocked@MonsterDetails/MainContent/Details/LockedIconBtn>OnBtnClick",
 				"Dalledex.Menu.DetailsOnClick@MonsterDetails/MainBackBtn/DetailsBackBtn>OnBackBtnClick",
-			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
+				// Sorting: a list screen's sort button opens the sort window (the picture book's its own), whose panel sets the order,
+				// the elements and tap skills shown and the key; its OK sorts the list, its cancel puts the settings back.
+			}.Concat(new[] { "MemberSel", "PowerUpBaseSel", "PowerUpMatSel", "EvolveBaseSel", "SellMonster", "MonsterList", "SkillUpBaseSel", "SkillUpMatSel" }
+				.SelectMany(s => SortButton(s, "IconSortWindow"))).Concat(SortButton("IllustratedSel", "IllustratedIconSortWindow"))
+			.Concat(SortWindow("IconSortWindow", "Get,Level,Atk,Hp,Element,Rare,Type,Cost")).Concat(SortWindow("IllustratedIconSortWindow", "Number,Tribe,Element,Rare,Type,Cost"))
+			.Concat(GemShop()).Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
 				("WarningSellRare", "Dalledex.Menu.WarningBtnSellRare+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
 				("WarningPowerUpRare", "Dalledex.Menu.WarningBtnPowerUpRare+RareIconCreate{_dialogObject=Dialog}"),
 				("WarningSkillUpRare", "Dalledex.Menu.WarningBtnSkillUpRare+RareIconCreate{_dialogObject=Dialog}"),
-				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver") }.SelectMany(w => new[] {
+				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver"),
+				("EvolveGetItemDialog", "Dalledex.Menu.WarningBtnEvolveGet") }.SelectMany(w => new[] {
 				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
@@ -413,10 +422,10 @@ namespace DalledexPlayer
 				"TweenScale@GemShopDisp/GemShop/Base/DelBtn{tweenGroup=1;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickEnd}",
 				"~@GemShopItem", "GemBuyBtnClick@GemShopItem/BoxBg/PriceBg>OnGemBuyClick",
 			}.Concat(new[] { ("WarningRenrarexConfirm", "Dalledex.Renrarex.WarningBtnRenrarexConf"), ("WarningFriendRenrarexConfirm", "Dalledex.Renrarex.WarningBtnFriendRenrarexConf"),
-				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint"),
+				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem{_dialogBase=Dialog}"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint{_dialogBase=Dialog}"),
 				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
-				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
-				"~^" + w.Item2 + "@" + w.Item1,
+				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
+				"~^" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
@@ -697,6 +706,35 @@ namespace DalledexPlayer
 			"TweenScale@" + path + "/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 			"TweenScale@" + path + "/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 			"@" + path + "/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + path + "/Base/NoBt>DialogCommon.OnNoBtnClick" };
+
+		/// <summary>MonsterBox: a list screen's sort button (the key and order it shows), opening that sort window.</summary>
+		static IEnumerable<string> SortButton(string screen, string window) => new[] {
+			"Dalledex.Menu.MonsterSortBtn@" + screen + "/MainSortBtn/SortBtn{_sortBaseObj=/MonsterBox/" + window + "}>OnBtnClick" }
+			.Concat(new[] { "SortUpFont", "SortDownFont", "SortUpFontAdlib" }.Select(l => "UILabel+UILocalize@" + screen + "/MainSortBtn/SortBtn/" + l));
+
+		/// <summary>MonsterBox: a sort window (closed), drawing its panel from a prefab: ascending, descending, all, the five elements,
+		/// the nine tap skills, a button for each sort key (its id its place in <paramref name="keys"/>), OK and cancel.</summary>
+		static IEnumerable<string> SortWindow(string window, string keys)
+		{
+			string panel = window.Replace("Window", "Panel"), button = "Dalledex.Menu.MonsterSortInfoBtn@" + panel + "/";
+			return new[] { "!^Dalledex.Menu.MonsterSortInfo@MonsterBox/" + window + "{_sortBaseObj=/" + panel + "}", "~@" + panel,
+				button + "AscendingBtn{_id=1}>OnOrderClick", button + "DescendingBtn>OnOrderClick", button + "SelectAllBtn>OnSelectAllClick",
+				button + "SortEnterBtn>OnEnterBtnClick", button + "SortCancelBtn>OnCancelBtnClick" }
+				.Concat(new[] { "Fire", "Water", "Wood", "Light", "Dark" }.Select((e, i) => button + "ElementIcon" + e + "{_id=" + i + "}>OnElementClick"))
+				.Concat(Enumerable.Range(0, 9).Select(i => button + "TapIcon" + (i + 1) + "{_id=" + i + "}>OnTapClick"))
+				.Concat(keys.Split(',').Select((k, i) => button + k + "Btn{_id=" + i + "}>OnFlagIdClick"));
+		}
+
+		/// <summary>The gem shop a header's gem button opens (a prefab): its window with open and close tweens, the close button, a row
+		/// from a prefab for each product (its price the buy button).</summary>
+		static IEnumerable<string> GemShop() => new[] {
+			"~Dalledex.Renrarex.GemShopCommon@GemShop{_goBase=Base;_goDelBtn=Base/DelBtn;_goScrollView=Base/ShopScroll;_goShopItemNormal=/GemShopItem;_hitObj=/GemShopHit;_hitObjAdjust=/GemShopHit}",
+			"TweenScale@GemShop/Base{tweenGroup=0;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenOpenFinished}",
+			"TweenScale@GemShop/Base{tweenGroup=1;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenCloseFinished}",
+			"@GemShop/Base/DelBtn>Dalledex.Renrarex.GemShopCommon.OnDelBtnClick",
+			"TweenScale@GemShop/Base/DelBtn{tweenGroup=0;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickReturn}",
+			"TweenScale@GemShop/Base/DelBtn{tweenGroup=1;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickEnd}",
+			"~@GemShopItem", "GemBuyBtnClick@GemShopItem/BoxBg/PriceBg>OnGemBuyClick", "~^@GemShopHit" };
 
 		/// <summary>ShakeMenu: a partner's card (name, comment, level, last login, leader icon, rank, leader level).</summary>
 		static IEnumerable<string> ShakePartner(string path) => new[] { "UISprite@" + path + "/FriendListCellRank{mAtlas=/Atlas}",

@@ -52,6 +52,22 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
+		public void AFriendDrawShortOfPointsShowsThePointsHeldAndNeededAndDrawsNothing()
+		{
+			using var game = new Game();
+			var u = MonsterBoxTests.Player(game);
+			u.FriendPoint = 150;
+			Open(game);
+			Assert.True(TapUntil(game, "_friendBtn", () => GameObject.Find("_friendCampaign/RenrarexOnceBtn") != null));
+			Assert.True(TapUntil(game, "_friendCampaign/RenrarexOnceBtn", () => game.Label("NeedNum") != null));
+			Assert.Equal("150", game.Label("HaveNum"));
+			Assert.Equal("200", game.Label("NeedNum"));
+			Assert.True(TapUntil(game, "WarningRenrarexNoPoint/Dialog/Base/YesBt", () => GameObject.Find("WarningRenrarexNoPoint") == null));
+			Assert.Equal(3, u.Monsters.Count);
+			Assert.Equal(150, u.FriendPoint);
+		}
+
+		[Fact]
 		public void PremiumDrawsPayGemsOrATicketAndTenDrawsBringTen()
 		{
 			using var game = new Game();

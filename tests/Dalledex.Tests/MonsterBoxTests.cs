@@ -228,6 +228,30 @@ namespace Dalledex.Tests
 			Assert.Equal("/" + entries.ToString("D4"), game.Label("MonsterGetMaxFont"));
 		}
 
+		/// <summary>The monster list's icons (those outside the party, which come first), in the order the list laid them out.</summary>
+		static string[] ListOrder(params UserMonster[] monsters) => (Find("MonsterListIconCreate")?.transform.Cast<Transform>() ?? Enumerable.Empty<Transform>())
+			.Select(t => t.name).Where(n => monsters.Any(m => n == "MonsterListIcon" + m.Id)).Select(n => n.Substring("MonsterListIcon".Length)).ToArray();
+
+		[Fact]
+		public void TheSortWindowOrdersTheMonsterListByTheKeyAndOrderPicked()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var a = Add(game, u, "7", level: 3);
+			var b = Add(game, u, "5", level: 8);
+			var c = Add(game, u, "6", level: 5);
+			Open(game);
+			Assert.True(TapUntil(game, "ListBtn", () => ListOrder(a, b, c).Length == 3));
+			Assert.Equal(new[] { c.Id, b.Id, a.Id }, ListOrder(a, b, c));
+			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/LevelBtn") != null));
+			Assert.True(TapUntil(game, "IconSortPanel/LevelBtn", () => Find("IconSortPanel/LevelBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).SequenceEqual(new[] { b.Id, c.Id, a.Id })));
+			Assert.Equal(Localization.Get("MO_63"), game.Label("SortUpFont"));
+			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/AscendingBtn") != null));
+			Assert.True(TapUntil(game, "IconSortPanel/AscendingBtn", () => Find("IconSortPanel/AscendingBtn").GetComponent<UISprite>().spriteName == "btn_tab_on"));
+			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).SequenceEqual(new[] { a.Id, c.Id, b.Id })));
+		}
+
 		[Fact]
 		public void TheMonsterListSortsByLevelEitherWayWithTiesByAge()
 		{
