@@ -71,6 +71,8 @@ namespace DalledexPlayer
 					Frames(1);
 					break;
 				case "quit":
+					// The app closes: Unity sends OnApplicationQuit to the objects (the shake menu stops its search).
+					Application.Quit();
 					return false;
 				default:
 					output.WriteLine("commands: tap NAME, hold NAME FRAMES, type NAME TEXT, drag X1 Y1 X2 Y2 [FRAMES], wait N, look, load NAME, quit");

@@ -62,6 +62,7 @@ namespace DalledexPlayer
 				"@Scene/QuestBt>Dalledex.Menu.HomeMenu.OnClickQuest", "@Scene/MonsterBt>Dalledex.Menu.HomeMenu.OnClickMonster",
 				"@Scene/GachaBt>Dalledex.Menu.HomeMenu.OnClickGacha", "@Scene/MyPageBt>Dalledex.Menu.HomeMenu.OnClickMyPage",
 				"@Scene/PresentBt>Dalledex.Menu.HomeMenu.OnClickPresent", "@Scene/MessageBt>Dalledex.Menu.HomeMenu.OnClickMessage",
+				"@Scene/m_debugMenuButton>Dalledex.Menu.HomeMenu.OnClickDebugMenu",
 				"PresentBox{m_presentSort=PresentScroll/PresentGrid;m_presentDialog=PresentDialog;m_getAllPresentBt=GetAllBt;m_getNoMonsterBt=GetNoMonsterBt;m_camera=/Scene/Camera;m_scrollPanel=PresentScroll}",
 				"QuestAnimationController@PresentBox/m_presentButton{_endDelayTime=0.3}", "QuestAnimationController@PresentBox/m_presentBoxFrame{_endDelayTime=0.3}",
 				"PresentSort@PresentBox/PresentScroll/PresentGrid{prefab_PresentData=/PresentData;_PresentScrollView=/PresentBox/PresentScroll}",
@@ -143,6 +144,7 @@ namespace DalledexPlayer
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/EventArea/Scroll/Posters{pref_PosterData=/AreaPoster;m_PosterScroll=/QuestMenu/EventArea/Scroll;m_cursor=/QuestMenu/EventArea/Cursor;cellWidth=400}",
 				"@QuestMenu/NormalArea/Buttons/EventBt>QuestMenu.OnClickEventArea", "@QuestMenu/NormalArea/Buttons/RaidBt>QuestMenu.OnClickRaid",
 				"@QuestMenu/NormalArea/Buttons/RankingBt>QuestMenu.OnClickFrendRanking", "@QuestMenu/NormalArea/Buttons/SkitBt>QuestMenu.OnClickSelectSkit",
+				"@QuestMenu/NormalArea/Buttons/PvPBt>QuestMenu.OnClickPvP",
 				"@QuestMenu/EventArea/Buttons/NormalBt>QuestMenu.OnClickNormalArea",
 				"@QuestMenu/StageArea/Buttons/BackBt>QuestMenu.OnClickStageToArea", "@QuestMenu/StageArea/Buttons/DifficultBt>QuestMenu.OnClickDifficult",
 				"@QuestMenu/StageArea/Buttons/BingoBt>QuestMenu.OnClickBingo", "QuestHomeBtTween@QuestMenu/HomeBt>QuestMenu.OnClickHome",
@@ -169,6 +171,7 @@ namespace DalledexPlayer
 				"Dalledex.Sortie.SortieBtnClick@ForeignSel/MainBackBtn/BackBtn>ForeignSelBackBtnClick",
 				"UIPanel+UIScrollView@ForeignSel/MainContent/ForeignScroll", "Dalledex.Sortie.ForeignIconCreate@ForeignSel/MainContent/ForeignScroll/ForeignList{_iconObject=/ForeignIcon;_hitObject=/ForeignHit}",
 				"~@ForeignIcon", "Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg>PartySelBtnClick", "~@ForeignHit",
+				"Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg/MonsterIcon>PartySelMonsterIconBtnClick",
 				"@PartySel", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainBackBtn",
 				"Dalledex.Sortie.SortieBtnClick@PartySel/MainBackBtn/BackBtn>ForeignSelBtnClick",
 				"Dalledex.Sortie.PartySelStageInfo@PartySel/MainContent/StageInfo",
@@ -201,8 +204,10 @@ namespace DalledexPlayer
 				"SpriteRenderer@BattleUI/TreasureIcon", "@BattleUI/CoinIcon", "@BattleUI/ExprIcon", "@BattleUI/DropIcon", "@BattleUI/LifeGaugePool", "@BattleUI/BossGaugeRoot", "@BattleUI/ChallengeStar",
 				"~SpriteRenderer@EnemyIcon", "~Dalledex.Battle.BattleGoods@Coin", "~Dalledex.Battle.BattleGoods@ItemPotion", "~Dalledex.Battle.BattleGoods@ItemHuge",
 				"~Dalledex.Battle.BattleGoods@ItemGuard", "~@Locus", "~Dalledex.Battle.BattleDoppel@Doppel", "~Dalledex.Battle.BattleWeakPoint@WeakPoint",
-				"~Dalledex.Battle.BattleLifeGauge@UnitLifeGauge", "~Dalledex.Battle.BattleLifeGauge@BossLifeGauge{_isBoss=true}", "~Dalledex.Battle.BattleHpNumber@HpNumber",
-				"~@Critical", "~Dalledex.Battle.BattleDrops@Drop" }.Concat(Dialogs).ToArray(),
+				"~Dalledex.Battle.BattleLifeGauge@UnitLifeGauge", "~Dalledex.Battle.BattleLifeGauge@BossLifeGauge{_isBoss=true}", "~Dalledex.Battle.BattleHpNumber@HpNumber{_prefab=/HpDigit}",
+				"~@Critical", "~Dalledex.Battle.BattleDrops@Drop",
+				// A digit of a popped number: its pop ends by calling OnAnimationFinished (the digit then goes).
+				"~Dalledex.Battle.BattleHpDigit+TweenScale@HpDigit{duration=0.5;onFinished=>OnAnimationFinished}" }.Concat(Dialogs).ToArray(),
 
 			// Result: the steps (experience, helper's friend request, rewards, treasure, score ranking) under the root, as it finds them.
 			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
@@ -285,7 +290,7 @@ namespace DalledexPlayer
 				"@SellMonster", "@EvolveItemBox", "@MonsterList", "@SkillUpBaseSel", "@SkillUpConfirm", "@SkillUpMatSel", "@SkillUpDirect", "@SkillUpResult",
 				"@IllustratedSel", "*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
 				"Dalledex.Menu.HeaderAreaUpdate@MonsterBox/_headerBtnObj/HeaderArea", "Dalledex.Menu.MonsterHomeBtn@MonsterBox/_homeBtnObj/HomeBtn>OnHomeBtnClick",
-				"GemShopBtnClick@MonsterBox/_headerBtnObj/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
+				"^UIButton+GemShopBtnClick+TapReaction@MonsterBox/_headerBtnObj/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
 				"Dalledex.Menu.MonsterBoxHaveNumChange@MonsterBoxRoot/MainContent/MonsterHaveNum",
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PartyBtn>PartyDetailsBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PowerUpBtn>ReturnPowerUpSelBtnClick",
@@ -401,6 +406,15 @@ namespace DalledexPlayer
 				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumCampaign/RenrarexTenTimesBtn>OnCatshaPullTenBtnClick",
 				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexOnceBtn>OnFriendCatshaPullBtnClick",
 				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexTenTimesBtn>OnFriendCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_spBtn>OnCatshaEventBtnClick", "Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_limitBtn>OnCatshaLimitBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_raidBtn>OnCatshaRaidBtnClick", "Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_pvpBtn>OnCatshaPvpBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_eventCampaign/RenrarexOnceBtn>OnEventCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_eventCampaign/RenrarexTenTimesBtn>OnEventCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_limitCampaign/RenrarexOnceBtn>OnLimitCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_limitCampaign/RenrarexTenTimesBtn>OnLimitCatshaPullTenBtnClick",
+				// The draws on offer (from the top page) and back
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexTop/MainContent/GetPossibleBtn>OnCatshaGetPossibleBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexGetPossible/MainBackBtn/GetPossibleBackBtn>OnCatshaTopBackBtnClick",
 				"Dalledex.Renrarex.RenrarexDirectCreate@RenrarexDirect",
 				"Dalledex.Renrarex.RenrarexBtnClick@GetMonsterList/MainBackBtn/GetMonsterBackBtn>OnCatshaTopBackBtnClick",
 				// Shop: gem and gear exchanges
@@ -437,6 +451,7 @@ namespace DalledexPlayer
 				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
 				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
 				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
+				"^UIButton+GemShopBtnClick+TapReaction@UI Root/MainHeader/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
 				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
 				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop{ShakeMenuDataObj=/ShakeMenuData;SceneShakeMenuObj=/UI Root;"
 					+ "ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGacha=/UI Root/MainContent/ShakeGacha;ShakeTrade=/UI Root/MainContent/ShakeTrade}",
@@ -483,7 +498,7 @@ namespace DalledexPlayer
 				.Concat(ShakeConnectWindow("Gacha", "BTMassageObj=/UI Root/BlueToothMessage;ShakeGacha=/UI Root/MainContent/ShakeGacha;SceneShakeMenuObj=/UI Root;"
 					+ "ShakeMenuDataObj=/ShakeMenuData;ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect"))
 				.Concat(ShakePartner("UI Root/MainContent/ShakeTradeConnect/FriendBase"))
-				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(ShakeSearchList("Trade")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(Dialogs).ToArray(),
+				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(ShakeSearchList("Trade")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(GemShop()).Concat(Dialogs).ToArray(),
 
 			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@FriendMenu/UILoading",
 				"FriendMenuData+Dalledex.Menu.FriendMenuCommon", "!UIAtlas@Atlas",
@@ -530,7 +545,13 @@ namespace DalledexPlayer
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeBtn>OnWarningAceptRequestAnim",
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeCancelBtn>OnWarningCancelAceptRequestAnim",
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyBtn>OnWarningAllDeniedRequestAnim",
-				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn>OnWarningCancelAllDeniedRequestAnim" }
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn>OnWarningCancelAllDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRemoveConfirm/RemoveBtn>OnWarningRejectAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRemoveConfirm/RemoveCancelBtn>OnWarningCancelRejectAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRejectConfirm/DenyRequestBtn>OnWarningDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRejectConfirm/DenyRequestCancelBtn>OnWarningCancelDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningMaxFriend/MaxFriendOKBtn>OnWarningMaxFriendAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningSendFriendRequest/SendRequestOKBtn>OnWarningSendFriendRequestAnim" }
 				.Concat(new[] { "SendFriendRequest", "FriendRemoveConfirm", "FriendRejectConfirm", "MaxFriend", "FriendAgreementConfirm", "AllRequestRejectConfirm" }
 				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
 				.Concat(Dialogs).ToArray(),
@@ -545,6 +566,7 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList{PlayerObj=/SummonBtnPrefab;OtherObj=/RaidListBtnPrefab}",
 				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
 				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
+				"Dalledex.Raid.RaidMenuPlayerSummonAnim+TweenRotation@SummonBtnPrefab/SummonAnim{duration=1;onFinished=>Onfinished}",
 				"~@ChallengeCellPrefab",
 				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight; with the
 				// players who hit the boss, from a prefab), call for rescue (the players asked, from a prefab) and the re-challenge prompt
@@ -578,6 +600,16 @@ namespace DalledexPlayer
 				"UIGrid@RaidMenu/" + w + "/ChallengeList/ChallengeGrid", "@RaidMenu/" + w + "/ChallengeNoAttackFont",
 				"@RaidMenu/" + w + "/ChallengeParticipantsBG/ParticipantsNumFont" }))
 			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+			// The monster box is full: to the monster box, or to the shop.
+			.Concat(Warning("RaidMenu/WarningRaidMenuMonsterMax", null)).Concat(new[] {
+				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/MonsterBoxBtn>MonterBoxBtnClickAnim",
+				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/ShopBtn>ShopBtnClickAnim" })
+			// The fight's result: the players who hit the boss (a row each, from a prefab, with a friend request button).
+			.Concat(Warning("RaidMenu/WarningRaidMenuResult", null)).Concat(new[] {
+				"Dalledex.Raid.GenerateResultList+UIScrollView@RaidMenu/WarningRaidMenuResult/ResultList{ResultObj=/ResultCellPrefab}",
+				"UIGrid@RaidMenu/WarningRaidMenuResult/ResultList/ResultGrid", "@RaidMenu/WarningRaidMenuResult/ResultNoAttackFont",
+				"@RaidMenu/WarningRaidMenuResult/ResultParticipantsBG/ParticipantsNumFont",
+				"~@ResultCellPrefab", "Dalledex.Raid.RaidMenuMemberFrirendRequestBtn@ResultCellPrefab/FriendRequestBtn>FriendRequestBtnClickAnim" })
 			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
 				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
