@@ -60,8 +60,10 @@ namespace Dalledex.Tests
 			Open(game);
 			Assert.True(TapUntil(game, "_friendBtn", () => GameObject.Find("_friendCampaign/RenrarexOnceBtn") != null));
 			Assert.True(TapUntil(game, "_friendCampaign/RenrarexOnceBtn", () => game.Label("NeedNum") != null));
-			Assert.Equal("150", game.Label("HaveNum"));
-			Assert.Equal("200", game.Label("NeedNum"));
+			// On the warning's dialog, under its message.
+			var numbers = GameObject.Find("WarningRenrarexNoPoint/Dialog/Base").GetComponentsInChildren<UILabel>();
+			Assert.Equal("150", numbers.Single(l => l.name == "HaveNum").text);
+			Assert.Equal("200", numbers.Single(l => l.name == "NeedNum").text);
 			Assert.True(TapUntil(game, "WarningRenrarexNoPoint/Dialog/Base/YesBt", () => GameObject.Find("WarningRenrarexNoPoint") == null));
 			Assert.Equal(3, u.Monsters.Count);
 			Assert.Equal(150, u.FriendPoint);
