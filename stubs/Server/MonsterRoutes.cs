@@ -168,7 +168,7 @@ namespace DalledexServer
 			return W.D("result_monster", new List<object> { row });
 		}
 
-		/// <summary>Selling pays what the client shows (sell price / max level x level, rounded up) and gear by rarity.</summary>
+		/// <summary>Selling pays what the client shows: sell price / max level x level, rounded up, and each monster's gear.</summary>
 		static Dictionary<string, object> SellMonster(Call c)
 		{
 			var st = c.St;
@@ -180,7 +180,7 @@ namespace DalledexServer
 			{
 				var master = st.MasterMonster(m.MonsterId);
 				coin += (long)Math.Ceiling((double)W.L(master["sell"]) / W.L(master["max_level"]) * m.Level);
-				gear += st.Cfg("sell_gear_value_" + Math.Clamp(W.L(master["rarity"]), 1, 7));
+				gear += W.L(master["gear"]);
 			}
 			c.U.Coin = Math.Min(st.Cfg("max_coin_count"), c.U.Coin + coin);
 			c.U.Gear += gear;
@@ -203,14 +203,15 @@ namespace DalledexServer
 			return W.D("monster_growth", growth);
 		}
 
-		/// <summary>The picture book: master monsters by library index (index = the first one's, from 1), marked looked-at when the user has owned one.</summary>
+		/// <summary>The picture book: master monsters by library index (index = the first one's, from 1).</summary>
 		static Dictionary<string, object> Library(Call c, Func<UserMonster, Dictionary<string, object>> row)
 		{
 			var all = c.St.Rows("monsters").Where(m => W.L(m["library"]) > 0).OrderBy(m => W.L(m["library"])).ToList();
 			var page = all.Skip((int)Math.Max(0, c.L("index") - 1)).Take((int)Math.Max(0, c.L("count"))).Select(m =>
 			{
-				var r = row(new UserMonster { Id = W.S(m["id"]), MonsterId = W.S(m["id"]), IsNew = false });
-				r["is_look"] = c.U.Seen.Contains(W.S(m["id"]));
+				// As the picture book reads a row: id "0" is not collected; a collected one (owned once) has its id and is_look false.
+				var r = row(new UserMonster { Id = c.U.Seen.Contains(W.S(m["id"])) ? W.S(m["id"]) : "0", MonsterId = W.S(m["id"]), IsNew = false });
+				r["is_look"] = false;
 				return (object)r;
 			}).ToList();
 			return W.D("library_monster", page, "max_count", (long)all.Count);

@@ -85,7 +85,7 @@ namespace DalledexServer
 		{
 			if (kind == 1) { var i = st.Find("items", giftId, "item_id"); return new[] { W.S(W.G(i, "name")), W.S(W.G(i, "item_model")) }; }
 			if (kind == 3) { var m = st.MasterMonster(giftId); return new[] { W.S(m["name"]), W.S(m["model"]) }; }
-			return new[] { W.S(st.Seed["coin_name"]), "" };
+			return new[] { W.S(st.Seed["coin_name"]), W.S(st.Seed["coin_model"]) };
 		}
 
 		public static Dictionary<string, object> Gift(ServerState st, UserData u, GiftData g, bool deleted = false)

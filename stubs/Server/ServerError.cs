@@ -13,7 +13,7 @@ namespace DalledexServer
 			ShopNotExist = 59, InvalidReceipt = 60, MonsterInParty = 62, GachaNumberInvalid = 64, NotEnoughGachaMaterial = 65,
 			ShakeGachaNotStarted = 66, AlreadyReceiving = 67, ShakeWithUserOncePerDay = 68, ShakeFiveTimesADay = 69, TradeSameUser = 70,
 			PartyMainAllRemove = 71, PartyLeaderRemove = 72, RaidAlreadySummon = 74, RaidAlreadyDead = 75, RaidAlreadyEscape = 76,
-			RaidAlreadyRequestRescue = 77, RaidNotFound = 78, TradeNotExist = 81, TradeAlready = 82, EventNotOpen = 83, TakeoverNotFound = 84,
+			RaidAlreadyRequestRescue = 77, RaidNotFound = 78, TradeNotExist = 81, TradeAlready = 82, EventNotOpen = 83,
 			ItemNotEnough = 87, ItemUnavailable = 88, InviteCodeInvalid = 89, NotSamePasswd = 90, ShopOverUsed = 91, FriendRequestToOpponentFull = 93;
 	}
 }

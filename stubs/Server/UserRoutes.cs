@@ -89,8 +89,8 @@ namespace DalledexServer
 		{
 			var device = c.S("device_unique_identifier");
 			var u = c.St.Users.Values.FirstOrDefault(o => o.TakeoverId != "" && o.TakeoverId == c.S("takeover_id"));
-			if (u == null) { throw new ApiException(ServerError.TakeoverNotFound); }
-			if (u.TakeoverPassword != c.S("password")) { throw new ApiException(ServerError.NotSamePasswd); }
+			// A wrong ID or password is answered as no such user: the title screen reads only that as a failed transfer.
+			if (u == null || u.TakeoverPassword != c.S("password")) { throw new ApiException(ServerError.UserNotExist); }
 			if (device.Length == 0) { throw new ApiException(ServerError.InvalidParams); }
 			foreach (var old in c.St.Users.Values.Where(o => o.Device == device)) { old.Device = null; old.SessionId = null; }
 			u.Device = device;
@@ -118,9 +118,11 @@ namespace DalledexServer
 			}
 			u.Parties[0] = party.ToArray();
 			foreach (var i in W.O(start["items"])) { u.Items[i.Key] = W.L(i.Value); }
-			var welcome = W.O(st.Seed["welcome"]);
-			u.MessageBox.Add(W.D("message_id", st.NewId(), "sender_id", "0", "name", welcome["name"], "icon_model", welcome["icon_model"],
-				"message", welcome["message"], "date", W.Time(c.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
+			foreach (var welcome in st.Rows("welcome"))
+			{
+				u.MessageBox.Add(W.D("message_id", st.NewId(), "sender_id", "0", "name", welcome["name"], "icon_model", welcome["icon_model"],
+					"message", welcome["message"], "date", W.Time(c.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
+			}
 			Rows.All(c);
 			return W.D();
 		}

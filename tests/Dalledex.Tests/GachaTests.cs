@@ -11,7 +11,7 @@ namespace Dalledex.Tests
 	public class GachaTests
 	{
 		/// <summary>Boot → title (logged in) → the draws, their first page up.</summary>
-		static void Open(Game game)
+		internal static void Open(Game game)
 		{
 			game.Load("Boot");
 			Assert.True(game.Until(() => game.Scene == "TitleMenu" && Director.IsLoggedIn));
@@ -29,7 +29,7 @@ namespace Dalledex.Tests
 		static bool TapUntil(Game game, string name, System.Func<bool> done) => MonsterBoxTests.TapUntil(game, name, done);
 
 		/// <summary>Draws from a tab's once or ten-times button through its confirmation.</summary>
-		static void Draw(Game game, string tab, string button, string confirm, System.Func<bool> drawn)
+		internal static void Draw(Game game, string tab, string button, string confirm, System.Func<bool> drawn)
 		{
 			Assert.True(TapUntil(game, tab, () => GameObject.Find(button) != null));
 			Assert.True(TapUntil(game, button, () => GameObject.Find(confirm + "/Dialog/Base/YesBt") != null));

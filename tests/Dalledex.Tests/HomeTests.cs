@@ -77,20 +77,21 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
-		public void ReceivingAllPresentsHandsThemOverOnTheServerAndEmptiesTheBox()
+		public void ReceivingAllPresentsHandsOverTheItemsAndCoinsOnTheServerAndEmptiesTheBox()
 		{
 			using var game = new Game();
 			var u = Player(game, (long)gv.TutorialStep.End);
 			game.State.AddGift(u, 1, "20", 2, 1, "giftMessage_code");
+			game.State.AddGift(u, 2, "0", 1000, 1, "giftMessage_code");
 			Start(game);
 			CloseNotice(game);
 			Assert.True(game.Tap("PresentBt"));
-			Assert.True(game.Until(() => Labels("label_presentName").SequenceEqual(new[] { "itemName_20" })));
+			Assert.True(game.Until(() => Labels("label_presentName").OrderBy(n => n).SequenceEqual(new[] { "itemName_20", "itemName_coin" })));
 			Assert.True(TapUntil(game, "GetAllBt", () => u.Gifts.Count == 0));
-			Assert.True(game.Until(() => game.Label("m_label_dialog") == "itemName_20"));
-			Assert.Equal(" x 2", game.Label("m_label_count"));
-			Assert.Empty(u.Gifts);
+			Assert.True(game.Until(() => game.Label("m_label_dialog") != null));
 			Assert.Equal(2, u.Item("20"));
+			Assert.Equal(1000, u.Coin);
+			Assert.True(game.Until(() => game.Label("HeaderCoinFont") == "1000"));
 			System.Collections.Generic.List<Gift> left = null;
 			RequestHelper.getGiftList(new GiftList(r => left = r));
 			Assert.Empty(left);

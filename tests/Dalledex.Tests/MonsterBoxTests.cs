@@ -103,6 +103,8 @@ namespace Dalledex.Tests
 			Assert.Equal("12", game.Label("CostAllNumFont"));
 			Assert.True(TapUntil(game, "MonsterMenuIcon3/PartyIcon3", () => Find("MemberCancelIcon(Clone)/Icon") != null));
 			Assert.True(TapUntil(game, "MemberCancelIcon(Clone)/Icon", () => Find("PartyEnterBtn") != null));
+			// The party screen redraws at once: the cost without the third member, its slot empty.
+			Assert.True(game.Until(() => game.Label("CostAllNumFont") == "8" && Find("MonsterMenuIcon3/PartyNoIcon") != null, 30));
 			Assert.True(TapUntil(game, "PartyEnterBtn", () => !u.InParty(third)));
 			Assert.Equal(new[] { u.Parties[0][0], u.Parties[0][1] }, u.Parties[0].Where(id => id != null));
 			Assert.True(TapUntil(game, "PartyBtn", () => Find("MonsterMenuIcon3/PartyNoIcon") != null));
@@ -186,18 +188,21 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
-		public void SellingAMonsterRemovesItAndPaysItsPrice()
+		public void SellingAMonsterRemovesItAndPaysThePriceAndGearShown()
 		{
 			using var game = new Game();
 			var u = Player(game);
-			var sold = Add(game, u, "7");
+			var sold = Add(game, u, "5");
 			Open(game);
 			Assert.True(TapUntil(game, "SellBtn", () => Find("SellMonsterIcon" + sold.Id + "/Icon") != null));
-			Assert.True(TapUntil(game, "SellMonsterIcon" + sold.Id + "/Icon", () => game.Label("InfoCoinFont") == "6"));
-			Assert.True(TapUntil(game, "SellEnterBtn", () => Find("WarningSell/Dialog/Base/YesBt") != null));
+			Assert.True(TapUntil(game, "SellMonsterIcon" + sold.Id + "/Icon", () => game.Label("InfoCoinFont") == "15"));
+			Assert.Equal("2", game.Label("InfoGeaFont"));
+			Assert.True(TapUntil(game, "SellEnterBtn", () => Find("WarningSellRare/Dialog/Base/YesBt") != null));
+			Assert.True(TapUntil(game, "WarningSellRare/Dialog/Base/YesBt", () => Find("WarningSell/Dialog/Base/YesBt") != null));
 			Assert.True(TapUntil(game, "WarningSell/Dialog/Base/YesBt", () => u.Monster(sold.Id) == null));
-			Assert.Equal(1006, u.Coin);
-			Assert.True(game.Until(() => game.Label("HeaderCoinFont") == "1006"));
+			Assert.Equal(1015, u.Coin);
+			Assert.Equal(2, u.Gear);
+			Assert.True(game.Until(() => game.Label("HeaderCoinFont") == "1015"));
 			Assert.DoesNotContain(LocalMonsters(game), m => m.Id == sold.Id);
 		}
 
@@ -218,14 +223,19 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
-		public void ThePictureBookCountsTheServersEntries()
+		public void ThePictureBookCountsTheMonstersOwnedAfterADraw()
 		{
 			using var game = new Game();
-			Player(game);
-			Open(game);
+			var u = Player(game);
+			u.FriendPoint = 200;
+			GachaTests.Open(game);
+			GachaTests.Draw(game, "_friendBtn", "_friendCampaign/RenrarexOnceBtn", "WarningFriendRenrarexConfirm", () => u.Monsters.Count == 4);
+			game.Load("MonsterBox");
+			Assert.True(game.Until(() => Find("PartyBtn") != null && Data.ServerLoaded));
 			Assert.True(TapUntil(game, "IllustratedBtn", () => game.Label("MonsterGetMaxFont") != null));
 			int entries = game.State.Rows("monsters").Count(m => W.L(m["library"]) > 0);
 			Assert.Equal("/" + entries.ToString("D4"), game.Label("MonsterGetMaxFont"));
+			Assert.Equal(u.Monsters.Select(m => m.MonsterId).Distinct().Count().ToString("D4"), game.Label("MonsterGetNumFont"));
 		}
 
 		[Fact]

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using DalledexPlayer;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace Dalledex.Tests
@@ -64,6 +66,13 @@ namespace Dalledex.Tests
 				Assert.True(MyPageTests.TapUntil(game, "_transButton", () => GameObject.Find("InputPW1") != null));
 				game.Tap("InputPW1");
 				MyPageTests.Type("InputPW1", id);
+				game.Tap("InputPW2");
+				MyPageTests.Type("InputPW2", "abce");
+				game.Tap("TransferPlate");
+				// A wrong password: the transfer-failure dialog, its OK back to the entry, the account left where it was.
+				Assert.True(MyPageTests.TapUntil(game, "_OKBtn", () => Object.FindObjectsOfType<DialogCommon>().Any(d => d.Id == "TransferFailure" && d.Result == DialogCommon.Results.None)));
+				Assert.True(MyPageTests.TapUntil(game, "YesBt", () => GameObject.Find("YesBt") == null));
+				Assert.Equal(device, me.Device);
 				game.Tap("InputPW2");
 				MyPageTests.Type("InputPW2", "abcd");
 				game.Tap("TransferPlate");

@@ -231,10 +231,10 @@ namespace Dalledex.Menu
     {
       if (this._monsterData != null)
       {
-        if (this._monsterData.MonsterMenuUpdateFlag)
+        if (this._monsterData.MonsterMenuUpdateFlag || this._monsterData.PartyUpdateFlag)
         {
-          // The flag is cleared first so the rebuild runs once for each request.
-          this._monsterData.MonsterMenuUpdateFlag = false;
+          // The flags are cleared first so the rebuild runs once for each request.
+          this._monsterData.MonsterMenuUpdateFlag = this._monsterData.PartyUpdateFlag = false;
 
           int partyid = 0;
           foreach (GameObject destroyobj in this._partyObjCloneList)
