@@ -5,8 +5,8 @@ using UnityEngine;
 namespace DalledexPlayer
 {
 	/// <summary>
-	/// `dotnet run --project Player -- --server http://127.0.0.1:PORT/API/api`: starts the game from its Boot scene,
-	/// runs frames, and reads the player's touches from standard input between them.
+	/// `dotnet run --project Player -- --server http://127.0.0.1:PORT/API/api [--link URL]`: starts the game from its Boot
+	/// scene, runs frames, and reads the player's touches from standard input between them.
 	/// </summary>
 	public static class Program
 	{
@@ -14,6 +14,9 @@ namespace DalledexPlayer
 		{
 			int at = Array.IndexOf(args, "--server");
 			if (at >= 0 && at + 1 < args.Length) Runner.Configure(args[at + 1]);
+			// The link that opened the app (e.g. dalledex://open?code=GIFT1000): the phone keeps it in PlayerPrefs "URLScheme" for the game.
+			int link = Array.IndexOf(args, "--link");
+			if (link >= 0 && link + 1 < args.Length) PlayerPrefs.SetString("URLScheme", args[link + 1]);
 			Runner.Boot();
 
 			string pending = null;

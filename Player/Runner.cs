@@ -7,7 +7,8 @@ namespace DalledexPlayer
 {
 	/// <summary>
 	/// Unity's part and no more: points the game at a server, registers the scenes, loads "Boot", runs frames
-	/// and plays the player's typed touches (tap, hold, type, drag, wait, look, load, quit).
+	/// and plays the player's typed touches (tap, hold, type, drag, wait, look, load, quit) on NGUI objects and on the
+	/// buttons and text fields an OnGUI draws.
 	/// </summary>
 	public static class Runner
 	{
@@ -39,8 +40,8 @@ namespace DalledexPlayer
 			{
 				case "tap":
 					var target = Find(parts.Skip(1));
-					if (target == null) output.WriteLine("no active object " + string.Join(" ", parts.Skip(1)));
-					else { EngineLoop.Post(() => UICamera.Tap(target)); Frames(1); }
+					if (target != null) { EngineLoop.Post(() => UICamera.Tap(target)); Frames(1); }
+					else if (!Immediate(() => GUI.Press(string.Join(" ", parts.Skip(1))))) output.WriteLine("no active object " + string.Join(" ", parts.Skip(1)));
 					break;
 				case "hold":
 					var held = parts.Length > 1 ? Find(parts.Skip(1).Take(1)) : null;
@@ -51,9 +52,21 @@ namespace DalledexPlayer
 					Frames(1);
 					break;
 				case "type":
-					var input = parts.Length > 1 ? Find(parts.Skip(1).Take(1))?.GetComponent<UIInput>() : null;
-					if (input == null) output.WriteLine("no input " + (parts.Length > 1 ? parts[1] : ""));
-					else input.value = parts.Length > 2 ? parts[2] : "";
+					var field = parts.Length > 1 ? Find(parts.Skip(1).Take(1)) : null;
+					var text = parts.Length > 2 ? parts[2] : "";
+					if (field?.GetComponents<UISlider>().FirstOrDefault() is UISlider slider)
+					{
+						// A finger put on the bar at that point (0 to 1): the slider takes the value while it is pressed.
+						if (!float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var position))
+							output.WriteLine("type " + parts[1] + " VALUE (0 to 1)");
+						else { EngineLoop.Post(() => { UICamera.Press(field); slider.value = position; UICamera.Release(field); }); Frames(1); }
+					}
+					else if (field != null && field.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod("OnGUI", Flags) != null))
+					{
+						if (!Immediate(() => GUI.Type(text))) output.WriteLine("no text field on " + parts[1]);
+					}
+					else if (field?.GetComponent<UIInput>() is UIInput input) input.value = text;
+					else output.WriteLine("no input " + (parts.Length > 1 ? parts[1] : ""));
 					break;
 				case "wait":
 					Frames(parts.Length > 1 && int.TryParse(parts[1], out var n) ? n : 1);
@@ -110,6 +123,18 @@ namespace DalledexPlayer
 			foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 				output.WriteLine("  " + label.name + ": " + label.text);
 		}
+
+		/// <summary>A touch or typing on an immediate-mode control, taken by the next frame's OnGUI; false when no control took it.</summary>
+		static bool Immediate(Action touch)
+		{
+			touch();
+			Frames(1);
+			bool taken = !GUI.Pending;
+			GUI.Cancel();
+			return taken;
+		}
+
+		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
 		static GameObject Find(System.Collections.Generic.IEnumerable<string> words)
 		{

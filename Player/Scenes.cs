@@ -38,7 +38,13 @@ namespace DalledexPlayer
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
-			["Boot"] = new[] { "Dalledex.Menu.SceneBoot{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneBoot/UILoading", "BootWebView" }.Concat(Dialogs).ToArray(),
+			// Boot: the update and maintenance pages' web view window (no close button on the update page).
+			["Boot"] = new[] { "Dalledex.Menu.SceneBoot{_uiLoading=UILoading;_webView=/BootWebView}", "Dalledex.UI.UILoading@SceneBoot/UILoading",
+				"BootWebView{_webViewObject=WebView;_webViewContens=WebView/WebViewContents;_webViewWindow=WebView/WebViewWindow;"
+					+ "_buttonBack=WebView/WebViewWindow/WebViewBackBtn;_buttonExit=WebView/WebViewWindow/WebViewCloseBtn}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@BootWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@BootWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@BootWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@BootWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "TitleMenuData",
 				"@TitleMenuRoot/TitleMenuSplash", "@TitleMenuRoot/TitleMenuTitle", "@TitleMenuRoot/TitleMenuMovie",
@@ -633,12 +639,12 @@ namespace DalledexPlayer
 				"OptionAnimationController@OptionMenuRoot/MainBackBtn{" + Delays + "}",
 				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainHomeBtn/OptionHomeBtn>HomeBtnClickAnim",
 				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainBackBtn/OptionBackBtn>BackBtnClickAnim",
-				// Volumes: a slider and its value in figures.
+				// Volumes: a slider (a change is kept) and its value in figures.
 				"Dalledex.Menu.OptionMenuBGMGroup@OptionMenuRoot/MainContent/BGMGroup",
-				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0}",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0;onChange=>Dalledex.Menu.OptionMenuBGMSet.SetData}",
 				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue{mAtlas=/NumberAtlas}",
 				"Dalledex.Menu.OptionMenuSEGroup@OptionMenuRoot/MainContent/SEGroup",
-				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1}",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1;onChange=>Dalledex.Menu.OptionMenuSESet.SetData}",
 				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue{mAtlas=/NumberAtlas}",
 				// Notifications: stamina recovery, rescue requests (normal, awakened), event news.
 				"Dalledex.Menu.OptionMenuNotificationGroup@OptionMenuRoot/MainContent/NotificationGroup",
@@ -683,7 +689,10 @@ namespace DalledexPlayer
 
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },
 
-			["ServerSelect"] = new[] { "ServerSelect" },
+			// ServerSelect: the chosen server, version and user id; a button for each server, log-in and the local tables' reset;
+			// the mask that blocks touches while logging in.
+			["ServerSelect"] = new[] { "ServerSelect{MaskLayer=MaskLayer}", "!@ServerSelect/MaskLayer" }.Concat(new[] { "Login", "Development", "Test",
+				"Staging", "MILADEX", "Exam", "Product", "DbReset" }.Select(b => "@ServerSelect/" + b + "Btn>ServerSelect.On_Click" + b)).ToArray(),
 		};
 
 		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
@@ -725,14 +734,14 @@ namespace DalledexPlayer
 		static readonly List<Action> Links = new List<Action>();
 		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
-		/// <summary>Registers a builder for every scene name of the table.</summary>
+		/// <summary>Registers a builder for every scene name of the table; each load is printed ("Scene: NAME").</summary>
 		public static void Register()
 		{
 			foreach (var scene in Table)
 			{
 				var entries = scene.Value;
 				SceneBuilder.SceneRoots.UnionWith(Resolve(entries[0]));
-				EngineLoop.RegisterScene(scene.Key, () => Build(entries));
+				EngineLoop.RegisterScene(scene.Key, () => { Console.Out.WriteLine("Scene: " + scene.Key); Build(entries); });
 			}
 		}
 

@@ -62,6 +62,14 @@ namespace DalledexServer
 			var urls = "http://127.0.0.1:5080";
 			for (int i = 0; i + 1 < args.Length; i++) { if (args[i] == "--urls") { urls = args[i + 1]; } }
 			var app = ServerHost.Start(urls);
+			// The settings it starts with: --maintenance, --lowest-app-version 1.0.2.0, --locked-device ID (as often as needed).
+			var state = ServerHost.State(app);
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] == "--maintenance") { state.Maintenance = true; }
+				else if (args[i] == "--lowest-app-version" && i + 1 < args.Length) { state.LowestAppVersion = System.Version.Parse(args[++i]).ToString(); }
+				else if (args[i] == "--locked-device" && i + 1 < args.Length) { state.LockedDevices.Add(args[++i]); }
+			}
 			System.Console.WriteLine("Server stand-in listening on " + ServerHost.BaseUrl(app) + "/API/api");
 			app.WaitForShutdown();
 		}

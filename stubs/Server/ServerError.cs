@@ -3,7 +3,7 @@ namespace DalledexServer
 {
 	public static class ServerError
 	{
-		public const long None = 0, InvalidArgument = 3, InvalidParams = 4, SessionTimeOut = 6, Parse = 7, UserNotExist = 15,
+		public const long None = 0, InvalidArgument = 3, InvalidParams = 4, SessionTimeOut = 6, Parse = 7, LockedPlayerId = 10, Maintenance = 11, UserNotExist = 15,
 			InternalServerError = 17, CoinNotEnough = 23, GemNotEnough = 24, GearNotEnough = 25, BravoNotEnough = 26, RaidTicketNotEnough = 28,
 			StaminaNotEnough = 29, StaminaAlreadyFill = 30, UserAlreadyCreated = 32, BoxNotExist = 34, MonsterNotExist = 35, MonsterLocked = 36,
 			ChangePartyDuplicate = 37, ChangePartyCostOver = 38, ChangePartyMaxCountOver = 39, StrengthenMaxMaterialCountOver = 40,
@@ -14,6 +14,6 @@ namespace DalledexServer
 			ShakeGachaNotStarted = 66, AlreadyReceiving = 67, ShakeWithUserOncePerDay = 68, ShakeFiveTimesADay = 69, TradeSameUser = 70,
 			PartyMainAllRemove = 71, PartyLeaderRemove = 72, RaidAlreadySummon = 74, RaidAlreadyDead = 75, RaidAlreadyEscape = 76,
 			RaidAlreadyRequestRescue = 77, RaidNotFound = 78, TradeNotExist = 81, TradeAlready = 82, EventNotOpen = 83, TakeoverNotFound = 84,
-			ItemNotEnough = 87, ItemUnavailable = 88, InviteCodeInvalid = 89, NotSamePasswd = 90, ShopOverUsed = 91, FriendRequestToOpponentFull = 93;
+			ItemNotEnough = 87, ItemUnavailable = 88, InviteCodeInvalid = 89, NotSamePasswd = 90, ShopOverUsed = 91, NeedUpdate = 92, FriendRequestToOpponentFull = 93;
 	}
 }

@@ -126,6 +126,11 @@ namespace DalledexServer
 		public readonly Random Rng = new Random(1);
 		/// <summary>The server clock (every reply's server_time); a test may move it.</summary>
 		public TimeSpan ClockOffset = TimeSpan.Zero;
+		/// <summary>The settings the server is started with: under maintenance, the lowest app version it accepts (none = any),
+		/// the devices whose players are locked.</summary>
+		public bool Maintenance;
+		public string LowestAppVersion;
+		public readonly HashSet<string> LockedDevices = new HashSet<string>();
 		long _nextId = 1000;
 
 		public ServerState(string seedPath)
@@ -175,6 +180,15 @@ namespace DalledexServer
 		{
 			var table = W.A(Seed["monster_exp"]);
 			return W.L(table[(int)Math.Clamp(level, 1, table.Count) - 1]) * W.L(MasterMonster(monsterId)["exp_rate"]) / 10000;
+		}
+
+		/// <summary>Refuses every request of an app older than the lowest accepted, every request under maintenance, and a locked
+		/// device's requests (the device the launch, login or takeover names, else the session's).</summary>
+		public void Admit(string appVersion, string device)
+		{
+			if (LowestAppVersion != null && (!Version.TryParse(appVersion, out var v) || v < Version.Parse(LowestAppVersion))) { throw new ApiException(ServerError.NeedUpdate); }
+			if (Maintenance) { throw new ApiException(ServerError.Maintenance); }
+			if (device != null && LockedDevices.Contains(device)) { throw new ApiException(ServerError.LockedPlayerId); }
 		}
 
 		public UserData BySession(string session) { return string.IsNullOrEmpty(session) ? null : Users.Values.FirstOrDefault(u => u.SessionId == session); }

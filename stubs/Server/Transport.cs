@@ -110,6 +110,8 @@ namespace DalledexServer
 						catch (CryptographicException) { throw new ApiException(ServerError.Parse); }
 					}
 					call.Data = data as Dictionary<string, object> ?? new Dictionary<string, object>();
+					st.Admit(W.S(W.G(body, "app_version")), call.U != null ? call.U.Device
+						: W.G(call.Data, "device_unique_identifier") as string ?? W.G(call.O("system_info"), "device_unique_identifier") as string);
 					var reply = Routes[path](call);
 					if (call.U != null && Uncommitted.Contains(path))
 					{

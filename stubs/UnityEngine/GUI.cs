@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the immediate-mode GUI and Gizmos (nothing is drawn; no button is ever pressed).
+// Stands in for the Unity engine: the immediate-mode GUI and Gizmos (nothing is drawn; the player presses a button by its text and types into a text field).
 namespace UnityEngine
 {
 	public static class GUI
@@ -8,15 +8,35 @@ namespace UnityEngine
 		public static Color backgroundColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
 		public static int depth { get; set; }
-		public static bool Button(Rect position, string text) => false;
-		public static bool Button(Rect position, string text, GUIStyle style) => false;
+		static string s_Pressed, s_Typed;
+		/// <summary>The player's touch: the button of that text reports its press in the next OnGUI that draws it.</summary>
+		public static void Press(string text) { s_Pressed = text; }
+		/// <summary>The player's typing: the next text field an OnGUI draws takes the text.</summary>
+		public static void Type(string text) { s_Typed = text; }
+		/// <summary>True while a press or typed text waits for its control; Cancel drops them.</summary>
+		public static bool Pending => s_Pressed != null || s_Typed != null;
+		public static void Cancel() { s_Pressed = s_Typed = null; }
+		public static bool Button(Rect position, string text) => Pressed(text);
+		public static bool Button(Rect position, string text, GUIStyle style) => Pressed(text);
 		public static bool Button(Rect position, Texture image) => false;
+		static bool Pressed(string text)
+		{
+			if (!enabled || s_Pressed != text) return false;
+			s_Pressed = null;
+			return true;
+		}
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static void Box(Rect position, string text) { }
-		public static string TextField(Rect position, string text) => text;
-		public static string TextField(Rect position, string text, GUIStyle style) => text;
-		public static string TextField(Rect position, string text, int maxLength) => text;
+		public static string TextField(Rect position, string text) => TextField(position, text, -1);
+		public static string TextField(Rect position, string text, GUIStyle style) => TextField(position, text, -1);
+		public static string TextField(Rect position, string text, int maxLength)
+		{
+			if (!enabled || s_Typed == null) return text;
+			text = maxLength >= 0 && s_Typed.Length > maxLength ? s_Typed.Substring(0, maxLength) : s_Typed;
+			s_Typed = null;
+			return text;
+		}
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 

@@ -8,7 +8,8 @@ using Xunit;
 
 namespace Dalledex.Tests
 {
-	/// <summary>The game's request layer (RequestHelper → requests → listeners → committers → local database) against the server stand-in.</summary>
+	/// <summary>The game's request layer (RequestHelper → requests → listeners → committers → local database) against the server stand-in;
+	/// the request test screen's buttons.</summary>
 	[Collection("engine")]
 	public class NetworkLayerTests
 	{
@@ -60,6 +61,20 @@ namespace Dalledex.Tests
 			// The login reply's party_rank table, written by its committer, read back through the local database.
 			RequestHelper.getPartyRank(c);
 			Assert.Equal(game.State.Rows("party_ranks").Select(r => W.L(r["value"])), c.Ranks.Select(r => r.Value));
+		}
+
+		[Fact]
+		public void TheRequestTestScreensButtonsSendTheirRequestsWithTheTypedName()
+		{
+			using var game = new Game();
+			game.Load("UI_RequestTest");
+			UserData Me() => game.State.Users.Values.SingleOrDefault(u => u.Device != null);
+			Assert.True(game.Tap("LoginAPI"));
+			Assert.True(game.Until(() => Me()?.SessionId != null, 300));
+			MyPageTests.Type("UI_RequestTest", "Tester");
+			Assert.True(game.Tap("CreateCharacterAPI"));
+			Assert.True(game.Until(() => Me().Created, 300));
+			Assert.Equal("Tester", Me().Name);
 		}
 
 		[Fact]

@@ -8,7 +8,8 @@ using Dealing = SceneDalledexBase.ErrorDealings;
 
 namespace Dalledex.Tests
 {
-	/// <summary>Start-up: boot, the title's login with a new account, the opening movie, the home header; the error-code rule.</summary>
+	/// <summary>Start-up: boot, the title's login with a new account, the opening movie, the home header; the maintenance notice;
+	/// the error-code rule.</summary>
 	[Collection("engine")]
 	public class TitleTests
 	{
@@ -33,6 +34,24 @@ namespace Dalledex.Tests
 				Assert.Equal(user.Level.ToString(), game.Label("HeaderLankFont"));
 			}
 			finally { Console.SetOut(console); }
+		}
+
+		[Fact]
+		public void UnderMaintenanceTheBootShowsTheMaintenancePageAndGoesOnToTheTitleOnceItIsOver()
+		{
+			using var game = new Game();
+			game.State.Maintenance = true;
+			game.Load("Boot");
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectOfType<WebViewObject>()?.Url != null));
+			Assert.StartsWith(GameConfig.HTML_Base_Url + "/maintenance_and.php?", UnityEngine.Object.FindObjectOfType<WebViewObject>().Url);
+			Assert.Equal("Boot", game.Scene);
+			game.State.Maintenance = false;
+			Assert.True(game.Tap("WebViewCloseBtn"));
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectOfType<BootWebView>().IsVisible == false));
+			// Once the page has closed, a touch on the screen starts the boot again.
+			DalledexPlayer.Runner.Frames(1);
+			DalledexPlayer.Runner.Drag(new Vector2(100, 100), new Vector2(100, 100), 1);
+			Assert.True(game.Until(() => game.Scene == "TitleMenu"));
 		}
 
 		[Fact]
