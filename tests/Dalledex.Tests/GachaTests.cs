@@ -52,6 +52,24 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
+		public void AFriendDrawShortOfPointsShowsThePointsHeldAndNeededAndDrawsNothing()
+		{
+			using var game = new Game();
+			var u = MonsterBoxTests.Player(game);
+			u.FriendPoint = 150;
+			Open(game);
+			Assert.True(TapUntil(game, "_friendBtn", () => GameObject.Find("_friendCampaign/RenrarexOnceBtn") != null));
+			Assert.True(TapUntil(game, "_friendCampaign/RenrarexOnceBtn", () => game.Label("NeedNum") != null));
+			// On the warning's dialog, under its message.
+			var numbers = GameObject.Find("WarningRenrarexNoPoint/Dialog/Base").GetComponentsInChildren<UILabel>();
+			Assert.Equal("150", numbers.Single(l => l.name == "HaveNum").text);
+			Assert.Equal("200", numbers.Single(l => l.name == "NeedNum").text);
+			Assert.True(TapUntil(game, "WarningRenrarexNoPoint/Dialog/Base/YesBt", () => GameObject.Find("WarningRenrarexNoPoint") == null));
+			Assert.Equal(3, u.Monsters.Count);
+			Assert.Equal(150, u.FriendPoint);
+		}
+
+		[Fact]
 		public void PremiumDrawsPayGemsOrATicketAndTenDrawsBringTen()
 		{
 			using var game = new Game();
