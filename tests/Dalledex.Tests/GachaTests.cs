@@ -11,7 +11,7 @@ namespace Dalledex.Tests
 	public class GachaTests
 	{
 		/// <summary>Boot → title (logged in) → the draws, their first page up.</summary>
-		static void Open(Game game)
+		internal static void Open(Game game)
 		{
 			game.Load("Boot");
 			Assert.True(game.Until(() => game.Scene == "TitleMenu" && Director.IsLoggedIn));
@@ -29,7 +29,7 @@ namespace Dalledex.Tests
 		static bool TapUntil(Game game, string name, System.Func<bool> done) => MonsterBoxTests.TapUntil(game, name, done);
 
 		/// <summary>Draws from a tab's once or ten-times button through its confirmation.</summary>
-		static void Draw(Game game, string tab, string button, string confirm, System.Func<bool> drawn)
+		internal static void Draw(Game game, string tab, string button, string confirm, System.Func<bool> drawn)
 		{
 			Assert.True(TapUntil(game, tab, () => GameObject.Find(button) != null));
 			Assert.True(TapUntil(game, button, () => GameObject.Find(confirm + "/Dialog/Base/YesBt") != null));
@@ -49,6 +49,24 @@ namespace Dalledex.Tests
 			var drawn = u.Monsters.Last();
 			Assert.Contains(drawn.MonsterId, new[] { "1", "2", "3", "7" });
 			Assert.Contains(MonsterBoxTests.LocalMonsters(game), m => m.Id == drawn.Id && m.MonsterId == drawn.MonsterId);
+		}
+
+		[Fact]
+		public void AFriendDrawShortOfPointsShowsThePointsHeldAndNeededAndDrawsNothing()
+		{
+			using var game = new Game();
+			var u = MonsterBoxTests.Player(game);
+			u.FriendPoint = 150;
+			Open(game);
+			Assert.True(TapUntil(game, "_friendBtn", () => GameObject.Find("_friendCampaign/RenrarexOnceBtn") != null));
+			Assert.True(TapUntil(game, "_friendCampaign/RenrarexOnceBtn", () => game.Label("NeedNum") != null));
+			// On the warning's dialog, under its message.
+			var numbers = GameObject.Find("WarningRenrarexNoPoint/Dialog/Base").GetComponentsInChildren<UILabel>();
+			Assert.Equal("150", numbers.Single(l => l.name == "HaveNum").text);
+			Assert.Equal("200", numbers.Single(l => l.name == "NeedNum").text);
+			Assert.True(TapUntil(game, "WarningRenrarexNoPoint/Dialog/Base/YesBt", () => GameObject.Find("WarningRenrarexNoPoint") == null));
+			Assert.Equal(3, u.Monsters.Count);
+			Assert.Equal(150, u.FriendPoint);
 		}
 
 		[Fact]
