@@ -602,7 +602,8 @@ namespace DalledexPlayer
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuChallenge/CloseBtn>ChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuReChallenge/CloseBtn>ReChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuResult/CloseBtn>ResultCloseBtnClickAnim",
-				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuAfterResult/CloseBtn>AfterResultCloseBtnClickAnim", "~@ResultCellPrefab",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuAfterResult/CloseBtn>AfterResultCloseBtnClickAnim",
+				"~@ResultCellPrefab", "Dalledex.Raid.RaidMenuMemberFrirendRequestBtn@ResultCellPrefab/FriendRequestBtn>FriendRequestBtnClickAnim",
 				"Dalledex.Raid.GenerateReliefList@RaidMenu/WarningRaidMenuReliefRequest/ReliefList{ReliefObj=/ReliefBtnPrefab}", "~@ReliefBtnPrefab",
 				"UIGrid@RaidMenu/WarningRaidMenuReliefRequest/ReliefList/ReliefGrid",
 				"@RaidMenu/WarningRaidMenuReliefRequest/SendBtn>RaidMenuData.OnServerSendRescueConnector_",
@@ -621,7 +622,8 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateChallengeList+UIScrollView@RaidMenu/" + w + "/ChallengeList{ChallengeObj=/ChallengeCellPrefab}",
 				"UIGrid@RaidMenu/" + w + "/ChallengeList/ChallengeGrid", "@RaidMenu/" + w + "/ChallengeNoAttackFont",
 				"@RaidMenu/" + w + "/ChallengeParticipantsBG/ParticipantsNumFont" }))
-			// The result of a fight the boss lost (awake, or not): the boss and the players who hit it, from a prefab.
+			// The result of a fight the boss lost (awake, or not): the boss and the players who hit it (a row each, from a prefab,
+			// with a friend request button).
 			.Concat(new[] { "WarningRaidMenuResult", "WarningRaidMenuAfterResult" }.SelectMany(w => new[] {
 				"Dalledex.Raid.RaidInfoResultPlate@RaidMenu/" + w + "/RaidResultInfoPlate",
 				"Dalledex.Raid.GenerateResultList+UIScrollView@RaidMenu/" + w + "/ResultList{ResultObj=/ResultCellPrefab}",
@@ -632,12 +634,6 @@ namespace DalledexPlayer
 			.Concat(Warning("RaidMenu/WarningRaidMenuMonsterMax", null)).Concat(new[] {
 				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/MonsterBoxBtn>MonterBoxBtnClickAnim",
 				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/ShopBtn>ShopBtnClickAnim" })
-			// The fight's result: the players who hit the boss (a row each, from a prefab, with a friend request button).
-			.Concat(Warning("RaidMenu/WarningRaidMenuResult", null)).Concat(new[] {
-				"Dalledex.Raid.GenerateResultList+UIScrollView@RaidMenu/WarningRaidMenuResult/ResultList{ResultObj=/ResultCellPrefab}",
-				"UIGrid@RaidMenu/WarningRaidMenuResult/ResultList/ResultGrid", "@RaidMenu/WarningRaidMenuResult/ResultNoAttackFont",
-				"@RaidMenu/WarningRaidMenuResult/ResultParticipantsBG/ParticipantsNumFont",
-				"~@ResultCellPrefab", "Dalledex.Raid.RaidMenuMemberFrirendRequestBtn@ResultCellPrefab/FriendRequestBtn>FriendRequestBtnClickAnim" })
 			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
 				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
