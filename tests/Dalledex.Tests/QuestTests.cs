@@ -100,6 +100,22 @@ namespace Dalledex.Tests
 			Assert.Equal(17, u.Stamina);
 		}
 
+		/// <summary>The party panels are dragged one panel to the left: the next party (the second) is the one that sorties.</summary>
+		[Fact]
+		public void PartyChosenByDraggingThePanelsSorties()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Parties[1] = new[] { game.State.AddMonster(u, "4").Id };
+			ToSortie(game);
+			Assert.True(Press(game, "ForeginIcon0/FriendBg"));
+			Assert.True(game.Until(() => Active("PartyPanel"), 300));
+			DalledexPlayer.Runner.Execute("drag PartyPanel -1200 0", System.IO.TextWriter.Null);
+			Assert.True(Press(game, "EnterBtn"));
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			Assert.Equal(1, u.Mission.PartyNo);
+		}
+
 		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
 	}
 }
