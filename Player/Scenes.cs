@@ -164,7 +164,12 @@ namespace DalledexPlayer
 				"~^QuestStageData@StagePoster{m_StaminaObj=Stamina/Default,Stamina/Campaign}",
 				"~UIAtlas@NumberAtlas", "NumberSprite@StagePoster/Stamina/Default/DefaultStamina{mAtlas=/NumberAtlas}",
 				"NumberSprite@StagePoster/Stamina/Campaign/CampaignStamina{mAtlas=/NumberAtlas}", "NumberSprite@StagePoster/m_label_wave{mAtlas=/NumberAtlas}",
-				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}" }.Concat(Dialogs).ToArray(),
+				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
+				// The area's bingo card window (as the raid menu's).
+				"Dalledex.Raid.RaidBingoBtnControl+Dalledex.Raid.RaidBingoDetailControl@QuestMenu/BingoInfoWindow/BingoPlate",
+				"Dalledex.Raid.RaidBingoCloseBtn@QuestMenu/BingoInfoWindow/CloseBtn>BtnClickAnim" }
+				.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@QuestMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+				.Concat(Warning("QuestMenu/BingoInfoWindow", "")).Concat(Dialogs).ToArray(),
 
 			// Sortie: helper select (a row per helper), party select (the stage, the three parties with the helper, the go button),
 			// details; the header and home button over them; the warnings (stamina short, a stamina drink to use, no helper).
@@ -183,7 +188,7 @@ namespace DalledexPlayer
 				"Dalledex.Sortie.PartySelStageInfo@PartySel/MainContent/StageInfo",
 				"UIPanel+UIScrollView+SpringPanel@PartySel/MainContent/PartyScrollView{enabled=false}",
 				"Dalledex.Sortie.PartySelScrollInfo@PartySel/MainContent/PartyScrollView/PartyList{_scrollObj=/PartySel/MainContent/PartyScrollView;_rootObj=/SortieMain;_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel}",
-				"~@PartyPanel", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
+				"~UIDragScrollView@PartyPanel{scrollView=/PartySel/MainContent/PartyScrollView}", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
 				"@SortieDetails", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainContent", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainBackBtn",
 			}.Concat(new[] { ("WarningStamina", "Dalledex.Sortie.WarningBtnStamina"), ("WarningStaminaUse", "Dalledex.Sortie.WarningBtnStaminaUse"),
 				("WarningNotFriend", "Dalledex.Sortie.WarningBtnNotFriend"), ("WarningForeignTutorial", "Dalledex.Sortie.WarningBtnForegnTutorial"),
@@ -229,7 +234,7 @@ namespace DalledexPlayer
 				"~Dalledex.Battle.BattleHpDigit+TweenScale@HpDigit{duration=0.5;onFinished=>OnAnimationFinished}" }.Concat(Dialogs).ToArray(),
 
 			// Result: the steps (experience, helper's friend request, rewards, treasure, score ranking) under the root, as it finds them.
-			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
+			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading;newMonsterMenuPr=/NewMonsterMenu}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
 				"Dalledex.Menu.ResultMenuData@ResultMenu/ResultMenuData", "Dalledex.Menu.ResultMenuGetExp@ResultMenu/GetExp{expGaugePr=/Expgauge}", "~UIPanel@Expgauge", "UILabel@Expgauge/Expframe/AddExp", "@Expgauge/Expframe/Expbar",
 				"Dalledex.Menu.ResultMenuFriendRequest@ResultMenu/FriendRequest", "Dalledex.Menu.ResultMenuClearRewerd@ResultMenu/ClearRewerd",
 				"Dalledex.Menu.ResultMenuTreasureGain@ResultMenu/TreasureGain", "Dalledex.Menu.ResultMenuScoreRanking@ResultMenu/ScoreRanking{rankingCharPanelPr=/RankingCharPanel}",
@@ -239,6 +244,13 @@ namespace DalledexPlayer
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox0>ResultMenuTreasureGain.Treasure0Push", "@ResultMenu/TreasureGain/BackBelt/TreasureBox1>ResultMenuTreasureGain.Treasure1Push",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox2>ResultMenuTreasureGain.Treasure2Push",
 				"@ResultMenu/ScoreRanking/MainWindow/ScoreArea/OKButton>Dalledex.Menu.ResultMenuScoreRanking.okButtonPush",
+				// A monster caught for the first time: the shade's fade in and out, its name's entrance and exit, a touch to go on.
+				"~NewMonsterMenu", "*NewMonsterMenu{wordPrefab=,,,;lightPrefab=,,,}",
+				"TweenAlpha@NewMonsterMenu{tweenTagId=ShadeIn;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenAlpha@NewMonsterMenu{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenPosition@NewMonsterMenu/monsterName{tweenTagId=NameEnter;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenPosition@NewMonsterMenu/monsterName{tweenTagId=NameLeave;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"@NewMonsterMenu/TouchBtn>NewMonsterMenu.OnClickTouch",
 				// The steps' waits and tween times as the scene sets them (a tween of no time reports no end).
 				"*Dalledex.Menu.ResultMenuGetExp{RMGE_INT_Start=0.1;RMGE_INT_AddExp=0.1;RMGE_INT_End=0.1;RMGE_WaitToWinTime=0.2;RMGE_WaitEndWinTime=0.2;RMGE_AddExpUpTime=0.3;RMGE_AddExpFadeTime=0.1;RMGE_ExpGaugeSpeed=0.005}",
 				"*ResultMenuFriendRequest{RMFR_INT_StartWindow=0.1;RMFR_FriendPoint=5;RMFR_WindowScaleTime=0.2;SpotLightScaleBase=1}",
@@ -274,9 +286,11 @@ namespace DalledexPlayer
 
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
 				"!UIAtlas@Atlas", "*Dalledex.Menu.BingoCard{bingoAchieve=0,0,0}", "*Dalledex.Menu.SelectBingoCard{bingoAchieve=0,0,0}" }
-				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (tapped to open it) and for the card screen.
+				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (dragged along it, tapped at its centre to
+				// open it) and for the card screen.
 				.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
-				"~Dalledex.Menu.BingoCard@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}",
+				"~Dalledex.Menu.BingoCard+UIDragScrollView@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard;"
+					+ "scrollView=/BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView}",
 				"@" + card + "Card/Card", "@" + card + "Card/BingoPlate",
 				"~Dalledex.Menu.SelectBingoCard@Select" + card + "Card{m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}", "@Select" + card + "Card/Card" }))
 				.Concat(new[] { "~Dalledex.Menu.BingoMenuShowDetailBtn@BingoPlateCell>OnShowDetailAnim", "!@BingoPlateCell/Complete",
@@ -602,6 +616,9 @@ namespace DalledexPlayer
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuFirstChallenge/CloseBtn>FirstChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuChallenge/CloseBtn>ChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuReChallenge/CloseBtn>ReChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuResult/CloseBtn>ResultCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuAfterResult/CloseBtn>AfterResultCloseBtnClickAnim",
+				"~@ResultCellPrefab", "Dalledex.Raid.RaidMenuMemberFrirendRequestBtn@ResultCellPrefab/FriendRequestBtn>FriendRequestBtnClickAnim",
 				"Dalledex.Raid.GenerateReliefList@RaidMenu/WarningRaidMenuReliefRequest/ReliefList{ReliefObj=/ReliefBtnPrefab}", "~@ReliefBtnPrefab",
 				"UIGrid@RaidMenu/WarningRaidMenuReliefRequest/ReliefList/ReliefGrid",
 				"@RaidMenu/WarningRaidMenuReliefRequest/SendBtn>RaidMenuData.OnServerSendRescueConnector_",
@@ -620,20 +637,22 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateChallengeList+UIScrollView@RaidMenu/" + w + "/ChallengeList{ChallengeObj=/ChallengeCellPrefab}",
 				"UIGrid@RaidMenu/" + w + "/ChallengeList/ChallengeGrid", "@RaidMenu/" + w + "/ChallengeNoAttackFont",
 				"@RaidMenu/" + w + "/ChallengeParticipantsBG/ParticipantsNumFont" }))
+			// The result of a fight the boss lost (awake, or not): the boss and the players who hit it (a row each, from a prefab,
+			// with a friend request button).
+			.Concat(new[] { "WarningRaidMenuResult", "WarningRaidMenuAfterResult" }.SelectMany(w => new[] {
+				"Dalledex.Raid.RaidInfoResultPlate@RaidMenu/" + w + "/RaidResultInfoPlate",
+				"Dalledex.Raid.GenerateResultList+UIScrollView@RaidMenu/" + w + "/ResultList{ResultObj=/ResultCellPrefab}",
+				"UIGrid@RaidMenu/" + w + "/ResultList/ResultGrid", "@RaidMenu/" + w + "/ResultNoAttackFont",
+				"@RaidMenu/" + w + "/ResultParticipantsBG/ParticipantsNumFont" }))
 			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
 			// The monster box is full: to the monster box, or to the shop.
 			.Concat(Warning("RaidMenu/WarningRaidMenuMonsterMax", null)).Concat(new[] {
 				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/MonsterBoxBtn>MonterBoxBtnClickAnim",
 				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/ShopBtn>ShopBtnClickAnim" })
-			// The fight's result: the players who hit the boss (a row each, from a prefab, with a friend request button).
-			.Concat(Warning("RaidMenu/WarningRaidMenuResult", null)).Concat(new[] {
-				"Dalledex.Raid.GenerateResultList+UIScrollView@RaidMenu/WarningRaidMenuResult/ResultList{ResultObj=/ResultCellPrefab}",
-				"UIGrid@RaidMenu/WarningRaidMenuResult/ResultList/ResultGrid", "@RaidMenu/WarningRaidMenuResult/ResultNoAttackFont",
-				"@RaidMenu/WarningRaidMenuResult/ResultParticipantsBG/ParticipantsNumFont",
-				"~@ResultCellPrefab", "Dalledex.Raid.RaidMenuMemberFrirendRequestBtn@ResultCellPrefab/FriendRequestBtn>FriendRequestBtnClickAnim" })
 			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
 				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
+				("WarningRaidMenuResult", "Dalledex.Raid.ShowResultRaidBoss"), ("WarningRaidMenuAfterResult", "Dalledex.Raid.ShowResultRaidBoss{_resultmode=1}"),
 				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket") }.SelectMany(w => new[] {
 				"!" + (w.Item2.Contains('{') ? w.Item2.Replace("{", "@RaidMenu/" + w.Item1 + "{") : w.Item2 + "@RaidMenu/" + w.Item1),
 				"DialogCommon@RaidMenu/" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/RaidMenu/" + w.Item1 + "}",
