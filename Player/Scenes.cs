@@ -38,7 +38,13 @@ namespace DalledexPlayer
 		/// <summary>Scene name → classes it holds, the root first ("Class@ObjectName", "A+B" = one object).</summary>
 		public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 		{
-			["Boot"] = new[] { "Dalledex.Menu.SceneBoot{_uiLoading=UILoading}", "Dalledex.UI.UILoading@SceneBoot/UILoading", "BootWebView" }.Concat(Dialogs).ToArray(),
+			// Boot: the update and maintenance pages' web view window (no close button on the update page).
+			["Boot"] = new[] { "Dalledex.Menu.SceneBoot{_uiLoading=UILoading;_webView=/BootWebView}", "Dalledex.UI.UILoading@SceneBoot/UILoading",
+				"BootWebView{_webViewObject=WebView;_webViewContens=WebView/WebViewContents;_webViewWindow=WebView/WebViewWindow;"
+					+ "_buttonBack=WebView/WebViewWindow/WebViewBackBtn;_buttonExit=WebView/WebViewWindow/WebViewCloseBtn}",
+				"Dalledex.Webview.WindowAnimation+TweenPosition@BootWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@BootWebView/WebView/WebViewContents",
+				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@BootWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
+				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@BootWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["TitleMenu"] = new[] { "Dalledex.Menu.SceneTitleMenu@TitleMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@TitleMenu/UILoading", "TitleMenuData",
 				"@TitleMenuRoot/TitleMenuSplash", "@TitleMenuRoot/TitleMenuTitle", "@TitleMenuRoot/TitleMenuMovie",
@@ -62,6 +68,7 @@ namespace DalledexPlayer
 				"@Scene/QuestBt>Dalledex.Menu.HomeMenu.OnClickQuest", "@Scene/MonsterBt>Dalledex.Menu.HomeMenu.OnClickMonster",
 				"@Scene/GachaBt>Dalledex.Menu.HomeMenu.OnClickGacha", "@Scene/MyPageBt>Dalledex.Menu.HomeMenu.OnClickMyPage",
 				"@Scene/PresentBt>Dalledex.Menu.HomeMenu.OnClickPresent", "@Scene/MessageBt>Dalledex.Menu.HomeMenu.OnClickMessage",
+				"@Scene/m_debugMenuButton>Dalledex.Menu.HomeMenu.OnClickDebugMenu",
 				"PresentBox{m_presentSort=PresentScroll/PresentGrid;m_presentDialog=PresentDialog;m_getAllPresentBt=GetAllBt;m_getNoMonsterBt=GetNoMonsterBt;m_camera=/Scene/Camera;m_scrollPanel=PresentScroll}",
 				"QuestAnimationController@PresentBox/m_presentButton{_endDelayTime=0.3}", "QuestAnimationController@PresentBox/m_presentBoxFrame{_endDelayTime=0.3}",
 				"PresentSort@PresentBox/PresentScroll/PresentGrid{prefab_PresentData=/PresentData;_PresentScrollView=/PresentBox/PresentScroll}",
@@ -143,6 +150,7 @@ namespace DalledexPlayer
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/EventArea/Scroll/Posters{pref_PosterData=/AreaPoster;m_PosterScroll=/QuestMenu/EventArea/Scroll;m_cursor=/QuestMenu/EventArea/Cursor;cellWidth=400}",
 				"@QuestMenu/NormalArea/Buttons/EventBt>QuestMenu.OnClickEventArea", "@QuestMenu/NormalArea/Buttons/RaidBt>QuestMenu.OnClickRaid",
 				"@QuestMenu/NormalArea/Buttons/RankingBt>QuestMenu.OnClickFrendRanking", "@QuestMenu/NormalArea/Buttons/SkitBt>QuestMenu.OnClickSelectSkit",
+				"@QuestMenu/NormalArea/Buttons/PvPBt>QuestMenu.OnClickPvP",
 				"@QuestMenu/EventArea/Buttons/NormalBt>QuestMenu.OnClickNormalArea",
 				"@QuestMenu/StageArea/Buttons/BackBt>QuestMenu.OnClickStageToArea", "@QuestMenu/StageArea/Buttons/DifficultBt>QuestMenu.OnClickDifficult",
 				"@QuestMenu/StageArea/Buttons/BingoBt>QuestMenu.OnClickBingo", "QuestHomeBtTween@QuestMenu/HomeBt>QuestMenu.OnClickHome",
@@ -156,7 +164,12 @@ namespace DalledexPlayer
 				"~^QuestStageData@StagePoster{m_StaminaObj=Stamina/Default,Stamina/Campaign}",
 				"~UIAtlas@NumberAtlas", "NumberSprite@StagePoster/Stamina/Default/DefaultStamina{mAtlas=/NumberAtlas}",
 				"NumberSprite@StagePoster/Stamina/Campaign/CampaignStamina{mAtlas=/NumberAtlas}", "NumberSprite@StagePoster/m_label_wave{mAtlas=/NumberAtlas}",
-				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}" }.Concat(Dialogs).ToArray(),
+				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
+				// The area's bingo card window (as the raid menu's).
+				"Dalledex.Raid.RaidBingoBtnControl+Dalledex.Raid.RaidBingoDetailControl@QuestMenu/BingoInfoWindow/BingoPlate",
+				"Dalledex.Raid.RaidBingoCloseBtn@QuestMenu/BingoInfoWindow/CloseBtn>BtnClickAnim" }
+				.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@QuestMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+				.Concat(Warning("QuestMenu/BingoInfoWindow", "")).Concat(Dialogs).ToArray(),
 
 			// Sortie: helper select (a row per helper), party select (the stage, the three parties with the helper, the go button),
 			// details; the header and home button over them; the warnings (stamina short, a stamina drink to use, no helper).
@@ -169,12 +182,13 @@ namespace DalledexPlayer
 				"Dalledex.Sortie.SortieBtnClick@ForeignSel/MainBackBtn/BackBtn>ForeignSelBackBtnClick",
 				"UIPanel+UIScrollView@ForeignSel/MainContent/ForeignScroll", "Dalledex.Sortie.ForeignIconCreate@ForeignSel/MainContent/ForeignScroll/ForeignList{_iconObject=/ForeignIcon;_hitObject=/ForeignHit}",
 				"~@ForeignIcon", "Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg>PartySelBtnClick", "~@ForeignHit",
+				"Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg/MonsterIcon>PartySelMonsterIconBtnClick",
 				"@PartySel", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainBackBtn",
 				"Dalledex.Sortie.SortieBtnClick@PartySel/MainBackBtn/BackBtn>ForeignSelBtnClick",
 				"Dalledex.Sortie.PartySelStageInfo@PartySel/MainContent/StageInfo",
 				"UIPanel+UIScrollView+SpringPanel@PartySel/MainContent/PartyScrollView{enabled=false}",
 				"Dalledex.Sortie.PartySelScrollInfo@PartySel/MainContent/PartyScrollView/PartyList{_scrollObj=/PartySel/MainContent/PartyScrollView;_rootObj=/SortieMain;_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel}",
-				"~@PartyPanel", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
+				"~UIDragScrollView@PartyPanel{scrollView=/PartySel/MainContent/PartyScrollView}", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
 				"@SortieDetails", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainContent", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainBackBtn",
 			}.Concat(new[] { ("WarningStamina", "Dalledex.Sortie.WarningBtnStamina"), ("WarningStaminaUse", "Dalledex.Sortie.WarningBtnStaminaUse"),
 				("WarningNotFriend", "Dalledex.Sortie.WarningBtnNotFriend"), ("WarningForeignTutorial", "Dalledex.Sortie.WarningBtnForegnTutorial"),
@@ -214,11 +228,13 @@ namespace DalledexPlayer
 				"SpriteRenderer@BattleUI/TreasureIcon", "@BattleUI/CoinIcon", "@BattleUI/ExprIcon", "@BattleUI/DropIcon", "@BattleUI/LifeGaugePool", "@BattleUI/BossGaugeRoot", "@BattleUI/ChallengeStar",
 				"~SpriteRenderer@EnemyIcon", "~Dalledex.Battle.BattleGoods@Coin", "~Dalledex.Battle.BattleGoods@ItemPotion", "~Dalledex.Battle.BattleGoods@ItemHuge",
 				"~Dalledex.Battle.BattleGoods@ItemGuard", "~@Locus", "~Dalledex.Battle.BattleDoppel@Doppel", "~Dalledex.Battle.BattleWeakPoint@WeakPoint",
-				"~Dalledex.Battle.BattleLifeGauge@UnitLifeGauge", "~Dalledex.Battle.BattleLifeGauge@BossLifeGauge{_isBoss=true}", "~Dalledex.Battle.BattleHpNumber@HpNumber",
-				"~@Critical", "~Dalledex.Battle.BattleDrops@Drop" }.Concat(Dialogs).ToArray(),
+				"~Dalledex.Battle.BattleLifeGauge@UnitLifeGauge", "~Dalledex.Battle.BattleLifeGauge@BossLifeGauge{_isBoss=true}", "~Dalledex.Battle.BattleHpNumber@HpNumber{_prefab=/HpDigit}",
+				"~@Critical", "~Dalledex.Battle.BattleDrops@Drop",
+				// A digit of a popped number: its pop ends by calling OnAnimationFinished (the digit then goes).
+				"~Dalledex.Battle.BattleHpDigit+TweenScale@HpDigit{duration=0.5;onFinished=>OnAnimationFinished}" }.Concat(Dialogs).ToArray(),
 
 			// Result: the steps (experience, helper's friend request, rewards, treasure, score ranking) under the root, as it finds them.
-			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
+			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading;newMonsterMenuPr=/NewMonsterMenu}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
 				"Dalledex.Menu.ResultMenuData@ResultMenu/ResultMenuData", "Dalledex.Menu.ResultMenuGetExp@ResultMenu/GetExp{expGaugePr=/Expgauge}", "~UIPanel@Expgauge", "UILabel@Expgauge/Expframe/AddExp", "@Expgauge/Expframe/Expbar",
 				"Dalledex.Menu.ResultMenuFriendRequest@ResultMenu/FriendRequest", "Dalledex.Menu.ResultMenuClearRewerd@ResultMenu/ClearRewerd",
 				"Dalledex.Menu.ResultMenuTreasureGain@ResultMenu/TreasureGain", "Dalledex.Menu.ResultMenuScoreRanking@ResultMenu/ScoreRanking{rankingCharPanelPr=/RankingCharPanel}",
@@ -228,6 +244,13 @@ namespace DalledexPlayer
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox0>ResultMenuTreasureGain.Treasure0Push", "@ResultMenu/TreasureGain/BackBelt/TreasureBox1>ResultMenuTreasureGain.Treasure1Push",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox2>ResultMenuTreasureGain.Treasure2Push",
 				"@ResultMenu/ScoreRanking/MainWindow/ScoreArea/OKButton>Dalledex.Menu.ResultMenuScoreRanking.okButtonPush",
+				// A monster caught for the first time: the shade's fade in and out, its name's entrance and exit, a touch to go on.
+				"~NewMonsterMenu", "*NewMonsterMenu{wordPrefab=,,,;lightPrefab=,,,}",
+				"TweenAlpha@NewMonsterMenu{tweenTagId=ShadeIn;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenAlpha@NewMonsterMenu{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenPosition@NewMonsterMenu/monsterName{tweenTagId=NameEnter;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"TweenPosition@NewMonsterMenu/monsterName{tweenTagId=NameLeave;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
+				"@NewMonsterMenu/TouchBtn>NewMonsterMenu.OnClickTouch",
 				// The steps' waits and tween times as the scene sets them (a tween of no time reports no end).
 				"*Dalledex.Menu.ResultMenuGetExp{RMGE_INT_Start=0.1;RMGE_INT_AddExp=0.1;RMGE_INT_End=0.1;RMGE_WaitToWinTime=0.2;RMGE_WaitEndWinTime=0.2;RMGE_AddExpUpTime=0.3;RMGE_AddExpFadeTime=0.1;RMGE_ExpGaugeSpeed=0.005}",
 				"*ResultMenuFriendRequest{RMFR_INT_StartWindow=0.1;RMFR_FriendPoint=5;RMFR_WindowScaleTime=0.2;SpotLightScaleBase=1}",
@@ -263,9 +286,11 @@ namespace DalledexPlayer
 
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
 				"!UIAtlas@Atlas", "*Dalledex.Menu.BingoCard{bingoAchieve=0,0,0}", "*Dalledex.Menu.SelectBingoCard{bingoAchieve=0,0,0}" }
-				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (tapped to open it) and for the card screen.
+				// Prefabs: a card of each type (quest, record, event, raid boss, PvP) for the list (dragged along it, tapped at its centre to
+				// open it) and for the card screen.
 				.Concat(new[] { "Quest", "Record", "Event", "RBoss", "PVP" }.SelectMany((card, i) => new[] {
-				"~Dalledex.Menu.BingoCard@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}",
+				"~Dalledex.Menu.BingoCard+UIDragScrollView@" + card + "Card{bingo_card_type=" + (i + 1) + ";m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard;"
+					+ "scrollView=/BingoMenu/BingoMenuRoot/MainContent/BingoListScrollView}",
 				"@" + card + "Card/Card", "@" + card + "Card/BingoPlate",
 				"~Dalledex.Menu.SelectBingoCard@Select" + card + "Card{m_label_areaName=AreaName;m_label_bingo_achieve=Easy,Normal,Hard}", "@Select" + card + "Card/Card" }))
 				.Concat(new[] { "~Dalledex.Menu.BingoMenuShowDetailBtn@BingoPlateCell>OnShowDetailAnim", "!@BingoPlateCell/Complete",
@@ -291,13 +316,14 @@ namespace DalledexPlayer
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
 					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_powerUpMatPanelObj=/PowerUpMatSel/MainContent/MatPanel;_skillUpMatPanelObj=/SkillUpMatSel/MainContent/MatPanel;"
-					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver}",
+					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver,/EvolveGetItemDialog}",
 				"Dalledex.UI.UILoading@MonsterBox/UILoading", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData",
 				"@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg", "@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm",
 				"@PowerUpConfirm", "@PowerUpDirect", "@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult",
 				"@SellMonster", "@EvolveItemBox", "@MonsterList", "@SkillUpBaseSel", "@SkillUpConfirm", "@SkillUpMatSel", "@SkillUpDirect", "@SkillUpResult",
 				"@IllustratedSel", "*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
 				"Dalledex.Menu.HeaderAreaUpdate@MonsterBox/_headerBtnObj/HeaderArea", "Dalledex.Menu.MonsterHomeBtn@MonsterBox/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				"^UIButton+GemShopBtnClick+TapReaction@MonsterBox/_headerBtnObj/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
 				"Dalledex.Menu.MonsterBoxHaveNumChange@MonsterBoxRoot/MainContent/MonsterHaveNum",
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PartyBtn>PartyDetailsBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterBoxRoot/MainContent/PowerUpBtn>ReturnPowerUpSelBtnClick",
@@ -314,6 +340,7 @@ namespace DalledexPlayer
 				// Party: a party's five slots, the member list, the member change
 				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
 					+ "_iconObject1=/PartySlot1;_iconObject2=/PartySlot2;_iconObject3=/PartySlot3;_iconObject4=/PartySlot4;_iconObject5=/PartySlot5}", "~@PartyPanel",
+				"Dalledex.Menu.MonsterMenuBtnClick@PartyPanel/PartyOrganizeButton>PartyMonsterMenuDetailsBtnClick",
 				"~@PartySlot1", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyIcon1>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyNoIcon>ReturnMemberAddBtnClick",
 				"~@PartySlot2", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyIcon2>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyNoIcon>ReturnMemberAddBtnClick",
 				"~@PartySlot3", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyIcon3>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot3/PartyNoIcon>ReturnMemberAddBtnClick",
@@ -369,7 +396,8 @@ namespace DalledexPlayer
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainContent/EvolveEnterBtn>ReturnEvolveResultBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveConfirm/MainBackBtn/EvolveConBackBtn>ReturnEvolveBaseSelCancelBtnClick",
 				"Dalledex.Menu.EvolveDirectCreate@EvolveDirect", "Dalledex.Menu.EvolveResultSetBase+Dalledex.Menu.EvolveResultOnClick@EvolveResult",
-				"Dalledex.Menu.EvolveItemBoxInfo@EvolveItemBox/MainContent/EvolveItems",
+				"Dalledex.Menu.EvolveItemBoxInfo@EvolveItemBox/MainContent/EvolveItems{_iconObject=/EvolveItemIcon}",
+				"~@EvolveItemIcon", "Dalledex.Menu.MonsterMenuBtnClick@EvolveItemIcon/Icon>ReturnEvolveGetIconBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@EvolveItemBox/MainBackBtn/EvolveItemBackBtn>ReturnMonsterMenuBtnClick",
 				// Monster list and details (a long press on an icon), with the lock
 				"Dalledex.Menu.MonsterListIconCreate@MonsterList/MainContent/MonsterListScroll/MonsterListIconCreate{_iconObject=/MonsterListIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
@@ -377,11 +405,17 @@ namespace DalledexPlayer
 				"Dalledex.Menu.MonsterMenuBtnClick@MonsterList/MainBackBtn/MonsterListBackBtn>ReturnMonsterMenuBtnClick",
 				"Dalledex.Menu.DetailsSetBase@MonsterDetails/MainContent/Details", "MonsterLocked@MonsterDetails/MainContent/Details/LockedIconBtn>OnBtnClick",
 				"Dalledex.Menu.DetailsOnClick@MonsterDetails/MainBackBtn/DetailsBackBtn>OnBackBtnClick",
-			}.Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
+				// Sorting: a list screen's sort button opens the sort window (the picture book's its own), whose panel sets the order,
+				// the elements and tap skills shown and the key; its OK sorts the list, its cancel puts the settings back.
+			}.Concat(new[] { "MemberSel", "PowerUpBaseSel", "PowerUpMatSel", "EvolveBaseSel", "SellMonster", "MonsterList", "SkillUpBaseSel", "SkillUpMatSel" }
+				.SelectMany(s => SortButton(s, "IconSortWindow"))).Concat(SortButton("IllustratedSel", "IllustratedIconSortWindow"))
+			.Concat(SortWindow("IconSortWindow", "Get,Level,Atk,Hp,Element,Rare,Type,Cost")).Concat(SortWindow("IllustratedIconSortWindow", "Number,Tribe,Element,Rare,Type,Cost"))
+			.Concat(GemShop()).Concat(new[] { ("WarningSell", "Dalledex.Menu.WarningBtnSell+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
 				("WarningSellRare", "Dalledex.Menu.WarningBtnSellRare+Dalledex.Menu.SellIconCreate{_dialogObject=Dialog}"),
 				("WarningPowerUpRare", "Dalledex.Menu.WarningBtnPowerUpRare+RareIconCreate{_dialogObject=Dialog}"),
 				("WarningSkillUpRare", "Dalledex.Menu.WarningBtnSkillUpRare+RareIconCreate{_dialogObject=Dialog}"),
-				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver") }.SelectMany(w => new[] {
+				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver"),
+				("EvolveGetItemDialog", "Dalledex.Menu.WarningBtnEvolveGet") }.SelectMany(w => new[] {
 				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
@@ -407,6 +441,15 @@ namespace DalledexPlayer
 				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_premiumCampaign/RenrarexTenTimesBtn>OnCatshaPullTenBtnClick",
 				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexOnceBtn>OnFriendCatshaPullBtnClick",
 				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_friendCampaign/RenrarexTenTimesBtn>OnFriendCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_spBtn>OnCatshaEventBtnClick", "Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_limitBtn>OnCatshaLimitBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_raidBtn>OnCatshaRaidBtnClick", "Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_pvpBtn>OnCatshaPvpBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_eventCampaign/RenrarexOnceBtn>OnEventCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_eventCampaign/RenrarexTenTimesBtn>OnEventCatshaPullTenBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_limitCampaign/RenrarexOnceBtn>OnLimitCatshaPullBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexUnderBtnMain/_limitCampaign/RenrarexTenTimesBtn>OnLimitCatshaPullTenBtnClick",
+				// The draws on offer (from the top page) and back
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexTop/MainContent/GetPossibleBtn>OnCatshaGetPossibleBtnClick",
+				"Dalledex.Renrarex.RenrarexBtnClick@RenrarexGetPossible/MainBackBtn/GetPossibleBackBtn>OnCatshaTopBackBtnClick",
 				"Dalledex.Renrarex.RenrarexDirectCreate@RenrarexDirect",
 				"Dalledex.Renrarex.RenrarexBtnClick@GetMonsterList/MainBackBtn/GetMonsterBackBtn>OnCatshaTopBackBtnClick",
 				// Shop: gem and gear exchanges
@@ -428,10 +471,10 @@ namespace DalledexPlayer
 				"TweenScale@GemShopDisp/GemShop/Base/DelBtn{tweenGroup=1;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickEnd}",
 				"~@GemShopItem", "GemBuyBtnClick@GemShopItem/BoxBg/PriceBg>OnGemBuyClick",
 			}.Concat(new[] { ("WarningRenrarexConfirm", "Dalledex.Renrarex.WarningBtnRenrarexConf"), ("WarningFriendRenrarexConfirm", "Dalledex.Renrarex.WarningBtnFriendRenrarexConf"),
-				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint"),
+				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem{_dialogBase=Dialog}"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint{_dialogBase=Dialog}"),
 				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
-				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
-				"~^" + w.Item2 + "@" + w.Item1,
+				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
+				"~^" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
@@ -443,6 +486,7 @@ namespace DalledexPlayer
 				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
 				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
 				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
+				"^UIButton+GemShopBtnClick+TapReaction@UI Root/MainHeader/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
 				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
 				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop{ShakeMenuDataObj=/ShakeMenuData;SceneShakeMenuObj=/UI Root;"
 					+ "ShakeFriend=/UI Root/MainContent/ShakeFriend;ShakeGacha=/UI Root/MainContent/ShakeGacha;ShakeTrade=/UI Root/MainContent/ShakeTrade}",
@@ -489,7 +533,7 @@ namespace DalledexPlayer
 				.Concat(ShakeConnectWindow("Gacha", "BTMassageObj=/UI Root/BlueToothMessage;ShakeGacha=/UI Root/MainContent/ShakeGacha;SceneShakeMenuObj=/UI Root;"
 					+ "ShakeMenuDataObj=/ShakeMenuData;ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect"))
 				.Concat(ShakePartner("UI Root/MainContent/ShakeTradeConnect/FriendBase"))
-				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(ShakeSearchList("Trade")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(Dialogs).ToArray(),
+				.Concat(ShakeSearchList("Friend")).Concat(ShakeSearchList("Gacha")).Concat(ShakeSearchList("Trade")).Concat(new[] { "!@UI Root/ShakeDialog" }).Concat(DialogAt("UI Root/ShakeDialog", null)).Concat(GemShop()).Concat(Dialogs).ToArray(),
 
 			["FriendMenu"] = new[] { "Dalledex.Menu.SceneFriendMenu@FriendMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@FriendMenu/UILoading",
 				"FriendMenuData+Dalledex.Menu.FriendMenuCommon", "!UIAtlas@Atlas",
@@ -536,7 +580,13 @@ namespace DalledexPlayer
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeBtn>OnWarningAceptRequestAnim",
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendAgreementConfirm/AgreeCancelBtn>OnWarningCancelAceptRequestAnim",
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyBtn>OnWarningAllDeniedRequestAnim",
-				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn>OnWarningCancelAllDeniedRequestAnim" }
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningAllRequestRejectConfirm/AllDenyCancelBtn>OnWarningCancelAllDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRemoveConfirm/RemoveBtn>OnWarningRejectAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRemoveConfirm/RemoveCancelBtn>OnWarningCancelRejectAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRejectConfirm/DenyRequestBtn>OnWarningDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningFriendRejectConfirm/DenyRequestCancelBtn>OnWarningCancelDeniedRequestAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningMaxFriend/MaxFriendOKBtn>OnWarningMaxFriendAnim",
+				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningSendFriendRequest/SendRequestOKBtn>OnWarningSendFriendRequestAnim" }
 				.Concat(new[] { "SendFriendRequest", "FriendRemoveConfirm", "FriendRejectConfirm", "MaxFriend", "FriendAgreementConfirm", "AllRequestRejectConfirm" }
 				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
 				.Concat(Dialogs).ToArray(),
@@ -551,6 +601,7 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateRaidList+UIScrollView+UIPanel@RaidMenuRoot/MainContent/RaidList{PlayerObj=/SummonBtnPrefab;OtherObj=/RaidListBtnPrefab}",
 				"UIGrid@RaidMenuRoot/MainContent/RaidList/RaidGrid",
 				"~Dalledex.Raid.RaidMenuRaidSummonsBtn@SummonBtnPrefab>RaidListBtnClick", "~Dalledex.Raid.RaidMenuRaidListBtn@RaidListBtnPrefab>RaidListBtnClick",
+				"Dalledex.Raid.RaidMenuPlayerSummonAnim+TweenRotation@SummonBtnPrefab/SummonAnim{duration=1;onFinished=>Onfinished}",
 				"~@ChallengeCellPrefab",
 				// The windows' parts (each window below has its dialog): summon, first challenge, challenge (also after a fight; with the
 				// players who hit the boss, from a prefab), call for rescue (the players asked, from a prefab) and the re-challenge prompt
@@ -565,6 +616,9 @@ namespace DalledexPlayer
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuFirstChallenge/CloseBtn>FirstChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuChallenge/CloseBtn>ChallengeCloseBtnClickAnim",
 				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuReChallenge/CloseBtn>ReChallengeCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuResult/CloseBtn>ResultCloseBtnClickAnim",
+				"Dalledex.Raid.RaidMenuDlogCloseBtn@RaidMenu/WarningRaidMenuAfterResult/CloseBtn>AfterResultCloseBtnClickAnim",
+				"~@ResultCellPrefab", "Dalledex.Raid.RaidMenuMemberFrirendRequestBtn@ResultCellPrefab/FriendRequestBtn>FriendRequestBtnClickAnim",
 				"Dalledex.Raid.GenerateReliefList@RaidMenu/WarningRaidMenuReliefRequest/ReliefList{ReliefObj=/ReliefBtnPrefab}", "~@ReliefBtnPrefab",
 				"UIGrid@RaidMenu/WarningRaidMenuReliefRequest/ReliefList/ReliefGrid",
 				"@RaidMenu/WarningRaidMenuReliefRequest/SendBtn>RaidMenuData.OnServerSendRescueConnector_",
@@ -583,10 +637,22 @@ namespace DalledexPlayer
 				"Dalledex.Raid.GenerateChallengeList+UIScrollView@RaidMenu/" + w + "/ChallengeList{ChallengeObj=/ChallengeCellPrefab}",
 				"UIGrid@RaidMenu/" + w + "/ChallengeList/ChallengeGrid", "@RaidMenu/" + w + "/ChallengeNoAttackFont",
 				"@RaidMenu/" + w + "/ChallengeParticipantsBG/ParticipantsNumFont" }))
+			// The result of a fight the boss lost (awake, or not): the boss and the players who hit it (a row each, from a prefab,
+			// with a friend request button).
+			.Concat(new[] { "WarningRaidMenuResult", "WarningRaidMenuAfterResult" }.SelectMany(w => new[] {
+				"Dalledex.Raid.RaidInfoResultPlate@RaidMenu/" + w + "/RaidResultInfoPlate",
+				"Dalledex.Raid.GenerateResultList+UIScrollView@RaidMenu/" + w + "/ResultList{ResultObj=/ResultCellPrefab}",
+				"UIGrid@RaidMenu/" + w + "/ResultList/ResultGrid", "@RaidMenu/" + w + "/ResultNoAttackFont",
+				"@RaidMenu/" + w + "/ResultParticipantsBG/ParticipantsNumFont" }))
 			.Concat(Enumerable.Range(1, 9).Select(i => "Dalledex.Raid.RaidBingoNumBtn@RaidMenu/BingoInfoWindow/BingoPlate/Number" + i + "{id=" + i + "}>OnSelectBtnAnim"))
+			// The monster box is full: to the monster box, or to the shop.
+			.Concat(Warning("RaidMenu/WarningRaidMenuMonsterMax", null)).Concat(new[] {
+				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/MonsterBoxBtn>MonterBoxBtnClickAnim",
+				"Dalledex.Raid.RaidMenuMaxMonsterBtn@RaidMenu/WarningRaidMenuMonsterMax/ShopBtn>ShopBtnClickAnim" })
 			.Concat(new[] { ("WarningRaidMenuSummons", "Dalledex.Raid.ShowRaidSummonBoss"), ("WarningRaidMenuFirstChallenge", "Dalledex.Raid.ShowFirstRaidBoss"),
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
 				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
+				("WarningRaidMenuResult", "Dalledex.Raid.ShowResultRaidBoss"), ("WarningRaidMenuAfterResult", "Dalledex.Raid.ShowResultRaidBoss{_resultmode=1}"),
 				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket") }.SelectMany(w => new[] {
 				"!" + (w.Item2.Contains('{') ? w.Item2.Replace("{", "@RaidMenu/" + w.Item1 + "{") : w.Item2 + "@RaidMenu/" + w.Item1),
 				"DialogCommon@RaidMenu/" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/RaidMenu/" + w.Item1 + "}",
@@ -648,12 +714,12 @@ namespace DalledexPlayer
 				"OptionAnimationController@OptionMenuRoot/MainBackBtn{" + Delays + "}",
 				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainHomeBtn/OptionHomeBtn>HomeBtnClickAnim",
 				"Dalledex.Menu.OptionMenuHomeBtn@OptionMenuRoot/MainBackBtn/OptionBackBtn>BackBtnClickAnim",
-				// Volumes: a slider and its value in figures.
+				// Volumes: a slider (a change is kept) and its value in figures.
 				"Dalledex.Menu.OptionMenuBGMGroup@OptionMenuRoot/MainContent/BGMGroup",
-				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0}",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuBGMSet@OptionMenuRoot/MainContent/BGMGroup/BGM_Bar{_baloonID=0;onChange=>Dalledex.Menu.OptionMenuBGMSet.SetData}",
 				"NumberOfSprites+Dalledex.Menu.OptionMenuBGMNGUI@OptionMenuRoot/MainContent/BGMGroup/BGMValue{mAtlas=/NumberAtlas}",
 				"Dalledex.Menu.OptionMenuSEGroup@OptionMenuRoot/MainContent/SEGroup",
-				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1}",
+				"UISlider+Dalledex.Menu.OptionMenuBaloon+Dalledex.Menu.OptionMenuSESet@OptionMenuRoot/MainContent/SEGroup/SE_Bar{_baloonID=1;onChange=>Dalledex.Menu.OptionMenuSESet.SetData}",
 				"NumberOfSprites+Dalledex.Menu.OptionMenuSENGUI@OptionMenuRoot/MainContent/SEGroup/SEValue{mAtlas=/NumberAtlas}",
 				// Notifications: stamina recovery, rescue requests (normal, awakened), event news.
 				"Dalledex.Menu.OptionMenuNotificationGroup@OptionMenuRoot/MainContent/NotificationGroup",
@@ -698,7 +764,10 @@ namespace DalledexPlayer
 
 			["UI_RequestTest"] = new[] { "UI_RequestTest" },
 
-			["ServerSelect"] = new[] { "ServerSelect" },
+			// ServerSelect: the chosen server, version and user id; a button for each server, log-in and the local tables' reset;
+			// the mask that blocks touches while logging in.
+			["ServerSelect"] = new[] { "ServerSelect{MaskLayer=MaskLayer}", "!@ServerSelect/MaskLayer" }.Concat(new[] { "Login", "Development", "Test",
+				"Staging", "MILADEX", "Exam", "Product", "DbReset" }.Select(b => "@ServerSelect/" + b + "Btn>ServerSelect.On_Click" + b)).ToArray(),
 		};
 
 		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
@@ -712,6 +781,35 @@ namespace DalledexPlayer
 			"TweenScale@" + path + "/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 			"TweenScale@" + path + "/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 			"@" + path + "/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + path + "/Base/NoBt>DialogCommon.OnNoBtnClick" };
+
+		/// <summary>MonsterBox: a list screen's sort button (the key and order it shows), opening that sort window.</summary>
+		static IEnumerable<string> SortButton(string screen, string window) => new[] {
+			"Dalledex.Menu.MonsterSortBtn@" + screen + "/MainSortBtn/SortBtn{_sortBaseObj=/MonsterBox/" + window + "}>OnBtnClick" }
+			.Concat(new[] { "SortUpFont", "SortDownFont", "SortUpFontAdlib" }.Select(l => "UILabel+UILocalize@" + screen + "/MainSortBtn/SortBtn/" + l));
+
+		/// <summary>MonsterBox: a sort window (closed), drawing its panel from a prefab: ascending, descending, all, the five elements,
+		/// the nine tap skills, a button for each sort key (its id its place in <paramref name="keys"/>), OK and cancel.</summary>
+		static IEnumerable<string> SortWindow(string window, string keys)
+		{
+			string panel = window.Replace("Window", "Panel"), button = "Dalledex.Menu.MonsterSortInfoBtn@" + panel + "/";
+			return new[] { "!^Dalledex.Menu.MonsterSortInfo@MonsterBox/" + window + "{_sortBaseObj=/" + panel + "}", "~@" + panel,
+				button + "AscendingBtn{_id=1}>OnOrderClick", button + "DescendingBtn>OnOrderClick", button + "SelectAllBtn>OnSelectAllClick",
+				button + "SortEnterBtn>OnEnterBtnClick", button + "SortCancelBtn>OnCancelBtnClick" }
+				.Concat(new[] { "Fire", "Water", "Wood", "Light", "Dark" }.Select((e, i) => button + "ElementIcon" + e + "{_id=" + i + "}>OnElementClick"))
+				.Concat(Enumerable.Range(0, 9).Select(i => button + "TapIcon" + (i + 1) + "{_id=" + i + "}>OnTapClick"))
+				.Concat(keys.Split(',').Select((k, i) => button + k + "Btn{_id=" + i + "}>OnFlagIdClick"));
+		}
+
+		/// <summary>The gem shop a header's gem button opens (a prefab): its window with open and close tweens, the close button, a row
+		/// from a prefab for each product (its price the buy button).</summary>
+		static IEnumerable<string> GemShop() => new[] {
+			"~Dalledex.Renrarex.GemShopCommon@GemShop{_goBase=Base;_goDelBtn=Base/DelBtn;_goScrollView=Base/ShopScroll;_goShopItemNormal=/GemShopItem;_hitObj=/GemShopHit;_hitObjAdjust=/GemShopHit}",
+			"TweenScale@GemShop/Base{tweenGroup=0;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenOpenFinished}",
+			"TweenScale@GemShop/Base{tweenGroup=1;duration=0.2;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnTweenCloseFinished}",
+			"@GemShop/Base/DelBtn>Dalledex.Renrarex.GemShopCommon.OnDelBtnClick",
+			"TweenScale@GemShop/Base/DelBtn{tweenGroup=0;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickReturn}",
+			"TweenScale@GemShop/Base/DelBtn{tweenGroup=1;duration=0.1;enabled=false;onFinished=>Dalledex.Renrarex.GemShopCommon.OnDelBtnClickEnd}",
+			"~@GemShopItem", "GemBuyBtnClick@GemShopItem/BoxBg/PriceBg>OnGemBuyClick", "~^@GemShopHit" };
 
 		/// <summary>ShakeMenu: a partner's card (name, comment, level, last login, leader icon, rank, leader level).</summary>
 		static IEnumerable<string> ShakePartner(string path) => new[] { "UISprite@" + path + "/FriendListCellRank{mAtlas=/Atlas}",
@@ -740,14 +838,14 @@ namespace DalledexPlayer
 		static readonly List<Action> Links = new List<Action>();
 		const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
-		/// <summary>Registers a builder for every scene name of the table.</summary>
+		/// <summary>Registers a builder for every scene name of the table; each load is printed ("Scene: NAME").</summary>
 		public static void Register()
 		{
 			foreach (var scene in Table)
 			{
 				var entries = scene.Value;
 				SceneBuilder.SceneRoots.UnionWith(Resolve(entries[0]));
-				EngineLoop.RegisterScene(scene.Key, () => Build(entries));
+				EngineLoop.RegisterScene(scene.Key, () => { Console.Out.WriteLine("Scene: " + scene.Key); Build(entries); });
 			}
 		}
 
