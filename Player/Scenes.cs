@@ -86,7 +86,7 @@ namespace DalledexPlayer
 				"HomeWebView{normalViewObj=WebView;normalViewContens=WebView/WebViewContents;normalWindow=WebView/WebViewWindow}",
 				"Dalledex.Webview.WindowAnimation+TweenPosition@HomeWebView/WebView/WebViewWindow", "Dalledex.Webview.WebViewContets@HomeWebView/WebView/WebViewContents",
 				"Dalledex.Webview.WebViewCloseBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewCloseBtn>BtnClickAnim",
-				"FromHomeTween+TweenPosition", "BingoGetData", "@BingoGetData/BingoGetWindow/OKBtn", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(Dialogs).ToArray(),
+				"FromHomeTween+TweenPosition", "BingoGetData", "BingoBundleLoad@BundleData", "RaidMenuData" }.Concat(BingoGetWindow()).Concat(Dialogs).ToArray(),
 
 			["MyPage"] = new[] { "Dalledex.Menu.MyPage{_uiLoading=UILoading}", "Dalledex.UI.UILoading@MyPage/UILoading", "Camera@MyPage/Camera", "~UIAtlas@NumberAtlas",
 				"QuestAnimationController@MyPage/m_myPageTopCenterBt{" + Delays + "}", "QuestAnimationController@MyPage/m_myPageTopRightBt{" + Delays + "}",
@@ -264,24 +264,7 @@ namespace DalledexPlayer
 			// BingoGet: the card of each bingo just achieved (its cells, lines, rewards) played in turn, each closed by its OK button;
 			// the effects' places are the generators the card's steps find by name.
 			["BingoGet"] = new[] { "Dalledex.BingoGet.SceneBingoGet@BingoGet{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoGet/UILoading",
-				"BingoGetData{_sceneBase=/BingoGet}", "BingoBundleLoad@BundleData",
-				"TweenScale+Dalledex.BingoGet.ShowBingoGet+Dalledex.BingoGet.BingoGetDetailControl+Dalledex.BingoGet.BingoGetAnimController+Dalledex.BingoGet.BingoGetBtnControl@BingoGetWindow/BingoPlate{duration=0.2;enabled=false}",
-				"UILabel@BingoGetWindow/BingoPlate/BingoTitleFrame/BingoTitleFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark2/RewardDetailFont",
-				"UILabel@BingoGetWindow/BingoPlate/MissonMark1/MissionDetailFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark1/MissionCompFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark1/NumFont",
-				"UILabel@BingoGetWindow/GetRewardFont", "@BingoGetWindow/CompRewardIcon",
-				"Dalledex.BingoGet.BingoGetOKBtn@BingoGetWindow/OKBtn>OKBingo",
-				"Dalledex.BingoGet.GenerateClearSSA@BingoGetWindow/GenerateSSA", "Dalledex.BingoGet.GenerateCompMissionSSA@BingoGetWindow/GenerateCompMissionSSA",
-				"Dalledex.BingoGet.GenerateCompLightSSA@BingoGetWindow/GenerateCompLightSSA", "Dalledex.BingoGet.GenerateBingoBoxSSA@BingoGetWindow/GenerateBingoBoxSSA" }
-				.Concat(Enumerable.Range(1, 9).SelectMany(i => new[] { "@BingoGetWindow/BingoPlate/BingoAchieveMark/Achieve" + i, "@BingoGetWindow/BingoPlate/BingoSelectMark/Select" + i,
-					"Dalledex.BingoGet.GenerateMissionSSA@BingoGetWindow/GenerateMissionSSA" + i }))
-				.Concat(Enumerable.Range(1, 7).Select(i => "@BingoGetWindow/BingoPlate/RewardIcn/Reward" + i + "/Reward" + i + "check"))
-				.Concat(Enumerable.Range(1, 3).SelectMany(i => new[] { "Dalledex.BingoGet.GenerateLineWSSA@BingoGetWindow/GenerateLineWSSA" + i, "Dalledex.BingoGet.GenerateLightWSSA@BingoGetWindow/GenerateLightWSSA" + i,
-					"Dalledex.BingoGet.GenerateLineHSSA@BingoGetWindow/GenerateLineHSSA" + i, "Dalledex.BingoGet.GenerateLightHSSA@BingoGetWindow/GenerateLightHSSA" + i }))
-				// The rewards' windows (one to six rewards), each closed by its button.
-				.Concat(Enumerable.Range(1, 6).SelectMany(i => new[] { "@BingoGetWindow/Get" + i,
-					"Dalledex.BingoGet.RewardInfoDlog+TweenScale@BingoGetWindow/Get" + i + "/RewardWindow{_updateMode=" + i + ";duration=0.2;enabled=false}",
-					"Dalledex.BingoGet.GenerateBingoLineFontSSA@BingoGetWindow/Get" + i + "/RewardWindow/GenerateBingoLineFontSSA",
-					"Dalledex.BingoGet.RewardCloseBtn@BingoGetWindow/Get" + i + "/RewardWindow/CloseBtn{_RewardWindow=/BingoGetWindow/Get" + i + "/RewardWindow;_GetReward=/BingoGetWindow/Get" + i + "}>BtnClickAnim" }))
+				"BingoGetData{_sceneBase=/BingoGet}", "BingoBundleLoad@BundleData" }.Concat(BingoGetWindow())
 				.Concat(Dialogs).ToArray(),
 
 			["BingoMenu"] = new[] { "Dalledex.Menu.SceneBingoMenu@BingoMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@BingoMenu/UILoading", "BingoMenuData",
@@ -769,6 +752,27 @@ namespace DalledexPlayer
 			["ServerSelect"] = new[] { "ServerSelect{MaskLayer=MaskLayer}", "!@ServerSelect/MaskLayer" }.Concat(new[] { "Login", "Development", "Test",
 				"Staging", "MILADEX", "Exam", "Product", "DbReset" }.Select(b => "@ServerSelect/" + b + "Btn>ServerSelect.On_Click" + b)).ToArray(),
 		};
+
+		/// <summary>The bingo card window (title, cells, lines, rewards) a scene plays the bingos just achieved in, each closed by its
+		/// OK button; the effects' places are the generators the card's steps find by name.</summary>
+		static IEnumerable<string> BingoGetWindow() => new[] {
+			"TweenScale+Dalledex.BingoGet.ShowBingoGet+Dalledex.BingoGet.BingoGetDetailControl+Dalledex.BingoGet.BingoGetAnimController+Dalledex.BingoGet.BingoGetBtnControl@BingoGetWindow/BingoPlate{duration=0.2;enabled=false}",
+			"UILabel@BingoGetWindow/BingoPlate/BingoTitleFrame/BingoTitleFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark2/RewardDetailFont",
+			"UILabel@BingoGetWindow/BingoPlate/MissonMark1/MissionDetailFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark1/MissionCompFont", "UILabel@BingoGetWindow/BingoPlate/MissonMark1/NumFont",
+			"UILabel@BingoGetWindow/GetRewardFont", "@BingoGetWindow/CompRewardIcon",
+			"Dalledex.BingoGet.BingoGetOKBtn@BingoGetWindow/OKBtn>OKBingo",
+			"Dalledex.BingoGet.GenerateClearSSA@BingoGetWindow/GenerateSSA", "Dalledex.BingoGet.GenerateCompMissionSSA@BingoGetWindow/GenerateCompMissionSSA",
+			"Dalledex.BingoGet.GenerateCompLightSSA@BingoGetWindow/GenerateCompLightSSA", "Dalledex.BingoGet.GenerateBingoBoxSSA@BingoGetWindow/GenerateBingoBoxSSA" }
+			.Concat(Enumerable.Range(1, 9).SelectMany(i => new[] { "@BingoGetWindow/BingoPlate/BingoAchieveMark/Achieve" + i, "@BingoGetWindow/BingoPlate/BingoSelectMark/Select" + i,
+				"Dalledex.BingoGet.GenerateMissionSSA@BingoGetWindow/GenerateMissionSSA" + i }))
+			.Concat(Enumerable.Range(1, 7).Select(i => "@BingoGetWindow/BingoPlate/RewardIcn/Reward" + i + "/Reward" + i + "check"))
+			.Concat(Enumerable.Range(1, 3).SelectMany(i => new[] { "Dalledex.BingoGet.GenerateLineWSSA@BingoGetWindow/GenerateLineWSSA" + i, "Dalledex.BingoGet.GenerateLightWSSA@BingoGetWindow/GenerateLightWSSA" + i,
+				"Dalledex.BingoGet.GenerateLineHSSA@BingoGetWindow/GenerateLineHSSA" + i, "Dalledex.BingoGet.GenerateLightHSSA@BingoGetWindow/GenerateLightHSSA" + i }))
+			// The rewards' windows (one to six rewards), each closed by its button.
+			.Concat(Enumerable.Range(1, 6).SelectMany(i => new[] { "@BingoGetWindow/Get" + i,
+				"Dalledex.BingoGet.RewardInfoDlog+TweenScale@BingoGetWindow/Get" + i + "/RewardWindow{_updateMode=" + i + ";duration=0.2;enabled=false}",
+				"Dalledex.BingoGet.GenerateBingoLineFontSSA@BingoGetWindow/Get" + i + "/RewardWindow/GenerateBingoLineFontSSA",
+				"Dalledex.BingoGet.RewardCloseBtn@BingoGetWindow/Get" + i + "/RewardWindow/CloseBtn{_RewardWindow=/BingoGetWindow/Get" + i + "/RewardWindow;_GetReward=/BingoGetWindow/Get" + i + "}>BtnClickAnim" }));
 
 		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
 		/// window's own class when it has one.</summary>

@@ -111,5 +111,24 @@ namespace Dalledex.Tests
 			Assert.Equal(hp, BattleController.Instance.EnemyUnits.Select(e => e.Hp).ToArray());
 			Assert.Equal("1", u.Mission.AreaId);
 		}
+
+		/// <summary>The opening tutorial's battle left in the middle is no mission to resume (it keeps no turns): the next start
+		/// plays it again from the tutorial's step, with no resume offer and no connection error.</summary>
+		[Fact]
+		public void TutorialBattleLeftInTheMiddleStartsAgainFromItsStep()
+		{
+			using var game = new Game();
+			var u = game.State.NewUser(Binding.BindCYLauncher.GetUUID());
+			u.Created = true; u.TutorialProgress = 2;
+			u.Parties[0] = new[] { game.State.AddMonster(u, "1").Id, game.State.AddMonster(u, "2").Id, game.State.AddMonster(u, "3").Id };
+			u.Mission = new MissionData { AreaId = "0", StageId = "1", Difficulty = 1, FriendId = "0", Payload = new System.Collections.Generic.Dictionary<string, object>() };
+			game.Restart();
+			Assert.False(Director.GameData.HasMissionInterruption);
+			Line("tap StartBtn");
+			Assert.True(game.Until(() => game.Scene == "Battle", 900));
+			Assert.Null(UnityEngine.Object.FindObjectOfType<DialogCommon>()?.Id);
+			Assert.Equal("0", u.Mission.AreaId);
+			Assert.True(game.Until(() => Navi(), 900));
+		}
 	}
 }
