@@ -76,6 +76,7 @@ namespace Dalledex.Tests
 		public void Dispose()
 		{
 			Server.StopAsync().Wait();
+			Server.DisposeAsync().AsTask().Wait();
 			EngineLoop.Reset();
 			try { Directory.Delete(_data, true); } catch (IOException) { }
 		}
