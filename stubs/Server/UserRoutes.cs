@@ -206,11 +206,13 @@ namespace DalledexServer
 			return W.D("is_first_monster", first.Count > 0 ? first : null, "gift", got);
 		}
 
-		/// <summary>A one-time gift by code (pre-registration, campaign, preregister URL): it goes to the gift box.</summary>
+		/// <summary>A one-time gift by code (pre-registration, campaign, preregister URL): it goes to the gift box. The home sends the
+		/// launch link's code again on each return while the app runs and leaves its error standing, so a code already used answers
+		/// plainly, with no second gift.</summary>
 		static Dictionary<string, object> Code(Call c, string code, Dictionary<string, object> gift)
 		{
 			if (gift == null) { throw new ApiException(ServerError.InvalidArgument); }
-			if (!c.U.Codes.Add(code)) { throw new ApiException(ServerError.AlreadyReceiving); }
+			if (!c.U.Codes.Add(code)) { return W.D(); }
 			c.St.AddGift(c.U, W.L(gift["kind"]), W.S(gift["id"]), W.L(gift["count"]), 1, W.S(gift["message"]));
 			c.T("user_gift_box", Rows.Gift(c.St, c.U, c.U.Gifts.Last()));
 			return W.D();

@@ -74,6 +74,11 @@ namespace Dalledex.Tests
 			var gift = Assert.Single(u.Gifts);
 			Assert.Equal(1000, gift.Count);
 			Assert.Equal("1", GameObject.Find("PresentBt").transform.Find("Sprite/Label").GetComponent<UILabel>().text);
+			// Back home the code is sent again: no second gift, no error, the home takes taps.
+			Assert.True(TapUntil(game, "MyPageBt", () => game.Scene == "MyPage"));
+			Assert.True(TapUntil(game, "MyPageHomeBtn", () => game.Scene == "HomeMenu"));
+			Assert.True(game.Until(() => Object.FindObjectOfType<Dalledex.Menu.HomeMenu>().MainState));
+			Assert.Single(u.Gifts);
 		}
 
 		[Fact]
