@@ -111,12 +111,28 @@ namespace DalledexPlayer
 				output.WriteLine("  " + label.name + ": " + label.text);
 		}
 
+		/// <summary>The active object of that name or path; `NAME#N` is the N-th of several (from 1, in the order `look` lists them).</summary>
 		static GameObject Find(System.Collections.Generic.IEnumerable<string> words)
 		{
 			var name = string.Join(" ", words);
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out var nth) && nth > 0)
+			{
+				var path = name.Substring(0, hash).Split('/');
+				return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.gameObject.activeInHierarchy && OnPath(t, path))
+					.Select(t => t.gameObject).Skip(nth - 1).FirstOrDefault();
+			}
 			if (name.Contains('/')) return GameObject.Find(name);
 			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
 				.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+
+		/// <summary>Whether the object and its parents carry the path's names, last name first.</summary>
+		static bool OnPath(Transform t, string[] path)
+		{
+			for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
+				if (t == null || t.name != path[i]) return false;
+			return true;
 		}
 	}
 }

@@ -6,16 +6,15 @@ public static class GoogleIAB {
 	private const int ResultUserCanceled = 1;
 	private const int ResultItemUnavailable = 4;
 
-	// Products the store knows (none unless a test adds them) and purchases owned but not consumed.
-	private static readonly List<GoogleSkuInfo> _skus = new List<GoogleSkuInfo>();
+	// Products the store knows, as its console lists this game's gem products (the ids the server's shop lineup names),
+	// and purchases owned but not consumed.
+	private static readonly List<GoogleSkuInfo> _skus = new List<GoogleSkuInfo> {
+		new GoogleSkuInfo("gem_010", "10 gems", "¥120"),
+		new GoogleSkuInfo("gem_050", "50 gems", "¥500"),
+	};
 	private static readonly List<GooglePurchase> _owned = new List<GooglePurchase>();
 	private static string _nextPurchaseJson;
 	private static string _nextPurchaseSignature;
-
-	/// <summary>Test hook: makes the store know a product, as the store console would.</summary>
-	public static void AddSkuForTest(string productId, string title, string price) {
-		_skus.Add(new GoogleSkuInfo(productId, title, price));
-	}
 
 	/// <summary>Test hook: the next purchaseProduct succeeds with this purchase data and signature (once).</summary>
 	public static void SetNextPurchaseForTest(string originalJson, string signature) {
@@ -23,9 +22,8 @@ public static class GoogleIAB {
 		_nextPurchaseSignature = signature;
 	}
 
-	/// <summary>Test hook: forgets the products, purchases and pending test purchase.</summary>
+	/// <summary>Test hook: forgets the purchases and pending test purchase.</summary>
 	public static void ResetForTest() {
-		_skus.Clear();
 		_owned.Clear();
 		_nextPurchaseJson = _nextPurchaseSignature = null;
 	}

@@ -79,17 +79,20 @@ namespace Dalledex.Tests
 			using var game = new Game();
 			var u = MonsterBoxTests.Player(game);
 			u.Gem = 10;
-			// The store lists the product (as its console would); it takes no payment.
+			// The store lists the lineup's products with their prices; it takes no payment.
 			GoogleIAB.ResetForTest();
-			GoogleIAB.AddSkuForTest("gem_010", "10 gems", "¥120");
 			Open(game);
 			Assert.True(TapUntil(game, "GemShopBtn", () => GameObject.Find("GemShopItem(Clone)/BoxBg/PriceBg") != null));
-			Assert.True(TapUntil(game, "GemShopItem(Clone)/BoxBg/PriceBg", () => u.Payloads.Count == 1));
+			Assert.Equal(new[] { "¥120", "¥500" }, Object.FindObjectsOfType<UILabel>().Where(l => l.name == "PriceFont").Select(l => l.text));
+			// The shop opens (its tween), then the player taps the second row's price, as the Player's `tap NAME#2`.
+			game.Until(() => false, 30);
+			Assert.True(game.Tap("GemShopItem(Clone)/BoxBg/PriceBg#2"));
+			Assert.True(game.Until(() => u.Payloads.Count == 1));
+			Assert.Equal("gem_050", u.Payloads.Values.Single());
 			Assert.True(game.Until(() => MyPageDialog() == "ShopBuyCancel"));
 			Assert.False(GemGoogleIABEvent.ShopData.GemBuyNow);
 			Assert.Equal(10, u.Gem);
 			Assert.Equal("10", game.Label("GemNum"));
-			GoogleIAB.ResetForTest();
 		}
 
 		[Fact]
