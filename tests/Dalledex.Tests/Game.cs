@@ -21,6 +21,8 @@ namespace Dalledex.Tests
 		public Game()
 		{
 			Environment.SetEnvironmentVariable("DALLEDEX_DATA_PATH", _data);
+			// The radio's folder is the test's own: no Player of this machine comes in range, only the test's partner.
+			Environment.SetEnvironmentVariable("DALLEDEX_BLUETOOTH_PATH", Path.Combine(_data, "bluetooth"));
 			EngineLoop.Reset();
 			Server = ServerHost.Start();
 			State = ServerHost.State(Server);
