@@ -63,7 +63,7 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>Quest → sortie (a helper who is no friend yet, the first party) → the battle, thrown at until it ends;
-		/// the server records the win (stage cleared, its coins and experience) and the result shows the experience, asks for
+		/// the server records the win (stage cleared, the kills' experience and drops, the coins the result shows) and the result shows the experience, asks for
 		/// the helper's friendship (sent to the server), and the bingo cells the win cleared bring the bingo screen, a card at a
 		/// time, which leads back to the quest menu.</summary>
 		[Fact]
@@ -84,12 +84,20 @@ namespace Dalledex.Tests
 			Assert.True(u.Stages["1_1_1"].Clear);
 			Assert.Null(u.Mission);
 			long gotExp = u.Experience - exp, gotCoin = u.Coin - coin;
-			Assert.True(gotExp >= 20 && gotCoin >= 100);
+			// Each enemy killed is reported: the stage's experience and theirs (3, 3, 10), and their drops (a monster, item "100").
+			Assert.Equal(3, Director.GameData.MissionReport.Enemies.Count(e => e.Kill == gv.KillEnemy.Kill));
+			Assert.Equal(20 + 3 + 3 + 10, gotExp);
+			Assert.Equal((1, 4), (u.Item("100"), u.Monsters.Count));
 			// The result: the experience gained, the helper's friend request (sent to the server), the rewards.
 			Assert.True(game.Until(() => game.Label("AddExp") == "＋" + gotExp, 600));
 			Assert.True(Step(game, "FriendRequest/Window/YesBtn", () => u.Requested.Contains(helper)));
-			Assert.True(Step(game, "YesBt", () => GameObject.Find("ClearRewerd/MainWindow/DropArea/OKButton") != null));
-			Assert.True(game.Until(() => game.Label("RewerdExpNum") == "+" + gotExp, 300));
+			// The dialogs' OK (the rank-up), then the monster dropped, caught for the first time, is shown until a touch.
+			Assert.True(Step(game, "YesBt", () => game.Label("monsterName") == "monsterName_7"));
+			Assert.Equal("+" + gotExp, game.Label("RewerdExpNum"));
+			Assert.True(Step(game, "TouchBtn", () => game.Label("monsterName") == null));
+			// The coins shown (the stage's drop coins, 5 + 5 + 30, and the challenges' bonus) are the coins credited.
+			Assert.Equal("+40", game.Label("GetCoinNum"));
+			Assert.Equal("+" + (gotCoin - 40), game.Label("BonusCoinNum"));
 			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
 			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
 			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
@@ -140,6 +148,31 @@ namespace Dalledex.Tests
 			Assert.Equal(280, Hit("Chain", 1, 1, chain: 100));      // chain: × (1 + 100%)
 			Assert.Equal(205, Hit("Attack", 1, 1, offenceUp: 50));  // offence 150
 			Assert.Equal(1, Hit("Attack", 1, 1, defence: 1000));    // at least 1
+		}
+
+		/// <summary>Each time the turns run out, a continue is offered: paid with the continue drink while one is held, then
+		/// with a gem (the used-up drink counts as none), then, with neither, the gem shop is offered.</summary>
+		[Fact]
+		public void ContinuesArePaidWithTheDrinkThenGemsThenTheShopIsOffered()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			u.Items["4"] = 1; u.Gem = 1;
+			game.State.Rows("stages").First(s => DalledexServer.W.S(s["area"]) == "1" && DalledexServer.W.S(s["id"]) == "1")["turn"] = 1L;
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
+			foreach (var (drinks, gems) in new[] { (0L, 1L), (0L, 0L) })
+			{
+				while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+				Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+				Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueItemCon"));
+				Assert.True(Step(game, "DialogCommon/Base/YesBt", () => u.Item("4") == drinks && u.Gem == gems));
+			}
+			while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueGemShop"));
 		}
 
 		/// <summary>A mission whose turns run out (every throw falls short) is lost: the game's continue offer, declined and
