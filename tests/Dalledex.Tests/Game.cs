@@ -78,6 +78,7 @@ namespace Dalledex.Tests
 		public void Dispose()
 		{
 			Server.StopAsync().Wait();
+			Server.DisposeAsync().AsTask().Wait();
 			EngineLoop.Reset();
 			try { Directory.Delete(_data, true); } catch (IOException) { }
 		}
