@@ -240,10 +240,10 @@ namespace DalledexPlayer
 				"Dalledex.Menu.ResultMenuTreasureGain@ResultMenu/TreasureGain", "Dalledex.Menu.ResultMenuScoreRanking@ResultMenu/ScoreRanking{rankingCharPanelPr=/RankingCharPanel}",
 				"~UIPanel@RankingCharPanel", "UISprite@RankingCharPanel/RankingCharBase{mSpriteName=ranking_base}",
 				"@ResultMenu/FriendRequest/Window/YesBtn>ResultMenuFriendRequest.friendInviteYes", "@ResultMenu/FriendRequest/Window/NoBtn>ResultMenuFriendRequest.friendInviteNo",
-				"@ResultMenu/ClearRewerd/MainWindow/DropArea/OKButton>ResultMenuClearRewerd.okButtonPush",
+				"!@ResultMenu/ClearRewerd/MainWindow/DropArea/OKButton>ResultMenuClearRewerd.okButtonPush",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox0>ResultMenuTreasureGain.Treasure0Push", "@ResultMenu/TreasureGain/BackBelt/TreasureBox1>ResultMenuTreasureGain.Treasure1Push",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox2>ResultMenuTreasureGain.Treasure2Push",
-				"@ResultMenu/ScoreRanking/MainWindow/ScoreArea/OKButton>Dalledex.Menu.ResultMenuScoreRanking.okButtonPush",
+				"TweenPosition@ResultMenu/ScoreRanking/MainWindow/ScoreArea{duration=0.2;enabled=false}", "!@ResultMenu/ScoreRanking/MainWindow/ScoreArea/OKButton>Dalledex.Menu.ResultMenuScoreRanking.okButtonPush",
 				// A monster caught for the first time: the shade's fade in and out, its name's entrance and exit, a touch to go on.
 				"~NewMonsterMenu", "*NewMonsterMenu{wordPrefab=,,,;lightPrefab=,,,}",
 				"TweenAlpha@NewMonsterMenu{tweenTagId=ShadeIn;duration=0.2;enabled=false;onFinished=>NewMonsterMenu.TweenEnd}",
