@@ -142,11 +142,12 @@ namespace DalledexServer
 			return W.D("takeover_id", c.U.TakeoverId, "password", c.U.TakeoverPassword);
 		}
 
-		/// <summary>Steps 1..10 are the opening's progress, 100 and up one-time flags; -1 starts the tutorial again.</summary>
+		/// <summary>Steps 1..10 are the opening's progress, 100 and up one-time flags; -1 (the raid menu's reset, sent on each visit
+		/// after its first page was seen) shows the raid pages (130 to 133) again, the opening and the other pages staying done.</summary>
 		static Dictionary<string, object> Tutorial(Call c)
 		{
 			long step = c.L("tutorial_step");
-			if (step == -1) { c.U.TutorialProgress = 0; c.U.TutorialFlags.Clear(); }
+			if (step == -1) { foreach (long flag in new long[] { 130, 131, 132, 133 }) { c.U.TutorialFlags.Remove(flag); } }
 			else if (step >= 1 && step <= 10) { c.U.TutorialProgress = Math.Max(c.U.TutorialProgress, step); }
 			else if (step >= 100) { c.U.TutorialFlags[step] = 1; }
 			else { throw new ApiException(ServerError.InvalidArgument); }

@@ -148,6 +148,9 @@ namespace Dalledex.Tests
 			Assert.Equal(("monsterName_9", "LV.1"), (game.Label("BossNameFont"), game.Label("BossLevelFont")));
 			Assert.True(Press(game, "WarningRaidMenuAfterResult/CloseBtn"));
 			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") == null));
+			// Closed, it stays closed; the menu's second visit (after its first tutorial page) left the opening tutorial done.
+			Assert.False(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") != null, 120));
+			Assert.Equal(10, Me(game).TutorialProgress);
 		}
 
 		/// <summary>Back from a fight lost against their own boss, the player is offered the players to call for rescue and

@@ -919,6 +919,7 @@ namespace Dalledex.Raid
 				//結果のチェック
 				if(_mainContent.IteenMoveFlag)
 				{
+					_stateStack.Phase = 1;
 					if(_raidmenuData.CheckInfoRaidResponse == null)
 					{
 						GameHelper.Log("<color=red>Error:CheckInfoRaidResponseがNULL</color>");
@@ -942,7 +943,6 @@ namespace Dalledex.Raid
 					{
 						GameHelper.Log("対戦結果:" + _raidmenuData.CheckInfoRaidResponse.Result);
 					}
-					_stateStack.Phase = 1;
 				}
 			}
 			else if (_stateStack.Phase == 1)
