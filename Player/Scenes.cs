@@ -321,8 +321,10 @@ namespace DalledexPlayer
 				"Dalledex.Menu.IllustratedIconCreate@IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate{_hitObject=/MonsterBoxHit}", "~^@MonsterBoxHit",
 				"Dalledex.Menu.MonsterMenuBtnClick@IllustratedSel/MainBackBtn/IllustratedBackBtn>ReturnMonsterMenuBtnClick",
 				// Party: a party's five slots, the member list, the member change
-				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
-					+ "_iconObject1=/PartySlot1;_iconObject2=/PartySlot2;_iconObject3=/PartySlot3;_iconObject4=/PartySlot4;_iconObject5=/PartySlot5}", "~@PartyPanel",
+				"UIPanel+UIScrollView+SpringPanel@PartyDetails/MainContent/PartyScroll{enabled=false}",
+				"Dalledex.Menu.MonsterMenuIconCreate@PartyDetails/MainContent/PartyScroll/PartyIconCreate{_scrollObj=/PartyDetails/MainContent/PartyScroll;_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel;"
+					+ "_iconObject1=/PartySlot1;_iconObject2=/PartySlot2;_iconObject3=/PartySlot3;_iconObject4=/PartySlot4;_iconObject5=/PartySlot5}",
+				"~UIDragScrollView@PartyPanel{scrollView=/PartyDetails/MainContent/PartyScroll}",
 				"Dalledex.Menu.MonsterMenuBtnClick@PartyPanel/PartyOrganizeButton>PartyMonsterMenuDetailsBtnClick",
 				"~@PartySlot1", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyIcon1>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot1/PartyNoIcon>ReturnMemberAddBtnClick",
 				"~@PartySlot2", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyIcon2>ReturnMemberSelBtnClick", "Dalledex.Menu.MonsterMenuBtnClick@PartySlot2/PartyNoIcon>ReturnMemberAddBtnClick",

@@ -111,6 +111,23 @@ namespace Dalledex.Tests
 			Assert.Equal("8", game.Label("CostAllNumFont"));
 		}
 
+		/// <summary>The party panels dragged one panel to the left bring the second party; a monster put in its empty first slot is
+		/// kept on the server as that party's.</summary>
+		[Fact]
+		public void SecondPartyReachedByDraggingThePanelsIsEdited()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var added = Add(game, u, "4");
+			Open(game);
+			Assert.True(TapUntil(game, "PartyBtn", () => Find("MonsterMenuIcon4/PartyNoIcon") != null));
+			DalledexPlayer.Runner.Execute("drag PartyPanel -1200 0", System.IO.TextWriter.Null);
+			Assert.Equal(1, Data.SelectPartyId);
+			Assert.True(TapUntil(game, "MonsterMenuIcon1/PartyNoIcon", () => Icon("MemberIconCreate", added.Id) != null));
+			Assert.True(TapIcon(game, "MemberIconCreate", added.Id, () => Find("PartyEnterBtn") != null));
+			Assert.True(TapUntil(game, "PartyEnterBtn", () => u.Party(1).Contains(added.Id)));
+		}
+
 		[Fact]
 		public void APartyOverTheCostLimitIsRefusedBeforeTheServerSeesIt()
 		{
