@@ -191,6 +191,7 @@ namespace DalledexServer
 			}
 			c.T("user_raid", Rows.UserRaid(st, u));
 			// The outcome goes once: the table row above (which the client reads) and the reply carry it, then it is cleared.
+			if (u.RaidEndStatus != 3 && st.Raids.TryGetValue(u.ResultBossId, out var ended) && ended.SummonerId == u.Id) { ended.EndShown = true; }
 			var retry = u.RetryBossId;
 			u.RetryBossId = u.ResultBossId = "0";
 			u.RaidEndStatus = 0;

@@ -348,7 +348,7 @@ namespace DalledexServer
 				"summoner_name", st.Users[b.SummonerId].Name, "summon_status", b.SummonerId == u.Id ? 1L : b.Damage.ContainsKey(u.Id) ? 3L : 2L,
 				"alive_status", b.SummonerId == u.Id && AliveStatus(st, b) == 1 ? 0L : AliveStatus(st, b), "level", b.Level, "hp", Math.Max(0, b.Hp), "max_hp", b.MaxHp, "normal_cost", raid["normal_cost"],
 				"fullpower_cost", raid["fullpower_cost"], "last_time", W.Time(b.LastTime), "limit_time", new TimeSpan(left.Days, left.Hours, left.Minutes, left.Seconds).ToString("c"),
-				"delete_flag", 0L);
+				"delete_flag", b.SummonerId == u.Id && b.EndShown ? 1L : 0L);
 		}
 
 		public static long SummonHp(ServerState st, UserData u)
@@ -363,7 +363,7 @@ namespace DalledexServer
 			var raid = W.O(st.Seed["raid"]);
 			var m = st.MasterMonster(W.S(raid["boss"]));
 			long hp = SummonHp(st, u), hours = W.L(raid["hours"]);
-			bool summoned = st.Raids.Values.Any(b => b.SummonerId == u.Id && AliveStatus(st, b) == 1);
+			bool summoned = st.Raids.Values.Any(b => FirstRow(st, u, b));
 			return W.D("id", "0", "monster_id", raid["boss"], "monster_model_id", m["model"], "name", m["name"], "summoner_name", u.Name, "summon_status", 0L,
 				"alive_status", 0L, "level", u.RaidLevel, "hp", hp, "max_hp", hp, "normal_cost", raid["normal_cost"], "fullpower_cost", raid["fullpower_cost"],
 				"last_time", W.Time(st.Now.AddHours(hours)), "limit_time", TimeSpan.FromHours(hours).ToString("c"), "delete_flag", summoned ? 1L : 0L);
@@ -378,6 +378,13 @@ namespace DalledexServer
 		public static IEnumerable<RaidBoss> VisibleRaids(ServerState st, UserData u)
 		{
 			return st.Raids.Values.Where(b => b.SummonerId == u.Id || b.Rescuers.Contains(u.Id));
+		}
+
+		/// <summary>The user's own boss holds the first row (no summon slot): while it lives, and once beaten until the raid menu has shown
+		/// its end (its result lists the attackers of that row); then its row is deleted and the summon slot comes back.</summary>
+		public static bool FirstRow(ServerState st, UserData u, RaidBoss b)
+		{
+			return b.SummonerId == u.Id && (AliveStatus(st, b) == 1 || b.Hp <= 0 && !b.EndShown);
 		}
 
 		public static Dictionary<string, object> Gacha(ServerState st, UserData u, Dictionary<string, object> g)

@@ -145,11 +145,14 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => game.Scene == "RaidMenu", 1200));
 			lock (game.State) Assert.Equal((0L, 1L), (boss.Hp, Me(game).RaidEndStatus));
 			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") != null, 600));
+			Assert.True(game.Until(() => game.Label("DamageNumFont") == "40"));
 			Assert.Equal(("monsterName_9", "LV.1"), (game.Label("BossNameFont"), game.Label("BossLevelFont")));
 			Assert.True(Press(game, "WarningRaidMenuAfterResult/CloseBtn"));
 			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") == null));
-			// Closed, it stays closed; the menu's second visit (after its first tutorial page) left the opening tutorial done.
+			// Closed, it stays closed and the next boss can be summoned; the menu's second visit (after its first tutorial page)
+			// left the opening tutorial done.
 			Assert.False(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") != null, 120));
+			Assert.True(game.Until(() => Up("SummonBtn0")));
 			Assert.Equal(10, Me(game).TutorialProgress);
 		}
 
