@@ -133,7 +133,8 @@ namespace DalledexPlayer
 				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			// Quest: three tabs (normal areas, an area's stages, event areas), each a scroll of posters made from a prefab; the focus
-			// point is 62 left of the root's centre (the posters' own focus), where the scroll panels sit.
+			// point is 62 left of the root's centre (the posters' own focus), where the scroll panels sit; the stage posters drag
+			// their scroll view, whose window is the screen.
 			["QuestMenu"] = new[] { "QuestMenu{_uiLoading=UILoading;m_posterSort=NormalArea/Scroll/Posters,StageArea/Scroll/Posters,EventArea/Scroll/Posters;"
 					+ "m_StateAllObject=NormalArea,StageArea,EventArea;m_buttonAnimator=NormalArea/Buttons,StageArea/Buttons,EventArea/Buttons;"
 					+ "m_posterRankAnimator=NormalArea/Scroll,StageArea/Scroll,EventArea/Scroll;m_icon_difficult=StageArea/Difficult/Easy,StageArea/Difficult/Normal,StageArea/Difficult/Hard;"
@@ -143,7 +144,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.HeaderAreaUpdate@QuestMenu/Header/HeaderArea", "QuestStageAreaData@QuestMenu/StageAreaData",
 				"QuestCursorSort@QuestMenu/NormalArea/Cursor", "QuestCursorSort@QuestMenu/StageArea/Cursor", "QuestCursorSort@QuestMenu/EventArea/Cursor",
 				"@QuestMenu/NormalArea{localPosition=-62 0 0}", "@QuestMenu/StageArea{localPosition=-62 0 0}", "@QuestMenu/EventArea{localPosition=-62 0 0}",
-				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/NormalArea/Scroll", "UIPanel+UIScrollView+QuestAnimationController@QuestMenu/StageArea/Scroll",
+				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/NormalArea/Scroll", "UIPanel+UIScrollView+QuestAnimationController@QuestMenu/StageArea/Scroll{mClipRange=0 0 1280 720}",
 				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/EventArea/Scroll",
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/NormalArea/Scroll/Posters{pref_PosterData=/AreaPoster;m_PosterScroll=/QuestMenu/NormalArea/Scroll;m_cursor=/QuestMenu/NormalArea/Cursor;cellWidth=400}",
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/StageArea/Scroll/Posters{pref_PosterData=/StagePoster;m_PosterScroll=/QuestMenu/StageArea/Scroll;m_cursor=/QuestMenu/StageArea/Cursor;cellWidth=400}",
@@ -161,7 +162,7 @@ namespace DalledexPlayer
 				"TweenPosition@AreaPoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestAreaData.SlideTweenEnd}", "TweenPosition@AreaPoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
 				"TweenPosition@AreaPoster{tweenTagId=SelectPosition;duration=0.3;enabled=false}", "TweenScale@AreaPoster{tweenTagId=SelectScale;duration=0.3;enabled=false}",
 				"TweenScale@AreaPoster{tweenTagId=NoSelectScale;duration=0.3;enabled=false}",
-				"~^QuestStageData@StagePoster{m_StaminaObj=Stamina/Default,Stamina/Campaign}",
+				"~^QuestStageData@StagePoster{m_StaminaObj=Stamina/Default,Stamina/Campaign}", "UIDragScrollView@StagePoster{scrollView=/QuestMenu/StageArea/Scroll}",
 				"~UIAtlas@NumberAtlas", "NumberSprite@StagePoster/Stamina/Default/DefaultStamina{mAtlas=/NumberAtlas}",
 				"NumberSprite@StagePoster/Stamina/Campaign/CampaignStamina{mAtlas=/NumberAtlas}", "NumberSprite@StagePoster/m_label_wave{mAtlas=/NumberAtlas}",
 				"TweenPosition@StagePoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestStageData.SlideTweenEnd}", "TweenPosition@StagePoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
@@ -885,7 +886,7 @@ namespace DalledexPlayer
 		/// (top-level, not in the scene; Instantiate copies it); no classes = a plain object; a path puts it under the named
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
 		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
-		/// takes several; none leaves it empty), gives a number/text field (or property) its value, or (field=&gt;Method) adds a call to an EventDelegate list;
+		/// takes several; none leaves it empty), gives a number/text field (or property) or a Vector4 field ("x y z w") its value, or (field=&gt;Method) adds a call to an EventDelegate list;
 		/// localPosition=x y z places the object;
 		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
 		/// "Class.Method" one of the nearest such object above it (else the scene's).
@@ -948,6 +949,7 @@ namespace DalledexPlayer
 					bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
 					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
 					if (type.IsPrimitive || type == typeof(string)) { f.SetValue(c, Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture)); return; }
+					if (type == typeof(Vector4)) { var v = value.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); f.SetValue(c, new Vector4(v[0], v[1], v[2], v[3])); return; }
 					var values = refs.Select(r => Node(r.StartsWith("/") ? r.Substring(1) : path + "/" + r))
 						.Select(o => type == typeof(GameObject) ? (object)o : o.GetComponent(type)).ToArray();
 					if (list) { var l = (System.Collections.IList)Activator.CreateInstance(f.FieldType); foreach (var v in values) l.Add(v); f.SetValue(c, l); }

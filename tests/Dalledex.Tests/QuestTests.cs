@@ -33,11 +33,13 @@ namespace Dalledex.Tests
 			return game.Tap(name);
 		}
 
-		/// <summary>Taps the poster until the menu takes it (a poster takes taps once it has slid to the focus).</summary>
+		/// <summary>Taps the poster until the menu takes it, once it has slid to the focus (where its tab sits): a press elsewhere
+		/// would stop the slide.</summary>
 		static bool PressPoster(Game game, string name, Func<bool> taken)
 		{
 			for (int i = 0; i < 20; i++)
 			{
+				game.Until(() => GameObject.Find(name) is GameObject go && Mathf.Abs(go.transform.position.x - go.transform.parent.parent.parent.position.x) < 0.05f, 300);
 				if (Active(name)) game.Tap(name);
 				if (game.Until(taken, 30)) return true;
 			}
@@ -114,6 +116,22 @@ namespace Dalledex.Tests
 			Assert.True(Press(game, "EnterBtn"));
 			Assert.True(game.Until(() => game.Scene == "Battle", 300));
 			Assert.Equal(1, u.Mission.PartyNo);
+		}
+
+		/// <summary>Back from a cleared first stage the focus is on the second; the posters dragged one poster to the right bring
+		/// the first to the focus, and it is the one that sorties.</summary>
+		[Fact]
+		public void StageChosenByDraggingThePostersSorties()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Stages["1_1_1"] = new StageRecord { Clear = true };
+			game.Load("QuestMenu");
+			Assert.True(PressPoster(game, "AreaData1", () => Labels("m_label_stageNo").Length == 2));
+			game.Until(() => false, 60);
+			DalledexPlayer.Runner.Execute("drag StageData2 400 0 30", System.IO.TextWriter.Null);
+			Assert.True(PressPoster(game, "StageData1", () => game.Scene == "SortieMenu"));
+			Assert.Equal("1", Director.GameData.MissionInfo.StageId);
 		}
 
 		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
