@@ -468,9 +468,11 @@ namespace DalledexPlayer
 
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
 					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
-					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade}",
+					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade;GetMonsterListRoot=ShakeGachaGetMonsterList}",
 				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
 				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
+				// The panels' entrance and exit animations last as the scene sets them (one of no length reports no end).
+				"*ShakeAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}", "*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}",
 				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
 				"^UIButton+GemShopBtnClick+TapReaction@UI Root/MainHeader/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
 				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
@@ -490,6 +492,13 @@ namespace DalledexPlayer
 				"@UI Root/MainContent/ShakeGacha/BackBtn>Dalledex.Menu.ShakeGacha.onBackButton", "@UI Root/MainContent/ShakeGacha/HomeBtn>Dalledex.Menu.ShakeGacha.onHomeButton",
 				"!Dalledex.Menu.ShakeRenrarexDirectCreate@UI Root/MainContent/ShakeGachaDirect{ShakeMenuObj=/UI Root;ShakeMenuDataObj=/ShakeMenuData;"
 					+ "ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect}",
+				// The monsters a shake gacha drew, after its reveal: their icons (each shows its element until the shade is gone), the back button.
+				"!Dalledex.Menu.ShakeGachaGetMonsterList@UI Root/ShakeGachaGetMonsterList{ShakeTopObj=/UI Root/MainContent/ShakeTop;FadeObj=Fade}",
+				"@UI Root/ShakeGachaGetMonsterList/MainBackBtn/BackBtn>Dalledex.Menu.ShakeGachaGetMonsterList.onBackButton",
+				"Dalledex.Menu.ShakeGachaGetMonsterCreate@UI Root/ShakeGachaGetMonsterList/MainContent/MonsterScroll/MonsterIconCreate{_iconObject=/GetIcon;_hitObject=/GetHit;"
+					+ "_fadeObj=/UI Root/ShakeGachaGetMonsterList/Fade}",
+				"TweenAlpha@UI Root/ShakeGachaGetMonsterList/Fade/shade{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>Dalledex.Menu.ShakeGachaGetMonsterCreate.TweenEnd}",
+				"~@GetIcon", "NguiSimpleNumber@GetIcon/Icon/LevelNumFont/NguiNumberPrefab", "~@GetHit",
 				// The trade: the player's monsters (one tapped to put it up), shake, the partners found, the partner's window (both
 				// monsters sent), the confirmation (the trade on the server) and its closing dialog.
 				"!Dalledex.Menu.ShakeTrade@UI Root/MainContent/ShakeTrade{ShakeTopObj=/UI Root/MainContent/ShakeTop;ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;"
