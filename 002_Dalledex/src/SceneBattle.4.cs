@@ -343,11 +343,12 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 				_aiUnit.IsFlipped = false;
 				// A treasure monster escapes on the turn before AwayTurn is reached. For example,
 				// with AwayTurn 3 it escapes while WaveTurn is 2. Before that it only attacks, and
-				// it is never flipped.
+				// it is never flipped. Once escaped it is alive but no longer active, so the wave can clear.
 				if ((_controller.WaveTurn + 1) >= _controller.AwayTurn)
 				{
 					skillName = PLBtlUnit.SkillEscape;
 					_controller.ApplyTreasureEscape();
+					_aiUnit.IsActive = false;
 				}
 				else
 				{

@@ -105,6 +105,29 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
 		}
 
+		/// <summary>A treasure monster left alive runs away on the wave's getaway turn (stage 1-2: the third): it leaves the
+		/// field, so with the other enemy beaten the wave ends and the boss wave comes.</summary>
+		[Fact]
+		public void TreasureThatGetsAwayEndsItsWave()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			u.Stages["1_1_1"] = new DalledexServer.StageRecord { Clear = true };
+			QuestTests.ToSortie(game, "2");
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			var ctrl = BattleController.Instance;
+			Assert.True(Idle(game));
+			Throw();
+			Assert.True(Idle(game));
+			Assert.False(ctrl.EnemyUnits.Single(e => !e.IsTreasure).Exists);
+			for (int throws = 0; throws < 4 && !ctrl.EnemyUnits.Any(e => e.IsBoss); throws++)
+			{
+				if (Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+			}
+			Assert.True(game.Until(() => ctrl.EnemyUnits.Any(e => e.IsBoss && e.Exists), 1200));
+		}
+
 		/// <summary>The damage rules, as the game's hit commands apply them: an enemy's attack, tap and chain strike a party
 		/// monster standing in them (150% hits). Damage is the striker's offence (raised by its offence ratios) times the hit's
 		/// ratio, doubled when the striker's element beats the target's (water > fire > wood > water, light and dark beat each

@@ -44,12 +44,12 @@ namespace Dalledex.Tests
 			return false;
 		}
 
-		/// <summary>The quest menu's first area, its first stage, on to the sortie.</summary>
-		internal static void ToSortie(Game game)
+		/// <summary>The quest menu's first area, its first stage (or the one named), on to the sortie.</summary>
+		internal static void ToSortie(Game game, string stage = "1")
 		{
 			game.Load("QuestMenu");
-			Assert.True(PressPoster(game, "AreaData1", () => game.Label("m_label_stageNo") == "001"));
-			Assert.True(PressPoster(game, "StageData1", () => game.Scene == "SortieMenu"));
+			Assert.True(PressPoster(game, "AreaData1", () => game.Label("m_label_stageNo") != null));
+			Assert.True(PressPoster(game, "StageData" + stage, () => game.Scene == "SortieMenu"));
 		}
 
 		/// <summary>In the sortie: the first helper, then the first party's go button.</summary>
