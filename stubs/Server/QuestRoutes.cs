@@ -275,7 +275,7 @@ namespace DalledexServer
 			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
 			var reply = W.D("new_monster", newMonsters, "old_monster", oldMonsters, "friend", friend, "stage", Rows.StageInfo(stage, mission.FriendId),
 				"result_info", W.D("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
-					"before_index_ranking", (long)beforeRanking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id), "after_index_ranking", (long)afterRanking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id),
+					"before_index_ranking", Rows.RankingIndex(beforeRanking, u), "after_index_ranking", Rows.RankingIndex(afterRanking, u),
 					"score", score, "score_of_percent", score * 100 / Math.Max(1, maxScore), "challenge_percent", challengePercent,
 					"turn_percent", turnPercent, "combo_percent", comboPercent, "before_total_score", beforeTotal, "after_total_score", Rows.Score(u, 0),
 					"now_experience_rate", nextExp > levelExp ? (u.Experience - levelExp) * 100 / (nextExp - levelExp) : 100L,

@@ -94,7 +94,7 @@ namespace DalledexServer
 			var raid = Raid(c);
 			var stage = W.O(raid["stage"]);
 			u.Mission = null;
-			var beforeRanking = Rows.Ranked(st, u, 1, true).Select((o, i) => (object)Rows.Ranking(st, o, u, 1, i + 1, Rows.Score(o, 1))).ToList();
+			var beforeRanking = Rows.FriendRanking(st, u, 1);
 			long beforeLevel = u.Level, beforeExp = u.Experience, beforeScore = u.RaidScore;
 			long damage = Rows.AliveStatus(st, b) == 1 ? Math.Clamp(c.L("damage"), 0, b.Hp) : 0;
 			b.Hp -= damage;
@@ -133,14 +133,14 @@ namespace DalledexServer
 			c.T("user", Rows.User(st, u));
 			c.T("user_raid", Rows.UserRaid(st, u));
 			Rows.MyRanking(c);
-			var afterRanking = Rows.Ranked(st, u, 1, true).Select((o, i) => (object)Rows.Ranking(st, o, u, 1, i + 1, Rows.Score(o, 1))).ToList();
+			var afterRanking = Rows.FriendRanking(st, u, 1);
 			var next = st.UserLevel(Math.Min(u.Level + 1, st.MaxUserLevel));
 			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
 			var reply = W.D("end_status", u.RaidEndStatus, "boss_id", b.Id, "new_monster", newMonsters, "old_monster", oldMonsters,
 				"friend", helper == null ? null : Rows.Other(st, helper, u), "stage", Rows.StageInfo(stage, mission.FriendId),
 				"result_info", W.D("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
-					"before_index_ranking", (long)beforeRanking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id),
-					"after_index_ranking", (long)afterRanking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id), "score", damage, "score_of_percent",
+					"before_index_ranking", Rows.RankingIndex(beforeRanking, u),
+					"after_index_ranking", Rows.RankingIndex(afterRanking, u), "score", damage, "score_of_percent",
 					b.MaxHp == 0 ? 0 : damage * 100 / b.MaxHp, "challenge_percent", 0L, "turn_percent", 0L, "combo_percent", 0L,
 					"before_total_score", beforeScore, "after_total_score", u.RaidScore,
 					"now_experience_rate", nextExp > levelExp ? (u.Experience - levelExp) * 100 / (nextExp - levelExp) : 100L, "remaining_turn", 0L,

@@ -454,10 +454,16 @@ namespace DalledexServer
 				.OrderByDescending(o => Score(o, type)).ThenBy(o => long.Parse(o.Id)).ToList();
 		}
 
-		public static List<object> FriendRanking(ServerState st, UserData u)
+		public static List<object> FriendRanking(ServerState st, UserData u, long type = 0)
 		{
-			var list = Ranked(st, u, 0, true);
-			return list.Select((o, i) => (object)Ranking(st, o, u, 0, i + 1, Score(o, 0))).ToList();
+			var list = Ranked(st, u, type, true);
+			return list.Select((o, i) => (object)Ranking(st, o, u, type, i + 1, Score(o, type))).ToList();
+		}
+
+		/// <summary>The user's row in a ranking's rows (from 0), as a result's before/after index reads it.</summary>
+		public static long RankingIndex(List<object> ranking, UserData u)
+		{
+			return ranking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id);
 		}
 
 		public static void MyRanking(Call c)
