@@ -50,7 +50,7 @@ namespace Dalledex.Tests
 		internal static void ToSortie(Game game, string stage = "1")
 		{
 			game.Load("QuestMenu");
-			Assert.True(PressPoster(game, "AreaData1", () => game.Label("m_label_stageNo") != null));
+			Assert.True(PressPoster(game, "AreaData1", () => game.Label("m_label_stageNo") == "001"));
 			Assert.True(PressPoster(game, "StageData" + stage, () => game.Scene == "SortieMenu"));
 		}
 
