@@ -87,7 +87,7 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>A quest battle left after its first turn: the next start offers to resume it, and it goes on from that turn
-		/// with the enemies as they were; the server still holds the mission.</summary>
+		/// with the enemies as they were; the server still holds the mission. Left again and not resumed, the home goes on.</summary>
 		[Fact]
 		public void QuestBattleLeftInTheMiddleIsResumedOnTheNextStart()
 		{
@@ -110,6 +110,15 @@ namespace Dalledex.Tests
 			Assert.Equal(turn, BattleController.Instance.Turn);
 			Assert.Equal(hp, BattleController.Instance.EnemyUnits.Select(e => e.Hp).ToArray());
 			Assert.Equal("1", u.Mission.AreaId);
+			// Left again and not resumed (No): the server keeps the mission, the phone no turns; the next start reaches the home,
+			// which takes taps.
+			game.Restart();
+			Line("tap StartBtn");
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectOfType<DialogCommon>()?.Id == "HomeInterruptConfirm", 900));
+			Assert.True(TapUntil(game, "DialogCommon/Base/NoBt", () => !Director.GameData.InterruptRecord.IsInterrupt));
+			game.Restart();
+			Line("tap StartBtn");
+			Assert.True(TapUntil(game, "QuestBt", () => game.Scene == "QuestMenu"));
 		}
 
 		/// <summary>The opening tutorial's battle left in the middle is no mission to resume (it keeps no turns): the next start

@@ -1289,9 +1289,10 @@ namespace Dalledex.Menu
 			{
 				State.Phase++;
 				// The turn load's result is not checked; a failure already deletes the interrupt
-				// data in its handler.
+				// data in its handler, and its error is cleared so the later loads don't report it.
 				StartCoroutine(CoroutineInterruptTurnLoad(r =>
 					{
+						ClearServerError(true);
 						State.Phase++;
 					}));
 			} 		
