@@ -5,7 +5,7 @@ using UnityEngine;
 namespace DalledexPlayer
 {
 	/// <summary>
-	/// `dotnet run --project Player -- --server http://127.0.0.1:PORT/API/api [--link URL]`: starts the game from its Boot
+	/// `dotnet run --project Player -- --server http://127.0.0.1:PORT/API/api [--named-servers http://127.0.0.1:PORT] [--link URL]`: starts the game from its Boot
 	/// scene, runs frames, and reads the player's touches from standard input between them.
 	/// </summary>
 	public static class Program
@@ -14,6 +14,9 @@ namespace DalledexPlayer
 		{
 			int at = Array.IndexOf(args, "--server");
 			if (at >= 0 && at + 1 < args.Length) Runner.Configure(args[at + 1]);
+			// The servers the dev screens pick (ServerSelect, UI_RequestTest): their hosts lead to this address (the server stand-in).
+			int named = Array.IndexOf(args, "--named-servers");
+			if (named >= 0 && named + 1 < args.Length) Runner.RouteNamedServers(args[named + 1]);
 			// The link that opened the app (e.g. dalledex://open?code=GIFT1000): the phone keeps it in PlayerPrefs "URLScheme" for the game.
 			int link = Array.IndexOf(args, "--link");
 			if (link >= 0 && link + 1 < args.Length) PlayerPrefs.SetString("URLScheme", args[link + 1]);

@@ -23,6 +23,24 @@ namespace DalledexPlayer
 			GameConfig.HTML_Base_Url = host + "/HTML";
 		}
 
+		/// <summary>Makes the hosts of the servers GameConfig.changeServer names (the dev screens' choices) lead to
+		/// <paramref name="hereUrl"/> ("http://127.0.0.1:PORT"), their paths unchanged; GameConfig keeps its URLs.</summary>
+		public static void RouteNamedServers(string hereUrl)
+		{
+			var kept = (GameConfig.Game_Server_Url, GameConfig.Asset_Server_Base_Url, GameConfig.Asset_Server_Url, GameConfig.Movie_Base_Url, GameConfig.HTML_Base_Url);
+			var output = Console.Out;
+			// changeServer logs the URLs it sets; they are read here, not chosen.
+			Console.SetOut(TextWriter.Null);
+			foreach (var server in new[] { "LOCAL", "DEVELOPMENT", "TEST", "STAGING", "MILADEX", "EXAM", "PRODUCT" })
+			{
+				GameConfig.changeServer("SERVER_CONFIG_" + server);
+				foreach (var url in new[] { GameConfig.Game_Server_Url, GameConfig.Asset_Server_Base_Url, GameConfig.Movie_Base_Url, GameConfig.HTML_Base_Url })
+					WWW.Hosts[new Uri(url).Host] = hereUrl.TrimEnd('/');
+			}
+			Console.SetOut(output);
+			(GameConfig.Game_Server_Url, GameConfig.Asset_Server_Base_Url, GameConfig.Asset_Server_Url, GameConfig.Movie_Base_Url, GameConfig.HTML_Base_Url) = kept;
+		}
+
 		/// <summary>Registers the scene builders and loads the first scene of the build.</summary>
 		public static void Boot()
 		{

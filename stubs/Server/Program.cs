@@ -22,6 +22,16 @@ namespace DalledexServer
 			var state = new ServerState(System.IO.Path.Combine(System.AppContext.BaseDirectory, "seed.json"));
 			builder.Services.AddSingleton(state);
 			var app = builder.Build();
+			// The servers GameConfig.changeServer names, led here (the Player's --named-servers), are answered under their paths
+			// as under its own: ".../API/api/NAME" as "/API/api/NAME", ".../AssetBundle/…" as "/AssetBundle/…".
+			app.Use((context, next) =>
+			{
+				string path = context.Request.Path.Value;
+				int at = System.Math.Max(path.LastIndexOf("/API/api/"), path.IndexOf("/AssetBundle/"));
+				if (at > 0) { context.Request.Path = path.Substring(at); }
+				return next();
+			});
+			app.UseRouting();
 			app.MapPost("/API/api/{path}", async (string path, HttpRequest request) =>
 			{
 				if (!Transport.Knows(path)) { return Results.NotFound(); }

@@ -22,6 +22,10 @@ namespace UnityEngine
 		string m_Error;
 		AssetBundle m_Bundle;
 
+		/// <summary>Host names that lead to this machine (as the phone's hosts file would): a request to one goes to the address
+		/// given ("http://127.0.0.1:PORT"), its path unchanged.</summary>
+		public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
 		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.HeaderDictionary()) { }
 		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
@@ -53,6 +57,7 @@ namespace UnityEngine
 					else m_Error = "Couldn't open file " + path;
 					return;
 				}
+				if (Hosts.TryGetValue(new Uri(url).Host, out var here)) url = here + new Uri(url).PathAndQuery;
 				// The phone reaches this machine only: another host (the fixed servers the code names) is unreachable.
 				if (!new Uri(url).IsLoopback) { m_Error = "Cannot connect to destination host"; return; }
 				using var req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
