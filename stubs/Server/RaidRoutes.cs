@@ -109,7 +109,7 @@ namespace DalledexServer
 					var o = st.Users[id];
 					o.RaidPoint += W.L(raid["raid_point"]);
 					o.ResultBossId = b.Id;
-					o.RetryBossId = "0";
+					o.RetryBossId = b.Id; // the raid menu picks the row of the result's attackers by the retry id
 					o.RaidEndStatus = b.Awake ? 2 : 1;
 					if (o != u) { o.Push("user", Rows.User(st, o)); o.Push("user_raid", Rows.UserRaid(st, o)); }
 				}

@@ -156,6 +156,32 @@ namespace Dalledex.Tests
 			Assert.Equal(10, Me(game).TutorialProgress);
 		}
 
+		/// <summary>A rescuer beats another player's boss: back in the raid menu, the result window lists that boss's attackers, the
+		/// summoner's hit and its own.</summary>
+		[Fact]
+		public void RescuersResultListsTheBossItBeat()
+		{
+			using var game = new Game();
+			var me = QuestTests.Veteran(game);
+			me.RaidTickets = 1;
+			var rival = Player(game, "Rival");
+			Assert.Equal(0, Send(game, rival, "summon_raid"));
+			Assert.Equal(0, Send(game, rival, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { me.Id } }));
+			lock (game.State) { BossOf(game, rival).Damage[rival.Id] = 1234; BossOf(game, rival).Hp = 40; }
+			Open(game);
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(Press(game, "NormalAttackBtn"));
+			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
+			Navi(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 600));
+			for (int throws = 0; throws < 10 && BattleTests.Idle(game); throws++) BattleTests.Throw();
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuAfterResult") != null, 1800));
+			Assert.True(game.Until(() => game.Label("ParticipantsNumFont") == "2"));
+			Assert.Equal(new[] { "1,234", "40" }, Labels("DamageNumFont").OrderBy(d => d));
+			Assert.Equal("Rival", game.Label("SummonPlayerFont"));
+		}
+
 		/// <summary>Back from a fight lost against their own boss, the player is offered the players to call for rescue and
 		/// calls them.</summary>
 		[Fact]

@@ -716,6 +716,7 @@ namespace Dalledex.Raid
 			}
 			else
 			{
+				_raidmenuData.Check_ListPosition();
 				OnServerAfterResultConnector_();
 			}
 		}
