@@ -33,12 +33,15 @@ namespace DalledexServer
 			}
 		}
 
-		/// <summary>Summons a boss for a raid ticket; the boss grows a level with each one the user has beaten, and sometimes wakes up stronger.</summary>
+		/// <summary>Summons a boss for a raid ticket; the boss grows a level with each one the user has beaten, and sometimes wakes up stronger.
+		/// Asked again while that boss lives (the raid list built before the summon still offers it), it brings that boss back for its first
+		/// challenge, with no ticket: the client sends a summon answered with any other error again and again.</summary>
 		static Dictionary<string, object> SummonRaid(Call c)
 		{
 			var st = c.St;
 			var u = c.U;
-			if (st.Raids.Values.Any(b => b.SummonerId == u.Id && Rows.AliveStatus(st, b) == 1)) { throw new ApiException(ServerError.RaidAlreadySummon); }
+			var living = st.Raids.Values.FirstOrDefault(b => b.SummonerId == u.Id && Rows.AliveStatus(st, b) == 1);
+			if (living != null) { living.Listed = false; RaidTables(c, living); return W.D("summon_raid", Rows.RaidInfo(st, u, living), "is_awake", living.Awake); }
 			if (u.RaidTickets < 1) { throw new ApiException(ServerError.RaidTicketNotEnough); }
 			u.RaidTickets--;
 			var raid = Raid(c);
@@ -188,6 +191,7 @@ namespace DalledexServer
 			{
 				c.T("raid_info", Rows.RaidInfo(st, u, b));
 				foreach (var a in Rows.RaidAttackers(st, b)) { c.T("raid_attacker_info", a); }
+				b.Listed |= b.SummonerId == u.Id;
 			}
 			c.T("user_raid", Rows.UserRaid(st, u));
 			// The outcome goes once: the table row above (which the client reads) and the reply carry it, then it is cleared.

@@ -334,9 +334,9 @@ namespace DalledexServer
 		public static long AliveStatus(ServerState st, RaidBoss b) { return b.Hp <= 0 ? 2 : st.Now > b.LastTime ? 3 : 1; }
 
 		/// <summary>
-		/// A boss as the user sees it: summon status 1 their own, 3 one they have hit, 2 one they were asked to rescue; the user's own living
-		/// boss comes as alive status 0 (None), as the summon slot does: the raid menu keeps the first row (the lowest status) for it and reaches
-		/// it through the summon and the retry dialogs, and lists the others.
+		/// A boss as the user sees it: summon status 1 their own, 3 one they have hit, 2 one they were asked to rescue; the user's own boss
+		/// comes as alive status 0 (None) while it holds the first row (the lowest status; see FirstRow), as the summon slot does otherwise:
+		/// the raid menu skips the first row in its list and reads it for the summon and the first challenge, and lists the others.
 		/// </summary>
 		public static Dictionary<string, object> RaidInfo(ServerState st, UserData u, RaidBoss b)
 		{
@@ -346,7 +346,7 @@ namespace DalledexServer
 			if (left < TimeSpan.Zero) { left = TimeSpan.Zero; }
 			return W.D("id", b.Id, "monster_id", b.MonsterId, "monster_model_id", m["model"], "name", m["name"],
 				"summoner_name", st.Users[b.SummonerId].Name, "summon_status", b.SummonerId == u.Id ? 1L : b.Damage.ContainsKey(u.Id) ? 3L : 2L,
-				"alive_status", b.SummonerId == u.Id && AliveStatus(st, b) == 1 ? 0L : AliveStatus(st, b), "level", b.Level, "hp", Math.Max(0, b.Hp), "max_hp", b.MaxHp, "normal_cost", raid["normal_cost"],
+				"alive_status", FirstRow(st, u, b) ? 0L : AliveStatus(st, b), "level", b.Level, "hp", Math.Max(0, b.Hp), "max_hp", b.MaxHp, "normal_cost", raid["normal_cost"],
 				"fullpower_cost", raid["fullpower_cost"], "last_time", W.Time(b.LastTime), "limit_time", new TimeSpan(left.Days, left.Hours, left.Minutes, left.Seconds).ToString("c"),
 				"delete_flag", b.SummonerId == u.Id && b.EndShown ? 1L : 0L);
 		}
@@ -357,7 +357,7 @@ namespace DalledexServer
 			return W.L(raid["hp"]) + W.L(raid["hp_per_level"]) * (u.RaidLevel - 1);
 		}
 
-		/// <summary>The boss the user would summon next (id "0"), while they have no living one; deleted once they have.</summary>
+		/// <summary>The boss the user would summon next (id "0"), the first row; deleted while their own boss holds that row.</summary>
 		public static Dictionary<string, object> SummonSlot(ServerState st, UserData u)
 		{
 			var raid = W.O(st.Seed["raid"]);
@@ -380,11 +380,12 @@ namespace DalledexServer
 			return st.Raids.Values.Where(b => b.SummonerId == u.Id || b.Rescuers.Contains(u.Id));
 		}
 
-		/// <summary>The user's own boss holds the first row (no summon slot): while it lives, and once beaten until the raid menu has shown
-		/// its end (its result lists the attackers of that row); then its row is deleted and the summon slot comes back.</summary>
+		/// <summary>The user's own boss holds the first row (no summon slot) from its summon until check_info_raid has listed it once (the
+		/// check that follows the summon, whose first row the first challenge reads); from then on the summon slot is the first row and
+		/// the boss lists among the others, with its attack buttons, until the raid menu has shown its end.</summary>
 		public static bool FirstRow(ServerState st, UserData u, RaidBoss b)
 		{
-			return b.SummonerId == u.Id && (AliveStatus(st, b) == 1 || b.Hp <= 0 && !b.EndShown);
+			return b.SummonerId == u.Id && AliveStatus(st, b) == 1 && !b.Listed;
 		}
 
 		public static Dictionary<string, object> Gacha(ServerState st, UserData u, Dictionary<string, object> g)

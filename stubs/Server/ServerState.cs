@@ -68,7 +68,7 @@ namespace DalledexServer
 	{
 		public string Id, MonsterId, SummonerId;
 		public long Level, Hp, MaxHp;
-		public bool Awake, EndShown;
+		public bool Awake, Listed, EndShown;
 		public DateTime LastTime;
 		public readonly Dictionary<string, long> Damage = new Dictionary<string, long>();
 		public readonly HashSet<string> Rescuers = new HashSet<string>();

@@ -182,6 +182,28 @@ namespace Dalledex.Tests
 			Assert.Equal("Rival", game.Label("SummonPlayerFont"));
 		}
 
+		/// <summary>The player's own boss, its first challenge closed, is no longer offered for summoning; found again in the raid
+		/// list after leaving the menu, its challenge leads to the party screen.</summary>
+		[Fact]
+		public void OwnBossIsFoundAgainAfterLeavingTheMenu()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(Press(game, "WarningRaidMenuFirstChallenge/CloseBtn"));
+			Assert.True(game.Until(() => GameObject.Find("SummonBtn1") != null && GameObject.Find("SummonBtn0") == null));
+			Open(game);
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.Null(GameObject.Find("SummonBtn0"));
+			Assert.True(Press(game, "NormalAttackBtn"));
+			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
+			Assert.Equal(BossOf(game, me).Id, Director.GameData.RaidData.RaidID);
+			Assert.False(Director.GameData.RaidData.IsFirstRaid);
+			Assert.Empty(Errors);
+		}
+
 		/// <summary>Back from a fight lost against their own boss, the player is offered the players to call for rescue and
 		/// calls them.</summary>
 		[Fact]
@@ -259,7 +281,7 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>Raid tickets: a summon without one fails (its dialog, no boss); a full attack needs three at the
-		/// first challenge (after the summon's ticket), else the no-ticket warning.</summary>
+		/// first challenge (after the summon's ticket), else the no-ticket warning, after which the summon button brings the same boss back.</summary>
 		[Fact]
 		public void TicketShortage()
 		{
@@ -284,6 +306,13 @@ namespace Dalledex.Tests
 			Assert.True(Press(game, "NonFullAttackBtn"));
 			Assert.True(game.Until(() => GameObject.Find("WarningNoTicket") != null && GameObject.Find("WarningRaidMenuFirstChallenge") == null));
 			Assert.Equal("RaidMenu", game.Scene);
+			// The summon button the list still shows brings the same boss back to its first challenge, for no ticket.
+			Assert.True(Press(game, "WarningNoTicket/Dialog/Base/YesBt"));
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(game.Until(() => Up("NonFullAttackBtn")));
+			Assert.Equal(2, me.RaidTickets);
+			lock (game.State) Assert.Single(game.State.Raids.Values, b => b.SummonerId == me.Id);
 			Assert.Empty(Errors);
 		}
 
