@@ -138,7 +138,7 @@ namespace DalledexPlayer
 			["QuestMenu"] = new[] { "QuestMenu{_uiLoading=UILoading;m_posterSort=NormalArea/Scroll/Posters,StageArea/Scroll/Posters,EventArea/Scroll/Posters;"
 					+ "m_StateAllObject=NormalArea,StageArea,EventArea;m_buttonAnimator=NormalArea/Buttons,StageArea/Buttons,EventArea/Buttons;"
 					+ "m_posterRankAnimator=NormalArea/Scroll,StageArea/Scroll,EventArea/Scroll;m_icon_difficult=StageArea/Difficult/Easy,StageArea/Difficult/Normal,StageArea/Difficult/Hard;"
-					+ "m_headerArea=Header;m_stageAreaData=StageAreaData;m_rankData=Rank;m_homeBt=HomeBt}",
+					+ "m_headerArea=Header;m_stageAreaData=StageAreaData;m_rankData=Rank;m_homeBt=HomeBt;m_bingoBt=StageArea/Buttons/BingoBt}",
 				"Dalledex.UI.UILoading@QuestMenu/UILoading", "@QuestMenu/BundleLoader", "RaidMenuData",
 				"*QuestAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
 				"Dalledex.Menu.HeaderAreaUpdate@QuestMenu/Header/HeaderArea", "QuestStageAreaData@QuestMenu/StageAreaData",
