@@ -133,8 +133,8 @@ namespace DalledexPlayer
 				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			// Quest: three tabs (normal areas, an area's stages, event areas), each a scroll of posters made from a prefab; the focus
-			// point is 62 left of the root's centre (the posters' own focus), where the scroll panels sit; the stage posters drag
-			// their scroll view, whose window is the screen.
+			// point is 62 left of the root's centre (the posters' own focus), where the scroll panels sit; the normal areas' and the
+			// stage posters drag their scroll view, whose window is the screen.
 			["QuestMenu"] = new[] { "QuestMenu{_uiLoading=UILoading;m_posterSort=NormalArea/Scroll/Posters,StageArea/Scroll/Posters,EventArea/Scroll/Posters;"
 					+ "m_StateAllObject=NormalArea,StageArea,EventArea;m_buttonAnimator=NormalArea/Buttons,StageArea/Buttons,EventArea/Buttons;"
 					+ "m_posterRankAnimator=NormalArea/Scroll,StageArea/Scroll,EventArea/Scroll;m_icon_difficult=StageArea/Difficult/Easy,StageArea/Difficult/Normal,StageArea/Difficult/Hard;"
@@ -144,7 +144,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.HeaderAreaUpdate@QuestMenu/Header/HeaderArea", "QuestStageAreaData@QuestMenu/StageAreaData",
 				"QuestCursorSort@QuestMenu/NormalArea/Cursor", "QuestCursorSort@QuestMenu/StageArea/Cursor", "QuestCursorSort@QuestMenu/EventArea/Cursor",
 				"@QuestMenu/NormalArea{localPosition=-62 0 0}", "@QuestMenu/StageArea{localPosition=-62 0 0}", "@QuestMenu/EventArea{localPosition=-62 0 0}",
-				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/NormalArea/Scroll", "UIPanel+UIScrollView+QuestAnimationController@QuestMenu/StageArea/Scroll{mClipRange=0 0 1280 720}",
+				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/NormalArea/Scroll{mClipRange=0 0 1280 720}", "UIPanel+UIScrollView+QuestAnimationController@QuestMenu/StageArea/Scroll{mClipRange=0 0 1280 720}",
 				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/EventArea/Scroll",
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/NormalArea/Scroll/Posters{pref_PosterData=/AreaPoster;m_PosterScroll=/QuestMenu/NormalArea/Scroll;m_cursor=/QuestMenu/NormalArea/Cursor;cellWidth=400}",
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/StageArea/Scroll/Posters{pref_PosterData=/StagePoster;m_PosterScroll=/QuestMenu/StageArea/Scroll;m_cursor=/QuestMenu/StageArea/Cursor;cellWidth=400}",
@@ -158,7 +158,7 @@ namespace DalledexPlayer
 				"QuestRankData@QuestMenu/Rank{m_icon_rank_no=R1/Medal,R2/Medal,R3/Medal;m_label_rankname=R1/Name,R2/Name,R3/Name;m_label_rankpoint=R1/Point,R2/Point,R3/Point;"
 					+ "m_label_rank_no=R1/No,R2/No,R3/No;m_icon_noRibon_rank_no=R1/NoRibbon,R2/NoRibbon,R3/NoRibbon}",
 				// An area's poster and a stage's poster, with the slide and select tweens the tabs play on them.
-				"~^QuestAreaData@AreaPoster{m_label_bingo_achieve=Bingo/Easy,Bingo/Normal,Bingo/Hard}",
+				"~^QuestAreaData@AreaPoster{m_label_bingo_achieve=Bingo/Easy,Bingo/Normal,Bingo/Hard}", "UIDragScrollView@AreaPoster{scrollView=/QuestMenu/NormalArea/Scroll}",
 				"TweenPosition@AreaPoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestAreaData.SlideTweenEnd}", "TweenPosition@AreaPoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
 				"TweenPosition@AreaPoster{tweenTagId=SelectPosition;duration=0.3;enabled=false}", "TweenScale@AreaPoster{tweenTagId=SelectScale;duration=0.3;enabled=false}",
 				"TweenScale@AreaPoster{tweenTagId=NoSelectScale;duration=0.3;enabled=false}",
