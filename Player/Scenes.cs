@@ -22,6 +22,10 @@ namespace DalledexPlayer
 			"TweenScale@WarningShopError/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 			"@WarningShopError/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick" };
 
+		/// <summary>The warnings that ask Yes or No (their classes answer No otherwise than Yes): their dialogs show the No button.</summary>
+		static readonly string[] YesOrNo = { "WarningStamina", "WarningStaminaUse", "WarningSell", "WarningSellRare", "WarningPowerUpRare", "WarningSkillUpRare",
+			"WarningRenrarexConfirm", "WarningFriendRenrarexConfirm", "WarningRenrarexNoGem", "WarningGemChangeConfirm", "WarningGearChangeConfirm" };
+
 		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
 		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
 		static readonly string[] Dialogs = { "!DialogCommon{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=}",
@@ -195,7 +199,8 @@ namespace DalledexPlayer
 				("WarningNotFriend", "Dalledex.Sortie.WarningBtnNotFriend"), ("WarningForeignTutorial", "Dalledex.Sortie.WarningBtnForegnTutorial"),
 				("WarningDetailsTutorial", "") }.SelectMany(w => new[] {
 				"~" + w.Item2 + "@" + w.Item1,
-				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (w.Item2 == "" ? "" : ";_signalObject=/" + w.Item1) + "}",
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (w.Item2 == "" ? "" : ";_signalObject=/" + w.Item1)
+					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
@@ -403,7 +408,8 @@ namespace DalledexPlayer
 				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver"),
 				("EvolveGetItemDialog", "Dalledex.Menu.WarningBtnEvolveGet") }.SelectMany(w => new[] {
 				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
-				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1
+					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
@@ -461,7 +467,8 @@ namespace DalledexPlayer
 				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
 				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
 				"~^" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
-				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1
+					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),

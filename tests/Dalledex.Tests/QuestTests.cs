@@ -81,8 +81,8 @@ namespace Dalledex.Tests
 			Assert.Equal("areaName_1", game.Label("StageNameFont"));
 		}
 
-		/// <summary>Too little stamina: the server's code 29 brings the game's stamina-drink offer (no error dialog); taking it
-		/// spends the drink on the server, and the same go button then starts the battle.</summary>
+		/// <summary>Too little stamina: the server's code 29 brings the game's stamina-drink offer (no error dialog); its No
+		/// closes it and spends nothing, taking it spends the drink on the server, and the same go button then starts the battle.</summary>
 		[Fact]
 		public void StaminaShortOffersTheDrinkAndThenStarts()
 		{
@@ -94,6 +94,11 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => Active("WarningStaminaUse"), 300));
 			Assert.False(Active("DialogCommon/Base"));
 			Assert.Equal("SortieMenu", game.Scene);
+			Assert.True(Press(game, "WarningStaminaUse/Dialog/Base/NoBt"));
+			Assert.True(game.Until(() => !Active("WarningStaminaUse"), 300));
+			Assert.Equal((1L, 0L, "SortieMenu"), (u.Item("10"), u.Stamina, game.Scene));
+			Assert.True(Press(game, "EnterBtn"));
+			Assert.True(game.Until(() => Active("WarningStaminaUse"), 300));
 			Assert.True(Press(game, "WarningStaminaUse/Dialog/Base/YesBt"));
 			Assert.True(game.Until(() => u.Item("10") == 0 && !Active("WarningStaminaUse"), 300));
 			Assert.Equal(20, u.Stamina);
