@@ -22,6 +22,10 @@ namespace DalledexPlayer
 			"TweenScale@WarningShopError/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 			"@WarningShopError/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick" };
 
+		/// <summary>The warnings that ask Yes or No (their classes answer No otherwise than Yes): their dialogs show the No button.</summary>
+		static readonly string[] YesOrNo = { "WarningStamina", "WarningStaminaUse", "WarningSell", "WarningSellRare", "WarningPowerUpRare", "WarningSkillUpRare",
+			"WarningRenrarexConfirm", "WarningFriendRenrarexConfirm", "WarningRenrarexNoGem", "WarningGemChangeConfirm", "WarningGearChangeConfirm" };
+
 		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
 		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
 		static readonly string[] Dialogs = { "!DialogCommon{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=}",
@@ -133,18 +137,18 @@ namespace DalledexPlayer
 				"Dalledex.Webview.WebViewBackBtn+BoxCollider+UIWidget@HomeWebView/WebView/WebViewWindow/WebViewBackBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			// Quest: three tabs (normal areas, an area's stages, event areas), each a scroll of posters made from a prefab; the focus
-			// point is 62 left of the root's centre (the posters' own focus), where the scroll panels sit; the stage posters drag
-			// their scroll view, whose window is the screen.
+			// point is 62 left of the root's centre (the posters' own focus), where the scroll panels sit; the normal areas' and the
+			// stage posters drag their scroll view, whose window is the screen.
 			["QuestMenu"] = new[] { "QuestMenu{_uiLoading=UILoading;m_posterSort=NormalArea/Scroll/Posters,StageArea/Scroll/Posters,EventArea/Scroll/Posters;"
 					+ "m_StateAllObject=NormalArea,StageArea,EventArea;m_buttonAnimator=NormalArea/Buttons,StageArea/Buttons,EventArea/Buttons;"
 					+ "m_posterRankAnimator=NormalArea/Scroll,StageArea/Scroll,EventArea/Scroll;m_icon_difficult=StageArea/Difficult/Easy,StageArea/Difficult/Normal,StageArea/Difficult/Hard;"
-					+ "m_headerArea=Header;m_stageAreaData=StageAreaData;m_rankData=Rank;m_homeBt=HomeBt}",
+					+ "m_headerArea=Header;m_stageAreaData=StageAreaData;m_rankData=Rank;m_homeBt=HomeBt;m_bingoBt=StageArea/Buttons/BingoBt}",
 				"Dalledex.UI.UILoading@QuestMenu/UILoading", "@QuestMenu/BundleLoader", "RaidMenuData",
 				"*QuestAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}",
 				"Dalledex.Menu.HeaderAreaUpdate@QuestMenu/Header/HeaderArea", "QuestStageAreaData@QuestMenu/StageAreaData",
 				"QuestCursorSort@QuestMenu/NormalArea/Cursor", "QuestCursorSort@QuestMenu/StageArea/Cursor", "QuestCursorSort@QuestMenu/EventArea/Cursor",
 				"@QuestMenu/NormalArea{localPosition=-62 0 0}", "@QuestMenu/StageArea{localPosition=-62 0 0}", "@QuestMenu/EventArea{localPosition=-62 0 0}",
-				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/NormalArea/Scroll", "UIPanel+UIScrollView+QuestAnimationController@QuestMenu/StageArea/Scroll{mClipRange=0 0 1280 720}",
+				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/NormalArea/Scroll{mClipRange=0 0 1280 720}", "UIPanel+UIScrollView+QuestAnimationController@QuestMenu/StageArea/Scroll{mClipRange=0 0 1280 720}",
 				"UIPanel+UIScrollView+QuestAnimationController@QuestMenu/EventArea/Scroll",
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/NormalArea/Scroll/Posters{pref_PosterData=/AreaPoster;m_PosterScroll=/QuestMenu/NormalArea/Scroll;m_cursor=/QuestMenu/NormalArea/Cursor;cellWidth=400}",
 				"QuestPosterSort+UIGrid+UICenterOnChild@QuestMenu/StageArea/Scroll/Posters{pref_PosterData=/StagePoster;m_PosterScroll=/QuestMenu/StageArea/Scroll;m_cursor=/QuestMenu/StageArea/Cursor;cellWidth=400}",
@@ -158,7 +162,7 @@ namespace DalledexPlayer
 				"QuestRankData@QuestMenu/Rank{m_icon_rank_no=R1/Medal,R2/Medal,R3/Medal;m_label_rankname=R1/Name,R2/Name,R3/Name;m_label_rankpoint=R1/Point,R2/Point,R3/Point;"
 					+ "m_label_rank_no=R1/No,R2/No,R3/No;m_icon_noRibon_rank_no=R1/NoRibbon,R2/NoRibbon,R3/NoRibbon}",
 				// An area's poster and a stage's poster, with the slide and select tweens the tabs play on them.
-				"~^QuestAreaData@AreaPoster{m_label_bingo_achieve=Bingo/Easy,Bingo/Normal,Bingo/Hard}",
+				"~^QuestAreaData@AreaPoster{m_label_bingo_achieve=Bingo/Easy,Bingo/Normal,Bingo/Hard}", "UIDragScrollView@AreaPoster{scrollView=/QuestMenu/NormalArea/Scroll}",
 				"TweenPosition@AreaPoster{tweenTagId=NewSlide;duration=0.3;enabled=false;onFinished=>QuestAreaData.SlideTweenEnd}", "TweenPosition@AreaPoster{tweenTagId=NewSliders;duration=0.3;enabled=false}",
 				"TweenPosition@AreaPoster{tweenTagId=SelectPosition;duration=0.3;enabled=false}", "TweenScale@AreaPoster{tweenTagId=SelectScale;duration=0.3;enabled=false}",
 				"TweenScale@AreaPoster{tweenTagId=NoSelectScale;duration=0.3;enabled=false}",
@@ -195,7 +199,8 @@ namespace DalledexPlayer
 				("WarningNotFriend", "Dalledex.Sortie.WarningBtnNotFriend"), ("WarningForeignTutorial", "Dalledex.Sortie.WarningBtnForegnTutorial"),
 				("WarningDetailsTutorial", "") }.SelectMany(w => new[] {
 				"~" + w.Item2 + "@" + w.Item1,
-				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (w.Item2 == "" ? "" : ";_signalObject=/" + w.Item1) + "}",
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message" + (w.Item2 == "" ? "" : ";_signalObject=/" + w.Item1)
+					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
@@ -403,7 +408,8 @@ namespace DalledexPlayer
 				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver"),
 				("EvolveGetItemDialog", "Dalledex.Menu.WarningBtnEvolveGet") }.SelectMany(w => new[] {
 				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
-				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1
+					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
@@ -461,7 +467,8 @@ namespace DalledexPlayer
 				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
 				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
 				"~^" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
-				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1 + "}",
+				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1
+					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
 				"TweenScale@" + w.Item1 + "/Dialog/Base{tweenTagId=OnClose;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenCloseFinished}",
 				"@" + w.Item1 + "/Dialog/Base/YesBt>DialogCommon.OnYesBtnClick", "@" + w.Item1 + "/Dialog/Base/NoBt>DialogCommon.OnNoBtnClick" })).Concat(Dialogs).ToArray(),
