@@ -16,7 +16,8 @@ namespace DalledexServer
 			r["reject_friend"] = RejectFriend;
 			r["search_friend"] = c =>
 			{
-				var o = c.St.Users.Values.FirstOrDefault(u => u.Created && u != c.U && u.FriendCode == c.S("friend_id")) ?? throw new ApiException(ServerError.UserNotExist);
+				var o = c.St.Users.Values.FirstOrDefault(u => u.Created && u.FriendCode == c.S("friend_id")) ?? throw new ApiException(ServerError.UserNotExist);
+				if (o == c.U) { throw new ApiException(ServerError.HeHasBeenSelected); }
 				return W.D("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
 			};
 			r["send_friend_message"] = SendFriendMessage;
@@ -79,7 +80,8 @@ namespace DalledexServer
 			var u = c.U;
 			var o = Target(c, c.S("user_id"));
 			CheckRoom(u, o);
-			if (u.Requested.Contains(o.Id)) { throw new ApiException(ServerError.HeHasBeenSelected); }
+			// A request already standing is answered "already" (the client's request handlers know no other code for it; 50 is the search's own code).
+			if (u.Requested.Contains(o.Id)) { throw new ApiException(ServerError.AlreadyFriends); }
 			if (st.Incoming(o).Count >= st.Cfg("max_request_friend_count")) { throw new ApiException(ServerError.FriendRequestToOpponentFull); }
 			u.Requested.Add(o.Id);
 			c.T("user_request_friend", Rows.RequestFriend(st, o, u, 1));

@@ -143,7 +143,8 @@ namespace Dalledex.Tests
 			Assert.Null(game.Label("FriendListCellNemeFont"));
 		}
 
-		/// <summary>A refused search or request is told by its own dialog, and the result screen stays to try again.</summary>
+		/// <summary>A refused search (no such code, the player's own code) or request (also one to a player already asked) is
+		/// told by its own dialog, and the result screen stays to try again.</summary>
 		[Fact]
 		public void RefusedSearchAndRequestsShowTheirDialogs()
 		{
@@ -151,15 +152,19 @@ namespace Dalledex.Tests
 			var me = Me(game);
 			Assert.True(Press(game, "FriendSearchBtn"));
 			Assert.True(game.Until(() => game.Label("MyIDFont") != null, 300));
-			Type("InputFriendID", "999999999");
-			Assert.True(Press(game, "SearchBtn"));
-			Assert.True(Press(game, "YesBt", () => Dialog() == "FriendNotFound"));
-			Assert.True(game.Until(() => Dialog() == null, 300));
+			foreach (var (code, dialog) in new[] { ("999999999", "FriendNotFound"), (me.FriendCode, "FriendSearchSelf") })
+			{
+				Type("InputFriendID", code);
+				Assert.True(Press(game, "SearchBtn"));
+				Assert.True(Press(game, "YesBt", () => Dialog() == dialog), dialog);
+				Assert.True(game.Until(() => Dialog() == null, 300));
+			}
 			Type("InputFriendID", rival.FriendCode);
 			Assert.True(Press(game, "SearchBtn"));
 			Assert.True(game.Until(() => game.Label("FriendNameFont") == "Rival", 300));
 			foreach (var (refuse, dialog) in new (Action, string)[]
 			{
+				(() => me.Requested.Add(rival.Id), "ShakeFriendAlready"),
 				(() => { me.Friends.Add(rival.Id); rival.Friends.Add(me.Id); }, "ShakeFriendAlready"),
 				(() => rival.MaxFriend = 0, "ShakeFriendPartnerMax"),
 				(() => me.MaxFriend = 0, "ShakeFriendMyMax"),
@@ -168,6 +173,7 @@ namespace Dalledex.Tests
 				lock (game.State)
 				{
 					me.Friends.Clear();
+					me.Requested.Clear();
 					rival.Friends.Clear();
 					me.MaxFriend = rival.MaxFriend = 30;
 					refuse();
