@@ -473,7 +473,8 @@ namespace DalledexPlayer
 				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
 				// The panels' entrance and exit animations last as the scene sets them (one of no length reports no end).
 				"*ShakeAnimationController{_startDelayTime=0.3;_endDelayTime=0.3}", "*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}",
-				"!@UI Root/MainContent", "!@UI Root/MainHomeBtn", "!@UI Root/MainBackBtn", "!@UI Root/MainHeader",
+				"!@UI Root/MainContent", "!Dalledex.Menu.ShakeMenuHomeBtn@UI Root/MainHomeBtn>HomeBtnClickAnim",
+				"!Dalledex.Menu.ShakeMenuHomeBtn@UI Root/MainBackBtn>BackBtnClickAnim", "!@UI Root/MainHeader",
 				"^UIButton+GemShopBtnClick+TapReaction@UI Root/MainHeader/HeaderArea/GemBtn{_gemShopObject=/GemShop}>OnGemShopBtnClick",
 				// The top: total shakes, today's gacha and trade counts, a button for each kind of shake.
 				"!Dalledex.Menu.ShakeTop@UI Root/MainContent/ShakeTop{ShakeMenuDataObj=/ShakeMenuData;SceneShakeMenuObj=/UI Root;"
@@ -523,7 +524,8 @@ namespace DalledexPlayer
 				"@UI Root/MainContent/ShakeTradeConfirm/OkButton>Dalledex.Menu.ShakeTradeConfirm.onOkButton",
 				"@UI Root/MainContent/ShakeTradeConfirm/BackBtn>Dalledex.Menu.ShakeTradeConfirm.onBackButton",
 				"@UI Root/MainContent/ShakeTradeConfirm/HomeBtn>Dalledex.Menu.ShakeTradeConfirm.onHomeButton",
-				"~ShakeTradeDialogCommon@TradeDialog", "TweenScale@TradeDialog/_goBase{enabled=false}", "~ShakeTradeDialogBase@TradeDialogBase>OnYesBtnClick" }
+				"~ShakeTradeDialogCommon@TradeDialog", "TweenScale@TradeDialog/_goBase{enabled=false}",
+				"TweenScale@TradeDialog/_goBase{tweenGroup=1;duration=0.2;enabled=false;onFinished=>ShakeTradeDialogCommon.OnTweenCloseFinished}", "~ShakeTradeDialogBase@TradeDialogBase>OnYesBtnClick" }
 				.Concat(ShakeConnectWindow("Friend", "BTMassageObj=/UI Root/BlueToothMessage;ShakeFriend=/UI Root/MainContent/ShakeFriend;SceneShakeMenuObj=/UI Root"))
 				.Concat(ShakeConnectWindow("Gacha", "BTMassageObj=/UI Root/BlueToothMessage;ShakeGacha=/UI Root/MainContent/ShakeGacha;SceneShakeMenuObj=/UI Root;"
 					+ "ShakeMenuDataObj=/ShakeMenuData;ShakeGachaDirectObj=/UI Root/MainContent/ShakeGachaDirect;shakeGachaDirectCreate=/UI Root/MainContent/ShakeGachaDirect"))
