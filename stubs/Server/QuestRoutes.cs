@@ -180,7 +180,8 @@ namespace DalledexServer
 				.Select(k => enemies[W.S(k["enemy_id"])]).Distinct().ToList();
 			var waves = W.A(mission.Payload["wave_group"]).Select(W.O).ToList();
 			var reported = c.A("wave").Select(W.O).ToDictionary(w => W.S(W.G(w, "wave_group_id")), w => W.L(W.G(w, "clear_challenge")));
-			var clearChallenge = waves.Select(w => (object)W.D("clear_challenge", reported.TryGetValue(W.S(w["wave_group_id"]), out var cc) && cc == 2 ? 2L : 1L,
+			// The client reports a met challenge as 1 (BattleReport.ChallengeClear); the reply marks it cleared as 2.
+			var clearChallenge = waves.Select(w => (object)W.D("clear_challenge", reported.TryGetValue(W.S(w["wave_group_id"]), out var cc) && cc == 1 ? 2L : 1L,
 				"challenge_type", w["challenge_type"], "challenge_num", w["challenge_num"])).ToList();
 			long challenges = clearChallenge.Count(x => W.L(W.O(x)["clear_challenge"]) == 2);
 			bool perfect = challenges == waves.Count;

@@ -95,9 +95,9 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "YesBt", () => game.Label("monsterName") == "monsterName_7"));
 			Assert.Equal("+" + gotExp, game.Label("RewerdExpNum"));
 			Assert.True(Step(game, "TouchBtn", () => game.Label("monsterName") == null));
-			// The coins shown (the stage's drop coins, 5 + 5 + 30, and the challenges' bonus) are the coins credited.
+			// The coins shown (the stage's drop coins, 5 + 5 + 30, and the bonus of both challenges met, 10 each) are the coins credited.
 			Assert.Equal("+40", game.Label("GetCoinNum"));
-			Assert.Equal("+" + (gotCoin - 40), game.Label("BonusCoinNum"));
+			Assert.Equal(("+20", 60), (game.Label("BonusCoinNum"), gotCoin));
 			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
 			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
 			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
