@@ -33,8 +33,9 @@ namespace DalledexServer
 			d["ui_raidsummon"] = ("raidsummon", Effect, EachTime);
 			d["sef_gameover"] = ("effect", Effect, Always);
 			d["sef_drop"] = ("effect", Effect, Always);
-			// The result's effects (the win, the level-up, the treasure boxes, the ranking).
-			foreach (var e in new[] { "boad", "box_after_choose", "box_after_dummy", "box_before", "drop", "levelup", "ranking", "rankup", "spotlight" }) { d["sef_br_" + e] = ("effect", Effect, Always); }
+			// The result's effects (the win, the level-up, the treasure board, the ranking); the treasure boxes have their own parts.
+			foreach (var e in new[] { "boad", "drop", "levelup", "ranking", "rankup", "spotlight" }) { d["sef_br_" + e] = ("effect", Effect, Always); }
+			foreach (var e in new[] { "box_after_choose", "box_after_dummy", "box_before" }) { d["sef_br_" + e] = (e, Effect, Always); }
 			foreach (var e in new[] { "sef_win_font", "sef_win_pennant", "sef_win_radiation" }) { d[e] = ("effect", Effect, Always); }
 			d["ui_bingo"] = ("bingo", Effect, EachTime);
 			d["pef_follow_0_t01"] = ("particle", Particle, Always);

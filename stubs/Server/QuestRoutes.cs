@@ -272,6 +272,9 @@ namespace DalledexServer
 			var afterRanking = Rows.FriendRanking(st, u);
 			foreach (var row in afterRanking) { c.T("ranking_info", row); }
 
+			// The result's three treasure boxes: the chosen one shows the treasure gained, the other two items of the master (not gained).
+			var boxes = treasures.Count == 0 ? null : treasures.Concat(st.Rows("items").Select(i => W.S(i["item_id"])).Where(id => treasures.All(t => W.S(W.O(t)["item_id"]) != id))
+				.Take(2).Select(id => (object)Rows.Item(st, id, 1))).ToList();
 			var next = u.Level >= st.MaxUserLevel ? st.UserLevel(u.Level) : st.UserLevel(u.Level + 1);
 			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
 			var reply = W.D("new_monster", newMonsters, "old_monster", oldMonsters, "friend", friend, "stage", Rows.StageInfo(stage, mission.FriendId),
@@ -283,7 +286,7 @@ namespace DalledexServer
 					"remaining_turn", Math.Max(0, turnNum - turn), "challenge_coin", challenges * W.L(stage["challenge_coin"]),
 					// The challenges' bonus coins (the result counts them up to this total); no perfect bonus adds to them here.
 					"before_challenge_coin", challenges * W.L(stage["challenge_coin"]), "after_challenge_coin", challenges * W.L(stage["challenge_coin"])),
-				"before_ranking", beforeRanking, "after_ranking", afterRanking, "treasures", treasures.Count > 0 ? treasures : null,
+				"before_ranking", beforeRanking, "after_ranking", afterRanking, "treasures", boxes,
 				"get_monster", getMonster.Count > 0 ? getMonster : null, "clear_challenge", clearChallenge, "get_item", getItem);
 			LevelTables(c, reply, beforeLevel, u.Level);
 			return reply;

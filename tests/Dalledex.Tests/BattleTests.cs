@@ -128,6 +128,34 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => ctrl.EnemyUnits.Any(e => e.IsBoss && e.Exists), 1200));
 		}
 
+		/// <summary>A treasure monster beaten (stage 1-2) gives its treasure: the server credits it, the result's chosen box shows
+		/// its name, and a touch goes on through the result to the quest menu.</summary>
+		[Fact]
+		public void TreasureBeatenIsShownOnTheResult()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			u.Stages["1_1_1"] = new DalledexServer.StageRecord { Clear = true };
+			QuestTests.ToSortie(game, "2");
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			var ctrl = BattleController.Instance;
+			for (int throws = 0; throws < 15 && game.Scene == "Battle"; throws++)
+			{
+				if (Idle(game)) Throw((ctrl.EnemyUnits.FirstOrDefault(e => e.Exists && e.IsTreasure) ?? ctrl.EnemyUnits.First(e => e.Exists && !e.IsDefeated)).CollisionBounds.center);
+			}
+			Assert.True(game.Until(() => game.Scene == "ResultMenu", 1200));
+			Assert.Equal(1, u.Item("101"));
+			Assert.True(Step(game, "FriendRequest/Window/YesBtn", () => u.Requested.Count == 1));
+			Assert.True(Step(game, "YesBt", () => GameObject.Find("ClearRewerd/MainWindow/DropArea/OKButton") is GameObject ok && ok.GetComponent<UIButton>().isEnabled));
+			Assert.True(Step(game, "OKButton", () => GameObject.Find("TreasureBox1") != null));
+			Assert.True(Step(game, "TreasureBox1", () => game.Label("TreasureItemNameTextPr(Clone)") == "itemName_101"));
+			// A touch anywhere closes the boxes; the score, then the bingo cards lead back to the quest menu.
+			Assert.True(game.Until(() => { DalledexPlayer.Runner.Execute("drag 320 300 320 300 1", System.IO.TextWriter.Null); return GameObject.Find("TreasureBox1") == null; }, 60));
+			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
+			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
+		}
+
 		/// <summary>The damage rules, as the game's hit commands apply them: an enemy's attack, tap and chain strike a party
 		/// monster standing in them (150% hits). Damage is the striker's offence (raised by its offence ratios) times the hit's
 		/// ratio, doubled when the striker's element beats the target's (water > fire > wood > water, light and dark beat each
