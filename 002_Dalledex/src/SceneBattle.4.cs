@@ -642,10 +642,11 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 		PLBtlUnit treasureUnit = null;
 		foreach (PLBtlUnit plBtlUnit in EnemyUnits)
 		{
-			// A live treasure monster carries over into the next wave. Every other enemy and its
+			// A treasure monster still on the field carries over into the next wave (one that got away
+			// is alive but no longer active, and goes). Every other enemy and its
 			// icon is destroyed. All enemies are removed from Units and lose their life gauge, and
 			// the carried-over unit is added back later only if its pop marker exists.
-			if (plBtlUnit.IsTreasure == true && plBtlUnit.IsAlive == true)
+			if (plBtlUnit.IsTreasure == true && plBtlUnit.Exists == true)
 			{
 				treasureUnit = plBtlUnit;
 				plBtlUnit.gameObject.transform.parent = _goUnits.transform;

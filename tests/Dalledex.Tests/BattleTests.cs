@@ -106,7 +106,7 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>A treasure monster left alive runs away on the wave's getaway turn (stage 1-2: the third): it leaves the
-		/// field, so with the other enemy beaten the wave ends and the boss wave comes.</summary>
+		/// battle, so with the other enemy beaten the wave ends and the boss wave comes without it, and the boss's fall wins.</summary>
 		[Fact]
 		public void TreasureThatGetsAwayEndsItsWave()
 		{
@@ -126,6 +126,12 @@ namespace Dalledex.Tests
 				if (Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
 			}
 			Assert.True(game.Until(() => ctrl.EnemyUnits.Any(e => e.IsBoss && e.Exists), 1200));
+			Assert.DoesNotContain(ctrl.EnemyUnits, e => e.IsTreasure);
+			for (int throws = 0; throws < 10 && game.Scene == "Battle"; throws++)
+			{
+				if (Idle(game)) Throw();
+			}
+			Assert.True(game.Until(() => game.Scene == "ResultMenu", 1200));
 		}
 
 		/// <summary>A treasure monster beaten (stage 1-2) gives its treasure: the server credits it, the result's chosen box shows
