@@ -180,7 +180,8 @@ namespace DalledexServer
 				.Select(k => enemies[W.S(k["enemy_id"])]).Distinct().ToList();
 			var waves = W.A(mission.Payload["wave_group"]).Select(W.O).ToList();
 			var reported = c.A("wave").Select(W.O).ToDictionary(w => W.S(W.G(w, "wave_group_id")), w => W.L(W.G(w, "clear_challenge")));
-			var clearChallenge = waves.Select(w => (object)W.D("clear_challenge", reported.TryGetValue(W.S(w["wave_group_id"]), out var cc) && cc == 2 ? 2L : 1L,
+			// The client reports a met challenge as 1 (BattleReport.ChallengeClear); the reply marks it cleared as 2.
+			var clearChallenge = waves.Select(w => (object)W.D("clear_challenge", reported.TryGetValue(W.S(w["wave_group_id"]), out var cc) && cc == 1 ? 2L : 1L,
 				"challenge_type", w["challenge_type"], "challenge_num", w["challenge_num"])).ToList();
 			long challenges = clearChallenge.Count(x => W.L(W.O(x)["clear_challenge"]) == 2);
 			bool perfect = challenges == waves.Count;
@@ -271,6 +272,9 @@ namespace DalledexServer
 			var afterRanking = Rows.FriendRanking(st, u);
 			foreach (var row in afterRanking) { c.T("ranking_info", row); }
 
+			// The result's three treasure boxes: the chosen one shows the treasure gained, the other two items of the master (not gained).
+			var boxes = treasures.Count == 0 ? null : treasures.Concat(st.Rows("items").Select(i => W.S(i["item_id"])).Where(id => treasures.All(t => W.S(W.O(t)["item_id"]) != id))
+				.Take(2).Select(id => (object)Rows.Item(st, id, 1))).ToList();
 			var next = u.Level >= st.MaxUserLevel ? st.UserLevel(u.Level) : st.UserLevel(u.Level + 1);
 			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
 			var reply = W.D("new_monster", newMonsters, "old_monster", oldMonsters, "friend", friend, "stage", Rows.StageInfo(stage, mission.FriendId),
@@ -282,7 +286,7 @@ namespace DalledexServer
 					"remaining_turn", Math.Max(0, turnNum - turn), "challenge_coin", challenges * W.L(stage["challenge_coin"]),
 					// The challenges' bonus coins (the result counts them up to this total); no perfect bonus adds to them here.
 					"before_challenge_coin", challenges * W.L(stage["challenge_coin"]), "after_challenge_coin", challenges * W.L(stage["challenge_coin"])),
-				"before_ranking", beforeRanking, "after_ranking", afterRanking, "treasures", treasures.Count > 0 ? treasures : null,
+				"before_ranking", beforeRanking, "after_ranking", afterRanking, "treasures", boxes,
 				"get_monster", getMonster.Count > 0 ? getMonster : null, "clear_challenge", clearChallenge, "get_item", getItem);
 			LevelTables(c, reply, beforeLevel, u.Level);
 			return reply;

@@ -95,9 +95,9 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "YesBt", () => game.Label("monsterName") == "monsterName_7"));
 			Assert.Equal("+" + gotExp, game.Label("RewerdExpNum"));
 			Assert.True(Step(game, "TouchBtn", () => game.Label("monsterName") == null));
-			// The coins shown (the stage's drop coins, 5 + 5 + 30, and the challenges' bonus) are the coins credited.
+			// The coins shown (the stage's drop coins, 5 + 5 + 30, and the bonus of both challenges met, 10 each) are the coins credited.
 			Assert.Equal("+40", game.Label("GetCoinNum"));
-			Assert.Equal("+" + (gotCoin - 40), game.Label("BonusCoinNum"));
+			Assert.Equal(("+20", 60), (game.Label("BonusCoinNum"), gotCoin));
 			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
 			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
 			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
@@ -106,7 +106,7 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>A treasure monster left alive runs away on the wave's getaway turn (stage 1-2: the third): it leaves the
-		/// field, so with the other enemy beaten the wave ends and the boss wave comes.</summary>
+		/// battle, so with the other enemy beaten the wave ends and the boss wave comes without it, and the boss's fall wins.</summary>
 		[Fact]
 		public void TreasureThatGetsAwayEndsItsWave()
 		{
@@ -126,6 +126,40 @@ namespace Dalledex.Tests
 				if (Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
 			}
 			Assert.True(game.Until(() => ctrl.EnemyUnits.Any(e => e.IsBoss && e.Exists), 1200));
+			Assert.DoesNotContain(ctrl.EnemyUnits, e => e.IsTreasure);
+			for (int throws = 0; throws < 10 && game.Scene == "Battle"; throws++)
+			{
+				if (Idle(game)) Throw();
+			}
+			Assert.True(game.Until(() => game.Scene == "ResultMenu", 1200));
+		}
+
+		/// <summary>A treasure monster beaten (stage 1-2) gives its treasure: the server credits it, the result's chosen box shows
+		/// its name, and a touch goes on through the result to the quest menu.</summary>
+		[Fact]
+		public void TreasureBeatenIsShownOnTheResult()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			u.Stages["1_1_1"] = new DalledexServer.StageRecord { Clear = true };
+			QuestTests.ToSortie(game, "2");
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			var ctrl = BattleController.Instance;
+			for (int throws = 0; throws < 15 && game.Scene == "Battle"; throws++)
+			{
+				if (Idle(game)) Throw((ctrl.EnemyUnits.FirstOrDefault(e => e.Exists && e.IsTreasure) ?? ctrl.EnemyUnits.First(e => e.Exists && !e.IsDefeated)).CollisionBounds.center);
+			}
+			Assert.True(game.Until(() => game.Scene == "ResultMenu", 1200));
+			Assert.Equal(1, u.Item("101"));
+			Assert.True(Step(game, "FriendRequest/Window/YesBtn", () => u.Requested.Count == 1));
+			Assert.True(Step(game, "YesBt", () => GameObject.Find("ClearRewerd/MainWindow/DropArea/OKButton") is GameObject ok && ok.GetComponent<UIButton>().isEnabled));
+			Assert.True(Step(game, "OKButton", () => GameObject.Find("TreasureBox1") != null));
+			Assert.True(Step(game, "TreasureBox1", () => game.Label("TreasureItemNameTextPr(Clone)") == "itemName_101"));
+			// A touch anywhere closes the boxes; the score, then the bingo cards lead back to the quest menu.
+			Assert.True(game.Until(() => { DalledexPlayer.Runner.Execute("drag 320 300 320 300 1", System.IO.TextWriter.Null); return GameObject.Find("TreasureBox1") == null; }, 60));
+			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
+			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
 		}
 
 		/// <summary>The damage rules, as the game's hit commands apply them: an enemy's attack, tap and chain strike a party
