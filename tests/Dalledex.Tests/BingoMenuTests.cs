@@ -21,7 +21,7 @@ namespace Dalledex.Tests
 		public void MenuShowsTheCards()
 		{
 			using var game = Menu();
-			Assert.Equal(new[] { "bingoName_1", "bingoName_daily" }, Cards());
+			Assert.Equal(new[] { "bingoName_1", "bingoName_2", "bingoName_daily" }, Cards());
 			Assert.Equal(new[] { "0%", "0%", "0%" }, new[] { "Easy", "Normal", "Hard" }.Select(game.Label));
 		}
 
@@ -48,8 +48,8 @@ namespace Dalledex.Tests
 			Assert.True(FriendTests.Press(game, "BingoPlateCell0", () => game.Label("titlefont") == "bingoName_1"));
 			Assert.True(FriendTests.Press(game, "BingoMenuSelect/MainBackBtn"));
 			Assert.True(game.Until(() => UnityEngine.GameObject.Find("BingoMenuSelect") == null, 300));
-			DalledexPlayer.Runner.Execute("drag BingoCell1 -200 0", System.IO.TextWriter.Null);
-			Assert.True(FriendTests.Press(game, "BingoCell1"));
+			DalledexPlayer.Runner.Execute("drag BingoCell2 -400 0", System.IO.TextWriter.Null);
+			Assert.True(FriendTests.Press(game, "BingoCell2"));
 			Assert.True(game.Until(() => game.Label("titlefont") == "bingoName_daily", 300));
 		}
 
@@ -58,7 +58,7 @@ namespace Dalledex.Tests
 		public void FilterCyclesThroughCardKinds()
 		{
 			using var game = Menu();
-			foreach (var expected in new[] { new[] { "bingoName_1" }, new[] { "bingoName_daily" }, new[] { "bingoName_1", "bingoName_daily" } })
+			foreach (var expected in new[] { new[] { "bingoName_1", "bingoName_2" }, new[] { "bingoName_daily" }, new[] { "bingoName_1", "bingoName_2", "bingoName_daily" } })
 			{
 				Assert.True(FriendTests.Press(game, "MainDispSortBtn"));
 				Assert.True(game.Until(() => Cards().SequenceEqual(expected), 300), string.Join(",", Cards()));
