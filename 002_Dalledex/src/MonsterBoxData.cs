@@ -1271,6 +1271,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.root_id = Dalledex.Menu.SceneMonsterBox.MONSTERBOX_ROOT_ID.NONE;
 					_maskLayer.SetActive(false);
 					_sceneBase.ServerErrorCheck = false;
+					_serverLoaded = true;
 					ClearServerError(true);
 					_sceneBase.SetErrorCodeCrear();
 					State.Phase = 3;
@@ -1365,6 +1366,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 					_sceneBase.root_id = Dalledex.Menu.SceneMonsterBox.MONSTERBOX_ROOT_ID.NONE;
 					_maskLayer.SetActive(false);
 					_sceneBase.ServerErrorCheck = false;
+					_serverLoaded = true;
 					ClearServerError(true);
 					_sceneBase.SetErrorCodeCrear();
 					State.Phase = 3;

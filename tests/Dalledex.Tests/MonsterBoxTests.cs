@@ -188,6 +188,27 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
+		public void ARefusedSkillUpLeadsBackToTheMonsterBox()
+		{
+			using var game = new Game();
+			var u = Player(game, level: 5);
+			var baseMonster = Add(game, u, "1");
+			var material = Add(game, u, "7");
+			Open(game);
+			Assert.True(TapUntil(game, "SkillUpBtn", () => Find("SkillUpBaseSelIcon" + baseMonster.Id + "/Icon") != null));
+			Assert.True(TapUntil(game, "SkillUpBaseSelIcon" + baseMonster.Id + "/Icon", () => Find("SkillUpMatSelBtn") != null));
+			Assert.True(TapUntil(game, "SkillUpMatSelBtn", () => Find("SkillUpMatSelIcon" + material.Id + "/Icon") != null));
+			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
+			Assert.True(TapUntil(game, "SkillUpMatSelEnterBtn", () => Find("SkillUpEnterBtn") != null));
+			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => FriendTests.Dialog() == "ConnectionError"));
+			Assert.True(TapUntil(game, "DialogCommon/Base/YesBt", () => FriendTests.Dialog() == null));
+			Assert.True(TapUntil(game, "SkillUpConBackBtn", () => Find("SkillUpSelBackBtn") != null));
+			Assert.True(TapUntil(game, "HomeBtn", () => game.Scene == "HomeMenu"));
+			Assert.Equal(0, baseMonster.SkillUp);
+			Assert.NotNull(u.Monster(material.Id));
+		}
+
+		[Fact]
 		public void EvolutionAtTheMaximumLevelTurnsTheMonsterForCoinsAndItems()
 		{
 			using var game = new Game();
@@ -202,6 +223,25 @@ namespace Dalledex.Tests
 			Assert.Equal(0, u.Item("100"));
 			Assert.True(TapUntil(game, "EvolveDirect", () => Find("EvolveResult") != null));
 			Assert.Equal("4", LocalMonsters(game).Single(m => m.Id == monster.Id).MonsterId);
+		}
+
+		[Fact]
+		public void ARefusedEvolutionLeadsBackToTheMonsterBox()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var monster = Add(game, u, "1", level: 3);
+			u.Items["100"] = 1;
+			Open(game);
+			Assert.True(TapUntil(game, "EvolveBtn", () => Icon("EvolveSelIconCreate", monster.Id) != null));
+			Assert.True(TapIcon(game, "EvolveSelIconCreate", monster.Id, () => Find("EvolveEnterBtn") != null));
+			Assert.True(TapUntil(game, "EvolveEnterBtn", () => FriendTests.Dialog() == "ConnectionError"));
+			Assert.True(TapUntil(game, "DialogCommon/Base/YesBt", () => FriendTests.Dialog() == null));
+			Assert.True(TapUntil(game, "EvolveConBackBtn", () => Find("EvolveSelBackBtn") != null));
+			Assert.True(TapUntil(game, "EvolveSelBackBtn", () => Find("PartyBtn") != null));
+			Assert.True(TapUntil(game, "HomeBtn", () => game.Scene == "HomeMenu"));
+			Assert.Equal("1", monster.MonsterId);
+			Assert.Equal(1, u.Item("100"));
 		}
 
 		[Fact]

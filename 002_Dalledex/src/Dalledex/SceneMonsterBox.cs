@@ -515,6 +515,7 @@ namespace Dalledex
 			
 			public void SetErrorCodeCrear()
 			{
+				_severErrorCode = ErrorCode.Error_None;
 				ClearServerError(true);
 			}
 			
