@@ -182,6 +182,9 @@ namespace DalledexPlayer
 					+ "_warningObjList=/WarningStamina,/WarningStaminaUse,/WarningNotFriend,/WarningForeignTutorial,/WarningDetailsTutorial}",
 				"Dalledex.UI.UILoading@SortieMain/UILoading", "SortieData{_sceneBase=/SortieMain}", "Dalledex.Sortie.SortieBundleLoad@BundleData",
 				"Dalledex.Menu.HeaderAreaUpdate@SortieMain/_headerBtnObj/HeaderArea", "Dalledex.Sortie.SortieHomeBtn@SortieMain/_homeBtnObj/HomeBtn>OnHomeBtnClick",
+				// The header and home panels start hidden (the sortie shows them from the quest menu): one never shown has not woken,
+				// so its exit slide is no move to wait for (the back button toward the raid menu waited for ever).
+				"!Dalledex.Menu.MonsterBoxMainContent@SortieMain/_headerBtnObj", "!Dalledex.Menu.MonsterBoxMainContent@SortieMain/_homeBtnObj",
 				"*Dalledex.Menu.MonsterBoxMainContent{_startDelayTime=0.3;_endDelayTime=0.3}", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
 				"@ForeignSel", "Dalledex.Menu.MonsterBoxMainContent@ForeignSel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@ForeignSel/MainBackBtn",
 				"Dalledex.Sortie.SortieBtnClick@ForeignSel/MainBackBtn/BackBtn>ForeignSelBackBtnClick",

@@ -110,7 +110,7 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>The fight given up when the party falls is reported (end_raid: the damage done, the boss's HP left); back in
-		/// the raid menu, the players offered for rescue are called.</summary>
+		/// the raid menu, the players offered for rescue are called; the boss challenged again, the sortie leads back.</summary>
 		[Fact]
 		public void BossFoughtFromTheRaidMenuIsReportedAndTheRescueRequestFollows()
 		{
@@ -134,6 +134,13 @@ namespace Dalledex.Tests
 			Assert.True(Press(game, "SendBtn"));
 			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuReChallenge") != null));
 			lock (game.State) Assert.Contains(game.State.Users.Values.Single(u => u.Name == "Rival").Id, boss.Rescuers);
+			// Challenged again, the sortie's back button leads back to the raid menu.
+			Assert.True(Press(game, "WarningRaidMenuReChallenge/Dialog/Base/YesBt"));
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(Press(game, "WarningRaidMenuChallenge/FirstNormalAttackBtn"));
+			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
+			Assert.True(Press(game, "ForeignSel/MainBackBtn/BackBtn"));
+			Assert.True(game.Until(() => game.Scene == "RaidMenu", 300));
 		}
 
 		/// <summary>A boss beaten in the fight: the raid menu shows its result (the boss, beaten), closed by its button.</summary>
