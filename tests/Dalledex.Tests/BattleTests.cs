@@ -105,17 +105,24 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
 		}
 
+		/// <summary>A veteran who cleared stage 1-1 sorties stage 1-2 (a treasure monster in its first wave) into its battle.</summary>
+		static Game StageOneTwo(out DalledexServer.UserData u)
+		{
+			var game = new Game();
+			u = QuestTests.Veteran(game);
+			u.Stages["1_1_1"] = new DalledexServer.StageRecord { Clear = true };
+			QuestTests.ToSortie(game, "2");
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			return game;
+		}
+
 		/// <summary>A treasure monster left alive runs away on the wave's getaway turn (stage 1-2: the third): it leaves the
 		/// battle, so with the other enemy beaten the wave ends and the boss wave comes without it, and the boss's fall wins.</summary>
 		[Fact]
 		public void TreasureThatGetsAwayEndsItsWave()
 		{
-			using var game = new Game();
-			var u = QuestTests.Veteran(game);
-			u.Stages["1_1_1"] = new DalledexServer.StageRecord { Clear = true };
-			QuestTests.ToSortie(game, "2");
-			QuestTests.Sortie(game);
-			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			using var game = StageOneTwo(out _);
 			var ctrl = BattleController.Instance;
 			Assert.True(Idle(game));
 			Throw();
@@ -139,12 +146,7 @@ namespace Dalledex.Tests
 		[Fact]
 		public void TreasureBeatenIsShownOnTheResult()
 		{
-			using var game = new Game();
-			var u = QuestTests.Veteran(game);
-			u.Stages["1_1_1"] = new DalledexServer.StageRecord { Clear = true };
-			QuestTests.ToSortie(game, "2");
-			QuestTests.Sortie(game);
-			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			using var game = StageOneTwo(out var u);
 			var ctrl = BattleController.Instance;
 			for (int throws = 0; throws < 15 && game.Scene == "Battle"; throws++)
 			{

@@ -169,6 +169,17 @@ namespace Dalledex.Tests
 			Assert.DoesNotContain(LocalMonsters(game), m => m.Id == material.Id);
 		}
 
+		/// <summary>Opens the monster box and picks the skill-up's base and its material, up to the confirm screen.</summary>
+		static void ToSkillUpConfirm(Game game, UserMonster baseMonster, UserMonster material)
+		{
+			Open(game);
+			Assert.True(TapUntil(game, "SkillUpBtn", () => Find("SkillUpBaseSelIcon" + baseMonster.Id + "/Icon") != null));
+			Assert.True(TapUntil(game, "SkillUpBaseSelIcon" + baseMonster.Id + "/Icon", () => Find("SkillUpMatSelBtn") != null));
+			Assert.True(TapUntil(game, "SkillUpMatSelBtn", () => Find("SkillUpMatSelIcon" + material.Id + "/Icon") != null));
+			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
+			Assert.True(TapUntil(game, "SkillUpMatSelEnterBtn", () => Find("SkillUpEnterBtn") != null));
+		}
+
 		[Fact]
 		public void SkillUpRaisesTheSkillWithAMonsterOfTheSameSkill()
 		{
@@ -176,12 +187,7 @@ namespace Dalledex.Tests
 			var u = Player(game, level: 5);
 			var baseMonster = Add(game, u, "1");
 			var material = Add(game, u, "1");
-			Open(game);
-			Assert.True(TapUntil(game, "SkillUpBtn", () => Find("SkillUpBaseSelIcon" + baseMonster.Id + "/Icon") != null));
-			Assert.True(TapUntil(game, "SkillUpBaseSelIcon" + baseMonster.Id + "/Icon", () => Find("SkillUpMatSelBtn") != null));
-			Assert.True(TapUntil(game, "SkillUpMatSelBtn", () => Find("SkillUpMatSelIcon" + material.Id + "/Icon") != null));
-			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
-			Assert.True(TapUntil(game, "SkillUpMatSelEnterBtn", () => Find("SkillUpEnterBtn") != null));
+			ToSkillUpConfirm(game, baseMonster, material);
 			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => u.Monster(material.Id) == null));
 			Assert.Equal(1, baseMonster.SkillUp);
 			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == baseMonster.Id).SkillUpCount == 1));
@@ -194,12 +200,7 @@ namespace Dalledex.Tests
 			var u = Player(game, level: 5);
 			var baseMonster = Add(game, u, "1");
 			var material = Add(game, u, "7");
-			Open(game);
-			Assert.True(TapUntil(game, "SkillUpBtn", () => Find("SkillUpBaseSelIcon" + baseMonster.Id + "/Icon") != null));
-			Assert.True(TapUntil(game, "SkillUpBaseSelIcon" + baseMonster.Id + "/Icon", () => Find("SkillUpMatSelBtn") != null));
-			Assert.True(TapUntil(game, "SkillUpMatSelBtn", () => Find("SkillUpMatSelIcon" + material.Id + "/Icon") != null));
-			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
-			Assert.True(TapUntil(game, "SkillUpMatSelEnterBtn", () => Find("SkillUpEnterBtn") != null));
+			ToSkillUpConfirm(game, baseMonster, material);
 			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => FriendTests.Dialog() == "ConnectionError"));
 			Assert.True(TapUntil(game, "DialogCommon/Base/YesBt", () => FriendTests.Dialog() == null));
 			Assert.True(TapUntil(game, "SkillUpConBackBtn", () => Find("SkillUpSelBackBtn") != null));
