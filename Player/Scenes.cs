@@ -308,7 +308,7 @@ namespace DalledexPlayer
 
 			["MonsterBox"] = new[] { "Dalledex.Menu.SceneMonsterBox@MonsterBox{_uiLoading=UILoading;_illustratedIconCreate=/IllustratedSel/MainContent/IllustratedScroll/IllustratedIconCreate;"
 					+ "_sellPanelObj=/SellMonster/MainContent/SellPanel;_powerUpMatPanelObj=/PowerUpMatSel/MainContent/MatPanel;_skillUpMatPanelObj=/SkillUpMatSel/MainContent/MatPanel;"
-					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver,/EvolveGetItemDialog}",
+					+ "_powerUpSelConSetIcon=/PowerUpSelConfirm/SelConInfo;_warningObjList=/WarningSell,/WarningSellRare,/WarningPowerUpRare,/WarningSkillUpRare,/WarningNoMonster,/WarningCostOver,/EvolveGetItemDialog,/WarningRecommend}",
 				"Dalledex.UI.UILoading@MonsterBox/UILoading", "MonsterBoxData+Dalledex.Menu.MonsterBoxCommon", "Dalledex.Menu.MonsterMenuBundleLoad@BundleData",
 				"@MonsterBoxRoot", "@PartyDetails", "@MemberSel", "@MemberBackBg", "@MemberChange", "@MonsterDetails", "@PowerUpBaseSel", "@PowerUpSelConfirm",
 				"@PowerUpConfirm", "@PowerUpDirect", "@PowerUpMatSel", "@PowerUpResult", "@EvolveBaseSel", "@EvolveConfirm", "@EvolveDirect", "@EvolveResult",
@@ -352,6 +352,7 @@ namespace DalledexPlayer
 				"~@SellIcon", "Dalledex.Menu.SellMonsterSetIcon@SellIcon/Icon>OnClickIcon",
 				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainEnterBtn/SellEnterBtn>ReturnSellMonsterEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@SellMonster/MainBackBtn/SellBackBtn>ReturnMonsterMenuBtnClick",
+				"Dalledex.Menu.SellMonsterInfoBtn@SellMonster/MainContent/SellPanel/ResetBtn>ResetInfoBtnClick",
 				// Power-up: the base, its confirmation, the materials, the preview, the effect, the result
 				"Dalledex.Menu.PowerUpSelIconCreate@PowerUpBaseSel/MainContent/PowerUpSelScroll/PowerUpSelIconCreate{_iconObject=/PowerUpSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
 				"~@PowerUpSelIcon", "Dalledex.Menu.MonsterMenuBtnClick@PowerUpSelIcon/Icon>ReturnPowerUpSelConfirmBtnClick",
@@ -366,6 +367,9 @@ namespace DalledexPlayer
 				"~@PowerUpMatSelIcon", "Dalledex.Menu.PowerUpMatSelSetIcon@PowerUpMatSelIcon/Icon>OnClickIcon",
 				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainEnterBtn/MatSelEnterBtn>ReturnPowerUpMatSelEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@PowerUpMatSel/MainBackBtn/MatSelBackBtn>ReturnPowerUpMatSelBackBtnClick",
+				// The material panel's recommend (the best materials picked) and reset (every pick undone) buttons
+				"Dalledex.Menu.PowerUpRecSelect@PowerUpMatSel/MainContent/MatPanel/RecommendBtn>OnRecommned",
+				"Dalledex.Menu.PowerUpMatSelInfoBtn@PowerUpMatSel/MainContent/MatPanel/ResetBtn>ResetInfoBtnClick",
 				"Dalledex.Menu.PowerUpDirectCreate@PowerUpDirect{_itemObjList=/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem,/PowerUpItem}", "~@PowerUpItem",
 				"Dalledex.Menu.PowerUpResultSetBase+Dalledex.Menu.PowerUpResultOnClick@PowerUpResult{_baseObj=/PowerUpResult}",
 				"Dalledex.Menu.PowerUpSelConSetIcon@PowerUpSelConfirm/SelConInfo",
@@ -381,6 +385,8 @@ namespace DalledexPlayer
 				"~@SkillUpMatSelIcon", "Dalledex.Menu.SkillUpMatSelSetIcon@SkillUpMatSelIcon/Icon>OnClickIcon",
 				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpMatSel/MainEnterBtn/SkillUpMatSelEnterBtn>ReturnSkillUpMatSelEnterBtnClick",
 				"Dalledex.Menu.MonsterMenuBtnClick@SkillUpMatSel/MainBackBtn/SkillUpMatSelBackBtn>ReturnSkillUpMatSelBackBtnClick",
+				"Dalledex.Menu.SkillUpRecSelect@SkillUpMatSel/MainContent/MatPanel/RecommendBtn>OnRecommned",
+				"Dalledex.Menu.SkillUpMatSelInfoBtn@SkillUpMatSel/MainContent/MatPanel/ResetBtn>ResetInfoBtnClick",
 				"Dalledex.Menu.SkillUpDirectCreate@SkillUpDirect", "Dalledex.Menu.SkillUpResultSetBase+Dalledex.Menu.SkillUpResultOnClick@SkillUpResult",
 				// Evolution: the base, the confirmation (the evolved monster), the effect, the result
 				"Dalledex.Menu.EvolveSelIconCreate@EvolveBaseSel/MainContent/EvolveSelScroll/EvolveSelIconCreate{_iconObject=/EvolveSelIcon;_hitObject=/MonsterBoxHit;_hitSoObject=/MonsterBoxHit}",
@@ -409,7 +415,7 @@ namespace DalledexPlayer
 				("WarningPowerUpRare", "Dalledex.Menu.WarningBtnPowerUpRare+RareIconCreate{_dialogObject=Dialog}"),
 				("WarningSkillUpRare", "Dalledex.Menu.WarningBtnSkillUpRare+RareIconCreate{_dialogObject=Dialog}"),
 				("WarningNoMonster", "Dalledex.Menu.WarningBtnNoMonster"), ("WarningCostOver", "Dalledex.Menu.WarningBtnCostOver"),
-				("EvolveGetItemDialog", "Dalledex.Menu.WarningBtnEvolveGet") }.SelectMany(w => new[] {
+				("EvolveGetItemDialog", "Dalledex.Menu.WarningBtnEvolveGet"), ("WarningRecommend", "Dalledex.Menu.WarningBtnRecommend") }.SelectMany(w => new[] {
 				"~" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1
 					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",

@@ -143,6 +143,16 @@ namespace Dalledex.Tests
 			Assert.Equal(3, u.Parties[0].Count(id => id != null));
 		}
 
+		/// <summary>Opens the monster box and picks the power-up's base, up to its material screen (the material's icon up).</summary>
+		static void ToPowerUpMatSel(Game game, UserMonster baseMonster, UserMonster material)
+		{
+			Open(game);
+			Assert.True(TapUntil(game, "PowerUpBtn", () => Icon("PowerUpSelIconCreate", baseMonster.Id) != null));
+			Assert.True(TapIcon(game, "PowerUpSelIconCreate", baseMonster.Id, () => Find("SelConfirmEnterBtn") != null));
+			Assert.True(TapUntil(game, "SelConfirmEnterBtn", () => Find("MatSelBtn") != null));
+			Assert.True(TapUntil(game, "MatSelBtn", () => Find("PowerUpMatSelIcon" + material.Id + "/Icon") != null));
+		}
+
 		[Fact]
 		public void PowerUpFeedsTheMaterialToTheBaseForThePreviewedCoins()
 		{
@@ -150,11 +160,7 @@ namespace Dalledex.Tests
 			var u = Player(game);
 			var baseMonster = Add(game, u, "1");
 			var material = Add(game, u, "7");
-			Open(game);
-			Assert.True(TapUntil(game, "PowerUpBtn", () => Icon("PowerUpSelIconCreate", baseMonster.Id) != null));
-			Assert.True(TapIcon(game, "PowerUpSelIconCreate", baseMonster.Id, () => Find("SelConfirmEnterBtn") != null));
-			Assert.True(TapUntil(game, "SelConfirmEnterBtn", () => Find("MatSelBtn") != null));
-			Assert.True(TapUntil(game, "MatSelBtn", () => Find("PowerUpMatSelIcon" + material.Id + "/Icon") != null));
+			ToPowerUpMatSel(game, baseMonster, material);
 			Assert.True(TapUntil(game, "PowerUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
 			Assert.True(TapUntil(game, "MatSelEnterBtn", () => Find("PowerUpEnterBtn") != null && game.Label("NeedCoinNumFont") != "0"));
 			// The preview: half the material's experience in coins; the experience x1.25 for the same element.
@@ -169,13 +175,44 @@ namespace Dalledex.Tests
 			Assert.DoesNotContain(LocalMonsters(game), m => m.Id == material.Id);
 		}
 
-		/// <summary>Opens the monster box and picks the skill-up's base and its material, up to the confirm screen.</summary>
-		static void ToSkillUpConfirm(Game game, UserMonster baseMonster, UserMonster material)
+		/// <summary>The recommend button picks the best materials the box holds (neither the party's nor a rare one) and the totals
+		/// show them; tapped again with none left, its warning opens and its OK closes it; the reset button undoes every pick.</summary>
+		[Fact]
+		public void RecommendPicksThePowerUpMaterialsWarnsWhenNoneIsLeftAndResetUndoesThePicks()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var baseMonster = Add(game, u, "1");
+			var material = Add(game, u, "7");
+			var other = Add(game, u, "7");
+			Add(game, u, "5");
+			ToPowerUpMatSel(game, baseMonster, material);
+			Assert.Equal("0", game.Label("InfoExpFont"));
+			Assert.True(TapUntil(game, "RecommendBtn", () => Data.SelectMonsters.Count == 2));
+			Assert.Equal(new[] { material.Id, other.Id }, Data.SelectMonsters.Select(m => m.Id).OrderBy(id => id));
+			Assert.True(game.Until(() => game.Label("InfoExpFont") == "126"));
+			Assert.Equal("50", game.Label("InfoCoinFont"));
+			Assert.True(TapUntil(game, "RecommendBtn", () => Find("WarningRecommend/Dialog/Base/YesBt") != null));
+			Assert.True(TapUntil(game, "WarningRecommend/Dialog/Base/YesBt", () => Find("WarningRecommend") == null));
+			Assert.Equal(2, Data.SelectMonsters.Count);
+			Assert.True(TapUntil(game, "ResetBtn", () => Data.SelectMonsters.Count == 0));
+			Assert.True(game.Until(() => game.Label("InfoExpFont") == "0"));
+			Assert.Equal("0", game.Label("InfoCoinFont"));
+		}
+
+		/// <summary>Opens the monster box and picks the skill-up's base, up to its material screen (the material's icon up).</summary>
+		static void ToSkillUpMatSel(Game game, UserMonster baseMonster, UserMonster material)
 		{
 			Open(game);
 			Assert.True(TapUntil(game, "SkillUpBtn", () => Find("SkillUpBaseSelIcon" + baseMonster.Id + "/Icon") != null));
 			Assert.True(TapUntil(game, "SkillUpBaseSelIcon" + baseMonster.Id + "/Icon", () => Find("SkillUpMatSelBtn") != null));
 			Assert.True(TapUntil(game, "SkillUpMatSelBtn", () => Find("SkillUpMatSelIcon" + material.Id + "/Icon") != null));
+		}
+
+		/// <summary>Opens the monster box and picks the skill-up's base and its material, up to the confirm screen.</summary>
+		static void ToSkillUpConfirm(Game game, UserMonster baseMonster, UserMonster material)
+		{
+			ToSkillUpMatSel(game, baseMonster, material);
 			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
 			Assert.True(TapUntil(game, "SkillUpMatSelEnterBtn", () => Find("SkillUpEnterBtn") != null));
 		}
@@ -191,6 +228,23 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => u.Monster(material.Id) == null));
 			Assert.Equal(1, baseMonster.SkillUp);
 			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == baseMonster.Id).SkillUpCount == 1));
+		}
+
+		/// <summary>The skill-up's recommend button picks a monster of the base's element (not one of another); reset undoes it.</summary>
+		[Fact]
+		public void RecommendPicksASkillUpMaterialOfTheBasesElementAndResetUndoesIt()
+		{
+			using var game = new Game();
+			var u = Player(game, level: 5);
+			var baseMonster = Add(game, u, "1");
+			var material = Add(game, u, "7");
+			Add(game, u, "2");
+			ToSkillUpMatSel(game, baseMonster, material);
+			Assert.True(TapUntil(game, "RecommendBtn", () => Data.SelectMonsters.Count == 1));
+			Assert.Equal(material.Id, Data.SelectMonsters[0].Id);
+			Assert.True(game.Until(() => Find("InfoLvArrow") != null));
+			Assert.True(TapUntil(game, "ResetBtn", () => Data.SelectMonsters.Count == 0));
+			Assert.True(game.Until(() => Find("InfoLvArrow") == null));
 		}
 
 		[Fact]
@@ -255,6 +309,11 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "SellBtn", () => Find("SellMonsterIcon" + sold.Id + "/Icon") != null));
 			Assert.True(TapUntil(game, "SellMonsterIcon" + sold.Id + "/Icon", () => game.Label("InfoCoinFont") == "15"));
 			Assert.Equal("2", game.Label("InfoGeaFont"));
+			// The reset button un-picks it, the totals back to 0; picked again, it is sold.
+			Assert.True(TapUntil(game, "ResetBtn", () => game.Label("InfoCoinFont") == "0"));
+			Assert.Equal("0", game.Label("InfoGeaFont"));
+			Assert.Empty(Data.SelectMonsters);
+			Assert.True(TapUntil(game, "SellMonsterIcon" + sold.Id + "/Icon", () => game.Label("InfoCoinFont") == "15"));
 			Assert.True(TapUntil(game, "SellEnterBtn", () => Find("WarningSellRare/Dialog/Base/YesBt") != null));
 			Assert.True(TapUntil(game, "WarningSellRare/Dialog/Base/YesBt", () => Find("WarningSell/Dialog/Base/YesBt") != null));
 			Assert.True(TapUntil(game, "WarningSell/Dialog/Base/YesBt", () => u.Monster(sold.Id) == null));
