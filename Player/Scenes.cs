@@ -191,14 +191,18 @@ namespace DalledexPlayer
 				"UIPanel+UIScrollView@ForeignSel/MainContent/ForeignScroll", "Dalledex.Sortie.ForeignIconCreate@ForeignSel/MainContent/ForeignScroll/ForeignList{_iconObject=/ForeignIcon;_hitObject=/ForeignHit}",
 				"~@ForeignIcon", "Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg>PartySelBtnClick", "~@ForeignHit",
 				"Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg/MonsterIcon>PartySelMonsterIconBtnClick",
-				"@PartySel", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainBackBtn",
+				// The party screen's plate: the stage's, or the boss's for a sortie from the raid menu.
+				"@PartySel", "Dalledex.Menu.MonsterBoxMainContent+Dalledex.Sortie.SortieShowInfomation@PartySel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainBackBtn",
 				"Dalledex.Sortie.SortieBtnClick@PartySel/MainBackBtn/BackBtn>ForeignSelBtnClick",
-				"Dalledex.Sortie.PartySelStageInfo@PartySel/MainContent/StageInfo",
+				"Dalledex.Sortie.PartySelStageInfo@PartySel/MainContent/StageInfo", "Dalledex.Sortie.SortieRaidPartyInfoPlate@PartySel/MainContent/RaidInfo",
 				"UIPanel+UIScrollView+SpringPanel@PartySel/MainContent/PartyScrollView{enabled=false}",
 				"Dalledex.Sortie.PartySelScrollInfo@PartySel/MainContent/PartyScrollView/PartyList{_scrollObj=/PartySel/MainContent/PartyScrollView;_rootObj=/SortieMain;_partyObjList=/PartyPanel,/PartyPanel,/PartyPanel}",
 				"~UIDragScrollView@PartyPanel{scrollView=/PartySel/MainContent/PartyScrollView}", "Dalledex.Sortie.PartyEnterBtnInfo@PartySel/MainContent/EnterBtnInfo", "Dalledex.Sortie.SortieEnterBtn@PartySel/MainContent/EnterBtnInfo/EnterBtn>OnEnterBtn",
+				// A party member or the helper held on the party screen: its details, whose back button leads back.
 				"@SortieDetails", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainContent", "Dalledex.Menu.MonsterBoxMainContent@SortieDetails/MainBackBtn",
-			}.Concat(new[] { ("WarningStamina", "Dalledex.Sortie.WarningBtnStamina"), ("WarningStaminaUse", "Dalledex.Sortie.WarningBtnStaminaUse"),
+				"Dalledex.Sortie.SortieDetailsSetBase@SortieDetails/MainContent/Details{_rootObj=/SortieMain}",
+				"Dalledex.Sortie.SortieDetailsOnClick@SortieDetails/MainBackBtn/DetailsBackBtn>OnSortieDetailsClick",
+			}.Concat(Enumerable.Range(1, 6).Select(i => "Dalledex.Sortie.SortiePartySelHoldIcon+UIDragScrollView@PartyPanel/MonsterIcon" + i + "{scrollView=/PartySel/MainContent/PartyScrollView}")).Concat(new[] { ("WarningStamina", "Dalledex.Sortie.WarningBtnStamina"), ("WarningStaminaUse", "Dalledex.Sortie.WarningBtnStaminaUse"),
 				("WarningNotFriend", "Dalledex.Sortie.WarningBtnNotFriend"), ("WarningForeignTutorial", "Dalledex.Sortie.WarningBtnForegnTutorial"),
 				("WarningDetailsTutorial", "") }.SelectMany(w => new[] {
 				"~" + w.Item2 + "@" + w.Item1,

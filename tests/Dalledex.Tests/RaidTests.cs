@@ -86,6 +86,34 @@ namespace Dalledex.Tests
 			Assert.Empty(Errors);
 		}
 
+		/// <summary>A sortie from the raid menu: the party screen's plate shows the boss, not a stage; a party member held opens its
+		/// details, whose back button leads back to the party screen, which goes on to the battle.</summary>
+		[Fact]
+		public void TheRaidSortieShowsTheBossAndAMemberHeldItsDetails()
+		{
+			using var game = new Game();
+			QuestTests.Veteran(game).RaidTickets = 3;
+			Open(game);
+			Assert.True(Press(game, "SummonBtn0"));
+			Assert.True(Press(game, "SummonBtn"));
+			Assert.True(Press(game, "NormalAttackBtn"));
+			Assert.True(game.Until(() => game.Scene == "SortieMenu"));
+			Navi(game);
+			Assert.True(Press(game, "ForeginIcon0/FriendBg"));
+			Assert.True(game.Until(() => game.Label("RaidMonsterNameFont") == "monsterName_9"));
+			Assert.Equal("Lv.1", game.Label("RaidMonsterLevelFont"));
+			Assert.Null(game.Label("StageNameFont"));
+			var sortie = GameObject.Find("SortieData").GetComponent<SortieData>();
+			Assert.True(game.Until(() => Up("EnterBtn") && !sortie.GetMaskDisp()));
+			Assert.True(game.Hold("MonsterIcon1", 30));
+			Assert.True(game.Until(() => game.Label("MonsterNameFont1") == "monsterName_1"));
+			Assert.Equal("120", game.Label("HpFont1"));
+			Assert.True(Press(game, "DetailsBackBtn"));
+			Assert.True(game.Until(() => GameObject.Find("SortieDetails") == null && Up("EnterBtn")));
+			Assert.True(Press(game, "EnterBtn"));
+			Assert.True(game.Until(() => game.Scene == "Battle", 600));
+		}
+
 		/// <summary>A player past the tutorial summons a boss (left with that HP, if given), challenges it from the raid menu
 		/// (the sortie, start_raid) and throws at it until the battle waits no more.</summary>
 		static RaidBoss Fight(Game game, long hp = 0)
