@@ -230,9 +230,10 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == baseMonster.Id).SkillUpCount == 1));
 		}
 
-		/// <summary>The skill-up's recommend button picks a monster of the base's element (not one of another); reset undoes it.</summary>
+		/// <summary>The skill-up's recommend button picks a monster of the base's element (not one of another); tapped again with a
+		/// slot still free and none left, its warning opens and its OK closes it; reset undoes the pick.</summary>
 		[Fact]
-		public void RecommendPicksASkillUpMaterialOfTheBasesElementAndResetUndoesIt()
+		public void RecommendPicksASkillUpMaterialOfTheBasesElementWarnsWhenNoneIsLeftAndResetUndoesIt()
 		{
 			using var game = new Game();
 			var u = Player(game, level: 5);
@@ -243,6 +244,8 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "RecommendBtn", () => Data.SelectMonsters.Count == 1));
 			Assert.Equal(material.Id, Data.SelectMonsters[0].Id);
 			Assert.True(game.Until(() => Find("InfoLvArrow") != null));
+			Assert.True(TapUntil(game, "RecommendBtn", () => Find("WarningRecommend/Dialog/Base/YesBt") != null));
+			Assert.True(TapUntil(game, "WarningRecommend/Dialog/Base/YesBt", () => Find("WarningRecommend") == null));
 			Assert.True(TapUntil(game, "ResetBtn", () => Data.SelectMonsters.Count == 0));
 			Assert.True(game.Until(() => Find("InfoLvArrow") == null));
 		}
