@@ -24,7 +24,8 @@ namespace DalledexPlayer
 
 		/// <summary>The warnings that ask Yes or No (their classes answer No otherwise than Yes): their dialogs show the No button.</summary>
 		static readonly string[] YesOrNo = { "WarningStamina", "WarningStaminaUse", "WarningSell", "WarningSellRare", "WarningPowerUpRare", "WarningSkillUpRare",
-			"WarningRenrarexConfirm", "WarningFriendRenrarexConfirm", "WarningRenrarexNoGem", "WarningGemChangeConfirm", "WarningGearChangeConfirm" };
+			"WarningRenrarexConfirm", "WarningFriendRenrarexConfirm", "WarningRenrarexNoGem", "WarningGemChangeConfirm", "WarningGearChangeConfirm",
+			"WarningEventRenrarexConfirm", "WarningLimitRenrarexConfirm" };
 
 		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
 		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
@@ -419,7 +420,7 @@ namespace DalledexPlayer
 
 			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain{_uiLoading=UILoading;_warningObjList=/WarningRenrarexConfirm,"
 					+ "/WarningFriendRenrarexConfirm,/WarningRenrarexNoGem,/WarningRenrarexNoPoint,/WarningGemChangeConfirm,/WarningGearChangeConfirm,/WarningGearNoPoint,"
-					+ "/WarningChangeItem,/GemShopDisp}",
+					+ "/WarningChangeItem,/GemShopDisp,/WarningEventRenrarexConfirm,/WarningLimitRenrarexConfirm,/WarningRenrarexNoRaidPoint,/WarningRenrarexNoTicket}",
 				"Dalledex.UI.UILoading@RenrarexMain/UILoading", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData",
 				// The background that, coming from the home, starts enlarged and tweens in.
 				"TweenScale@RenrarexMain/_bgFromHome{duration=0.3;enabled=false}",
@@ -468,7 +469,10 @@ namespace DalledexPlayer
 			}.Concat(new[] { ("WarningRenrarexConfirm", "Dalledex.Renrarex.WarningBtnRenrarexConf"), ("WarningFriendRenrarexConfirm", "Dalledex.Renrarex.WarningBtnFriendRenrarexConf"),
 				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem{_dialogBase=Dialog}"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint{_dialogBase=Dialog}"),
 				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
-				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
+				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", ""),
+				// The draws paid with raid points or special tickets, and the limited draw (its tickets held, spent and left).
+				("WarningEventRenrarexConfirm", "Dalledex.Renrarex.WarningBtnEventRenrarexConf"), ("WarningLimitRenrarexConfirm", "Dalledex.Renrarex.WarningBtnLimitRenrarexConf{_dialogBase=Dialog}"),
+				("WarningRenrarexNoRaidPoint", "Dalledex.Renrarex.WarningBtnNoRaidPoint{_dialogBase=Dialog}"), ("WarningRenrarexNoTicket", "") }.SelectMany(w => new[] {
 				"~^" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1
 					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",

@@ -70,6 +70,28 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
+		public void ARaidDrawPaysRaidPointsAndShortOfThemShowsThePointsHeldAndNeeded()
+		{
+			using var game = new Game();
+			var u = MonsterBoxTests.Player(game);
+			// The points a beaten raid boss paid.
+			u.RaidPoint = 150;
+			Open(game);
+			Draw(game, "_raidBtn", "_eventCampaign/RenrarexOnceBtn", "WarningEventRenrarexConfirm", () => u.Monsters.Count == 4);
+			Assert.Equal(50, u.RaidPoint);
+			Assert.Contains(u.Monsters.Last().MonsterId, new[] { "4", "6" });
+			Assert.Contains(MonsterBoxTests.LocalMonsters(game), m => m.Id == u.Monsters.Last().Id);
+			Assert.True(TapUntil(game, "GetMonsterBackBtn", () => GameObject.Find("RenrarexTop") != null));
+			Assert.True(TapUntil(game, "_raidBtn", () => GameObject.Find("_eventCampaign/RenrarexOnceBtn") != null));
+			Assert.True(TapUntil(game, "_eventCampaign/RenrarexOnceBtn", () => game.Label("NeedNum") != null));
+			var numbers = GameObject.Find("WarningRenrarexNoRaidPoint/Dialog/Base").GetComponentsInChildren<UILabel>();
+			Assert.Equal("50", numbers.Single(l => l.name == "HaveNum").text);
+			Assert.Equal("100", numbers.Single(l => l.name == "NeedNum").text);
+			Assert.True(TapUntil(game, "WarningRenrarexNoRaidPoint/Dialog/Base/YesBt", () => GameObject.Find("WarningRenrarexNoRaidPoint") == null));
+			Assert.Equal((4, 50L), (u.Monsters.Count, u.RaidPoint));
+		}
+
+		[Fact]
 		public void PremiumDrawsPayGemsOrATicketAndTenDrawsBringTen()
 		{
 			using var game = new Game();
