@@ -482,7 +482,7 @@ namespace DalledexPlayer
 
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
 					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
-					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade;GetMonsterListRoot=ShakeGachaGetMonsterList}",
+					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade;GetMonsterListRoot=ShakeGachaGetMonsterList;DetailsRoot=MonsterDetails}",
 				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
 				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
 				// The panels' entrance and exit animations last as the scene sets them (one of no length reports no end).
@@ -514,6 +514,14 @@ namespace DalledexPlayer
 					+ "_fadeObj=/UI Root/ShakeGachaGetMonsterList/Fade}",
 				"TweenAlpha@UI Root/ShakeGachaGetMonsterList/Fade/shade{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>Dalledex.Menu.ShakeGachaGetMonsterCreate.TweenEnd}",
 				"~@GetIcon", "NguiSimpleNumber@GetIcon/Icon/LevelNumFont/NguiNumberPrefab", "~@GetHit",
+				// A long press on a listed monster: its details (stats, skills), the lock and the back button, whose handlers wait for the
+				// tween the tap plays (the button's own, which its TapReaction springs back).
+				"Dalledex.Menu.ShakeWhRenrarexHoldPressBtn+UIDragScrollView@GetIcon/Icon", "!@UI Root/MonsterDetails",
+				"Dalledex.Menu.ShakeRenrarexDetailsSetBase@UI Root/MonsterDetails/MainContent/Details{_rootObj=/UI Root}",
+				"TweenScale+TapReaction+UIButton+Dalledex.Menu.ShakeRenrarexMonsterLocked@UI Root/MonsterDetails/MainContent/Details/LockedIconBtn{_releaseTween=/UI Root/MonsterDetails/MainContent/Details/LockedIconBtn;"
+					+ "onClick=>OnBtnClick;onClick=>TweenScale.ResetToBeginning;onClick=>TweenScale.Play}",
+				"TweenScale+TapReaction+UIButton+Dalledex.Menu.ShakeRenrarexDetailsOnClick@UI Root/MonsterDetails/MainBackBtn/DetailsBackBtn{_releaseTween=/UI Root/MonsterDetails/MainBackBtn/DetailsBackBtn;"
+					+ "onClick=>OnBackBtnClick;onClick=>TweenScale.ResetToBeginning;onClick=>TweenScale.Play}",
 				// The trade: the player's monsters (one tapped to put it up), shake, the partners found, the partner's window (both
 				// monsters sent), the confirmation (the trade on the server) and its closing dialog.
 				"!Dalledex.Menu.ShakeTrade@UI Root/MainContent/ShakeTrade{ShakeTopObj=/UI Root/MainContent/ShakeTop;ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;"
