@@ -24,7 +24,8 @@ namespace DalledexPlayer
 
 		/// <summary>The warnings that ask Yes or No (their classes answer No otherwise than Yes): their dialogs show the No button.</summary>
 		static readonly string[] YesOrNo = { "WarningStamina", "WarningStaminaUse", "WarningSell", "WarningSellRare", "WarningPowerUpRare", "WarningSkillUpRare",
-			"WarningRenrarexConfirm", "WarningFriendRenrarexConfirm", "WarningRenrarexNoGem", "WarningGemChangeConfirm", "WarningGearChangeConfirm" };
+			"WarningRenrarexConfirm", "WarningFriendRenrarexConfirm", "WarningRenrarexNoGem", "WarningGemChangeConfirm", "WarningGearChangeConfirm",
+			"WarningEventRenrarexConfirm", "WarningLimitRenrarexConfirm" };
 
 		/// <summary>The dialogs and overlay every scene root (SceneDalledexBase) points at, one each, as a scene file has them
 		/// (the loading cover sits under the scene's UI root, where GemShopLoad looks for it).</summary>
@@ -429,7 +430,7 @@ namespace DalledexPlayer
 
 			["Renrarex"] = new[] { "Dalledex.Renrarex.SceneRenrarex@RenrarexMain{_uiLoading=UILoading;_warningObjList=/WarningRenrarexConfirm,"
 					+ "/WarningFriendRenrarexConfirm,/WarningRenrarexNoGem,/WarningRenrarexNoPoint,/WarningGemChangeConfirm,/WarningGearChangeConfirm,/WarningGearNoPoint,"
-					+ "/WarningChangeItem,/GemShopDisp}",
+					+ "/WarningChangeItem,/GemShopDisp,/WarningEventRenrarexConfirm,/WarningLimitRenrarexConfirm,/WarningRenrarexNoRaidPoint,/WarningRenrarexNoTicket}",
 				"Dalledex.UI.UILoading@RenrarexMain/UILoading", "RenrarexData", "Dalledex.Renrarex.RenrarexBundleLoad@BundleData",
 				// The background that, coming from the home, starts enlarged and tweens in.
 				"TweenScale@RenrarexMain/_bgFromHome{duration=0.3;enabled=false}",
@@ -478,7 +479,10 @@ namespace DalledexPlayer
 			}.Concat(new[] { ("WarningRenrarexConfirm", "Dalledex.Renrarex.WarningBtnRenrarexConf"), ("WarningFriendRenrarexConfirm", "Dalledex.Renrarex.WarningBtnFriendRenrarexConf"),
 				("WarningRenrarexNoGem", "Dalledex.Renrarex.WarningBtnNoGem{_dialogBase=Dialog}"), ("WarningRenrarexNoPoint", "Dalledex.Renrarex.WarningBtnNoFriendPoint{_dialogBase=Dialog}"),
 				("WarningGemChangeConfirm", "Dalledex.Renrarex.WarningBtnGemChangeConf"), ("WarningGearChangeConfirm", "Dalledex.Renrarex.WarningBtnGearChangeConf"),
-				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", "") }.SelectMany(w => new[] {
+				("WarningGearNoPoint", "Dalledex.Renrarex.WarningBtnNoGearPoint{_dialogBase=Dialog}"), ("WarningChangeItem", ""),
+				// The draws paid with raid points or special tickets, and the limited draw (its tickets held, spent and left).
+				("WarningEventRenrarexConfirm", "Dalledex.Renrarex.WarningBtnEventRenrarexConf"), ("WarningLimitRenrarexConfirm", "Dalledex.Renrarex.WarningBtnLimitRenrarexConf{_dialogBase=Dialog}"),
+				("WarningRenrarexNoRaidPoint", "Dalledex.Renrarex.WarningBtnNoRaidPoint{_dialogBase=Dialog}"), ("WarningRenrarexNoTicket", "") }.SelectMany(w => new[] {
 				"~^" + w.Item2.Replace("{", "@" + w.Item1 + "{") + (w.Item2.Contains('{') ? "" : "@" + w.Item1),
 				"DialogCommon@" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/" + w.Item1
 					+ (YesOrNo.Contains(w.Item1) ? ";_noBtnDisp=true" : "") + "}",
@@ -488,7 +492,7 @@ namespace DalledexPlayer
 
 			["ShakeMenu"] = new[] { "Dalledex.Menu.SceneShakeMenu@UI Root{_uiLoading=UILoading;_uiRoot=/UI Root;btmObj=BlueToothMessage;ShakeMenuDataObj=/ShakeMenuData;"
 					+ "shakeDialog=ShakeDialog;ShakeTopObj=MainContent/ShakeTop;ShakeGachaObj=MainContent/ShakeGacha;ShakeGachaFriendObj=MainContent/ShakeGachaSearchList;"
-					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade;GetMonsterListRoot=ShakeGachaGetMonsterList}",
+					+ "ShakeGachaConnectWindowObj=MainContent/ShakeGachaConnectWindow;ShakeTradeRootObj=MainContent/ShakeTrade;GetMonsterListRoot=ShakeGachaGetMonsterList;DetailsRoot=MonsterDetails}",
 				"Dalledex.UI.UILoading@UI Root/UILoading", "Dalledex.Menu.BlueToothMessage@UI Root/BlueToothMessage",
 				"Dalledex.Menu.ShakeMenuData+Dalledex.Menu.ShakeMenuCommon@ShakeMenuData", "!UIAtlas@Atlas",
 				// The panels' entrance and exit animations last as the scene sets them (one of no length reports no end).
@@ -520,6 +524,14 @@ namespace DalledexPlayer
 					+ "_fadeObj=/UI Root/ShakeGachaGetMonsterList/Fade}",
 				"TweenAlpha@UI Root/ShakeGachaGetMonsterList/Fade/shade{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>Dalledex.Menu.ShakeGachaGetMonsterCreate.TweenEnd}",
 				"~@GetIcon", "NguiSimpleNumber@GetIcon/Icon/LevelNumFont/NguiNumberPrefab", "~@GetHit",
+				// A long press on a listed monster: its details (stats, skills), the lock and the back button, whose handlers wait for the
+				// tween the tap plays (the button's own, which its TapReaction springs back).
+				"Dalledex.Menu.ShakeWhRenrarexHoldPressBtn+UIDragScrollView@GetIcon/Icon", "!@UI Root/MonsterDetails",
+				"Dalledex.Menu.ShakeRenrarexDetailsSetBase@UI Root/MonsterDetails/MainContent/Details{_rootObj=/UI Root}",
+				"TweenScale+TapReaction+UIButton+Dalledex.Menu.ShakeRenrarexMonsterLocked@UI Root/MonsterDetails/MainContent/Details/LockedIconBtn{_releaseTween=/UI Root/MonsterDetails/MainContent/Details/LockedIconBtn;"
+					+ "onClick=>OnBtnClick;onClick=>TweenScale.ResetToBeginning;onClick=>TweenScale.Play}",
+				"TweenScale+TapReaction+UIButton+Dalledex.Menu.ShakeRenrarexDetailsOnClick@UI Root/MonsterDetails/MainBackBtn/DetailsBackBtn{_releaseTween=/UI Root/MonsterDetails/MainBackBtn/DetailsBackBtn;"
+					+ "onClick=>OnBackBtnClick;onClick=>TweenScale.ResetToBeginning;onClick=>TweenScale.Play}",
 				// The trade: the player's monsters (one tapped to put it up), shake, the partners found, the partner's window (both
 				// monsters sent), the confirmation (the trade on the server) and its closing dialog.
 				"!Dalledex.Menu.ShakeTrade@UI Root/MainContent/ShakeTrade{ShakeTopObj=/UI Root/MainContent/ShakeTop;ShakeTradeSetObj=/UI Root/MainContent/ShakeTradeSet;"
