@@ -123,7 +123,7 @@ namespace DalledexServer
 			return W.D("success_rank", rank, "result_monster", new List<object> { row });
 		}
 
-		/// <summary>Skill-up: each material with the same tap skill raises the skill one step, up to the monster's maximum.</summary>
+		/// <summary>Skill-up: each material with the same tap skill raises the skill one step, up to the monster's maximum, for the coins of the step it reaches (rows' skill_up_coin_1..4).</summary>
 		static Dictionary<string, object> StrengthenSkill(Call c)
 		{
 			var st = c.St;
@@ -133,6 +133,8 @@ namespace DalledexServer
 			if (materials.Count == 0 || materials.Contains(baseMonster)) { throw new ApiException(ServerError.InvalidArgument); }
 			if (materials.Any(m => W.S(st.MasterMonster(m.MonsterId)["tap"]) != W.S(master["tap"]))) { throw new ApiException(ServerError.NotSameMonsterType); }
 			if (baseMonster.SkillUp + materials.Count > W.L(master["skill_max"])) { throw new ApiException(ServerError.MaxSkillUpOver); }
+			long rarity = Math.Clamp(W.L(master["rarity"]), 1, 7);
+			st.Pay(c.U, "coin", Enumerable.Range(1, materials.Count).Sum(i => st.Cfg("skill_up_coin_" + Math.Min(4, baseMonster.SkillUp + i)) * rarity));
 			baseMonster.SkillUp += materials.Count;
 			Remove(c, materials);
 			var row = Rows.Monster(st, baseMonster);

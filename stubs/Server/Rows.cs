@@ -46,7 +46,7 @@ namespace DalledexServer
 				"defence", Stat(m, "defence", lv), "defence_addition", um.DefencePlus, "element", m["element"],
 				"power_up_count", um.HpPlus + um.AttackPlus + um.DefencePlus, "skill_up_count", um.SkillUp, "max_skill_up_count", m["skill_max"],
 				"skill_up_bonus_hp", st.Cfg("skill_up_bonus_hp_" + rarity) * um.SkillUp, "skill_up_bonus_atk", st.Cfg("skill_up_bonus_atk_" + rarity) * um.SkillUp,
-				"skill_up_coin_1", 0L, "skill_up_coin_2", 0L, "skill_up_coin_3", 0L, "skill_up_coin_4", 0L, "rarity", m["rarity"], "cost", m["cost"], "gear", m["gear"],
+				"skill_up_coin_1", st.Cfg("skill_up_coin_1") * rarity, "skill_up_coin_2", st.Cfg("skill_up_coin_2") * rarity, "skill_up_coin_3", st.Cfg("skill_up_coin_3") * rarity, "skill_up_coin_4", st.Cfg("skill_up_coin_4") * rarity, "rarity", m["rarity"], "cost", m["cost"], "gear", m["gear"],
 				"sell_price", m["sell"], "material_experience", W.L(m["material_exp"]) * lv, "library_index", m["library"],
 				"is_new", um.IsNew, "is_first", um.IsFirst, "is_look", true, "locked", um.Locked, "delete_flag", deleted ? 1L : 0L);
 			Skills(st, m, r, "");

@@ -225,8 +225,10 @@ namespace Dalledex.Tests
 			var baseMonster = Add(game, u, "1");
 			var material = Add(game, u, "1");
 			ToSkillUpConfirm(game, baseMonster, material);
+			Assert.Equal("100", game.Label("NeedCoinNumFont"));
 			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => u.Monster(material.Id) == null));
 			Assert.Equal(1, baseMonster.SkillUp);
+			Assert.Equal(900, u.Coin);
 			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == baseMonster.Id).SkillUpCount == 1));
 		}
 
