@@ -1352,6 +1352,10 @@ public class RaidMenuData:SceneDalledexBase,
 					sce.WarningDisp (true, "WarningSendFriendRequest");
 					State.Phase = 2;
 					break;
+				case ErrorCode.Error_It_Is_Already_Friends:
+					State.Phase = 12;
+					setDialog ("ShakeFriendAlready", null);
+					break;
 				default:
 					State.Phase = 12;
 					setDialog ("ConnectionError", null, true);
@@ -1405,6 +1409,7 @@ public class RaidMenuData:SceneDalledexBase,
 		
 		GameHelper.Log("Get Friend Request list request.");
 		ClearServerError (true);
+		RequestHelper.requestFriend (this, long.Parse (_friendUserID));
 
 		// This waits for _isRequestFriend, which only the friend-request callbacks set.
 		yield return StartCoroutine (CoroutineTimeOut (() => !_isRequestFriend || IsServerError()));

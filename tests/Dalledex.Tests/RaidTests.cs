@@ -63,6 +63,9 @@ namespace Dalledex.Tests
 
 		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
 
+		/// <summary>The ids of the dialogs up and waiting for an answer.</summary>
+		static string[] Waiting() => UnityEngine.Object.FindObjectsOfType<DialogCommon>().Where(d => d.Result == DialogCommon.Results.None && !string.IsNullOrEmpty(d.Id)).Select(d => d.Id).ToArray();
+
 		static RaidBoss BossOf(Game game, UserData user) { lock (game.State) return game.State.Raids.Values.SingleOrDefault(b => b.SummonerId == user.Id); }
 
 		/// <summary>The summon window shows the boss the player would summon; summoned (a ticket), its first challenge leads
@@ -265,6 +268,35 @@ namespace Dalledex.Tests
 			Assert.Equal(BossOf(game, rival).Id, Director.GameData.RaidData.RaidID);
 			Assert.False(Director.GameData.RaidData.IsFirstRaid);
 			Assert.Empty(Errors);
+		}
+
+		/// <summary>The result of a beaten boss in the raid list: a friend request to a player who hit it is sent, its "request
+		/// sent" dialog's OK brings the result back; the same player asked again is told so once, and nothing is sent again.</summary>
+		[Fact]
+		public void FriendRequestFromABeatenBossesResult()
+		{
+			using var game = new Game();
+			Open(game);
+			var me = Me(game);
+			var rival = Player(game, "Rival");
+			Assert.Equal(0, Send(game, rival, "summon_raid"));
+			Assert.Equal(0, Send(game, rival, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { me.Id } }));
+			lock (game.State) { BossOf(game, rival).Damage[rival.Id] = 1234; BossOf(game, rival).Hp = 0; }
+			Open(game);
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(game.Until(() => game.Label("PlayerNameFont") == "Rival"));
+			Assert.True(Press(game, "FriendRequestBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningSendFriendRequest") != null && GameObject.Find("WarningRaidMenuResult") == null));
+			lock (game.State) Assert.Contains(rival.Id, me.Requested);
+			Assert.True(Press(game, "WarningSendFriendRequest/Dialog/Base/YesBt"));
+			Assert.True(game.Until(() => GameObject.Find("WarningSendFriendRequest") == null && game.Label("PlayerNameFont") == "Rival"));
+			Assert.True(Press(game, "FriendRequestBtn"));
+			Assert.True(game.Until(() => Waiting().Contains("ShakeFriendAlready")));
+			Assert.True(Press(game, "DialogCommon/Base/YesBt"));
+			// Closed, the request is not sent again: no other dialog follows.
+			Assert.True(game.Until(() => !Waiting().Any()));
+			Assert.False(game.Until(() => Waiting().Any() || GameObject.Find("WarningSendFriendRequest") != null, 120));
+			Assert.Equal("Rival", game.Label("PlayerNameFont"));
 		}
 
 		/// <summary>A cheer reaches the players of the player's raids; the button is off for the rest of the day.</summary>
