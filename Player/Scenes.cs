@@ -551,13 +551,16 @@ namespace DalledexPlayer
 				"UISprite@FriendCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendCell/FriendListCellFriendLevel",
 				"UISprite@FriendRequestCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendRequestCell/FriendListCellFriendLevel",
 				"~@FriendInfo/FriendMonsterICN", "UISprite@FriendInfo/FriendRANK{mAtlas=/Atlas}", "NumberOfSprites@FriendInfo/FriendMonsterLevel",
-				// Panels: the request list is up while the scene loads (its list fills it), the others wait to be opened.
-				"!@FriendMenu/FriendMenuRoot", "Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendListBtn>FriendListBtnClickAnim",
+				// Panels: the request list is up while the scene loads (its list fills it), the others wait to be opened; the menu shows
+				// the waiting requests' count on the request list's button, the lists their sort (and reject-all) buttons only with rows.
+				"!Dalledex.Menu.FriendRequestCount@FriendMenu/FriendMenuRoot{InfoPlate=FriendRequestListBtn/InfoPlate;RequestCount=FriendRequestListBtn/InfoPlate/RequestCountFont}",
+				"UILabel@FriendMenu/FriendMenuRoot/FriendRequestListBtn/InfoPlate/RequestCountFont",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendListBtn>FriendListBtnClickAnim",
 				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendRequestListBtn>FriendRequestListBtnClickAnim",
 				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendSearchBtn>FriendSerchBtnClickAnim",
 				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendMenuRoot/MainBackBtn>BtnClickAnim",
 				"Dalledex.Menu.FriendMenuHomeBtn@FriendMenu/FriendMenuRoot/MainHomeBtn>BtnClickAnim",
-				"!@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
+				"!FriendBtnUICheck@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
 				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListNowListFont",
 				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListMaxListFont", "@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
 				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid{CellSpriteObj=/FriendCell}",
@@ -567,7 +570,7 @@ namespace DalledexPlayer
 				"!@FriendMenu/FriendDetailInGame", "Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents{FriendSpriteObj=/FriendInfo}",
 				"Dalledex.Menu.FriendRejectBtn@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn>BtnClickAnim",
 				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendDetailInGame/MainBackBtn>ReturnFriendInGameListBtnClickAnim",
-				"FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
+				"FriendRequestBtnUICheck@FriendMenu/FriendRequestList", "FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListNowFont",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListMaxFont",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestInfoFont", "@FriendMenu/FriendRequestList/MainContent/FriendRequestNoFont",
@@ -596,6 +599,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningSendFriendRequest/SendRequestOKBtn>OnWarningSendFriendRequestAnim" }
 				.Concat(new[] { "SendFriendRequest", "FriendRemoveConfirm", "FriendRejectConfirm", "MaxFriend", "FriendAgreementConfirm", "AllRequestRejectConfirm" }
 				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
+				.Concat(FriendSortButton("FriendListInGame")).Concat(FriendSortButton("FriendRequestList")).Concat(FriendSortWindow())
 				.Concat(Dialogs).ToArray(),
 
 			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData", "@SkipCover",
@@ -827,6 +831,25 @@ namespace DalledexPlayer
 				.Concat(new[] { "Fire", "Water", "Wood", "Light", "Dark" }.Select((e, i) => button + "ElementIcon" + e + "{_id=" + i + "}>OnElementClick"))
 				.Concat(Enumerable.Range(0, 9).Select(i => button + "TapIcon" + (i + 1) + "{_id=" + i + "}>OnTapClick"))
 				.Concat(keys.Split(',').Select((k, i) => button + k + "Btn{_id=" + i + "}>OnFlagIdClick"));
+		}
+
+		/// <summary>FriendMenu: a list's sort button (the key and order it shows), opening the sort window; shown only while the list has rows.</summary>
+		static IEnumerable<string> FriendSortButton(string list) => new[] { "Dalledex.Menu.FriendSortBtn@FriendMenu/" + list + "/MainDispSortBtn/SortButton>BtnClickAnim" }
+			.Concat(new[] { "SortUpFont", "SortDownFont", "SortUpFontAdlib" }.Select(l => "UILabel+UILocalize@FriendMenu/" + list + "/MainDispSortBtn/SortButton/" + l));
+
+		/// <summary>FriendMenu: the sort window (closed) as the monster box's: ascending, descending (with their marks), all, the five
+		/// elements, the nine tap skills, a button for each sort key (its id its place in FriendSortInfo's list, its label inside),
+		/// OK (sorts the list on show) and cancel (puts the settings back).</summary>
+		static IEnumerable<string> FriendSortWindow()
+		{
+			string button = "Dalledex.Menu.FriendSortInfoBtn@FriendMenu/IconSortWindow/";
+			return new[] { "!^Dalledex.Menu.FriendSortInfo@FriendMenu/IconSortWindow", button + "AscendingBtn{_id=1}>OnOrderClick", button + "DescendingBtn>OnOrderClick",
+				"@FriendMenu/IconSortWindow/AscendingText", "@FriendMenu/IconSortWindow/DescendingText", button + "SelectAllBtn>OnSelectAllClick",
+				button + "SortEnterBtn>OnEnterBtnClick", button + "SortCancelBtn>OnCancelBtnClick" }
+				.Concat(new[] { "Fire", "Water", "Wood", "Dark", "Light" }.Select((e, i) => button + "ElementIcon" + e + "{_id=" + i + "}>OnElementClick"))
+				.Concat(Enumerable.Range(0, 9).Select(i => button + "TapIcon" + (i + 1) + "{_id=" + i + "}>OnTapClick"))
+				.Concat(new[] { "Get", "Level", "Atk", "Hp", "Element", "Rare", "Type", "SkillLv" }.SelectMany((k, i) => new[] {
+					button + k + "Btn{_id=" + i + "}>OnFlagIdClick", "UILabel@FriendMenu/IconSortWindow/" + k + "Btn/" + k + "Font" }));
 		}
 
 		/// <summary>The gem shop a header's gem button opens (a prefab): its window with open and close tweens, the close button, a row

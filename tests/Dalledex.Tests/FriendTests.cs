@@ -143,6 +143,47 @@ namespace Dalledex.Tests
 			Assert.Null(game.Label("FriendListCellNemeFont"));
 		}
 
+		/// <summary>The friends' names down the friend list.</summary>
+		static string[] Names()
+		{
+			var grid = UnityEngine.GameObject.Find("FriendListInGameGrid")?.transform;
+			return grid == null ? new string[0] : Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).Find("FriendListCellNemeFont").GetComponent<UILabel>().text).ToArray();
+		}
+
+		/// <summary>The friend list's sort window: a key and an order chosen, OK sorts the list by them (the friend whose leader
+		/// has the higher level first); others chosen and cancelled, the list and the settings stay.</summary>
+		[Fact]
+		public void SortWindowReordersTheFriendList()
+		{
+			using var game = Menu(out var rival, (g, me, r) =>
+			{
+				var ace = Phone(g, "Ace");
+				lock (g.State)
+				{
+					var leader = g.State.AddMonster(ace, "2");
+					leader.Level = 9;
+					ace.Parties[0] = new[] { leader.Id };
+				}
+				Befriend(g, me, r);
+				Befriend(g, me, ace);
+			});
+			Assert.True(Press(game, "FriendListBtn"));
+			Assert.True(game.Until(() => Names().SequenceEqual(new[] { "Rival", "Ace" }), 300));
+			Assert.True(Press(game, "SortButton"));
+			Assert.True(Press(game, "LevelBtn"));
+			Assert.True(Press(game, "AscendingBtn"));
+			Assert.True(Press(game, "SortEnterBtn"));
+			Assert.True(game.Until(() => UnityEngine.GameObject.Find("IconSortWindow") == null && Names().SequenceEqual(new[] { "Ace", "Rival" }), 300));
+			Assert.True(Press(game, "SortButton"));
+			Assert.True(Press(game, "GetBtn"));
+			Assert.True(Press(game, "DescendingBtn"));
+			Assert.True(Press(game, "SortCancelBtn"));
+			Assert.True(game.Until(() => UnityEngine.GameObject.Find("IconSortWindow") == null, 300));
+			Assert.False(game.Until(() => !Names().SequenceEqual(new[] { "Ace", "Rival" }), 60));
+			// The sort button shows the key and order kept: level, ascending.
+			Assert.Equal(("FR_21", "FR_28"), (game.Label("SortUpFont"), game.Label("SortDownFont")));
+		}
+
 		/// <summary>A refused search (no such code, the player's own code) or request (also one to a player already asked) is
 		/// told by its own dialog, and the result screen stays to try again.</summary>
 		[Fact]
