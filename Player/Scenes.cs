@@ -243,12 +243,21 @@ namespace DalledexPlayer
 				"~Dalledex.Battle.BattleHpDigit+TweenScale@HpDigit{duration=0.5;onFinished=>OnAnimationFinished}" }.Concat(Dialogs).ToArray(),
 
 			// Result: the steps (experience, helper's friend request, rewards, treasure, score ranking) under the root, as it finds them.
-			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading;newMonsterMenuPr=/NewMonsterMenu}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
+			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading;newMonsterMenuPr=/NewMonsterMenu;detailsRoot=MonsterDetails;detailsBase=MonsterDetails/MainContent/BaseData}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
 				"Dalledex.Menu.ResultMenuData@ResultMenu/ResultMenuData", "Dalledex.Menu.ResultMenuGetExp@ResultMenu/GetExp{expGaugePr=/Expgauge}", "~UIPanel@Expgauge", "UILabel@Expgauge/Expframe/AddExp", "@Expgauge/Expframe/Expbar",
 				"Dalledex.Menu.ResultMenuFriendRequest@ResultMenu/FriendRequest", "Dalledex.Menu.ResultMenuClearRewerd@ResultMenu/ClearRewerd",
 				"Dalledex.Menu.ResultMenuTreasureGain@ResultMenu/TreasureGain", "Dalledex.Menu.ResultMenuScoreRanking@ResultMenu/ScoreRanking{rankingCharPanelPr=/RankingCharPanel}",
 				"~UIPanel@RankingCharPanel", "UISprite@RankingCharPanel/RankingCharBase{mSpriteName=ranking_base}",
 				"@ResultMenu/FriendRequest/Window/YesBtn>ResultMenuFriendRequest.friendInviteYes", "@ResultMenu/FriendRequest/Window/NoBtn>ResultMenuFriendRequest.friendInviteNo",
+				// The helper's details (its icon held in the request window): its leader's stats, skills, experience (in digit sprites)
+				// and model on a view drawn from prefabs, faded in and out by the shade; back leads to the request again.
+				"TapReaction+Dalledex.Menu.ResultMenuWhHoldPressBtn@ResultMenu/FriendRequest/Window/FriendBg/FriendIcon", "!@ResultMenu/MonsterDetails",
+				"!Dalledex.Menu.ResultMenuDetailsSetBase@ResultMenu/MonsterDetails/MainContent/BaseData{_monsterDetailsBgObj=/MonsterDetailsBg;_monsterDetailsBaseObj=/MonsterDetailsBase;_rootObj=/ResultMenu;shadeObject=Shade}",
+				"TweenAlpha@ResultMenu/MonsterDetails/MainContent/BaseData/Shade{tweenTagId=ShadeIn;duration=0.2;enabled=false;onFinished=>ResultMenuDetailsSetBase.TweenEnd}",
+				"TweenAlpha@ResultMenu/MonsterDetails/MainContent/BaseData/Shade{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>ResultMenuDetailsSetBase.TweenEnd}",
+				"~@MonsterDetailsBg", "~@MonsterDetailsBase", "Dalledex.Menu.ResultMenuMainContent@ResultMenu/MonsterDetails/MainContent",
+				"Dalledex.Menu.ResultMenuMainContent@ResultMenu/MonsterDetails/MainBackBtn", "!TapReaction+Dalledex.Menu.ResultMenuDetailsOnClick@ResultMenu/MonsterDetails/MainBackBtn/BackButton>OnBackBtnClick",
+				"*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
 				"!@ResultMenu/ClearRewerd/MainWindow/DropArea/OKButton>ResultMenuClearRewerd.okButtonPush",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox0>ResultMenuTreasureGain.Treasure0Push", "@ResultMenu/TreasureGain/BackBelt/TreasureBox1>ResultMenuTreasureGain.Treasure1Push",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox2>ResultMenuTreasureGain.Treasure2Push",

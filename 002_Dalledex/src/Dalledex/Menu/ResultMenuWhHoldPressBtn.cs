@@ -34,7 +34,7 @@ public class ResultMenuWhHoldPressBtn : MonoBehaviour
 	void Start ()
 	{
 		_resultMenuData = GameObject.Find("ResultMenuData").GetComponent<ResultMenuData>();
-		_friendRequest = GameObject.Find("ResultMenuFriendRequest").GetComponent<ResultMenuFriendRequest>();
+		_friendRequest = GameObject.Find("FriendRequest").GetComponent<ResultMenuFriendRequest>();
 	}
 
 	private bool _pressNotScroll = true;
@@ -90,6 +90,8 @@ public class ResultMenuWhHoldPressBtn : MonoBehaviour
 		}
 
 		TweenScale tweenScale = _resultMenuData.SetBtnClickAnime( gameObject );
+		tweenScale.ResetToBeginning();
+		tweenScale.Play();
 		// The details open only after the button scale animation finishes.
 		EventDelegate.Add( tweenScale.onFinished, new EventDelegate.Callback( ReturnMonsterDetailsBtnClickEnd ) );
 		
