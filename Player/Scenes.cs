@@ -248,12 +248,21 @@ namespace DalledexPlayer
 				"~Dalledex.Battle.BattleHpDigit+TweenScale@HpDigit{duration=0.5;onFinished=>OnAnimationFinished}" }.Concat(Dialogs).ToArray(),
 
 			// Result: the steps (experience, helper's friend request, rewards, treasure, score ranking) under the root, as it finds them.
-			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading;newMonsterMenuPr=/NewMonsterMenu}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
+			["ResultMenu"] = new[] { "Dalledex.Menu.SceneResultMenu@ResultMenu{_uiLoading=UILoading;newMonsterMenuPr=/NewMonsterMenu;detailsRoot=MonsterDetails;detailsBase=MonsterDetails/MainContent/BaseData}", "Dalledex.UI.UILoading@ResultMenu/UILoading",
 				"Dalledex.Menu.ResultMenuData@ResultMenu/ResultMenuData", "Dalledex.Menu.ResultMenuGetExp@ResultMenu/GetExp{expGaugePr=/Expgauge}", "~UIPanel@Expgauge", "UILabel@Expgauge/Expframe/AddExp", "@Expgauge/Expframe/Expbar",
 				"Dalledex.Menu.ResultMenuFriendRequest@ResultMenu/FriendRequest", "Dalledex.Menu.ResultMenuClearRewerd@ResultMenu/ClearRewerd",
 				"Dalledex.Menu.ResultMenuTreasureGain@ResultMenu/TreasureGain", "Dalledex.Menu.ResultMenuScoreRanking@ResultMenu/ScoreRanking{rankingCharPanelPr=/RankingCharPanel}",
 				"~UIPanel@RankingCharPanel", "UISprite@RankingCharPanel/RankingCharBase{mSpriteName=ranking_base}",
 				"@ResultMenu/FriendRequest/Window/YesBtn>ResultMenuFriendRequest.friendInviteYes", "@ResultMenu/FriendRequest/Window/NoBtn>ResultMenuFriendRequest.friendInviteNo",
+				// The helper's details (its icon held in the request window): its leader's stats, skills, experience (in digit sprites)
+				// and model on a view drawn from prefabs, faded in and out by the shade; back leads to the request again.
+				"TapReaction+Dalledex.Menu.ResultMenuWhHoldPressBtn@ResultMenu/FriendRequest/Window/FriendBg/FriendIcon", "!@ResultMenu/MonsterDetails",
+				"!Dalledex.Menu.ResultMenuDetailsSetBase@ResultMenu/MonsterDetails/MainContent/BaseData{_monsterDetailsBgObj=/MonsterDetailsBg;_monsterDetailsBaseObj=/MonsterDetailsBase;_rootObj=/ResultMenu;shadeObject=Shade}",
+				"TweenAlpha@ResultMenu/MonsterDetails/MainContent/BaseData/Shade{tweenTagId=ShadeIn;duration=0.2;enabled=false;onFinished=>ResultMenuDetailsSetBase.TweenEnd}",
+				"TweenAlpha@ResultMenu/MonsterDetails/MainContent/BaseData/Shade{tweenTagId=ShadeOut;duration=0.2;enabled=false;onFinished=>ResultMenuDetailsSetBase.TweenEnd}",
+				"~@MonsterDetailsBg", "~@MonsterDetailsBase", "Dalledex.Menu.ResultMenuMainContent@ResultMenu/MonsterDetails/MainContent",
+				"Dalledex.Menu.ResultMenuMainContent@ResultMenu/MonsterDetails/MainBackBtn", "!TapReaction+Dalledex.Menu.ResultMenuDetailsOnClick@ResultMenu/MonsterDetails/MainBackBtn/BackButton>OnBackBtnClick",
+				"*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
 				"!@ResultMenu/ClearRewerd/MainWindow/DropArea/OKButton>ResultMenuClearRewerd.okButtonPush",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox0>ResultMenuTreasureGain.Treasure0Push", "@ResultMenu/TreasureGain/BackBelt/TreasureBox1>ResultMenuTreasureGain.Treasure1Push",
 				"@ResultMenu/TreasureGain/BackBelt/TreasureBox2>ResultMenuTreasureGain.Treasure2Push",
@@ -573,13 +582,16 @@ namespace DalledexPlayer
 				"UISprite@FriendCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendCell/FriendListCellFriendLevel",
 				"UISprite@FriendRequestCell/FriendListCellRank{mAtlas=/Atlas}", "NumberOfSprites@FriendRequestCell/FriendListCellFriendLevel",
 				"~@FriendInfo/FriendMonsterICN", "UISprite@FriendInfo/FriendRANK{mAtlas=/Atlas}", "NumberOfSprites@FriendInfo/FriendMonsterLevel",
-				// Panels: the request list is up while the scene loads (its list fills it), the others wait to be opened.
-				"!@FriendMenu/FriendMenuRoot", "Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendListBtn>FriendListBtnClickAnim",
+				// Panels: the request list is up while the scene loads (its list fills it), the others wait to be opened; the menu shows
+				// the waiting requests' count on the request list's button, the lists their sort (and reject-all) buttons only with rows.
+				"!Dalledex.Menu.FriendRequestCount@FriendMenu/FriendMenuRoot{InfoPlate=FriendRequestListBtn/InfoPlate;RequestCount=FriendRequestListBtn/InfoPlate/RequestCountFont}",
+				"UILabel@FriendMenu/FriendMenuRoot/FriendRequestListBtn/InfoPlate/RequestCountFont",
+				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendListBtn>FriendListBtnClickAnim",
 				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendRequestListBtn>FriendRequestListBtnClickAnim",
 				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendMenuRoot/FriendSearchBtn>FriendSerchBtnClickAnim",
 				"Dalledex.Menu.FriendMenuBackBtn@FriendMenu/FriendMenuRoot/MainBackBtn>BtnClickAnim",
 				"Dalledex.Menu.FriendMenuHomeBtn@FriendMenu/FriendMenuRoot/MainHomeBtn>BtnClickAnim",
-				"!@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
+				"!FriendBtnUICheck@FriendMenu/FriendListInGame", "FriendMenuInGameUIList@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum",
 				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListNowListFont",
 				"@FriendMenu/FriendListInGame/MainContent/InGameFriendListNum/InGameFriendListMaxListFont", "@FriendMenu/FriendListInGame/MainContent/FriendInfoFont",
 				"Dalledex.Menu.GenerateFriendList+UIGrid@FriendMenu/FriendListInGame/MainContent/FriendListInGameScrollView/FriendListInGameGrid{CellSpriteObj=/FriendCell}",
@@ -589,7 +601,7 @@ namespace DalledexPlayer
 				"!@FriendMenu/FriendDetailInGame", "Dalledex.Menu.FriendDetailInGame@FriendMenu/FriendDetailInGame/MainContent/FriendDetailInGameContents{FriendSpriteObj=/FriendInfo}",
 				"Dalledex.Menu.FriendRejectBtn@FriendMenu/FriendDetailInGame/MainContent/FriendRemoveBtn>BtnClickAnim",
 				"Dalledex.Menu.FriendMenuBtnClick@FriendMenu/FriendDetailInGame/MainBackBtn>ReturnFriendInGameListBtnClickAnim",
-				"FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
+				"FriendRequestBtnUICheck@FriendMenu/FriendRequestList", "FriendRequestListUI@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListNowFont",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestListFrame/FriendRequestListNum/FriendRequestListMaxFont",
 				"@FriendMenu/FriendRequestList/MainContent/FriendRequestInfoFont", "@FriendMenu/FriendRequestList/MainContent/FriendRequestNoFont",
@@ -618,6 +630,7 @@ namespace DalledexPlayer
 				"Dalledex.Menu.FriendMenuWarningBtn@FriendMenu/WarningSendFriendRequest/SendRequestOKBtn>OnWarningSendFriendRequestAnim" }
 				.Concat(new[] { "SendFriendRequest", "FriendRemoveConfirm", "FriendRejectConfirm", "MaxFriend", "FriendAgreementConfirm", "AllRequestRejectConfirm" }
 				.SelectMany(w => Warning("FriendMenu/Warning" + w, w == "FriendAgreementConfirm" || w == "AllRequestRejectConfirm" ? null : "Dalledex.Menu.Warning" + w)))
+				.Concat(FriendSortButton("FriendListInGame")).Concat(FriendSortButton("FriendRequestList")).Concat(FriendSortWindow())
 				.Concat(Dialogs).ToArray(),
 
 			["RaidMenu"] = new[] { "Dalledex.Raid.SceneRaidMenu@RaidMenu", "RaidMenuData", "Dalledex.Raid.RaidMenuBundleLoad@BundleData", "@SkipCover",
@@ -682,7 +695,8 @@ namespace DalledexPlayer
 				("WarningRaidMenuChallenge", "Dalledex.Raid.ShowRaidBoss"), ("WarningRaidMenuAfterChallenge", "Dalledex.Raid.ShowRaidBoss{_challengemode=1}"),
 				("WarningRaidMenuReliefRequest", ""), ("WarningRaidMenuReChallenge", ""), ("BingoInfoWindow", ""),
 				("WarningRaidMenuResult", "Dalledex.Raid.ShowResultRaidBoss"), ("WarningRaidMenuAfterResult", "Dalledex.Raid.ShowResultRaidBoss{_resultmode=1}"),
-				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket") }.SelectMany(w => new[] {
+				("WarningBravo", "Dalledex.Raid.WarningBravo"), ("WarningNoTicket", "Dalledex.Raid.WarningNoTicket"),
+				("WarningSendFriendRequest", "Dalledex.Raid.WarningSendRaidFriendRequest") }.SelectMany(w => new[] {
 				"!" + (w.Item2.Contains('{') ? w.Item2.Replace("{", "@RaidMenu/" + w.Item1 + "{") : w.Item2 + "@RaidMenu/" + w.Item1),
 				"DialogCommon@RaidMenu/" + w.Item1 + "/Dialog{_goBase=Base;_goYes=Base/YesBt;_goNo=Base/NoBt;_message=Base/Message;_signalObject=/RaidMenu/" + w.Item1 + "}",
 				"TweenScale@RaidMenu/" + w.Item1 + "/Dialog/Base{tweenTagId=OnOpen;duration=0.2;enabled=false;onFinished=>DialogCommon.OnTweenOpenFinished}",
@@ -848,6 +862,25 @@ namespace DalledexPlayer
 				.Concat(new[] { "Fire", "Water", "Wood", "Light", "Dark" }.Select((e, i) => button + "ElementIcon" + e + "{_id=" + i + "}>OnElementClick"))
 				.Concat(Enumerable.Range(0, 9).Select(i => button + "TapIcon" + (i + 1) + "{_id=" + i + "}>OnTapClick"))
 				.Concat(keys.Split(',').Select((k, i) => button + k + "Btn{_id=" + i + "}>OnFlagIdClick"));
+		}
+
+		/// <summary>FriendMenu: a list's sort button (the key and order it shows), opening the sort window; shown only while the list has rows.</summary>
+		static IEnumerable<string> FriendSortButton(string list) => new[] { "Dalledex.Menu.FriendSortBtn@FriendMenu/" + list + "/MainDispSortBtn/SortButton>BtnClickAnim" }
+			.Concat(new[] { "SortUpFont", "SortDownFont", "SortUpFontAdlib" }.Select(l => "UILabel+UILocalize@FriendMenu/" + list + "/MainDispSortBtn/SortButton/" + l));
+
+		/// <summary>FriendMenu: the sort window (closed) as the monster box's: ascending, descending (with their marks), all, the five
+		/// elements, the nine tap skills, a button for each sort key (its id its place in FriendSortInfo's list, its label inside),
+		/// OK (sorts the list on show) and cancel (puts the settings back).</summary>
+		static IEnumerable<string> FriendSortWindow()
+		{
+			string button = "Dalledex.Menu.FriendSortInfoBtn@FriendMenu/IconSortWindow/";
+			return new[] { "!^Dalledex.Menu.FriendSortInfo@FriendMenu/IconSortWindow", button + "AscendingBtn{_id=1}>OnOrderClick", button + "DescendingBtn>OnOrderClick",
+				"@FriendMenu/IconSortWindow/AscendingText", "@FriendMenu/IconSortWindow/DescendingText", button + "SelectAllBtn>OnSelectAllClick",
+				button + "SortEnterBtn>OnEnterBtnClick", button + "SortCancelBtn>OnCancelBtnClick" }
+				.Concat(new[] { "Fire", "Water", "Wood", "Dark", "Light" }.Select((e, i) => button + "ElementIcon" + e + "{_id=" + i + "}>OnElementClick"))
+				.Concat(Enumerable.Range(0, 9).Select(i => button + "TapIcon" + (i + 1) + "{_id=" + i + "}>OnTapClick"))
+				.Concat(new[] { "Get", "Level", "Atk", "Hp", "Element", "Rare", "Type", "SkillLv" }.SelectMany((k, i) => new[] {
+					button + k + "Btn{_id=" + i + "}>OnFlagIdClick", "UILabel@FriendMenu/IconSortWindow/" + k + "Btn/" + k + "Font" }));
 		}
 
 		/// <summary>The gem shop a header's gem button opens (a prefab): its window with open and close tweens, the close button, a row
