@@ -786,8 +786,11 @@ namespace DalledexPlayer
 			"UILabel@BingoGetWindow/GetRewardFont", "@BingoGetWindow/CompRewardIcon",
 			"Dalledex.BingoGet.BingoGetOKBtn@BingoGetWindow/OKBtn>OKBingo",
 			"Dalledex.BingoGet.GenerateClearSSA@BingoGetWindow/GenerateSSA", "Dalledex.BingoGet.GenerateCompMissionSSA@BingoGetWindow/GenerateCompMissionSSA",
-			"Dalledex.BingoGet.GenerateCompLightSSA@BingoGetWindow/GenerateCompLightSSA", "Dalledex.BingoGet.GenerateBingoBoxSSA@BingoGetWindow/GenerateBingoBoxSSA" }
+			"Dalledex.BingoGet.GenerateCompLightSSA@BingoGetWindow/GenerateCompLightSSA", "Dalledex.BingoGet.GenerateBingoBoxSSA@BingoGetWindow/GenerateBingoBoxSSA{_ssaBase=BingoBoxSSA}",
+			// A full card's treasure box (hidden until it plays): a tap ends its loop, marks the last reward and brings OK.
+			"!BingoBoxSSA+Dalledex.BingoGet.CompleteFinished@BingoGetWindow/GenerateBingoBoxSSA/BingoBoxSSA>SSAFinished" }
 			.Concat(Enumerable.Range(1, 9).SelectMany(i => new[] { "@BingoGetWindow/BingoPlate/BingoAchieveMark/Achieve" + i, "@BingoGetWindow/BingoPlate/BingoSelectMark/Select" + i,
+				"Dalledex.BingoGet.BIngoGetNumBtn@BingoGetWindow/BingoPlate/BingoNumBtn" + i + "{id=" + i + "}>OnSelectBtnAnim",
 				"Dalledex.BingoGet.GenerateMissionSSA@BingoGetWindow/GenerateMissionSSA" + i }))
 			.Concat(Enumerable.Range(1, 7).Select(i => "@BingoGetWindow/BingoPlate/RewardIcn/Reward" + i + "/Reward" + i + "check"))
 			.Concat(Enumerable.Range(1, 3).SelectMany(i => new[] { "Dalledex.BingoGet.GenerateLineWSSA@BingoGetWindow/GenerateLineWSSA" + i, "Dalledex.BingoGet.GenerateLightWSSA@BingoGetWindow/GenerateLightWSSA" + i,

@@ -65,7 +65,8 @@ namespace Dalledex.Tests
 		/// <summary>Quest → sortie (a helper who is no friend yet, the first party) → the battle, thrown at until it ends;
 		/// the server records the win (stage cleared, the kills' experience and drops, the coins the result shows) and the result shows the experience, asks for
 		/// the helper's friendship (sent to the server), and the bingo cells the win cleared bring the bingo screen, a card at a
-		/// time, which leads back to the quest menu.</summary>
+		/// time (a square tapped shows its mission and count; the daily card, which the win fills, ends in its treasure box,
+		/// which a tap opens), which leads back to the quest menu.</summary>
 		[Fact]
 		public void MissionFromTheSortieIsWonAndTheServerAndResultShowIt()
 		{
@@ -75,6 +76,10 @@ namespace Dalledex.Tests
 			QuestTests.ToSortie(game);
 			QuestTests.Sortie(game);
 			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			// The daily card lacks only its first condition (a stage cleared) and the lines through it.
+			var daily = u.Bingo["2"] = new DalledexServer.BingoRecord();
+			for (int n = 1; n < 9; n++) daily.Condition[n] = 2;
+			foreach (var line in new[] { 1, 2, 4, 5 }) daily.Reward[line] = 2;
 			var helper = Director.GameData.MissionInfo.FriendUserId;
 			for (int throws = 0; throws < 15 && game.Scene == "Battle"; throws++)
 			{
@@ -101,7 +106,14 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
 			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
 			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
+			Assert.True(Step(game, "BingoNumBtn1", () => game.Label("NumFont") == "1"));
+			Assert.Equal(("bingoCond_1_6", "(3/10)"), (game.Label("MissionDetailFont"), game.Label("MissionCompFont")));
 			Assert.True(Step(game, "OKBtn", () => game.Label("BingoTitleFont") == "areaName_0 bingoName_daily"));
+			// The daily card full: its two new lines' rewards, then the box, which keeps the window until it is tapped.
+			Assert.True(Step(game, "Get2/RewardWindow/CloseBtn", () => GameObject.Find("BingoBoxSSA") != null, 60));
+			Assert.False(game.Until(() => GameObject.Find("OKBtn") != null, 300));
+			Assert.True(Step(game, "BingoBoxSSA", () => GameObject.Find("OKBtn") != null));
+			Assert.NotNull(GameObject.Find("Reward7check"));
 			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
 		}
 
