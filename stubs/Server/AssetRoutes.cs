@@ -10,11 +10,11 @@ namespace DalledexServer
 	/// <summary>
 	/// The battle's bundles, made from plain data files (AssetBundle/*.json, the engine's prefab format): every monster model
 	/// of the master data is the one unit shape, the balls and the player their own shapes, every stage the one stage shape,
-	/// the shared stage parts and backgrounds empty; the loading curtain and the battle's effects are plain animations, the follow particle a particle system.
+	/// the shared stage parts and backgrounds empty; the loading curtain, the battle's effects and the areas' icons are plain animations, the follow particle a particle system.
 	/// </summary>
 	public static class AssetRoutes
 	{
-		const long Effect = 21, Particle = 22, Monster = 51, Stage = 52, Always = 0, EachTime = 2;
+		const long Effect = 21, Particle = 22, Monster = 51, Stage = 52, AreaIcon = 61, Always = 0, EachTime = 2;
 
 		/// <summary>Bundle name (lower case, as the client looks it up) → data file, type, load timing.</summary>
 		static Dictionary<string, (string File, long Type, long Timing)> Bundles(ServerState st)
@@ -33,11 +33,15 @@ namespace DalledexServer
 			d["ui_raidsummon"] = ("raidsummon", Effect, EachTime);
 			d["sef_gameover"] = ("effect", Effect, Always);
 			d["sef_drop"] = ("effect", Effect, Always);
+			// The star of a challenge met (the battle's and the result's).
+			d["sef_challenge"] = ("effect", Effect, Always);
 			// The result's effects (the win, the level-up, the treasure board, the ranking); the treasure boxes have their own parts.
 			foreach (var e in new[] { "boad", "drop", "levelup", "ranking", "rankup", "spotlight" }) { d["sef_br_" + e] = ("effect", Effect, Always); }
 			foreach (var e in new[] { "box_after_choose", "box_after_dummy", "box_before" }) { d["sef_br_" + e] = (e, Effect, Always); }
 			foreach (var e in new[] { "sef_win_font", "sef_win_pennant", "sef_win_radiation" }) { d[e] = ("effect", Effect, Always); }
 			d["ui_bingo"] = ("bingo", Effect, EachTime);
+			// Each area's icon on its quest poster (the area's pic).
+			foreach (var a in st.Rows("areas")) { d[W.S(a["pic"]).ToLowerInvariant()] = ("area", AreaIcon, EachTime); }
 			d["pef_follow_0_t01"] = ("particle", Particle, Always);
 			d["pef_tape_t01"] = ("particle", Particle, Always);
 			return d;

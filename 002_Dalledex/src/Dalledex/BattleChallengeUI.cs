@@ -94,7 +94,7 @@ namespace Dalledex
         {
           //Ｓｔａｒ光らせる effect 
           Director.SoundManager.Play("SE_challenge_clear");
-          _oneShotSSA = OneShotSSA.Factory(_assetsPool, "sef_challenge");
+          _oneShotSSA = OneShotSSA.Factory(_assetsPool, "sef_challenge", null, true);
           if(_oneShotSSA != null) 
           {
             var t = _oneShotSSA.transform;
@@ -114,7 +114,7 @@ namespace Dalledex
               _star.spriteName ="icon_challange";
               _isCleared=true;
               //二重化のためにもう一度effectを発動
-              _oneShotSSA = OneShotSSA.Factory(_assetsPool, "sef_challenge");
+              _oneShotSSA = OneShotSSA.Factory(_assetsPool, "sef_challenge", null, true);
               if(_oneShotSSA != null) 
               {
                 var t1 = _oneShotSSA.transform;
