@@ -123,7 +123,7 @@ namespace DalledexServer
 			return W.D("success_rank", rank, "result_monster", new List<object> { row });
 		}
 
-		/// <summary>Skill-up: each material with the same tap skill raises the skill one step, up to the monster's maximum, for the coins of the step it reaches (rows' skill_up_coin_1..4).</summary>
+		/// <summary>Skill-up: each material of the base's element (and tribe, 0 for all here), as the client offers them (MonsterBoxData.SkillUpMatMonsterCheck), raises the skill one step, up to the monster's maximum, for the coins of the step it reaches (rows' skill_up_coin_1..4).</summary>
 		static Dictionary<string, object> StrengthenSkill(Call c)
 		{
 			var st = c.St;
@@ -131,7 +131,7 @@ namespace DalledexServer
 			var master = st.MasterMonster(baseMonster.MonsterId);
 			var materials = Owned(c, c.A("material_monster_id"), true);
 			if (materials.Count == 0 || materials.Contains(baseMonster)) { throw new ApiException(ServerError.InvalidArgument); }
-			if (materials.Any(m => W.S(st.MasterMonster(m.MonsterId)["tap"]) != W.S(master["tap"]))) { throw new ApiException(ServerError.NotSameMonsterType); }
+			if (materials.Any(m => W.L(st.MasterMonster(m.MonsterId)["element"]) != W.L(master["element"]))) { throw new ApiException(ServerError.NotSameMonsterType); }
 			if (baseMonster.SkillUp + materials.Count > W.L(master["skill_max"])) { throw new ApiException(ServerError.MaxSkillUpOver); }
 			long rarity = Math.Clamp(W.L(master["rarity"]), 1, 7);
 			st.Pay(c.U, "coin", Enumerable.Range(1, materials.Count).Sum(i => st.Cfg("skill_up_coin_" + Math.Min(4, baseMonster.SkillUp + i)) * rarity));

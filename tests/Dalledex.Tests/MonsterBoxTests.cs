@@ -218,12 +218,12 @@ namespace Dalledex.Tests
 		}
 
 		[Fact]
-		public void SkillUpRaisesTheSkillWithAMonsterOfTheSameSkill()
+		public void SkillUpRaisesTheSkillWithAMonsterOfTheSameElement()
 		{
 			using var game = new Game();
 			var u = Player(game, level: 5);
 			var baseMonster = Add(game, u, "1");
-			var material = Add(game, u, "1");
+			var material = Add(game, u, "7");
 			ToSkillUpConfirm(game, baseMonster, material);
 			Assert.Equal("100", game.Label("NeedCoinNumFont"));
 			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => u.Monster(material.Id) == null));
@@ -252,6 +252,7 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => Find("InfoLvArrow") == null));
 		}
 
+		/// <summary>The server refuses the skill-up (its material was locked after the box loaded) and the player is led back.</summary>
 		[Fact]
 		public void ARefusedSkillUpLeadsBackToTheMonsterBox()
 		{
@@ -260,6 +261,7 @@ namespace Dalledex.Tests
 			var baseMonster = Add(game, u, "1");
 			var material = Add(game, u, "7");
 			ToSkillUpConfirm(game, baseMonster, material);
+			material.Locked = true;
 			Assert.True(TapUntil(game, "SkillUpEnterBtn", () => FriendTests.Dialog() == "ConnectionError"));
 			Assert.True(TapUntil(game, "DialogCommon/Base/YesBt", () => FriendTests.Dialog() == null));
 			Assert.True(TapUntil(game, "SkillUpConBackBtn", () => Find("SkillUpSelBackBtn") != null));
