@@ -133,8 +133,7 @@ namespace DalledexServer
 			if (materials.Count == 0 || materials.Contains(baseMonster)) { throw new ApiException(ServerError.InvalidArgument); }
 			if (materials.Any(m => W.L(st.MasterMonster(m.MonsterId)["element"]) != W.L(master["element"]))) { throw new ApiException(ServerError.NotSameMonsterType); }
 			if (baseMonster.SkillUp + materials.Count > W.L(master["skill_max"])) { throw new ApiException(ServerError.MaxSkillUpOver); }
-			long rarity = Math.Clamp(W.L(master["rarity"]), 1, 7);
-			st.Pay(c.U, "coin", Enumerable.Range(1, materials.Count).Sum(i => st.Cfg("skill_up_coin_" + Math.Min(4, baseMonster.SkillUp + i)) * rarity));
+			st.Pay(c.U, "coin", Enumerable.Range(1, materials.Count).Sum(i => Rows.SkillUpCoin(st, master, baseMonster.SkillUp + i)));
 			baseMonster.SkillUp += materials.Count;
 			Remove(c, materials);
 			var row = Rows.Monster(st, baseMonster);

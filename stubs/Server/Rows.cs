@@ -33,6 +33,9 @@ namespace DalledexServer
 			}
 		}
 
+		/// <summary>The coins of a master monster's skill-up step (1..4; a later step costs the fourth's): the config's price times its rarity.</summary>
+		public static long SkillUpCoin(ServerState st, Dictionary<string, object> m, long step) => st.Cfg("skill_up_coin_" + Math.Min(4, step)) * Math.Clamp(W.L(m["rarity"]), 1, 7);
+
 		/// <summary>§2 Monster: an owned monster (or, with Id "0", a master monster at a level for the picture book and line-ups).</summary>
 		public static Dictionary<string, object> Monster(ServerState st, UserMonster um, bool deleted = false)
 		{
@@ -46,7 +49,7 @@ namespace DalledexServer
 				"defence", Stat(m, "defence", lv), "defence_addition", um.DefencePlus, "element", m["element"],
 				"power_up_count", um.HpPlus + um.AttackPlus + um.DefencePlus, "skill_up_count", um.SkillUp, "max_skill_up_count", m["skill_max"],
 				"skill_up_bonus_hp", st.Cfg("skill_up_bonus_hp_" + rarity) * um.SkillUp, "skill_up_bonus_atk", st.Cfg("skill_up_bonus_atk_" + rarity) * um.SkillUp,
-				"skill_up_coin_1", st.Cfg("skill_up_coin_1") * rarity, "skill_up_coin_2", st.Cfg("skill_up_coin_2") * rarity, "skill_up_coin_3", st.Cfg("skill_up_coin_3") * rarity, "skill_up_coin_4", st.Cfg("skill_up_coin_4") * rarity, "rarity", m["rarity"], "cost", m["cost"], "gear", m["gear"],
+				"skill_up_coin_1", SkillUpCoin(st, m, 1), "skill_up_coin_2", SkillUpCoin(st, m, 2), "skill_up_coin_3", SkillUpCoin(st, m, 3), "skill_up_coin_4", SkillUpCoin(st, m, 4), "rarity", m["rarity"], "cost", m["cost"], "gear", m["gear"],
 				"sell_price", m["sell"], "material_experience", W.L(m["material_exp"]) * lv, "library_index", m["library"],
 				"is_new", um.IsNew, "is_first", um.IsFirst, "is_look", true, "locked", um.Locked, "delete_flag", deleted ? 1L : 0L);
 			Skills(st, m, r, "");
