@@ -37,6 +37,18 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => GameObject.Find("GetMonsterList") != null));
 		}
 
+		/// <summary>Taps a tab's once button short of its price: the points held and needed its warning shows (on the dialog, under
+		/// its message), then OK closes it.</summary>
+		static (string Have, string Need) Short(Game game, string tab, string button, string warning)
+		{
+			Assert.True(TapUntil(game, tab, () => GameObject.Find(button) != null));
+			Assert.True(TapUntil(game, button, () => game.Label("NeedNum") != null));
+			var numbers = GameObject.Find(warning + "/Dialog/Base").GetComponentsInChildren<UILabel>();
+			var shown = (numbers.Single(l => l.name == "HaveNum").text, numbers.Single(l => l.name == "NeedNum").text);
+			Assert.True(TapUntil(game, warning + "/Dialog/Base/YesBt", () => GameObject.Find(warning) == null));
+			return shown;
+		}
+
 		[Fact]
 		public void AFriendDrawPaysFriendPointsForAMonsterInTheBox()
 		{
@@ -58,13 +70,7 @@ namespace Dalledex.Tests
 			var u = MonsterBoxTests.Player(game);
 			u.FriendPoint = 150;
 			Open(game);
-			Assert.True(TapUntil(game, "_friendBtn", () => GameObject.Find("_friendCampaign/RenrarexOnceBtn") != null));
-			Assert.True(TapUntil(game, "_friendCampaign/RenrarexOnceBtn", () => game.Label("NeedNum") != null));
-			// On the warning's dialog, under its message.
-			var numbers = GameObject.Find("WarningRenrarexNoPoint/Dialog/Base").GetComponentsInChildren<UILabel>();
-			Assert.Equal("150", numbers.Single(l => l.name == "HaveNum").text);
-			Assert.Equal("200", numbers.Single(l => l.name == "NeedNum").text);
-			Assert.True(TapUntil(game, "WarningRenrarexNoPoint/Dialog/Base/YesBt", () => GameObject.Find("WarningRenrarexNoPoint") == null));
+			Assert.Equal(("150", "200"), Short(game, "_friendBtn", "_friendCampaign/RenrarexOnceBtn", "WarningRenrarexNoPoint"));
 			Assert.Equal(3, u.Monsters.Count);
 			Assert.Equal(150, u.FriendPoint);
 		}
@@ -82,12 +88,7 @@ namespace Dalledex.Tests
 			Assert.Contains(u.Monsters.Last().MonsterId, new[] { "4", "6" });
 			Assert.Contains(MonsterBoxTests.LocalMonsters(game), m => m.Id == u.Monsters.Last().Id);
 			Assert.True(TapUntil(game, "GetMonsterBackBtn", () => GameObject.Find("RenrarexTop") != null));
-			Assert.True(TapUntil(game, "_raidBtn", () => GameObject.Find("_eventCampaign/RenrarexOnceBtn") != null));
-			Assert.True(TapUntil(game, "_eventCampaign/RenrarexOnceBtn", () => game.Label("NeedNum") != null));
-			var numbers = GameObject.Find("WarningRenrarexNoRaidPoint/Dialog/Base").GetComponentsInChildren<UILabel>();
-			Assert.Equal("50", numbers.Single(l => l.name == "HaveNum").text);
-			Assert.Equal("100", numbers.Single(l => l.name == "NeedNum").text);
-			Assert.True(TapUntil(game, "WarningRenrarexNoRaidPoint/Dialog/Base/YesBt", () => GameObject.Find("WarningRenrarexNoRaidPoint") == null));
+			Assert.Equal(("50", "100"), Short(game, "_raidBtn", "_eventCampaign/RenrarexOnceBtn", "WarningRenrarexNoRaidPoint"));
 			Assert.Equal((4, 50L), (u.Monsters.Count, u.RaidPoint));
 		}
 
