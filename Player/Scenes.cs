@@ -191,7 +191,8 @@ namespace DalledexPlayer
 				"Dalledex.Sortie.SortieBtnClick@ForeignSel/MainBackBtn/BackBtn>ForeignSelBackBtnClick",
 				"UIPanel+UIScrollView@ForeignSel/MainContent/ForeignScroll", "Dalledex.Sortie.ForeignIconCreate@ForeignSel/MainContent/ForeignScroll/ForeignList{_iconObject=/ForeignIcon;_hitObject=/ForeignHit}",
 				"~@ForeignIcon", "Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg>PartySelBtnClick", "~@ForeignHit",
-				"Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData@ForeignIcon/FriendBg/MonsterIcon>PartySelMonsterIconBtnClick",
+				// A candidate's icon held: its leader's details (their back button leads back to the list).
+				"Dalledex.Sortie.SortieBtnClick+Dalledex.Sortie.OtherUserIconData+Dalledex.Sortie.SortieHoldPressBtn+UIDragScrollView@ForeignIcon/FriendBg/MonsterIcon{scrollView=/ForeignSel/MainContent/ForeignScroll}>PartySelMonsterIconBtnClick",
 				// The party screen's plate: the stage's, or the boss's for a sortie from the raid menu.
 				"@PartySel", "Dalledex.Menu.MonsterBoxMainContent+Dalledex.Sortie.SortieShowInfomation@PartySel/MainContent", "Dalledex.Menu.MonsterBoxMainContent@PartySel/MainBackBtn",
 				"Dalledex.Sortie.SortieBtnClick@PartySel/MainBackBtn/BackBtn>ForeignSelBtnClick",

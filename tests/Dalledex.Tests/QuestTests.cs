@@ -62,7 +62,8 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>The stages come from the local database as the server's progress left them: a cleared first stage opens
-		/// the second; the one chosen is the mission the sortie starts.</summary>
+		/// the second; the one chosen is the mission the sortie starts. A helper candidate held shows its leader's details;
+		/// back on the list, a tap chooses it for the party.</summary>
 		[Fact]
 		public void StagesOfAnAreaFollowTheProgressAndTheChosenOneIsTheSortiesMission()
 		{
@@ -76,8 +77,17 @@ namespace Dalledex.Tests
 			Assert.True(PressPoster(game, "StageData2", () => game.Scene == "SortieMenu"));
 			var mission = Director.GameData.MissionInfo;
 			Assert.Equal(("1", "2", 1L), (mission.AreaId, mission.StageId, (long)mission.Difficulty));
-			Assert.True(Press(game, "ForeginIcon0/FriendBg"));
+			// The seed's Ren held: its leader's details.
+			var sortie = GameObject.Find("SortieData").GetComponent<SortieData>();
+			Assert.True(game.Until(() => Up("ForeginIcon1/FriendBg/MonsterIcon") && !sortie.GetMaskDisp(), 600));
+			Assert.True(game.Hold("ForeginIcon1/FriendBg/MonsterIcon", 30));
+			Assert.True(game.Until(() => game.Label("MonsterNameFont1") == "monsterName_2", 600));
+			Assert.Equal(("3", "61", "196"), (game.Label("LvNowFont"), game.Label("AtkFont1"), game.Label("HpFont1")));
+			Assert.True(Press(game, "DetailsBackBtn"));
+			Assert.True(game.Until(() => GameObject.Find("SortieDetails") == null && Up("ForeginIcon1/FriendBg") && !sortie.GetMaskDisp(), 600));
+			Assert.True(Press(game, "ForeginIcon1/FriendBg"));
 			Assert.True(game.Until(() => game.Label("StageNumFont") == "002", 300));
+			Assert.Equal("leaderSkillName_2", game.Label("FriendLeaderSkillFont"));
 			Assert.Equal("areaName_1", game.Label("StageNameFont"));
 		}
 
