@@ -717,6 +717,9 @@ namespace DalledexPlayer
 				"Dalledex.RaidRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
 				"Dalledex.RaidRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
 				"Dalledex.RaidRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				// A held row's leader: its details (filled from the selected row) and their back button to the list.
+				"Dalledex.RaidRanking.RankingShowMonster@MonsterDetails/MainContent/Details", "UILabel+UILocalize@MonsterDetails/MainContent/Details/TypeFont1", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"Dalledex.RaidRanking.RankingMenuBackBtn@MonsterDetails/MainBackBtn/BackBtn>BackRankingBtnClickAnim",
 				"Dalledex.RaidRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.BattleRanking.RankingMenuData@RankingMenuData",
@@ -734,6 +737,9 @@ namespace DalledexPlayer
 				"Dalledex.BattleRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
 				"Dalledex.BattleRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
 				"Dalledex.BattleRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				// A held row's leader: its details (filled from the selected row) and their back button to the list.
+				"Dalledex.BattleRanking.RankingShowMonster@MonsterDetails/MainContent/Details", "UILabel+UILocalize@MonsterDetails/MainContent/Details/TypeFont1", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"Dalledex.BattleRanking.RankingMenuBackBtn@MonsterDetails/MainBackBtn/BackBtn>BackRankingBtnClickAnim",
 				"Dalledex.BattleRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData@RankingMenuData",
@@ -750,6 +756,9 @@ namespace DalledexPlayer
 				"Dalledex.PVPRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
 				"Dalledex.PVPRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
 				"Dalledex.PVPRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
+				// A held row's leader: its details (filled from the selected row) and their back button to the list.
+				"Dalledex.PVPRanking.RankingShowMonster@MonsterDetails/MainContent/Details", "UILabel+UILocalize@MonsterDetails/MainContent/Details/TypeFont1", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+				"Dalledex.PVPRanking.RankingMenuBackBtn@MonsterDetails/MainBackBtn/BackBtn>BackRankingBtnClickAnim",
 				"Dalledex.PVPRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
 
 			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@OptionMenu/UILoading", "OptionMenuData",

@@ -75,6 +75,32 @@ namespace Dalledex.Tests
 			Assert.Empty(Errors);
 		}
 
+		/// <summary>A row's leader held: that player's leader monster (name, level, attack, HP); back to the list, where the other row shows its own.</summary>
+		[Fact]
+		public void BattleRankingRowHeldShowsTheLeader()
+		{
+			using var game = new Game();
+			Errors.Clear();
+			game.Load("BattleRanking");
+			Assert.True(game.Until(() => Rows().Length == 1));
+			var me = RaidTests.Me(game);
+			var rival = RaidTests.Player(game, "Rival");
+			lock (game.State) { me.Friends.Add(rival.Id); rival.Friends.Add(me.Id); rival.Stages["1_1_1"] = new StageRecord { Clear = true, BestScore = 500 }; System.Array.Reverse(rival.Parties[0]); }
+			game.Load("BattleRanking");
+			Shows(game, "Rival 500", me.Name + " 0");
+			foreach (var (row, leader, atkHp) in new[] { (0, "monsterName_3", "55/130"), (1, "monsterName_1", "60/120") })
+			{
+				Assert.True(game.Until(() => RaidTests.Up("RankingCell" + row + "/LeaderICN"), 600));
+				Assert.True(game.Hold("RankingCell" + row + "/LeaderICN", 40));
+				Assert.True(game.Until(() => game.Label("MonsterNameFont1") == leader, 600), game.Label("MonsterNameFont1"));
+				Assert.Equal("1", game.Label("LvNowFont"));
+				Assert.Equal(atkHp, game.Label("AtkFont1") + "/" + game.Label("HpFont1"));
+				Assert.True(RaidTests.Press(game, "BackBtn"));
+				Assert.True(game.Until(() => GameObject.Find("MonsterDetails") == null && Rows().Length == 2, 600));
+			}
+			Assert.Empty(Errors);
+		}
+
 		/// <summary>No scene loads the PvP ranking; loaded, it shows the ranking the server sends (the raid one, as its data asks).</summary>
 		[Fact]
 		public void PvpRankingLoads()
