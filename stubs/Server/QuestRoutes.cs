@@ -309,7 +309,9 @@ namespace DalledexServer
 			{ 6, "perfect" }, { 7, "coin" }, { 8, "defeat" }, { 9, "treasure" }, { 10, "monster" }, { 11, "combo" } };
 		static readonly Dictionary<long, string> RecordConditions = new Dictionary<long, string> { { 100, "clear" }, { 101, "perfect" },
 			{ 104, "coin" }, { 105, "defeat" }, { 106, "treasure" }, { 110, "chain" }, { 111, "combo" }, { 112, "combo" } };
-		static readonly int[][] Lines = { new[] { 0, 1, 2 }, new[] { 3, 4, 5 }, new[] { 6, 7, 8 }, new[] { 0, 3, 6 }, new[] { 1, 4, 7 }, new[] { 2, 5, 8 } };
+		// The conditions of the lines paying rewards 1-6, as the card places them (BingoGetDetailControl): squares 1-9 hold conditions
+		// 6, 4, 8, 2, 1, 3, 7, 5, 9; row 2 pays reward 1, column 2 reward 2, column 1 reward 3, row 1 reward 4, column 3 reward 5, row 3 reward 6.
+		static readonly int[][] Lines = { new[] { 0, 1, 2 }, new[] { 0, 3, 4 }, new[] { 1, 5, 6 }, new[] { 3, 5, 7 }, new[] { 2, 7, 8 }, new[] { 4, 6, 8 } };
 
 		/// <summary>Counts a cleared stage into the bingo cards: conditions that reach their count clear (1); a full row or column (rewards 1-6) and the whole card (reward 7) send their reward to the gift box.</summary>
 		public static void Progress(Call c, Dictionary<string, object> stage, Dictionary<string, object> stats)

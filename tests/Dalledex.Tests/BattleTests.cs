@@ -76,10 +76,13 @@ namespace Dalledex.Tests
 			QuestTests.ToSortie(game);
 			QuestTests.Sortie(game);
 			Assert.True(game.Until(() => game.Scene == "Battle", 300));
-			// The daily card lacks only its first condition (a stage cleared) and the lines through it.
+			// The daily card lacks only its first condition (a stage cleared) and the lines through it (rewards 1 and 2); the area
+			// card has conditions 4 and 5, which stand with 1 (the win) on its second column (squares 2, 5, 8), the line of reward 2.
 			var daily = u.Bingo["2"] = new DalledexServer.BingoRecord();
 			for (int n = 1; n < 9; n++) daily.Condition[n] = 2;
-			foreach (var line in new[] { 1, 2, 4, 5 }) daily.Reward[line] = 2;
+			foreach (var line in new[] { 2, 3, 4, 5 }) daily.Reward[line] = 2;
+			var area = u.Bingo["1"] = new DalledexServer.BingoRecord();
+			area.Condition[3] = area.Condition[4] = 2;
 			var helper = Director.GameData.MissionInfo.FriendUserId;
 			for (int throws = 0; throws < 15 && game.Scene == "Battle"; throws++)
 			{
@@ -106,6 +109,12 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "OKButton", () => game.Scene == "BingoGet", 60));
 			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
 			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
+			// The line the window shows (its one reward's window, reward 2: 100 coins) is the one the server paid, and no other.
+			Assert.True(game.Until(() => GameObject.Find("Get1/RewardWindow") != null, 600));
+			var shown = GameObject.Find("BingoGetData").GetComponent<BingoGetData>();
+			Assert.Equal(("itemName_coin", "x100"), (shown.GetRewardName.Single(), shown.GetRewardInfo.Single()));
+			Assert.Equal(new[] { 100L }, u.Gifts.Where(g => g.Message == "bingoName_1").Select(g => g.Count));
+			Assert.True(Step(game, "Get1/RewardWindow/CloseBtn", () => GameObject.Find("Get1/RewardWindow/CloseBtn") == null, 60));
 			Assert.True(Step(game, "BingoNumBtn1", () => game.Label("NumFont") == "1"));
 			Assert.Equal(("bingoCond_1_6", "(3/10)"), (game.Label("MissionDetailFont"), game.Label("MissionCompFont")));
 			Assert.True(Step(game, "OKBtn", () => game.Label("BingoTitleFont") == "areaName_0 bingoName_daily"));
