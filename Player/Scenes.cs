@@ -843,9 +843,12 @@ namespace DalledexPlayer
 				"Dalledex.BingoGet.GenerateLineHSSA@BingoGetWindow/GenerateLineHSSA" + i, "Dalledex.BingoGet.GenerateLightHSSA@BingoGetWindow/GenerateLightHSSA" + i }))
 			// The rewards' windows (one to six rewards), each closed by its button.
 			.Concat(Enumerable.Range(1, 6).SelectMany(i => new[] { "@BingoGetWindow/Get" + i,
-				"Dalledex.BingoGet.RewardInfoDlog+TweenScale@BingoGetWindow/Get" + i + "/RewardWindow{_updateMode=" + i + ";duration=0.2;enabled=false}",
+				"Dalledex.BingoGet.RewardInfoDlog@BingoGetWindow/Get" + i + "/RewardWindow{_updateMode=" + i + "}", "TweenScale@BingoGetWindow/Get" + i + "/RewardWindow{duration=0.2;enabled=false}",
 				"Dalledex.BingoGet.GenerateBingoLineFontSSA@BingoGetWindow/Get" + i + "/RewardWindow/GenerateBingoLineFontSSA",
-				"Dalledex.BingoGet.RewardCloseBtn@BingoGetWindow/Get" + i + "/RewardWindow/CloseBtn{_RewardWindow=/BingoGetWindow/Get" + i + "/RewardWindow;_GetReward=/BingoGetWindow/Get" + i + "}>BtnClickAnim" }));
+				"Dalledex.BingoGet.RewardCloseBtn@BingoGetWindow/Get" + i + "/RewardWindow/CloseBtn{_RewardWindow=/BingoGetWindow/Get" + i + "/RewardWindow;_GetReward=/BingoGetWindow/Get" + i + "}>BtnClickAnim" }
+				// Each reward of the window: its icon, name and count (RewardInfoDlog).
+				.Concat(Enumerable.Range(1, i).SelectMany(j => new[] { "UISprite@BingoGetWindow/Get" + i + "/RewardWindow/GetReward" + j,
+					"UILabel@BingoGetWindow/Get" + i + "/RewardWindow/GetReward" + j + "/GetReward" + j + "Font", "UILabel@BingoGetWindow/Get" + i + "/RewardWindow/GetReward" + j + "/Reward" + j + "Font" }))));
 
 		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
 		/// window's own class when it has one.</summary>

@@ -110,9 +110,8 @@ namespace Dalledex.Tests
 			// The bingo cards the win cleared cells of, one after the other, then the quest menu.
 			Assert.True(game.Until(() => game.Label("BingoTitleFont") == "areaName_1 bingoName_1", 600));
 			// The line the window shows (its one reward's window, reward 2: 100 coins) is the one the server paid, and no other.
-			Assert.True(game.Until(() => GameObject.Find("Get1/RewardWindow") != null, 600));
-			var shown = GameObject.Find("BingoGetData").GetComponent<BingoGetData>();
-			Assert.Equal(("itemName_coin", "x100"), (shown.GetRewardName.Single(), shown.GetRewardInfo.Single()));
+			Assert.True(game.Until(() => game.Label("GetReward1Font") == "itemName_coin", 600));
+			Assert.Equal("x100", GameObject.Find("Get1/RewardWindow/GetReward1/Reward1Font").GetComponent<UILabel>().text);
 			Assert.Equal(new[] { 100L }, u.Gifts.Where(g => g.Message == "bingoName_1").Select(g => g.Count));
 			Assert.True(Step(game, "Get1/RewardWindow/CloseBtn", () => GameObject.Find("Get1/RewardWindow/CloseBtn") == null, 60));
 			Assert.True(Step(game, "BingoNumBtn1", () => game.Label("NumFont") == "1"));
