@@ -88,10 +88,12 @@ namespace Dalledex.Tests
 			var u = Player(game, (long)gv.TutorialStep.End);
 			game.State.AddGift(u, 1, "20", 2, 1, "giftMessage_code");
 			game.State.AddGift(u, 2, "0", 1000, 1, "giftMessage_code");
+			game.State.AddGift(u, 3, "6", 1, 3, "giftMessage_code");
 			Start(game);
 			CloseNotice(game);
 			Assert.True(game.Tap("PresentBt"));
-			Assert.True(game.Until(() => Labels("label_presentName").OrderBy(n => n).SequenceEqual(new[] { "itemName_20", "itemName_coin" })));
+			// A monster's row is listed with the others (its level is drawn by number sprites).
+			Assert.True(game.Until(() => Labels("label_presentName").OrderBy(n => n).SequenceEqual(new[] { "itemName_20", "itemName_coin", "monsterName_6" })));
 			Assert.True(TapUntil(game, "GetAllBt", () => u.Gifts.Count == 0));
 			Assert.True(game.Until(() => game.Label("m_label_dialog") != null));
 			Assert.Equal(2, u.Item("20"));
