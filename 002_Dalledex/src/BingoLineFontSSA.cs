@@ -33,7 +33,7 @@ public class BingoLineFontSSA : MonoBehaviour {
 			GameObject obj = cache.GetResource("SEF_bingo_line_font", typeof(GameObject)) as GameObject;
             
 			if( obj != null ) {
-				_naviSSA = SojournSSA.Factory(obj);
+				_naviSSA = SojournSSA.Factory(obj, null, true);
 				if( _naviSSA != null ) {
 					_naviSSA.transform.parent = transform;
 					_naviSSA.gameObject.layer = LayerMask.NameToLayer("UI");
