@@ -184,6 +184,24 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
 		}
 
+		/// <summary>A throw into the party's monster on the field chains it, and the turn saved for a resumed battle keeps the chains.</summary>
+		[Fact]
+		public void ChainIsCountedAndSavedWithTheTurn()
+		{
+			using var game = new Game();
+			QuestTests.Veteran(game);
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			Assert.True(Idle(game));
+			Throw();
+			Assert.True(Idle(game));
+			Throw(UnityEngine.Object.FindObjectsOfType<PLBtlUnit>().First(u => u.IsPartyMonster && u.Exists && u.gameObject.layer == GameHelper.PartyLayer).CollisionBounds.center);
+			Assert.True(Idle(game));
+			Assert.True(BattleController.Instance.ChainTotal > 0);
+			Assert.Equal(BattleController.Instance.ChainTotal, Director.GameData.InterruptRecord.CurrentTurnData.ChainTotal);
+		}
+
 		/// <summary>The damage rules, as the game's hit commands apply them: an enemy's attack, tap and chain strike a party
 		/// monster standing in them (150% hits). Damage is the striker's offence (raised by its offence ratios) times the hit's
 		/// ratio, doubled when the striker's element beats the target's (water > fire > wood > water, light and dark beat each
