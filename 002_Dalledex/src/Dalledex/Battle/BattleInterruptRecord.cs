@@ -949,7 +949,6 @@ namespace Dalledex.Battle
 			turnData.DropItem = controller.DropItem;
 			turnData.ComboMax = controller.ComboMax;
 			turnData.ComboTotal = controller.ComboTotal;
-			// Mended: the chains were never saved, so the saved turn said 0 and a resumed battle restored 0 chains.
 			turnData.ChainTotal = controller.ChainTotal;
 			turnData.IsChallengeCleared = controller.IsChallengeCleared;
 			turnData.IsDamaged = controller.IsDamaged;
