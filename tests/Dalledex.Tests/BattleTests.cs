@@ -184,11 +184,9 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "OKBtn", () => game.Scene == "QuestMenu"));
 		}
 
-		/// <summary>A throw into the party's monster on the field chains it, and the turn saved for a resumed battle keeps the chains.</summary>
-		[Fact]
-		public void ChainIsCountedAndSavedWithTheTurn()
+		/// <summary>A quest battle begun, its first throw made: the party's first monster, which that throw brought onto the field.</summary>
+		static PLBtlUnit FirstMonsterOnTheField(Game game)
 		{
-			using var game = new Game();
 			QuestTests.Veteran(game);
 			QuestTests.ToSortie(game);
 			QuestTests.Sortie(game);
@@ -196,7 +194,15 @@ namespace Dalledex.Tests
 			Assert.True(Idle(game));
 			Throw();
 			Assert.True(Idle(game));
-			Throw(UnityEngine.Object.FindObjectsOfType<PLBtlUnit>().First(u => u.IsPartyMonster && u.Exists && u.gameObject.layer == GameHelper.PartyLayer).CollisionBounds.center);
+			return UnityEngine.Object.FindObjectsOfType<PLBtlUnit>().First(u => u.IsPartyMonster && u.Exists && !u.IsDefeated && u.gameObject.layer == GameHelper.PartyLayer);
+		}
+
+		/// <summary>A throw into the party's monster on the field chains it, and the turn saved for a resumed battle keeps the chains.</summary>
+		[Fact]
+		public void ChainIsCountedAndSavedWithTheTurn()
+		{
+			using var game = new Game();
+			Throw(FirstMonsterOnTheField(game).CollisionBounds.center);
 			Assert.True(Idle(game));
 			Assert.True(BattleController.Instance.ChainTotal > 0);
 			Assert.Equal(BattleController.Instance.ChainTotal, Director.GameData.InterruptRecord.CurrentTurnData.ChainTotal);
@@ -210,16 +216,8 @@ namespace Dalledex.Tests
 		public void DamageFollowsElementsTapChainAndDefence()
 		{
 			using var game = new Game();
-			QuestTests.Veteran(game);
-			QuestTests.ToSortie(game);
-			QuestTests.Sortie(game);
-			Assert.True(game.Until(() => game.Scene == "Battle", 300));
-			// The first throw brings the party's first monster onto the field.
-			Assert.True(Idle(game));
-			Throw();
-			Assert.True(Idle(game));
+			var party = FirstMonsterOnTheField(game);
 			var enemy = BattleController.Instance.EnemyUnits.First(e => e.Exists && !e.IsDefeated);
-			var party = UnityEngine.Object.FindObjectsOfType<PLBtlUnit>().First(u => u.IsPartyMonster && u.Exists && !u.IsDefeated && u.gameObject.layer == GameHelper.PartyLayer);
 			int Hit(string skill, int element, int against, int defence = 20, int tap = 0, int chain = 0, int offenceUp = 0)
 			{
 				enemy.Element = element;
