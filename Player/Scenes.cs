@@ -719,10 +719,7 @@ namespace DalledexPlayer
 				"Dalledex.RaidRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
 				"Dalledex.RaidRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
 				"Dalledex.RaidRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
-				// A held row's leader: its details (filled from the selected row) and their back button to the list.
-				"Dalledex.RaidRanking.RankingShowMonster@MonsterDetails/MainContent/Details", "UILabel+UILocalize@MonsterDetails/MainContent/Details/TypeFont1", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
-				"Dalledex.RaidRanking.RankingMenuBackBtn@MonsterDetails/MainBackBtn/BackBtn>BackRankingBtnClickAnim",
-				"Dalledex.RaidRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
+				"Dalledex.RaidRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(RankingDetails("Dalledex.RaidRanking")).Concat(Dialogs).ToArray(),
 
 			["BattleRanking"] = new[] { "Dalledex.BattleRanking.SceneRankingMenu@RankingMenu", "Dalledex.BattleRanking.RankingMenuData@RankingMenuData",
 				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
@@ -739,10 +736,7 @@ namespace DalledexPlayer
 				"Dalledex.BattleRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
 				"Dalledex.BattleRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
 				"Dalledex.BattleRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
-				// A held row's leader: its details (filled from the selected row) and their back button to the list.
-				"Dalledex.BattleRanking.RankingShowMonster@MonsterDetails/MainContent/Details", "UILabel+UILocalize@MonsterDetails/MainContent/Details/TypeFont1", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
-				"Dalledex.BattleRanking.RankingMenuBackBtn@MonsterDetails/MainBackBtn/BackBtn>BackRankingBtnClickAnim",
-				"Dalledex.BattleRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
+				"Dalledex.BattleRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(RankingDetails("Dalledex.BattleRanking")).Concat(Dialogs).ToArray(),
 
 			["PVPRanking"] = new[] { "Dalledex.PVPRanking.SceneRankingMenu@RankingMenu", "Dalledex.PVPRanking.RankingMenuData@RankingMenuData",
 				"@RaidMenuRoot", "@MonsterDetails", "Dalledex.Webview.WindowAnimation@WebView/WebViewWindow", "@NowLoadingPanel/NowLoadingPlate", "Camera@Camera",
@@ -758,10 +752,7 @@ namespace DalledexPlayer
 				"Dalledex.PVPRanking.RankingMenuSortPotisionBtn@RankingMenu/RaidMenuRanking/MainPosSortBtn/SortPositionBtn{_First=First;_Self=Self}>BtnClickAnim",
 				"Dalledex.PVPRanking.RankingMenuHomeBtn@RankingMenu/RaidMenuRanking/MainHomeBtn/HomeBtn>BtnClickAnim",
 				"Dalledex.PVPRanking.RankingMenuBackBtn@RankingMenu/RaidMenuRanking/MainBackBtn/BackBtn>BackRaidBtnClickAnim",
-				// A held row's leader: its details (filled from the selected row) and their back button to the list.
-				"Dalledex.PVPRanking.RankingShowMonster@MonsterDetails/MainContent/Details", "UILabel+UILocalize@MonsterDetails/MainContent/Details/TypeFont1", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
-				"Dalledex.PVPRanking.RankingMenuBackBtn@MonsterDetails/MainBackBtn/BackBtn>BackRankingBtnClickAnim",
-				"Dalledex.PVPRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(Dialogs).ToArray(),
+				"Dalledex.PVPRanking.RankingMenuRewardBtn@RankingMenu/RaidMenuRanking/MainContent/RewardBtn>BtnClickAnim" }.Concat(RankingDetails("Dalledex.PVPRanking")).Concat(Dialogs).ToArray(),
 
 			["OptionMenu"] = new[] { "Dalledex.Menu.SceneOptionMenu@OptionMenu{_uiLoading=UILoading}", "Dalledex.UI.UILoading@OptionMenu/UILoading", "OptionMenuData",
 				"~UIAtlas@NumberAtlas", "OptionAnimationController@OptionMenuRoot/MainContent{" + Delays + "}", "OptionAnimationController@OptionMenuRoot/MainHomeBtn{" + Delays + "}",
@@ -850,6 +841,11 @@ namespace DalledexPlayer
 				// Each reward of the window: its icon, name and count (RewardInfoDlog).
 				.Concat(Enumerable.Range(1, i).SelectMany(j => new[] { "UISprite@BingoGetWindow/Get" + i + "/RewardWindow/GetReward" + j,
 					"UILabel@BingoGetWindow/Get" + i + "/RewardWindow/GetReward" + j + "/GetReward" + j + "Font", "UILabel@BingoGetWindow/Get" + i + "/RewardWindow/GetReward" + j + "/Reward" + j + "Font" }))));
+
+		/// <summary>A ranking's held row's leader: its details (filled from the selected row) and their back button to the list.</summary>
+		static IEnumerable<string> RankingDetails(string ns) => new[] { ns + ".RankingShowMonster@MonsterDetails/MainContent/Details",
+			"UILabel+UILocalize@MonsterDetails/MainContent/Details/TypeFont1", "*NguiSimpleDigit{_numbers=0,1,2,3,4,5,6,7,8,9}",
+			ns + ".RankingMenuBackBtn@MonsterDetails/MainBackBtn/BackBtn>BackRankingBtnClickAnim" };
 
 		/// <summary>A warning window: inactive, holding a dialog (open and close tweens, Yes and No) whose answer goes to the
 		/// window's own class when it has one.</summary>
