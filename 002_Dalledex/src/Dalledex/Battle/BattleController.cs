@@ -418,6 +418,7 @@ namespace Dalledex.Battle
          }
          if (gauge == null) {
             gauge = LifeGaugeFactory(unit).GetComponent<BattleLifeGauge>();
+            _gauges.Add(gauge);
          }
          gauge.OwnerUnit = unit;
          unit.LifeGauge = gauge;
