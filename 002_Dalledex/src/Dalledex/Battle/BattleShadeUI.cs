@@ -68,10 +68,6 @@ namespace Dalledex.Battle
 
 		public void ApplySetEnabled(float alpha = 0.375f, bool value = true)
 		{
-			// Lowering the target alpha also caps the current fade level.
-			if (_alpha > alpha) {
-				_alpha = alpha;
-			}
 			_color.a = alpha;
 			_enabled = value;
 		}
