@@ -97,13 +97,13 @@ namespace Dalledex.Engine
         public GameObject GetSSAPrefab(string name)
         {
             name = name.ToLower();
-            return _ssas.Find(item => item.name == name);
+            return _ssas.Find(item => item.name.ToLower() == name);
         }
 
         public GameObject GetParticlePrefab(string name)
         {
             name = name.ToLower();
-            return _particles.Find(item => item.name == name);
+            return _particles.Find(item => item.name.ToLower() == name);
         }
         #region MonoBehaviour Methods
 
