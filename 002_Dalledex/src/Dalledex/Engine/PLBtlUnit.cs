@@ -1144,7 +1144,7 @@ namespace Dalledex.Engine
 			{
 				var src = collision0;
 				if(src != null
-				&& lockOn != null)
+				&& lockOn == null)
 				{
 					lockOn = new GameObject();
 					lockOn.name = LockOnNode;
@@ -2076,7 +2076,7 @@ namespace Dalledex.Engine
 			else{
 				if(x0 > bounds2.center.x )
 					if(x1 < bounds2.center.x )
-						isOverSub = true;	
+						isOver = true;	
 			}
 			
 			if(transform.position.x > 16 ){
