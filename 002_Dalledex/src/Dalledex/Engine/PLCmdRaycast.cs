@@ -114,7 +114,7 @@ namespace Dalledex.Engine
 						ctrl.IsSleep = false;
 
 						tf = this.transform.parent;
-						go = null != tf ? this.gameObject : null;
+						go = null != tf ? tf.gameObject : null;
 						ctrl = null != go ? go.GetComponent<PLCmdLayer>() : null;
 						
 						if(null != ctrl)
