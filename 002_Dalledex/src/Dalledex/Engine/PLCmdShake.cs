@@ -72,7 +72,7 @@ namespace Dalledex.Engine
 				this._worktime = 0.0f;
 			}
 			
-			if(IsWakeUp && this._worktime <= this._lifetime)
+			if(IsWakeUp && this._worktime <= this._lifetime && null != this._camera)
 			{
 				this._worktime += dt;
 				
