@@ -224,8 +224,8 @@ public class BingoDetailControl : MonoBehaviour {
 
 		string id1 = _bingomenuData.BingoDetailList[i].RewardModelId1;
 
-		// Only gold kinds and monsters swap the icon; Item and unknown kinds keep whatever sprite
-		// the slot already shows, which may belong to the previous card.
+		// Gold kinds, items and monsters swap the icon; unknown kinds keep whatever sprite the
+		// slot already shows, which may belong to the previous card.
 		switch (re1kind) 
 		{
 		case (int)gv.BingoRewardKind.Gold:
@@ -245,6 +245,7 @@ public class BingoDetailControl : MonoBehaviour {
 			}
 		case (int)gv.BingoRewardKind.Item:
 			{
+				ItemIconChange (id1, lt_RewardIcn1);
 				break;
 			}
 		default:
@@ -331,6 +332,7 @@ public class BingoDetailControl : MonoBehaviour {
 			}
 		case (int)gv.BingoRewardKind.Item:
 			{
+				ItemIconChange (id2, lt_RewardIcn2);
 				break;
 			}
 		default:
@@ -412,6 +414,7 @@ public class BingoDetailControl : MonoBehaviour {
 			}
 		case (int)gv.BingoRewardKind.Item:
 			{
+				ItemIconChange (id3, lt_RewardIcn3);
 				break;
 			}
 		default:
@@ -494,6 +497,7 @@ public class BingoDetailControl : MonoBehaviour {
 			}
 		case (int)gv.BingoRewardKind.Item:
 			{
+				ItemIconChange (id4, lt_RewardIcn4);
 				break;
 			}
 		default:
@@ -576,6 +580,7 @@ public class BingoDetailControl : MonoBehaviour {
 			}
 		case (int)gv.BingoRewardKind.Item:
 			{
+				ItemIconChange (id5, lt_RewardIcn5);
 				break;
 			}
 		default:
@@ -658,6 +663,7 @@ public class BingoDetailControl : MonoBehaviour {
 			}
 		case (int)gv.BingoRewardKind.Item:
 			{
+				ItemIconChange (id6, lt_RewardIcn6);
 				break;
 			}
 		default:
@@ -740,6 +746,7 @@ public class BingoDetailControl : MonoBehaviour {
 			}
 		case (int)gv.BingoRewardKind.Item:
 			{
+				ItemIconChange (id7, lt_RewardIcn7);
 				break;
 			}
 		default:
