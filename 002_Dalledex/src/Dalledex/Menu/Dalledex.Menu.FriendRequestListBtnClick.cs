@@ -37,9 +37,8 @@ namespace Dalledex.Menu{
             _friendmenuData.AcceptRequestUserName=_friendmenuData.SortFriendRequestList[index].Name;
 			int tmp=int.Parse(UniqueComponent<gv>.Instance.My.FriendCount);
 			int friend_max=(int)(UniqueComponent<gv>.Instance.My.MaxFriendCount);
-			// Strictly greater: when the friend count equals the maximum, the confirm dialog still
-			// opens.
-			if(friend_max < tmp){
+			// At or above the maximum, the limit warning opens instead of the confirm dialog.
+			if(friend_max <= tmp){
             SceneFriendMenu _friendMenu = GameObject.Find("FriendMenu").GetComponent<SceneFriendMenu>();
             _friendMenu.WarningDisp(true,"WarningMaxFriend",string.Empty);
 			}else{
