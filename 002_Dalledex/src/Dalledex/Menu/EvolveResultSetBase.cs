@@ -173,12 +173,12 @@ namespace Dalledex.Menu
 			leader_skill_icon_info.GoRoot = _rootObj;
 			
 			if (leader != null) {
-				if (leader.LeaderSkillName != string.Empty) {
+				if (leader.LeaderSkillName != string.Empty && leader.LeaderSkillName != "0") {
 					leader_skill_icon_info.LeaderSkillTitleText =	GameData.GetLocalizedText(leader.LeaderSkillName);
 				} else {
 					leader_skill_icon_info.LeaderSkillTitleText = string.Empty;
 				}
-				if (leader.LeaderSkillDescription != string.Empty) {
+				if (leader.LeaderSkillDescription != string.Empty && leader.LeaderSkillDescription != "0") {
 					leader_skill_icon_info.LeaderSkillText =
 						GameData.GetLocalizedLeaderSkillDescription(leader.LeaderSkillDescription, leader.LeaderSkillEffectValue).Replace("\n", "");
 				} else {
@@ -196,8 +196,8 @@ namespace Dalledex.Menu
 			
 			leader_skill_icon_info.IconUpdate();
 
-			// Measured on the dialog's text, which is built on its own path; unlike the label
-			// above it does not treat "0" as empty.
+			// Measured on the dialog's text, which is built on its own path; like the label
+			// above it treats "0" as empty.
 			return leader_skill_icon_info.GetLeaderSkillTextPartNum(leader_skill_icon_info.LeaderSkillText, _leaderSkillExpMax);
 		}
 	}
