@@ -26,9 +26,8 @@ namespace Dalledex.Menu
             GameObject parent = GameObject.Find("FriendRequestListGrid");
             Transform children = parent.transform;
             // Children are destroyed from the last index down; the count comes from
-            // FriendRequestList, so the grid must hold at least that many children or GetChild
-            // goes out of range.
-            for (int i = _friendmenuData.FriendRequestList.Count; i > 0; i--)
+            // the grid itself, so every existing cell is removed.
+            for (int i = children.childCount; i > 0; i--)
             {
                 NGUITools.Destroy(children.GetChild(i-1).gameObject);
             }
@@ -43,9 +42,8 @@ namespace Dalledex.Menu
         {
             GameObject parent = GameObject.Find("FriendListInGameGrid");
             Transform children = parent.transform;
-            // This list grid is also cleared using FriendRequestList's count, so it removes that
-            // many children, not the friend count.
-            for (int i = _friendmenuData.FriendRequestList.Count; i > 0; i--)
+            // This list grid is also cleared by its own child count.
+            for (int i = children.childCount; i > 0; i--)
             {
                 NGUITools.Destroy(children.GetChild(i - 1).gameObject);
             }
