@@ -276,6 +276,7 @@ namespace Dalledex.Menu
                 case MonsterBoxData.SORT_MODE.GET:
                 case MonsterBoxData.SORT_MODE.LEVEL:
                 case MonsterBoxData.SORT_MODE.ELEMENT:
+                    icon.SetActive(true);
                     // Only monsters below MaxLevel show a numeric level. At or above it, the wider
                     // lvmax sprite replaces both the Lv sprite and the number.
                     if (monster.Level < monster.MaxLevel)
