@@ -1821,7 +1821,7 @@ namespace Dalledex.Menu
 		void ReturnMonsterDetailsBtnClickEnd()
 		{
 			// The BaseMonster null check wraps the _btnOn check. When the icon holds no monster,
-			// this method changes nothing, and _btnOn keeps the value the tap gave it.
+			// the screen does not change; the tap is released and the mask hidden.
 			if((base.GetComponent<MonsterIconData>()).BaseMonster != null)
 			{
 				if(!_btnOn)
@@ -1835,6 +1835,11 @@ namespace Dalledex.Menu
 				_monsterData.PowerUpResultFlag = true;
 				_monsterData.OnServerNewReset_();
 				_btnOn = false;
+			}
+			else if(_btnOn)
+			{
+				_btnOn = false;
+				_monsterData.SetMaskDisp(false);
 			}
 		}
 
