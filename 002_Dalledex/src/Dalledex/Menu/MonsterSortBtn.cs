@@ -53,6 +53,7 @@ namespace Dalledex.Menu
           localize.value = GameData.GetLocalizedText(localize.key);
 
           this.transform.FindChild("SortUpFontAdlib").gameObject.SetActive(false);
+          this.transform.FindChild("SortUpFont").gameObject.SetActive(true);
         }
         else
         {
