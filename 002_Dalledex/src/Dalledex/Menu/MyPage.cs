@@ -592,10 +592,15 @@ namespace Dalledex.Menu
             string deviceOsVersion = UnityEngine.SystemInfo.operatingSystem.Replace( "Android OS ", string.Empty );
             deviceOsVersion = deviceOsVersion.Split( new char[]{' '} )[0];
             string[] osSplitText = deviceOsVersion.Split( new char[]{'.'} );
-            // Throws if the string has no dot or non-numeric parts, for example on non-Android
-            // platforms.
-            int osMajorVersion = int.Parse( osSplitText[0] );
-            int osMinorVersion = int.Parse( osSplitText[1] );
+            // Strings with no dot or non-numeric parts, for example on non-Android platforms,
+            // skip the version check.
+            int osMajorVersion;
+            int osMinorVersion;
+            if ( osSplitText.Length < 2 || !int.TryParse( osSplitText[0], out osMajorVersion ) || !int.TryParse( osSplitText[1], out osMinorVersion ) )
+            {
+                SceneMove("ShakeMenu");
+                return;
+            }
             // Versions below 2.3 get a dialog instead of the shake scene. For example, "2.2" gives
             // major 2 and minor 2, which is blocked.
             if ( osMajorVersion < 2 )
