@@ -352,6 +352,7 @@ private enum SubMode{
 		for(int i=0;i<endMission.GetMonster.Length;i++){
 			GameHelper.Log("monid:"+endMission.GetMonster[i].MonsterId);
 		}
+		if(endMission.GetItem==null){ endMission.GetItem=new Item[0]; }
 		GameHelper.Log("GetItem:"+endMission.GetItem.Length);
 		for(int i=0;i<endMission.GetItem.Length;i++){
 			GameHelper.Log("itemid:"+endMission.GetItem[i].ItemId);
@@ -381,10 +382,10 @@ private enum SubMode{
 								break;
 						}
 					}
-			// Stops once the count passes dropMaxNum. Because the check comes after the Add, up to
-			// seven monster icons can be created. Item icons use the slots after the monster
+			// Stops once the count reaches dropMaxNum, so at most dropMaxNum monster icons are
+			// created. Item icons use the slots after the monster
 			// slots.
-			if(dropObj.Count>dropMaxNum){ break; }// ドロップアイコン等のリソースは6用意してある。それを超えないように
+			if(dropObj.Count>=dropMaxNum){ break; }// ドロップアイコン等のリソースは6用意してある。それを超えないように
 		}
 
 		// 同じランクのときfirstを消す処理
@@ -401,6 +402,7 @@ private enum SubMode{
 			// アイテムのアイコンを設定
 		if(endMission.GetItem==null){ endMission.GetItem=new Item[0]; }
 		for(int i=0;i<endMission.GetItem.Length;i++){
+					if(endMission.GetMonster.Length+i>=dropMaxNum){ break; }
 					// The item slots follow the monster slots. For example 3 monsters and 2 items
 					// use DropIcon3 and DropIcon4.
 					GameObject objIconBase=dropArea.transform.Find("DropIcon"+(endMission.GetMonster.Length+i)+"/DropIcon").gameObject;
