@@ -270,7 +270,7 @@ public class ResultMenuFriendRequest : MonoBehaviour, Dalledex.Network.RequestFr
 
 				case Dalledex.Network.ErrorCode.Error_User_Not_Exist:
 					GameHelper.Log("Error_User_Not_Exist");
-					_isWarning = false;
+					_isWarning = true;
 					subMode = (int)SubMode.SubExtra;
 					resultMenu.setDialog("FriendNotFound", null, true);
 					break;
@@ -547,6 +547,7 @@ public class ResultMenuFriendRequest : MonoBehaviour, Dalledex.Network.RequestFr
 	{
 		// _spotSSA is set only once the coroutine has reached this point. If a lookup failed, it
 		// stays null here.
+		if (_spotSSA == null) return;
 		_spotSSA.AnimationPlay(-1, 1, 20, 0.0f, Script_SpriteStudio_PartsRoot.PlayStyle.NO_CHANGE,
 		                      String.Empty, int.MinValue, String.Empty, int.MaxValue);
 	}
