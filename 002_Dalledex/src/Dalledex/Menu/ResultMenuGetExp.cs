@@ -406,8 +406,11 @@ namespace Dalledex.Menu
 				
 				case (int)SubMode.SubMain:
 					if(this.checkTime.Check(this.twTime.waitToWinTime)){
-						PLBtlUnit plBtlUnit = this.playerObj.GetComponent<PLBtlUnit>();
-						plBtlUnit.ApplyRequestSequence(PLBtlUnit.SkillWin);
+						PLBtlUnit plBtlUnit;
+						if(this.playerObj != null){
+							plBtlUnit = this.playerObj.GetComponent<PLBtlUnit>();
+							plBtlUnit.ApplyRequestSequence(PLBtlUnit.SkillWin);
+						}
 						if(this.isFriend){
 							plBtlUnit = this.friendObj.GetComponent<PLBtlUnit>();
 							plBtlUnit.ApplyRequestSequence(PLBtlUnit.SkillWin);
