@@ -98,8 +98,8 @@ namespace Dalledex.Menu
         private SojournSSA sefEnd;
 
         /// <summary>
-        /// Holds the Id and Rank of the first BonusNum after-ranking entries. The arrays share the
-        /// constant 3, so an AfterRanking longer than 3 overflows the loop in setEndMissionData.
+        /// Holds the Id and Rank of every after-ranking entry; setEndMissionData sizes it to
+        /// AfterRanking.
         /// </summary>
         private FinalAfterRanking[] fARank = new FinalAfterRanking[BonusNum];
 
@@ -350,6 +350,7 @@ namespace Dalledex.Menu
             }
 
             // ランキングバグ対応(EndMissionResponseのランキング2は中間状態のランキングデータ)
+            fARank = new FinalAfterRanking[aRank.Length];
             for (int i = 0; i < aRank.Length; i++)
             {
                 fARank[i].Id = int.Parse(aRank[i].Id);
