@@ -74,6 +74,13 @@ public class ResultMenuWhHoldPressBtn : MonoBehaviour
 	void OnPress ( bool pressed )
 	{
 		_Pressed = pressed;
+		if( pressed ){
+			_pressNotScroll = true;
+			UIDragScrollView dsView = GetComponent<UIDragScrollView>();
+			if( dsView != null && dsView.scrollView != null ){
+				_scrollPos = dsView.scrollView.transform.localPosition;
+			}
+		}
 		// Every press or release restarts the wait, so only a continuous hold reaches the action.
 		_NextTime = Time.realtimeSinceStartup + _IntervalAction;
 	}
