@@ -609,8 +609,12 @@ namespace Dalledex.Menu
 					_title_bef_root_id = (int)TitleMenu_ROOT_ID.Title_TRANSFER;
 					break;
 				case (int)TitleMenu_ROOT_ID.Title_RELOAD:
-					// The cache is cleared only when Caching is ready; otherwise the reload
-					// request is dropped and root_id is still reset.
+					// The cache is cleared only when Caching is ready; otherwise returning early
+					// leaves root_id set, so the reload request is retried next frame.
+					if(!UnityEngine.Caching.ready)
+					{
+						return result;
+					}
 					if(UnityEngine.Caching.ready)
 					{
 						UnityEngine.Caching.CleanCache();
