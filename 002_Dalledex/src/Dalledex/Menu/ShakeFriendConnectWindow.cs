@@ -198,6 +198,7 @@ namespace Dalledex.Menu {
 			
 			isInviteFriend = false;
 			isConnect = false;
+			isStartShakeFriendNow = false;
 			
 			WindowMessage.GetComponent<UILabel>().text
 				= GameData.GetLocalizedText("SH_27", string.Empty);
@@ -384,7 +385,7 @@ namespace Dalledex.Menu {
 		// The keep-alive runs after the friend request succeeds. A failure is sent to the partner,
 		// but this window is not closed from here.
 		shakeMenu.WarningDisp ("ShakeFriendCompleted", "ShakeMenu");
-		StartCoroutine (
+		shakeMenu.StartCoroutine (
 			shakeMenu.CoroutineKeepAlive_ ((Dalledex.Network.ErrorCode r) => {
 			
 			if(r == Dalledex.Network.ErrorCode.Error_None){
