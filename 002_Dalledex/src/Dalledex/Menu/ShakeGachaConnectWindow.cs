@@ -370,6 +370,7 @@ namespace Dalledex.Menu
 		{
 			GameHelper.Log("StartShakeGacha Start");
 			this.isStartShakeGachaNow = false;
+			this.startShakeGachaLoaded = false;
 			this.startShakeGachaResponse = null;
 			this.shakeMenu.SetErrorCodeCrear();
 			GameHelper.Log("MyUserID:" + UniqueComponent<gv>.Instance.My.UserId + " FriendUserID:" + this.friendUserId);
@@ -448,6 +449,7 @@ namespace Dalledex.Menu
 		{
 			GameHelper.Log("DrawShakeGacha Start");
 			this.isDrawShakeGachaNow = false;
+			this.drawShakeGachaLoaded = false;
 			this.drawShakeGachaResponse = null;
 			this.shakeMenu.SetErrorCodeCrear();
 			RequestHelper.drawShakeGacha(this, this.friendUserId.ToString());
