@@ -329,6 +329,7 @@ namespace Dalledex.Menu
 				this._delayTime = this._timeOpenEnd;
 				this._newMonsterStep = ShakeGachaGetMonsterCreate.DrawRenrarexNewStep.End;
 				this._getMonsters.Clear();
+				this._monsterNewEnd = false;
 				for (int i = 0; i < this._renrarexData.GachaGetMonsters.Count; i++)
 				{
 					if (this.IsFirstCheck(this._renrarexData.GachaGetMonsters[i]))
