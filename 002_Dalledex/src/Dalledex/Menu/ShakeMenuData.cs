@@ -326,7 +326,7 @@ namespace Dalledex.Menu
 					this._loadStep = 1;
 				}
 			}
-			else if (this._serverError == ErrorCode.Error_None)
+			else if ((this._loadStep < 1) && (this._serverError == ErrorCode.Error_None))
 			{
 				this._loadStep = 1;
 			}
@@ -356,11 +356,12 @@ namespace Dalledex.Menu
 		}
 
 		/// <summary>
-		/// Results are appended, not replaced, so repeated fetches can add duplicate entries.
+		/// Results replace the previous list, so repeated fetches do not add duplicate entries.
 		/// GetRenrarexInfoData returns the first match.
 		/// </summary>
 		public void onGetGachaList(List<GachaInfo> result)
 		{
+			this._renrarexInfoList.Clear();
 			foreach (GachaInfo info in result)
 			{
 				this._renrarexInfoList.Add(info);
@@ -480,9 +481,9 @@ namespace Dalledex.Menu
 					GameData.Team team = this.OldTeamList[i];
 					team.Monsters[k] = null;
 				}
-				// The wait below needs _teamCount above zero. _teamCount is never reset here and
-				// goes up on every party response, so once the first response arrives, the later
-				// team requests are not awaited.
+				// The wait below needs _teamCount above zero. _teamCount is reset before each team
+				// request and goes up on the party response, so every team request is awaited.
+				this._teamCount = 0;
 				RequestHelper.getParty(this, i);
 				do
 				{
