@@ -53,8 +53,8 @@ namespace Dalledex.Menu
 		private GameObject _goDialogBase = null;
 		
 		/// <summary>
-		/// Set when StartTrade begins and never cleared in this class, so StartTradeStart runs at
-		/// most once for each instance.
+		/// Set when StartTrade begins and cleared by DataInit, so StartTradeStart runs at most once
+		/// for each trade.
 		/// </summary>
 		private bool isStartTrade = false;					// Fix: StartTradeの時はこのメソッドのみ処理を行う
 		private bool startTradeLoaded;						// Fix: startTradeが正常に終了したか
@@ -221,7 +221,7 @@ namespace Dalledex.Menu
 		void DataInit()
 		{
 			// Puts the screen back as it was before the trade: search stopped, trade state cleared
-			// and monster models destroyed; the server-loaded flags are left as they are.
+			// and monster models destroyed; the server-loaded flags are cleared as well.
 			shakeMenu.setGemShopBtnEnabled(true);		// Fix: フリースロットマシンを使用しても出ない
 			
 			shakeMenu.btm.SendStopSearch();				// Fix: [追加]検索終了
@@ -231,6 +231,12 @@ namespace Dalledex.Menu
 			isEndTradeNow = false;
 			isStartTradeSuccessMyself = false;
 			isStartTradeSuccessPartner = false;
+			isStartTrade = false;
+			startTradeLoaded = false;
+			endTradeLoaded = false;
+			endWarningDisp = false;
+			isTimeup = false;
+			isSendTradeConnect = false;
 			Destroy(myMonsterObj);						// 正しいモンスターが表示されるように
 			Destroy(ptMonsterObj);
 			OkButton.SetActive(true);
