@@ -248,7 +248,7 @@ namespace Dalledex.Menu {
 		public void CheckShakeWait() {
 			
 			// While a shake cooldown remains, the countdown is shown and the monster is hidden.
-			// This assumes myMonsterObj was already created by SetCharData.
+			// The monster is skipped while myMonsterObj is missing or destroyed.
 			var count = Director.GameData.ShakeData.GetShakeStopRemainTime();
 			if (count > 0) {
 				// 非表示だったらウィンドウ表示
@@ -258,7 +258,7 @@ namespace Dalledex.Menu {
 				// 残りカウント表示
 				NextShakeNum.GetComponent<UILabel>().text = ((int)count).ToString();
 				
-				if(myMonsterObj.activeSelf){
+				if(myMonsterObj != null && myMonsterObj.activeSelf){
 					myMonsterObj.SetActive(false);
 				}
 			} else {
@@ -267,7 +267,7 @@ namespace Dalledex.Menu {
 					ShakeWaitWindow.SetActive(false);
 				}
 				// 表示中後
-				if(!myMonsterObj.activeSelf){
+				if(myMonsterObj != null && !myMonsterObj.activeSelf){
 					myMonsterObj.SetActive(true);
 				}
 			}
