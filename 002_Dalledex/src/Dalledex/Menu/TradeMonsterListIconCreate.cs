@@ -131,6 +131,7 @@ namespace Dalledex.Menu
 
       // Pads the grid to at least 12 shown slots (two rows) before adding the blank hit cells.
       member_mun = _monsterData.MonsterListNum;
+      icon_count = _monsterData.MonsterListNum;
       if (member_mun < 12)
       {
         member_mun = 12;
