@@ -32,10 +32,12 @@ namespace Dalledex.Menu
 	    {
 		    if (1 <= pw1.value.Length && pw1.value.Length <= 3 && pw2.value.Length == 0)
 		    {
+			    btn.SetActive(false);
 			    warningObj.SetActive(true);
 		    }
 		    else if (4 <= pw1.value.Length && pw2.value.Length == 0)
 		    {
+			    btn.SetActive(false);
 			    warningObj.SetActive(false);
 		    }
 		    else if (pw1.value != null && 4 <= pw1.value.Length)
@@ -57,6 +59,7 @@ namespace Dalledex.Menu
 		    //文字数足りない
 		    else if ((1 <= pw1.value.Length && pw1.value.Length <= 3) || (1 <= pw2.value.Length && pw2.value.Length <= 3))
 		    {
+			    btn.SetActive(false);
 			    warningObj.SetActive(true);
 		    }
 		    else
