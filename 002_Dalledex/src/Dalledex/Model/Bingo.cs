@@ -398,7 +398,7 @@ namespace Dalledex.Model
 			column.Add( new Column( "condition_target3" , ConditionTarget3.ToString() ) );
 			column.Add( new Column( "condition_status3" , ((long)ConditionStatus3).ToString() ) );
 			column.Add( new Column( "condition_type4" , ((long)ConditionType4).ToString() ) );
-			column.Add( new Column( "condition_text4" , ConditionText4.ToString() ) );
+			column.Add( new Column( "condition_text4" , ConditionText4 ) );
 			column.Add( new Column( "condition_count4" , ConditionCount4.ToString() ) );
 			column.Add( new Column( "condition_target4" , ConditionTarget4.ToString() ) );
 			column.Add( new Column( "condition_status4" , ((long)ConditionStatus4).ToString() ) );
