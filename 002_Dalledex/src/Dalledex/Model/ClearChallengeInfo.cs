@@ -68,8 +68,7 @@ namespace Dalledex.Model
 		public override List<Column> serialize ()
 		{
 			List<Column> col = new List<Column> ();
-			// bool.ToString writes "True" or "False", but parse expects a number. A row written by
-			// serialize makes long.Parse throw when it is read back.
+			// bool.ToString writes "True" or "False", and parse reads that text back.
 			col.Add(new Column("clear_challenge", ClearChallenge.ToString()));
 			col.Add(new Column("challenge_type", ChallengeType.ToString()));
 			col.Add(new Column("challenge_num", ChallengeNum.ToString()));
@@ -87,8 +86,9 @@ namespace Dalledex.Model
 		/// <param name="param">Record.</param>
 		public override void parse (Dictionary<string, object> param)
 		{
-			// Only the stored value 2 counts as cleared. Any other number reads as false.
-			ClearChallenge = (long.Parse(param["clear_challenge"].ToString()) == 2)? true : false;
+			// Boolean text is read as is. Otherwise only the stored value 2 counts as cleared. Any other number reads as false.
+			bool cleared;
+			ClearChallenge = bool.TryParse(param["clear_challenge"].ToString(), out cleared) ? cleared : ((long.Parse(param["clear_challenge"].ToString()) == 2)? true : false);
 			ChallengeType = long.Parse(param ["challenge_type"].ToString ());
 			ChallengeNum = long.Parse(param ["challenge_num"].ToString ());
 		}
