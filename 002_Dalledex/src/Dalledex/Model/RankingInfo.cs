@@ -414,7 +414,8 @@ namespace Dalledex.Model
 		/// <summary>
 		/// Every value is written as text to match the all-TEXT schema. Numbers become decimal
 		/// strings, for example Rank 12 becomes "12", and enums are stored as their long value.
-		/// Each string and enum-backed field must be non-null here, since ToString is called on it.
+		/// Id, RankingId and Name must be non-null here, since ToString is called on them. A null
+		/// leader or skill string is written as empty text.
 		/// LeaderMonsterId and LeaderMonsterModelId are passed through without ToString.
 		/// </summary>
 		public override List<Column> serialize ()
@@ -438,7 +439,7 @@ namespace Dalledex.Model
 			// As with Type, this is stored numerically, and parse reads it back with a cast to
 			// gv.MonsterType.
 			nRes.Add (new Column ("leader_type", ((long)LeaderType).ToString ()));
-			nRes.Add (new Column ("leader_name", encodeBase64 (LeaderName.ToString ())));
+			nRes.Add (new Column ("leader_name", encodeBase64 (LeaderName ?? string.Empty)));
 			nRes.Add (new Column ("leader_tribe", LeaderTribe.ToString ()));
 			nRes.Add (new Column ("leader_level", LeaderLevel.ToString ()));
 			nRes.Add (new Column ("leader_max_level", LeaderMaxLevel.ToString ()));
@@ -457,16 +458,16 @@ namespace Dalledex.Model
 			nRes.Add (new Column ("leader_element", LeaderElement.ToString ()));
 			nRes.Add (new Column ("leader_rarity", LeaderRarity.ToString ()));
 			nRes.Add (new Column ("leader_cost", LeaderCost.ToString ()));
-			nRes.Add (new Column ("tap_skill_id", TapSkillId.ToString ()));
-			nRes.Add (new Column ("tap_skill_name", encodeBase64 (TapSkillName.ToString ())));
-			nRes.Add (new Column ("tap_skill_type", TapSkillType.ToString ()));
-			nRes.Add (new Column ("tap_skill_description", encodeBase64 (TapSkillDescription.ToString ())));
-			nRes.Add (new Column ("leader_skill_id", LeaderSkillId.ToString ()));
-			nRes.Add (new Column ("leader_skill_name", encodeBase64 (LeaderSkillName.ToString ())));
-			nRes.Add (new Column ("leader_skill_description", encodeBase64 (LeaderSkillDescription.ToString ())));
-			nRes.Add (new Column ("leader_skill_effect_type", LeaderSkillEffectType.ToString ()));
-			nRes.Add (new Column ("leader_skill_effect_type2", LeaderSkillEffectType2.ToString ()));
-			nRes.Add (new Column ("leader_skill_effect_value", LeaderSkillEffectValue.ToString ()));
+			nRes.Add (new Column ("tap_skill_id", TapSkillId ?? string.Empty));
+			nRes.Add (new Column ("tap_skill_name", encodeBase64 (TapSkillName ?? string.Empty)));
+			nRes.Add (new Column ("tap_skill_type", TapSkillType ?? string.Empty));
+			nRes.Add (new Column ("tap_skill_description", encodeBase64 (TapSkillDescription ?? string.Empty)));
+			nRes.Add (new Column ("leader_skill_id", LeaderSkillId ?? string.Empty));
+			nRes.Add (new Column ("leader_skill_name", encodeBase64 (LeaderSkillName ?? string.Empty)));
+			nRes.Add (new Column ("leader_skill_description", encodeBase64 (LeaderSkillDescription ?? string.Empty)));
+			nRes.Add (new Column ("leader_skill_effect_type", LeaderSkillEffectType ?? string.Empty));
+			nRes.Add (new Column ("leader_skill_effect_type2", LeaderSkillEffectType2 ?? string.Empty));
+			nRes.Add (new Column ("leader_skill_effect_value", LeaderSkillEffectValue ?? string.Empty));
 			nRes.Add (new Column ("library_index", LibraryIndex.ToString ()));
 			return self.serialize (nRes);
 		}
