@@ -11,14 +11,14 @@ namespace Dalledex.Network
 			GetGift = new List<Model.Gift>();
 			// Either list may be missing from the reply; then the property stays an empty list,
 			// never null.
-			List<object> isFirstMonsterRaw = response["is_first_monster"] as List<object>;
+			List<object> isFirstMonsterRaw = response.ContainsKey("is_first_monster") ? response["is_first_monster"] as List<object> : null;
 			if( isFirstMonsterRaw != null )
 			{
 				for( int i = 0; i < isFirstMonsterRaw.Count; i++ ){
 					IsFirstMonster.Add(createMonster(isFirstMonsterRaw[i] as Dictionary<string, object>));
 				}
 			}
-			List<object> getGiftRaw = response["gift"] as List<object>;
+			List<object> getGiftRaw = response.ContainsKey("gift") ? response["gift"] as List<object> : null;
 			if (getGiftRaw != null )
 			{
 				for( int i = 0; i < getGiftRaw.Count; i++ ){
