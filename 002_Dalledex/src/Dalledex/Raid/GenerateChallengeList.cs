@@ -23,6 +23,9 @@ namespace Dalledex.Raid {
 		//参加人数のカウント
 		long joinNum;
 
+		//「まだ誰も挑戦してません」オブジェクト
+		GameObject noAttackObject;
+
 		void Awake()
 		{
 			sc = this.gameObject;
@@ -124,7 +127,10 @@ namespace Dalledex.Raid {
 			SetJoinNumber();	
 			
 			//0人の時は「まだ誰も挑戦してません」オブジェクト表示
-			GameObject noAttackObject = GameObject.Find("ChallengeNoAttackFont").gameObject;
+			if(noAttackObject == null)
+			{
+				noAttackObject = GameObject.Find("ChallengeNoAttackFont").gameObject;
+			}
 			// With no attackers a "nobody has challenged yet" label is shown instead of an empty
 			// list.
 			if(joinNum == 0)
