@@ -23,6 +23,8 @@ namespace Dalledex.Raid {
 		//参加人数のカウント
 		long joinNum;
 
+		GameObject noResultObject;
+
 		void Awake()
 		{
 			sc = this.gameObject;
@@ -107,7 +109,7 @@ namespace Dalledex.Raid {
 			
 			SetParticipantsNumber();
 			
-			GameObject noResultObject = GameObject.Find("ResultNoAttackFont").gameObject;
+			if(noResultObject == null) noResultObject = GameObject.Find("ResultNoAttackFont");
 			// With no attackers a "no attacks" label is shown instead of an empty list.
 			if(joinNum == 0)
 			{
