@@ -96,6 +96,10 @@ namespace Dalledex.Raid
 			
 			//時刻を三角時計に適用
 
+			if( sec == long.MinValue ){
+				return;
+			}
+
 			sec-- ;
 
 			if( 0 < sec ){
@@ -117,6 +121,7 @@ namespace Dalledex.Raid
 			{
 				// タイマーを停止する
 				RestTitmer.text = string.Empty;
+				sec = long.MinValue;
 
 				// At zero the mask is cleared, the boss view and attack list flags are reset and
 				// the detail model is destroyed before the server refresh.
