@@ -96,6 +96,10 @@ namespace Dalledex.Raid
 			
 			//時刻を三角時計に適用
 
+			if( sec == long.MinValue ){
+				return;
+			}
+
 			sec-- ;
 
 			if( 0 < sec ){
@@ -115,6 +119,7 @@ namespace Dalledex.Raid
 			{
 				// タイマーを停止する
 				RestTitmer.text = string.Empty;
+				sec = long.MinValue;
 
 				_raidmenuData.SetMaskDisp(false);
 				//討伐成否用フラグ
