@@ -431,8 +431,8 @@ namespace Dalledex.Raid
 		/// </summary>
 		public void OnServerFirstBossSummonsConnector_()
 		{
-			// The mask is turned on here but never turned off in StateFirstBossLoadServer, unlike
-			// the other load paths.
+			// The mask is turned on here and turned off in StateFirstBossLoadServer, like the
+			// other load paths.
 			_raidmenuData.SetMaskDisp(true);
 			_requestUnits.Clear();
 			
@@ -472,6 +472,7 @@ namespace Dalledex.Raid
 			
 			WarningDisp(true , "WarningRaidMenuFirstChallenge", string.Empty);
 			
+			_raidmenuData.SetMaskDisp(false);
 			State.Pull();
 			return ret;
 		}
@@ -532,7 +533,7 @@ namespace Dalledex.Raid
 		{
 			// This uses the server's check-info result, not the selected RaidInfo entry, so
 			// CheckInfoRaidResponse must be set before this is called.
-			_monsterIdList.Add(_raidmenuData.CheckInfoRaidResponse.Result.MonsterId);
+			_monsterIdList.Add(_raidmenuData.CheckInfoRaidResponse.Result.MonsterModelId);
 			_requestUnits.Clear();
 			foreach (var unit in _monsterIdList)
 			{
@@ -630,7 +631,7 @@ namespace Dalledex.Raid
 		public void OnServerAfterResultConnector_()
 		{
 			// This reads MonsterModelId from the same result that OnServerAfterBossConnector_
-			// reads MonsterId from.
+			// reads it from.
 			_monsterIdList.Add(_raidmenuData.CheckInfoRaidResponse.Result.MonsterModelId);
 			_requestUnits.Clear();
 			foreach (var unit in _monsterIdList)
