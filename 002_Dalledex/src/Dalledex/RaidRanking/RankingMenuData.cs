@@ -340,7 +340,7 @@ namespace Dalledex.RaidRanking
 			int CenterPosition = 9;
 
 			//始まるときのポジションによって例外を作る
-			if( _startPosition < 0 ) {
+			if( _livePosition - 1 - CenterPosition < 0 ) {
 				_startPosition = 0;
 			} else {
 				_startPosition = _livePosition - 1 - CenterPosition;
