@@ -57,9 +57,9 @@ namespace Dalledex.RaidRanking
 				_rankingmenuData.PositionOrderFlag = false;
 				_rankingmenuData.RankingListUpdateFlag = true;
 				_rankingmenuData.LiveUpdateFlag = false;
-				// The reload is skipped while no page has loaded yet, so a tap during the initial
-				// load doesn't start a second request.
-				if(0 < _rankingmenuData.RankingList.Count) {
+				// The reload is skipped while no page is present and a request is still loading, so
+				// a tap during the initial load doesn't start a second request.
+				if(0 < _rankingmenuData.RankingList.Count || _rankingmenuData.ServerLoaded) {
 					sce.SetLoadActive();
 					_rankingmenuData.OnServerRankingListConnector_();
 				}
@@ -69,7 +69,7 @@ namespace Dalledex.RaidRanking
 				_rankingmenuData.PositionOrderFlag = true;
 				_rankingmenuData.RankingListUpdateFlag = true;
 				_rankingmenuData.LiveUpdateFlag = false;
-				if(0 < _rankingmenuData.RankingList.Count) {
+				if(0 < _rankingmenuData.RankingList.Count || _rankingmenuData.ServerLoaded) {
 					sce.SetLoadActive();
 					_rankingmenuData.OnServerRankingListConnector_();
 				}
