@@ -54,9 +54,9 @@ namespace Dalledex.RaidRanking
 				ChangeBtnICN("btn_allrank");
 				_rankingmenuData.SelectOrderFlag = false;
 				_rankingmenuData.RankingListUpdateFlag = true;
-				// Reloads only when a page is already present. This avoids overlapping the initial
-				// load.
-				if(0 < _rankingmenuData.RankingList.Count) {
+				// Reloads when a page is already present or no request is loading. This avoids
+				// overlapping the initial load.
+				if(0 < _rankingmenuData.RankingList.Count || _rankingmenuData.ServerLoaded) {
 					sce.SetLoadActive();
 					_rankingmenuData.OnServerRankingListConnector_();
 				}
@@ -64,7 +64,7 @@ namespace Dalledex.RaidRanking
 				ChangeBtnICN("btn_friendrank");
 				_rankingmenuData.SelectOrderFlag = true;
 				_rankingmenuData.RankingListUpdateFlag = true;
-				if(0 < _rankingmenuData.RankingList.Count) {
+				if(0 < _rankingmenuData.RankingList.Count || _rankingmenuData.ServerLoaded) {
 					sce.SetLoadActive();
 					_rankingmenuData.OnServerRankingListConnector_();
 				}
