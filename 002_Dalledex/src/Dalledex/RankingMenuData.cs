@@ -457,7 +457,7 @@ namespace Dalledex
                 }
                 else
                 {
-                    _startPosition = _livePosition - _RankingNumPerPage - _rankShowNum;
+                    _startPosition = Math.Max(0, _livePosition - _RankingNumPerPage - _rankShowNum);
                 }
 
                 // Clear before pushing so the coroutine fills the list from empty.
