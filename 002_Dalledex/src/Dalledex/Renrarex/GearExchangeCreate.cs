@@ -396,6 +396,7 @@ namespace Dalledex.Renrarex
                 for (int i = 0; i < currentNum; i++)
                 {
                     GameObject _clone = NGUITools.AddChild( this.gameObject, this._hitObj);
+                    this._scrollIconList.Add(_clone);
                     // position
                     _clone.transform.localPosition  = setPos;
                     setPos.y +=  this._hitOfsY;
@@ -407,6 +408,7 @@ namespace Dalledex.Renrarex
                 for (int i = 0; i < currentNum; i++)
                 {
                     GameObject _clone = NGUITools.AddChild( this.gameObject, this._hitObj);
+                    this._scrollIconList.Add(_clone);
                     // position
                     _clone.transform.localPosition  = setPos;
                     setPos.y +=  this._hitOfsY;
@@ -545,8 +547,8 @@ namespace Dalledex.Renrarex
         // delete
         private void ItemDel()
         {
-            // Only offer rows are tracked and destroyed here. The hit objects added by ItemCreate
-            // are not in _scrollIconList, so they pile up over each rebuild.
+            // Offer rows and the hit objects added by ItemCreate are all tracked in
+            // _scrollIconList and destroyed here.
             foreach (var dust in _scrollIconList)
             {
                 // The objects are destroyed at once rather than at frame end, so the rebuild in
