@@ -377,8 +377,8 @@ namespace Dalledex.Renrarex
 			// plain-row height.
 			pos.y -= _itemOfsY;
 			pos.y += _hitOfsY;
-			// An empty list gets 6 hit objects and a non-empty list gets 2. Hit objects are not
-			// added to _scrollIconList, so ItemDel does not remove them.
+			// An empty list gets 6 hit objects and a non-empty list gets 2. Hit objects are also
+			// added to _scrollIconList, so ItemDel removes them.
 			int dispCnt = 6;
 			if( lineCnt <= 0 )
 			{
@@ -386,6 +386,7 @@ namespace Dalledex.Renrarex
 				{
 					clone = NGUITools.AddChild( this.gameObject, _hitObj );
 					clone.transform.localPosition = pos;
+					_scrollIconList.Add( clone );
 					pos.y += _hitOfsY;
 				}
 			}
@@ -396,6 +397,7 @@ namespace Dalledex.Renrarex
 				{
 					clone = NGUITools.AddChild( this.gameObject, _hitObj );
 					clone.transform.localPosition = pos;
+					_scrollIconList.Add( clone );
 					pos.y += _hitOfsY;
 				}
 			}
