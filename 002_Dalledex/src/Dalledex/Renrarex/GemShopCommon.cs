@@ -480,6 +480,7 @@ namespace Dalledex.Renrarex
 			{
 				clone = NGUITools.AddChild(_goScrollView, _hitObj);
 				clone.transform.localPosition = itemPos;
+				_scrollIconList.Add(clone);
 				startX = _normalItemPos.x;
 				itemPos.y += _itemNormalOfsY;
 			}
