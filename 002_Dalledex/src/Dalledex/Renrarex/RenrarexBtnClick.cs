@@ -671,7 +671,7 @@ namespace Dalledex.Renrarex
             {
                 // Ticket path: the price is counted in ticket items and compared with the number
                 // of entries in RenrarexTicketItem.
-                long inst_id = this._renrarexData.RenrarexInfoPreTicOne.Price;
+                long inst_id = this._renrarexData.RenrarexInfoPreTicOne != null ? this._renrarexData.RenrarexInfoPreTicOne.Price : UniqueComponent<gv>.Instance.Config.PremiumGachaTicetPrice;
                 // When the first-draw price applies it replaces the normal price. For example,
                 // Price 3 and FirstPrice 1 with IsFirstPrice true gives 1.
                 if (this._renrarexData.RenrarexInfoPreTicOne != null && this._renrarexData.RenrarexInfoPreTicOne.IsFirstPrice)
