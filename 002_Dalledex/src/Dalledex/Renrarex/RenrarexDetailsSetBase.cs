@@ -492,9 +492,9 @@ public void MonsterTapIconSetSprite(GameObject icon, Model.Monster monster)
 
 			//経験値取得
 			foreach (Model.MonsterExperience data in _renrarexData.MonsterExpList) {
-				// Stops at the first entry at or above MaxLevel, returning the previous entry's
-				// NeedExperience.
-				if (data.Level >= monster.MaxLevel) {
+				// Stops at the first entry above the monster's level, returning the NeedExperience
+				// of the monster's own level.
+				if (data.Level > monster.Level) {
 					break;
 				}
 				start_exp = data.NeedExperience;
