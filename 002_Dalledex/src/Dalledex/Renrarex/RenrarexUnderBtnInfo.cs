@@ -800,6 +800,7 @@ namespace Dalledex.Renrarex
 			UILabel atsumaru;
 			atsumaru = _eventCampaign.transform.FindChild("RenrarexTenTimesBtn/UseNumFont").gameObject.GetComponent<UILabel>();
 			GameObject ten_panel = _eventCampaign.transform.FindChild("RenrarexTenTimesBtn").gameObject;
+			ten_panel.SetActive( true );
 			UILabel kaisu = ten_panel.transform.FindChild("TenFont").gameObject.GetComponent<UILabel>();
 			switch( _renrarexData.UnderBtnId )
 			{
