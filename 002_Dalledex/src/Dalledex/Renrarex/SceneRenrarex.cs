@@ -1258,7 +1258,7 @@ namespace Dalledex.Renrarex {
 					_detailsRoot.SetActive(false);
 					// "Back" returns to whichever page opened the details, which is read from
 					// _renrarexBefRootId.
-					switch(_renrarexBefRootId){
+					switch(root_id == RENRAREX_ROOT_ID.HOME ? RENRAREX_ROOT_ID.HOME : _renrarexBefRootId){
 						case RENRAREX_ROOT_ID.GET_MONSTERLIST:
 						_stateStack.Swap(StateGetMonsterList_);
 						break;
