@@ -747,10 +747,10 @@ namespace Dalledex.Sortie
 			NguiSimpleNumber numB = tmp_obj.transform.FindChild("ExpNextGaugeNum/NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
 			numA.Digits = 9;
 			numB.Digits = 9;
-			numA.Value = (int)_sortieData.SelectAssistant.Experience;
+			numA.Value = (int)_sortieData.SelectAssistant.LeaderExperience;
 			if( _sortieData.SelectAssistant.LeaderLevel >= _sortieData.SelectAssistant.LeaderMaxLevel)
 			{
-				numB.Value = (int)_sortieData.SelectAssistant.Experience;
+				numB.Value = (int)_sortieData.SelectAssistant.LeaderExperience;
 			}
 			else
 			{
