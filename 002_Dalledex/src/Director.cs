@@ -613,7 +613,7 @@ public class Director : SingletonBase<Director>
 		
 		_fixedCount = 1;
 		_frameCount = 1;
-		_lastTime = 0;
+		_lastTime = Time.realtimeSinceStartup;
 		_realTime = 0;
 		
 		_gameData = new GameData();
