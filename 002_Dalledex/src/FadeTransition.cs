@@ -60,8 +60,7 @@ public class FadeTransition : TransitionBase
     
     public override void LoadLevelWithCallback(string nextScene, float transTime = 0.5f, float alphaRatio = 1.0f, Action callback = null)
     {
-        // The callback is kept out of the base call and run only by the coroutine, just before the
-        // scene load.
+        // The callback is kept out of the base call and run here, just before the scene load.
         base.LoadLevelWithCallback(nextScene, transTime, alphaRatio, null);
         _alphaRatio = alphaRatio;
         // Always true here, so the fade-in starts straight after the load.
@@ -73,6 +72,10 @@ public class FadeTransition : TransitionBase
         }
         else
         {
+            if (callback != null)
+            {
+                callback();
+            }
             Application.LoadLevel(nextScene);
         }
     }
