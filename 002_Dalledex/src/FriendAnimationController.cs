@@ -63,7 +63,7 @@ public class FriendAnimationController : MonoBehaviour
     {
         // The delay counts down by Director.DeltaTime. When it runs out, the move flag is cleared,
         // and after a start the loop clip plays.
-        if (_delayTime > 0)
+        if (_mode != MODE.None)
         {
             _delayTime -= Director.DeltaTime;
 
