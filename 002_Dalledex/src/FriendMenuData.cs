@@ -1949,16 +1949,16 @@ public class FriendMenuData
 	Dalledex.Model.RequestFriend SortRequestFriendAtk(Dalledex.Model.RequestFriend friend, Dalledex.Model.RequestFriend obj){
 		//昇順.
 		if (_sortOrderFlag) {
-			// The key here is attack plus LeaderHpAddition, for both the candidate and the current
+			// The key here is attack plus LeaderAttackAddition, for both the candidate and the current
 			// pick.
-			if (obj.LeaderAttack+obj.LeaderHpAddition
-			    > friend.LeaderAttack+friend.LeaderHpAddition) {
+			if (obj.LeaderAttack+obj.LeaderAttackAddition
+			    > friend.LeaderAttack+friend.LeaderAttackAddition) {
 				//リストからフレンドを入れ替える.
 				friend = obj;
 			}
 		} else {
-			if (obj.LeaderAttack+obj.LeaderHpAddition
-			    < friend.LeaderAttack+friend.LeaderHpAddition) {
+			if (obj.LeaderAttack+obj.LeaderAttackAddition
+			    < friend.LeaderAttack+friend.LeaderAttackAddition) {
 				//リストからフレンドを入れ替える.
 				friend = obj;
 			}
@@ -2114,14 +2114,14 @@ public class FriendMenuData
 	Dalledex.Model.Friend SortFriendAtk(Dalledex.Model.Friend friend, Dalledex.Model.Friend obj){
 		//昇順.
 		if (_sortOrderFlag) {
-			if (obj.LeaderAttack+obj.LeaderHpAddition
-			    > friend.LeaderAttack+friend.LeaderHpAddition) {
+			if (obj.LeaderAttack+obj.LeaderAttackAddition
+			    > friend.LeaderAttack+friend.LeaderAttackAddition) {
 				//リストからフレンドを入れ替える.
 				friend = obj;
 			}
 		} else {
-			if (obj.LeaderAttack+obj.LeaderHpAddition
-			    < friend.LeaderAttack+friend.LeaderHpAddition) {
+			if (obj.LeaderAttack+obj.LeaderAttackAddition
+			    < friend.LeaderAttack+friend.LeaderAttackAddition) {
 				//リストからフレンドを入れ替える.
 				friend = obj;
 			}
@@ -2283,6 +2283,7 @@ public class FriendMenuData
 		// The error is cleared inside the coroutine as well, so a code left from an earlier call
 		// cannot end the wait early.
 		ClearServerError(true);
+		_isnAcceptdFrind = false;
 		GameHelper.Log ("CoroutineServerAcceptFriendRequestList_:" + _acept_userid);
 		// _acept_userid must parse as Int64, or this throws before any request is sent.
 		Dalledex.Network.RequestHelper.acceptRequestFriend(this,System.Int64.Parse(_acept_userid));
@@ -2311,10 +2312,11 @@ public class FriendMenuData
 	{
 		ClearServerError(true);
 		GameHelper.Log ("CoroutineServerFriendList_");
+		_friendLoaded = false;
 		Dalledex.Network.RequestHelper.getFriendList(this);
 		
-		// _friendLoaded must be reset to false before this runs, or the wait ends immediately.
-		// OnServerFriendConnector_ does the reset.
+		// _friendLoaded is reset to false above, so the wait does not end immediately.
+		// OnServerFriendConnector_ also does the reset.
 		yield return StartCoroutine(CoroutineTimeOut(() => { return !_friendLoaded;} ));
 		callback(_lastServerError);
 	}
@@ -2323,6 +2325,7 @@ public class FriendMenuData
 	IEnumerator CoroutineServerDeniedFriendRequestList_(System.Action<Dalledex.Network.ErrorCode> callback)
 	{
 		ClearServerError(true);
+		_isDeniedFrind = false;
 		GameHelper.Log ("CoroutineServerDeniedFriendRequestList_");
 		List<String> denyIdList = new List<String> ();
 		denyIdList.Add (_denied_userid.ToString ());
@@ -2336,6 +2339,7 @@ public class FriendMenuData
 	IEnumerator CoroutineServerRemoveFriendList_(System.Action<Dalledex.Network.ErrorCode> callback)
 	{
 		ClearServerError(true);
+		_isRejectFried = false;
 		GameHelper.Log ("CoroutineServerRemoveFriendList_");
 		Dalledex.Network.RequestHelper.rejectFriend(this,System.Int64.Parse(_remove_userid));
 		
