@@ -171,6 +171,9 @@ public class GameData
                 last = last.AddDays(1);
             }
 
+            // Now is moved back four hours, so a time before 04:00 counts toward the previous game day.
+            now = now.AddHours(-4);
+
             // Both times are snapped to 04:00 on their calendar day before comparing. For example,
             // last 10:00 on the 5th becomes 04:00 on the 6th; now 23:00 on the 5th becomes 04:00
             // on the 5th, which is earlier, so the result is false; any time on the 6th gives
@@ -1281,7 +1284,7 @@ public class GameData
 
         // Team 0 slots 0 to 4 come from the team, and slot 5 is the random helper from
         // GetTeamMonsterAt.
-        if (!IsMonsterAvailable) { MakeTeams(); }
+        if (!IsMonsterAvailable || !IsTeamAvailable) { MakeTeams(); }
         for (int i = 0; i < PartyMonsterMax; ++i)
         {
             monsters.Add(GetTeamMonsterAt(0, i));
