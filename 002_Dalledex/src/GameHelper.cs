@@ -334,11 +334,12 @@ public class GameHelper
     public static UnityEngine.GameObject UpstreamObjectWithBehaviourType(UnityEngine.GameObject go, System.Type type)
     {
         for (UnityEngine.Transform t = go.transform; t != null; t = t.parent) {
-            UnityEngine.MonoBehaviour b = t.GetComponent<UnityEngine.MonoBehaviour>();
-            // Matches the exact type only; subclasses of type are skipped and the search keeps
-            // going up.
-            if (b != null && b.GetType() == type) {
-                return b.gameObject;
+            foreach (UnityEngine.MonoBehaviour b in t.GetComponents<UnityEngine.MonoBehaviour>()) {
+                // Matches the exact type only; subclasses of type are skipped and the search keeps
+                // going up.
+                if (b != null && b.GetType() == type) {
+                    return b.gameObject;
+                }
             }
         }
         return null;
