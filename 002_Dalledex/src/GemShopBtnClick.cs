@@ -84,7 +84,10 @@ public class GemShopBtnClick : MonoBehaviour
 			SingletonBase<GemGoogleIABEvent>.Instance.SetShopData();
 			shopData = GemGoogleIABEvent.ShopData;
 		}
-		shopData.SetMask( true );
+		if( shopData != null )
+		{
+			shopData.SetMask( true );
+		}
 		TweenScale tween = this.GetComponent<TapReaction>().ReleaseTween;
 		
 		return tween;
