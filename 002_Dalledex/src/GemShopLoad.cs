@@ -628,6 +628,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 
 	private IEnumerator CoroutineServerGetShopListup(Action<ErrorCode> callback) {
 		ClearServerError(true);
+		this._shopLoaded = false;
 
 		this._shopLineupList.Clear();
 		GameHelper.Log("Get shop lineup request...");
@@ -648,6 +649,7 @@ public class GemShopLoad : SceneDalledexBase, BuyGemListener.IEventListener, Get
 			// lineup MasterId.
 			if(this._shopLineupList.Count <= 0) {
 				this._shopLineupList.Clear();
+				this._shopLoaded = false;
 				GameHelper.Log("Get shop lineup request...");
 				RequestHelper.getShopLineupList(this, gv.ShopType.BuyGem);
 				yield return StartCoroutine(CoroutineTimeOut(delegate() { return !this._shopLoaded; }));
