@@ -126,8 +126,7 @@ public class MessageData : MonoBehaviour {
                     pos = 1;
                     _isBBCodeNow = false;
                 }
-            }
-            if (pos == 1) {
+            } else if (pos == 1) {
                 if (label_description[pos].drawingDimensions.z > MASSAGE_MAX_WIDTH2 && !_isBBCodeNow) {
                     label_description[pos].text += "...";
                     break;
