@@ -713,6 +713,12 @@ public class MusicManager : SingletonBase<MusicManager>
 		if(State.Begin)
 		{
 			// On the first frame the head record is started silently; later frames fade it in.
+			if(_isReady == false)
+			{
+				// Wait for the pending load, then cue again
+				State.Swap(StateNone_);
+				return result;
+			}
 			bool playing = false;
 			// Prepare
 			if(_queue.Count > 0)
