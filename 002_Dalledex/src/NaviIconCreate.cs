@@ -79,7 +79,10 @@ public class NaviIconCreate : MonoBehaviour
 		}
 		// If the resource or the factory returned null on the first call, _naviSSA is still null
 		// at this point.
-		_naviSSA.PlayWithLabel("loop", "end");
+		if(_naviSSA != null)
+		{
+			_naviSSA.PlayWithLabel("loop", "end");
+		}
 	}
 	
 	/// <summary>
