@@ -55,9 +55,8 @@ public class OptionAnimationController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-        // A delay of zero or less never enters this branch, so with a zero _startDelayTime the
-        // loop clip never plays and the flag stays true.
-        if (_delayTime > 0.0f)
+        // A delay of zero or less completes on the next frame.
+        if (_mode != MODE.None)
         {
             // Uses Director.DeltaTime, not Unity's Time.deltaTime, so the countdown follows the
             // game's own clock.
