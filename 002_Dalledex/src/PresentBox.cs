@@ -336,8 +336,8 @@ public class PresentBox : SceneDalledexBase , Dalledex.Network.ReceiveGiftListen
 			else if ( GetDialogEnd() && GetMainBaseErrorDealing() >= ErrorDealings.Reboot) {
 				State.Phase++ ;
 			}else if ( GetDialogEnd() && GetMainBaseErrorDealing() == ErrorDealings.Warning) {
-				// On Warning the claim list is not cleared, so the same IDs are still queued for
-				// the next claim.
+				// On Warning the claim list is cleared, so the next claim starts from an empty list.
+				m_ReseiveList = new List<long>() ;
 				State.Pull();
 			}
 			break;
