@@ -67,7 +67,10 @@ public class PresentData : MonoBehaviour
 		SetMessage( _data.Message );
 
 		//--取得期限をしめす。
-		label_timeLeft.text = SetDeadLine( _data.Deadline );
+		if( _data.Deadline != "0" )
+		{
+			label_timeLeft.text = SetDeadLine( _data.Deadline );
+		}
 		string _name = GameData.GetLocalizedText( _data.Name , string.Empty );
 
 		//--モンスターじゃなかったら
@@ -161,7 +164,7 @@ public class PresentData : MonoBehaviour
 				}
 			}
 
-			if( _lineCnt == 1 )
+			else if( _lineCnt == 1 )
 			{
 				// On line 2 the same test appends "..." and stops, so at most two lines show and
 				// later text is dropped.
