@@ -41,7 +41,7 @@ public class QuestAnimationController : MonoBehaviour
 
 	void Update()
 	{
-		if (_delayTime > 0f)
+		if (_mode != MODE.None)
 		{
 			// Each Play sets a delay; when it runs out, Start switches to the loop clip and End to
 			// "AnimationHide", and the busy flag clears.
@@ -69,7 +69,7 @@ public class QuestAnimationController : MonoBehaviour
 		if (_animator)
 		{
 			// IteenMoveFlag stays true from this call until the delay ends; a zero or negative
-			// delay never clears it.
+			// delay clears it on the next frame.
 			_iteenMoveFlag = true;
 			_animator.Play(_startAnimation);
 			_delayTime = _startDelayTime;
