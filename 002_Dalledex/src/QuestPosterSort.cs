@@ -116,7 +116,7 @@ public class QuestPosterSort : MonoBehaviour {
 		// slides with the content.
 		_oldPos = m_PosterScroll.transform.localPosition.x - _oldPos;
 		UIPanel _panel = m_PosterScroll.GetComponent<UIPanel>();
-		_panel.clipOffset = new Vector2( -_oldPos, 0 );
+		_panel.clipOffset = new Vector2( _panel.clipOffset.x - _oldPos, 0 );
 	}
 
 	public void SetScrollView( bool _flg ) {
@@ -158,9 +158,9 @@ public class QuestPosterSort : MonoBehaviour {
 		// Two or more cards.
 		if ( _posters.Length-2 >= 0 ) {
 			SetInitPoster( _posters.Length-2 );
-			float _oldPos = m_PosterScroll.transform.position.x;
+			float _oldPos = m_PosterScroll.transform.localPosition.x;
 			m_PosterScroll.transform.localPosition = new Vector3( m_CenterScrollPos.x + (2 - _posters.Length) * _width, m_PosterScroll.transform.localPosition.y, m_PosterScroll.transform.localPosition.z );
-			// Uses the world x captured above, while the other clip offsets are built from local
+			// Uses the local x captured above, like the other clip offsets built from local
 			// positions.
 			_oldPos = ( 2 - _posters.Length ) * _width + _oldPos;
 			UIPanel _panel = m_PosterScroll.GetComponent<UIPanel>();
