@@ -51,6 +51,7 @@ public class QuestStageAreaData : QuestTweenBase {
 			return;
 		}
 
+		m_icon_ribbon.SetActive( true );
 		m_label_areaname.transform.localPosition = new Vector3( m_label_areaname.transform.localPosition.x, CAMPAIGN_HEIGHT, m_label_areaname.transform.localPosition.z );
 		m_label_ribbon.key = _text;
 	}
