@@ -1529,6 +1529,7 @@ public class RaidMenuData:SceneDalledexBase,
 	
 	public void onGetRescuer (GetRescuerResponse response){
 		Logger.info ("<color=green>onGetRescuer</color>");
+		RescueList = new List<OtherUser> ();
 		foreach(OtherUser user in response.Rescuer){
 			Logger.info ("<color=yellow>" + string.Format ("Id : {0} Name : {1} Leader : {2}", user.Id, user.Name, user.LeaderName) + "</color>");
 			RescueList.Add(user);
