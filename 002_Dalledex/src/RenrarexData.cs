@@ -2041,7 +2041,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 1;
+			_loadStep = Mathf.Max( _loadStep, 1 );
 		}
 
 		// ガチャ最新情報取得
@@ -2062,7 +2062,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 2;
+			_loadStep = Mathf.Max( _loadStep, 2 );
 		}
 		// ガチャモンスター最新情報取得
 		GameHelper.Log( "Get Renrarex Monster List request..." );
@@ -2095,7 +2095,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 3;
+			_loadStep = Mathf.Max( _loadStep, 3 );
 		}
 		if( _renrarexInfoFriOne!=null )
 		{
@@ -2115,7 +2115,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 4;
+			_loadStep = Mathf.Max( _loadStep, 4 );
 		}
 
 		if( _renrarexInfoSpOne!=null )
@@ -2136,7 +2136,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 5;
+			_loadStep = Mathf.Max( _loadStep, 5 );
 		}
 
 		if( _renrarexInfoLimOne!=null )
@@ -2157,7 +2157,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 6;
+			_loadStep = Mathf.Max( _loadStep, 6 );
 		}
 
 		if( _renrarexInfoRaidOne!=null )
@@ -2178,7 +2178,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 7;
+			_loadStep = Mathf.Max( _loadStep, 7 );
 		}
 
 		if( _renrarexInfoPvpOne!=null )
@@ -2199,7 +2199,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 8;
+			_loadStep = Mathf.Max( _loadStep, 8 );
 		}
 		// ジェム交換一覧情報所得.
 		if( _loadStep == 8 && _serverError == ErrorCode.Error_None )
@@ -2216,7 +2216,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 9;
+			_loadStep = Mathf.Max( _loadStep, 9 );
 		}
 		// ギア交換一覧情報所得.
 		if( _loadStep == 9 && _serverError == ErrorCode.Error_None )
@@ -2233,7 +2233,7 @@ public class RenrarexData : SceneDalledexBase,
 		}
 		else if( _serverError == ErrorCode.Error_None )
 		{
-			_loadStep = 10;
+			_loadStep = Mathf.Max( _loadStep, 10 );
 		}
 		// アイテム一覧情報所得.
 		if( _loadStep == 10 && _serverError == ErrorCode.Error_None )
@@ -2799,8 +2799,8 @@ public class RenrarexData : SceneDalledexBase,
 
 				GameHelper.Log( "Gem Change id " + GemChangeData.MasterId );
 				GameHelper.Log( "Gem Change request.." );
-				// _monsterLoaded is not cleared here. The wait below depends on the caller having
-				// set it false, and any reply ends the wait.
+				// _monsterLoaded is cleared here, and the reply to this request ends the wait.
+				_monsterLoaded = false;
 				RequestHelper.exchangeGem( this, GemChangeData.MasterId );
 
 				do
@@ -2862,6 +2862,7 @@ public class RenrarexData : SceneDalledexBase,
 
 				GameHelper.Log( "Gear Change id " + GearChangeData.MasterId );
 				GameHelper.Log( "Gear Change request.." );
+				_monsterLoaded = false;
 				RequestHelper.exchangeGear( this, GearChangeData.MasterId );
 
 				do
