@@ -310,19 +310,22 @@ public class ResourceCache
             dependStack = new Stack<WWW>();
         }
         IteratorTaskQueue queue = new IteratorTaskQueue("RequestStreamingAssets");
+        bool failed = false;
+        Action<bool> mark = ok => { if (!ok) { failed = true; } };
+        Action<bool> report = ok => { if (callback != null) { callback(ok && !failed); } };
         int count = bundles.Count;
         for (int i = 0; i < count; i++) {
             string unity3d = bundles[i];
             // Without a dependency stack, the last load reports to the callback; with a stack,
             // RemoveWWW_ reports after releasing every bundle.
             if (i == count - 1 && dependStack == null) {
-                queue.Append(new IteratorTask(LoadStreamingAssets_(unity3d, loadType, dependStack, callback)));
+                queue.Append(new IteratorTask(LoadStreamingAssets_(unity3d, loadType, dependStack, report)));
             } else {
-                queue.Append(new IteratorTask(LoadStreamingAssets_(unity3d, loadType, dependStack)));
+                queue.Append(new IteratorTask(LoadStreamingAssets_(unity3d, loadType, dependStack, mark)));
             }
         }
         if (dependStack != null) {
-            queue.Append(new IteratorTask(RemoveWWW_(dependStack, callback)));
+            queue.Append(new IteratorTask(RemoveWWW_(dependStack, report)));
         }
         _runner.Append(queue);
     }
@@ -349,17 +352,20 @@ public class ResourceCache
             dependStack = new Stack<WWW>();
         }
         IteratorTaskQueue queue = new IteratorTaskQueue("RequestDocumentAssets");
+        bool failed = false;
+        Action<bool> mark = ok => { if (!ok) { failed = true; } };
+        Action<bool> report = ok => { if (callback != null) { callback(ok && !failed); } };
         int count = bundles.Count;
         for (int i = 0; i < count; i++) {
             string unity3d = bundles[i];
             if (i == count - 1 && dependStack == null) {
-                queue.Append(new IteratorTask(LoadDocumentAssets_(unity3d, loadType, dependStack, callback)));
+                queue.Append(new IteratorTask(LoadDocumentAssets_(unity3d, loadType, dependStack, report)));
             } else {
-                queue.Append(new IteratorTask(LoadDocumentAssets_(unity3d, loadType, dependStack)));
+                queue.Append(new IteratorTask(LoadDocumentAssets_(unity3d, loadType, dependStack, mark)));
             }
         }
         if (dependStack != null) {
-            queue.Append(new IteratorTask(RemoveWWW_(dependStack, callback)));
+            queue.Append(new IteratorTask(RemoveWWW_(dependStack, report)));
         }
         _runner.Append(queue);
     }
