@@ -794,13 +794,9 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 					return -1;
 				return a.UnitIndex - b.UnitIndex;
 			});
-			enemy.Sort(delegate(PLBtlUnit a, PLBtlUnit b) {
-				if (a.IsGroundType)
-					return -1;
-				if (b.IsGroundType)
-					return 1;
-				return 0;
-			});
+			List<PLBtlUnit>  ordered = enemy.OrderBy(item => item.IsGroundType ? 0 : 1).ToList();
+			enemy.Clear();
+			enemy.AddRange(ordered);
 
 			// Query.
 			bool  currFlipped = pu.IsFlipped;
