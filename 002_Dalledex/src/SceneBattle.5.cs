@@ -58,11 +58,10 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 					sr = goNum.AddComponent<SpriteRenderer>();
 				}
 				unit = no % 10;
-				// A ones digit of 0 maps to index 10, so pattern[10] is not defined and this would
-				// throw; pattern[0] ("scene_10.png") is only reachable through the tens digit, so
-				// waves 100 and above also index past the ten-entry array.
+				// A ones digit of 0 maps to index 10, which wraps back to pattern[0] ("scene_10.png");
+				// the tens digit is not wrapped, so waves 100 and above index past the ten-entry array.
 				if (unit == 0) unit = 10;
-				sr.sprite = resCache.GetResource<Sprite>(pattern[unit]);
+				sr.sprite = resCache.GetResource<Sprite>(pattern[unit % 10]);
 				sr.sortingOrder = 1;
 				sr.color = new Color(1, 1, 1, (100f / 160));
 				goNum.transform.parent = goFont.transform;
