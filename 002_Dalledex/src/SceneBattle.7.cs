@@ -62,9 +62,9 @@ public partial class SceneBattle : SceneDalledexBase,
 					goHitCollider.name="AutoCollider";
 					
 					goHitCollider.transform.parent = pTarget.transform;
-					// Party colliders take the unit's own scale as local scale, so their world
-					// size is that scale squared rather than the prefab size.
-					goHitCollider.transform.localScale = pTarget.transform.localScale;
+					// Party colliders cancel the parent scale the same way, so their world
+					// size stays the prefab size.
+					goHitCollider.transform.localScale = GetAutoCollider().transform.localScale / pTarget.transform.localScale.y;
 				}	
         	}
     
