@@ -40,9 +40,9 @@ public class ShakeAnimationController : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
-		// A delay of zero or less never enters this branch, so with _startDelayTime at 0 the loop
-		// clip is never played and IteenMoveFlag stays true.
-		if (_delayTime > 0f) {
+		// Runs while a clip is active; a delay of zero or less completes on the next frame,
+		// so with _startDelayTime at 0 the loop clip is played and IteenMoveFlag is cleared.
+		if (_mode != MODE.None) {
 			_delayTime -= Director.DeltaTime;
 			if (_delayTime <= 0f) {
 				if(_mode == MODE.Start){
