@@ -262,6 +262,7 @@ public class ShakeTradeDialogCommon : MonoBehaviour {
 	/// </summary>
 	public void Close() {
 		// UIを閉じる.
+		this._goBase.GetComponent<UIButton>().enabled = false;
 		TweenScale tween = this.Tweens.Find(item =>{ return item.tweenGroup == 1; });
 		tween.enabled = true;
 		tween.ResetToBeginning();
