@@ -120,7 +120,7 @@ public class SimpleNumber : MonoBehaviour {
 		// Digits are taken least significant first, so index 0 is the ones place. For example, 305
 		// over 4 digits gives 5,0,3,0 with use=3.
 		for(int i=0;i<_digitCount;i++){
-			int ct = t % MaxLength;
+			int ct = Mathf.Abs(t % MaxLength);
 			if(ct != 0){
 				use = 1 + i; 
 			}
