@@ -294,6 +294,7 @@ public class StateStack
 		this._top.Count = count;
 		this._top.Timer = timer;
 		this._top.Extra = extra;
+		this._top.Label = string.Empty;
 		this._top.Recycle();
 	}
 
