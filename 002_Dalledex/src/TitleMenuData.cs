@@ -159,6 +159,7 @@ public class TitleMenuData : SceneDalledexBase, CreateCharacterListener.IEventLi
 					if(r == Dalledex.Network.ErrorCode.Error_User_Not_Exist)
 					{
 						_maskLayer.SetActive (false);
+						State.Phase = 9;
 						setDialog("TransferFailure", null, false);
 					}else
 					{
@@ -269,7 +270,14 @@ public class TitleMenuData : SceneDalledexBase, CreateCharacterListener.IEventLi
 			_stateStack.Phase = 1;
 			StartCoroutine(CoroutineServerLoginConnector_(
 				                     (bool r) => {
-					_stateStack.Phase = 2;
+					if(r)
+					{
+						_stateStack.Phase = 2;
+					}else
+					{
+						_stateStack.Phase = 0;
+						setDialog("ConnectionError", null, true);
+					}
 				} ));
 		}
 		else if(phaseState == 1)
@@ -309,6 +317,11 @@ public class TitleMenuData : SceneDalledexBase, CreateCharacterListener.IEventLi
 		
 		//タイムアウト管理When
 		yield return StartCoroutine(CoroutineTimeOut( ()=> {return _loginRespoinse == null;} ) );
+		if(_loginRespoinse == null)
+		{
+			callback(false);
+			yield break;
+		}
 		
 		/*データの取得の有無でタイトル状態を判定*/
 		if(_loginRespoinse.IsNewUser)
