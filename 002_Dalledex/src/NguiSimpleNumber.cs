@@ -212,7 +212,7 @@ public class NguiSimpleNumber : MonoBehaviour
 		{
 			// num2 ends as the count of digits up to the highest nonzero one; 305 gives 3, and 0
 			// is forced to 1 so a lone zero still shows.
-			int num3 = num % 10;
+			int num3 = Mathf.Abs(num % 10);
 			if (num3 != 0)
 			{
 				num2 = 1 + i;
