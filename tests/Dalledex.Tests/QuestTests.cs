@@ -149,6 +149,28 @@ namespace Dalledex.Tests
 			Assert.Equal("1", Director.GameData.MissionInfo.StageId);
 		}
 
+		/// <summary>An area without a campaign chosen first, then, back on the areas, one the server runs a campaign for: its
+		/// banner shows the campaign's ribbon.</summary>
+		[Fact]
+		public void TheCampaignRibbonShowsOnAnAreaChosenAfterOneWithout()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Stages["1_1_1"] = new StageRecord { Clear = true };
+			u.Stages["1_2_1"] = new StageRecord { Clear = true };
+			// A coin campaign on area 2 (the event's text in object1, its area in object2).
+			W.A(game.State.Seed["events"]).Add(W.D("id", "301", "type", 104L, "intro_sef", "", "detail_url", "", "description", "", "banner_asset_name", "",
+				"campaign_info", "", "object1", "campaign_coin", "object2", "2", "object3", "", "object4", "", "object5", "", "object6", "", "asset_priority", 0L));
+			game.Load("QuestMenu");
+			Assert.True(PressPoster(game, "AreaData1", () => game.Label("m_label_areaname") == "areaName_1"));
+			Assert.False(Active("StageAreaData/m_icon_ribbon"));
+			Assert.True(Press(game, "StageArea/Buttons/BackBt"));
+			game.Until(() => false, 60);
+			DalledexPlayer.Runner.Execute("drag AreaData1 -400 0 30", System.IO.TextWriter.Null);
+			Assert.True(PressPoster(game, "AreaData2", () => game.Label("m_label_areaname") == "areaName_2"));
+			Assert.True(Active("StageAreaData/m_icon_ribbon"));
+		}
+
 		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
 	}
 }
