@@ -298,6 +298,30 @@ namespace Dalledex.Tests
 			Assert.Empty(Errors);
 		}
 
+		/// <summary>A boss's window with its attackers, closed and opened again: the list is built again, its attackers shown
+		/// and no "nobody has challenged yet" label.</summary>
+		[Fact]
+		public void BossWindowOpenedAgainListsItsAttackers()
+		{
+			using var game = new Game();
+			Open(game);
+			var rival = Player(game, "Rival");
+			Assert.Equal(0, Send(game, rival, "summon_raid"));
+			Assert.Equal(0, Send(game, rival, "request_rescue", new Dictionary<string, object> { ["rescuer_user_ids"] = new List<object> { Me(game).Id } }));
+			lock (game.State) BossOf(game, rival).Damage[rival.Id] = 1234;
+			Open(game);
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(game.Until(() => game.Label("ParticipantsNumFont") == "1"));
+			Assert.True(Press(game, "WarningRaidMenuChallenge/CloseBtn"));
+			Assert.True(game.Until(() => GameObject.Find("WarningRaidMenuChallenge") == null));
+			Assert.True(Press(game, "SummonBtn1"));
+			Assert.True(game.Until(() => game.Label("PlayerNameFont") == "Rival"));
+			game.Until(() => false, 30);
+			Assert.Equal(("1", "1,234"), (game.Label("ParticipantsNumFont"), game.Label("DamageNumFont")));
+			Assert.Null(GameObject.Find("ChallengeNoAttackFont"));
+			Assert.Empty(Errors);
+		}
+
 		/// <summary>The result of a beaten boss in the raid list: a friend request to a player who hit it is sent, its "request
 		/// sent" dialog's OK brings the result back; the same player asked again is told so once, and nothing is sent again.</summary>
 		[Fact]
