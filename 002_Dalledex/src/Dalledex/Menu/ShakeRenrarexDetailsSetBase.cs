@@ -426,8 +426,7 @@ namespace Dalledex.Menu
         }
 
         /// <summary>
-        /// Not called in the shown code. It compares table levels with MaxLevel, not Level, so it
-        /// returns the requirement of the last entry below MaxLevel.
+        /// Not called in the shown code. It returns the requirement of the monster's own level.
         /// </summary>
         public long GetMonsterNowStartExp(Dalledex.Model.Monster monster)
         {
@@ -437,7 +436,7 @@ namespace Dalledex.Menu
 
             foreach (var exp_ in _renrarexData.MonsterExpList)
             {
-                if (exp_.Level >= monster.MaxLevel) { break; }
+                if (exp_.Level > monster.Level) { break; }
 
                 start_exp = exp_.NeedExperience;
             }
