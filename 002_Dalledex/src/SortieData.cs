@@ -758,7 +758,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 		}
 		else
 		{
-			_loadStep = 1;
+			_loadStep = Mathf.Max(_loadStep, 1);
 		}
 
 		if(_loadStep == 1)
@@ -775,7 +775,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 		}
 		else if(_serverError == ErrorCode.Error_None)
 		{
-			_loadStep = 2;
+			_loadStep = Mathf.Max(_loadStep, 2);
 		}
 
 		if(_loadStep == 2)
@@ -792,7 +792,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 		}
 		else if(_serverError == ErrorCode.Error_None)
 		{
-			_loadStep = 3;
+			_loadStep = Mathf.Max(_loadStep, 3);
 		}
 
 		if(_loadStep == 3)
@@ -826,7 +826,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 		}
 		else if(_serverError == ErrorCode.Error_None)
 		{
-			_loadStep = 4;
+			_loadStep = Mathf.Max(_loadStep, 4);
 		}
 
 		// Last step. Event info is filtered by SelectStageProg, so it must follow the stage
