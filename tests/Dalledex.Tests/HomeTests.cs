@@ -106,6 +106,20 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "PresentHomeBt", () => GameObject.Find("PresentBt") == null && GameObject.Find("PresentBox") == null));
 		}
 
+		[Fact]
+		public void APresentsMessageBrokenInTwoLinesShowsBothLines()
+		{
+			using var game = new Game();
+			var u = Player(game, (long)gv.TutorialStep.End);
+			game.State.AddGift(u, 1, "20", 2, 1, "Thanks for playing\nHere is a gift");
+			Start(game);
+			CloseNotice(game);
+			Assert.True(game.Tap("PresentBt"));
+			Assert.True(game.Until(() => Labels("label_presentName").Length == 1));
+			Assert.Equal("Thanks for playing", game.Label("Description1"));
+			Assert.Equal("Here is a gift", game.Label("Description2"));
+		}
+
 		class GiftList : IGetGiftListListener
 		{
 			readonly System.Action<System.Collections.Generic.List<Gift>> _got;
