@@ -147,5 +147,20 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "MessageHomeBt", () => GameObject.Find("MessageBoxMain") == null));
 			Assert.Equal("1", game.Label("Label"));
 		}
+
+		[Fact]
+		public void MessageBoxRowShowsTheSecondLineOfATwoLineMessage()
+		{
+			using var game = new Game();
+			var u = Player(game, (long)gv.TutorialStep.End);
+			u.MessageBox.Add(W.D("message_id", game.State.NewId(), "sender_id", "0", "name", "messageSender_admin", "icon_model", "I020",
+				"message", "message_welcome\nmessage_event", "date", W.Time(game.State.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
+			Start(game);
+			CloseNotice(game);
+			Assert.True(game.Tap("MessageBt"));
+			Assert.True(game.Until(() => Labels("Description1").Length == 1));
+			Assert.Equal("message_welcome", Labels("Description1")[0]);
+			Assert.Equal("message_event", Labels("Description2")[0]);
+		}
 	}
 }
