@@ -43,7 +43,7 @@ public class BingoAnimationController : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
 		// ディレイ中
-		if(_delayTime > 0.0f)
+		if(_mode != MODE.None)
 		{
 			// Counts down in Director time, not Unity time.
 			_delayTime -= Director.DeltaTime;
@@ -63,8 +63,7 @@ public class BingoAnimationController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// With a delay of zero or less, Update never counts down, so IteenMoveFlag stays true and the
-	/// loop never starts.
+	/// With a delay of zero or less, Update ends the move on the next frame and starts the loop.
 	/// </summary>
 	public void StartMainContent()
 	{

@@ -48,7 +48,7 @@ public class TransferAnimationController : MonoBehaviour
   {
     // Counts down the delay set by Start/EndMainContent using Director.DeltaTime. At zero the
     // start mode goes to the loop animation, and the flag is cleared in either mode.
-    if (_delayTime > 0.0f)
+    if (_mode != MODE.None)
     {
       _delayTime = _delayTime - Director.DeltaTime;
       if (_delayTime <= 0.0f)
@@ -72,7 +72,7 @@ public class TransferAnimationController : MonoBehaviour
     {
       _iteenMoveFlag = true;
       _animator.Play(_startAnimation);
-      // A delay of zero or less is never counted down, so the flag stays true.
+      // A delay of zero or less ends on the next frame.
       _delayTime = _startDelayTime;
       _mode = MODE.Start;
     }

@@ -40,7 +40,7 @@ namespace Dalledex.BattleRanking{
 	}
 
 		void Update () {
-			if(_delayTime > 0.0f)
+			if(_mode != MODE.None)
 			{
 				// Counts down on Director.DeltaTime. Only the start mode goes on to the
 				// "monsterboxLoop" trigger.

@@ -41,7 +41,7 @@ namespace Dalledex.Menu
         // Update is called once per frame
         void Update()
         {
-            if (_delayTime > 0.0f)
+            if (_mode != MODE.None)
             {
                 // Once the delay for the current transition ends, the move flag clears. Only the
                 // enter transition moves on to the looping animation.

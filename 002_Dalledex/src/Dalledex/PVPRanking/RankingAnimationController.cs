@@ -43,7 +43,7 @@ namespace Dalledex.PVPRanking
 		/// </summary>
 		private void Update ()
 		{
-			if (_delayTime > 0f)
+			if (_mode != MODE.None)
 			{
 				_delayTime -= Director.DeltaTime;
 				

@@ -51,9 +51,8 @@ namespace Dalledex.Raid
 		// Update is called once per frame
 		void Update ()
 		{
-			// A delay of zero or less never enters this branch, so the flag stays true and the
-			// loop animation is never played.
-			if (_delayTime > 0.0f) {
+			// A delay of zero or less ends on the next frame, and the loop animation is played.
+			if (_mode != MODE.None) {
 				_delayTime -= Director.DeltaTime;
 				
 				if (_delayTime <= 0.0f) {

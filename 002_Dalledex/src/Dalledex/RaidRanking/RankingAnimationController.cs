@@ -48,9 +48,8 @@ namespace Dalledex.RaidRanking
         // Update is called once per frame
         void Update()
         {
-            // With a zero delay nothing here runs, so IteenMoveFlag stays true and the loop
-            // trigger is never fired.
-            if (_delayTime > 0.0f)
+            // A zero delay ends on the next frame, and the loop trigger is fired.
+            if (_mode != MODE.None)
             {
                 // Director.DeltaTime is used here; the gap is not tied to Time.deltaTime.
                 _delayTime -= Director.DeltaTime;
