@@ -38,6 +38,18 @@ namespace Dalledex.Tests
 			Assert.True(Shows(game, true, false));
 		}
 
+		/// <summary>Matching entries show the OK button; clearing the confirmation takes it away again.</summary>
+		[Fact]
+		public void ClearingTheConfirmationTakesTheOkButtonAway()
+		{
+			using var game = Menu();
+			MyPageTests.Type("InputPW1", "abcd");
+			MyPageTests.Type("InputPW2", "abcd");
+			Assert.True(Shows(game, true, false));
+			MyPageTests.Type("InputPW2", "");
+			Assert.True(Shows(game, false, false));
+		}
+
 		[Fact]
 		public void AnIssuedIdMovesTheAccountToAnotherPhone()
 		{
