@@ -363,8 +363,8 @@ namespace Dalledex.PVPRanking
 			int topRate = 1;
 			int CellRate = 9;
 
-			// A negative start is clamped to 0 and the live position is ignored for this request.
-			if(_startPosition < 0) {
+			// A negative start is clamped to 0.
+			if(_livePosition - topRate - CellRate < 0) {
 				_startPosition = 0;
 			}
 			else{
