@@ -11,26 +11,26 @@ namespace Dalledex.Menu
 
 		private void OnClick()
 		{
-			SceneMonsterBox component = GameObject.Find("MonsterBox").GetComponent<SceneMonsterBox>();
-			component.root_id = SceneMonsterBox.MONSTERBOX_ROOT_ID.SKILLUP_BASESEL;
-			MonsterBoxData component2 = GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxData>();
-			component2.SortPlace = MonsterBoxData.SortPlaceMode.SkillUpBase;
+			SceneMonsterBox monsterBox = GameObject.Find("MonsterBox").GetComponent<SceneMonsterBox>();
+			monsterBox.root_id = SceneMonsterBox.MONSTERBOX_ROOT_ID.SKILLUP_BASESEL;
+			MonsterBoxData monsterBoxData = GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxData>();
+			monsterBoxData.SortPlace = MonsterBoxData.SortPlaceMode.SkillUpBase;
 			// Dummy selections are cleared too, so the next base selection starts empty.
-			component2.SelectMonster = null;
-			component2.SelectMonsters.Clear();
-			component2.SelectNumObj.Clear();
-			component2.SelectMonstersDummy.Clear();
-			component2.NeedCoinNum = 0L;
-			component2.MonsterBaseIconResetFlag = true;
-			component2.PartyMemberUpdateFlag = true;
-			component2.SortUpdateFlag = true;
-			component2.SortMonsters();
+			monsterBoxData.SelectMonster = null;
+			monsterBoxData.SelectMonsters.Clear();
+			monsterBoxData.SelectNumObj.Clear();
+			monsterBoxData.SelectMonstersDummy.Clear();
+			monsterBoxData.NeedCoinNum = 0L;
+			monsterBoxData.MonsterBaseIconResetFlag = true;
+			monsterBoxData.PartyMemberUpdateFlag = true;
+			monsterBoxData.SortUpdateFlag = true;
+			monsterBoxData.SortMonsters();
 			// The details object is destroyed immediately and the reference dropped so it is not
 			// reused.
-			if ((Object)component2.DetaileMonsterObj != (Object)null)
+			if (monsterBoxData.DetaileMonsterObj != null)
 			{
-				Object.DestroyImmediate((Object)component2.DetaileMonsterObj, true);
-				component2.DetaileMonsterObj = null;
+				Object.DestroyImmediate(monsterBoxData.DetaileMonsterObj, true);
+				monsterBoxData.DetaileMonsterObj = null;
 			}
 			Director.SoundManager.Play(_seButtonDecide, 1f);
 		}
