@@ -67,7 +67,7 @@ namespace Dalledex.Raid {
 			foreach(RaidInfo info in _raidmenuData.RaidInfo)
 			{
 				//自分が出してるモンスターがあった場合
-				if((int)(long)info.SummonStatus == (int)gv.RaidSummonStatus.Self)
+				if(info.SummonStatus == gv.RaidSummonStatus.Self)
 				{
 					PlayerSummon = true;
 				}	
