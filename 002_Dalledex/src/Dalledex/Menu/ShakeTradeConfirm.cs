@@ -290,7 +290,7 @@ namespace Dalledex.Menu
 			
 			StartCoroutine(CoroutineStartTrade_((ErrorCode r) =>
 			{
-				if ((int)r == 0)
+				if (r == ErrorCode.Error_None)
 				{
 					GameHelper.Log("StartTrade Success");
 				}
@@ -334,7 +334,7 @@ namespace Dalledex.Menu
 			isStartTradeNow = true;
 			// A zero _serverError, that is Error_None, counts as success; failures are recorded by
 			// SetServerError in the failure callback.
-			if ((int)_serverError == 0)
+			if (_serverError == ErrorCode.Error_None)
 			{
 				shakeMenu.ServerLoaded = true;
 			}
@@ -367,7 +367,7 @@ namespace Dalledex.Menu
 			
 			StartCoroutine(CoroutineEndTrade_((ErrorCode r) =>
 			{
-				if ((int)r == 0)
+				if (r == ErrorCode.Error_None)
 				{
 					GameHelper.Log("EndTrade Success");
 				}
@@ -400,7 +400,7 @@ namespace Dalledex.Menu
 			yield return StartCoroutine(CoroutineTimeOut(() => !endTradeLoaded));
 			
 			isEndTradeNow = true;
-			if ((int)_serverError == 0)
+			if (_serverError == ErrorCode.Error_None)
 			{
 				shakeMenu.ServerLoaded = true;
 			}
