@@ -220,7 +220,7 @@ namespace Dalledex.Raid
 					ServerErrorCheck = false;
 					// A code of 0 counts as success. Any other code clears root_id so no
 					// navigation can start under the error dialog.
-					if ((int)_severErrorCode == 0)
+					if (_severErrorCode == Dalledex.Network.ErrorCode.Error_None)
 					{
 						return true;
 					}
@@ -257,7 +257,7 @@ namespace Dalledex.Raid
 				return true;
 			}
 			
-			if((int)_dialog.Result != 0)
+			if(_dialog.Result != DialogCommon.Results.None)
 			{
 				return true;
 			}
@@ -275,7 +275,7 @@ namespace Dalledex.Raid
 				return true;
 			}
 			
-			if((int)_dialog.Result == 0)
+			if(_dialog.Result == DialogCommon.Results.None)
 			{
 				return true;
 			}
