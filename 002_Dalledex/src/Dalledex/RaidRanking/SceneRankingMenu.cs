@@ -268,7 +268,7 @@ namespace Dalledex.RaidRanking
                 return true;
             }
             //選択済みなら終了
-            if (_dialog.Result != 0)
+            if (_dialog.Result != DialogCommon.Results.None)
             {
                 return true;
             }
@@ -288,7 +288,7 @@ namespace Dalledex.RaidRanking
                 return true;
             }
             //未選択なら表示中
-            if (_dialog.Result == 0)
+            if (_dialog.Result == DialogCommon.Results.None)
             {
                 return true;
             }
