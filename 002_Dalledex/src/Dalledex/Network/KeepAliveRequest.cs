@@ -79,7 +79,7 @@ namespace Dalledex.Network
                 var changeDailyBingo = (gv.ChangeDailyBingoType)(long.Parse(response["daily_bingo"].ToString()));
                 // A value of 0 means no change; the earlier flag stays set until other code clears
                 // it.
-                if ((long)changeDailyBingo != 0)
+                if (changeDailyBingo != gv.ChangeDailyBingoType.None)
                 {
                     gv.Instance.Status.ChangeDailyBingo = changeDailyBingo;
                 }

@@ -112,7 +112,7 @@ namespace Dalledex.Network
             {
                 var changeDailyBingo = (gv.ChangeDailyBingoType)(long.Parse(response["daily_bingo"].ToString()));
                 // 0 means no change, matching keep-alive.
-                if ((long)changeDailyBingo != 0)
+                if (changeDailyBingo != gv.ChangeDailyBingoType.None)
                 {
                     gv.Instance.Status.ChangeDailyBingo = changeDailyBingo;
                 }
