@@ -68,7 +68,7 @@ public class SceneSkit : SceneDalledexBase
 	{
 		StateStack.Result result = StateStack.Result.Yield;
 
-		RegexOptions regopt = (RegexOptions)0;
+		RegexOptions regopt = RegexOptions.None;
 
 		Regex BattleObjects = new Regex("^Objects", regopt);
 		GameObject objects = StageObjects.Find(x => (BattleObjects.IsMatch(x.name) == true));
