@@ -287,7 +287,7 @@ namespace Dalledex.Menu
 
 					// Element is 1-based, so the item prefab is looked up at Element - 1.
 					// _itemObjList must hold one prefab per element value.
-					GameObject itemObj = NGUITools.AddChild(ball, newItemArray[it.Element-(int)1]);	// PRU の属性 - 1
+					GameObject itemObj = NGUITools.AddChild(ball, newItemArray[it.Element-1]);	// PRU の属性 - 1
 					_itemList.Add (itemObj);
 
 					_effList.Add (ball);
