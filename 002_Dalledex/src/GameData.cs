@@ -1481,8 +1481,8 @@ public class GameData
             Path = catalog.Name;
             Version = 0;
             Crc = (uint)catalog.Crc;
-            LoadTiming = (gv.LoadTimingType)catalog.LoadTiming;
-            Type = (gv.AssetBundleType)catalog.Type;
+            LoadTiming = catalog.LoadTiming;
+            Type = catalog.Type;
             State = Status.None;
 
             // バージョンは intでもってる
