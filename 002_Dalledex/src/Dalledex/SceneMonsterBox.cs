@@ -319,7 +319,7 @@ namespace Dalledex
 					_uiRoot.fitHeight = true;
 					// Fixes the NGUI virtual height to the design height, so layout scales by
 					// height only.
-					_uiRoot.manualHeight = (int)Director.UIHeight;
+					_uiRoot.manualHeight = Director.UIHeight;
 				}
 				
 				_monsterIdList.Clear();
