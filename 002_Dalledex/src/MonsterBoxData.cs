@@ -2035,7 +2035,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			// CoroutineChangePartyMonster_ compares against later.
 			while(OldTeamList.Count < GameData.TeamMax)
 			{
-				GameData.Team oldTeam = new GameData.Team((int)OldTeamList.Count);
+				GameData.Team oldTeam = new GameData.Team(OldTeamList.Count);
 				OldTeamList.Add(oldTeam);
 			}
 			foreach(GameData.Team oldTeam in OldTeamList)
