@@ -51,75 +51,75 @@ namespace Dalledex.Renrarex
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 			}
 			_objClone = null;
-			GameObject gameObject = _dialogBase.transform.FindChild("Base").gameObject;
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, _noFriendPointBase);
-			_objClone = gameObject2;
-			UILabel uILabel;
-			long num;
+			GameObject baseObj = _dialogBase.transform.FindChild("Base").gameObject;
+			GameObject warningObj = NGUITools.AddChild(baseObj, _noFriendPointBase);
+			_objClone = warningObj;
+			UILabel label;
+			long price;
 			// The ten-draw default and fallback use the plain config price with no times ten,
 			// unlike gems and tickets.
 			if (_renrarexData.PullTenFlag)
 			{
 				if (_renrarexData.RenrarexInfoFriTen != null)
 				{
-					num = _renrarexData.RenrarexInfoFriTen.Price;
+					price = _renrarexData.RenrarexInfoFriTen.Price;
 					if (_renrarexData.RenrarexInfoFriTen.IsFirstPrice)
 					{
-						num = _renrarexData.RenrarexInfoFriTen.FirstPrice;
+						price = _renrarexData.RenrarexInfoFriTen.FirstPrice;
 					}
 					// Negative server prices mean no usable price, so the config price is shown
 					// instead.
-					if (num < 0)
+					if (price < 0)
 					{
-						num = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
+						price = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
 					}
 				}
 				else
 				{
-					num = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
+					price = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
 				}
 			}
 			else if (_renrarexData.RenrarexInfoFriOne != null)
 			{
-				num = _renrarexData.RenrarexInfoFriOne.Price;
+				price = _renrarexData.RenrarexInfoFriOne.Price;
 				if (_renrarexData.RenrarexInfoFriOne.IsFirstPrice)
 				{
-					num = _renrarexData.RenrarexInfoFriOne.FirstPrice;
+					price = _renrarexData.RenrarexInfoFriOne.FirstPrice;
 				}
-				if (num < 0)
+				if (price < 0)
 				{
-					num = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
+					price = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
 				}
 			}
 			else
 			{
-				num = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
+				price = UniqueComponent<gv>.Instance.Config.FriendGachaPrice;
 			}
-			uILabel = gameObject2.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
-			uILabel.text = UniqueComponent<gv>.Instance.My.FriendPoint.ToString();
-			uILabel = gameObject2.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
-			uILabel.text = num.ToString();
+			label = warningObj.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
+			label.text = UniqueComponent<gv>.Instance.My.FriendPoint.ToString();
+			label = warningObj.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
+			label.text = price.ToString();
 			ResourceCache textResource = Director.TextResource;
 			if (!textResource.IsEmpty)
 			{
 				DialogDataList dialogDataList = textResource.GetResource("DialogText", typeof(DialogDataList)) as DialogDataList;
 				if (dialogDataList != null)
 				{
-					uILabel = gameObject2.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_haveId);
-					uILabel = gameObject2.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_needId);
+					label = warningObj.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_haveId);
+					label = warningObj.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_needId);
 				}
 			}
-			DialogCommon component = _dialogBase.GetComponent<DialogCommon>();
-			component.Open();
-			GameObject gameObject3 = _dialogBase.transform.FindChild("Base/Message").gameObject;
-			gameObject3.transform.localPosition = _textPos;
+			DialogCommon dialog = _dialogBase.GetComponent<DialogCommon>();
+			dialog.Open();
+			GameObject messageObj = _dialogBase.transform.FindChild("Base/Message").gameObject;
+			messageObj.transform.localPosition = _textPos;
 		}
 
 		public void OnYesClick()
 		{
-			SceneRenrarex component = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
+			SceneRenrarex renrarex = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 			// Yes and No act the same: drop the clone and hide the warning, with no further
 			// action.
 			if (_objClone != null)
@@ -127,18 +127,18 @@ namespace Dalledex.Renrarex
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 				_objClone = null;
 			}
-			component.WarningDisp(false, "WarningRenrarexNoPoint");
+			renrarex.WarningDisp(false, "WarningRenrarexNoPoint");
 		}
 
 		public void OnNoClick()
 		{
-			SceneRenrarex component = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
+			SceneRenrarex renrarex = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 			if (_objClone != null)
 			{
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 				_objClone = null;
 			}
-			component.WarningDisp(false, "WarningRenrarexNoPoint");
+			renrarex.WarningDisp(false, "WarningRenrarexNoPoint");
 		}
 	}
 }

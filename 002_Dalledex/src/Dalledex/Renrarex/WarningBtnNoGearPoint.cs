@@ -46,20 +46,20 @@ namespace Dalledex.Renrarex
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 			}
 			_objClone = null;
-			GameObject gameObject = _dialogBase.transform.FindChild("Base").gameObject;
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, _noGearPointBase);
+			GameObject baseObj = _dialogBase.transform.FindChild("Base").gameObject;
+			GameObject warningObj = NGUITools.AddChild(baseObj, _noGearPointBase);
 			// Read before any child lookups; there is no fallback if the price is negative.
 			long price = _renrarexData.GearChangeData.Price;
-			_objClone = gameObject2;
-			GameObject gameObject3 = gameObject2.transform.FindChild("FriendIcon1").gameObject;
+			_objClone = warningObj;
+			GameObject childObj = warningObj.transform.FindChild("FriendIcon1").gameObject;
 			// Both icons use the item icon keyed "3", the same on every open.
-			_renrarexData.SetItemIcon(gameObject3, "3");
-			gameObject3 = gameObject2.transform.FindChild("FriendIcon2").gameObject;
-			_renrarexData.SetItemIcon(gameObject3, "3");
-			UILabel uILabel = gameObject2.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
-			uILabel.text = UniqueComponent<gv>.Instance.My.Gear.ToString();
-			uILabel = gameObject2.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
-			uILabel.text = price.ToString();
+			_renrarexData.SetItemIcon(childObj, "3");
+			childObj = warningObj.transform.FindChild("FriendIcon2").gameObject;
+			_renrarexData.SetItemIcon(childObj, "3");
+			UILabel label = warningObj.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
+			label.text = UniqueComponent<gv>.Instance.My.Gear.ToString();
+			label = warningObj.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
+			label.text = price.ToString();
 			ResourceCache textResource = Director.TextResource;
 			// Without dialog text the Have and Need labels keep their prefab text.
 			if (!textResource.IsEmpty)
@@ -67,16 +67,16 @@ namespace Dalledex.Renrarex
 				DialogDataList dialogDataList = textResource.GetResource("DialogText", typeof(DialogDataList)) as DialogDataList;
 				if (dialogDataList != null)
 				{
-					uILabel = gameObject2.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_haveId);
-					uILabel = gameObject2.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_needId);
+					label = warningObj.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_haveId);
+					label = warningObj.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_needId);
 				}
 			}
-			DialogCommon component = _dialogBase.GetComponent<DialogCommon>();
-			component.Open();
-			gameObject3 = _dialogBase.transform.FindChild("Base/Message").gameObject;
-			gameObject3.transform.localPosition = _textPos;
+			DialogCommon dialog = _dialogBase.GetComponent<DialogCommon>();
+			dialog.Open();
+			childObj = _dialogBase.transform.FindChild("Base/Message").gameObject;
+			childObj.transform.localPosition = _textPos;
 		}
 
 		/// <summary>
@@ -84,13 +84,13 @@ namespace Dalledex.Renrarex
 		/// </summary>
 		public void OnYesClick()
 		{
-			SceneRenrarex component = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
+			SceneRenrarex renrarex = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 			if (_objClone != null)
 			{
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 				_objClone = null;
 			}
-			component.WarningDisp(false, "WarningGearNoPoint");
+			renrarex.WarningDisp(false, "WarningGearNoPoint");
 		}
 	}
 }

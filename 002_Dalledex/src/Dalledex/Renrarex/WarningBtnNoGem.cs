@@ -45,11 +45,11 @@ namespace Dalledex.Renrarex
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 			}
 			_objClone = null;
-			GameObject gameObject = _dialogBase.transform.FindChild("Base").gameObject;
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, _noGemBase);
-			_objClone = gameObject2;
-			UILabel uILabel;
-			long num;
+			GameObject baseObj = _dialogBase.transform.FindChild("Base").gameObject;
+			GameObject warningObj = NGUITools.AddChild(baseObj, _noGemBase);
+			_objClone = warningObj;
+			UILabel label;
+			long price;
 			// Ten-draw defaults use the config gem price times ten; single draws use it once.
 			if (_renrarexData.PullTenFlag)
 			{
@@ -57,83 +57,83 @@ namespace Dalledex.Renrarex
 				// and a negative result falls back to config.
 				if (_renrarexData.RenrarexInfoPreTen != null)
 				{
-					num = _renrarexData.RenrarexInfoPreTen.Price;
+					price = _renrarexData.RenrarexInfoPreTen.Price;
 					if (_renrarexData.RenrarexInfoPreTen.IsFirstPrice)
 					{
-						num = _renrarexData.RenrarexInfoPreTen.FirstPrice;
+						price = _renrarexData.RenrarexInfoPreTen.FirstPrice;
 					}
-					if (num < 0)
+					if (price < 0)
 					{
-						num = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice * 10;
+						price = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice * 10;
 					}
 				}
 				else
 				{
-					num = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice * 10;
+					price = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice * 10;
 				}
 			}
 			else if (_renrarexData.RenrarexInfoPreOne != null)
 			{
-				num = _renrarexData.RenrarexInfoPreOne.Price;
+				price = _renrarexData.RenrarexInfoPreOne.Price;
 				if (_renrarexData.RenrarexInfoPreOne.IsFirstPrice)
 				{
-					num = _renrarexData.RenrarexInfoPreOne.FirstPrice;
+					price = _renrarexData.RenrarexInfoPreOne.FirstPrice;
 				}
-				if (num < 0)
+				if (price < 0)
 				{
-					num = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice;
+					price = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice;
 				}
 			}
 			else
 			{
-				num = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice;
+				price = UniqueComponent<gv>.Instance.Config.PremiumGachaGemPrice;
 			}
-			uILabel = gameObject2.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
+			label = warningObj.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
 			// Held gems are shown unchanged even when they exceed the needed amount.
-			uILabel.text = UniqueComponent<gv>.Instance.My.Gem.ToString();
-			uILabel = gameObject2.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
-			uILabel.text = num.ToString();
+			label.text = UniqueComponent<gv>.Instance.My.Gem.ToString();
+			label = warningObj.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
+			label.text = price.ToString();
 			ResourceCache textResource = Director.TextResource;
 			if (!textResource.IsEmpty)
 			{
 				DialogDataList dialogDataList = textResource.GetResource("DialogText", typeof(DialogDataList)) as DialogDataList;
 				if (dialogDataList != null)
 				{
-					uILabel = gameObject2.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_haveId);
-					uILabel = gameObject2.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_needId);
+					label = warningObj.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_haveId);
+					label = warningObj.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_needId);
 				}
 			}
-			DialogCommon component = _dialogBase.GetComponent<DialogCommon>();
-			component.Open();
-			GameObject gameObject3 = _dialogBase.transform.FindChild("Base/Message").gameObject;
-			gameObject3.transform.localPosition = _textPos;
+			DialogCommon dialog = _dialogBase.GetComponent<DialogCommon>();
+			dialog.Open();
+			GameObject messageObj = _dialogBase.transform.FindChild("Base/Message").gameObject;
+			messageObj.transform.localPosition = _textPos;
 		}
 
 		public void OnYesClick()
 		{
-			SceneRenrarex component = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
+			SceneRenrarex renrarex = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 			if (_objClone != null)
 			{
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 				_objClone = null;
 			}
 			// The warning is hidden before the shop opens so the two never show together.
-			component.WarningDisp(false, "WarningRenrarexNoGem");
-			component.WarningDisp(true, "GemShopDisp");
+			renrarex.WarningDisp(false, "WarningRenrarexNoGem");
+			renrarex.WarningDisp(true, "GemShopDisp");
 		}
 
 		public void OnNoClick()
 		{
-			SceneRenrarex component = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
+			SceneRenrarex renrarex = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 			if (_objClone != null)
 			{
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 				_objClone = null;
 			}
 			// No only closes the warning; the shop stays closed.
-			component.WarningDisp(false, "WarningRenrarexNoGem");
+			renrarex.WarningDisp(false, "WarningRenrarexNoGem");
 		}
 	}
 }

@@ -46,91 +46,91 @@ namespace Dalledex.Renrarex
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 			}
 			_objClone = null;
-			GameObject gameObject = _dialogBase.transform.FindChild("Base").gameObject;
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, _noPvpPointBase);
-			_objClone = gameObject2;
-			UILabel uILabel;
-			long num;
+			GameObject baseObj = _dialogBase.transform.FindChild("Base").gameObject;
+			GameObject warningObj = NGUITools.AddChild(baseObj, _noPvpPointBase);
+			_objClone = warningObj;
+			UILabel label;
+			long price;
 			// Both branches fall back to the same config price; the ten draw does not multiply it.
 			if (_renrarexData.PullTenFlag)
 			{
-				num = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
+				price = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
 				if (_renrarexData.RenrarexInfoPvpTen != null)
 				{
-					num = _renrarexData.RenrarexInfoPvpTen.Price;
+					price = _renrarexData.RenrarexInfoPvpTen.Price;
 					if (_renrarexData.RenrarexInfoPvpTen.IsFirstPrice)
 					{
-						num = _renrarexData.RenrarexInfoPvpTen.FirstPrice;
+						price = _renrarexData.RenrarexInfoPvpTen.FirstPrice;
 					}
 				}
 				// The check covers both a negative server price and a negative first-time price.
-				if (num < 0)
+				if (price < 0)
 				{
-					num = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
+					price = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
 				}
 			}
 			else
 			{
-				num = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
+				price = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
 				if (_renrarexData.RenrarexInfoPvpOne != null)
 				{
-					num = _renrarexData.RenrarexInfoPvpOne.Price;
+					price = _renrarexData.RenrarexInfoPvpOne.Price;
 					if (_renrarexData.RenrarexInfoPvpOne.IsFirstPrice)
 					{
-						num = _renrarexData.RenrarexInfoPvpOne.FirstPrice;
+						price = _renrarexData.RenrarexInfoPvpOne.FirstPrice;
 					}
 				}
-				if (num < 0)
+				if (price < 0)
 				{
-					num = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
+					price = UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
 				}
 			}
-			uILabel = gameObject2.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
-			uILabel.text = UniqueComponent<gv>.Instance.My.PvpPoint.ToString();
-			uILabel = gameObject2.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
-			uILabel.text = num.ToString();
+			label = warningObj.transform.FindChild("HaveNum").gameObject.GetComponent<UILabel>();
+			label.text = UniqueComponent<gv>.Instance.My.PvpPoint.ToString();
+			label = warningObj.transform.FindChild("NeedNum").gameObject.GetComponent<UILabel>();
+			label.text = price.ToString();
 			// Both icons use the same fixed sprite name on every open.
-			_renrarexData.SetItemAtlas(gameObject2.transform.FindChild("PvpIcon1").gameObject, "TMB_point_pvp_1");
-			_renrarexData.SetItemAtlas(gameObject2.transform.FindChild("PvpIcon2").gameObject, "TMB_point_pvp_1");
+			_renrarexData.SetItemAtlas(warningObj.transform.FindChild("PvpIcon1").gameObject, "TMB_point_pvp_1");
+			_renrarexData.SetItemAtlas(warningObj.transform.FindChild("PvpIcon2").gameObject, "TMB_point_pvp_1");
 			ResourceCache textResource = Director.TextResource;
 			if (!textResource.IsEmpty)
 			{
 				DialogDataList dialogDataList = textResource.GetResource("DialogText", typeof(DialogDataList)) as DialogDataList;
 				if (dialogDataList != null)
 				{
-					uILabel = gameObject2.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_haveId);
-					uILabel = gameObject2.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
-					uILabel.text = dialogDataList.GetMessage(_needId);
+					label = warningObj.transform.FindChild("Have").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_haveId);
+					label = warningObj.transform.FindChild("Need").gameObject.GetComponent<UILabel>();
+					label.text = dialogDataList.GetMessage(_needId);
 				}
 			}
-			DialogCommon component = _dialogBase.GetComponent<DialogCommon>();
-			component.Open();
-			GameObject gameObject3 = _dialogBase.transform.FindChild("Base/Message").gameObject;
-			gameObject3.transform.localPosition = _textPos;
+			DialogCommon dialog = _dialogBase.GetComponent<DialogCommon>();
+			dialog.Open();
+			GameObject messageObj = _dialogBase.transform.FindChild("Base/Message").gameObject;
+			messageObj.transform.localPosition = _textPos;
 		}
 
 		public void OnYesClick()
 		{
-			SceneRenrarex component = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
+			SceneRenrarex renrarex = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 			// Yes and No do the same thing here: drop the clone and hide the warning.
 			if (_objClone != null)
 			{
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 				_objClone = null;
 			}
-			component.WarningDisp(false, "WarningRenrarexNoPvpPoint");
+			renrarex.WarningDisp(false, "WarningRenrarexNoPvpPoint");
 		}
 
 		public void OnNoClick()
 		{
-			SceneRenrarex component = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
+			SceneRenrarex renrarex = GameObject.Find("RenrarexMain").GetComponent<SceneRenrarex>();
 			if (_objClone != null)
 			{
 				UnityEngine.Object.DestroyImmediate(_objClone, true);
 				_objClone = null;
 			}
-			component.WarningDisp(false, "WarningRenrarexNoPvpPoint");
+			renrarex.WarningDisp(false, "WarningRenrarexNoPvpPoint");
 		}
 	}
 }
