@@ -185,13 +185,13 @@ namespace Dalledex.Renrarex
 			panel.clipOffset = new Vector2(0f, 4f);
 			Vector3 itemPos = _startItemPos;
 			Vector3 pos;
-			UILabel num, num2;
+			UILabel label, clockLabel;
 			float startX;
 			GameObject clone, goTimeFont, goTimeNum, goTimeClock;
 			int cnt = 0;
 			int price;
 			UILocalize local;
-			GameObject goNum;
+			GameObject goGemIcon;
 			UISprite sprite;
 			GameObject atlas;
 			UIWidget widget;
@@ -221,15 +221,15 @@ namespace Dalledex.Renrarex
 						clone = NGUITools.AddChild(_goScrollView, _goShopItemSale);
 					}
 					clone.transform.localPosition = itemPos;
-					num = clone.transform.FindChild("BoxBg/PriceBg/PriceFont").gameObject.GetComponent<UILabel>();
+					label = clone.transform.FindChild("BoxBg/PriceBg/PriceFont").gameObject.GetComponent<UILabel>();
 					price = GetGoogleIABPrice(lineup.ProductId);
 					// Adds a thousands separator by hand. For 1200: 1200/1000 = 1 and 1200%1000 =
 					// 200, giving "¥1,200". D3 keeps the inner zeros, so 1005 gives "¥1,005" and
 					// not "¥1,5". This works only below 1,000,000.
-					if (price >= 1000) {num.text = "¥" + (price / 1000).ToString() + "," + string.Format("{0:D3}", price % 1000);}
-					else {num.text = "¥" + price.ToString();}
-					num = clone.transform.FindChild("BoxBg/TitleFont").gameObject.GetComponent<UILabel>();
-					num.text = lineup.Name;
+					if (price >= 1000) {label.text = "¥" + (price / 1000).ToString() + "," + string.Format("{0:D3}", price % 1000);}
+					else {label.text = "¥" + price.ToString();}
+					label = clone.transform.FindChild("BoxBg/TitleFont").gameObject.GetComponent<UILabel>();
+					label.text = lineup.Name;
 					if (lineup.TimeLimit)
 					{
 						goTimeFont = clone.transform.FindChild("BoxBg/RestTimeFont").gameObject;
@@ -238,24 +238,24 @@ namespace Dalledex.Renrarex
 						goTimeFont.SetActive(true);
 						goTimeNum.SetActive(true);
 						goTimeClock.SetActive(true);
-						num = goTimeNum.GetComponent<UILabel>();
-						num2 = goTimeClock.GetComponent<UILabel>();
+						label = goTimeNum.GetComponent<UILabel>();
+						clockLabel = goTimeClock.GetComponent<UILabel>();
 						local = goTimeClock.GetComponent<UILocalize>();
 						TimeSpan ts = lineup.LastTime - UniqueComponent<gv>.Instance.Now.ServerTime;
 						// More than 60 minutes left shows whole hours under key GA_12, so 90
 						// minutes shows "1". Otherwise the minutes component shows under GA_13, so
 						// 59m30s shows "59". A past LastTime shows "0".
-						if (ts.TotalMinutes > 60) {num.text = ((int)ts.TotalHours).ToString(); local.key = "GA_12";}
-						else if (ts.TotalSeconds > 0) {num.text = ts.Minutes.ToString(); local.key = "GA_13";}
-						else {num.text = "0"; local.key = "GA_13";}
+						if (ts.TotalMinutes > 60) {label.text = ((int)ts.TotalHours).ToString(); local.key = "GA_12";}
+						else if (ts.TotalSeconds > 0) {label.text = ts.Minutes.ToString(); local.key = "GA_13";}
+						else {label.text = "0"; local.key = "GA_13";}
 						local.value = GameData.GetLocalizedText(local.key, string.Empty);
 						pos = goTimeClock.transform.localPosition;
 						// The number and the leading text are shifted left by each label's
 						// character count. This keeps them flush against the right-aligned clock
 						// text.
-						pos.x += num2.text.Length * _timeFontOfsX;
+						pos.x += clockLabel.text.Length * _timeFontOfsX;
 						goTimeNum.transform.localPosition = pos;
-						pos.x += num.text.Length * _priceNumOfsX;
+						pos.x += label.text.Length * _priceNumOfsX;
 						goTimeFont.transform.localPosition = pos;
 					}
 					else
@@ -269,8 +269,8 @@ namespace Dalledex.Renrarex
 						clone.transform.FindChild("BoxBg/RestFont").gameObject.SetActive(true);
 						clone.transform.FindChild("BoxBg/RestTimesNumFont").gameObject.SetActive(true);
 						clone.transform.FindChild("BoxBg/RestTimesFont").gameObject.SetActive(true);
-						num = clone.transform.FindChild("BoxBg/RestTimesNumFont").gameObject.GetComponent<UILabel>();
-						num.text = lineup.LastCount.ToString();
+						label = clone.transform.FindChild("BoxBg/RestTimesNumFont").gameObject.GetComponent<UILabel>();
+						label.text = lineup.LastCount.ToString();
 					}
 					else
 					{
@@ -284,8 +284,8 @@ namespace Dalledex.Renrarex
 					clone.transform.FindChild("BoxBg/PriceBg").gameObject.GetComponent<GemBuyBtnClick>().BuyData = lineup;
 					clone.transform.FindChild("BoxBg/PriceBg").gameObject.GetComponent<GemBuyBtnClick>().ShopSignalObj = this.gameObject;
 					clone.transform.FindChild("BoxBg/GemIcon").gameObject.transform.localPosition = _gemIconPos[cnt];
-					goNum = clone.transform.FindChild("BoxBg/GemIcon").gameObject;
-					sprite = goNum.GetComponent<UISprite>();
+					goGemIcon = clone.transform.FindChild("BoxBg/GemIcon").gameObject;
+					sprite = goGemIcon.GetComponent<UISprite>();
 					atlas = GameHelper.GetItemIconAtlas(lineup.ItemIcon);
 					if (atlas != null)
 					{
@@ -341,16 +341,16 @@ namespace Dalledex.Renrarex
 					itemPos.x = startX;
 					clone = NGUITools.AddChild(_goScrollView, _goShopItemNormalSale);
 					clone.transform.localPosition = itemPos;
-					num = clone.transform.FindChild("BoxBg/GemNumFont").gameObject.GetComponent<UILabel>();
-					num.text = "x" + (lineup.GiftCount + lineup.SaleGiftCount).ToString();
-					num = clone.transform.FindChild("BoxBg/GemNumBefFont").gameObject.GetComponent<UILabel>();
-					num.text = "x" + (lineup.GiftCount).ToString();
-					num = clone.transform.FindChild("BoxBg/PriceBg/PriceFont").gameObject.GetComponent<UILabel>();
+					label = clone.transform.FindChild("BoxBg/GemNumFont").gameObject.GetComponent<UILabel>();
+					label.text = "x" + (lineup.GiftCount + lineup.SaleGiftCount).ToString();
+					label = clone.transform.FindChild("BoxBg/GemNumBefFont").gameObject.GetComponent<UILabel>();
+					label.text = "x" + (lineup.GiftCount).ToString();
+					label = clone.transform.FindChild("BoxBg/PriceBg/PriceFont").gameObject.GetComponent<UILabel>();
 					price = GetGoogleIABPrice(lineup.ProductId);
-					if (price >= 1000) {num.text = "¥" + (price / 1000).ToString() + "," + string.Format("{0:D3}", price % 1000);}
-					else {num.text = "¥" + price.ToString();}
-					num = clone.transform.FindChild("BoxBg/TitleFont").gameObject.GetComponent<UILabel>();
-					num.text = lineup.Name;
+					if (price >= 1000) {label.text = "¥" + (price / 1000).ToString() + "," + string.Format("{0:D3}", price % 1000);}
+					else {label.text = "¥" + price.ToString();}
+					label = clone.transform.FindChild("BoxBg/TitleFont").gameObject.GetComponent<UILabel>();
+					label.text = lineup.Name;
 					// Counts of three or more digits need the title moved to a fixed x, so the two
 					// do not overlap.
 					if (lineup.GiftCount >= 100)
@@ -368,18 +368,18 @@ namespace Dalledex.Renrarex
 						goTimeFont.SetActive(true);
 						goTimeNum.SetActive(true);
 						goTimeClock.SetActive(true);
-						num = goTimeNum.GetComponent<UILabel>();
-						num2 = goTimeClock.GetComponent<UILabel>();
+						label = goTimeNum.GetComponent<UILabel>();
+						clockLabel = goTimeClock.GetComponent<UILabel>();
 						local = goTimeClock.GetComponent<UILocalize>();
 						TimeSpan ts = lineup.LastTime - UniqueComponent<gv>.Instance.Now.ServerTime;
-						if (ts.TotalMinutes > 60) {num.text = ((int)ts.TotalHours).ToString(); local.key = "GA_12";}
-						else if (ts.TotalSeconds > 0) {num.text = ts.Minutes.ToString(); local.key = "GA_13";}
-						else {num.text = "0"; local.key = "GA_13";}
+						if (ts.TotalMinutes > 60) {label.text = ((int)ts.TotalHours).ToString(); local.key = "GA_12";}
+						else if (ts.TotalSeconds > 0) {label.text = ts.Minutes.ToString(); local.key = "GA_13";}
+						else {label.text = "0"; local.key = "GA_13";}
 						local.value = GameData.GetLocalizedText(local.key, string.Empty);
 						pos = goTimeClock.transform.localPosition;
-						pos.x += num2.text.Length * _timeFontOfsX;
+						pos.x += clockLabel.text.Length * _timeFontOfsX;
 						goTimeNum.transform.localPosition = pos;
-						pos.x += num.text.Length * _priceNumOfsX;
+						pos.x += label.text.Length * _priceNumOfsX;
 						goTimeFont.transform.localPosition = pos;
 					}
 					else
@@ -393,8 +393,8 @@ namespace Dalledex.Renrarex
 						clone.transform.FindChild("BoxBg/RestFont").gameObject.SetActive(true);
 						clone.transform.FindChild("BoxBg/RestTimesNumFont").gameObject.SetActive(true);
 						clone.transform.FindChild("BoxBg/RestTimesFont").gameObject.SetActive(true);
-						num = clone.transform.FindChild("BoxBg/RestTimesNumFont").gameObject.GetComponent<UILabel>();
-						num.text = lineup.LastCount.ToString();
+						label = clone.transform.FindChild("BoxBg/RestTimesNumFont").gameObject.GetComponent<UILabel>();
+						label.text = lineup.LastCount.ToString();
 					}
 					else
 					{
@@ -406,8 +406,8 @@ namespace Dalledex.Renrarex
 					clone.transform.FindChild("BoxBg/PriceBg").gameObject.GetComponent<GemBuyBtnClick>().BuyData = lineup;
 					clone.transform.FindChild("BoxBg/PriceBg").gameObject.GetComponent<GemBuyBtnClick>().ShopSignalObj = this.gameObject;
 					_scrollIconList.Add(clone);
-					goNum = clone.transform.FindChild("BoxBg/GemIcon").gameObject;
-					sprite = goNum.GetComponent<UISprite>();
+					goGemIcon = clone.transform.FindChild("BoxBg/GemIcon").gameObject;
+					sprite = goGemIcon.GetComponent<UISprite>();
 					atlas = GameHelper.GetItemIconAtlas(lineup.ItemIcon);
 					if (atlas != null)
 					{
@@ -437,19 +437,19 @@ namespace Dalledex.Renrarex
 					itemPos.x = startX;
 					clone = NGUITools.AddChild(_goScrollView, _goShopItemNormal);
 					clone.transform.localPosition = itemPos;
-					num = clone.transform.FindChild("BoxBg/GemNumFont").gameObject.GetComponent<UILabel>();
-					num.text = "x" + lineup.GiftCount.ToString();
-					num = clone.transform.FindChild("BoxBg/PriceBg/PriceFont").gameObject.GetComponent<UILabel>();
+					label = clone.transform.FindChild("BoxBg/GemNumFont").gameObject.GetComponent<UILabel>();
+					label.text = "x" + lineup.GiftCount.ToString();
+					label = clone.transform.FindChild("BoxBg/PriceBg/PriceFont").gameObject.GetComponent<UILabel>();
 					price = GetGoogleIABPrice(lineup.ProductId);
-					if (price >= 1000) {num.text = "¥" + (price / 1000).ToString() + "," + string.Format("{0:D3}", price % 1000);}
-					else {num.text = "¥" + price.ToString();}
-					num = clone.transform.FindChild("BoxBg/TitleFont").gameObject.GetComponent<UILabel>();
-					num.text = lineup.Name;
+					if (price >= 1000) {label.text = "¥" + (price / 1000).ToString() + "," + string.Format("{0:D3}", price % 1000);}
+					else {label.text = "¥" + price.ToString();}
+					label = clone.transform.FindChild("BoxBg/TitleFont").gameObject.GetComponent<UILabel>();
+					label.text = lineup.Name;
 					clone.transform.FindChild("BoxBg/PriceBg").gameObject.GetComponent<GemBuyBtnClick>().ShopData = _shopData;
 					clone.transform.FindChild("BoxBg/PriceBg").gameObject.GetComponent<GemBuyBtnClick>().BuyData = lineup;
 					clone.transform.FindChild("BoxBg/PriceBg").gameObject.GetComponent<GemBuyBtnClick>().ShopSignalObj = this.gameObject;
-					goNum = clone.transform.FindChild("BoxBg/GemIcon").gameObject;
-					sprite = goNum.GetComponent<UISprite>();
+					goGemIcon = clone.transform.FindChild("BoxBg/GemIcon").gameObject;
+					sprite = goGemIcon.GetComponent<UISprite>();
 					atlas = GameHelper.GetItemIconAtlas(lineup.ItemIcon);
 					if (atlas != null)
 					{
