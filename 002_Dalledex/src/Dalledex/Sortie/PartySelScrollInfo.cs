@@ -88,107 +88,107 @@ namespace Dalledex.Sortie
 		/// </summary>
 		private void UpdateIcon(int party_id, GameObject prefab)
 		{
-			GameObject gameObject = prefab.transform.FindChild("LeaderSkillFont").gameObject;
-			Monster teamMonsterAt = Director.GameData.GetTeamMonsterAt(party_id, 0);
+			GameObject childObj = prefab.transform.FindChild("LeaderSkillFont").gameObject;
+			Monster leader = Director.GameData.GetTeamMonsterAt(party_id, 0);
 			// This return value and the one from the helper call are assigned but never read.
-			int num = this.UpdateLeaderSkillIcon(prefab, teamMonsterAt);
-			bool flag = false;
+			int skillPartNum = this.UpdateLeaderSkillIcon(prefab, leader);
+			bool hasLeader = false;
 			// The HP, attack and skill-up totals are per party and feed the rank mark at the end.
 			this._hitAll = (this._atkAll = (this._hpAll = 0L));
-			if (teamMonsterAt != null)
+			if (leader != null)
 			{
-				if (teamMonsterAt.LeaderSkillName != string.Empty)
+				if (leader.LeaderSkillName != string.Empty)
 				{
-					this.LabelSet(gameObject, GameData.GetLocalizedText(teamMonsterAt.LeaderSkillName, string.Empty));
+					this.LabelSet(childObj, GameData.GetLocalizedText(leader.LeaderSkillName, string.Empty));
 				}
 				else
 				{
-					this.LabelSet(gameObject, GameData.GetLocalizedText("MO_95", string.Empty));
+					this.LabelSet(childObj, GameData.GetLocalizedText("MO_95", string.Empty));
 				}
-				gameObject = prefab.transform.FindChild("LeaderSkillExpFont").gameObject;
-				UILabel component = gameObject.GetComponent<UILabel>();
-				if (teamMonsterAt.LeaderSkillDescription != string.Empty)
+				childObj = prefab.transform.FindChild("LeaderSkillExpFont").gameObject;
+				UILabel leaderSkillExpLabel = childObj.GetComponent<UILabel>();
+				if (leader.LeaderSkillDescription != string.Empty)
 				{
-					component.text = GameData.GetLocalizedLeaderSkillDescription(teamMonsterAt.LeaderSkillDescription, teamMonsterAt.LeaderSkillEffectValue).Replace("\n", string.Empty);
+					leaderSkillExpLabel.text = GameData.GetLocalizedLeaderSkillDescription(leader.LeaderSkillDescription, leader.LeaderSkillEffectValue).Replace("\n", string.Empty);
 				}
 				else
 				{
-					component.text = GameData.GetLocalizedText("MO_95", string.Empty);
+					leaderSkillExpLabel.text = GameData.GetLocalizedText("MO_95", string.Empty);
 				}
 				// Runs after the newlines are stripped, so the 70-unit width check sees a single
 				// line.
-				component.text = this.SortingLeaderSkillWord(component.text);
+				leaderSkillExpLabel.text = this.SortingLeaderSkillWord(leaderSkillExpLabel.text);
 			}
 			else
 			{
-				this.LabelSet(gameObject, string.Empty);
-				gameObject = prefab.transform.FindChild("LeaderSkillExpFont").gameObject;
-				this.LabelSet(gameObject, string.Empty);
+				this.LabelSet(childObj, string.Empty);
+				childObj = prefab.transform.FindChild("LeaderSkillExpFont").gameObject;
+				this.LabelSet(childObj, string.Empty);
 			}
-			gameObject = prefab.transform.FindChild("FriendLeaderSkillFont").gameObject;
+			childObj = prefab.transform.FindChild("FriendLeaderSkillFont").gameObject;
 			// SelectAssistant is dereferenced with no null check, so a helper must be selected
 			// before any rebuild.
 			if (this._sortieData.SelectAssistant.LeaderSkillName != string.Empty)
 			{
-				this.LabelSet(gameObject, GameData.GetLocalizedText(this._sortieData.SelectAssistant.LeaderSkillName, string.Empty));
+				this.LabelSet(childObj, GameData.GetLocalizedText(this._sortieData.SelectAssistant.LeaderSkillName, string.Empty));
 			}
 			else
 			{
-				this.LabelSet(gameObject, GameData.GetLocalizedText("MO_95", string.Empty));
+				this.LabelSet(childObj, GameData.GetLocalizedText("MO_95", string.Empty));
 			}
-			num = this.UpdateHelpLeaderSkillIcon(prefab, this._sortieData.SelectAssistant);
-			gameObject = prefab.transform.FindChild("FriendLeaderSkillExpFont").gameObject;
-			UILabel component2 = gameObject.GetComponent<UILabel>();
+			skillPartNum = this.UpdateHelpLeaderSkillIcon(prefab, this._sortieData.SelectAssistant);
+			childObj = prefab.transform.FindChild("FriendLeaderSkillExpFont").gameObject;
+			UILabel friendSkillExpLabel = childObj.GetComponent<UILabel>();
 			if (this._sortieData.SelectAssistant.LeaderSkillDescription != string.Empty)
 			{
-				component2.text = GameData.GetLocalizedLeaderSkillDescription(this._sortieData.SelectAssistant.LeaderSkillDescription, this._sortieData.SelectAssistant.LeaderSkillEffectValue).Replace("\n", string.Empty);
+				friendSkillExpLabel.text = GameData.GetLocalizedLeaderSkillDescription(this._sortieData.SelectAssistant.LeaderSkillDescription, this._sortieData.SelectAssistant.LeaderSkillEffectValue).Replace("\n", string.Empty);
 			}
 			else
 			{
-				component2.text = GameData.GetLocalizedText("MO_95", string.Empty);
+				friendSkillExpLabel.text = GameData.GetLocalizedText("MO_95", string.Empty);
 			}
-			component2.text = this.SortingLeaderSkillWord(component2.text);
+			friendSkillExpLabel.text = this.SortingLeaderSkillWord(friendSkillExpLabel.text);
 			this._averageLevel = 0L;
-			long num2 = 0L;
+			long memberCount = 0L;
 			// Slots are numbered 1 to 5 to match the child names "MonsterIcon1" to "MonsterIcon5",
 			// while the team index is zero-based. The helper uses "MonsterIcon6".
 			for (int i = 1; i < 6; i++)
 			{
-				Monster teamMonsterAt2 = Director.GameData.GetTeamMonsterAt(party_id, i - 1);
-				gameObject = prefab.transform.FindChild("MonsterIcon" + i.ToString()).gameObject;
-				if (teamMonsterAt2 != null)
+				Monster member = Director.GameData.GetTeamMonsterAt(party_id, i - 1);
+				childObj = prefab.transform.FindChild("MonsterIcon" + i.ToString()).gameObject;
+				if (member != null)
 				{
 					// The helper's level is capped against the average only when slot 1, the
 					// leader, is filled.
 					if (i == 1)
 					{
-						flag = true;
+						hasLeader = true;
 					}
-					this._hpAll += teamMonsterAt2.Hp;
-					this._hpAll += teamMonsterAt2.HpAddition;
-					this._atkAll += teamMonsterAt2.Attack;
-					this._atkAll += teamMonsterAt2.AttackAddition;
-					this._hitAll += teamMonsterAt2.SkillUpCount;
-					this.MonsterIconSetSprite(gameObject, teamMonsterAt2);
-					gameObject = prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LevelFont").gameObject;
+					this._hpAll += member.Hp;
+					this._hpAll += member.HpAddition;
+					this._atkAll += member.Attack;
+					this._atkAll += member.AttackAddition;
+					this._hitAll += member.SkillUpCount;
+					this.MonsterIconSetSprite(childObj, member);
+					childObj = prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LevelFont").gameObject;
 					GameObject levelNumObj = prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LevelNumFont").gameObject;
-					gameObject.SetActive(true);
+					childObj.SetActive(true);
 					levelNumObj.SetActive(true);
 					if (prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LeaderIcon"))
 					{
 						prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LeaderIcon").gameObject.SetActive(true);
 					}
-					this.MonsterIconLevelSet(gameObject, levelNumObj, teamMonsterAt2);
-					GameObject gameObject2 = prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/RightIcon").gameObject;
-					this.MonsterIconRightSetSprite(gameObject2, teamMonsterAt2);
-					gameObject2 = prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LockedIcon").gameObject;
-					this.MonsterIconLockedSetSprite(gameObject2, teamMonsterAt2);
-					this._averageLevel += teamMonsterAt2.Level;
-					num2 += 1L;
+					this.MonsterIconLevelSet(childObj, levelNumObj, member);
+					GameObject iconObj = prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/RightIcon").gameObject;
+					this.MonsterIconRightSetSprite(iconObj, member);
+					iconObj = prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LockedIcon").gameObject;
+					this.MonsterIconLockedSetSprite(iconObj, member);
+					this._averageLevel += member.Level;
+					memberCount += 1L;
 				}
 				else
 				{
-					this.NoMonsterIconSetSprite(gameObject);
+					this.NoMonsterIconSetSprite(childObj);
 					prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LevelFont").gameObject.SetActive(false);
 					prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LevelNumFont").gameObject.SetActive(false);
 					if (prefab.transform.FindChild("MonsterIcon" + i.ToString() + "/LeaderIcon"))
@@ -201,53 +201,53 @@ namespace Dalledex.Sortie
 			}
 			// Rounds the average up, e.g. levels 10, 11 and 11 give 32/3 = 10.67, which becomes
 			// 11. An empty team leaves it at 0.
-			if (num2 > 0L)
+			if (memberCount > 0L)
 			{
-				double num3 = (double)this._averageLevel / (double)num2;
-				this._averageLevel = (long)Math.Ceiling(num3);
+				double average = (double)this._averageLevel / (double)memberCount;
+				this._averageLevel = (long)Math.Ceiling(average);
 			}
-			gameObject = prefab.transform.FindChild("MonsterIcon6").gameObject;
-			this.MonsterIconSetSprite(gameObject, this._sortieData.SelectAssistant);
-			gameObject = prefab.transform.FindChild("MonsterIcon6/LevelFont").gameObject;
-			GameObject gameObject3 = prefab.transform.FindChild("MonsterIcon6/LevelNumFont").gameObject;
-			this.MonsterIconLevelSet(gameObject, gameObject3, this._sortieData.SelectAssistant, flag);
-			gameObject = prefab.transform.FindChild("MonsterIcon6/RightIcon").gameObject;
-			this.MonsterIconRightSetSprite(gameObject, this._sortieData.SelectAssistant);
+			childObj = prefab.transform.FindChild("MonsterIcon6").gameObject;
+			this.MonsterIconSetSprite(childObj, this._sortieData.SelectAssistant);
+			childObj = prefab.transform.FindChild("MonsterIcon6/LevelFont").gameObject;
+			GameObject helperLevelNumObj = prefab.transform.FindChild("MonsterIcon6/LevelNumFont").gameObject;
+			this.MonsterIconLevelSet(childObj, helperLevelNumObj, this._sortieData.SelectAssistant, hasLeader);
+			childObj = prefab.transform.FindChild("MonsterIcon6/RightIcon").gameObject;
+			this.MonsterIconRightSetSprite(childObj, this._sortieData.SelectAssistant);
 			// The arrow appears when the helper is shown at the capped average instead of its own
 			// level. The same condition is used inside MonsterIconLevelSet.
-			if (this._averageLevel < this._sortieData.SelectAssistant.LeaderLevel && flag)
+			if (this._averageLevel < this._sortieData.SelectAssistant.LeaderLevel && hasLeader)
 			{
 				prefab.transform.FindChild("ArrowIcon").gameObject.SetActive(true);
-				Transform transform = prefab.transform.FindChild("ArrowIcon");
+				Transform arrowTransform = prefab.transform.FindChild("ArrowIcon");
 				// A one-digit average is shorter, so the arrow moves right to sit beside it.
 				if (this._averageLevel < 10L)
 				{
-					transform.localPosition = new Vector3(208f, -70f, 1f);
+					arrowTransform.localPosition = new Vector3(208f, -70f, 1f);
 				}
 				else
 				{
-					transform.localPosition = new Vector3(174f, -70f, 1f);
+					arrowTransform.localPosition = new Vector3(174f, -70f, 1f);
 				}
 			}
 			else
 			{
 				prefab.transform.FindChild("ArrowIcon").gameObject.SetActive(false);
 			}
-			gameObject = prefab.transform.FindChild("IconRankMark").gameObject;
-			UISprite uISprite = gameObject.GetComponent<UISprite>();
-			if (uISprite != null)
+			childObj = prefab.transform.FindChild("IconRankMark").gameObject;
+			UISprite rankSprite = childObj.GetComponent<UISprite>();
+			if (rankSprite != null)
 			{
 				// The totals are narrowed to int before the rank lookup.
 				int rankNo = GameHelper.GetRankNo((int)this._hpAll, (int)this._atkAll, (int)this._hitAll);
-				uISprite.spriteName = GameHelper.GetRankIconName(rankNo);
-				UIWidget component3 = uISprite.GetComponent<UIWidget>();
-				if (component3 != null)
+				rankSprite.spriteName = GameHelper.GetRankIconName(rankNo);
+				UIWidget rankWidget = rankSprite.GetComponent<UIWidget>();
+				if (rankWidget != null)
 				{
 					// Resizes the widget to the sprite's own size, since rank sprites can differ
 					// in size.
-					UISpriteData sprite = uISprite.atlas.GetSprite(uISprite.spriteName);
-					component3.width = sprite.width;
-					component3.height = sprite.height;
+					UISpriteData spriteData = rankSprite.atlas.GetSprite(rankSprite.spriteName);
+					rankWidget.width = spriteData.width;
+					rankWidget.height = spriteData.height;
 				}
 			}
 		}
@@ -259,22 +259,22 @@ namespace Dalledex.Sortie
 		public void NoMonsterIconSetSprite(GameObject icon)
 		{
 			icon.SetActive(true);
-			UISprite component = icon.GetComponent<UISprite>();
-			component.atlas = this._menuAtlasObj.GetComponent<UIAtlas>();
-			if (component.atlas != null)
+			UISprite sprite = icon.GetComponent<UISprite>();
+			sprite.atlas = this._menuAtlasObj.GetComponent<UIAtlas>();
+			if (sprite.atlas != null)
 			{
-				component.spriteName = this._monsterNoIconName;
+				sprite.spriteName = this._monsterNoIconName;
 			}
-			UIButton component2 = icon.GetComponent<UIButton>();
-			if (component2 != null)
+			UIButton button = icon.GetComponent<UIButton>();
+			if (button != null)
 			{
 				// Keeps the button's normal sprite in step with the new sprite; otherwise the
 				// button state would bring back the old one.
-				component2.normalSprite = component.spriteName;
+				button.normalSprite = sprite.spriteName;
 			}
-			OtherUserIconData component3 = icon.GetComponent<OtherUserIconData>();
-			component3.MonsterData = null;
-			component3.OtherUserData = null;
+			OtherUserIconData iconData = icon.GetComponent<OtherUserIconData>();
+			iconData.MonsterData = null;
+			iconData.OtherUserData = null;
 			if (icon.GetComponent<BoxCollider>() != null)
 			{
 				icon.GetComponent<BoxCollider>().enabled = false;
@@ -289,24 +289,24 @@ namespace Dalledex.Sortie
 				return;
 			}
 			icon.SetActive(true);
-			UISprite component = icon.GetComponent<UISprite>();
+			UISprite sprite = icon.GetComponent<UISprite>();
 			GameObject monsetrIconAtlas = GameHelper.GetMonsetrIconAtlas(monster.MonsterModelId);
 			if (monsetrIconAtlas != null)
 			{
-				component.atlas = monsetrIconAtlas.GetComponent<UIAtlas>();
+				sprite.atlas = monsetrIconAtlas.GetComponent<UIAtlas>();
 			}
-			if (component.atlas != null)
+			if (sprite.atlas != null)
 			{
-				component.spriteName = GameHelper.GenerateMonsterIconName(monster.MonsterModelId, true);
+				sprite.spriteName = GameHelper.GenerateMonsterIconName(monster.MonsterModelId, true);
 			}
-			UIButton component2 = icon.GetComponent<UIButton>();
-			if (component2 != null)
+			UIButton button = icon.GetComponent<UIButton>();
+			if (button != null)
 			{
-				component2.normalSprite = component.spriteName;
+				button.normalSprite = sprite.spriteName;
 			}
-			OtherUserIconData component3 = icon.GetComponent<OtherUserIconData>();
-			component3.MonsterData = monster;
-			component3.OtherUserData = null;
+			OtherUserIconData iconData = icon.GetComponent<OtherUserIconData>();
+			iconData.MonsterData = monster;
+			iconData.OtherUserData = null;
 		}
 
 		public void MonsterIconLevelSet(GameObject icon, GameObject icon2, Monster monster)
@@ -315,20 +315,20 @@ namespace Dalledex.Sortie
 			{
 				return;
 			}
-			NguiSimpleNumber component = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
-			UISprite component2 = icon.GetComponent<UISprite>();
+			NguiSimpleNumber number = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
+			UISprite sprite = icon.GetComponent<UISprite>();
 			if (monster.Level < monster.MaxLevel)
 			{
-				component2.spriteName = "icon_lv";
-				component2.width = 35;
-				component.Invalidate();
-				component.Digits = 2;
-				component.Color = new Color(1f, 1f, 1f);
-				component.Value = (int)monster.Level;
-				component.UpdateNum();
+				sprite.spriteName = "icon_lv";
+				sprite.width = 35;
+				number.Invalidate();
+				number.Digits = 2;
+				number.Color = new Color(1f, 1f, 1f);
+				number.Value = (int)monster.Level;
+				number.UpdateNum();
 				// Puts the "Lv" label 17 units left of where the drawn digits end, measured in the
 				// panel's space by adding the number object's offset.
-				Vector3 numEndPos = component.NumEndPos;
+				Vector3 numEndPos = number.NumEndPos;
 				Vector3 localPosition = icon2.transform.localPosition;
 				numEndPos.x += localPosition.x;
 				icon.transform.localPosition = new Vector3(numEndPos.x - 17f, -39f, 1f);
@@ -336,8 +336,8 @@ namespace Dalledex.Sortie
 			}
 			else
 			{
-				component2.spriteName = "icon_lvmax";
-				component2.width = 60;
+				sprite.spriteName = "icon_lvmax";
+				sprite.width = 60;
 				icon.transform.localPosition = new Vector3(16f, -39f, 1f);
 				icon2.SetActive(false);
 			}
@@ -345,24 +345,24 @@ namespace Dalledex.Sortie
 
 		public void MonsterIconSetSprite(GameObject icon, OtherUser user)
 		{
-			UISprite component = icon.GetComponent<UISprite>();
+			UISprite sprite = icon.GetComponent<UISprite>();
 			GameObject monsetrIconAtlas = GameHelper.GetMonsetrIconAtlas(user.LeaderMonsterModelId);
 			if (monsetrIconAtlas != null)
 			{
-				component.atlas = monsetrIconAtlas.GetComponent<UIAtlas>();
+				sprite.atlas = monsetrIconAtlas.GetComponent<UIAtlas>();
 			}
-			if (component.atlas != null)
+			if (sprite.atlas != null)
 			{
-				component.spriteName = GameHelper.GenerateMonsterIconName(user.LeaderMonsterModelId, true);
+				sprite.spriteName = GameHelper.GenerateMonsterIconName(user.LeaderMonsterModelId, true);
 			}
-			UIButton component2 = icon.GetComponent<UIButton>();
-			if (component2 != null)
+			UIButton button = icon.GetComponent<UIButton>();
+			if (button != null)
 			{
-				component2.normalSprite = component.spriteName;
+				button.normalSprite = sprite.spriteName;
 			}
-			OtherUserIconData component3 = icon.GetComponent<OtherUserIconData>();
-			component3.MonsterData = null;
-			component3.OtherUserData = user;
+			OtherUserIconData iconData = icon.GetComponent<OtherUserIconData>();
+			iconData.MonsterData = null;
+			iconData.OtherUserData = user;
 		}
 
 		public void MonsterIconRightSetSprite(GameObject icon, Monster monster)
@@ -371,8 +371,8 @@ namespace Dalledex.Sortie
 			if (skillUpCount > 0L)
 			{
 				icon.SetActive(true);
-				UISprite component = icon.GetComponent<UISprite>();
-				component.spriteName = this.right_icon_name[(int)skillUpCount];
+				UISprite sprite = icon.GetComponent<UISprite>();
+				sprite.spriteName = this.right_icon_name[(int)skillUpCount];
 			}
 			else
 			{
@@ -386,8 +386,8 @@ namespace Dalledex.Sortie
 			if (leaderSkillUpCount > 0L)
 			{
 				icon.SetActive(true);
-				UISprite component = icon.GetComponent<UISprite>();
-				component.spriteName = this.right_icon_name[(int)leaderSkillUpCount];
+				UISprite sprite = icon.GetComponent<UISprite>();
+				sprite.spriteName = this.right_icon_name[(int)leaderSkillUpCount];
 			}
 			else
 			{
@@ -407,20 +407,20 @@ namespace Dalledex.Sortie
 		/// </summary>
 		public void MonsterIconLevelSet(GameObject icon, GameObject icon2, OtherUser user, bool reader)
 		{
-			NguiSimpleNumber component = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
-			UISprite component2 = icon.GetComponent<UISprite>();
+			NguiSimpleNumber number = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
+			UISprite sprite = icon.GetComponent<UISprite>();
 			if (this._averageLevel < user.LeaderLevel && reader)
 			{
-				component2.spriteName = "icon_lv";
-				component2.width = 35;
-				component.Invalidate();
-				component.Digits = 2;
+				sprite.spriteName = "icon_lv";
+				sprite.width = 35;
+				number.Invalidate();
+				number.Digits = 2;
 				Color color = new Color(0.4f, 1f, 1f);
-				component.Color = color;
-				component2.color = color;
-				component.Value = (int)this._averageLevel;
-				component.UpdateNum();
-				Vector3 numEndPos = component.NumEndPos;
+				number.Color = color;
+				sprite.color = color;
+				number.Value = (int)this._averageLevel;
+				number.UpdateNum();
+				Vector3 numEndPos = number.NumEndPos;
 				Vector3 localPosition = icon2.transform.localPosition;
 				numEndPos.x += localPosition.x;
 				icon.transform.localPosition = new Vector3(numEndPos.x - 17f, -39f, 1f);
@@ -429,13 +429,13 @@ namespace Dalledex.Sortie
 			else
 			{
 				Color color = new Color(1f, 1f, 1f);
-				component.Color = color;
-				component2.color = color;
+				number.Color = color;
+				sprite.color = color;
 				if (user.LeaderLevel < user.LeaderMaxLevel)
 				{
-					component2.spriteName = "icon_lv";
-					component2.width = 35;
-					component.Invalidate();
+					sprite.spriteName = "icon_lv";
+					sprite.width = 35;
+					number.Invalidate();
 					// The number is not re-laid out on this path, so the label is moved by a fixed
 					// amount for one-digit or two-digit levels.
 					if (user.LeaderLevel < 10L)
@@ -446,14 +446,14 @@ namespace Dalledex.Sortie
 					{
 						icon.transform.localPosition = new Vector3(2f, -39f, 1f);
 					}
-					component.Value = (int)user.LeaderLevel;
-					component.UpdateNum();
+					number.Value = (int)user.LeaderLevel;
+					number.UpdateNum();
 					icon2.SetActive(true);
 				}
 				else
 				{
-					component2.spriteName = "icon_lvmax";
-					component2.width = 60;
+					sprite.spriteName = "icon_lvmax";
+					sprite.width = 60;
 					icon.transform.localPosition = new Vector3(16f, -39f, 1f);
 					icon2.SetActive(false);
 				}
@@ -462,8 +462,8 @@ namespace Dalledex.Sortie
 
 		public void LabelSet(GameObject icon, string text)
 		{
-			UILabel component = icon.GetComponent<UILabel>();
-			component.text = text;
+			UILabel label = icon.GetComponent<UILabel>();
+			label.text = text;
 		}
 
 		/// <summary>
@@ -472,72 +472,72 @@ namespace Dalledex.Sortie
 		/// </summary>
 		private int UpdateLeaderSkillIcon(GameObject parent_obj, Monster leader)
 		{
-			LeaderSkillDialogIconInfo component = parent_obj.transform.FindChild("LeaderSkillIcon/LeaderSkillDialogIcon").GetComponent<LeaderSkillDialogIconInfo>();
-			component.GoRoot = this._rootObj;
+			LeaderSkillDialogIconInfo dialogIcon = parent_obj.transform.FindChild("LeaderSkillIcon/LeaderSkillDialogIcon").GetComponent<LeaderSkillDialogIconInfo>();
+			dialogIcon.GoRoot = this._rootObj;
 			if (leader != null)
 			{
 				if (leader.LeaderSkillName != string.Empty)
 				{
-					component.LeaderSkillTitleText = GameData.GetLocalizedText(leader.LeaderSkillName, string.Empty);
+					dialogIcon.LeaderSkillTitleText = GameData.GetLocalizedText(leader.LeaderSkillName, string.Empty);
 				}
 				else
 				{
-					component.LeaderSkillTitleText = string.Empty;
+					dialogIcon.LeaderSkillTitleText = string.Empty;
 				}
 				if (leader.LeaderSkillDescription != string.Empty)
 				{
-					component.LeaderSkillText = GameData.GetLocalizedLeaderSkillDescription(leader.LeaderSkillDescription, leader.LeaderSkillEffectValue).Replace("\n", string.Empty);
+					dialogIcon.LeaderSkillText = GameData.GetLocalizedLeaderSkillDescription(leader.LeaderSkillDescription, leader.LeaderSkillEffectValue).Replace("\n", string.Empty);
 				}
 				else
 				{
-					component.LeaderSkillText = GameData.GetLocalizedText("MO_95", string.Empty);
+					dialogIcon.LeaderSkillText = GameData.GetLocalizedText("MO_95", string.Empty);
 				}
 			}
 			else
 			{
-				component.LeaderSkillText = (component.LeaderSkillTitleText = string.Empty);
+				dialogIcon.LeaderSkillText = (dialogIcon.LeaderSkillTitleText = string.Empty);
 			}
-			component.IconPos = this._leaderSkillIconPos;
-			component.LeaderSkillMaxLine = this._leaderSkillLineMax;
-			component.LeaderSkillMaxDispNum = this._leaderSkillExpMax;
-			component.Invalidate();
-			component.IconUpdate();
-			return component.GetLeaderSkillTextPartNum(component.LeaderSkillText, this._leaderSkillExpMax);
+			dialogIcon.IconPos = this._leaderSkillIconPos;
+			dialogIcon.LeaderSkillMaxLine = this._leaderSkillLineMax;
+			dialogIcon.LeaderSkillMaxDispNum = this._leaderSkillExpMax;
+			dialogIcon.Invalidate();
+			dialogIcon.IconUpdate();
+			return dialogIcon.GetLeaderSkillTextPartNum(dialogIcon.LeaderSkillText, this._leaderSkillExpMax);
 		}
 
 		private int UpdateHelpLeaderSkillIcon(GameObject parent_obj, OtherUser user)
 		{
-			LeaderSkillDialogIconInfo component = parent_obj.transform.FindChild("HelpLeaderSkillIcon/LeaderSkillDialogIcon").GetComponent<LeaderSkillDialogIconInfo>();
-			component.GoRoot = this._rootObj;
+			LeaderSkillDialogIconInfo dialogIcon = parent_obj.transform.FindChild("HelpLeaderSkillIcon/LeaderSkillDialogIcon").GetComponent<LeaderSkillDialogIconInfo>();
+			dialogIcon.GoRoot = this._rootObj;
 			if (user != null)
 			{
 				if (user.LeaderSkillName != string.Empty)
 				{
-					component.LeaderSkillTitleText = GameData.GetLocalizedText(user.LeaderSkillName, string.Empty);
+					dialogIcon.LeaderSkillTitleText = GameData.GetLocalizedText(user.LeaderSkillName, string.Empty);
 				}
 				else
 				{
-					component.LeaderSkillTitleText = string.Empty;
+					dialogIcon.LeaderSkillTitleText = string.Empty;
 				}
 				if (user.LeaderSkillDescription != string.Empty)
 				{
-					component.LeaderSkillText = GameData.GetLocalizedLeaderSkillDescription(user.LeaderSkillDescription, user.LeaderSkillEffectValue).Replace("\n", string.Empty);
+					dialogIcon.LeaderSkillText = GameData.GetLocalizedLeaderSkillDescription(user.LeaderSkillDescription, user.LeaderSkillEffectValue).Replace("\n", string.Empty);
 				}
 				else
 				{
-					component.LeaderSkillText = GameData.GetLocalizedText("MO_95", string.Empty);
+					dialogIcon.LeaderSkillText = GameData.GetLocalizedText("MO_95", string.Empty);
 				}
 			}
 			else
 			{
-				component.LeaderSkillText = (component.LeaderSkillTitleText = string.Empty);
+				dialogIcon.LeaderSkillText = (dialogIcon.LeaderSkillTitleText = string.Empty);
 			}
-			component.IconPos = this._helpLeaderSkillIconPos;
-			component.LeaderSkillMaxLine = this._leaderSkillLineMax;
-			component.LeaderSkillMaxDispNum = this._leaderSkillExpMax;
-			component.Invalidate();
-			component.IconUpdate();
-			return component.GetLeaderSkillTextPartNum(component.LeaderSkillText, this._leaderSkillExpMax);
+			dialogIcon.IconPos = this._helpLeaderSkillIconPos;
+			dialogIcon.LeaderSkillMaxLine = this._leaderSkillLineMax;
+			dialogIcon.LeaderSkillMaxDispNum = this._leaderSkillExpMax;
+			dialogIcon.Invalidate();
+			dialogIcon.IconUpdate();
+			return dialogIcon.GetLeaderSkillTextPartNum(dialogIcon.LeaderSkillText, this._leaderSkillExpMax);
 		}
 
 		private void Update()
@@ -545,29 +545,29 @@ namespace Dalledex.Sortie
 			if (this._sortieData != null && this._sortieData.PartyScrollInfoUpdateFlag)
 			{
 				this._sortieData.PartyScrollInfoUpdateFlag = false;
-				int num = 0;
+				int partyId = 0;
 				// DestroyImmediate is used so the old clones are gone before new ones with the
 				// same names are added in this same frame.
-				foreach (GameObject current in this._objList)
+				foreach (GameObject oldClone in this._objList)
 				{
-					UnityEngine.Object.DestroyImmediate(current, true);
+					UnityEngine.Object.DestroyImmediate(oldClone, true);
 				}
 				this._objList.Clear();
-				foreach (GameObject current2 in this._partyObjList)
+				foreach (GameObject partyObj in this._partyObjList)
 				{
-					GameObject gameObject = NGUITools.AddChild(base.gameObject, current2);
-					gameObject.name = current2.name;
-					this._objList.Add(gameObject);
+					GameObject clone = NGUITools.AddChild(base.gameObject, partyObj);
+					clone.name = partyObj.name;
+					this._objList.Add(clone);
 				}
 				// Centres the scroller on the way in so the new clones line up with slot offset 0.
 				this._scrollPos = this._scrollObj.transform.localPosition;
 				Vector3 localPosition = this._scrollObj.transform.localPosition;
 				localPosition.x = 0f;
 				this._scrollObj.transform.localPosition = localPosition;
-				foreach (GameObject current3 in this._objList)
+				foreach (GameObject clone in this._objList)
 				{
-					this.UpdateIcon(num, current3);
-					num++;
+					this.UpdateIcon(partyId, clone);
+					partyId++;
 				}
 				this.SetPartyObjXpos(this._sortieData.SelectPartyId);
 				return;
@@ -579,20 +579,20 @@ namespace Dalledex.Sortie
 				this._scrollPos = this._scrollObj.transform.localPosition;
 				// A drag past one panel width gives ±1; for example, x = -1140 gives -1, negated
 				// to 1, which selects the next party. The int cast truncates toward zero.
-				int num2 = (int)this._scrollPos.x / 1135;
-				num2 *= -1;
-				if (num2 != 0)
+				int partyStep = (int)this._scrollPos.x / 1135;
+				partyStep *= -1;
+				if (partyStep != 0)
 				{
 					// Snaps back to centre and stops the spring motion. The parties are then
 					// reordered around the new selection, which makes the scroll look endless.
-					Vector3 localPosition2 = this._scrollObj.transform.localPosition;
-					localPosition2.x = 0f;
-					this._scrollObj.transform.localPosition = localPosition2;
-					UIPanel component = this._scrollObj.GetComponent<UIPanel>();
-					component.clipOffset = new Vector2(0f, 0f);
-					SpringPanel component2 = this._scrollObj.GetComponent<SpringPanel>();
-					component2.enabled = false;
-					this._sortieData.SelectPartyId += num2;
+					Vector3 snapPos = this._scrollObj.transform.localPosition;
+					snapPos.x = 0f;
+					this._scrollObj.transform.localPosition = snapPos;
+					UIPanel panel = this._scrollObj.GetComponent<UIPanel>();
+					panel.clipOffset = new Vector2(0f, 0f);
+					SpringPanel spring = this._scrollObj.GetComponent<SpringPanel>();
+					spring.enabled = false;
+					this._sortieData.SelectPartyId += partyStep;
 					// Wraps the selection around the three parties, 0 to 2.
 					if (this._sortieData.SelectPartyId > 2)
 					{
@@ -602,8 +602,8 @@ namespace Dalledex.Sortie
 					{
 						this._sortieData.SelectPartyId = 2;
 					}
-					num2 = this._sortieData.SelectPartyId;
-					this.SetPartyObjXpos(num2);
+					partyStep = this._sortieData.SelectPartyId;
+					this.SetPartyObjXpos(partyStep);
 				}
 			}
 		}
@@ -634,14 +634,14 @@ namespace Dalledex.Sortie
 		/// </summary>
 		private string SortingLeaderSkillWord(string str)
 		{
-			int num = 70;
-			int num2 = 0;
-			int num3 = 0;
-			bool flag = false;
+			int maxWidth = 70;
+			int width = 0;
+			int cutIndex = 0;
+			bool tooLong = false;
 			for (int i = 0; i < str.Length; i++)
 			{
-				string text = str.Substring(i, 1);
-				if (text[0] == '[')
+				string letter = str.Substring(i, 1);
+				if (letter[0] == '[')
 				{
 					if (i + 7 < str.Length && str.Substring(i + 7, 1)[0] == ']')
 					{
@@ -656,32 +656,32 @@ namespace Dalledex.Sortie
 				}
 				// The byte count is of a single UTF-16 char, so each half of a surrogate pair
 				// counts separately.
-				if (Encoding.UTF8.GetByteCount(text) > 1)
+				if (Encoding.UTF8.GetByteCount(letter) > 1)
 				{
-					num2 += 2;
+					width += 2;
 				}
 				else
 				{
-					num2++;
+					width++;
 				}
-				if (num2 > num)
+				if (width > maxWidth)
 				{
-					flag = true;
+					tooLong = true;
 					break;
 				}
 			}
 			string result = str;
-			if (flag)
+			if (tooLong)
 			{
-				num2 = 0;
-				// The second pass stops at 68 units to leave room for the ellipsis. num3 is the
+				width = 0;
+				// The second pass stops at 68 units to leave room for the ellipsis. cutIndex is the
 				// index of the last character looked at, and that character itself is left out of
 				// the result.
 				for (int j = 0; j < str.Length; j++)
 				{
-					string text3 = str.Substring(j, 1);
-					num3 = j;
-					if (text3[0] == '[')
+					string letter = str.Substring(j, 1);
+					cutIndex = j;
+					if (letter[0] == '[')
 					{
 						if (j + 7 < str.Length && str.Substring(j + 7, 1)[0] == ']')
 						{
@@ -694,20 +694,20 @@ namespace Dalledex.Sortie
 							continue;
 						}
 					}
-					if (Encoding.UTF8.GetByteCount(text3) > 1)
+					if (Encoding.UTF8.GetByteCount(letter) > 1)
 					{
-						num2 += 2;
+						width += 2;
 					}
 					else
 					{
-						num2++;
+						width++;
 					}
-					if (num2 > num - 2)
+					if (width > maxWidth - 2)
 					{
 						break;
 					}
 				}
-				result = str.Substring(0, num3);
+				result = str.Substring(0, cutIndex);
 				result += GameData.GetLocalizedText("MO_96", string.Empty);
 			}
 			return result;
