@@ -51,13 +51,13 @@ public partial class SceneBattle : SceneDalledexBase,
 	/// </summary>
 	private GameObject LocusSpawn_(GameObject parent)
 	{
-		GameObject gameObject = LocusFactory_();
+		GameObject goLocus = LocusFactory_();
 		Vector3 position = parent.transform.position;
 		position.z = 1f;
-		gameObject.transform.parent = _goLocusRoot.transform;
-		gameObject.transform.position = position;
-		_locusCur.Add(gameObject);
-		return gameObject;
+		goLocus.transform.parent = _goLocusRoot.transform;
+		goLocus.transform.position = position;
+		_locusCur.Add(goLocus);
+		return goLocus;
 	}
 
 	/// <summary>
@@ -168,65 +168,65 @@ public partial class SceneBattle : SceneDalledexBase,
 		}
 		StagePartsShow_(_controller.WaveNo);
 		WavesPartsShow_(_controller.WaveNo);
-		UnityEngine.Object original = _assetsPool.GetMonsterPrefab("M9800_0_r0");
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-		gameObject.name = "Player";
-		_player = gameObject.GetComponent<PLBtlUnit>();
+		UnityEngine.Object playerPrefab = _assetsPool.GetMonsterPrefab("M9800_0_r0");
+		GameObject goPlayer = UnityEngine.Object.Instantiate(playerPrefab) as GameObject;
+		goPlayer.name = "Player";
+		_player = goPlayer.GetComponent<PLBtlUnit>();
 		_player.IsAlive = true;
 		_player.IsSpawned = true;
 		_player.IsActive = true;
-		GameObject gameObject2 = _player.FindObject("Locator");
-		_camera.PlayerObject = gameObject;
-		_powerGauge.Locator = gameObject2;
-		_guideUI.Locator = gameObject2;
+		GameObject goLocator = _player.FindObject("Locator");
+		_camera.PlayerObject = goPlayer;
+		_powerGauge.Locator = goLocator;
+		_guideUI.Locator = goLocator;
 		// The player stays hidden until the entry state turns it on after its tween.
-		gameObject.gameObject.SetActive(value: false);
-		UnityEngine.Object original2 = _assetsPool.GetMonsterPrefab("M0000_0_r0");
-		GameObject gameObject3 = UnityEngine.Object.Instantiate(original2) as GameObject;
-		gameObject3.name = "NaviBall";
-		_autoCollider = gameObject3.GetComponent<PLBtlUnit>();
+		goPlayer.gameObject.SetActive(value: false);
+		UnityEngine.Object naviBallPrefab = _assetsPool.GetMonsterPrefab("M0000_0_r0");
+		GameObject goNaviBall = UnityEngine.Object.Instantiate(naviBallPrefab) as GameObject;
+		goNaviBall.name = "NaviBall";
+		_autoCollider = goNaviBall.GetComponent<PLBtlUnit>();
 		// The navigation ball rides on the player's locator and starts hidden.
-		gameObject3.transform.parent = gameObject2.transform;
-		gameObject3.SetActive(value: false);
+		goNaviBall.transform.parent = goLocator.transform;
+		goNaviBall.SetActive(value: false);
 		// Six party slots. Empty slots and models without a prefab are skipped, so UnitIndex and
 		// the icon number keep the slot number and can have gaps.
 		for (int i = 0; i < 6; i++)
 		{
-			Monster missionMonsterAt = Director.GameData.GetMissionMonsterAt(i);
-			if (missionMonsterAt == null)
+			Monster monster = Director.GameData.GetMissionMonsterAt(i);
+			if (monster == null)
 			{
 				continue;
 			}
-			GameObject monsterPrefab = _assetsPool.GetMonsterPrefab(missionMonsterAt.MonsterModelId);
+			GameObject monsterPrefab = _assetsPool.GetMonsterPrefab(monster.MonsterModelId);
 			if (monsterPrefab == null)
 			{
 				continue;
 			}
-			GameObject gameObject4 = UnityEngine.Object.Instantiate(monsterPrefab) as GameObject;
-			PLBtlUnit component = gameObject4.GetComponent<PLBtlUnit>();
-			gameObject4.transform.parent = _goUnits.transform;
-			GameObject gameObject5 = _goLayoutCB.transform.Find("PartyIconRoot/PartyIcon" + i).gameObject;
-			BattlePartyIcon component2 = gameObject5.GetComponent<BattlePartyIcon>();
-			gameObject4.name = string.Format("Party{0:00}", 1 + i);
+			GameObject goMonster = UnityEngine.Object.Instantiate(monsterPrefab) as GameObject;
+			PLBtlUnit unit = goMonster.GetComponent<PLBtlUnit>();
+			goMonster.transform.parent = _goUnits.transform;
+			GameObject goIcon = _goLayoutCB.transform.Find("PartyIconRoot/PartyIcon" + i).gameObject;
+			BattlePartyIcon partyIcon = goIcon.GetComponent<BattlePartyIcon>();
+			goMonster.name = string.Format("Party{0:00}", 1 + i);
 			// Random start x in the range 1 to 20.
-			gameObject4.transform.localPosition = new Vector3(UnityEngine.Random.Range(1f, 20f), 5f, 0f);
-			component2.SetSprite(GetMonsterIcon(missionMonsterAt.MonsterModelId));
+			goMonster.transform.localPosition = new Vector3(UnityEngine.Random.Range(1f, 20f), 5f, 0f);
+			partyIcon.SetSprite(GetMonsterIcon(monster.MonsterModelId));
 			// Icon entries are staggered by 0.05 s per slot, so slot 5 starts at 0.25 s.
-			component2.Trigger("Entry", 0.05f * i);
-			component.UnitType = PLObject.UnitTypes.Monster;
-			component.UnitGroup = PLObject.UnitGroups.Party;
-			component.IsStandalone = false;
-			component.UnitIndex = i;
-			component.MonsterData = missionMonsterAt;
-			component.IconObject = gameObject5;
-			component.IsAlive = true;
-			component.SetupParam(_controller);
-			component.KeyChain = false;
-			component.ReqChain = false;
-			component.CanChain = true;
-			component2.OwnerUnit = component;
-			_controller.AttachLifeGauge(component);
-			_controller.ApplyPartyAdd(component);
+			partyIcon.Trigger("Entry", 0.05f * i);
+			unit.UnitType = PLObject.UnitTypes.Monster;
+			unit.UnitGroup = PLObject.UnitGroups.Party;
+			unit.IsStandalone = false;
+			unit.UnitIndex = i;
+			unit.MonsterData = monster;
+			unit.IconObject = goIcon;
+			unit.IsAlive = true;
+			unit.SetupParam(_controller);
+			unit.KeyChain = false;
+			unit.ReqChain = false;
+			unit.CanChain = true;
+			partyIcon.OwnerUnit = unit;
+			_controller.AttachLifeGauge(unit);
+			_controller.ApplyPartyAdd(unit);
 		}
 		List<PLBtlUnit> partyUnits = PartyUnits;
 		// The last party unit becomes the assistant only when the party has more than one unit.
@@ -238,17 +238,17 @@ public partial class SceneBattle : SceneDalledexBase,
 		StageInfo missionStageInfo = Director.GameData.GetMissionStageInfo();
 		// The shown turn is the current turn clamped to the stage turn count, minus one, and never
 		// below 0. Turn 1 shows 0. Turn 12 on a 10-turn stage shows 9.
-		int num = _controller.Turn;
-		if (num > (int)missionStageInfo.TurnNum)
+		int shownTurn = _controller.Turn;
+		if (shownTurn > (int)missionStageInfo.TurnNum)
 		{
-			num = (int)missionStageInfo.TurnNum;
+			shownTurn = (int)missionStageInfo.TurnNum;
 		}
-		num--;
-		if (num < 0)
+		shownTurn--;
+		if (shownTurn < 0)
 		{
-			num = 0;
+			shownTurn = 0;
 		}
-		_turnUI.Value = num;
+		_turnUI.Value = shownTurn;
 		SetPartyIconState("Stay", "Stay", cursor: false);
 		SetPartyIconTrue();
 		State.Pull();
@@ -416,10 +416,10 @@ public partial class SceneBattle : SceneDalledexBase,
 		}
 		if (IsMouseHold)
 		{
-			Vector2 vector = MousePosition;
-			if (_powerGauge.QueryTouchBegin(vector))
+			Vector2 mousePos = MousePosition;
+			if (_powerGauge.QueryTouchBegin(mousePos))
 			{
-				_powerGauge.ApplyTouchBegin(vector);
+				_powerGauge.ApplyTouchBegin(mousePos);
 				_camera.GoodsBounds = CalcGoodsBounds();
 				State.Swap(StatePull_);
 				return StateStack.Result.Continue;
@@ -427,12 +427,12 @@ public partial class SceneBattle : SceneDalledexBase,
 		}
 		if (IsMouseDown)
 		{
-			Vector2 vector2 = ScreenToStatePoint(MousePosition);
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(vector2, Vector2.up, _uiScale, GameHelper.UILayerMask);
+			Vector2 statePoint = ScreenToStatePoint(MousePosition);
+			RaycastHit2D raycastHit2D = Physics2D.Raycast(statePoint, Vector2.up, _uiScale, GameHelper.UILayerMask);
 			if (raycastHit2D.collider != null)
 			{
-				GameObject gameObject = raycastHit2D.collider.gameObject;
-				BattlePartyIcon battlePartyIcon = GameHelper.UpstreamBehaviour(gameObject) as BattlePartyIcon;
+				GameObject goHit = raycastHit2D.collider.gameObject;
+				BattlePartyIcon battlePartyIcon = GameHelper.UpstreamBehaviour(goHit) as BattlePartyIcon;
 				if (battlePartyIcon != null && battlePartyIcon.OwnerUnit != null && battlePartyIcon.OwnerUnit.CanThrow && SelectPartyUnitWithIndex(battlePartyIcon.Index))
 				{
 					State.Push(StateBallNext_);
@@ -465,8 +465,8 @@ public partial class SceneBattle : SceneDalledexBase,
 		{
 			// A release wider than 0.375 picks a side by drag direction, with rightward giving the
 			// party side. A shorter release just flips the current side.
-			float num = ScreenToRadius_(new Vector3(_dragDelta.x, 0f, 0f));
-			if (num > 0.375f)
+			float dragRadius = ScreenToRadius_(new Vector3(_dragDelta.x, 0f, 0f));
+			if (dragRadius > 0.375f)
 			{
 				if (_dragDelta.x > 0f)
 				{
@@ -484,17 +484,17 @@ public partial class SceneBattle : SceneDalledexBase,
 			State.Swap(StateIdle_);
 			return result;
 		}
-		Vector3 vector = MousePosition;
+		Vector3 mousePos = MousePosition;
 		Vector3 swipeOffset = _camera.SwipeOffset;
 		if (_isDragged)
 		{
-			_dragDelta = vector - _dragPoint;
+			_dragDelta = mousePos - _dragPoint;
 		}
-		Vector2 vector2 = ScreenToWorldPoint(_dragPoint);
-		Vector2 vector3 = ScreenToWorldPoint(vector);
+		Vector2 prevWorldPoint = ScreenToWorldPoint(_dragPoint);
+		Vector2 curWorldPoint = ScreenToWorldPoint(mousePos);
 		// The offset moves against the finger's world delta, so the stage follows the drag.
-		swipeOffset.x -= vector3.x - vector2.x;
-		_dragPoint = vector;
+		swipeOffset.x -= curWorldPoint.x - prevWorldPoint.x;
+		_dragPoint = mousePos;
 		_camera.SwipeOffset = swipeOffset;
 		return result;
 	}
@@ -515,16 +515,16 @@ public partial class SceneBattle : SceneDalledexBase,
 		Touch touch2 = Input.GetTouch(1);
 		// Ratios are measured against the touches that started the pinch, not the previous frame.
 		// Scale only toggles between 1 and 0 once the change passes 0.05.
-		float num = ScreenToRatio_(_pinch0.position, _pinch1.position);
-		float num2 = ScreenToRatio_(touch.position, touch2.position);
+		float startRatio = ScreenToRatio_(_pinch0.position, _pinch1.position);
+		float ratio = ScreenToRatio_(touch.position, touch2.position);
 		if (Mathf.Approximately(_pinchScale, 1f))
 		{
-			if (num2 - num > 0.05f)
+			if (ratio - startRatio > 0.05f)
 			{
 				_camera.PinchScale = 0f;
 			}
 		}
-		else if (Mathf.Approximately(_pinchScale, 0f) && num - num2 > 0.05f)
+		else if (Mathf.Approximately(_pinchScale, 0f) && startRatio - ratio > 0.05f)
 		{
 			_camera.SwitchToParty();
 			_camera.PinchScale = 1f;
@@ -555,8 +555,8 @@ public partial class SceneBattle : SceneDalledexBase,
 				State.Phase = 91;
 				return result;
 			}
-			Vector2 vector = MousePosition;
-			if (_powerGauge.ApplyTouchMove(vector) && _powerGauge.PullEnabled)
+			Vector2 mousePos = MousePosition;
+			if (_powerGauge.ApplyTouchMove(mousePos) && _powerGauge.PullEnabled)
 			{
 				Director.SoundManager.Play("se_throw_ready", 1f);
 				_player.ApplyRequestSequence(PLBtlUnit.SkillPull);
@@ -571,8 +571,8 @@ public partial class SceneBattle : SceneDalledexBase,
 		{
 			if (IsMouseHold)
 			{
-				Vector2 vector2 = MousePosition;
-				if (_powerGauge.ApplyTouchMove(vector2))
+				Vector2 mousePos = MousePosition;
+				if (_powerGauge.ApplyTouchMove(mousePos))
 				{
 					float ratio = _powerGauge.Ratio;
 					// Count makes the maximum-power sound play once per pull.
@@ -670,12 +670,12 @@ public partial class SceneBattle : SceneDalledexBase,
 			}
 			else if (State.Count == 1 && State.Timer >= 0.82f)
 			{
-				int num = 0;
+				int element = 0;
 				if (_selectedUnit != null)
 				{
-					num = _selectedUnit.Element;
+					element = _selectedUnit.Element;
 				}
-				MakeBall_(num);
+				MakeBall_(element);
 				_goUIBall.SetActive(value: false);
 				// Velocity is zeroed first, so the impulse alone sets the launch.
 				_ball.MulVelocity(0f);
@@ -690,10 +690,10 @@ public partial class SceneBattle : SceneDalledexBase,
 		}
 		else if (State.Phase == 1 || State.Phase == 2)
 		{
-			uint num2 = 61440u;
+			uint mask = 61440u;
 			// The masks are tested in fixed order and the first hit wins. A ground hit counts only
 			// in phase 1, so only the first landing changes the timeout.
-			if (_ball.CollisionCheckCurrent(num2))
+			if (_ball.CollisionCheckCurrent(mask))
 			{
 				_ball.PhysicsLayer = GameHelper.StrayLayer;
 				// Every contact with a party monster starts a chain sequence.
@@ -714,8 +714,8 @@ public partial class SceneBattle : SceneDalledexBase,
 			}
 			else
 			{
-				num2 = 3840u;
-				if (_ball.CollisionCheckCurrent(num2))
+				mask = 3840u;
+				if (_ball.CollisionCheckCurrent(mask))
 				{
 					_ball.PhysicsLayer = GameHelper.StrayLayer;
 					foreach (ContactPoint2D item2 in _contacts)
@@ -736,8 +736,8 @@ public partial class SceneBattle : SceneDalledexBase,
 				}
 				else
 				{
-					num2 = 15u;
-					if (_ball.CollisionCheckCurrent(num2) && State.Phase == 1)
+					mask = 15u;
+					if (_ball.CollisionCheckCurrent(mask) && State.Phase == 1)
 					{
 						if (_ball.IsLanding)
 						{
