@@ -23,92 +23,92 @@ namespace Dalledex.Menu
 		/// </summary>
 		private void MakeMonsterIcon()
 		{
-			GameObject gameObject = base.gameObject;
+			GameObject gridObj = base.gameObject;
 			GameObject iconObject = this._iconObject;
 			long count = this._renrarexData.GachaGetMonsters.Count;
-			long num = count;
-			int num2 = 0;
+			long slotCount = count;
+			int column = 0;
 			// Resets the scroll panel's position and clip offset, so each rebuild starts at the
 			// top.
-			gameObject.transform.parent.localPosition = new Vector3(-67f, -101f, 0f);
-			UIPanel component = gameObject.transform.parent.gameObject.GetComponent<UIPanel>();
-			component.clipOffset = new Vector2(0f, -25f);
+			gridObj.transform.parent.localPosition = new Vector3(-67f, -101f, 0f);
+			UIPanel panel = gridObj.transform.parent.gameObject.GetComponent<UIPanel>();
+			panel.clipOffset = new Vector2(0f, -25f);
 			this._monsterIconList.Clear();
-			float num3 = this._monsterIconPos.x;
-			float num4 = this._monsterIconPos.y;
-			long num5 = 0L;
-			while (num5 < count)
+			float posX = this._monsterIconPos.x;
+			float posY = this._monsterIconPos.y;
+			long index = 0L;
+			while (index < count)
 			{
-				Monster monster = this._renrarexData.GachaGetMonsters[(int)num5];
-				GameObject gameObject2 = NGUITools.AddChild(gameObject, iconObject);
-				gameObject2.name = monster.Id;
-				GameObject gameObject3 = gameObject2.transform.FindChild("Icon").gameObject;
-				gameObject3.GetComponent<MonsterIconData>().BaseMonster = monster;
-				GameObject gameObject4 = gameObject2.transform.FindChild("Icon").gameObject;
-				this.MonsterIconSetSprite(gameObject4, monster, num3, num4, 400);
-				GameObject gameObject5 = gameObject4.transform.FindChild("LevelFont").gameObject;
-				GameObject gameObject6 = gameObject4.transform.FindChild("LevelNumFont").gameObject;
-				this.MonsterIconLevelSet(gameObject5, gameObject6, monster, 0f, 0f, 403);
-				gameObject5 = gameObject4.transform.FindChild("LeftIcon").gameObject;
-				this.MonsterIconLeftSetSprite(gameObject5, monster, 0f, 0f, 401);
-				gameObject5 = gameObject4.transform.FindChild("RightIcon").gameObject;
-				this.MonsterIconRightSetSprite(gameObject5, monster, 404);
-				gameObject5 = gameObject4.transform.FindChild("LockedIcon").gameObject;
-				this.MonsterIconLockedSetSprite(gameObject5, monster);
+				Monster monster = this._renrarexData.GachaGetMonsters[(int)index];
+				GameObject slot = NGUITools.AddChild(gridObj, iconObject);
+				slot.name = monster.Id;
+				GameObject dataIcon = slot.transform.FindChild("Icon").gameObject;
+				dataIcon.GetComponent<MonsterIconData>().BaseMonster = monster;
+				GameObject icon = slot.transform.FindChild("Icon").gameObject;
+				this.MonsterIconSetSprite(icon, monster, posX, posY, 400);
+				GameObject part = icon.transform.FindChild("LevelFont").gameObject;
+				GameObject levelNum = icon.transform.FindChild("LevelNumFont").gameObject;
+				this.MonsterIconLevelSet(part, levelNum, monster, 0f, 0f, 403);
+				part = icon.transform.FindChild("LeftIcon").gameObject;
+				this.MonsterIconLeftSetSprite(part, monster, 0f, 0f, 401);
+				part = icon.transform.FindChild("RightIcon").gameObject;
+				this.MonsterIconRightSetSprite(part, monster, 404);
+				part = icon.transform.FindChild("LockedIcon").gameObject;
+				this.MonsterIconLockedSetSprite(part, monster);
 				// During a fresh draw each icon first shows its element face (IconBef); the reveal
 				// steps swap in the real icon later.
 				if (this._renrarexData.RenrarexUpdateFlag)
 				{
-					gameObject4.SetActive(false);
-					gameObject4 = gameObject2.transform.FindChild("IconBef").gameObject;
-					this.ElementIconSetSprite(gameObject4, monster, num3, num4);
-					gameObject4.SetActive(true);
+					icon.SetActive(false);
+					icon = slot.transform.FindChild("IconBef").gameObject;
+					this.ElementIconSetSprite(icon, monster, posX, posY);
+					icon.SetActive(true);
 				}
 				else
 				{
-					gameObject4.SetActive(true);
-					gameObject4 = gameObject2.transform.FindChild("IconBef").gameObject;
-					gameObject4.SetActive(false);
+					icon.SetActive(true);
+					icon = slot.transform.FindChild("IconBef").gameObject;
+					icon.SetActive(false);
 				}
-				this._monsterIconList.Add(gameObject2);
-				num3 += this._monsterIconXOfs;
-				num2++;
-				if (num2 >= this._monsterIconLineNum)
+				this._monsterIconList.Add(slot);
+				posX += this._monsterIconXOfs;
+				column++;
+				if (column >= this._monsterIconLineNum)
 				{
-					num2 = 0;
-					num3 = this._monsterIconPos.x;
-					num4 -= this._monsterIconYOfs;
+					column = 0;
+					posX = this._monsterIconPos.x;
+					posY -= this._monsterIconYOfs;
 				}
-				num5 += 1L;
+				index += 1L;
 			}
 			// Fewer than 24 monsters pads to 23. The padding is then rounded up to a multiple of 6
 			// plus one spare row. For example, 5 won gives 23, then 24, then 30, so 25
 			// placeholders. With 24 won the result is 30 as well; with 30 won it is 36. A count
 			// that is already a multiple of 6 still gains a whole row plus the spare row.
-			if (num < 24L)
+			if (slotCount < 24L)
 			{
-				num = 23L;
+				slotCount = 23L;
 			}
 			iconObject = this._hitObject;
-			num += 6L - num % 6L;
-			num += 6L;
-			while (num5 < num)
+			slotCount += 6L - slotCount % 6L;
+			slotCount += 6L;
+			while (index < slotCount)
 			{
-				GameObject gameObject7 = NGUITools.AddChild(gameObject, iconObject);
-				this._monsterIconList.Add(gameObject7);
-				Vector3 localPosition = gameObject7.transform.localPosition;
-				localPosition.x = num3;
-				localPosition.y = num4;
-				gameObject7.transform.localPosition = localPosition;
-				num3 += this._monsterIconXOfs;
-				num2++;
-				if (num2 >= this._monsterIconLineNum)
+				GameObject placeholder = NGUITools.AddChild(gridObj, iconObject);
+				this._monsterIconList.Add(placeholder);
+				Vector3 localPosition = placeholder.transform.localPosition;
+				localPosition.x = posX;
+				localPosition.y = posY;
+				placeholder.transform.localPosition = localPosition;
+				posX += this._monsterIconXOfs;
+				column++;
+				if (column >= this._monsterIconLineNum)
 				{
-					num2 = 0;
-					num3 = this._monsterIconPos.x;
-					num4 -= this._monsterIconYOfs;
+					column = 0;
+					posX = this._monsterIconPos.x;
+					posY -= this._monsterIconYOfs;
 				}
-				num5 += 1L;
+				index += 1L;
 			}
 		}
 
@@ -121,20 +121,20 @@ namespace Dalledex.Menu
 			localPosition.x = x;
 			localPosition.y = y;
 			icon.transform.localPosition = localPosition;
-			UISprite component = icon.GetComponent<UISprite>();
+			UISprite sprite = icon.GetComponent<UISprite>();
 			GameObject monsetrIconAtlas = GameHelper.GetMonsetrIconAtlas(monster.MonsterModelId);
 			if (monsetrIconAtlas != null)
 			{
-				component.atlas = monsetrIconAtlas.GetComponent<UIAtlas>();
+				sprite.atlas = monsetrIconAtlas.GetComponent<UIAtlas>();
 			}
-			if (component.atlas != null)
+			if (sprite.atlas != null)
 			{
-				component.spriteName = GameHelper.GenerateMonsterIconName(monster.MonsterModelId, true);
+				sprite.spriteName = GameHelper.GenerateMonsterIconName(monster.MonsterModelId, true);
 			}
-			UIButton component2 = icon.GetComponent<UIButton>();
-			if (component2 != null)
+			UIButton button = icon.GetComponent<UIButton>();
+			if (button != null)
 			{
-				component2.normalSprite = component.spriteName;
+				button.normalSprite = sprite.spriteName;
 			}
 		}
 
@@ -144,32 +144,32 @@ namespace Dalledex.Menu
 			localPosition.x = x - 28f;
 			localPosition.y = y + 28f;
 			icon.transform.localPosition = localPosition;
-			UISprite component = icon.GetComponent<UISprite>();
-			component.depth = depth;
+			UISprite sprite = icon.GetComponent<UISprite>();
+			sprite.depth = depth;
 			icon.SetActive(false);
 			// Only a first-time monster shows the "new" badge; otherwise the icon stays hidden.
 			if (this.IsFirstCheck(monster))
 			{
-				component.spriteName = "icon_new";
+				sprite.spriteName = "icon_new";
 				icon.SetActive(true);
 			}
 			else
 			{
-				component.spriteName = "icon_deck";
+				sprite.spriteName = "icon_deck";
 			}
 		}
 
 		public void MonsterIconRightSetSprite(GameObject icon, Monster monster, int depth)
 		{
 			long skillUpCount = monster.SkillUpCount;
-			UISprite component = icon.GetComponent<UISprite>();
-			component.depth = depth;
+			UISprite sprite = icon.GetComponent<UISprite>();
+			sprite.depth = depth;
 			if (skillUpCount > 0L)
 			{
 				icon.SetActive(true);
 				// SkillUpCount indexes right_icon_name, whose valid indices run 1 to 5; a larger
 				// count throws.
-				component.spriteName = this.right_icon_name[skillUpCount];
+				sprite.spriteName = this.right_icon_name[skillUpCount];
 			}
 			else
 			{
@@ -184,12 +184,12 @@ namespace Dalledex.Menu
 
 		public void MonsterIconLevelSet(GameObject icon, GameObject icon2, Monster monster, float x, float y, int depth)
 		{
-			NguiSimpleNumber component = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
-			UISprite component2 = icon.GetComponent<UISprite>();
+			NguiSimpleNumber levelNumber = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
+			UISprite levelSprite = icon.GetComponent<UISprite>();
 			if (monster.Level < monster.MaxLevel)
 			{
-				component2.spriteName = "icon_lv";
-				component2.width = 35;
+				levelSprite.spriteName = "icon_lv";
+				levelSprite.width = 35;
 				if (monster.Level < 10L)
 				{
 					icon.transform.localPosition = new Vector3(18f, -39f, 1f);
@@ -198,15 +198,15 @@ namespace Dalledex.Menu
 				{
 					icon.transform.localPosition = new Vector3(2f, -39f, 1f);
 				}
-				component.Digits = 2;
-				component.Color = new Color(1f, 1f, 1f);
-				component.Value = (int)monster.Level;
+				levelNumber.Digits = 2;
+				levelNumber.Color = new Color(1f, 1f, 1f);
+				levelNumber.Value = (int)monster.Level;
 				icon2.SetActive(true);
 			}
 			else
 			{
-				component2.spriteName = "icon_lvmax";
-				component2.width = 60;
+				levelSprite.spriteName = "icon_lvmax";
+				levelSprite.width = 60;
 				icon.transform.localPosition = new Vector3(16f, -39f, 1f);
 				icon2.SetActive(false);
 			}
@@ -218,17 +218,17 @@ namespace Dalledex.Menu
 			localPosition.x = x;
 			localPosition.y = y;
 			icon.transform.localPosition = localPosition;
-			UISprite component = icon.GetComponent<UISprite>();
+			UISprite sprite = icon.GetComponent<UISprite>();
 			// Element indexes bef_icon_name, whose valid indices run 1 to 5; a larger value
 			// throws.
-			component.spriteName = this.bef_icon_name[monster.Element];
+			sprite.spriteName = this.bef_icon_name[monster.Element];
 		}
 
 		private void DelMonsterIcon()
 		{
-			foreach (GameObject gameObject in this._monsterIconList)
+			foreach (GameObject icon in this._monsterIconList)
 			{
-				UnityEngine.Object.DestroyImmediate(gameObject, true);
+				UnityEngine.Object.DestroyImmediate(icon, true);
 			}
 			this._monsterIconList.Clear();
 		}
@@ -309,11 +309,11 @@ namespace Dalledex.Menu
 				this._ssaList.Clear();
 				for (int i = 0; i < this._renrarexData.GachaGetMonsters.Count; i++)
 				{
-					foreach (GameObject gameObject in this._monsterIconList)
+					foreach (GameObject slot in this._monsterIconList)
 					{
-						if (gameObject.name == this._renrarexData.GachaGetMonsters[i].Id)
+						if (slot.name == this._renrarexData.GachaGetMonsters[i].Id)
 						{
-							this.SefDropStart(gameObject);
+							this.SefDropStart(slot);
 						}
 					}
 				}
@@ -365,14 +365,14 @@ namespace Dalledex.Menu
 					// No new monsters: reveals the real icons at once and skips the panel.
 					for (int j = 0; j < this._renrarexData.GachaGetMonsters.Count; j++)
 					{
-						foreach (GameObject gameObject in this._monsterIconList)
+						foreach (GameObject slot in this._monsterIconList)
 						{
-							if (gameObject.name == this._renrarexData.GachaGetMonsters[j].Id)
+							if (slot.name == this._renrarexData.GachaGetMonsters[j].Id)
 							{
-								GameObject gameObject2 = gameObject.transform.FindChild("Icon").gameObject;
-								gameObject2.SetActive(true);
-								gameObject2 = gameObject.transform.FindChild("IconBef").gameObject;
-								gameObject2.SetActive(false);
+								GameObject icon = slot.transform.FindChild("Icon").gameObject;
+								icon.SetActive(true);
+								icon = slot.transform.FindChild("IconBef").gameObject;
+								icon.SetActive(false);
 								break;
 							}
 						}
@@ -393,14 +393,14 @@ namespace Dalledex.Menu
 			{
 				for (int i = 0; i < this._renrarexData.GachaGetMonsters.Count; i++)
 				{
-					foreach (GameObject gameObject in this._monsterIconList)
+					foreach (GameObject slot in this._monsterIconList)
 					{
-						if (gameObject.name == this._renrarexData.GachaGetMonsters[i].Id)
+						if (slot.name == this._renrarexData.GachaGetMonsters[i].Id)
 						{
-							GameObject gameObject2 = gameObject.transform.FindChild("Icon").gameObject;
-							gameObject2.SetActive(true);
-							gameObject2 = gameObject.transform.FindChild("IconBef").gameObject;
-							gameObject2.SetActive(false);
+							GameObject icon = slot.transform.FindChild("Icon").gameObject;
+							icon.SetActive(true);
+							icon = slot.transform.FindChild("IconBef").gameObject;
+							icon.SetActive(false);
 							break;
 						}
 					}
@@ -451,16 +451,16 @@ namespace Dalledex.Menu
 
 		private void SefDropStart(GameObject obj)
 		{
-			GameObject gameObject = obj.transform.FindChild("IconBef").gameObject;
-			string text = "sef_drop";
-			OneShotSSA oneShotSSA = OneShotSSA.Factory(this.assetsController, text, null, true);
+			GameObject iconBef = obj.transform.FindChild("IconBef").gameObject;
+			string effectName = "sef_drop";
+			OneShotSSA oneShotSSA = OneShotSSA.Factory(this.assetsController, effectName, null, true);
 			if (oneShotSSA == null)
 			{
-				GameHelper.Error(text + " not found");
+				GameHelper.Error(effectName + " not found");
 				return;
 			}
 			this._ssaList.Add(oneShotSSA);
-			oneShotSSA.transform.parent = gameObject.transform;
+			oneShotSSA.transform.parent = iconBef.transform;
 			oneShotSSA.Layer = GameHelper.UILayer;
 			oneShotSSA.transform.localScale = Vector3.one;
 			oneShotSSA.transform.localPosition = Vector3.zero;
@@ -477,13 +477,13 @@ namespace Dalledex.Menu
 			{
 				return false;
 			}
-			foreach (Monster monster2 in this._renrarexData.GachaGetMonsters)
+			foreach (Monster other in this._renrarexData.GachaGetMonsters)
 			{
-				if (monster2.Id == monster.Id)
+				if (other.Id == monster.Id)
 				{
 					break;
 				}
-				if (monster2.LibraryIndex == monster.LibraryIndex)
+				if (other.LibraryIndex == monster.LibraryIndex)
 				{
 					return false;
 				}
