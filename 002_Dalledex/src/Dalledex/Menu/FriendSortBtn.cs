@@ -39,26 +39,26 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            SceneFriendMenu component = GameObject.Find("FriendMenu").GetComponent<SceneFriendMenu>();
-            component.WarningDisp(true, "IconSortWindow", string.Empty);
+            SceneFriendMenu friendMenu = GameObject.Find("FriendMenu").GetComponent<SceneFriendMenu>();
+            friendMenu.WarningDisp(true, "IconSortWindow", string.Empty);
             // The live settings are copied into the Dummy fields before the dialog can change
             // them. Cancel copies them back, so this copy must come first.
             this._friendmenuData.SortInfoUpdateFlag = true;
             this._friendmenuData.SortOrderFlagDummy = this._friendmenuData.SortOrderFlag;
             this._friendmenuData.SortFlagIdDummy = this._friendmenuData.SortFlagId;
-            int num = 0;
+            int index = 0;
             // Copied by index, so each Dummy array must be at least as long as its live array or
             // this throws.
-            foreach (bool flag in this._friendmenuData.SortElementFlag)
+            foreach (bool elementFlag in this._friendmenuData.SortElementFlag)
             {
-                this._friendmenuData.SortElementFlagDummy[num] = flag;
-                num++;
+                this._friendmenuData.SortElementFlagDummy[index] = elementFlag;
+                index++;
             }
-            num = 0;
-            foreach (bool flag2 in this._friendmenuData.SortTapFlag)
+            index = 0;
+            foreach (bool tapFlag in this._friendmenuData.SortTapFlag)
             {
-                this._friendmenuData.SortTapFlagDummy[num] = flag2;
-                num++;
+                this._friendmenuData.SortTapFlagDummy[index] = tapFlag;
+                index++;
             }
         }
 
@@ -77,21 +77,21 @@ namespace Dalledex.Menu
         /// </summary>
         private void Update()
         {
-            UILocalize component = base.transform.FindChild("SortUpFont").gameObject.GetComponent<UILocalize>();
-            component.key = this._sortUpFont[this._friendmenuData.SortFlagId];
-            component.value = GameData.GetLocalizedText(component.key, string.Empty);
-            component = base.transform.FindChild("SortDownFont").gameObject.GetComponent<UILocalize>();
-            component.key = this._friendmenuData.SortOrderFlag ? "FR_28" : "FR_29";
-            component.value = GameData.GetLocalizedText(component.key, string.Empty);
+            UILocalize localize = base.transform.FindChild("SortUpFont").gameObject.GetComponent<UILocalize>();
+            localize.key = this._sortUpFont[this._friendmenuData.SortFlagId];
+            localize.value = GameData.GetLocalizedText(localize.key, string.Empty);
+            localize = base.transform.FindChild("SortDownFont").gameObject.GetComponent<UILocalize>();
+            localize.key = this._friendmenuData.SortOrderFlag ? "FR_28" : "FR_29";
+            localize.value = GameData.GetLocalizedText(localize.key, string.Empty);
             // Keys FR_22 and FR_23 use the separate SortUpFontAdlib label, and the normal label is
             // hidden; all other keys do the reverse.
             if ((this._sortUpFont[this._friendmenuData.SortFlagId] == "FR_22") || (this._sortUpFont[this._friendmenuData.SortFlagId] == "FR_23"))
             {
                 base.transform.FindChild("SortUpFontAdlib").gameObject.SetActive(true);
                 base.transform.FindChild("SortUpFont").gameObject.SetActive(false);
-                component = base.transform.FindChild("SortUpFontAdlib").gameObject.GetComponent<UILocalize>();
-                component.key = this._sortUpFont[this._friendmenuData.SortFlagId];
-                component.value = GameData.GetLocalizedText(component.key, string.Empty);
+                localize = base.transform.FindChild("SortUpFontAdlib").gameObject.GetComponent<UILocalize>();
+                localize.key = this._sortUpFont[this._friendmenuData.SortFlagId];
+                localize.value = GameData.GetLocalizedText(localize.key, string.Empty);
             }
             else
             {
