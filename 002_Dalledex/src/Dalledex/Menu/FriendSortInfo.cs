@@ -33,80 +33,80 @@ namespace Dalledex.Menu
 
         private void Update()
         {
-            FriendMenuCommon component = GameObject.Find("FriendMenuData").GetComponent<FriendMenuCommon>();
-            UISprite sprite = base.transform.FindChild("AscendingBtn").GetComponent<UISprite>();
-            UISprite sprite2 = base.transform.FindChild("DescendingBtn").GetComponent<UISprite>();
-            UISprite sprite3 = base.transform.FindChild("AscendingText").GetComponent<UISprite>();
-            UISprite sprite4 = base.transform.FindChild("DescendingText").GetComponent<UISprite>();
+            FriendMenuCommon menuCommon = GameObject.Find("FriendMenuData").GetComponent<FriendMenuCommon>();
+            UISprite ascendingBtn = base.transform.FindChild("AscendingBtn").GetComponent<UISprite>();
+            UISprite descendingBtn = base.transform.FindChild("DescendingBtn").GetComponent<UISprite>();
+            UISprite ascendingText = base.transform.FindChild("AscendingText").GetComponent<UISprite>();
+            UISprite descendingText = base.transform.FindChild("DescendingText").GetComponent<UISprite>();
             // SortOrderFlag true lights the ascending tab, and false lights descending.
             // OnOrderClickEnd sets true only for _id 1.
             if (this._friendmenuData.SortOrderFlag)
             {
-                sprite.spriteName = "btn_tab_on";
-                sprite2.spriteName = "btn_tab_off";
-                sprite3.spriteName = "icon_text_up_on";
-                sprite4.spriteName = "icon_text_down_off";
+                ascendingBtn.spriteName = "btn_tab_on";
+                descendingBtn.spriteName = "btn_tab_off";
+                ascendingText.spriteName = "icon_text_up_on";
+                descendingText.spriteName = "icon_text_down_off";
             }
             else
             {
-                sprite.spriteName = "btn_tab_off";
-                sprite2.spriteName = "btn_tab_on";
-                sprite3.spriteName = "icon_text_up_off";
-                sprite4.spriteName = "icon_text_down_on";
+                ascendingBtn.spriteName = "btn_tab_off";
+                descendingBtn.spriteName = "btn_tab_on";
+                ascendingText.spriteName = "icon_text_up_off";
+                descendingText.spriteName = "icon_text_down_on";
             }
-            UISprite sprite5 = base.transform.FindChild("SelectAllBtn").GetComponent<UISprite>();
-            UISprite sprite6 = sprite5.transform.FindChild("SelectAllText").GetComponent<UISprite>();
+            UISprite selectAllBtn = base.transform.FindChild("SelectAllBtn").GetComponent<UISprite>();
+            UISprite selectAllText = selectAllBtn.transform.FindChild("SelectAllText").GetComponent<UISprite>();
             if (this._friendmenuData.SortSelectAllFlag)
             {
-                sprite5.spriteName = "btn_tab_on";
-                sprite6.spriteName = "icon_text_all_on";
+                selectAllBtn.spriteName = "btn_tab_on";
+                selectAllText.spriteName = "icon_text_all_on";
             }
             else
             {
-                sprite5.spriteName = "btn_tab_off";
-                sprite6.spriteName = "icon_text_all_off";
+                selectAllBtn.spriteName = "btn_tab_off";
+                selectAllText.spriteName = "icon_text_all_off";
             }
-            int num = 0;
+            int index = 0;
             // A selected filter shows at full colour and an unselected one is dimmed to 0.3 grey.
-            foreach (bool flag in this._friendmenuData.SortElementFlag)
+            foreach (bool elementFlag in this._friendmenuData.SortElementFlag)
             {
-                if (flag)
+                if (elementFlag)
                 {
-                    component.IconSetColor(base.transform.FindChild(this._sortElementFont[num]).gameObject, new Color(1f, 1f, 1f));
+                    menuCommon.IconSetColor(base.transform.FindChild(this._sortElementFont[index]).gameObject, new Color(1f, 1f, 1f));
                 }
                 else
                 {
-                    component.IconSetColor(base.transform.FindChild(this._sortElementFont[num]).gameObject, new Color(0.3f, 0.3f, 0.3f));
+                    menuCommon.IconSetColor(base.transform.FindChild(this._sortElementFont[index]).gameObject, new Color(0.3f, 0.3f, 0.3f));
                 }
-                num++;
+                index++;
             }
-            num = 0;
-            foreach (bool flag2 in this._friendmenuData.SortTapFlag)
+            index = 0;
+            foreach (bool tapFlag in this._friendmenuData.SortTapFlag)
             {
-                if (flag2)
+                if (tapFlag)
                 {
-                    component.IconSetColor(base.transform.FindChild(this._sortTapFont[num]).gameObject, new Color(1f, 1f, 1f));
+                    menuCommon.IconSetColor(base.transform.FindChild(this._sortTapFont[index]).gameObject, new Color(1f, 1f, 1f));
                 }
                 else
                 {
-                    component.IconSetColor(base.transform.FindChild(this._sortTapFont[num]).gameObject, new Color(0.3f, 0.3f, 0.3f));
+                    menuCommon.IconSetColor(base.transform.FindChild(this._sortTapFont[index]).gameObject, new Color(0.3f, 0.3f, 0.3f));
                 }
-                num++;
+                index++;
             }
             // Exactly one key button is green with a yellow label, the one whose index equals
             // SortFlagId. All others are grey with white text.
             for (int i = 0; i < this._sortUpFont.Length; i++)
             {
-                UISprite sprite7 = base.transform.FindChild(this._sortUpFont[i]).GetComponent<UISprite>();
-                UILabel label = sprite7.transform.FindChild(this._sortUpFontLabel[i]).GetComponent<UILabel>();
+                UISprite keyBtn = base.transform.FindChild(this._sortUpFont[i]).GetComponent<UISprite>();
+                UILabel label = keyBtn.transform.FindChild(this._sortUpFontLabel[i]).GetComponent<UILabel>();
                 if (i == this._friendmenuData.SortFlagId)
                 {
-                    sprite7.spriteName = "btn_bg_green_5";
+                    keyBtn.spriteName = "btn_bg_green_5";
                     label.color = new Color(1f, 1f, 0f);
                 }
                 else
                 {
-                    sprite7.spriteName = "btn_bg_gray_5";
+                    keyBtn.spriteName = "btn_bg_gray_5";
                     label.color = Color.white;
                 }
             }
