@@ -38,24 +38,24 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            SceneFriendMenu component = GameObject.Find("FriendMenu").GetComponent<SceneFriendMenu>();
+            SceneFriendMenu friendMenu = GameObject.Find("FriendMenu").GetComponent<SceneFriendMenu>();
             FriendMenuData data = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
             data.SortOrderFlag = data.SortOrderFlagDummy;
             data.SortFlagId = data.SortFlagIdDummy;
-            int num = 0;
+            int index = 0;
             // Copy back by index, so the live arrays must be at least as long as the Dummy arrays.
-            foreach (bool flag in data.SortElementFlagDummy)
+            foreach (bool elementFlag in data.SortElementFlagDummy)
             {
-                data.SortElementFlag[num] = flag;
-                num++;
+                data.SortElementFlag[index] = elementFlag;
+                index++;
             }
-            num = 0;
-            foreach (bool flag2 in data.SortTapFlagDummy)
+            index = 0;
+            foreach (bool tapFlag in data.SortTapFlagDummy)
             {
-                data.SortTapFlag[num] = flag2;
-                num++;
+                data.SortTapFlag[index] = tapFlag;
+                index++;
             }
-            component.WarningDisp(false, "IconSortWindow", string.Empty);
+            friendMenu.WarningDisp(false, "IconSortWindow", string.Empty);
         }
 
         public void OnElementClick()
@@ -70,12 +70,12 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            FriendMenuData component = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
+            FriendMenuData data = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
             // Toggles one element filter and then lets SortSelectAllCheck bring the select-all
             // state up to date.
-            component.SortElementFlag[this._id] = !component.SortElementFlag[this._id];
-            component.SortSelectAllCheck();
-            component.SortInfoUpdateFlag = true;
+            data.SortElementFlag[this._id] = !data.SortElementFlag[this._id];
+            data.SortSelectAllCheck();
+            data.SortInfoUpdateFlag = true;
         }
 
         public void OnEnterBtnClick()
@@ -90,7 +90,7 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            SceneFriendMenu component = GameObject.Find("FriendMenu").GetComponent<SceneFriendMenu>();
+            SceneFriendMenu friendMenu = GameObject.Find("FriendMenu").GetComponent<SceneFriendMenu>();
             FriendMenuData data = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
             // Applies the settings. Which list gets sorted depends on SortRequestModeFlag, which
             // each list generator keeps setting every frame.
@@ -103,7 +103,7 @@ namespace Dalledex.Menu
             {
                 data.SortFriends();
             }
-            component.WarningDisp(false, "IconSortWindow", string.Empty);
+            friendMenu.WarningDisp(false, "IconSortWindow", string.Empty);
         }
 
         public void OnFlagIdClick()
@@ -118,10 +118,10 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            FriendMenuData component = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
+            FriendMenuData data = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
             // Only stores the key. No sort happens until the enter button is pressed.
-            component.SortFlagId = this._id;
-            component.SortInfoUpdateFlag = true;
+            data.SortFlagId = this._id;
+            data.SortInfoUpdateFlag = true;
         }
 
         public void OnOrderClick()
@@ -136,17 +136,17 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            FriendMenuData component = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
+            FriendMenuData data = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
             // _id 1 means ascending (SortOrderFlag true), and any other id means descending.
             if (this._id == 1)
             {
-                component.SortOrderFlag = true;
+                data.SortOrderFlag = true;
             }
             else
             {
-                component.SortOrderFlag = false;
+                data.SortOrderFlag = false;
             }
-            component.SortInfoUpdateFlag = true;
+            data.SortInfoUpdateFlag = true;
         }
 
         public void OnSelectAllClick()
@@ -161,11 +161,11 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            FriendMenuData component = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
+            FriendMenuData data = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
             // The flag is set before SortSelectAll runs, so that method sees it as already set.
-            component.SortSelectAllFlag = true;
-            component.SortSelectAll();
-            component.SortInfoUpdateFlag = true;
+            data.SortSelectAllFlag = true;
+            data.SortSelectAll();
+            data.SortInfoUpdateFlag = true;
         }
 
         public void OnTapClick()
@@ -180,11 +180,11 @@ namespace Dalledex.Menu
         {
             this._friendmenuData.SetMaskDisp(false);
             this._friendmenuData.SePlay(this._seName);
-            FriendMenuData component = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
+            FriendMenuData data = GameObject.Find("FriendMenuData").GetComponent<FriendMenuData>();
             // Same toggle-then-recheck rule as the element filters, applied to SortTapFlag.
-            component.SortTapFlag[this._id] = !component.SortTapFlag[this._id];
-            component.SortSelectAllCheck();
-            component.SortInfoUpdateFlag = true;
+            data.SortTapFlag[this._id] = !data.SortTapFlag[this._id];
+            data.SortSelectAllCheck();
+            data.SortInfoUpdateFlag = true;
         }
     }
 }
