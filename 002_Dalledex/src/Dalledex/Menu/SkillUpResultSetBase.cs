@@ -23,8 +23,8 @@ namespace Dalledex.Menu
 
 		private void Start()
 		{
-			GameObject val = GameObject.Find("MonsterBoxData");
-			_monsterData = val.GetComponent<MonsterBoxData>();
+			GameObject monsterBoxDataObj = GameObject.Find("MonsterBoxData");
+			_monsterData = monsterBoxDataObj.GetComponent<MonsterBoxData>();
 			// Clones keep the prefab names so FindChild lookups match the prefab's child names.
 			_skillUpResultBgCloneObj = NGUITools.AddChild(gameObject, _skillUpResultBgObj);
 			_skillUpResultBgCloneObj.name = _skillUpResultBgObj.name;
@@ -40,25 +40,25 @@ namespace Dalledex.Menu
 			}
 			// Cleared first so the panel is filled only once per result.
 			_monsterData.PowerUpResultFlag = false;
-			GameObject val = _skillUpResultParamCloneObj.transform.FindChild("AtkFont1").gameObject;
-			UILabel component = val.GetComponent<UILabel>();
-			component.text = _monsterData.SelectMonster.Attack.ToString();
-			val = _skillUpResultParamCloneObj.transform.FindChild("CostFont1").gameObject;
-			component = val.GetComponent<UILabel>();
-			component.text = _monsterData.SelectMonster.Cost.ToString();
-			val = _skillUpResultParamCloneObj.transform.FindChild("HpFont1").gameObject;
-			component = val.GetComponent<UILabel>();
-			component.text = _monsterData.SelectMonster.Hp.ToString();
-			val = _skillUpResultParamCloneObj.transform.FindChild("Tapicon1").gameObject;
-			GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxCommon>().MonsterTapIconSetSprite(val, _monsterData.SelectMonster);
+			GameObject child = _skillUpResultParamCloneObj.transform.FindChild("AtkFont1").gameObject;
+			UILabel label = child.GetComponent<UILabel>();
+			label.text = _monsterData.SelectMonster.Attack.ToString();
+			child = _skillUpResultParamCloneObj.transform.FindChild("CostFont1").gameObject;
+			label = child.GetComponent<UILabel>();
+			label.text = _monsterData.SelectMonster.Cost.ToString();
+			child = _skillUpResultParamCloneObj.transform.FindChild("HpFont1").gameObject;
+			label = child.GetComponent<UILabel>();
+			label.text = _monsterData.SelectMonster.Hp.ToString();
+			child = _skillUpResultParamCloneObj.transform.FindChild("Tapicon1").gameObject;
+			GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxCommon>().MonsterTapIconSetSprite(child, _monsterData.SelectMonster);
 			// Addition labels are hidden when the value is zero or less, so the previous result's
 			// text never lingers.
 			if (_monsterData.SelectMonster.AttackAddition > 0L)
 			{
-				val = _skillUpResultParamCloneObj.transform.FindChild("AtkAddFont1").gameObject;
-				val.SetActive(true);
-				component = val.GetComponent<UILabel>();
-				component.text = "+" + _monsterData.SelectMonster.AttackAddition;
+				child = _skillUpResultParamCloneObj.transform.FindChild("AtkAddFont1").gameObject;
+				child.SetActive(true);
+				label = child.GetComponent<UILabel>();
+				label.text = "+" + _monsterData.SelectMonster.AttackAddition;
 			}
 			else
 			{
@@ -66,35 +66,35 @@ namespace Dalledex.Menu
 			}
 			if (_monsterData.SelectMonster.HpAddition > 0L)
 			{
-				val = _skillUpResultParamCloneObj.transform.FindChild("HpAddFont1").gameObject;
-				val.SetActive(true);
-				component = val.GetComponent<UILabel>();
-				component.text = "+" + _monsterData.SelectMonster.HpAddition;
+				child = _skillUpResultParamCloneObj.transform.FindChild("HpAddFont1").gameObject;
+				child.SetActive(true);
+				label = child.GetComponent<UILabel>();
+				label.text = "+" + _monsterData.SelectMonster.HpAddition;
 			}
 			else
 			{
 				_skillUpResultParamCloneObj.transform.FindChild("HpAddFont1").gameObject.SetActive(false);
 			}
-			val = _skillUpResultParamCloneObj.transform.FindChild("SkillUpNumFont").gameObject;
-			component = val.GetComponent<UILabel>();
-			component.text = _monsterData.OldMonster.SkillUpCount.ToString();
+			child = _skillUpResultParamCloneObj.transform.FindChild("SkillUpNumFont").gameObject;
+			label = child.GetComponent<UILabel>();
+			label.text = _monsterData.OldMonster.SkillUpCount.ToString();
 			// The "skill up" caption moves left by 16 per digit, e.g. 2 digits shift it 32 so it
 			// stays before the number.
-			int length = component.text.Length;
-			GameObject val2 = _skillUpResultParamCloneObj.transform.FindChild("SkillUpFont").gameObject;
-			Vector3 localPosition = val.transform.localPosition;
-			Vector3 localPosition2 = val2.transform.localPosition;
+			int length = label.text.Length;
+			GameObject skillUpFont = _skillUpResultParamCloneObj.transform.FindChild("SkillUpFont").gameObject;
+			Vector3 localPosition = child.transform.localPosition;
+			Vector3 skillUpFontPosition = skillUpFont.transform.localPosition;
 			localPosition.x -= _fontXOfs * length;
-			localPosition2.x = localPosition.x;
-			val2.transform.localPosition = localPosition2;
+			skillUpFontPosition.x = localPosition.x;
+			skillUpFont.transform.localPosition = skillUpFontPosition;
 			// Arrow and new icon show only when materials were used; the icon shows OldMonster's
 			// count plus materials picked.
 			if (_monsterData.SelectMonsters.Count > 0)
 			{
-				MonsterBoxCommon component2 = GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxCommon>();
+				MonsterBoxCommon monsterBoxCommon = GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxCommon>();
 				_skillUpResultParamCloneObj.transform.FindChild("LvArrow").gameObject.SetActive(true);
-				val = _skillUpResultParamCloneObj.transform.FindChild("SkillUpIcon").gameObject;
-				component2.MonsterIconRightSetSprite(val, (int)(_monsterData.OldMonster.SkillUpCount + _monsterData.SelectMonsters.Count));
+				child = _skillUpResultParamCloneObj.transform.FindChild("SkillUpIcon").gameObject;
+				monsterBoxCommon.MonsterIconRightSetSprite(child, (int)(_monsterData.OldMonster.SkillUpCount + _monsterData.SelectMonsters.Count));
 			}
 			else
 			{
