@@ -112,12 +112,12 @@ namespace Dalledex.Sortie
 			
 			// Pads to at least 3 rows plus 5 spacers, e.g. 2 helpers give 8 objects in total, 6 of
 			// them spacers; with 0 helpers all 8 are spacers.
-			int num = _sortieData.FriendAssistant.Count;
-			if ( num < 3 ) {
-				num = 3;
+			int slotCount = _sortieData.FriendAssistant.Count;
+			if ( slotCount < 3 ) {
+				slotCount = 3;
 			}
 			
-			num += 5;
+			slotCount += 5;
 			
 			// Net shift of half minus a quarter step, so the first spacer sits 108 (144 - 36)
 			// below the last row instead of a full 144.
@@ -126,8 +126,8 @@ namespace Dalledex.Sortie
 			// 余り分のアイコン生成
 			childPrefab = _hitObject;
 			
-			// Continues from i, so the spacers fill exactly from the helper count up to num.
-			for (; i < num; i++) {
+			// Continues from i, so the spacers fill exactly from the helper count up to slotCount.
+			for (; i < slotCount; i++) {
 				GameObject	 	child = NGUITools.AddChild(foreign, childPrefab);
 				child.transform.localPosition = pos;
 				_foreignIconList.Add(child);
@@ -170,7 +170,7 @@ namespace Dalledex.Sortie
 			
 		public void MonsterIconLevelSet(GameObject icon, GameObject icon2, OtherUser user)
 		{
-			NguiSimpleNumber	num = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
+			NguiSimpleNumber	number = icon2.transform.FindChild("NguiNumberPrefab").gameObject.GetComponent<NguiSimpleNumber>();
 			UISprite 			sprite = icon.GetComponent<UISprite>();
 			
 			// Below max level the number is drawn and the "Lv" sprite is placed just left of where
@@ -179,12 +179,12 @@ namespace Dalledex.Sortie
 				sprite.spriteName = "icon_lv";
 				sprite.width = 35;
 				
-				num.Digits = 2;
-				num.Color = new UnityEngine.Color(1.0f, 1.0f, 1.0f);
-				num.Value = (int)user.LeaderLevel;
-				num.UpdateNum();
+				number.Digits = 2;
+				number.Color = new UnityEngine.Color(1.0f, 1.0f, 1.0f);
+				number.Value = (int)user.LeaderLevel;
+				number.UpdateNum();
 					
-				Vector3		endPos = num.NumEndPos;
+				Vector3		endPos = number.NumEndPos;
 				Vector3		iconPos	= icon2.transform.localPosition;
 				endPos.x += iconPos.x;
 				
@@ -203,40 +203,40 @@ namespace Dalledex.Sortie
 		
 		public void FriendPointSet(GameObject icon, OtherUser user)
 		{
-			UILabel			sprite = icon.GetComponent<UILabel>();
+			UILabel			label = icon.GetComponent<UILabel>();
 			
 			// SNS friendship takes priority over a plain friend; the bonus shown is 20, 10 or 5
 			// points.
 			if ( user.IsFriendSns ) {
-				sprite.text = "[FFFF00]+20P[-]";
+				label.text = "[FFFF00]+20P[-]";
 			}
 			else if ( user.IsFriend ) {
-				sprite.text = "[FFFF00]+10P[-]";
+				label.text = "[FFFF00]+10P[-]";
 			}
 			else {
-				sprite.text = "+5P";
+				label.text = "+5P";
 			}
 		}
 		
 		public void RankSet(GameObject icon, OtherUser user)
 		{
-			UILabel			sprite = icon.GetComponent<UILabel>();
+			UILabel			label = icon.GetComponent<UILabel>();
 			
-			sprite.text = user.Level.ToString();
+			label.text = user.Level.ToString();
 		}
 		
 		public void MessSet(GameObject icon, OtherUser user)
 		{
-			UILabel			sprite = icon.GetComponent<UILabel>();
+			UILabel			label = icon.GetComponent<UILabel>();
 			
-			sprite.text = user.Message;
+			label.text = user.Message;
 		}
 		
 		public void NameSet(GameObject icon, OtherUser user)
 		{
-			UILabel			sprite = icon.GetComponent<UILabel>();
+			UILabel			label = icon.GetComponent<UILabel>();
 			
-			sprite.text = user.Name;
+			label.text = user.Name;
 			
 			Vector3			pos = icon.transform.localPosition;
 			
@@ -292,15 +292,15 @@ namespace Dalledex.Sortie
 
 		public void MonsterIconRightSetSprite(GameObject icon, OtherUser user)
 		{
-			long	num = user.LeaderSkillUpCount;
+			long	skillUpCount = user.LeaderSkillUpCount;
 			
-			if ( num > 0 ) {
+			if ( skillUpCount > 0 ) {
 				icon.SetActive(true);
 				
 				UISprite	sprite = icon.GetComponent<UISprite>();
 				
 				// Counts above 5 are out of range for right_icon_name and throw.
-				sprite.spriteName = right_icon_name[num];
+				sprite.spriteName = right_icon_name[skillUpCount];
 			}
 			else {
 				icon.SetActive(false);
