@@ -80,11 +80,11 @@ public class NguiSimpleNumber : MonoBehaviour
 			// extra objects hidden.
 			for (int i = Numbers.Count; value > i; i++)
 			{
-				GameObject val = Object.Instantiate(_digitPrefab) as GameObject;
-				Numbers.Add(val.GetComponent<NguiSimpleDigit>());
-				val.transform.parent = ((Component)this).transform;
-				val.layer = ((Component)this).gameObject.layer;
-				val.transform.localScale = Vector3.one;
+				GameObject digitObj = Object.Instantiate(_digitPrefab) as GameObject;
+				Numbers.Add(digitObj.GetComponent<NguiSimpleDigit>());
+				digitObj.transform.parent = ((Component)this).transform;
+				digitObj.layer = ((Component)this).gameObject.layer;
+				digitObj.transform.localScale = Vector3.one;
 			}
 			foreach (NguiSimpleDigit item in Numbers)
 			{
@@ -206,71 +206,71 @@ public class NguiSimpleNumber : MonoBehaviour
 			Digits = _digitCount;
 		}
 		_curNum = _reqNum;
-		int num = _curNum;
-		int num2 = 0;
+		int rest = _curNum;
+		int shownCount = 0;
 		for (int i = 0; i < _digitCount; i++)
 		{
-			// num2 ends as the count of digits up to the highest nonzero one; 305 gives 3, and 0
-			// is forced to 1 so a lone zero still shows.
-			int num3 = Mathf.Abs(num % 10);
-			if (num3 != 0)
+			// shownCount ends as the count of digits up to the highest nonzero one; 305 gives 3,
+			// and 0 is forced to 1 so a lone zero still shows.
+			int digitValue = Mathf.Abs(rest % 10);
+			if (digitValue != 0)
 			{
-				num2 = 1 + i;
+				shownCount = 1 + i;
 			}
-			NguiSimpleDigit nguiSimpleDigit = Numbers[i];
-			nguiSimpleDigit.IsVisible = false;
-			nguiSimpleDigit.Number = num3;
-			nguiSimpleDigit.Depth = _depth;
-			nguiSimpleDigit.NumberSize = _numberSize;
-			num /= 10;
+			NguiSimpleDigit digit = Numbers[i];
+			digit.IsVisible = false;
+			digit.Number = digitValue;
+			digit.Depth = _depth;
+			digit.NumberSize = _numberSize;
+			rest /= 10;
 		}
-		if (num2 == 0)
+		if (shownCount == 0)
 		{
-			num2 = 1;
+			shownCount = 1;
 		}
 		// Padding shows all _digitCount digits, so 7 with 3 digits appears as 007.
 		if (_padding)
 		{
-			num2 = _digitCount;
+			shownCount = _digitCount;
 		}
-		Vector3 zero = Vector3.zero;
-		float num4 = 0f;
+		Vector3 pos = Vector3.zero;
+		float totalWidth = 0f;
 		if (_kerning)
 		{
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < shownCount; j++)
 			{
-				NguiSimpleDigit nguiSimpleDigit2 = Numbers[j];
+				NguiSimpleDigit digit = Numbers[j];
 				// Kerning spaces digit centers by half of each neighbour's width plus _width as
 				// the gap.
-				num4 += (float)nguiSimpleDigit2.CurrentWidth() / 2f + _width;
-				if (j + 1 < num2)
+				totalWidth += (float)digit.CurrentWidth() / 2f + _width;
+				if (j + 1 < shownCount)
 				{
-					NguiSimpleDigit nguiSimpleDigit3 = Numbers[j + 1];
-					num4 += (float)nguiSimpleDigit3.CurrentWidth() / 2f;
+					NguiSimpleDigit nextDigit = Numbers[j + 1];
+					totalWidth += (float)nextDigit.CurrentWidth() / 2f;
 				}
 			}
 			if (_align == Alignment.Left)
 			{
-				zero.x = num4;
+				pos.x = totalWidth;
 			}
 			else if (_align == Alignment.Center)
 			{
-				zero.x = num4 * 0.5f;
+				pos.x = totalWidth * 0.5f;
 			}
 			else
 			{
-				zero.x = 0f;
+				pos.x = 0f;
 			}
-			for (int k = 0; k < num2; k++)
+			for (int k = 0; k < shownCount; k++)
 			{
-				NguiSimpleDigit nguiSimpleDigit4 = Numbers[k];
-				nguiSimpleDigit4.IsVisible = true;
-				((Component)nguiSimpleDigit4).transform.localPosition = zero;
-				zero.x -= (float)nguiSimpleDigit4.CurrentWidth() / 2f + _width;
-				if (k + 1 < num2)
+				NguiSimpleDigit digit = Numbers[k];
+				digit.IsVisible = true;
+				((Component)digit).transform.localPosition = pos;
+				pos.x -= (float)digit.CurrentWidth() / 2f + _width;
+				if (k + 1 < shownCount)
 				{
-					NguiSimpleDigit nguiSimpleDigit5 = Numbers[k + 1];
-					zero.x -= (float)nguiSimpleDigit5.CurrentWidth() / 2f;
+					NguiSimpleDigit nextDigit = Numbers[k + 1];
+					pos.x -= (float)nextDigit.CurrentWidth() / 2f;
 				}
 			}
 		}
@@ -278,34 +278,34 @@ public class NguiSimpleNumber : MonoBehaviour
 		{
 			// Without kerning each digit takes a fixed _width; 3 digits at 64 span 192, so Center
 			// starts at x = 96.
-			num4 = _width * (float)num2;
+			totalWidth = _width * (float)shownCount;
 			if (_align == Alignment.Left)
 			{
-				zero.x = num4;
+				pos.x = totalWidth;
 			}
 			else if (_align == Alignment.Center)
 			{
-				zero.x = num4 * 0.5f;
+				pos.x = totalWidth * 0.5f;
 			}
 			else
 			{
-				zero.x = 0f;
+				pos.x = 0f;
 			}
-			for (int l = 0; l < num2; l++)
+			for (int l = 0; l < shownCount; l++)
 			{
-				NguiSimpleDigit nguiSimpleDigit6 = Numbers[l];
-				nguiSimpleDigit6.IsVisible = true;
-				((Component)nguiSimpleDigit6).transform.localPosition = zero;
-				zero.x -= _width;
+				NguiSimpleDigit digit = Numbers[l];
+				digit.IsVisible = true;
+				((Component)digit).transform.localPosition = pos;
+				pos.x -= _width;
 			}
 		}
 		// NumEndPos is the position one step past the leftmost digit, usable for placing something
 		// next to the number.
-		_numEndPos = zero;
+		_numEndPos = pos;
 		for (int m = 0; m < _digitCount; m++)
 		{
-			NguiSimpleDigit nguiSimpleDigit7 = Numbers[m];
-			((Component)nguiSimpleDigit7).gameObject.SetActive(nguiSimpleDigit7.IsVisible);
+			NguiSimpleDigit digit = Numbers[m];
+			((Component)digit).gameObject.SetActive(digit.IsVisible);
 		}
 	}
 }
