@@ -232,24 +232,24 @@ public class ExpGauge : MonoBehaviour
 		_nowUnderColor = _underGaugeColor;
 		_nowStartUnderGauge = _startUnderGauge;
 		_nowOfs = _gaugeOfs;
-		UISprite component;
+		UISprite sprite;
 		if ((bool)_underBgGaugeObj)
 		{
-			component = _underBgGaugeObj.GetComponent<UISprite>();
-			if ((bool)component)
+			sprite = _underBgGaugeObj.GetComponent<UISprite>();
+			if ((bool)sprite)
 			{
-				component.width = (int)_gaugeWidth;
-				component.height = (int)_gaugeHeight;
-				component.Update();
+				sprite.width = (int)_gaugeWidth;
+				sprite.height = (int)_gaugeHeight;
+				sprite.Update();
 			}
 		}
 		if ((bool)_underGaugeObj)
 		{
-			component = _underGaugeObj.GetComponent<UISprite>();
-			if ((bool)component)
+			sprite = _underGaugeObj.GetComponent<UISprite>();
+			if ((bool)sprite)
 			{
 				// Fill width spans the inner width; e.g. width 300, offset 10, 50% gives 140.
-				component.width = (int)((_gaugeWidth - _gaugeOfs * 2f) * (_startUnderGauge / 100f));
+				sprite.width = (int)((_gaugeWidth - _gaugeOfs * 2f) * (_startUnderGauge / 100f));
 				if (_startUnderGauge <= 0f)
 				{
 					_underGaugeObj.SetActive(false);
@@ -258,22 +258,22 @@ public class ExpGauge : MonoBehaviour
 				{
 					_underGaugeObj.SetActive(true);
 				}
-				component.height = (int)(_gaugeHeight - 1f);
+				sprite.height = (int)(_gaugeHeight - 1f);
 				// Positioned at the left inner edge, so the fill is assumed to be left-pivoted and
 				// grow rightward.
 				float x = _gaugeWidth / 2f * -1f + _gaugeOfs;
 				Vector3 localPosition = _underGaugeObj.transform.localPosition;
 				localPosition.x = x;
 				_underGaugeObj.transform.localPosition = localPosition;
-				component.color = _underGaugeColor;
+				sprite.color = _underGaugeColor;
 			}
 		}
 		if ((bool)_gaugeObj)
 		{
-			component = _gaugeObj.GetComponent<UISprite>();
-			if ((bool)component)
+			sprite = _gaugeObj.GetComponent<UISprite>();
+			if ((bool)sprite)
 			{
-				component.width = (int)((_gaugeWidth - _gaugeOfs * 2f) * (_startGauge / 100f));
+				sprite.width = (int)((_gaugeWidth - _gaugeOfs * 2f) * (_startGauge / 100f));
 				if (_startGauge <= 0f)
 				{
 					_gaugeObj.SetActive(false);
@@ -282,27 +282,27 @@ public class ExpGauge : MonoBehaviour
 				{
 					_gaugeObj.SetActive(true);
 				}
-				component.height = (int)(_gaugeHeight - 1f);
+				sprite.height = (int)(_gaugeHeight - 1f);
 				float x = _gaugeWidth / 2f * -1f + _gaugeOfs;
 				Vector3 localPosition = _gaugeObj.transform.localPosition;
 				localPosition.x = x;
 				_gaugeObj.transform.localPosition = localPosition;
-				component.color = _gaugeColor;
+				sprite.color = _gaugeColor;
 			}
 		}
 		if ((bool)_bgGaugeObj)
 		{
-			component = _bgGaugeObj.GetComponent<UISprite>();
-			if ((bool)component)
+			sprite = _bgGaugeObj.GetComponent<UISprite>();
+			if ((bool)sprite)
 			{
-				component.width = (int)_gaugeWidth;
+				sprite.width = (int)_gaugeWidth;
 				if (_gaugeBgUseFlag)
 				{
-					component.height = (int)_gaugeBgHeight;
+					sprite.height = (int)_gaugeBgHeight;
 				}
 				else
 				{
-					component.height = (int)_gaugeHeight;
+					sprite.height = (int)_gaugeHeight;
 				}
 			}
 		}
@@ -331,10 +331,10 @@ public class ExpGauge : MonoBehaviour
 			}
 			if ((bool)_gaugeObj)
 			{
-				UISprite component = _gaugeObj.GetComponent<UISprite>();
-				if ((bool)component)
+				UISprite sprite = _gaugeObj.GetComponent<UISprite>();
+				if ((bool)sprite)
 				{
-					component.width = (int)((_gaugeWidth - _gaugeOfs * 2f) * (_startGauge / 100f));
+					sprite.width = (int)((_gaugeWidth - _gaugeOfs * 2f) * (_startGauge / 100f));
 					if (_startGauge <= 0f)
 					{
 						_gaugeObj.SetActive(false);
@@ -362,9 +362,9 @@ public class ExpGauge : MonoBehaviour
 			if (_switchColorTime <= 0f)
 			{
 				// Assumes _underGaugeObj exists whenever colour switching is enabled.
-				UISprite component = _underGaugeObj.GetComponent<UISprite>();
+				UISprite sprite = _underGaugeObj.GetComponent<UISprite>();
 				_switchColorTime = 0.4f;
-				if ((bool)component)
+				if ((bool)sprite)
 				{
 					if (_switchColorId)
 					{
