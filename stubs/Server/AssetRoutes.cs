@@ -20,13 +20,13 @@ namespace DalledexServer
 		static Dictionary<string, (string File, long Type, long Timing)> Bundles(ServerState st)
 		{
 			var d = new Dictionary<string, (string, long, long)>();
-			foreach (var m in st.Rows("monsters")) { d[W.S(m["model"]).ToLowerInvariant()] = ("unit", Monster, EachTime); }
+			foreach (var m in st.Rows("monsters")) { d[JsonTree.Str(m["model"]).ToLowerInvariant()] = ("unit", Monster, EachTime); }
 			for (int e = 0; e <= 5; e++) { d["m0000_" + e + "_r0"] = ("ball", Monster, EachTime); }
 			d["m9800_0_r0"] = ("player", Monster, EachTime);
-			foreach (var s in st.Rows("stages").Append(W.O(W.O(st.Seed["raid"])["stage"])))
+			foreach (var s in st.Rows("stages").Append(JsonTree.Obj(JsonTree.Obj(st.Seed["raid"])["stage"])))
 			{
-				d[string.Format("ar{0:D3}st{1:D3}", W.L(s["area"]), W.L(s["id"])) + "aabcdefghijklmnopqrstuvwxyz"[(int)W.L(s["difficulty"])]] = ("stage", Stage, EachTime);
-				d[W.S(s["bg"]).ToLowerInvariant()] = ("empty", Stage, EachTime);
+				d[string.Format("ar{0:D3}st{1:D3}", JsonTree.Long(s["area"]), JsonTree.Long(s["id"])) + "aabcdefghijklmnopqrstuvwxyz"[(int)JsonTree.Long(s["difficulty"])]] = ("stage", Stage, EachTime);
+				d[JsonTree.Str(s["bg"]).ToLowerInvariant()] = ("empty", Stage, EachTime);
 			}
 			d["stagecommon"] = ("empty", Stage, EachTime);
 			d["ui_curtain"] = ("curtain", Effect, EachTime);
@@ -41,7 +41,7 @@ namespace DalledexServer
 			foreach (var e in new[] { "sef_win_font", "sef_win_pennant", "sef_win_radiation" }) { d[e] = ("effect", Effect, Always); }
 			d["ui_bingo"] = ("bingo", Effect, EachTime);
 			// Each area's icon on its quest poster (the area's pic).
-			foreach (var a in st.Rows("areas")) { d[W.S(a["pic"]).ToLowerInvariant()] = ("area", AreaIcon, EachTime); }
+			foreach (var a in st.Rows("areas")) { d[JsonTree.Str(a["pic"]).ToLowerInvariant()] = ("area", AreaIcon, EachTime); }
 			d["pef_follow_0_t01"] = ("particle", Particle, Always);
 			d["pef_tape_t01"] = ("particle", Particle, Always);
 			return d;
@@ -49,7 +49,7 @@ namespace DalledexServer
 
 		public static List<object> Catalog(ServerState st)
 		{
-			return W.A(st.Seed["asset_bundle"]).Concat(Bundles(st).Select(b => (object)W.D("name", b.Key, "version", "1.0.0", "crc", 0L,
+			return JsonTree.ListOf(st.Seed["asset_bundle"]).Concat(Bundles(st).Select(b => (object)JsonTree.Dict("name", b.Key, "version", "1.0.0", "crc", 0L,
 				"load_timing", b.Value.Timing, "type", b.Value.Type))).ToList();
 		}
 

@@ -20,7 +20,7 @@ namespace DalledexServer
 			r["quick_monster_library"] = c => Library(c, m =>
 			{
 				var row = Rows.Monster(c.St, m);
-				return W.D("id", row["id"], "monster_model_id", row["monster_model_id"], "tap_skill_id", row["tap_skill_id"], "type", row["type"],
+				return JsonTree.Dict("id", row["id"], "monster_model_id", row["monster_model_id"], "tap_skill_id", row["tap_skill_id"], "type", row["type"],
 					"element", row["element"], "rarity", row["rarity"], "cost", row["cost"], "library_index", row["library_index"], "is_look", row["is_look"]);
 			});
 			r["get_test_monster"] = GetTestMonster;
@@ -31,7 +31,7 @@ namespace DalledexServer
 		static List<UserMonster> Owned(Call c, IEnumerable<object> ids, bool free)
 		{
 			var list = new List<UserMonster>();
-			foreach (var id in ids.Select(W.S))
+			foreach (var id in ids.Select(JsonTree.Str))
 			{
 				var m = c.U.Monster(id) ?? throw new ApiException(ServerError.MonsterNotExist);
 				if (list.Contains(m)) { throw new ApiException(ServerError.StrengthenMaterialDuplicate); }
@@ -61,7 +61,7 @@ namespace DalledexServer
 				m.IsNew = false;
 				c.T("user_monster", Rows.Monster(c.St, m));
 			}
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		static Dictionary<string, object> ChangeParty(Call c)
@@ -70,10 +70,10 @@ namespace DalledexServer
 			long no = c.L("party_no"), size = st.Cfg("max_party_member_count");
 			if (no < 0 || no >= st.Cfg("max_party_count")) { throw new ApiException(ServerError.ChangePartyMaxCountOver); }
 			var slots = new string[size];
-			foreach (var member in c.A("party_member").Select(W.O))
+			foreach (var member in c.A("party_member").Select(JsonTree.Obj))
 			{
-				long slot = W.L(W.G(member, "slot_no"));
-				var id = W.S(W.G(member, "user_monster_id"));
+				long slot = JsonTree.Long(JsonTree.Get(member, "slot_no"));
+				var id = JsonTree.Str(JsonTree.Get(member, "user_monster_id"));
 				if (slot < 0 || slot >= size) { throw new ApiException(ServerError.ChangePartyMaxCountOver); }
 				if (c.U.Monster(id) == null) { throw new ApiException(ServerError.MonsterNotExist); }
 				if (slots.Contains(id)) { throw new ApiException(ServerError.ChangePartyDuplicate); }
@@ -81,12 +81,12 @@ namespace DalledexServer
 			}
 			if (slots.All(s => s == null)) { throw new ApiException(ServerError.PartyMainAllRemove); }
 			if (slots[0] == null) { throw new ApiException(ServerError.PartyLeaderRemove); }
-			long cost = slots.Where(s => s != null).Sum(s => W.L(st.MasterMonster(c.U.Monster(s).MonsterId)["cost"]));
-			if (cost > W.L(st.UserLevel(c.U.Level)["cost"])) { throw new ApiException(ServerError.ChangePartyCostOver); }
+			long cost = slots.Where(s => s != null).Sum(s => JsonTree.Long(st.MasterMonster(c.U.Monster(s).MonsterId)["cost"]));
+			if (cost > JsonTree.Long(st.UserLevel(c.U.Level)["cost"])) { throw new ApiException(ServerError.ChangePartyCostOver); }
 			c.U.Parties[no] = slots;
 			foreach (var row in Rows.Party(st, c.U, no)) { c.T("user_party", row); }
 			c.T("user", Rows.User(st, c.U));
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		/// <summary>Power-up as the client previews it: materials give their material experience (x1.25 on the same element), cost half of it in coins, and pass on their HP/attack additions; a roll can double or halve again the experience.</summary>
@@ -99,15 +99,15 @@ namespace DalledexServer
 			var materials = Owned(c, c.A("material_monster_ids"), true);
 			if (materials.Count == 0 || materials.Contains(baseMonster)) { throw new ApiException(ServerError.InvalidArgument); }
 			if (materials.Count > st.Cfg("max_material_count")) { throw new ApiException(ServerError.StrengthenMaxMaterialCountOver); }
-			if (baseMonster.Level >= W.L(master["max_level"])) { throw new ApiException(ServerError.StrengthenMaxLv); }
+			if (baseMonster.Level >= JsonTree.Long(master["max_level"])) { throw new ApiException(ServerError.StrengthenMaxLv); }
 			long raw = 0;
 			double exp = 0;
 			foreach (var m in materials)
 			{
 				var mm = st.MasterMonster(m.MonsterId);
-				long materialExp = W.L(mm["material_exp"]) * m.Level;
+				long materialExp = JsonTree.Long(mm["material_exp"]) * m.Level;
 				raw += materialExp;
-				exp += W.L(mm["element"]) == W.L(master["element"]) ? Math.Ceiling(materialExp * 1.25) : materialExp;
+				exp += JsonTree.Long(mm["element"]) == JsonTree.Long(master["element"]) ? Math.Ceiling(materialExp * 1.25) : materialExp;
 			}
 			st.Pay(u, "coin", (long)Math.Ceiling(raw / 2.0));
 			int roll = st.Rng.Next(100);
@@ -120,7 +120,7 @@ namespace DalledexServer
 			var row = Rows.Monster(st, baseMonster);
 			c.T("user_monster", row);
 			c.T("user", Rows.User(st, u));
-			return W.D("success_rank", rank, "result_monster", new List<object> { row });
+			return JsonTree.Dict("success_rank", rank, "result_monster", new List<object> { row });
 		}
 
 		/// <summary>Skill-up: each material of the base's element (and tribe, 0 for all here), as the client offers them (MonsterBoxData.SkillUpMatMonsterCheck), raises the skill one step, up to the monster's maximum, for the coins of the step it reaches (rows' skill_up_coin_1..4).</summary>
@@ -131,15 +131,15 @@ namespace DalledexServer
 			var master = st.MasterMonster(baseMonster.MonsterId);
 			var materials = Owned(c, c.A("material_monster_id"), true);
 			if (materials.Count == 0 || materials.Contains(baseMonster)) { throw new ApiException(ServerError.InvalidArgument); }
-			if (materials.Any(m => W.L(st.MasterMonster(m.MonsterId)["element"]) != W.L(master["element"]))) { throw new ApiException(ServerError.NotSameMonsterType); }
-			if (baseMonster.SkillUp + materials.Count > W.L(master["skill_max"])) { throw new ApiException(ServerError.MaxSkillUpOver); }
+			if (materials.Any(m => JsonTree.Long(st.MasterMonster(m.MonsterId)["element"]) != JsonTree.Long(master["element"]))) { throw new ApiException(ServerError.NotSameMonsterType); }
+			if (baseMonster.SkillUp + materials.Count > JsonTree.Long(master["skill_max"])) { throw new ApiException(ServerError.MaxSkillUpOver); }
 			st.Pay(c.U, "coin", Enumerable.Range(1, materials.Count).Sum(i => Rows.SkillUpCoin(st, master, baseMonster.SkillUp + i)));
 			baseMonster.SkillUp += materials.Count;
 			Remove(c, materials);
 			var row = Rows.Monster(st, baseMonster);
 			c.T("user_monster", row);
 			c.T("user", Rows.User(st, c.U));
-			return W.D("result_monster", new List<object> { row });
+			return JsonTree.Dict("result_monster", new List<object> { row });
 		}
 
 		/// <summary>Evolution at maximum level: pays the coins and items, becomes the evolved monster at level 1 (keeping its additions).</summary>
@@ -149,24 +149,24 @@ namespace DalledexServer
 			var u = c.U;
 			var m = u.Monster(c.S("base_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
 			var master = st.MasterMonster(m.MonsterId);
-			var evolve = W.G(master, "evolve") as Dictionary<string, object> ?? throw new ApiException(ServerError.EvolveMonsterNotExist);
-			if (m.Level < W.L(master["max_level"])) { throw new ApiException(ServerError.EvolveNotMaxLevel); }
-			var items = W.A(evolve["items"]).Select(W.A).ToList();
-			if (items.Any(i => u.Item(W.S(i[0])) < W.L(i[1]))) { throw new ApiException(ServerError.EvolveMaterialNotEnough); }
-			st.Pay(u, "coin", W.L(evolve["coin"]));
+			var evolve = JsonTree.Get(master, "evolve") as Dictionary<string, object> ?? throw new ApiException(ServerError.EvolveMonsterNotExist);
+			if (m.Level < JsonTree.Long(master["max_level"])) { throw new ApiException(ServerError.EvolveNotMaxLevel); }
+			var items = JsonTree.ListOf(evolve["items"]).Select(JsonTree.ListOf).ToList();
+			if (items.Any(i => u.Item(JsonTree.Str(i[0])) < JsonTree.Long(i[1]))) { throw new ApiException(ServerError.EvolveMaterialNotEnough); }
+			st.Pay(u, "coin", JsonTree.Long(evolve["coin"]));
 			foreach (var i in items)
 			{
-				st.Pay(u, W.S(i[0]), W.L(i[1]));
-				c.T("user_item", Rows.Item(st, W.S(i[0]), u.Item(W.S(i[0]))));
+				st.Pay(u, JsonTree.Str(i[0]), JsonTree.Long(i[1]));
+				c.T("user_item", Rows.Item(st, JsonTree.Str(i[0]), u.Item(JsonTree.Str(i[0]))));
 			}
-			m.MonsterId = W.S(evolve["to"]);
+			m.MonsterId = JsonTree.Str(evolve["to"]);
 			m.Level = 1;
 			m.Experience = 0;
 			m.IsFirst = u.Seen.Add(m.MonsterId);
 			var row = Rows.Monster(st, m);
 			c.T("user_monster", row);
 			c.T("user", Rows.User(st, u));
-			return W.D("result_monster", new List<object> { row });
+			return JsonTree.Dict("result_monster", new List<object> { row });
 		}
 
 		/// <summary>Selling pays what the client shows: sell price / max level x level, rounded up, and each monster's gear.</summary>
@@ -180,14 +180,14 @@ namespace DalledexServer
 			foreach (var m in monsters)
 			{
 				var master = st.MasterMonster(m.MonsterId);
-				coin += (long)Math.Ceiling((double)W.L(master["sell"]) / W.L(master["max_level"]) * m.Level);
-				gear += W.L(master["gear"]);
+				coin += (long)Math.Ceiling((double)JsonTree.Long(master["sell"]) / JsonTree.Long(master["max_level"]) * m.Level);
+				gear += JsonTree.Long(master["gear"]);
 			}
 			c.U.Coin = Math.Min(st.Cfg("max_coin_count"), c.U.Coin + coin);
 			c.U.Gear += gear;
 			Remove(c, monsters);
 			c.T("user", Rows.User(st, c.U));
-			return W.D("get_coin", coin, "get_gear", gear);
+			return JsonTree.Dict("get_coin", coin, "get_gear", gear);
 		}
 
 		static Dictionary<string, object> GetMonsterGrowth(Call c)
@@ -195,37 +195,37 @@ namespace DalledexServer
 			var st = c.St;
 			var m = c.U.Monster(c.S("user_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
 			var growth = new List<object>();
-			for (long level = 1; level <= W.L(st.MasterMonster(m.MonsterId)["max_level"]); level++)
+			for (long level = 1; level <= JsonTree.Long(st.MasterMonster(m.MonsterId)["max_level"]); level++)
 			{
 				var row = Rows.Monster(st, new UserMonster { Id = m.Id, MonsterId = m.MonsterId, Level = level });
-				growth.Add(W.D("user_monster_id", m.Id, "level", level, "need_experience", st.MonsterNeed(m.MonsterId, level),
+				growth.Add(JsonTree.Dict("user_monster_id", m.Id, "level", level, "need_experience", st.MonsterNeed(m.MonsterId, level),
 					"hp", row["hp"], "attack", row["attack"], "defence", row["defence"]));
 			}
-			return W.D("monster_growth", growth);
+			return JsonTree.Dict("monster_growth", growth);
 		}
 
 		/// <summary>The picture book: master monsters by library index (index = the first one's, from 1).</summary>
 		static Dictionary<string, object> Library(Call c, Func<UserMonster, Dictionary<string, object>> row)
 		{
-			var all = c.St.Rows("monsters").Where(m => W.L(m["library"]) > 0).OrderBy(m => W.L(m["library"])).ToList();
+			var all = c.St.Rows("monsters").Where(m => JsonTree.Long(m["library"]) > 0).OrderBy(m => JsonTree.Long(m["library"])).ToList();
 			var page = all.Skip((int)Math.Max(0, c.L("index") - 1)).Take((int)Math.Max(0, c.L("count"))).Select(m =>
 			{
 				// As the picture book reads a row: id "0" is not collected; a collected one (owned once) has its id and is_look false.
-				var r = row(new UserMonster { Id = c.U.Seen.Contains(W.S(m["id"])) ? W.S(m["id"]) : "0", MonsterId = W.S(m["id"]), IsNew = false });
+				var r = row(new UserMonster { Id = c.U.Seen.Contains(JsonTree.Str(m["id"])) ? JsonTree.Str(m["id"]) : "0", MonsterId = JsonTree.Str(m["id"]), IsNew = false });
 				r["is_look"] = false;
 				return (object)r;
 			}).ToList();
-			return W.D("library_monster", page, "max_count", (long)all.Count);
+			return JsonTree.Dict("library_monster", page, "max_count", (long)all.Count);
 		}
 
 		static Dictionary<string, object> GetTestMonster(Call c)
 		{
-			var master = c.St.Rows("monsters").FirstOrDefault(m => W.S(m["model"]) == c.S("monster_model_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
-			var monster = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = W.S(master["id"]), Level = Math.Max(1, c.L("level")) });
-			var enemy = W.D("id", "0", "enemy_id", "0", "monster_id", master["id"], "monster_model_id", master["model"], "name", master["name"],
+			var master = c.St.Rows("monsters").FirstOrDefault(m => JsonTree.Str(m["model"]) == c.S("monster_model_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
+			var monster = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = JsonTree.Str(master["id"]), Level = Math.Max(1, c.L("level")) });
+			var enemy = JsonTree.Dict("id", "0", "enemy_id", "0", "monster_id", master["id"], "monster_model_id", master["model"], "name", master["name"],
 				"type", master["type"], "tribe", 0L, "level", monster["level"], "hp", monster["hp"], "attack", monster["attack"], "defence", monster["defence"],
 				"element", master["element"], "pop_wave", 1L, "pop_index", 1L, "enemy_type", 0L, "drop_experience", 0L, "drop_coin", 0L, "drop_type", 0L, "skill_up_count", 0L);
-			return W.D("monster", monster, "enemy", enemy);
+			return JsonTree.Dict("monster", monster, "enemy", enemy);
 		}
 
 		/// <summary>Items used from the menu: the stamina drink fills stamina; other items are not usable here.</summary>
@@ -235,17 +235,17 @@ namespace DalledexServer
 			var u = c.U;
 			var id = c.S("item_id");
 			var item = st.Find("items", id, "item_id") ?? throw new ApiException(ServerError.ItemUnavailable);
-			if (W.S(W.G(item, "use")) != "stamina") { throw new ApiException(ServerError.ItemUnavailable); }
+			if (JsonTree.Str(JsonTree.Get(item, "use")) != "stamina") { throw new ApiException(ServerError.ItemUnavailable); }
 			if (u.Item(id) <= 0) { throw new ApiException(ServerError.ItemNotEnough); }
 			st.Regen(u);
-			long max = W.L(st.UserLevel(u.Level)["stamina"]);
+			long max = JsonTree.Long(st.UserLevel(u.Level)["stamina"]);
 			if (u.Stamina >= max) { throw new ApiException(ServerError.StaminaAlreadyFill); }
 			st.Pay(u, id, 1);
 			u.Stamina = max;
 			u.StaminaAt = c.Now;
 			c.T("user_item", Rows.Item(st, id, u.Item(id)));
 			c.T("user", Rows.User(st, u));
-			return W.D();
+			return JsonTree.Dict();
 		}
 	}
 }

@@ -45,8 +45,8 @@ namespace DalledexServer
 			{
 				if (AssetRoutes.Serve(state, System.IO.Path.GetFileName(path)) is string bundle) return Results.Text(bundle, "application/octet-stream");
 				var file = System.IO.Path.GetFileNameWithoutExtension(path);
-				var entry = W.Rows(state.Seed["asset_bundle"]).FirstOrDefault(b => string.Equals(W.S(b["name"]).Split('/').Last(), file, System.StringComparison.OrdinalIgnoreCase));
-				return entry == null ? Results.NotFound() : Results.Text(string.Join("\n", W.A(W.G(entry, "assets")).Select(W.S)), "application/octet-stream");
+				var entry = JsonTree.Rows(state.Seed["asset_bundle"]).FirstOrDefault(b => string.Equals(JsonTree.Str(b["name"]).Split('/').Last(), file, System.StringComparison.OrdinalIgnoreCase));
+				return entry == null ? Results.NotFound() : Results.Text(string.Join("\n", JsonTree.ListOf(JsonTree.Get(entry, "assets")).Select(JsonTree.Str)), "application/octet-stream");
 			});
 			app.StartAsync().GetAwaiter().GetResult();
 			return app;

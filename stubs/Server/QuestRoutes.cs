@@ -13,8 +13,8 @@ namespace DalledexServer
 			r["start_mission"] = StartMission;
 			r["end_mission"] = EndMission;
 			r["continue_mission"] = ContinueMission;
-			r["load_mission_interruption"] = c => W.D("mission_interruption_data", Json.Serialize(Mission(c, false).Payload));
-			r["save_replay"] = c => { Mission(c, false); return W.D(); };
+			r["load_mission_interruption"] = c => JsonTree.Dict("mission_interruption_data", Json.Serialize(Mission(c, false).Payload));
+			r["save_replay"] = c => { Mission(c, false); return JsonTree.Dict(); };
 			r["get_assistant"] = GetAssistant;
 		}
 
@@ -50,35 +50,35 @@ namespace DalledexServer
 			var enemies = new List<object>();
 			var pops = new List<object>();
 			var key = Rows.StageKey(stage);
-			var seedWaves = W.A(stage["waves"]);
+			var seedWaves = JsonTree.ListOf(stage["waves"]);
 			for (int i = 0; i < seedWaves.Count; i++)
 			{
-				var w = W.O(seedWaves[i]);
-				var challenge = W.A(w["challenge"]);
-				var coins = W.A(w["coin"]);
+				var w = JsonTree.Obj(seedWaves[i]);
+				var challenge = JsonTree.ListOf(w["challenge"]);
+				var coins = JsonTree.ListOf(w["coin"]);
 				var waveId = key + "_" + (i + 1);
-				waves.Add(W.D("wave_group_id", waveId, "index", (long)i, "stage_editor_num", (long)(i + 1), "difficulty", stage["difficulty"],
+				waves.Add(JsonTree.Dict("wave_group_id", waveId, "index", (long)i, "stage_editor_num", (long)(i + 1), "difficulty", stage["difficulty"],
 					"small_coin", coins[0], "big_coin", coins[1], "type", w["type"], "challenge_type", challenge[0], "challenge_num", challenge[1],
 					"getaway_turn", w["getaway"]));
 				var list = new List<object>();
-				var seedEnemies = W.A(w["enemies"]);
+				var seedEnemies = JsonTree.ListOf(w["enemies"]);
 				for (int j = 0; j < seedEnemies.Count; j++)
 				{
-					var e = W.O(seedEnemies[j]);
-					var m = c.St.MasterMonster(W.S(e["m"]));
-					long level = W.L(e["lv"]);
-					var um = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = W.S(e["m"]), Level = level });
-					var enemy = W.D("id", waveId + "_" + (j + 1), "enemy_id", waveId + "_" + (j + 1), "monster_id", m["id"], "monster_model_id", m["model"],
+					var e = JsonTree.Obj(seedEnemies[j]);
+					var m = c.St.MasterMonster(JsonTree.Str(e["m"]));
+					long level = JsonTree.Long(e["lv"]);
+					var um = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = JsonTree.Str(e["m"]), Level = level });
+					var enemy = JsonTree.Dict("id", waveId + "_" + (j + 1), "enemy_id", waveId + "_" + (j + 1), "monster_id", m["id"], "monster_model_id", m["model"],
 						"name", m["name"], "type", m["type"], "tribe", 0L, "level", level, "hp", um["hp"], "attack", um["attack"], "defence", um["defence"],
-						"element", m["element"], "pop_wave", (long)i, "pop_index", W.G(e, "pop") ?? (long)(j + 1), "enemy_type", e["type"],
-						"drop_experience", W.L(W.G(e, "exp")), "drop_coin", W.L(W.G(e, "coin")), "drop_type", W.L(W.G(e, "drop")), "skill_up_count", 0L,
-						"drop_item", W.S(W.G(e, "item")));
+						"element", m["element"], "pop_wave", (long)i, "pop_index", JsonTree.Get(e, "pop") ?? (long)(j + 1), "enemy_type", e["type"],
+						"drop_experience", JsonTree.Long(JsonTree.Get(e, "exp")), "drop_coin", JsonTree.Long(JsonTree.Get(e, "coin")), "drop_type", JsonTree.Long(JsonTree.Get(e, "drop")), "skill_up_count", 0L,
+						"drop_item", JsonTree.Str(JsonTree.Get(e, "item")));
 					list.Add(enemyHook == null ? enemy : enemyHook(enemy));
 				}
 				enemies.Add(list);
-				pops.Add(W.A(w["pop"]).Select(p => (object)W.D("pop_wave", (long)i, "pop_turn", W.A(p)[0], "pop_type", W.A(p)[1])).ToList());
+				pops.Add(JsonTree.ListOf(w["pop"]).Select(p => (object)JsonTree.Dict("pop_wave", (long)i, "pop_turn", JsonTree.ListOf(p)[0], "pop_type", JsonTree.ListOf(p)[1])).ToList());
 			}
-			return W.D("stage", new List<object> { Rows.StageInfo(stage, friendId) }, "wave_group", waves, "party_monsters", party,
+			return JsonTree.Dict("stage", new List<object> { Rows.StageInfo(stage, friendId) }, "wave_group", waves, "party_monsters", party,
 				"enemy_monsters", enemies, "pop_items", pops);
 		}
 
@@ -92,13 +92,13 @@ namespace DalledexServer
 		static Dictionary<string, object> StartMission(Call c)
 		{
 			var st = c.St;
-			var stage = st.Rows("stages").FirstOrDefault(s => W.S(s["area"]) == c.S("area_id") && W.S(s["id"]) == c.S("stage_id")
-				&& W.L(s["difficulty"]) == c.L("difficulty")) ?? throw new ApiException(ServerError.InvalidArgument);
-			long areaType = W.L(Rows.Area(st, W.S(stage["area"]))["type"]);
+			var stage = st.Rows("stages").FirstOrDefault(s => JsonTree.Str(s["area"]) == c.S("area_id") && JsonTree.Str(s["id"]) == c.S("stage_id")
+				&& JsonTree.Long(s["difficulty"]) == c.L("difficulty")) ?? throw new ApiException(ServerError.InvalidArgument);
+			long areaType = JsonTree.Long(Rows.Area(st, JsonTree.Str(stage["area"]))["type"]);
 			if (areaType != 0 && !Rows.OpenStages(st, c.U).Contains(stage)) { throw new ApiException(ServerError.EventNotOpen); }
 			var helper = Helper(c, c.S("friend_id"));
 			var party = PartyMonsters(c, c.L("party_no"), helper);
-			Spend(c, W.L(stage["stamina"]));
+			Spend(c, JsonTree.Long(stage["stamina"]));
 			var payload = Payload(c, stage, party, helper == null ? "0" : helper.Id);
 			c.U.PartyNo = c.L("party_no");
 			c.U.Mission = new MissionData { AreaId = c.S("area_id"), StageId = c.S("stage_id"), Difficulty = c.L("difficulty"), PartyNo = c.U.PartyNo,
@@ -111,11 +111,11 @@ namespace DalledexServer
 		static Dictionary<string, object> ContinueMission(Call c)
 		{
 			var m = c.U.Mission ?? throw new ApiException(ServerError.InvalidParams);
-			var item = W.S(c.St.Seed["continue_item"]);
+			var item = JsonTree.Str(c.St.Seed["continue_item"]);
 			if (c.U.Item(item) > 0) { c.St.Pay(c.U, item, 1); c.T("user_item", Rows.Item(c.St, item, c.U.Item(item))); }
 			else { c.St.Pay(c.U, "gem", 1); }
 			c.T("user", Rows.User(c.St, c.U));
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		/// <summary>Adds experience to a user: level ups refill stamina. Returns the levels passed (before .. after).</summary>
@@ -123,17 +123,17 @@ namespace DalledexServer
 		{
 			var u = c.U;
 			u.Experience += exp;
-			while (u.Level < c.St.MaxUserLevel && u.Experience >= W.L(c.St.UserLevel(u.Level + 1)["exp"]))
+			while (u.Level < c.St.MaxUserLevel && u.Experience >= JsonTree.Long(c.St.UserLevel(u.Level + 1)["exp"]))
 			{
 				u.Level++;
 				c.St.Regen(u);
-				u.Stamina = Math.Max(u.Stamina, W.L(c.St.UserLevel(u.Level)["stamina"]));
+				u.Stamina = Math.Max(u.Stamina, JsonTree.Long(c.St.UserLevel(u.Level)["stamina"]));
 			}
 		}
 
 		public static void GainMonsterExperience(ServerState st, UserMonster m, long exp)
 		{
-			long max = W.L(st.MasterMonster(m.MonsterId)["max_level"]);
+			long max = JsonTree.Long(st.MasterMonster(m.MonsterId)["max_level"]);
 			m.Experience = Math.Min(m.Experience + exp, st.MonsterNeed(m.MonsterId, max));
 			while (m.Level < max && m.Experience >= st.MonsterNeed(m.MonsterId, m.Level + 1)) { m.Level++; }
 		}
@@ -162,34 +162,34 @@ namespace DalledexServer
 			var u = c.U;
 			var mission = Mission(c, false);
 			var result = c.O("result");
-			if (W.S(W.G(result, "area_id")) != mission.AreaId || W.S(W.G(result, "stage_id")) != mission.StageId) { throw new ApiException(ServerError.InvalidParams); }
-			var stage = st.Rows("stages").First(s => W.S(s["area"]) == mission.AreaId && W.S(s["id"]) == mission.StageId && W.L(s["difficulty"]) == mission.Difficulty);
+			if (JsonTree.Str(JsonTree.Get(result, "area_id")) != mission.AreaId || JsonTree.Str(JsonTree.Get(result, "stage_id")) != mission.StageId) { throw new ApiException(ServerError.InvalidParams); }
+			var stage = st.Rows("stages").First(s => JsonTree.Str(s["area"]) == mission.AreaId && JsonTree.Str(s["id"]) == mission.StageId && JsonTree.Long(s["difficulty"]) == mission.Difficulty);
 			u.Mission = null;
 			var key = Rows.StageKey(stage);
-			bool tutorial = W.L(Rows.Area(st, mission.AreaId)["type"]) == 0;
-			if (W.L(stage["type"]) == 30)
+			bool tutorial = JsonTree.Long(Rows.Area(st, mission.AreaId)["type"]) == 0;
+			if (JsonTree.Long(stage["type"]) == 30)
 			{
 				if (!u.Stages.ContainsKey(key)) { u.Stages[key] = new StageRecord(); }
 				u.Stages[key].Clear = true;
 				c.T("user_stage_progress", Rows.StageProgress(st, u, stage));
-				return W.D("skit", true);
+				return JsonTree.Dict("skit", true);
 			}
 
-			var enemies = W.A(mission.Payload["enemy_monsters"]).SelectMany(W.A).Select(W.O).ToDictionary(e => W.S(e["id"]));
-			var killed = c.A("kill_enemy").Select(W.O).Where(k => W.L(W.G(k, "kill")) == 1 && enemies.ContainsKey(W.S(W.G(k, "enemy_id"))))
-				.Select(k => enemies[W.S(k["enemy_id"])]).Distinct().ToList();
-			var waves = W.A(mission.Payload["wave_group"]).Select(W.O).ToList();
-			var reported = c.A("wave").Select(W.O).ToDictionary(w => W.S(W.G(w, "wave_group_id")), w => W.L(W.G(w, "clear_challenge")));
+			var enemies = JsonTree.ListOf(mission.Payload["enemy_monsters"]).SelectMany(JsonTree.ListOf).Select(JsonTree.Obj).ToDictionary(e => JsonTree.Str(e["id"]));
+			var killed = c.A("kill_enemy").Select(JsonTree.Obj).Where(k => JsonTree.Long(JsonTree.Get(k, "kill")) == 1 && enemies.ContainsKey(JsonTree.Str(JsonTree.Get(k, "enemy_id"))))
+				.Select(k => enemies[JsonTree.Str(k["enemy_id"])]).Distinct().ToList();
+			var waves = JsonTree.ListOf(mission.Payload["wave_group"]).Select(JsonTree.Obj).ToList();
+			var reported = c.A("wave").Select(JsonTree.Obj).ToDictionary(w => JsonTree.Str(JsonTree.Get(w, "wave_group_id")), w => JsonTree.Long(JsonTree.Get(w, "clear_challenge")));
 			// The client reports a met challenge as 1 (BattleReport.ChallengeClear); the reply marks it cleared as 2.
-			var clearChallenge = waves.Select(w => (object)W.D("clear_challenge", reported.TryGetValue(W.S(w["wave_group_id"]), out var cc) && cc == 1 ? 2L : 1L,
+			var clearChallenge = waves.Select(w => (object)JsonTree.Dict("clear_challenge", reported.TryGetValue(JsonTree.Str(w["wave_group_id"]), out var cc) && cc == 1 ? 2L : 1L,
 				"challenge_type", w["challenge_type"], "challenge_num", w["challenge_num"])).ToList();
-			long challenges = clearChallenge.Count(x => W.L(W.O(x)["clear_challenge"]) == 2);
+			long challenges = clearChallenge.Count(x => JsonTree.Long(JsonTree.Obj(x)["clear_challenge"]) == 2);
 			bool perfect = challenges == waves.Count;
 
 			// The coins the result shows: the stage's drop coins (its "drop_coin") and the challenges' bonus coins.
-			long coin = Rows.Drops(stage, "coin") + challenges * W.L(stage["challenge_coin"]);
-			long exp = W.L(stage["experience"]) + killed.Sum(e => W.L(e["drop_experience"]));
-			long turnNum = W.L(stage["turn"]), turn = W.L(W.G(result, "turn")), combo = W.L(W.G(result, "max_combo"));
+			long coin = Rows.Drops(stage, "coin") + challenges * JsonTree.Long(stage["challenge_coin"]);
+			long exp = JsonTree.Long(stage["experience"]) + killed.Sum(e => JsonTree.Long(e["drop_experience"]));
+			long turnNum = JsonTree.Long(stage["turn"]), turn = JsonTree.Long(JsonTree.Get(result, "turn")), combo = JsonTree.Long(JsonTree.Get(result, "max_combo"));
 			long challengePercent = waves.Count == 0 ? 0 : challenges * 100 / waves.Count;
 			long turnPercent = Math.Clamp((turnNum - turn) * 100 / Math.Max(1, turnNum), 0, 100);
 			long comboPercent = Math.Min(100, combo * 10);
@@ -217,26 +217,26 @@ namespace DalledexServer
 			var treasures = new List<object>();
 			foreach (var e in killed)
 			{
-				long drop = W.L(e["drop_type"]);
+				long drop = JsonTree.Long(e["drop_type"]);
 				if (drop == 1)
 				{
 					if (u.Monsters.Count < u.MaxMonsterBox)
 					{
-						var m = st.AddMonster(u, W.S(e["monster_id"]));
-						m.Level = W.L(e["level"]);
+						var m = st.AddMonster(u, JsonTree.Str(e["monster_id"]));
+						m.Level = JsonTree.Long(e["level"]);
 						m.Experience = st.MonsterNeed(m.MonsterId, m.Level);
 						getMonster.Add(Rows.Monster(st, m));
 						c.T("user_monster", Rows.Monster(st, m));
 					}
 					else
 					{
-						st.AddGift(u, 3, W.S(e["monster_id"]), 1, W.L(e["level"]), W.S(st.Seed["box_full_message"]));
+						st.AddGift(u, 3, JsonTree.Str(e["monster_id"]), 1, JsonTree.Long(e["level"]), JsonTree.Str(st.Seed["box_full_message"]));
 						c.T("user_gift_box", Rows.Gift(st, u, u.Gifts.Last()));
 					}
 				}
-				else if ((drop == 2 || drop == 3) && W.S(e["drop_item"]) != "")
+				else if ((drop == 2 || drop == 3) && JsonTree.Str(e["drop_item"]) != "")
 				{
-					var item = W.S(e["drop_item"]);
+					var item = JsonTree.Str(e["drop_item"]);
 					u.Items[item] = u.Item(item) + 1;
 					(drop == 2 ? getItem : treasures).Add(Rows.Item(st, item, 1));
 					c.T("user_item", Rows.Item(st, item, u.Items[item]));
@@ -255,7 +255,7 @@ namespace DalledexServer
 			if (helper != null)
 			{
 				bool isFriend = u.Friends.Contains(helper.Id);
-				long point = W.L(st.Seed[isFriend ? "friend_point_friend" : "friend_point_other"]);
+				long point = JsonTree.Long(st.Seed[isFriend ? "friend_point_friend" : "friend_point_other"]);
 				u.FriendPoint += point;
 				helper.FriendPoint += point;
 				helper.HelperName = u.Name;
@@ -264,8 +264,8 @@ namespace DalledexServer
 				friend = Rows.Other(st, helper, u);
 			}
 
-			Progress(c, stage, W.D("clear", 1L, "perfect", perfect ? 1L : 0L, "coin", coin, "defeat", (long)killed.Count,
-				"treasure", (long)treasures.Count, "monster", (long)getMonster.Count, "combo", combo, "chain", W.L(W.G(result, "chain_count"))));
+			Progress(c, stage, JsonTree.Dict("clear", 1L, "perfect", perfect ? 1L : 0L, "coin", coin, "defeat", (long)killed.Count,
+				"treasure", (long)treasures.Count, "monster", (long)getMonster.Count, "combo", combo, "chain", JsonTree.Long(JsonTree.Get(result, "chain_count"))));
 			if (!tutorial) { foreach (var s in Rows.OpenStages(st, u)) { c.T("user_stage_progress", Rows.StageProgress(st, u, s)); } }
 			c.T("user", Rows.User(st, u));
 			Rows.MyRanking(c);
@@ -273,19 +273,19 @@ namespace DalledexServer
 			foreach (var row in afterRanking) { c.T("ranking_info", row); }
 
 			// The result's three treasure boxes: the chosen one shows the treasure gained, the other two items of the master (not gained).
-			var boxes = treasures.Count == 0 ? null : treasures.Concat(st.Rows("items").Select(i => W.S(i["item_id"])).Where(id => treasures.All(t => W.S(W.O(t)["item_id"]) != id))
+			var boxes = treasures.Count == 0 ? null : treasures.Concat(st.Rows("items").Select(i => JsonTree.Str(i["item_id"])).Where(id => treasures.All(t => JsonTree.Str(JsonTree.Obj(t)["item_id"]) != id))
 				.Take(2).Select(id => (object)Rows.Item(st, id, 1))).ToList();
 			var next = u.Level >= st.MaxUserLevel ? st.UserLevel(u.Level) : st.UserLevel(u.Level + 1);
-			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
-			var reply = W.D("new_monster", newMonsters, "old_monster", oldMonsters, "friend", friend, "stage", Rows.StageInfo(stage, mission.FriendId),
-				"result_info", W.D("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
+			long levelExp = JsonTree.Long(st.UserLevel(u.Level)["exp"]), nextExp = JsonTree.Long(next["exp"]);
+			var reply = JsonTree.Dict("new_monster", newMonsters, "old_monster", oldMonsters, "friend", friend, "stage", Rows.StageInfo(stage, mission.FriendId),
+				"result_info", JsonTree.Dict("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
 					"before_index_ranking", Rows.RankingIndex(beforeRanking, u), "after_index_ranking", Rows.RankingIndex(afterRanking, u),
 					"score", score, "score_of_percent", score * 100 / Math.Max(1, maxScore), "challenge_percent", challengePercent,
 					"turn_percent", turnPercent, "combo_percent", comboPercent, "before_total_score", beforeTotal, "after_total_score", Rows.Score(u, 0),
 					"now_experience_rate", nextExp > levelExp ? (u.Experience - levelExp) * 100 / (nextExp - levelExp) : 100L,
-					"remaining_turn", Math.Max(0, turnNum - turn), "challenge_coin", challenges * W.L(stage["challenge_coin"]),
+					"remaining_turn", Math.Max(0, turnNum - turn), "challenge_coin", challenges * JsonTree.Long(stage["challenge_coin"]),
 					// The challenges' bonus coins (the result counts them up to this total); no perfect bonus adds to them here.
-					"before_challenge_coin", challenges * W.L(stage["challenge_coin"]), "after_challenge_coin", challenges * W.L(stage["challenge_coin"])),
+					"before_challenge_coin", challenges * JsonTree.Long(stage["challenge_coin"]), "after_challenge_coin", challenges * JsonTree.Long(stage["challenge_coin"])),
 				"before_ranking", beforeRanking, "after_ranking", afterRanking, "treasures", boxes,
 				"get_monster", getMonster.Count > 0 ? getMonster : null, "clear_challenge", clearChallenge, "get_item", getItem);
 			LevelTables(c, reply, beforeLevel, u.Level);
@@ -301,7 +301,7 @@ namespace DalledexServer
 			var others = st.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)
 				&& o.Level <= u.Level + st.Cfg("selected_upper_level") && o.Level >= u.Level - st.Cfg("selected_lower_level"))
 				.Take((int)st.Cfg("selected_need_other_number"));
-			return W.D("friend_assistant", friends.Select(o => (object)Rows.Other(st, o, u)).ToList(),
+			return JsonTree.Dict("friend_assistant", friends.Select(o => (object)Rows.Other(st, o, u)).ToList(),
 				"other_assistant", others.Select(o => (object)Rows.Other(st, o, u)).ToList());
 		}
 
@@ -319,29 +319,29 @@ namespace DalledexServer
 			var st = c.St;
 			foreach (var card in st.Rows("bingo"))
 			{
-				bool areaCard = W.S(card["area_id"]) == W.S(stage["area"]) && W.L(card["difficult"]) == W.L(stage["difficulty"]);
-				if (!c.U.Bingo.TryGetValue(W.S(card["id"]), out var rec)) { c.U.Bingo[W.S(card["id"])] = rec = new BingoRecord(); }
+				bool areaCard = JsonTree.Str(card["area_id"]) == JsonTree.Str(stage["area"]) && JsonTree.Long(card["difficult"]) == JsonTree.Long(stage["difficulty"]);
+				if (!c.U.Bingo.TryGetValue(JsonTree.Str(card["id"]), out var rec)) { c.U.Bingo[JsonTree.Str(card["id"])] = rec = new BingoRecord(); }
 				bool changed = false;
-				var conditions = W.A(card["conditions"]);
+				var conditions = JsonTree.ListOf(card["conditions"]);
 				for (int n = 0; n < 9; n++)
 				{
-					var cond = W.O(conditions[n]);
-					long type = W.L(cond["type"]), target = W.L(W.G(cond, "target"));
+					var cond = JsonTree.Obj(conditions[n]);
+					long type = JsonTree.Long(cond["type"]), target = JsonTree.Long(JsonTree.Get(cond, "target"));
 					string stat = null;
 					if (rec.Condition[n] != 0 || !((areaCard && StageConditions.TryGetValue(type, out stat)) || RecordConditions.TryGetValue(type, out stat))) { continue; }
-					if ((type == 1 || type == 2) && target != W.L(stage["id"])) { continue; }
-					rec.Count[n] = type == 112 ? Math.Max(rec.Count[n], W.L(stats[stat])) : rec.Count[n] + W.L(stats[stat]);
-					if (rec.Count[n] >= W.L(cond["count"])) { rec.Condition[n] = 1; changed = true; }
+					if ((type == 1 || type == 2) && target != JsonTree.Long(stage["id"])) { continue; }
+					rec.Count[n] = type == 112 ? Math.Max(rec.Count[n], JsonTree.Long(stats[stat])) : rec.Count[n] + JsonTree.Long(stats[stat]);
+					if (rec.Count[n] >= JsonTree.Long(cond["count"])) { rec.Condition[n] = 1; changed = true; }
 				}
 				if (!changed) { continue; }
-				var rewards = W.A(card["rewards"]);
+				var rewards = JsonTree.ListOf(card["rewards"]);
 				for (int line = 0; line < 7; line++)
 				{
 					bool done = line < 6 ? Lines[line].All(n => rec.Condition[n] > 0) : rec.Condition.All(s => s > 0);
 					if (!done || rec.Reward[line] != 0) { continue; }
 					rec.Reward[line] = 1;
-					var g = W.O(rewards[line]);
-					st.AddGift(c.U, W.L(g["kind"]), W.S(g["id"]), W.L(g["count"]), Math.Max(1, W.L(W.G(g, "level"))), W.S(card["name"]));
+					var g = JsonTree.Obj(rewards[line]);
+					st.AddGift(c.U, JsonTree.Long(g["kind"]), JsonTree.Str(g["id"]), JsonTree.Long(g["count"]), Math.Max(1, JsonTree.Long(JsonTree.Get(g, "level"))), JsonTree.Str(card["name"]));
 					c.T("user_gift_box", Rows.Gift(st, c.U, c.U.Gifts.Last()));
 				}
 				c.T("bingo", Rows.Bingo(st, c.U, card));
@@ -352,9 +352,9 @@ namespace DalledexServer
 		/// <summary>A new day: the daily cards (type 3) start again.</summary>
 		public static void NewDailyBingo(Call c)
 		{
-			foreach (var card in c.St.Rows("bingo").Where(b => W.L(b["type"]) == 3))
+			foreach (var card in c.St.Rows("bingo").Where(b => JsonTree.Long(b["type"]) == 3))
 			{
-				c.U.Bingo[W.S(card["id"])] = new BingoRecord();
+				c.U.Bingo[JsonTree.Str(card["id"])] = new BingoRecord();
 				c.T("bingo", Rows.Bingo(c.St, c.U, card));
 			}
 		}

@@ -18,7 +18,7 @@ namespace DalledexServer
 			r["push_bravo"] = PushBravo;
 		}
 
-		static Dictionary<string, object> Raid(Call c) { return W.O(c.St.Seed["raid"]); }
+		static Dictionary<string, object> Raid(Call c) { return JsonTree.Obj(c.St.Seed["raid"]); }
 
 		static void RaidTables(Call c, RaidBoss b)
 		{
@@ -41,19 +41,19 @@ namespace DalledexServer
 			var st = c.St;
 			var u = c.U;
 			var living = st.Raids.Values.FirstOrDefault(b => b.SummonerId == u.Id && Rows.AliveStatus(st, b) == 1);
-			if (living != null) { living.Listed = false; RaidTables(c, living); return W.D("summon_raid", Rows.RaidInfo(st, u, living), "is_awake", living.Awake); }
+			if (living != null) { living.Listed = false; RaidTables(c, living); return JsonTree.Dict("summon_raid", Rows.RaidInfo(st, u, living), "is_awake", living.Awake); }
 			if (u.RaidTickets < 1) { throw new ApiException(ServerError.RaidTicketNotEnough); }
 			u.RaidTickets--;
 			var raid = Raid(c);
-			bool awake = st.Rng.Next(100) < W.L(raid["awake_rate"]);
+			bool awake = st.Rng.Next(100) < JsonTree.Long(raid["awake_rate"]);
 			long hp = Rows.SummonHp(st, u) * (awake ? 2 : 1);
-			var boss = new RaidBoss { Id = st.NewId(), MonsterId = W.S(raid["boss"]), SummonerId = u.Id, Level = u.RaidLevel, Hp = hp, MaxHp = hp,
-				Awake = awake, LastTime = c.Now.AddHours(W.L(raid["hours"])) };
+			var boss = new RaidBoss { Id = st.NewId(), MonsterId = JsonTree.Str(raid["boss"]), SummonerId = u.Id, Level = u.RaidLevel, Hp = hp, MaxHp = hp,
+				Awake = awake, LastTime = c.Now.AddHours(JsonTree.Long(raid["hours"])) };
 			st.Raids[boss.Id] = boss;
 			u.RequestRescue = false;
 			RaidTables(c, boss);
 			c.T("user_raid", Rows.UserRaid(st, u));
-			return W.D("summon_raid", Rows.RaidInfo(st, u, boss), "is_awake", awake);
+			return JsonTree.Dict("summon_raid", Rows.RaidInfo(st, u, boss), "is_awake", awake);
 		}
 
 		static RaidBoss Boss(Call c, string id)
@@ -72,15 +72,15 @@ namespace DalledexServer
 			var raid = Raid(c);
 			var helper = QuestRoutes.Helper(c, c.S("friend_id"));
 			var party = QuestRoutes.PartyMonsters(c, c.L("party_no"), helper);
-			QuestRoutes.Spend(c, W.L(raid[c.L("attack_type") == 1 ? "fullpower_cost" : "normal_cost"]));
-			var stage = W.O(raid["stage"]);
+			QuestRoutes.Spend(c, JsonTree.Long(raid[c.L("attack_type") == 1 ? "fullpower_cost" : "normal_cost"]));
+			var stage = JsonTree.Obj(raid["stage"]);
 			var payload = QuestRoutes.Payload(c, stage, party, helper == null ? "0" : helper.Id, e =>
 			{
 				e["monster_id"] = b.MonsterId; e["level"] = b.Level; e["hp"] = b.Hp; e["enemy_type"] = 3L;
 				return e;
 			});
 			c.U.PartyNo = c.L("party_no");
-			c.U.Mission = new MissionData { AreaId = W.S(stage["area"]), StageId = W.S(stage["id"]), Difficulty = W.L(stage["difficulty"]),
+			c.U.Mission = new MissionData { AreaId = JsonTree.Str(stage["area"]), StageId = JsonTree.Str(stage["id"]), Difficulty = JsonTree.Long(stage["difficulty"]),
 				PartyNo = c.U.PartyNo, FriendId = helper == null ? "0" : helper.Id, BossId = b.Id, AttackType = c.L("attack_type"), Payload = payload };
 			c.T("user", Rows.User(c.St, c.U));
 			return new Dictionary<string, object>(payload);
@@ -95,7 +95,7 @@ namespace DalledexServer
 			if (mission == null || mission.BossId == null || mission.BossId != c.S("boss_id")) { throw new ApiException(ServerError.InvalidParams); }
 			var b = st.Raids[mission.BossId];
 			var raid = Raid(c);
-			var stage = W.O(raid["stage"]);
+			var stage = JsonTree.Obj(raid["stage"]);
 			u.Mission = null;
 			var beforeRanking = Rows.FriendRanking(st, u, 1);
 			long beforeLevel = u.Level, beforeExp = u.Experience, beforeScore = u.RaidScore;
@@ -110,7 +110,7 @@ namespace DalledexServer
 				foreach (var id in b.Damage.Keys)
 				{
 					var o = st.Users[id];
-					o.RaidPoint += W.L(raid["raid_point"]);
+					o.RaidPoint += JsonTree.Long(raid["raid_point"]);
 					o.ResultBossId = b.Id;
 					o.RetryBossId = b.Id; // the raid menu picks the row of the result's attackers by the retry id
 					o.RaidEndStatus = b.Awake ? 2 : 1;
@@ -119,7 +119,7 @@ namespace DalledexServer
 			}
 			else { u.RetryBossId = b.Id; u.ResultBossId = b.Id; u.RaidEndStatus = 3; }
 
-			long exp = W.L(stage["experience"]);
+			long exp = JsonTree.Long(stage["experience"]);
 			var oldMonsters = new List<object>();
 			var newMonsters = new List<object>();
 			foreach (var m in u.Party(mission.PartyNo).Where(id => id != null).Select(u.Monster).Where(m => m != null))
@@ -129,7 +129,7 @@ namespace DalledexServer
 				newMonsters.Add(Rows.Monster(st, m));
 				c.T("user_monster", newMonsters.Last());
 			}
-			u.Coin = Math.Min(st.Cfg("max_coin_count"), u.Coin + W.L(stage["coin"]));
+			u.Coin = Math.Min(st.Cfg("max_coin_count"), u.Coin + JsonTree.Long(stage["coin"]));
 			QuestRoutes.GainUserExperience(c, exp);
 			var helper = st.User(mission.FriendId);
 			RaidTables(c, b);
@@ -138,10 +138,10 @@ namespace DalledexServer
 			Rows.MyRanking(c);
 			var afterRanking = Rows.FriendRanking(st, u, 1);
 			var next = st.UserLevel(Math.Min(u.Level + 1, st.MaxUserLevel));
-			long levelExp = W.L(st.UserLevel(u.Level)["exp"]), nextExp = W.L(next["exp"]);
-			var reply = W.D("end_status", u.RaidEndStatus, "boss_id", b.Id, "new_monster", newMonsters, "old_monster", oldMonsters,
+			long levelExp = JsonTree.Long(st.UserLevel(u.Level)["exp"]), nextExp = JsonTree.Long(next["exp"]);
+			var reply = JsonTree.Dict("end_status", u.RaidEndStatus, "boss_id", b.Id, "new_monster", newMonsters, "old_monster", oldMonsters,
 				"friend", helper == null ? null : Rows.Other(st, helper, u), "stage", Rows.StageInfo(stage, mission.FriendId),
-				"result_info", W.D("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
+				"result_info", JsonTree.Dict("before_level", beforeLevel, "before_experience", beforeExp, "after_level", u.Level, "after_experience", u.Experience,
 					"before_index_ranking", Rows.RankingIndex(beforeRanking, u),
 					"after_index_ranking", Rows.RankingIndex(afterRanking, u), "score", damage, "score_of_percent",
 					b.MaxHp == 0 ? 0 : damage * 100 / b.MaxHp, "challenge_percent", 0L, "turn_percent", 0L, "combo_percent", 0L,
@@ -155,11 +155,11 @@ namespace DalledexServer
 
 		static Dictionary<string, object> GetRescuer(Call c)
 		{
-			var counts = W.A(Raid(c)["rescuers"]);
+			var counts = JsonTree.ListOf(Raid(c)["rescuers"]);
 			var u = c.U;
-			return W.D("max_friend_rescuer_count", counts[0], "max_other_rescuer_count", counts[1],
-				"friend_rescuer", u.Friends.Select(c.St.User).Where(o => o != null).Take((int)W.L(counts[0])).Select(o => (object)Rows.Other(c.St, o, u)).ToList(),
-				"other_rescuer", c.St.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)).Take((int)W.L(counts[1]))
+			return JsonTree.Dict("max_friend_rescuer_count", counts[0], "max_other_rescuer_count", counts[1],
+				"friend_rescuer", u.Friends.Select(c.St.User).Where(o => o != null).Take((int)JsonTree.Long(counts[0])).Select(o => (object)Rows.Other(c.St, o, u)).ToList(),
+				"other_rescuer", c.St.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)).Take((int)JsonTree.Long(counts[1]))
 					.Select(o => (object)Rows.Other(c.St, o, u)).ToList());
 		}
 
@@ -170,13 +170,13 @@ namespace DalledexServer
 			var u = c.U;
 			var b = st.Raids.Values.FirstOrDefault(x => x.SummonerId == u.Id && Rows.AliveStatus(st, x) == 1) ?? throw new ApiException(ServerError.RaidNotFound);
 			if (u.RequestRescue) { throw new ApiException(ServerError.RaidAlreadyRequestRescue); }
-			var rescuers = c.A("rescuer_user_ids").Select(id => st.User(W.S(id))).ToList();
+			var rescuers = c.A("rescuer_user_ids").Select(id => st.User(JsonTree.Str(id))).ToList();
 			if (rescuers.Count == 0 || rescuers.Any(o => o == null || o == u)) { throw new ApiException(ServerError.UserNotExist); }
 			u.RequestRescue = true;
 			foreach (var o in rescuers) { b.Rescuers.Add(o.Id); }
 			RaidTables(c, b);
 			c.T("user_raid", Rows.UserRaid(st, u));
-			return W.D("request_users", rescuers.Select(o => (object)Rows.Other(st, o, u)).ToList());
+			return JsonTree.Dict("request_users", rescuers.Select(o => (object)Rows.Other(st, o, u)).ToList());
 		}
 
 		static bool CanBravo(Call c) { return c.U.BravoAt.Date != c.Now.Date && Rows.VisibleRaids(c.St, c.U).Any(); }
@@ -199,13 +199,13 @@ namespace DalledexServer
 			var retry = u.RetryBossId;
 			u.RetryBossId = u.ResultBossId = "0";
 			u.RaidEndStatus = 0;
-			c.T("update_time", W.D("name", "raid_server_time", "time", W.Time(c.Now)));
+			c.T("update_time", JsonTree.Dict("name", "raid_server_time", "time", JsonTree.Time(c.Now)));
 			var raid = Raid(c);
-			var since = DateTime.TryParse(W.S(W.G(c.Body, "server_time")), out var t) ? t : DateTime.MinValue;
-			return W.D("bravo_log", u.BravoLog.Where(e => DateTime.Parse(W.S(e["time"])) > since).Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", retry,
-				"ticket_num", u.RaidTickets, "bingo_rate", Rows.BingoRates(st, u, W.S(W.O(raid["stage"])["area"]))[0],
+			var since = DateTime.TryParse(JsonTree.Str(JsonTree.Get(c.Body, "server_time")), out var t) ? t : DateTime.MinValue;
+			return JsonTree.Dict("bravo_log", u.BravoLog.Where(e => DateTime.Parse(JsonTree.Str(e["time"])) > since).Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", retry,
+				"ticket_num", u.RaidTickets, "bingo_rate", Rows.BingoRates(st, u, JsonTree.Str(JsonTree.Obj(raid["stage"])["area"]))[0],
 				"rank", (long)(Rows.Ranked(st, u, 1, false).IndexOf(u) + 1), "event_info_url", raid["event_info_url"],
-				"campaign_info", raid["campaign_info"], "campaign_last_time", W.Time(c.Now.Date.AddDays(W.L(st.Seed["gift_days"]))));
+				"campaign_info", raid["campaign_info"], "campaign_last_time", JsonTree.Time(c.Now.Date.AddDays(JsonTree.Long(st.Seed["gift_days"]))));
 		}
 
 		/// <summary>A cheer, once a day, to everyone in the user's raids; it shows in their cheer log.</summary>
@@ -214,8 +214,8 @@ namespace DalledexServer
 			if (!CanBravo(c)) { throw new ApiException(ServerError.BravoNotEnough); }
 			c.U.BravoAt = c.Now;
 			var ids = Rows.VisibleRaids(c.St, c.U).SelectMany(b => b.Rescuers.Append(b.SummonerId)).Distinct().Where(id => id != c.U.Id);
-			foreach (var id in ids) { c.St.Users[id].BravoLog.Add(W.D("id", c.St.NewId(), "name", c.U.Name, "time", W.Time(c.Now))); }
-			return W.D();
+			foreach (var id in ids) { c.St.Users[id].BravoLog.Add(JsonTree.Dict("id", c.St.NewId(), "name", c.U.Name, "time", JsonTree.Time(c.Now))); }
+			return JsonTree.Dict();
 		}
 	}
 }

@@ -16,8 +16,8 @@ namespace DalledexServer
 
 		static long Stat(Dictionary<string, object> m, string key, long level)
 		{
-			var a = W.A(m[key]);
-			long lo = W.L(a[0]), hi = W.L(a[1]), max = W.L(m["max_level"]);
+			var a = JsonTree.ListOf(m[key]);
+			long lo = JsonTree.Long(a[0]), hi = JsonTree.Long(a[1]), max = JsonTree.Long(m["max_level"]);
 			return max > 1 ? lo + (hi - lo) * (Math.Min(level, max) - 1) / (max - 1) : lo;
 		}
 
@@ -25,24 +25,24 @@ namespace DalledexServer
 		{
 			foreach (var kind in new[] { "tap", "ai", "leader" })
 			{
-				var id = m == null ? "0" : W.S(m[kind]);
-				var skill = W.O(W.G(W.O(W.G(W.O(st.Seed["skills"]), kind)), id));
+				var id = m == null ? "0" : JsonTree.Str(m[kind]);
+				var skill = JsonTree.Obj(JsonTree.Get(JsonTree.Obj(JsonTree.Get(JsonTree.Obj(st.Seed["skills"]), kind)), id));
 				r[prefix + kind + "_skill_id"] = id;
-				foreach (var k in new[] { "name", "type", "description", "effect_name", "effect_value" }) { r[prefix + kind + "_skill_" + k] = W.S(W.G(skill, k)); }
-				if (W.S(W.G(skill, "effect_type")) != "") { r[prefix + kind + "_skill_effect_type"] = W.S(skill["effect_type"]); }
+				foreach (var k in new[] { "name", "type", "description", "effect_name", "effect_value" }) { r[prefix + kind + "_skill_" + k] = JsonTree.Str(JsonTree.Get(skill, k)); }
+				if (JsonTree.Str(JsonTree.Get(skill, "effect_type")) != "") { r[prefix + kind + "_skill_effect_type"] = JsonTree.Str(skill["effect_type"]); }
 			}
 		}
 
 		/// <summary>The coins of a master monster's skill-up step (1..4; a later step costs the fourth's): the config's price times its rarity.</summary>
-		public static long SkillUpCoin(ServerState st, Dictionary<string, object> m, long step) => st.Cfg("skill_up_coin_" + Math.Min(4, step)) * Math.Clamp(W.L(m["rarity"]), 1, 7);
+		public static long SkillUpCoin(ServerState st, Dictionary<string, object> m, long step) => st.Cfg("skill_up_coin_" + Math.Min(4, step)) * Math.Clamp(JsonTree.Long(m["rarity"]), 1, 7);
 
 		/// <summary>§2 Monster: an owned monster (or, with Id "0", a master monster at a level for the picture book and line-ups).</summary>
 		public static Dictionary<string, object> Monster(ServerState st, UserMonster um, bool deleted = false)
 		{
 			var m = st.MasterMonster(um.MonsterId);
-			long lv = um.Level, max = W.L(m["max_level"]), rarity = Math.Clamp(W.L(m["rarity"]), 1, 7);
+			long lv = um.Level, max = JsonTree.Long(m["max_level"]), rarity = Math.Clamp(JsonTree.Long(m["rarity"]), 1, 7);
 			long need = st.MonsterNeed(um.MonsterId, lv), next = lv >= max ? 0 : st.MonsterNeed(um.MonsterId, lv + 1);
-			var r = W.D("id", um.Id, "monster_id", um.MonsterId, "monster_model_id", m["model"], "name", m["name"], "type", m["type"], "tribe", 0L,
+			var r = JsonTree.Dict("id", um.Id, "monster_id", um.MonsterId, "monster_model_id", m["model"], "name", m["name"], "type", m["type"], "tribe", 0L,
 				"level", lv, "max_level", max, "experience", um.Experience, "next_experience", next,
 				"now_experience_rate", next == 0 ? 100 : (um.Experience - need) * 100 / Math.Max(1, next - need), "experience_rate", m["exp_rate"],
 				"hp", Stat(m, "hp", lv), "hp_addition", um.HpPlus, "attack", Stat(m, "attack", lv), "attack_addition", um.AttackPlus,
@@ -50,27 +50,27 @@ namespace DalledexServer
 				"power_up_count", um.HpPlus + um.AttackPlus + um.DefencePlus, "skill_up_count", um.SkillUp, "max_skill_up_count", m["skill_max"],
 				"skill_up_bonus_hp", st.Cfg("skill_up_bonus_hp_" + rarity) * um.SkillUp, "skill_up_bonus_atk", st.Cfg("skill_up_bonus_atk_" + rarity) * um.SkillUp,
 				"skill_up_coin_1", SkillUpCoin(st, m, 1), "skill_up_coin_2", SkillUpCoin(st, m, 2), "skill_up_coin_3", SkillUpCoin(st, m, 3), "skill_up_coin_4", SkillUpCoin(st, m, 4), "rarity", m["rarity"], "cost", m["cost"], "gear", m["gear"],
-				"sell_price", m["sell"], "material_experience", W.L(m["material_exp"]) * lv, "library_index", m["library"],
+				"sell_price", m["sell"], "material_experience", JsonTree.Long(m["material_exp"]) * lv, "library_index", m["library"],
 				"is_new", um.IsNew, "is_first", um.IsFirst, "is_look", true, "locked", um.Locked, "delete_flag", deleted ? 1L : 0L);
 			Skills(st, m, r, "");
-			var evolve = W.G(m, "evolve") as Dictionary<string, object>;
-			var t = evolve == null ? null : st.MasterMonster(W.S(evolve["to"]));
-			r["evolution_coin"] = W.L(W.G(evolve, "coin"));
-			r["evolution_monster_id"] = t == null ? "0" : W.S(t["id"]);
-			r["evolution_monster_model_id"] = W.S(W.G(t, "model"));
-			r["evolution_name"] = W.S(W.G(t, "name"));
-			foreach (var k in new[] { "type", "cost", "rarity" }) { r["evolution_" + k] = W.L(W.G(t, k)); }
+			var evolve = JsonTree.Get(m, "evolve") as Dictionary<string, object>;
+			var t = evolve == null ? null : st.MasterMonster(JsonTree.Str(evolve["to"]));
+			r["evolution_coin"] = JsonTree.Long(JsonTree.Get(evolve, "coin"));
+			r["evolution_monster_id"] = t == null ? "0" : JsonTree.Str(t["id"]);
+			r["evolution_monster_model_id"] = JsonTree.Str(JsonTree.Get(t, "model"));
+			r["evolution_name"] = JsonTree.Str(JsonTree.Get(t, "name"));
+			foreach (var k in new[] { "type", "cost", "rarity" }) { r["evolution_" + k] = JsonTree.Long(JsonTree.Get(t, k)); }
 			foreach (var k in new[] { "hp", "attack", "defence" })
 			{
 				r["evolution_" + k] = t == null ? 0 : Stat(t, k, 1);
 				r["evolution_" + k + "_addition"] = r[k + "_addition"];
 			}
 			Skills(st, t, r, "evolution_");
-			var items = W.A(W.G(evolve, "items"));
+			var items = JsonTree.ListOf(JsonTree.Get(evolve, "items"));
 			for (int i = 0; i < 6; i++)
 			{
-				r["evolution_item_id" + (i + 1)] = i < items.Count ? W.S(W.A(items[i])[0]) : "0";
-				r["evolution_item_count" + (i + 1)] = i < items.Count ? W.L(W.A(items[i])[1]) : 0L;
+				r["evolution_item_id" + (i + 1)] = i < items.Count ? JsonTree.Str(JsonTree.ListOf(items[i])[0]) : "0";
+				r["evolution_item_count" + (i + 1)] = i < items.Count ? JsonTree.Long(JsonTree.ListOf(items[i])[1]) : 0L;
 			}
 			return r;
 		}
@@ -87,16 +87,16 @@ namespace DalledexServer
 		/// <summary>The name and model a gift or reward shows: the item's, the monster's, or the coin's.</summary>
 		public static string[] GiftLook(ServerState st, long kind, string giftId)
 		{
-			if (kind == 1) { var i = st.Find("items", giftId, "item_id"); return new[] { W.S(W.G(i, "name")), W.S(W.G(i, "item_model")) }; }
-			if (kind == 3) { var m = st.MasterMonster(giftId); return new[] { W.S(m["name"]), W.S(m["model"]) }; }
-			return new[] { W.S(st.Seed["coin_name"]), W.S(st.Seed["coin_model"]) };
+			if (kind == 1) { var i = st.Find("items", giftId, "item_id"); return new[] { JsonTree.Str(JsonTree.Get(i, "name")), JsonTree.Str(JsonTree.Get(i, "item_model")) }; }
+			if (kind == 3) { var m = st.MasterMonster(giftId); return new[] { JsonTree.Str(m["name"]), JsonTree.Str(m["model"]) }; }
+			return new[] { JsonTree.Str(st.Seed["coin_name"]), JsonTree.Str(st.Seed["coin_model"]) };
 		}
 
 		public static Dictionary<string, object> Gift(ServerState st, UserData u, GiftData g, bool deleted = false)
 		{
 			var look = GiftLook(st, g.Kind, g.GiftId);
-			return W.D("id", g.Id, "user_id", u.Id, "gift_id", g.GiftId, "gift_model_id", look[1], "name", look[0], "message", g.Message,
-				"deadline", W.Time(g.Start.AddDays(W.L(st.Seed["gift_days"]))), "start_date", W.Time(g.Start), "gift_kind", g.Kind, "count", g.Count,
+			return JsonTree.Dict("id", g.Id, "user_id", u.Id, "gift_id", g.GiftId, "gift_model_id", look[1], "name", look[0], "message", g.Message,
+				"deadline", JsonTree.Time(g.Start.AddDays(JsonTree.Long(st.Seed["gift_days"]))), "start_date", JsonTree.Time(g.Start), "gift_kind", g.Kind, "count", g.Count,
 				"gift_monster_level", g.Level, "indefinite_period", 0L, "delete_flag", deleted ? 1L : 0L);
 		}
 
@@ -106,7 +106,7 @@ namespace DalledexServer
 			for (int i = 0; i < st.Cfg("max_party_member_count"); i++)
 			{
 				var id = i < party.Length ? party[i] : null;
-				yield return W.D("party_no", partyNo, "slot_no", (long)i, "user_monster_id", id ?? "0", "delete_flag", id == null ? 1L : 0L);
+				yield return JsonTree.Dict("party_no", partyNo, "slot_no", (long)i, "user_monster_id", id ?? "0", "delete_flag", id == null ? 1L : 0L);
 			}
 		}
 
@@ -124,42 +124,42 @@ namespace DalledexServer
 				skill += m.SkillUp;
 			}
 			var total = (long)Math.Ceiling(hp + attack * (1 + skill / 20.0));
-			return st.Rows("party_ranks").TakeWhile(r => total >= W.L(r["value"])).Count();
+			return st.Rows("party_ranks").TakeWhile(r => total >= JsonTree.Long(r["value"])).Count();
 		}
 
 		public static string PartyRankName(ServerState st, long rank)
 		{
 			var ranks = st.Rows("party_ranks").ToList();
-			return W.S(ranks[(int)Math.Clamp(rank - 1, 0, ranks.Count - 1)]["name"]);
+			return JsonTree.Str(ranks[(int)Math.Clamp(rank - 1, 0, ranks.Count - 1)]["name"]);
 		}
 
 		public static Dictionary<string, object> User(ServerState st, UserData u)
 		{
 			st.Regen(u);
 			var level = st.UserLevel(u.Level);
-			long max = W.L(level["stamina"]);
+			long max = JsonTree.Long(level["stamina"]);
 			var leader = st.Leader(u);
 			var lm = leader == null ? null : st.MasterMonster(leader.MonsterId);
 			// Every feature tutorial's flag: 1 once done, else 0.
 			var flags = new Dictionary<string, object>();
-			foreach (var f in W.A(st.Seed["tutorial_flags"])) { flags[W.S(f)] = 0L; }
+			foreach (var f in JsonTree.ListOf(st.Seed["tutorial_flags"])) { flags[JsonTree.Str(f)] = 0L; }
 			foreach (var f in u.TutorialFlags) { flags[f.Key.ToString()] = f.Value; }
-			return W.D("id", u.Id, "user_id", u.Id, "name", u.Name, "message", u.Message, "friend_code", u.FriendCode,
+			return JsonTree.Dict("id", u.Id, "user_id", u.Id, "name", u.Name, "message", u.Message, "friend_code", u.FriendCode,
 				"friend_count", u.Friends.Count.ToString(), "request_friend_count", st.Incoming(u).Count.ToString(), "level", u.Level, "party_no", u.PartyNo,
 				"experience", u.Experience, "now_level_experience", level["exp"],
 				"next_experience", u.Level >= st.MaxUserLevel ? level["exp"] : st.UserLevel(u.Level + 1)["exp"],
-				"stamina", u.Stamina, "max_stamina", max, "recovery_time", W.Time(u.StaminaAt.AddSeconds(Math.Max(0, max - u.Stamina) * st.Cfg("recovery_interval"))),
+				"stamina", u.Stamina, "max_stamina", max, "recovery_time", JsonTree.Time(u.StaminaAt.AddSeconds(Math.Max(0, max - u.Stamina) * st.Cfg("recovery_interval"))),
 				"cost", level["cost"], "coin", u.Coin, "gem", u.Gem, "gear", u.Gear, "friend_point", u.FriendPoint, "raid_point", u.RaidPoint,
 				"pvp_point", u.PvpPoint, "party_rank", PartyRank(st, u), "monster_box_count", (long)u.Monsters.Count,
 				"max_monster_box_count", u.MaxMonsterBox, "max_friend_count", u.MaxFriend,
-				"leader_monster_id", leader == null ? "0" : leader.Id, "leader_monster_name", W.S(W.G(lm, "name")),
-				"leader_monster_model_id", W.S(W.G(lm, "model")), "leader_monster_level", leader == null ? 0 : leader.Level,
-				"leader_monster_type", W.L(W.G(lm, "type")), "tutorial_progress", u.TutorialProgress, "tutorial_flag", flags);
+				"leader_monster_id", leader == null ? "0" : leader.Id, "leader_monster_name", JsonTree.Str(JsonTree.Get(lm, "name")),
+				"leader_monster_model_id", JsonTree.Str(JsonTree.Get(lm, "model")), "leader_monster_level", leader == null ? 0 : leader.Level,
+				"leader_monster_type", JsonTree.Long(JsonTree.Get(lm, "type")), "tutorial_progress", u.TutorialProgress, "tutorial_flag", flags);
 		}
 
 		public static Dictionary<string, object> Status(ServerState st, UserData u)
 		{
-			return W.D("new_request_friend_count", (long)st.Incoming(u).Count, "shake_count", u.ShakeCount, "shake_people", (long)u.ShakenToday.Count,
+			return JsonTree.Dict("new_request_friend_count", (long)st.Incoming(u).Count, "shake_count", u.ShakeCount, "shake_people", (long)u.ShakenToday.Count,
 				"shake_gacha_to_day", u.ShakeGachaToday, "shake_trade_to_day", u.ShakeTradeToday);
 		}
 
@@ -167,19 +167,19 @@ namespace DalledexServer
 		public static Dictionary<string, object> UserRaid(ServerState st, UserData u)
 		{
 			bool mayAsk = !u.RequestRescue && st.Raids.TryGetValue(u.RetryBossId, out var b) && b.SummonerId == u.Id && AliveStatus(st, b) == 1;
-			return W.D("is_request_rescue", mayAsk, "retry_boss_id", u.RetryBossId, "result_boss_id", u.ResultBossId, "end_status", u.RaidEndStatus);
+			return JsonTree.Dict("is_request_rescue", mayAsk, "retry_boss_id", u.RetryBossId, "result_boss_id", u.ResultBossId, "end_status", u.RaidEndStatus);
 		}
 
 		/// <summary>§2 OtherUser, and the superset Friend, RequestFriend, FriendMessage and RankingInfo parse: the user and the leader of their party.</summary>
 		public static Dictionary<string, object> Other(ServerState st, UserData o, UserData viewer)
 		{
 			var leader = st.Leader(o);
-			var m = Monster(st, leader ?? new UserMonster { Id = "0", MonsterId = W.S(st.Rows("monsters").First()["id"]) });
+			var m = Monster(st, leader ?? new UserMonster { Id = "0", MonsterId = JsonTree.Str(st.Rows("monsters").First()["id"]) });
 			long rank = PartyRank(st, o);
-			var r = W.D("id", o.Id, "user_id", o.Id, "name", o.Name, "message", o.Message, "friend_message", o.Message, "friend_code", o.FriendCode,
+			var r = JsonTree.Dict("id", o.Id, "user_id", o.Id, "name", o.Name, "message", o.Message, "friend_message", o.Message, "friend_code", o.FriendCode,
 				"experience", o.Experience, "level", o.Level, "party_rank", rank, "party_rank_name", PartyRankName(st, rank),
-				"is_friend", viewer != null && viewer.Friends.Contains(o.Id), "is_friend_sns", false, "latest_date", W.Time(o.LastSeen),
-				"leader_id", m["id"], "creation_date", W.Time(o.LastSeen), "update_date", W.Time(st.Now),
+				"is_friend", viewer != null && viewer.Friends.Contains(o.Id), "is_friend_sns", false, "latest_date", JsonTree.Time(o.LastSeen),
+				"leader_id", m["id"], "creation_date", JsonTree.Time(o.LastSeen), "update_date", JsonTree.Time(st.Now),
 				"leader_attack_name", m["tap_skill_name"], "leader_attack_skill_id", m["tap_skill_id"], "leader_attack_description", m["tap_skill_description"]);
 			foreach (var k in LeaderKeys) { r["leader_" + k] = m[k]; }
 			foreach (var k in SkillKeys) { if (m.ContainsKey(k)) { r[k] = m[k]; } }
@@ -212,7 +212,7 @@ namespace DalledexServer
 			return r;
 		}
 
-		public static string StageKey(Dictionary<string, object> s) { return W.S(s["area"]) + "_" + W.S(s["id"]) + "_" + W.S(s["difficulty"]); }
+		public static string StageKey(Dictionary<string, object> s) { return JsonTree.Str(s["area"]) + "_" + JsonTree.Str(s["id"]) + "_" + JsonTree.Str(s["difficulty"]); }
 
 		public static Dictionary<string, object> Area(ServerState st, string areaId) { return st.Find("areas", areaId) ?? throw new ApiException(ServerError.InvalidArgument); }
 
@@ -223,7 +223,7 @@ namespace DalledexServer
 			var previousCleared = new Dictionary<long, bool>();
 			foreach (var s in st.Rows("stages"))
 			{
-				long type = W.L(Area(st, W.S(s["area"]))["type"]), difficulty = W.L(s["difficulty"]);
+				long type = JsonTree.Long(Area(st, JsonTree.Str(s["area"]))["type"]), difficulty = JsonTree.Long(s["difficulty"]);
 				bool cleared = u.Stages.TryGetValue(StageKey(s), out var rec) && rec.Clear;
 				if (type == 1)
 				{
@@ -245,17 +245,17 @@ namespace DalledexServer
 
 		public static Dictionary<string, object> StageProgress(ServerState st, UserData u, Dictionary<string, object> s)
 		{
-			var area = Area(st, W.S(s["area"]));
+			var area = Area(st, JsonTree.Str(s["area"]));
 			var key = StageKey(s);
 			u.Stages.TryGetValue(key, out var rec);
 			var ranking = StageRanking(st, u, key);
-			var rates = BingoRates(st, u, W.S(s["area"]));
-			var r = W.D("id", key, "area_id", s["area"], "area_name", area["name"], "area_pic", area["pic"], "area_type", area["type"],
+			var rates = BingoRates(st, u, JsonTree.Str(s["area"]));
+			var r = JsonTree.Dict("id", key, "area_id", s["area"], "area_name", area["name"], "area_pic", area["pic"], "area_type", area["type"],
 				"stage_id", s["id"], "stage_difficulty", s["difficulty"], "stage_type", s["type"], "stage_stamina", s["stamina"],
-				"stage_experience", s["experience"], "stage_wave_num", (long)W.A(s["waves"]).Count, "stage_turn_num", s["turn"], "stage_coin", s["coin"],
+				"stage_experience", s["experience"], "stage_wave_num", (long)JsonTree.ListOf(s["waves"]).Count, "stage_turn_num", s["turn"], "stage_coin", s["coin"],
 				"stage_challenge_coin", s["challenge_coin"], "stage_drop_coin", Drops(s, "coin"), "stage_drop_experience", Drops(s, "exp"),
-				"stage_recommended_party_rank", s["party_rank"], "display_priority", area["priority"], "event_flag", W.L(area["type"]) == 1 ? 0L : 1L,
-				"event_count", 0L, "bingo", (long)st.Rows("bingo").Count(b => W.S(b["area_id"]) == W.S(s["area"])),
+				"stage_recommended_party_rank", s["party_rank"], "display_priority", area["priority"], "event_flag", JsonTree.Long(area["type"]) == 1 ? 0L : 1L,
+				"event_count", 0L, "bingo", (long)st.Rows("bingo").Count(b => JsonTree.Str(b["area_id"]) == JsonTree.Str(s["area"])),
 				"index_ranking", (long)(ranking.FindIndex(p => p.Key == u) + 1), "campaign_type", 0L, "campaign_message", "",
 				"campaign_termination_time", "", "campaign_stage_stamina", s["stamina"], "campaign_remaining_count", 0L,
 				"bingo_achievement_rate", rates[0], "bingo_achievement_easy_rate", rates[1], "bingo_achievement_normal_rate", rates[2],
@@ -271,14 +271,14 @@ namespace DalledexServer
 
 		public static long Drops(Dictionary<string, object> stage, string key)
 		{
-			return W.A(stage["waves"]).Sum(w => W.Rows(W.O(w)["enemies"]).Sum(e => W.L(W.G(e, key))));
+			return JsonTree.ListOf(stage["waves"]).Sum(w => JsonTree.Rows(JsonTree.Obj(w)["enemies"]).Sum(e => JsonTree.Long(JsonTree.Get(e, key))));
 		}
 
 		/// <summary>§2 StageInfo (mission payload "stage" and the result's "stage").</summary>
 		public static Dictionary<string, object> StageInfo(Dictionary<string, object> s, string friendId)
 		{
-			var bgm = W.S(s["bgm"]);
-			return W.D("area_id", s["area"], "stage_id", s["id"], "name", s["name"], "normal_bgm", "bgm_battle_" + bgm + "_normal",
+			var bgm = JsonTree.Str(s["bgm"]);
+			return JsonTree.Dict("area_id", s["area"], "stage_id", s["id"], "name", s["name"], "normal_bgm", "bgm_battle_" + bgm + "_normal",
 				"treasure_bgm", "bgm_battle_" + bgm + "_bonus", "boss_bgm", "bgm_battle_" + bgm + "_boss", "bg", s["bg"], "difficulty", s["difficulty"],
 				"recommended_party_rank", s["party_rank"], "type", s["type"], "stamina", s["stamina"], "experience", s["experience"], "turn_num", s["turn"],
 				"coin", s["coin"], "challenge_coin", s["challenge_coin"], "drop_coin", Drops(s, "coin"), "drop_experience", Drops(s, "exp"),
@@ -290,8 +290,8 @@ namespace DalledexServer
 			var rates = new long[4];
 			for (int d = 0; d <= 3; d++)
 			{
-				var cards = st.Rows("bingo").Where(b => W.S(b["area_id"]) == areaId && (d == 0 || W.L(b["difficult"]) == d)).ToList();
-				long done = cards.Sum(b => u.Bingo.TryGetValue(W.S(b["id"]), out var rec) ? rec.Condition.Count(c => c > 0) : 0);
+				var cards = st.Rows("bingo").Where(b => JsonTree.Str(b["area_id"]) == areaId && (d == 0 || JsonTree.Long(b["difficult"]) == d)).ToList();
+				long done = cards.Sum(b => u.Bingo.TryGetValue(JsonTree.Str(b["id"]), out var rec) ? rec.Condition.Count(c => c > 0) : 0);
 				rates[d] = cards.Count == 0 ? 0 : done * 100 / (cards.Count * 9);
 			}
 			return rates;
@@ -299,24 +299,24 @@ namespace DalledexServer
 
 		public static Dictionary<string, object> Bingo(ServerState st, UserData u, Dictionary<string, object> card)
 		{
-			var rec = u.Bingo.TryGetValue(W.S(card["id"]), out var b) ? b : new BingoRecord();
-			var area = st.Find("areas", W.S(card["area_id"]));
-			var r = W.D("id", card["id"], "name", card["name"], "area_id", card["area_id"], "area_name", W.S(W.G(area, "name")),
+			var rec = u.Bingo.TryGetValue(JsonTree.Str(card["id"]), out var b) ? b : new BingoRecord();
+			var area = st.Find("areas", JsonTree.Str(card["area_id"]));
+			var r = JsonTree.Dict("id", card["id"], "name", card["name"], "area_id", card["area_id"], "area_name", JsonTree.Str(JsonTree.Get(area, "name")),
 				"complete_item_name", card["complete_item_name"], "type", card["type"], "difficult", card["difficult"], "bingo_index", card["bingo_index"],
 				"achievement_count", (long)rec.Condition.Count(c => c > 0), "delete_flag", 0L);
-			var rewards = W.A(card["rewards"]);
+			var rewards = JsonTree.ListOf(card["rewards"]);
 			for (int n = 0; n < 7; n++)
 			{
-				var g = W.O(rewards[n]);
-				var look = GiftLook(st, W.L(g["kind"]), W.S(g["id"]));
+				var g = JsonTree.Obj(rewards[n]);
+				var look = GiftLook(st, JsonTree.Long(g["kind"]), JsonTree.Str(g["id"]));
 				r["gift_kind" + (n + 1)] = g["kind"]; r["gift_id" + (n + 1)] = g["id"]; r["gift_name" + (n + 1)] = look[0];
-				r["gift_model_id" + (n + 1)] = look[1]; r["gift_count" + (n + 1)] = g["count"]; r["gift_monster_level" + (n + 1)] = W.L(W.G(g, "level"));
+				r["gift_model_id" + (n + 1)] = look[1]; r["gift_count" + (n + 1)] = g["count"]; r["gift_monster_level" + (n + 1)] = JsonTree.Long(JsonTree.Get(g, "level"));
 				r["reward_status" + (n + 1)] = rec.Reward[n];
 			}
-			var conditions = W.A(card["conditions"]);
+			var conditions = JsonTree.ListOf(card["conditions"]);
 			for (int n = 0; n < 9; n++)
 			{
-				var c = W.O(conditions[n]);
+				var c = JsonTree.Obj(conditions[n]);
 				r["condition_type" + (n + 1)] = c["type"]; r["condition_text" + (n + 1)] = c["text"]; r["condition_count" + (n + 1)] = rec.Count[n];
 				r["condition_target" + (n + 1)] = c["count"]; r["condition_status" + (n + 1)] = rec.Condition[n];
 			}
@@ -325,11 +325,11 @@ namespace DalledexServer
 
 		public static IEnumerable<Dictionary<string, object>> BingoCatalog(ServerState st, UserData u)
 		{
-			return st.Rows("bingo").GroupBy(b => W.S(b["area_id"]) + "_" + W.S(b["type"])).Select(g =>
+			return st.Rows("bingo").GroupBy(b => JsonTree.Str(b["area_id"]) + "_" + JsonTree.Str(b["type"])).Select(g =>
 			{
 				var first = g.First();
-				var rates = BingoRates(st, u, W.S(first["area_id"]));
-				return W.D("id", g.Key, "area_id", first["area_id"], "name", first["name"], "type", first["type"], "achievement_rate", rates[0],
+				var rates = BingoRates(st, u, JsonTree.Str(first["area_id"]));
+				return JsonTree.Dict("id", g.Key, "area_id", first["area_id"], "name", first["name"], "type", first["type"], "achievement_rate", rates[0],
 					"achievement_rate_easy", rates[1], "achievement_rate_normal", rates[2], "achievement_rate_hard", rates[3], "delete_flag", 0L);
 			});
 		}
@@ -344,37 +344,37 @@ namespace DalledexServer
 		public static Dictionary<string, object> RaidInfo(ServerState st, UserData u, RaidBoss b)
 		{
 			var m = st.MasterMonster(b.MonsterId);
-			var raid = W.O(st.Seed["raid"]);
+			var raid = JsonTree.Obj(st.Seed["raid"]);
 			var left = b.LastTime - st.Now;
 			if (left < TimeSpan.Zero) { left = TimeSpan.Zero; }
-			return W.D("id", b.Id, "monster_id", b.MonsterId, "monster_model_id", m["model"], "name", m["name"],
+			return JsonTree.Dict("id", b.Id, "monster_id", b.MonsterId, "monster_model_id", m["model"], "name", m["name"],
 				"summoner_name", st.Users[b.SummonerId].Name, "summon_status", b.SummonerId == u.Id ? 1L : b.Damage.ContainsKey(u.Id) ? 3L : 2L,
 				"alive_status", FirstRow(st, u, b) ? 0L : AliveStatus(st, b), "level", b.Level, "hp", Math.Max(0, b.Hp), "max_hp", b.MaxHp, "normal_cost", raid["normal_cost"],
-				"fullpower_cost", raid["fullpower_cost"], "last_time", W.Time(b.LastTime), "limit_time", new TimeSpan(left.Days, left.Hours, left.Minutes, left.Seconds).ToString("c"),
+				"fullpower_cost", raid["fullpower_cost"], "last_time", JsonTree.Time(b.LastTime), "limit_time", new TimeSpan(left.Days, left.Hours, left.Minutes, left.Seconds).ToString("c"),
 				"delete_flag", b.SummonerId == u.Id && b.EndShown ? 1L : 0L);
 		}
 
 		public static long SummonHp(ServerState st, UserData u)
 		{
-			var raid = W.O(st.Seed["raid"]);
-			return W.L(raid["hp"]) + W.L(raid["hp_per_level"]) * (u.RaidLevel - 1);
+			var raid = JsonTree.Obj(st.Seed["raid"]);
+			return JsonTree.Long(raid["hp"]) + JsonTree.Long(raid["hp_per_level"]) * (u.RaidLevel - 1);
 		}
 
 		/// <summary>The boss the user would summon next (id "0"), the first row; deleted while their own boss holds that row.</summary>
 		public static Dictionary<string, object> SummonSlot(ServerState st, UserData u)
 		{
-			var raid = W.O(st.Seed["raid"]);
-			var m = st.MasterMonster(W.S(raid["boss"]));
-			long hp = SummonHp(st, u), hours = W.L(raid["hours"]);
+			var raid = JsonTree.Obj(st.Seed["raid"]);
+			var m = st.MasterMonster(JsonTree.Str(raid["boss"]));
+			long hp = SummonHp(st, u), hours = JsonTree.Long(raid["hours"]);
 			bool summoned = st.Raids.Values.Any(b => FirstRow(st, u, b));
-			return W.D("id", "0", "monster_id", raid["boss"], "monster_model_id", m["model"], "name", m["name"], "summoner_name", u.Name, "summon_status", 0L,
+			return JsonTree.Dict("id", "0", "monster_id", raid["boss"], "monster_model_id", m["model"], "name", m["name"], "summoner_name", u.Name, "summon_status", 0L,
 				"alive_status", 0L, "level", u.RaidLevel, "hp", hp, "max_hp", hp, "normal_cost", raid["normal_cost"], "fullpower_cost", raid["fullpower_cost"],
-				"last_time", W.Time(st.Now.AddHours(hours)), "limit_time", TimeSpan.FromHours(hours).ToString("c"), "delete_flag", summoned ? 1L : 0L);
+				"last_time", JsonTree.Time(st.Now.AddHours(hours)), "limit_time", TimeSpan.FromHours(hours).ToString("c"), "delete_flag", summoned ? 1L : 0L);
 		}
 
 		public static IEnumerable<Dictionary<string, object>> RaidAttackers(ServerState st, RaidBoss b)
 		{
-			return b.Damage.Select(d => W.D("boss_id", b.Id, "user_id", d.Key, "user_name", st.Users[d.Key].Name, "damage", d.Value, "delete_flag", 0L));
+			return b.Damage.Select(d => JsonTree.Dict("boss_id", b.Id, "user_id", d.Key, "user_name", st.Users[d.Key].Name, "damage", d.Value, "delete_flag", 0L));
 		}
 
 		/// <summary>Bosses a user sees: the ones they summoned and the ones they were asked to rescue.</summary>
@@ -394,9 +394,9 @@ namespace DalledexServer
 		public static Dictionary<string, object> Gacha(ServerState st, UserData u, Dictionary<string, object> g)
 		{
 			var r = g.Where(p => p.Key != "pool" && p.Key != "pay").ToDictionary(p => p.Key, p => p.Value);
-			long drawn = u.GachaCount.TryGetValue(W.S(g["id"]), out var n) ? n : 0;
+			long drawn = u.GachaCount.TryGetValue(JsonTree.Str(g["id"]), out var n) ? n : 0;
 			r["draw_count"] = drawn;
-			r["is_first_price"] = drawn == 0 && W.L(g["first_price"]) != W.L(g["price"]);
+			r["is_first_price"] = drawn == 0 && JsonTree.Long(g["first_price"]) != JsonTree.Long(g["price"]);
 			r["time_limit"] = false;
 			r["delete_flag"] = 0L;
 			return r;
@@ -404,10 +404,10 @@ namespace DalledexServer
 
 		public static IEnumerable<Dictionary<string, object>> GachaMonsters(ServerState st, Dictionary<string, object> g)
 		{
-			foreach (var entry in W.A(g["pool"]))
+			foreach (var entry in JsonTree.ListOf(g["pool"]))
 			{
-				var monsterId = W.S(W.A(entry)[0]);
-				var r = Monster(st, new UserMonster { Id = W.S(g["id"]) + "_" + monsterId, MonsterId = monsterId });
+				var monsterId = JsonTree.Str(JsonTree.ListOf(entry)[0]);
+				var r = Monster(st, new UserMonster { Id = JsonTree.Str(g["id"]) + "_" + monsterId, MonsterId = monsterId });
 				r["gacha_id"] = g["gacha_id"];
 				yield return r;
 			}
@@ -425,10 +425,10 @@ namespace DalledexServer
 			if (!r.ContainsKey("bonus_icon_id")) { r["bonus_icon_id"] = "0"; }
 			foreach (var k in ShopTextKeys) { if (!r.ContainsKey(k)) { r[k] = ""; } }
 			foreach (var k in ShopNumberKeys) { if (!r.ContainsKey(k)) { r[k] = 0L; } }
-			long limit = W.L(r["count_limit"]);
+			long limit = JsonTree.Long(r["count_limit"]);
 			// Left of a limited row (0 = sold out, which the client hides); an unlimited row has no count (-1).
-			r["last_count"] = limit > 0 ? limit - (u.ShopUsed.TryGetValue(W.S(s["id"]), out var used) ? used : 0) : -1L;
-			r["last_time"] = W.Time(st.Now.AddDays(W.L(st.Seed["gift_days"])));
+			r["last_count"] = limit > 0 ? limit - (u.ShopUsed.TryGetValue(JsonTree.Str(s["id"]), out var used) ? used : 0) : -1L;
+			r["last_time"] = JsonTree.Time(st.Now.AddDays(JsonTree.Long(st.Seed["gift_days"])));
 			r["count_limit"] = limit > 0;
 			r["time_limit"] = false;
 			r["delete_flag"] = 0L;
@@ -440,7 +440,7 @@ namespace DalledexServer
 			return st.Rows("events").Select(e =>
 			{
 				var r = new Dictionary<string, object>(e);
-				r["last_time"] = W.Time(st.Now.Date.AddDays(W.L(st.Seed["gift_days"])));
+				r["last_time"] = JsonTree.Time(st.Now.Date.AddDays(JsonTree.Long(st.Seed["gift_days"])));
 				r["delete_flag"] = 0L;
 				return r;
 			});
@@ -467,7 +467,7 @@ namespace DalledexServer
 		/// <summary>The user's row in a ranking's rows (from 0), as a result's before/after index reads it.</summary>
 		public static long RankingIndex(List<object> ranking, UserData u)
 		{
-			return ranking.FindIndex(x => W.S(W.O(x)["user_id"]) == u.Id);
+			return ranking.FindIndex(x => JsonTree.Str(JsonTree.Obj(x)["user_id"]) == u.Id);
 		}
 
 		public static void MyRanking(Call c)
@@ -475,7 +475,7 @@ namespace DalledexServer
 			for (long type = 0; type <= 2; type++)
 			{
 				var list = Ranked(c.St, c.U, type, false);
-				c.T("user_ranking", W.D("id", type.ToString(), "type", type, "ranking_id", type.ToString(), "rank", (long)(list.IndexOf(c.U) + 1),
+				c.T("user_ranking", JsonTree.Dict("id", type.ToString(), "type", type, "ranking_id", type.ToString(), "rank", (long)(list.IndexOf(c.U) + 1),
 					"score", Score(c.U, type), "delete_flag", 0L));
 			}
 		}
@@ -492,7 +492,7 @@ namespace DalledexServer
 			for (long p = 0; p < st.Cfg("max_party_count"); p++) { foreach (var r in Party(st, u, p)) { c.T("user_party", r); } }
 			foreach (var r in st.Rows("party_ranks")) { c.T("party_rank", r); }
 			// Every item has a row, count 0 when none is held (the client lists only counts other than "0").
-			foreach (var i in st.Rows("items")) { var id = W.S(i["item_id"]); c.T("user_item", Item(st, id, u.Item(id))); }
+			foreach (var i in st.Rows("items")) { var id = JsonTree.Str(i["item_id"]); c.T("user_item", Item(st, id, u.Item(id))); }
 			foreach (var g in u.Gifts) { c.T("user_gift_box", Gift(st, u, g)); }
 			foreach (var m in u.MessageBox) { c.T("user_message_box", m); }
 			foreach (var f in u.Friends.Select(st.User).Where(o => o != null)) { c.T("user_friend", Friend(st, f, u)); }
@@ -504,13 +504,13 @@ namespace DalledexServer
 			foreach (var s in st.Rows("shop")) { c.T("shop_lineup", ShopLineup(st, u, s)); }
 			foreach (var b in BingoCatalog(st, u)) { c.T("bingo_catalog", b); }
 			foreach (var b in st.Rows("bingo")) { c.T("bingo", Bingo(st, u, b)); }
-			var exp = W.A(st.Seed["monster_exp"]);
-			for (int i = 0; i < exp.Count; i++) { c.T("monster_experience", W.D("id", (i + 1).ToString(), "level", (long)(i + 1), "need_experience", exp[i], "delete_flag", 0L)); }
+			var exp = JsonTree.ListOf(st.Seed["monster_exp"]);
+			for (int i = 0; i < exp.Count; i++) { c.T("monster_experience", JsonTree.Dict("id", (i + 1).ToString(), "level", (long)(i + 1), "need_experience", exp[i], "delete_flag", 0L)); }
 			c.T("raid_info", SummonSlot(st, u));
 			foreach (var b in VisibleRaids(st, u)) { c.T("raid_info", RaidInfo(st, u, b)); foreach (var a in RaidAttackers(st, b)) { c.T("raid_attacker_info", a); } }
 			MyRanking(c);
 			foreach (var r in FriendRanking(st, u)) { c.T("ranking_info", r); }
-			c.T("update_time", W.D("name", "raid_server_time", "time", W.Time(c.Now)));
+			c.T("update_time", JsonTree.Dict("name", "raid_server_time", "time", JsonTree.Time(c.Now)));
 		}
 	}
 }

@@ -8,26 +8,26 @@ using MiniJSON;
 namespace DalledexServer
 {
 	/// <summary>Small helpers for the JSON trees MiniJSON reads and writes (objects, lists, long, double, string, bool).</summary>
-	public static class W
+	public static class JsonTree
 	{
-		public static Dictionary<string, object> D(params object[] kv)
+		public static Dictionary<string, object> Dict(params object[] kv)
 		{
 			var d = new Dictionary<string, object>();
 			for (int i = 0; i + 1 < kv.Length; i += 2) { d[(string)kv[i]] = kv[i + 1]; }
 			return d;
 		}
-		public static object G(Dictionary<string, object> d, string key) { return d != null && d.TryGetValue(key, out var v) ? v : null; }
-		public static string S(object o) { return o == null ? "" : o.ToString(); }
-		public static long L(object o)
+		public static object Get(Dictionary<string, object> d, string key) { return d != null && d.TryGetValue(key, out var v) ? v : null; }
+		public static string Str(object o) { return o == null ? "" : o.ToString(); }
+		public static long Long(object o)
 		{
 			if (o is long l) { return l; }
 			if (o is int i) { return i; }
 			if (o is double f) { return (long)f; }
-			return long.TryParse(S(o), NumberStyles.Integer, CultureInfo.InvariantCulture, out var n) ? n : 0;
+			return long.TryParse(Str(o), NumberStyles.Integer, CultureInfo.InvariantCulture, out var n) ? n : 0;
 		}
-		public static List<object> A(object o) { return o as List<object> ?? new List<object>(); }
-		public static Dictionary<string, object> O(object o) { return o as Dictionary<string, object> ?? new Dictionary<string, object>(); }
-		public static IEnumerable<Dictionary<string, object>> Rows(object o) { return A(o).Select(O); }
+		public static List<object> ListOf(object o) { return o as List<object> ?? new List<object>(); }
+		public static Dictionary<string, object> Obj(object o) { return o as Dictionary<string, object> ?? new Dictionary<string, object>(); }
+		public static IEnumerable<Dictionary<string, object>> Rows(object o) { return ListOf(o).Select(Obj); }
 		public static string Time(DateTime t) { return t.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
 	}
 
@@ -138,25 +138,25 @@ namespace DalledexServer
 			var text = System.IO.File.ReadAllText(seedPath);
 			if (text.StartsWith("//")) { text = text.Substring(text.IndexOf('\n') + 1); }
 			Seed = (Dictionary<string, object>)Json.Deserialize(text);
-			foreach (var p in W.Rows(Seed["players"]))
+			foreach (var p in JsonTree.Rows(Seed["players"]))
 			{
 				var u = NewUser(null);
 				u.Created = true;
-				u.Name = W.S(p["name"]);
-				u.Message = W.S(p["message"]);
-				u.Level = W.L(p["level"]);
-				u.Experience = W.L(UserLevel(u.Level)["exp"]);
-				var m = AddMonster(u, W.S(p["monster"]));
-				m.Level = W.L(p["monster_level"]);
+				u.Name = JsonTree.Str(p["name"]);
+				u.Message = JsonTree.Str(p["message"]);
+				u.Level = JsonTree.Long(p["level"]);
+				u.Experience = JsonTree.Long(UserLevel(u.Level)["exp"]);
+				var m = AddMonster(u, JsonTree.Str(p["monster"]));
+				m.Level = JsonTree.Long(p["monster_level"]);
 				m.Experience = MonsterNeed(m.MonsterId, m.Level);
 				u.Parties[0] = new[] { m.Id };
 			}
 		}
 
 		public DateTime Now { get { return DateTime.UtcNow.AddHours(9) + ClockOffset; } }
-		public string AppVersion { get { return W.S(Seed["app_version"]); } }
-		public Dictionary<string, object> Config { get { return W.O(Seed["config"]); } }
-		public long Cfg(string key) { return W.L(Config[key]); }
+		public string AppVersion { get { return JsonTree.Str(Seed["app_version"]); } }
+		public Dictionary<string, object> Config { get { return JsonTree.Obj(Seed["config"]); } }
+		public long Cfg(string key) { return JsonTree.Long(Config[key]); }
 		public string NewId() { return (++_nextId).ToString(); }
 		public string Token(int length)
 		{
@@ -166,20 +166,20 @@ namespace DalledexServer
 			return new string(c);
 		}
 
-		public IEnumerable<Dictionary<string, object>> Rows(string name) { return W.Rows(Seed[name]); }
-		public Dictionary<string, object> Find(string name, string id, string key = "id") { return Rows(name).FirstOrDefault(r => W.S(r[key]) == id); }
+		public IEnumerable<Dictionary<string, object>> Rows(string name) { return JsonTree.Rows(Seed[name]); }
+		public Dictionary<string, object> Find(string name, string id, string key = "id") { return Rows(name).FirstOrDefault(r => JsonTree.Str(r[key]) == id); }
 		public Dictionary<string, object> MasterMonster(string id) { return Find("monsters", id) ?? throw new ApiException(ServerError.MonsterNotExist); }
 		public Dictionary<string, object> UserLevel(long level)
 		{
-			var rows = W.A(Seed["user_levels"]);
-			return W.O(rows[(int)Math.Clamp(level, 1, rows.Count) - 1]);
+			var rows = JsonTree.ListOf(Seed["user_levels"]);
+			return JsonTree.Obj(rows[(int)Math.Clamp(level, 1, rows.Count) - 1]);
 		}
-		public long MaxUserLevel { get { return W.A(Seed["user_levels"]).Count; } }
+		public long MaxUserLevel { get { return JsonTree.ListOf(Seed["user_levels"]).Count; } }
 		/// <summary>Total experience a monster needs to reach <paramref name="level"/> (monster_exp scaled by its experience rate in ten-thousandths).</summary>
 		public long MonsterNeed(string monsterId, long level)
 		{
-			var table = W.A(Seed["monster_exp"]);
-			return W.L(table[(int)Math.Clamp(level, 1, table.Count) - 1]) * W.L(MasterMonster(monsterId)["exp_rate"]) / 10000;
+			var table = JsonTree.ListOf(Seed["monster_exp"]);
+			return JsonTree.Long(table[(int)Math.Clamp(level, 1, table.Count) - 1]) * JsonTree.Long(MasterMonster(monsterId)["exp_rate"]) / 10000;
 		}
 
 		/// <summary>Refuses every request of an app older than the lowest accepted, every request under maintenance, and a locked
@@ -193,15 +193,15 @@ namespace DalledexServer
 
 		public UserData BySession(string session) { return string.IsNullOrEmpty(session) ? null : Users.Values.FirstOrDefault(u => u.SessionId == session); }
 		public UserData ByDevice(string device) { return string.IsNullOrEmpty(device) ? null : Users.Values.FirstOrDefault(u => u.Device == device); }
-		public UserData User(string id) { return Users.TryGetValue(W.S(id), out var u) && u.Created ? u : null; }
+		public UserData User(string id) { return Users.TryGetValue(JsonTree.Str(id), out var u) && u.Created ? u : null; }
 
 		public UserData NewUser(string device)
 		{
 			var u = new UserData { Id = NewId(), Device = device, StaminaAt = Now, LastSeen = Now };
 			u.FriendCode = (100000000 + long.Parse(u.Id) * 7919 % 900000000).ToString();
 			u.MaxMonsterBox = Cfg("default_max_monster_box_count");
-			u.MaxFriend = W.L(Seed["max_friend_count"]);
-			u.Stamina = W.L(UserLevel(1)["stamina"]);
+			u.MaxFriend = JsonTree.Long(Seed["max_friend_count"]);
+			u.Stamina = JsonTree.Long(UserLevel(1)["stamina"]);
 			Users[u.Id] = u;
 			return u;
 		}
@@ -222,7 +222,7 @@ namespace DalledexServer
 		/// <summary>Stamina recovers one point each recovery_interval seconds up to the level's maximum.</summary>
 		public void Regen(UserData u)
 		{
-			long max = W.L(UserLevel(u.Level)["stamina"]), interval = Math.Max(1, Cfg("recovery_interval"));
+			long max = JsonTree.Long(UserLevel(u.Level)["stamina"]), interval = Math.Max(1, Cfg("recovery_interval"));
 			var now = Now;
 			if (u.Stamina >= max) { u.StaminaAt = now; return; }
 			long ticks = (long)((now - u.StaminaAt).TotalSeconds / interval);

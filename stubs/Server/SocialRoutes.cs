@@ -18,7 +18,7 @@ namespace DalledexServer
 			{
 				var o = c.St.Users.Values.FirstOrDefault(u => u.Created && u.FriendCode == c.S("friend_id")) ?? throw new ApiException(ServerError.UserNotExist);
 				if (o == c.U) { throw new ApiException(ServerError.HeHasBeenSelected); }
-				return W.D("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
+				return JsonTree.Dict("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
 			};
 			r["send_friend_message"] = SendFriendMessage;
 			r["start_shake_gacha"] = StartShakeGacha;
@@ -29,7 +29,7 @@ namespace DalledexServer
 				if (c.U.Friends.Contains(o.Id)) { throw new ApiException(ServerError.AlreadyFriends); }
 				c.U.ShakeFriendPartner = o.Id;
 				o.ShakeFriendPartner = c.U.Id;
-				return W.D();
+				return JsonTree.Dict();
 			};
 			r["shake_friend"] = ShakeFriend;
 			r["start_trade"] = StartTrade;
@@ -88,7 +88,7 @@ namespace DalledexServer
 			o.Push("user_request_friend", Rows.RequestFriend(st, u, o, 0));
 			o.Push("user", Rows.User(st, o));
 			o.Push("user_status", Rows.Status(st, o));
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		static Dictionary<string, object> AcceptRequestFriend(Call c)
@@ -97,7 +97,7 @@ namespace DalledexServer
 			if (!o.Requested.Contains(c.U.Id)) { throw new ApiException(ServerError.NotBeenRequestFriend); }
 			CheckRoom(c.U, o);
 			Befriend(c, o);
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		/// <summary>Withdraws the user's own requests (cancel) or turns down requests to the user (denied).</summary>
@@ -105,7 +105,7 @@ namespace DalledexServer
 		{
 			var st = c.St;
 			var u = c.U;
-			var others = c.A("user_id").Select(id => Target(c, W.S(id))).ToList();
+			var others = c.A("user_id").Select(id => Target(c, JsonTree.Str(id))).ToList();
 			if (others.Count == 0 || others.Any(o => !(own ? u.Requested.Contains(o.Id) : o.Requested.Contains(u.Id)))) { throw new ApiException(ServerError.NotBeenRequestFriend); }
 			foreach (var o in others)
 			{
@@ -116,7 +116,7 @@ namespace DalledexServer
 			}
 			c.T("user", Rows.User(st, u));
 			c.T("user_status", Rows.Status(st, u));
-			return W.D("other_user", others.Select(o => (object)Rows.Other(st, o, u)).ToList());
+			return JsonTree.Dict("other_user", others.Select(o => (object)Rows.Other(st, o, u)).ToList());
 		}
 
 		static Dictionary<string, object> RejectFriend(Call c)
@@ -130,7 +130,7 @@ namespace DalledexServer
 			c.T("user", Rows.User(st, u));
 			o.Push("user_friend", Rows.Friend(st, u, o, true));
 			o.Push("user", Rows.User(st, o));
-			return W.D("other_user", new List<object> { Rows.Other(st, o, u) });
+			return JsonTree.Dict("other_user", new List<object> { Rows.Other(st, o, u) });
 		}
 
 		static Dictionary<string, object> SendFriendMessage(Call c)
@@ -140,13 +140,13 @@ namespace DalledexServer
 			if (!c.U.Friends.Contains(o.Id)) { throw new ApiException(ServerError.NotAFriend); }
 			var text = c.S("message").Trim();
 			if (text.Length == 0) { throw new ApiException(ServerError.EmptyString); }
-			if (W.A(st.Seed["banned_words"]).Any(w => text.Contains(W.S(w)))) { throw new ApiException(ServerError.BannedWord); }
+			if (JsonTree.ListOf(st.Seed["banned_words"]).Any(w => text.Contains(JsonTree.Str(w)))) { throw new ApiException(ServerError.BannedWord); }
 			var row = Rows.Other(st, c.U, o);
 			row["id"] = st.NewId();
 			row["message"] = text;
 			row["delete_flag"] = 0L;
 			o.Push("user_friend_message", row);
-			return W.D("other_user", new List<object> { Rows.Other(st, o, c.U) });
+			return JsonTree.Dict("other_user", new List<object> { Rows.Other(st, o, c.U) });
 		}
 
 		static Dictionary<string, object> StartShakeGacha(Call c)
@@ -157,7 +157,7 @@ namespace DalledexServer
 			c.U.ShakePartner = o.Id;
 			o.ShakePartner = c.U.Id;
 			c.T("user_status", Rows.Status(c.St, c.U));
-			return W.D("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
+			return JsonTree.Dict("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
 		}
 
 		/// <summary>The shake gacha (type 100) draws once for free with the partner the user started it with.</summary>
@@ -165,7 +165,7 @@ namespace DalledexServer
 		{
 			var o = Target(c, c.S("user_id"));
 			if (c.U.ShakePartner != o.Id) { throw new ApiException(ServerError.ShakeGachaNotStarted); }
-			var gacha = c.St.Rows("gachas").First(g => W.L(g["type"]) == 100);
+			var gacha = c.St.Rows("gachas").First(g => JsonTree.Long(g["type"]) == 100);
 			if (c.U.Monsters.Count + 1 > c.U.MaxMonsterBox) { throw new ApiException(ServerError.BoxNotExist); }
 			c.U.ShakePartner = "";
 			c.U.ShakeGachaToday++;
@@ -174,7 +174,7 @@ namespace DalledexServer
 			var got = ShopRoutes.Draw(c, gacha, 1);
 			c.T("user_status", Rows.Status(c.St, c.U));
 			c.T("user", Rows.User(c.St, c.U));
-			return W.D("get_monsters", got, "other_user", new List<object> { Rows.Other(c.St, o, c.U) });
+			return JsonTree.Dict("get_monsters", got, "other_user", new List<object> { Rows.Other(c.St, o, c.U) });
 		}
 
 		/// <summary>Both phones of a started shake send it: the first makes them friends, the partner's then finds them friends.</summary>
@@ -187,7 +187,7 @@ namespace DalledexServer
 			c.U.ShakeFriendPartner = "";
 			c.U.ShakeCount++;
 			if (!made) { Befriend(c, o); }
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		static Dictionary<string, object> StartTrade(Call c)
@@ -202,7 +202,7 @@ namespace DalledexServer
 			foreach (var old in c.St.Trades.Values.Where(t => t.UserId == u.Id && t.PartnerId == o.Id && !t.Done).ToList()) { c.St.Trades.Remove(old.Id); }
 			var trade = new TradeData { Id = c.St.NewId(), UserId = u.Id, PartnerId = o.Id, MonsterId = m.Id };
 			c.St.Trades[trade.Id] = trade;
-			return W.D("user_trade_id", trade.Id);
+			return JsonTree.Dict("user_trade_id", trade.Id);
 		}
 
 		/// <summary>Both sides started a trade with each other: the first to end it swaps the two monsters; each side ends its own trade once.</summary>
@@ -242,7 +242,7 @@ namespace DalledexServer
 			var received = u.Monster(trade.ReceivedId);
 			c.T("user_status", Rows.Status(st, u));
 			c.T("user", Rows.User(st, u));
-			return W.D("get_monster", received == null ? null : new List<object> { Rows.Monster(st, received) });
+			return JsonTree.Dict("get_monster", received == null ? null : new List<object> { Rows.Monster(st, received) });
 		}
 
 		/// <summary>Rankings by type (battle score, raid damage, PvP points), among all players or friends, from an index, the top or around the user;
@@ -256,7 +256,7 @@ namespace DalledexServer
 			long start = range == 1 ? 0 : range == 2 ? Math.Max(0, me - count / 2) : Math.Max(0, c.L("index"));
 			var page = list.Skip((int)start).Take((int)count).Select((o, i) => (object)Rows.Ranking(c.St, o, c.U, type, start + i + 1, Rows.Score(o, type))).ToList();
 			long mine = me >= start && me < start + page.Count ? me - start + 1 : 0;
-			return W.D("my_index", mine, "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.St.Seed["ranking_gift_url"], "is_event", false);
+			return JsonTree.Dict("my_index", mine, "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.St.Seed["ranking_gift_url"], "is_event", false);
 		}
 	}
 }

@@ -50,10 +50,10 @@ namespace DalledexServer
 			if (!Tables.TryGetValue(table, out var list)) { Tables[table] = list = new List<object>(); }
 			((List<object>)list).Add(row);
 		}
-		public string S(string key) { return W.S(W.G(Data, key)); }
-		public long L(string key) { return W.L(W.G(Data, key)); }
-		public List<object> A(string key) { return W.A(W.G(Data, key)); }
-		public Dictionary<string, object> O(string key) { return W.G(Data, key) as Dictionary<string, object> ?? new Dictionary<string, object>(); }
+		public string S(string key) { return JsonTree.Str(JsonTree.Get(Data, key)); }
+		public long L(string key) { return JsonTree.Long(JsonTree.Get(Data, key)); }
+		public List<object> A(string key) { return JsonTree.ListOf(JsonTree.Get(Data, key)); }
+		public Dictionary<string, object> O(string key) { return JsonTree.Get(Data, key) as Dictionary<string, object> ?? new Dictionary<string, object>(); }
 	}
 
 	public static class Transport
@@ -96,10 +96,10 @@ namespace DalledexServer
 					var call = new Call { St = st, Body = body, Now = now };
 					if (!Open.Contains(path))
 					{
-						call.U = st.BySession(W.S(W.G(body, "session_id"))) ?? throw new ApiException(ServerError.SessionTimeOut);
+						call.U = st.BySession(JsonTree.Str(JsonTree.Get(body, "session_id"))) ?? throw new ApiException(ServerError.SessionTimeOut);
 						call.NewDay = st.Touch(call.U, now);
 					}
-					var data = W.G(body, "data");
+					var data = JsonTree.Get(body, "data");
 					AesCryptObject aes = null;
 					if (data is string encrypted)
 					{
@@ -110,8 +110,8 @@ namespace DalledexServer
 						catch (CryptographicException) { throw new ApiException(ServerError.Parse); }
 					}
 					call.Data = data as Dictionary<string, object> ?? new Dictionary<string, object>();
-					st.Admit(W.S(W.G(body, "app_version")), call.U != null ? call.U.Device
-						: W.G(call.Data, "device_unique_identifier") as string ?? W.G(call.O("system_info"), "device_unique_identifier") as string);
+					st.Admit(JsonTree.Str(JsonTree.Get(body, "app_version")), call.U != null ? call.U.Device
+						: JsonTree.Get(call.Data, "device_unique_identifier") as string ?? JsonTree.Get(call.O("system_info"), "device_unique_identifier") as string);
 					var reply = Routes[path](call);
 					if (call.U != null && Uncommitted.Contains(path))
 					{
@@ -126,7 +126,7 @@ namespace DalledexServer
 							call.Tables[pending.Key] = rows;
 						}
 						call.U.Pending.Clear();
-						call.T("update_time", W.D("name", "server_time", "time", W.Time(now)));
+						call.T("update_time", JsonTree.Dict("name", "server_time", "time", JsonTree.Time(now)));
 						reply["tables"] = call.Tables;
 					}
 					result = aes != null ? (object)aes.encrypt(Json.Serialize(reply)) : reply;
@@ -134,7 +134,7 @@ namespace DalledexServer
 			}
 			catch (ApiException e) { code = e.Code; result = new Dictionary<string, object>(); }
 			catch (Exception e) { Console.Error.WriteLine("/" + path + ": " + e); code = ServerError.InternalServerError; result = new Dictionary<string, object>(); }
-			var envelope = W.D("result", result, "result_code", code, "app_version", st.AppVersion, "server_time", W.Time(now));
+			var envelope = JsonTree.Dict("result", result, "result_code", code, "app_version", st.AppVersion, "server_time", JsonTree.Time(now));
 			return ServerCipher.Encode(Json.Serialize(envelope));
 		}
 	}

@@ -16,16 +16,16 @@ namespace DalledexServer
 			r["create_character"] = CreateCharacter;
 			r["takeover"] = Takeover;
 			r["tutorial"] = Tutorial;
-			r["change_name"] = c => { c.U.Name = Text(c, "name"); c.T("user", Rows.User(c.St, c.U)); return W.D(); };
-			r["change_comment"] = c => { c.U.Message = Text(c, "message"); c.T("user", Rows.User(c.St, c.U)); return W.D(); };
+			r["change_name"] = c => { c.U.Name = Text(c, "name"); c.T("user", Rows.User(c.St, c.U)); return JsonTree.Dict(); };
+			r["change_comment"] = c => { c.U.Message = Text(c, "message"); c.T("user", Rows.User(c.St, c.U)); return JsonTree.Dict(); };
 			r["change_bingo_flag"] = ChangeBingoFlag;
 			r["receive_gift"] = ReceiveGift;
-			r["receive_message"] = c => { foreach (var m in c.U.MessageBox) { c.T("user_message_box", m); } return W.D(); };
-			r["get_preregister_gift"] = c => Code(c, "preregister", W.O(c.St.Seed["preregister_gift"]));
-			r["get_invite_url"] = c => W.D("invite_code", c.U.InviteCode ?? (c.U.InviteCode = c.St.Token(8).ToUpperInvariant()));
+			r["receive_message"] = c => { foreach (var m in c.U.MessageBox) { c.T("user_message_box", m); } return JsonTree.Dict(); };
+			r["get_preregister_gift"] = c => Code(c, "preregister", JsonTree.Obj(c.St.Seed["preregister_gift"]));
+			r["get_invite_url"] = c => JsonTree.Dict("invite_code", c.U.InviteCode ?? (c.U.InviteCode = c.St.Token(8).ToUpperInvariant()));
 			r["send_invite_code"] = SendInviteCode;
-			r["input_code"] = c => Code(c, c.S("code"), W.G(W.O(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
-			r["input_campaign_code"] = c => Code(c, c.S("code"), W.G(W.O(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
+			r["input_code"] = c => Code(c, c.S("code"), JsonTree.Get(JsonTree.Obj(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
+			r["input_campaign_code"] = c => Code(c, c.S("code"), JsonTree.Get(JsonTree.Obj(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
 		}
 
 		/// <summary>A name or comment: not empty, no banned word.</summary>
@@ -33,7 +33,7 @@ namespace DalledexServer
 		{
 			var text = c.S(key).Trim();
 			if (text.Length == 0) { throw new ApiException(ServerError.EmptyString); }
-			if (W.A(c.St.Seed["banned_words"]).Any(w => text.Contains(W.S(w)))) { throw new ApiException(ServerError.BannedWord); }
+			if (JsonTree.ListOf(c.St.Seed["banned_words"]).Any(w => text.Contains(JsonTree.Str(w)))) { throw new ApiException(ServerError.BannedWord); }
 			return text;
 		}
 
@@ -41,13 +41,13 @@ namespace DalledexServer
 
 		static Dictionary<string, object> Launch(Call c)
 		{
-			return W.D("asset_bundle", AssetRoutes.Catalog(c.St), "is_exam", false,
-				"is_update", Ver(W.S(W.G(c.Body, "app_version"))) < Ver(c.St.AppVersion), "is_skip", false);
+			return JsonTree.Dict("asset_bundle", AssetRoutes.Catalog(c.St), "is_exam", false,
+				"is_update", Ver(JsonTree.Str(JsonTree.Get(c.Body, "app_version"))) < Ver(c.St.AppVersion), "is_skip", false);
 		}
 
 		static Dictionary<string, object> Login(Call c)
 		{
-			var device = W.S(W.G(c.O("system_info"), "device_unique_identifier"));
+			var device = JsonTree.Str(JsonTree.Get(c.O("system_info"), "device_unique_identifier"));
 			if (device.Length == 0) { throw new ApiException(ServerError.InvalidParams); }
 			var st = c.St;
 			var u = st.ByDevice(device) ?? st.NewUser(device);
@@ -57,8 +57,8 @@ namespace DalledexServer
 			u.SharedKey = st.Token(16);
 			// A quest mission left unfinished is offered to resume (the client keeps its turns); the opening tutorial's battle
 			// records no turns (the client starts it again from its tutorial step), so it is none.
-			var reply = W.D("session_id", u.SessionId, "shared_key", u.SharedKey, "is_new_user", !u.Created,
-				"is_mission_interruption", u.Mission != null && u.Mission.BossId == null && W.L(Rows.Area(st, u.Mission.AreaId)["type"]) != 0,
+			var reply = JsonTree.Dict("session_id", u.SessionId, "shared_key", u.SharedKey, "is_new_user", !u.Created,
+				"is_mission_interruption", u.Mission != null && u.Mission.BossId == null && JsonTree.Long(Rows.Area(st, u.Mission.AreaId)["type"]) != 0,
 				"cache_clear", 0L, "config", new List<object> { st.Config });
 			if (c.NewDay && u.Created)
 			{
@@ -67,7 +67,7 @@ namespace DalledexServer
 			}
 			if (u.HelperCount > 0)
 			{
-				reply["friend_point_history"] = W.D("user_name", u.HelperName, "count", u.HelperCount, "point", u.HelperPoint);
+				reply["friend_point_history"] = JsonTree.Dict("user_name", u.HelperName, "count", u.HelperCount, "point", u.HelperPoint);
 				u.HelperCount = u.HelperPoint = 0;
 			}
 			u.Pending.Clear();
@@ -77,7 +77,7 @@ namespace DalledexServer
 
 		static Dictionary<string, object> KeepAlive(Call c)
 		{
-			var reply = W.D();
+			var reply = JsonTree.Dict();
 			if (c.NewDay && c.U.Created)
 			{
 				QuestRoutes.NewDailyBingo(c);
@@ -99,7 +99,7 @@ namespace DalledexServer
 			u.Device = device;
 			u.SessionId = null;
 			u.TakeoverId = u.TakeoverPassword = "";
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		static Dictionary<string, object> CreateCharacter(Call c)
@@ -109,25 +109,25 @@ namespace DalledexServer
 			u.Name = Text(c, "name");
 			u.Created = true;
 			var st = c.St;
-			var start = W.O(st.Seed["starter"]);
-			u.Coin = W.L(start["coin"]); u.Gem = W.L(start["gem"]); u.FriendPoint = W.L(start["friend_point"]); u.RaidTickets = W.L(start["raid_tickets"]);
+			var start = JsonTree.Obj(st.Seed["starter"]);
+			u.Coin = JsonTree.Long(start["coin"]); u.Gem = JsonTree.Long(start["gem"]); u.FriendPoint = JsonTree.Long(start["friend_point"]); u.RaidTickets = JsonTree.Long(start["raid_tickets"]);
 			var party = new List<string>();
-			foreach (var m in W.A(start["monsters"]))
+			foreach (var m in JsonTree.ListOf(start["monsters"]))
 			{
-				var um = st.AddMonster(u, W.S(W.A(m)[0]));
-				um.Level = W.L(W.A(m)[1]);
+				var um = st.AddMonster(u, JsonTree.Str(JsonTree.ListOf(m)[0]));
+				um.Level = JsonTree.Long(JsonTree.ListOf(m)[1]);
 				um.Experience = st.MonsterNeed(um.MonsterId, um.Level);
 				party.Add(um.Id);
 			}
 			u.Parties[0] = party.ToArray();
-			foreach (var i in W.O(start["items"])) { u.Items[i.Key] = W.L(i.Value); }
+			foreach (var i in JsonTree.Obj(start["items"])) { u.Items[i.Key] = JsonTree.Long(i.Value); }
 			foreach (var welcome in st.Rows("welcome"))
 			{
-				u.MessageBox.Add(W.D("message_id", st.NewId(), "sender_id", "0", "name", welcome["name"], "icon_model", welcome["icon_model"],
-					"message", welcome["message"], "date", W.Time(c.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
+				u.MessageBox.Add(JsonTree.Dict("message_id", st.NewId(), "sender_id", "0", "name", welcome["name"], "icon_model", welcome["icon_model"],
+					"message", welcome["message"], "date", JsonTree.Time(c.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
 			}
 			Rows.All(c);
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		static Dictionary<string, object> Takeover(Call c)
@@ -139,7 +139,7 @@ namespace DalledexServer
 				if (c.U.TakeoverId == "") { c.U.TakeoverId = c.St.Token(10).ToUpperInvariant(); }
 				c.U.TakeoverPassword = p1;
 			}
-			return W.D("takeover_id", c.U.TakeoverId, "password", c.U.TakeoverPassword);
+			return JsonTree.Dict("takeover_id", c.U.TakeoverId, "password", c.U.TakeoverPassword);
 		}
 
 		/// <summary>Steps 1..10 are the opening's progress, 100 and up one-time flags; -1 (the raid menu's reset, sent on each visit
@@ -152,7 +152,7 @@ namespace DalledexServer
 			else if (step >= 100) { c.U.TutorialFlags[step] = 1; }
 			else { throw new ApiException(ServerError.InvalidArgument); }
 			c.T("user", Rows.User(c.St, c.U));
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		/// <summary>Newly cleared bingo conditions and lines (status 1) become seen (2).</summary>
@@ -160,12 +160,12 @@ namespace DalledexServer
 		{
 			foreach (var card in c.St.Rows("bingo"))
 			{
-				if (!c.U.Bingo.TryGetValue(W.S(card["id"]), out var rec) || !rec.Condition.Concat(rec.Reward).Contains(1)) { continue; }
+				if (!c.U.Bingo.TryGetValue(JsonTree.Str(card["id"]), out var rec) || !rec.Condition.Concat(rec.Reward).Contains(1)) { continue; }
 				for (int i = 0; i < 9; i++) { if (rec.Condition[i] == 1) { rec.Condition[i] = 2; } }
 				for (int i = 0; i < 7; i++) { if (rec.Reward[i] == 1) { rec.Reward[i] = 2; } }
 				c.T("bingo", Rows.Bingo(c.St, c.U, card));
 			}
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		/// <summary>Hands over a gift: an item, coins or a monster (a monster needs room in the box).</summary>
@@ -189,7 +189,7 @@ namespace DalledexServer
 		static Dictionary<string, object> ReceiveGift(Call c)
 		{
 			var u = c.U;
-			var ids = c.A("gift_ids").Select(W.S).ToList();
+			var ids = c.A("gift_ids").Select(JsonTree.Str).ToList();
 			var gifts = u.Gifts.Where(g => ids.Contains(g.Id)).ToList();
 			if (gifts.Count == 0) { throw new ApiException(ServerError.BoxNotExist); }
 			var first = new List<object>();
@@ -204,7 +204,7 @@ namespace DalledexServer
 				u.Gifts.Remove(g);
 			}
 			c.T("user", Rows.User(c.St, u));
-			return W.D("is_first_monster", first.Count > 0 ? first : null, "gift", got);
+			return JsonTree.Dict("is_first_monster", first.Count > 0 ? first : null, "gift", got);
 		}
 
 		/// <summary>A one-time gift by code (pre-registration, campaign, preregister URL): it goes to the gift box. The home sends the
@@ -213,10 +213,10 @@ namespace DalledexServer
 		static Dictionary<string, object> Code(Call c, string code, Dictionary<string, object> gift)
 		{
 			if (gift == null) { throw new ApiException(ServerError.InvalidArgument); }
-			if (!c.U.Codes.Add(code)) { return W.D(); }
-			c.St.AddGift(c.U, W.L(gift["kind"]), W.S(gift["id"]), W.L(gift["count"]), 1, W.S(gift["message"]));
+			if (!c.U.Codes.Add(code)) { return JsonTree.Dict(); }
+			c.St.AddGift(c.U, JsonTree.Long(gift["kind"]), JsonTree.Str(gift["id"]), JsonTree.Long(gift["count"]), 1, JsonTree.Str(gift["message"]));
 			c.T("user_gift_box", Rows.Gift(c.St, c.U, c.U.Gifts.Last()));
-			return W.D();
+			return JsonTree.Dict();
 		}
 
 		/// <summary>An invited player enters the inviter's code once: both get the invite gift.</summary>
@@ -226,14 +226,14 @@ namespace DalledexServer
 			var inviter = c.St.Users.Values.FirstOrDefault(o => o.InviteCode != null && o.InviteCode == code);
 			if (inviter == null || inviter == c.U || c.U.InvitedBy) { throw new ApiException(ServerError.InviteCodeInvalid); }
 			c.U.InvitedBy = true;
-			var gift = W.O(c.St.Seed["invite_gift"]);
+			var gift = JsonTree.Obj(c.St.Seed["invite_gift"]);
 			foreach (var u in new[] { c.U, inviter })
 			{
-				c.St.AddGift(u, W.L(gift["kind"]), W.S(gift["id"]), W.L(gift["count"]), 1, W.S(gift["message"]));
+				c.St.AddGift(u, JsonTree.Long(gift["kind"]), JsonTree.Str(gift["id"]), JsonTree.Long(gift["count"]), 1, JsonTree.Str(gift["message"]));
 				var row = Rows.Gift(c.St, u, u.Gifts.Last());
 				if (u == c.U) { c.T("user_gift_box", row); } else { u.Push("user_gift_box", row); }
 			}
-			return W.D();
+			return JsonTree.Dict();
 		}
 	}
 }

@@ -253,7 +253,7 @@ namespace Dalledex.Tests
 			using var game = new Game();
 			var u = QuestTests.Veteran(game);
 			u.Items["4"] = 1; u.Gem = 1;
-			game.State.Rows("stages").First(s => DalledexServer.W.S(s["area"]) == "1" && DalledexServer.W.S(s["id"]) == "1")["turn"] = 1L;
+			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "1")["turn"] = 1L;
 			QuestTests.ToSortie(game);
 			QuestTests.Sortie(game);
 			Assert.True(game.Until(() => game.Scene == "Battle", 300));
@@ -277,7 +277,7 @@ namespace Dalledex.Tests
 		{
 			using var game = new Game();
 			var u = QuestTests.Veteran(game);
-			game.State.Rows("stages").First(s => DalledexServer.W.S(s["area"]) == "1" && DalledexServer.W.S(s["id"]) == "1")["turn"] = 3L;
+			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "1")["turn"] = 3L;
 			QuestTests.ToSortie(game);
 			QuestTests.Sortie(game);
 			Assert.True(game.Until(() => game.Scene == "Battle", 300));

@@ -133,15 +133,15 @@ namespace Dalledex.Tests
 			using var game = new Game();
 			var u = Player(game, (long)gv.TutorialStep.End);
 			foreach (var text in new[] { "message_welcome", "message_event" })
-				u.MessageBox.Add(W.D("message_id", game.State.NewId(), "sender_id", "0", "name", "messageSender_admin", "icon_model", "I020",
-					"message", text, "date", W.Time(game.State.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
+				u.MessageBox.Add(JsonTree.Dict("message_id", game.State.NewId(), "sender_id", "0", "name", "messageSender_admin", "icon_model", "I020",
+					"message", text, "date", JsonTree.Time(game.State.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
 			Start(game);
 			CloseNotice(game);
 			Assert.Equal("2", game.Label("Label"));
 			Assert.True(game.Tap("MessageBt"));
 			Assert.True(game.Until(() => Labels("Description1").Length == 2));
 			Assert.Equal(new[] { "message_event", "message_welcome" }, Labels("Description1"));
-			var row = Object.FindObjectsOfType<MessageData>().First(m => m.GetPresentID().ToString() == W.S(u.MessageBox[0]["message_id"]));
+			var row = Object.FindObjectsOfType<MessageData>().First(m => m.GetPresentID().ToString() == JsonTree.Str(u.MessageBox[0]["message_id"]));
 			Assert.True(TapUntil(game, row.name, () => game.Label("label_sentence") == "[432000]message_welcome"));
 			Assert.True(game.Tap("MessageOKBt"));
 			Assert.True(TapUntil(game, "MessageHomeBt", () => GameObject.Find("MessageBoxMain") == null));
@@ -153,8 +153,8 @@ namespace Dalledex.Tests
 		{
 			using var game = new Game();
 			var u = Player(game, (long)gv.TutorialStep.End);
-			u.MessageBox.Add(W.D("message_id", game.State.NewId(), "sender_id", "0", "name", "messageSender_admin", "icon_model", "I020",
-				"message", "message_welcome\nmessage_event", "date", W.Time(game.State.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
+			u.MessageBox.Add(JsonTree.Dict("message_id", game.State.NewId(), "sender_id", "0", "name", "messageSender_admin", "icon_model", "I020",
+				"message", "message_welcome\nmessage_event", "date", JsonTree.Time(game.State.Now), "is_open", false, "is_new", true, "delete_flag", 0L));
 			Start(game);
 			CloseNotice(game);
 			Assert.True(game.Tap("MessageBt"));

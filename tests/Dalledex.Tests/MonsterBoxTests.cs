@@ -357,7 +357,7 @@ namespace Dalledex.Tests
 			game.Load("MonsterBox");
 			Assert.True(game.Until(() => Find("PartyBtn") != null && Data.ServerLoaded));
 			Assert.True(TapUntil(game, "IllustratedBtn", () => game.Label("MonsterGetMaxFont") != null));
-			int entries = game.State.Rows("monsters").Count(m => W.L(m["library"]) > 0);
+			int entries = game.State.Rows("monsters").Count(m => JsonTree.Long(m["library"]) > 0);
 			Assert.Equal("/" + entries.ToString("D4"), game.Label("MonsterGetMaxFont"));
 			Assert.Equal(u.Monsters.Select(m => m.MonsterId).Distinct().Count().ToString("D4"), game.Label("MonsterGetNumFont"));
 		}

@@ -79,7 +79,7 @@ namespace Dalledex.Tests
 		public void TheItemBoxListsTheMaterialsHeld()
 		{
 			using var game = new Game();
-			W.O(W.O(game.State.Seed["starter"])["items"])["100"] = 2L;
+			JsonTree.Obj(JsonTree.Obj(game.State.Seed["starter"])["items"])["100"] = 2L;
 			game.Load("MyPage");
 			Assert.True(TapUntil(game, "ItemBtn", () => GameObject.Find("itemName_100") != null));
 			Assert.Equal("1", game.Label("m_label_NowNumber"));

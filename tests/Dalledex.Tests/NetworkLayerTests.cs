@@ -60,7 +60,7 @@ namespace Dalledex.Tests
 			Assert.Equal(user.Coin, gv.Instance.My.Coin);
 			// The login reply's party_rank table, written by its committer, read back through the local database.
 			RequestHelper.getPartyRank(c);
-			Assert.Equal(game.State.Rows("party_ranks").Select(r => W.L(r["value"])), c.Ranks.Select(r => r.Value));
+			Assert.Equal(game.State.Rows("party_ranks").Select(r => JsonTree.Long(r["value"])), c.Ranks.Select(r => r.Value));
 		}
 
 		[Fact]

@@ -159,7 +159,7 @@ namespace Dalledex.Tests
 			u.Stages["1_1_1"] = new StageRecord { Clear = true };
 			u.Stages["1_2_1"] = new StageRecord { Clear = true };
 			// A coin campaign on area 2 (the event's text in object1, its area in object2).
-			W.A(game.State.Seed["events"]).Add(W.D("id", "301", "type", 104L, "intro_sef", "", "detail_url", "", "description", "", "banner_asset_name", "",
+			JsonTree.ListOf(game.State.Seed["events"]).Add(JsonTree.Dict("id", "301", "type", 104L, "intro_sef", "", "detail_url", "", "description", "", "banner_asset_name", "",
 				"campaign_info", "", "object1", "campaign_coin", "object2", "2", "object3", "", "object4", "", "object5", "", "object6", "", "asset_priority", 0L));
 			game.Load("QuestMenu");
 			Assert.True(PressPoster(game, "AreaData1", () => game.Label("m_label_areaname") == "areaName_1"));

@@ -415,8 +415,8 @@ namespace Dalledex.Tests
 			using var game = new Game();
 			lock (game.State)
 			{
-				var card = new Dictionary<string, object>(W.O(W.A(game.State.Seed["bingo"])[1])) { ["id"] = "9", ["name"] = "bingoName_raid", ["area_id"] = "50", ["type"] = 4L };
-				W.A(game.State.Seed["bingo"]).Add(card);
+				var card = new Dictionary<string, object>(JsonTree.Obj(JsonTree.ListOf(game.State.Seed["bingo"])[1])) { ["id"] = "9", ["name"] = "bingoName_raid", ["area_id"] = "50", ["type"] = 4L };
+				JsonTree.ListOf(game.State.Seed["bingo"]).Add(card);
 			}
 			Open(game);
 			Assert.True(Press(game, "BINGOinfoBtn"));
