@@ -20,7 +20,7 @@ namespace DalledexServer
 
 		static MissionData Mission(Call c, bool raid)
 		{
-			var m = c.U.Mission;
+			var m = c.User.Mission;
 			if (m == null || (m.BossId != null) != raid) { throw new ApiException(ServerError.InvalidParams); }
 			return m;
 		}
@@ -28,18 +28,18 @@ namespace DalledexServer
 		/// <summary>The party's monsters in slot order, then the helper's leader (the battle makes the last unit the assistant).</summary>
 		public static List<object> PartyMonsters(Call c, long partyNo, UserData helper)
 		{
-			var list = c.U.Party(partyNo).Where(id => id != null).Select(c.U.Monster).Where(m => m != null).Select(m => (object)Rows.Monster(c.St, m)).ToList();
+			var list = c.User.Party(partyNo).Where(id => id != null).Select(c.User.Monster).Where(m => m != null).Select(m => (object)Rows.Monster(c.State, m)).ToList();
 			if (list.Count == 0) { throw new ApiException(ServerError.PartyMainAllRemove); }
-			var lead = helper == null ? null : c.St.Leader(helper);
-			if (lead != null) { list.Add(Rows.Monster(c.St, lead)); }
+			var lead = helper == null ? null : c.State.Leader(helper);
+			if (lead != null) { list.Add(Rows.Monster(c.State, lead)); }
 			return list;
 		}
 
 		public static UserData Helper(Call c, string friendId)
 		{
 			if (friendId == "" || friendId == "0") { return null; }
-			var helper = c.St.User(friendId);
-			if (helper == null || helper == c.U) { throw new ApiException(ServerError.UserNotExist); }
+			var helper = c.State.User(friendId);
+			if (helper == null || helper == c.User) { throw new ApiException(ServerError.UserNotExist); }
 			return helper;
 		}
 
@@ -65,9 +65,9 @@ namespace DalledexServer
 				for (int j = 0; j < seedEnemies.Count; j++)
 				{
 					var e = JsonTree.Obj(seedEnemies[j]);
-					var m = c.St.MasterMonster(JsonTree.Str(e["m"]));
+					var m = c.State.MasterMonster(JsonTree.Str(e["m"]));
 					long level = JsonTree.Long(e["lv"]);
-					var um = Rows.Monster(c.St, new UserMonster { Id = "0", MonsterId = JsonTree.Str(e["m"]), Level = level });
+					var um = Rows.Monster(c.State, new UserMonster { Id = "0", MonsterId = JsonTree.Str(e["m"]), Level = level });
 					var enemy = JsonTree.Dict("id", waveId + "_" + (j + 1), "enemy_id", waveId + "_" + (j + 1), "monster_id", m["id"], "monster_model_id", m["model"],
 						"name", m["name"], "type", m["type"], "tribe", 0L, "level", level, "hp", um["hp"], "attack", um["attack"], "defence", um["defence"],
 						"element", m["element"], "pop_wave", (long)i, "pop_index", JsonTree.Get(e, "pop") ?? (long)(j + 1), "enemy_type", e["type"],
@@ -84,50 +84,50 @@ namespace DalledexServer
 
 		public static void Spend(Call c, long stamina)
 		{
-			c.St.Regen(c.U);
-			if (c.U.Stamina < stamina) { throw new ApiException(ServerError.StaminaNotEnough); }
-			c.U.Stamina -= stamina;
+			c.State.Regen(c.User);
+			if (c.User.Stamina < stamina) { throw new ApiException(ServerError.StaminaNotEnough); }
+			c.User.Stamina -= stamina;
 		}
 
 		static Dictionary<string, object> StartMission(Call c)
 		{
-			var st = c.St;
-			var stage = st.Rows("stages").FirstOrDefault(s => JsonTree.Str(s["area"]) == c.S("area_id") && JsonTree.Str(s["id"]) == c.S("stage_id")
-				&& JsonTree.Long(s["difficulty"]) == c.L("difficulty")) ?? throw new ApiException(ServerError.InvalidArgument);
+			var st = c.State;
+			var stage = st.Rows("stages").FirstOrDefault(s => JsonTree.Str(s["area"]) == c.Str("area_id") && JsonTree.Str(s["id"]) == c.Str("stage_id")
+				&& JsonTree.Long(s["difficulty"]) == c.Long("difficulty")) ?? throw new ApiException(ServerError.InvalidArgument);
 			long areaType = JsonTree.Long(Rows.Area(st, JsonTree.Str(stage["area"]))["type"]);
-			if (areaType != 0 && !Rows.OpenStages(st, c.U).Contains(stage)) { throw new ApiException(ServerError.EventNotOpen); }
-			var helper = Helper(c, c.S("friend_id"));
-			var party = PartyMonsters(c, c.L("party_no"), helper);
+			if (areaType != 0 && !Rows.OpenStages(st, c.User).Contains(stage)) { throw new ApiException(ServerError.EventNotOpen); }
+			var helper = Helper(c, c.Str("friend_id"));
+			var party = PartyMonsters(c, c.Long("party_no"), helper);
 			Spend(c, JsonTree.Long(stage["stamina"]));
 			var payload = Payload(c, stage, party, helper == null ? "0" : helper.Id);
-			c.U.PartyNo = c.L("party_no");
-			c.U.Mission = new MissionData { AreaId = c.S("area_id"), StageId = c.S("stage_id"), Difficulty = c.L("difficulty"), PartyNo = c.U.PartyNo,
+			c.User.PartyNo = c.Long("party_no");
+			c.User.Mission = new MissionData { AreaId = c.Str("area_id"), StageId = c.Str("stage_id"), Difficulty = c.Long("difficulty"), PartyNo = c.User.PartyNo,
 				FriendId = helper == null ? "0" : helper.Id, Payload = payload };
-			c.T("user", Rows.User(st, c.U));
+			c.AddRow("user", Rows.User(st, c.User));
 			return new Dictionary<string, object>(payload);
 		}
 
 		/// <summary>A continue costs one continue drink (item "4") or else one gem.</summary>
 		static Dictionary<string, object> ContinueMission(Call c)
 		{
-			var m = c.U.Mission ?? throw new ApiException(ServerError.InvalidParams);
-			var item = JsonTree.Str(c.St.Seed["continue_item"]);
-			if (c.U.Item(item) > 0) { c.St.Pay(c.U, item, 1); c.T("user_item", Rows.Item(c.St, item, c.U.Item(item))); }
-			else { c.St.Pay(c.U, "gem", 1); }
-			c.T("user", Rows.User(c.St, c.U));
+			var m = c.User.Mission ?? throw new ApiException(ServerError.InvalidParams);
+			var item = JsonTree.Str(c.State.Seed["continue_item"]);
+			if (c.User.Item(item) > 0) { c.State.Pay(c.User, item, 1); c.AddRow("user_item", Rows.Item(c.State, item, c.User.Item(item))); }
+			else { c.State.Pay(c.User, "gem", 1); }
+			c.AddRow("user", Rows.User(c.State, c.User));
 			return JsonTree.Dict();
 		}
 
 		/// <summary>Adds experience to a user: level ups refill stamina. Returns the levels passed (before .. after).</summary>
 		public static void GainUserExperience(Call c, long exp)
 		{
-			var u = c.U;
+			var u = c.User;
 			u.Experience += exp;
-			while (u.Level < c.St.MaxUserLevel && u.Experience >= JsonTree.Long(c.St.UserLevel(u.Level + 1)["exp"]))
+			while (u.Level < c.State.MaxUserLevel && u.Experience >= JsonTree.Long(c.State.UserLevel(u.Level + 1)["exp"]))
 			{
 				u.Level++;
-				c.St.Regen(u);
-				u.Stamina = Math.Max(u.Stamina, JsonTree.Long(c.St.UserLevel(u.Level)["stamina"]));
+				c.State.Regen(u);
+				u.Stamina = Math.Max(u.Stamina, JsonTree.Long(c.State.UserLevel(u.Level)["stamina"]));
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace DalledexServer
 			var cost = new List<object>();
 			for (long l = before; l <= after + 1; l++)
 			{
-				var row = c.St.UserLevel(l);
+				var row = c.State.UserLevel(l);
 				exp.Add(row["exp"]);
 				stamina.Add(row["stamina"]);
 				cost.Add(row["cost"]);
@@ -158,10 +158,10 @@ namespace DalledexServer
 
 		static Dictionary<string, object> EndMission(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
+			var st = c.State;
+			var u = c.User;
 			var mission = Mission(c, false);
-			var result = c.O("result");
+			var result = c.Obj("result");
 			if (JsonTree.Str(JsonTree.Get(result, "area_id")) != mission.AreaId || JsonTree.Str(JsonTree.Get(result, "stage_id")) != mission.StageId) { throw new ApiException(ServerError.InvalidParams); }
 			var stage = st.Rows("stages").First(s => JsonTree.Str(s["area"]) == mission.AreaId && JsonTree.Str(s["id"]) == mission.StageId && JsonTree.Long(s["difficulty"]) == mission.Difficulty);
 			u.Mission = null;
@@ -171,15 +171,15 @@ namespace DalledexServer
 			{
 				if (!u.Stages.ContainsKey(key)) { u.Stages[key] = new StageRecord(); }
 				u.Stages[key].Clear = true;
-				c.T("user_stage_progress", Rows.StageProgress(st, u, stage));
+				c.AddRow("user_stage_progress", Rows.StageProgress(st, u, stage));
 				return JsonTree.Dict("skit", true);
 			}
 
 			var enemies = JsonTree.ListOf(mission.Payload["enemy_monsters"]).SelectMany(JsonTree.ListOf).Select(JsonTree.Obj).ToDictionary(e => JsonTree.Str(e["id"]));
-			var killed = c.A("kill_enemy").Select(JsonTree.Obj).Where(k => JsonTree.Long(JsonTree.Get(k, "kill")) == 1 && enemies.ContainsKey(JsonTree.Str(JsonTree.Get(k, "enemy_id"))))
+			var killed = c.ListOf("kill_enemy").Select(JsonTree.Obj).Where(k => JsonTree.Long(JsonTree.Get(k, "kill")) == 1 && enemies.ContainsKey(JsonTree.Str(JsonTree.Get(k, "enemy_id"))))
 				.Select(k => enemies[JsonTree.Str(k["enemy_id"])]).Distinct().ToList();
 			var waves = JsonTree.ListOf(mission.Payload["wave_group"]).Select(JsonTree.Obj).ToList();
-			var reported = c.A("wave").Select(JsonTree.Obj).ToDictionary(w => JsonTree.Str(JsonTree.Get(w, "wave_group_id")), w => JsonTree.Long(JsonTree.Get(w, "clear_challenge")));
+			var reported = c.ListOf("wave").Select(JsonTree.Obj).ToDictionary(w => JsonTree.Str(JsonTree.Get(w, "wave_group_id")), w => JsonTree.Long(JsonTree.Get(w, "clear_challenge")));
 			// The client reports a met challenge as 1 (BattleReport.ChallengeClear); the reply marks it cleared as 2.
 			var clearChallenge = waves.Select(w => (object)JsonTree.Dict("clear_challenge", reported.TryGetValue(JsonTree.Str(w["wave_group_id"]), out var cc) && cc == 1 ? 2L : 1L,
 				"challenge_type", w["challenge_type"], "challenge_num", w["challenge_num"])).ToList();
@@ -209,7 +209,7 @@ namespace DalledexServer
 				GainMonsterExperience(st, m, exp);
 				var row = Rows.Monster(st, m);
 				newMonsters.Add(row);
-				c.T("user_monster", row);
+				c.AddRow("user_monster", row);
 			}
 
 			var getMonster = new List<object>();
@@ -226,12 +226,12 @@ namespace DalledexServer
 						m.Level = JsonTree.Long(e["level"]);
 						m.Experience = st.MonsterNeed(m.MonsterId, m.Level);
 						getMonster.Add(Rows.Monster(st, m));
-						c.T("user_monster", Rows.Monster(st, m));
+						c.AddRow("user_monster", Rows.Monster(st, m));
 					}
 					else
 					{
 						st.AddGift(u, 3, JsonTree.Str(e["monster_id"]), 1, JsonTree.Long(e["level"]), JsonTree.Str(st.Seed["box_full_message"]));
-						c.T("user_gift_box", Rows.Gift(st, u, u.Gifts.Last()));
+						c.AddRow("user_gift_box", Rows.Gift(st, u, u.Gifts.Last()));
 					}
 				}
 				else if ((drop == 2 || drop == 3) && JsonTree.Str(e["drop_item"]) != "")
@@ -239,7 +239,7 @@ namespace DalledexServer
 					var item = JsonTree.Str(e["drop_item"]);
 					u.Items[item] = u.Item(item) + 1;
 					(drop == 2 ? getItem : treasures).Add(Rows.Item(st, item, 1));
-					c.T("user_item", Rows.Item(st, item, u.Items[item]));
+					c.AddRow("user_item", Rows.Item(st, item, u.Items[item]));
 				}
 			}
 
@@ -266,11 +266,11 @@ namespace DalledexServer
 
 			Progress(c, stage, JsonTree.Dict("clear", 1L, "perfect", perfect ? 1L : 0L, "coin", coin, "defeat", (long)killed.Count,
 				"treasure", (long)treasures.Count, "monster", (long)getMonster.Count, "combo", combo, "chain", JsonTree.Long(JsonTree.Get(result, "chain_count"))));
-			if (!tutorial) { foreach (var s in Rows.OpenStages(st, u)) { c.T("user_stage_progress", Rows.StageProgress(st, u, s)); } }
-			c.T("user", Rows.User(st, u));
+			if (!tutorial) { foreach (var s in Rows.OpenStages(st, u)) { c.AddRow("user_stage_progress", Rows.StageProgress(st, u, s)); } }
+			c.AddRow("user", Rows.User(st, u));
 			Rows.MyRanking(c);
 			var afterRanking = Rows.FriendRanking(st, u);
-			foreach (var row in afterRanking) { c.T("ranking_info", row); }
+			foreach (var row in afterRanking) { c.AddRow("ranking_info", row); }
 
 			// The result's three treasure boxes: the chosen one shows the treasure gained, the other two items of the master (not gained).
 			var boxes = treasures.Count == 0 ? null : treasures.Concat(st.Rows("items").Select(i => JsonTree.Str(i["item_id"])).Where(id => treasures.All(t => JsonTree.Str(JsonTree.Obj(t)["item_id"]) != id))
@@ -295,8 +295,8 @@ namespace DalledexServer
 		/// <summary>Helpers: friends first, then other players near the user's level.</summary>
 		static Dictionary<string, object> GetAssistant(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
+			var st = c.State;
+			var u = c.User;
 			var friends = u.Friends.Select(st.User).Where(o => o != null).Take((int)st.Cfg("selected_need_friend_number"));
 			var others = st.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)
 				&& o.Level <= u.Level + st.Cfg("selected_upper_level") && o.Level >= u.Level - st.Cfg("selected_lower_level"))
@@ -316,11 +316,11 @@ namespace DalledexServer
 		/// <summary>Counts a cleared stage into the bingo cards: conditions that reach their count clear (1); a full row or column (rewards 1-6) and the whole card (reward 7) send their reward to the gift box.</summary>
 		public static void Progress(Call c, Dictionary<string, object> stage, Dictionary<string, object> stats)
 		{
-			var st = c.St;
+			var st = c.State;
 			foreach (var card in st.Rows("bingo"))
 			{
 				bool areaCard = JsonTree.Str(card["area_id"]) == JsonTree.Str(stage["area"]) && JsonTree.Long(card["difficult"]) == JsonTree.Long(stage["difficulty"]);
-				if (!c.U.Bingo.TryGetValue(JsonTree.Str(card["id"]), out var rec)) { c.U.Bingo[JsonTree.Str(card["id"])] = rec = new BingoRecord(); }
+				if (!c.User.Bingo.TryGetValue(JsonTree.Str(card["id"]), out var rec)) { c.User.Bingo[JsonTree.Str(card["id"])] = rec = new BingoRecord(); }
 				bool changed = false;
 				var conditions = JsonTree.ListOf(card["conditions"]);
 				for (int n = 0; n < 9; n++)
@@ -341,21 +341,21 @@ namespace DalledexServer
 					if (!done || rec.Reward[line] != 0) { continue; }
 					rec.Reward[line] = 1;
 					var g = JsonTree.Obj(rewards[line]);
-					st.AddGift(c.U, JsonTree.Long(g["kind"]), JsonTree.Str(g["id"]), JsonTree.Long(g["count"]), Math.Max(1, JsonTree.Long(JsonTree.Get(g, "level"))), JsonTree.Str(card["name"]));
-					c.T("user_gift_box", Rows.Gift(st, c.U, c.U.Gifts.Last()));
+					st.AddGift(c.User, JsonTree.Long(g["kind"]), JsonTree.Str(g["id"]), JsonTree.Long(g["count"]), Math.Max(1, JsonTree.Long(JsonTree.Get(g, "level"))), JsonTree.Str(card["name"]));
+					c.AddRow("user_gift_box", Rows.Gift(st, c.User, c.User.Gifts.Last()));
 				}
-				c.T("bingo", Rows.Bingo(st, c.U, card));
+				c.AddRow("bingo", Rows.Bingo(st, c.User, card));
 			}
-			foreach (var b in Rows.BingoCatalog(st, c.U)) { c.T("bingo_catalog", b); }
+			foreach (var b in Rows.BingoCatalog(st, c.User)) { c.AddRow("bingo_catalog", b); }
 		}
 
 		/// <summary>A new day: the daily cards (type 3) start again.</summary>
 		public static void NewDailyBingo(Call c)
 		{
-			foreach (var card in c.St.Rows("bingo").Where(b => JsonTree.Long(b["type"]) == 3))
+			foreach (var card in c.State.Rows("bingo").Where(b => JsonTree.Long(b["type"]) == 3))
 			{
-				c.U.Bingo[JsonTree.Str(card["id"])] = new BingoRecord();
-				c.T("bingo", Rows.Bingo(c.St, c.U, card));
+				c.User.Bingo[JsonTree.Str(card["id"])] = new BingoRecord();
+				c.AddRow("bingo", Rows.Bingo(c.State, c.User, card));
 			}
 		}
 	}

@@ -18,18 +18,18 @@ namespace DalledexServer
 			r["push_bravo"] = PushBravo;
 		}
 
-		static Dictionary<string, object> Raid(Call c) { return JsonTree.Obj(c.St.Seed["raid"]); }
+		static Dictionary<string, object> Raid(Call c) { return JsonTree.Obj(c.State.Seed["raid"]); }
 
 		static void RaidTables(Call c, RaidBoss b)
 		{
-			c.T("raid_info", Rows.SummonSlot(c.St, c.U));
-			c.T("raid_info", Rows.RaidInfo(c.St, c.U, b));
-			foreach (var a in Rows.RaidAttackers(c.St, b)) { c.T("raid_attacker_info", a); }
-			foreach (var id in b.Rescuers.Append(b.SummonerId).Where(id => id != c.U.Id))
+			c.AddRow("raid_info", Rows.SummonSlot(c.State, c.User));
+			c.AddRow("raid_info", Rows.RaidInfo(c.State, c.User, b));
+			foreach (var a in Rows.RaidAttackers(c.State, b)) { c.AddRow("raid_attacker_info", a); }
+			foreach (var id in b.Rescuers.Append(b.SummonerId).Where(id => id != c.User.Id))
 			{
-				var o = c.St.Users[id];
-				o.Push("raid_info", Rows.RaidInfo(c.St, o, b));
-				foreach (var a in Rows.RaidAttackers(c.St, b)) { o.Push("raid_attacker_info", a); }
+				var o = c.State.Users[id];
+				o.Push("raid_info", Rows.RaidInfo(c.State, o, b));
+				foreach (var a in Rows.RaidAttackers(c.State, b)) { o.Push("raid_attacker_info", a); }
 			}
 		}
 
@@ -38,8 +38,8 @@ namespace DalledexServer
 		/// challenge, with no ticket: the client sends a summon answered with any other error again and again.</summary>
 		static Dictionary<string, object> SummonRaid(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
+			var st = c.State;
+			var u = c.User;
 			var living = st.Raids.Values.FirstOrDefault(b => b.SummonerId == u.Id && Rows.AliveStatus(st, b) == 1);
 			if (living != null) { living.Listed = false; RaidTables(c, living); return JsonTree.Dict("summon_raid", Rows.RaidInfo(st, u, living), "is_awake", living.Awake); }
 			if (u.RaidTickets < 1) { throw new ApiException(ServerError.RaidTicketNotEnough); }
@@ -52,14 +52,14 @@ namespace DalledexServer
 			st.Raids[boss.Id] = boss;
 			u.RequestRescue = false;
 			RaidTables(c, boss);
-			c.T("user_raid", Rows.UserRaid(st, u));
+			c.AddRow("user_raid", Rows.UserRaid(st, u));
 			return JsonTree.Dict("summon_raid", Rows.RaidInfo(st, u, boss), "is_awake", awake);
 		}
 
 		static RaidBoss Boss(Call c, string id)
 		{
-			if (!c.St.Raids.TryGetValue(id, out var b) || !Rows.VisibleRaids(c.St, c.U).Contains(b)) { throw new ApiException(ServerError.RaidNotFound); }
-			long alive = Rows.AliveStatus(c.St, b);
+			if (!c.State.Raids.TryGetValue(id, out var b) || !Rows.VisibleRaids(c.State, c.User).Contains(b)) { throw new ApiException(ServerError.RaidNotFound); }
+			long alive = Rows.AliveStatus(c.State, b);
 			if (alive == 2) { throw new ApiException(ServerError.RaidAlreadyDead); }
 			if (alive == 3) { throw new ApiException(ServerError.RaidAlreadyEscape); }
 			return b;
@@ -68,38 +68,38 @@ namespace DalledexServer
 		/// <summary>A fight against a living boss costs stamina (more for a full-power attack); the boss is the one enemy of its wave, with the HP it has left.</summary>
 		static Dictionary<string, object> StartRaid(Call c)
 		{
-			var b = Boss(c, c.S("boss_id"));
+			var b = Boss(c, c.Str("boss_id"));
 			var raid = Raid(c);
-			var helper = QuestRoutes.Helper(c, c.S("friend_id"));
-			var party = QuestRoutes.PartyMonsters(c, c.L("party_no"), helper);
-			QuestRoutes.Spend(c, JsonTree.Long(raid[c.L("attack_type") == 1 ? "fullpower_cost" : "normal_cost"]));
+			var helper = QuestRoutes.Helper(c, c.Str("friend_id"));
+			var party = QuestRoutes.PartyMonsters(c, c.Long("party_no"), helper);
+			QuestRoutes.Spend(c, JsonTree.Long(raid[c.Long("attack_type") == 1 ? "fullpower_cost" : "normal_cost"]));
 			var stage = JsonTree.Obj(raid["stage"]);
 			var payload = QuestRoutes.Payload(c, stage, party, helper == null ? "0" : helper.Id, e =>
 			{
 				e["monster_id"] = b.MonsterId; e["level"] = b.Level; e["hp"] = b.Hp; e["enemy_type"] = 3L;
 				return e;
 			});
-			c.U.PartyNo = c.L("party_no");
-			c.U.Mission = new MissionData { AreaId = JsonTree.Str(stage["area"]), StageId = JsonTree.Str(stage["id"]), Difficulty = JsonTree.Long(stage["difficulty"]),
-				PartyNo = c.U.PartyNo, FriendId = helper == null ? "0" : helper.Id, BossId = b.Id, AttackType = c.L("attack_type"), Payload = payload };
-			c.T("user", Rows.User(c.St, c.U));
+			c.User.PartyNo = c.Long("party_no");
+			c.User.Mission = new MissionData { AreaId = JsonTree.Str(stage["area"]), StageId = JsonTree.Str(stage["id"]), Difficulty = JsonTree.Long(stage["difficulty"]),
+				PartyNo = c.User.PartyNo, FriendId = helper == null ? "0" : helper.Id, BossId = b.Id, AttackType = c.Long("attack_type"), Payload = payload };
+			c.AddRow("user", Rows.User(c.State, c.User));
 			return new Dictionary<string, object>(payload);
 		}
 
 		/// <summary>Applies the damage the fight reports (at most the HP left); a beaten boss pays raid points to everyone who hit it.</summary>
 		static Dictionary<string, object> EndRaid(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
+			var st = c.State;
+			var u = c.User;
 			var mission = u.Mission;
-			if (mission == null || mission.BossId == null || mission.BossId != c.S("boss_id")) { throw new ApiException(ServerError.InvalidParams); }
+			if (mission == null || mission.BossId == null || mission.BossId != c.Str("boss_id")) { throw new ApiException(ServerError.InvalidParams); }
 			var b = st.Raids[mission.BossId];
 			var raid = Raid(c);
 			var stage = JsonTree.Obj(raid["stage"]);
 			u.Mission = null;
 			var beforeRanking = Rows.FriendRanking(st, u, 1);
 			long beforeLevel = u.Level, beforeExp = u.Experience, beforeScore = u.RaidScore;
-			long damage = Rows.AliveStatus(st, b) == 1 ? Math.Clamp(c.L("damage"), 0, b.Hp) : 0;
+			long damage = Rows.AliveStatus(st, b) == 1 ? Math.Clamp(c.Long("damage"), 0, b.Hp) : 0;
 			b.Hp -= damage;
 			b.Damage[u.Id] = (b.Damage.TryGetValue(u.Id, out var d) ? d : 0) + damage;
 			u.RaidScore += damage;
@@ -127,14 +127,14 @@ namespace DalledexServer
 				oldMonsters.Add(Rows.Monster(st, m));
 				QuestRoutes.GainMonsterExperience(st, m, exp);
 				newMonsters.Add(Rows.Monster(st, m));
-				c.T("user_monster", newMonsters.Last());
+				c.AddRow("user_monster", newMonsters.Last());
 			}
 			u.Coin = Math.Min(st.Cfg("max_coin_count"), u.Coin + JsonTree.Long(stage["coin"]));
 			QuestRoutes.GainUserExperience(c, exp);
 			var helper = st.User(mission.FriendId);
 			RaidTables(c, b);
-			c.T("user", Rows.User(st, u));
-			c.T("user_raid", Rows.UserRaid(st, u));
+			c.AddRow("user", Rows.User(st, u));
+			c.AddRow("user_raid", Rows.UserRaid(st, u));
 			Rows.MyRanking(c);
 			var afterRanking = Rows.FriendRanking(st, u, 1);
 			var next = st.UserLevel(Math.Min(u.Level + 1, st.MaxUserLevel));
@@ -156,50 +156,50 @@ namespace DalledexServer
 		static Dictionary<string, object> GetRescuer(Call c)
 		{
 			var counts = JsonTree.ListOf(Raid(c)["rescuers"]);
-			var u = c.U;
+			var u = c.User;
 			return JsonTree.Dict("max_friend_rescuer_count", counts[0], "max_other_rescuer_count", counts[1],
-				"friend_rescuer", u.Friends.Select(c.St.User).Where(o => o != null).Take((int)JsonTree.Long(counts[0])).Select(o => (object)Rows.Other(c.St, o, u)).ToList(),
-				"other_rescuer", c.St.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)).Take((int)JsonTree.Long(counts[1]))
-					.Select(o => (object)Rows.Other(c.St, o, u)).ToList());
+				"friend_rescuer", u.Friends.Select(c.State.User).Where(o => o != null).Take((int)JsonTree.Long(counts[0])).Select(o => (object)Rows.Other(c.State, o, u)).ToList(),
+				"other_rescuer", c.State.Users.Values.Where(o => o.Created && o != u && !u.Friends.Contains(o.Id)).Take((int)JsonTree.Long(counts[1]))
+					.Select(o => (object)Rows.Other(c.State, o, u)).ToList());
 		}
 
 		/// <summary>Asks players to help against the user's living boss, once per boss.</summary>
 		static Dictionary<string, object> RequestRescue(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
+			var st = c.State;
+			var u = c.User;
 			var b = st.Raids.Values.FirstOrDefault(x => x.SummonerId == u.Id && Rows.AliveStatus(st, x) == 1) ?? throw new ApiException(ServerError.RaidNotFound);
 			if (u.RequestRescue) { throw new ApiException(ServerError.RaidAlreadyRequestRescue); }
-			var rescuers = c.A("rescuer_user_ids").Select(id => st.User(JsonTree.Str(id))).ToList();
+			var rescuers = c.ListOf("rescuer_user_ids").Select(id => st.User(JsonTree.Str(id))).ToList();
 			if (rescuers.Count == 0 || rescuers.Any(o => o == null || o == u)) { throw new ApiException(ServerError.UserNotExist); }
 			u.RequestRescue = true;
 			foreach (var o in rescuers) { b.Rescuers.Add(o.Id); }
 			RaidTables(c, b);
-			c.T("user_raid", Rows.UserRaid(st, u));
+			c.AddRow("user_raid", Rows.UserRaid(st, u));
 			return JsonTree.Dict("request_users", rescuers.Select(o => (object)Rows.Other(st, o, u)).ToList());
 		}
 
-		static bool CanBravo(Call c) { return c.U.BravoAt.Date != c.Now.Date && Rows.VisibleRaids(c.St, c.U).Any(); }
+		static bool CanBravo(Call c) { return c.User.BravoAt.Date != c.Now.Date && Rows.VisibleRaids(c.State, c.User).Any(); }
 
 		/// <summary>The user's raids, the cheers they got since the time the client last asked (body server_time), and the outcome of their last fight, once.</summary>
 		static Dictionary<string, object> CheckInfoRaid(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
-			c.T("raid_info", Rows.SummonSlot(st, u));
+			var st = c.State;
+			var u = c.User;
+			c.AddRow("raid_info", Rows.SummonSlot(st, u));
 			foreach (var b in Rows.VisibleRaids(st, u))
 			{
-				c.T("raid_info", Rows.RaidInfo(st, u, b));
-				foreach (var a in Rows.RaidAttackers(st, b)) { c.T("raid_attacker_info", a); }
+				c.AddRow("raid_info", Rows.RaidInfo(st, u, b));
+				foreach (var a in Rows.RaidAttackers(st, b)) { c.AddRow("raid_attacker_info", a); }
 				b.Listed |= b.SummonerId == u.Id;
 			}
-			c.T("user_raid", Rows.UserRaid(st, u));
+			c.AddRow("user_raid", Rows.UserRaid(st, u));
 			// The outcome goes once: the table row above (which the client reads) and the reply carry it, then it is cleared.
 			if (u.RaidEndStatus != 3 && st.Raids.TryGetValue(u.ResultBossId, out var ended) && ended.SummonerId == u.Id) { ended.EndShown = true; }
 			var retry = u.RetryBossId;
 			u.RetryBossId = u.ResultBossId = "0";
 			u.RaidEndStatus = 0;
-			c.T("update_time", JsonTree.Dict("name", "raid_server_time", "time", JsonTree.Time(c.Now)));
+			c.AddRow("update_time", JsonTree.Dict("name", "raid_server_time", "time", JsonTree.Time(c.Now)));
 			var raid = Raid(c);
 			var since = DateTime.TryParse(JsonTree.Str(JsonTree.Get(c.Body, "server_time")), out var t) ? t : DateTime.MinValue;
 			return JsonTree.Dict("bravo_log", u.BravoLog.Where(e => DateTime.Parse(JsonTree.Str(e["time"])) > since).Cast<object>().ToList(), "can_bravo", CanBravo(c), "retry_boss_id", retry,
@@ -212,9 +212,9 @@ namespace DalledexServer
 		static Dictionary<string, object> PushBravo(Call c)
 		{
 			if (!CanBravo(c)) { throw new ApiException(ServerError.BravoNotEnough); }
-			c.U.BravoAt = c.Now;
-			var ids = Rows.VisibleRaids(c.St, c.U).SelectMany(b => b.Rescuers.Append(b.SummonerId)).Distinct().Where(id => id != c.U.Id);
-			foreach (var id in ids) { c.St.Users[id].BravoLog.Add(JsonTree.Dict("id", c.St.NewId(), "name", c.U.Name, "time", JsonTree.Time(c.Now))); }
+			c.User.BravoAt = c.Now;
+			var ids = Rows.VisibleRaids(c.State, c.User).SelectMany(b => b.Rescuers.Append(b.SummonerId)).Distinct().Where(id => id != c.User.Id);
+			foreach (var id in ids) { c.State.Users[id].BravoLog.Add(JsonTree.Dict("id", c.State.NewId(), "name", c.User.Name, "time", JsonTree.Time(c.Now))); }
 			return JsonTree.Dict();
 		}
 	}

@@ -474,43 +474,43 @@ namespace DalledexServer
 		{
 			for (long type = 0; type <= 2; type++)
 			{
-				var list = Ranked(c.St, c.U, type, false);
-				c.T("user_ranking", JsonTree.Dict("id", type.ToString(), "type", type, "ranking_id", type.ToString(), "rank", (long)(list.IndexOf(c.U) + 1),
-					"score", Score(c.U, type), "delete_flag", 0L));
+				var list = Ranked(c.State, c.User, type, false);
+				c.AddRow("user_ranking", JsonTree.Dict("id", type.ToString(), "type", type, "ranking_id", type.ToString(), "rank", (long)(list.IndexOf(c.User) + 1),
+					"score", Score(c.User, type), "delete_flag", 0L));
 			}
 		}
 
 		/// <summary>Everything the client keeps about a user, as /login sends it.</summary>
 		public static void All(Call c)
 		{
-			ServerState st = c.St;
-			UserData u = c.U;
-			c.T("user", User(st, u));
-			c.T("user_status", Status(st, u));
-			c.T("user_raid", UserRaid(st, u));
-			foreach (var m in u.Monsters) { c.T("user_monster", Monster(st, m)); }
-			for (long p = 0; p < st.Cfg("max_party_count"); p++) { foreach (var r in Party(st, u, p)) { c.T("user_party", r); } }
-			foreach (var r in st.Rows("party_ranks")) { c.T("party_rank", r); }
+			ServerState st = c.State;
+			UserData u = c.User;
+			c.AddRow("user", User(st, u));
+			c.AddRow("user_status", Status(st, u));
+			c.AddRow("user_raid", UserRaid(st, u));
+			foreach (var m in u.Monsters) { c.AddRow("user_monster", Monster(st, m)); }
+			for (long p = 0; p < st.Cfg("max_party_count"); p++) { foreach (var r in Party(st, u, p)) { c.AddRow("user_party", r); } }
+			foreach (var r in st.Rows("party_ranks")) { c.AddRow("party_rank", r); }
 			// Every item has a row, count 0 when none is held (the client lists only counts other than "0").
-			foreach (var i in st.Rows("items")) { var id = JsonTree.Str(i["item_id"]); c.T("user_item", Item(st, id, u.Item(id))); }
-			foreach (var g in u.Gifts) { c.T("user_gift_box", Gift(st, u, g)); }
-			foreach (var m in u.MessageBox) { c.T("user_message_box", m); }
-			foreach (var f in u.Friends.Select(st.User).Where(o => o != null)) { c.T("user_friend", Friend(st, f, u)); }
-			foreach (var o in st.Incoming(u)) { c.T("user_request_friend", RequestFriend(st, o, u, 0)); }
-			foreach (var o in u.Requested.Select(st.User).Where(o => o != null)) { c.T("user_request_friend", RequestFriend(st, o, u, 1)); }
-			foreach (var s in OpenStages(st, u)) { c.T("user_stage_progress", StageProgress(st, u, s)); }
-			foreach (var e in EventInfo(st)) { c.T("event_info", e); }
-			foreach (var g in st.Rows("gachas")) { c.T("gacha", Gacha(st, u, g)); foreach (var m in GachaMonsters(st, g)) { c.T("gacha_monster", m); } }
-			foreach (var s in st.Rows("shop")) { c.T("shop_lineup", ShopLineup(st, u, s)); }
-			foreach (var b in BingoCatalog(st, u)) { c.T("bingo_catalog", b); }
-			foreach (var b in st.Rows("bingo")) { c.T("bingo", Bingo(st, u, b)); }
+			foreach (var i in st.Rows("items")) { var id = JsonTree.Str(i["item_id"]); c.AddRow("user_item", Item(st, id, u.Item(id))); }
+			foreach (var g in u.Gifts) { c.AddRow("user_gift_box", Gift(st, u, g)); }
+			foreach (var m in u.MessageBox) { c.AddRow("user_message_box", m); }
+			foreach (var f in u.Friends.Select(st.User).Where(o => o != null)) { c.AddRow("user_friend", Friend(st, f, u)); }
+			foreach (var o in st.Incoming(u)) { c.AddRow("user_request_friend", RequestFriend(st, o, u, 0)); }
+			foreach (var o in u.Requested.Select(st.User).Where(o => o != null)) { c.AddRow("user_request_friend", RequestFriend(st, o, u, 1)); }
+			foreach (var s in OpenStages(st, u)) { c.AddRow("user_stage_progress", StageProgress(st, u, s)); }
+			foreach (var e in EventInfo(st)) { c.AddRow("event_info", e); }
+			foreach (var g in st.Rows("gachas")) { c.AddRow("gacha", Gacha(st, u, g)); foreach (var m in GachaMonsters(st, g)) { c.AddRow("gacha_monster", m); } }
+			foreach (var s in st.Rows("shop")) { c.AddRow("shop_lineup", ShopLineup(st, u, s)); }
+			foreach (var b in BingoCatalog(st, u)) { c.AddRow("bingo_catalog", b); }
+			foreach (var b in st.Rows("bingo")) { c.AddRow("bingo", Bingo(st, u, b)); }
 			var exp = JsonTree.ListOf(st.Seed["monster_exp"]);
-			for (int i = 0; i < exp.Count; i++) { c.T("monster_experience", JsonTree.Dict("id", (i + 1).ToString(), "level", (long)(i + 1), "need_experience", exp[i], "delete_flag", 0L)); }
-			c.T("raid_info", SummonSlot(st, u));
-			foreach (var b in VisibleRaids(st, u)) { c.T("raid_info", RaidInfo(st, u, b)); foreach (var a in RaidAttackers(st, b)) { c.T("raid_attacker_info", a); } }
+			for (int i = 0; i < exp.Count; i++) { c.AddRow("monster_experience", JsonTree.Dict("id", (i + 1).ToString(), "level", (long)(i + 1), "need_experience", exp[i], "delete_flag", 0L)); }
+			c.AddRow("raid_info", SummonSlot(st, u));
+			foreach (var b in VisibleRaids(st, u)) { c.AddRow("raid_info", RaidInfo(st, u, b)); foreach (var a in RaidAttackers(st, b)) { c.AddRow("raid_attacker_info", a); } }
 			MyRanking(c);
-			foreach (var r in FriendRanking(st, u)) { c.T("ranking_info", r); }
-			c.T("update_time", JsonTree.Dict("name", "raid_server_time", "time", JsonTree.Time(c.Now)));
+			foreach (var r in FriendRanking(st, u)) { c.AddRow("ranking_info", r); }
+			c.AddRow("update_time", JsonTree.Dict("name", "raid_server_time", "time", JsonTree.Time(c.Now)));
 		}
 	}
 }

@@ -16,19 +16,19 @@ namespace DalledexServer
 			r["reject_friend"] = RejectFriend;
 			r["search_friend"] = c =>
 			{
-				var o = c.St.Users.Values.FirstOrDefault(u => u.Created && u.FriendCode == c.S("friend_id")) ?? throw new ApiException(ServerError.UserNotExist);
-				if (o == c.U) { throw new ApiException(ServerError.HeHasBeenSelected); }
-				return JsonTree.Dict("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
+				var o = c.State.Users.Values.FirstOrDefault(u => u.Created && u.FriendCode == c.Str("friend_id")) ?? throw new ApiException(ServerError.UserNotExist);
+				if (o == c.User) { throw new ApiException(ServerError.HeHasBeenSelected); }
+				return JsonTree.Dict("other_user", new List<object> { Rows.Other(c.State, o, c.User) });
 			};
 			r["send_friend_message"] = SendFriendMessage;
 			r["start_shake_gacha"] = StartShakeGacha;
 			r["draw_shake_gacha"] = DrawShakeGacha;
 			r["start_shake_friend"] = c =>
 			{
-				var o = Target(c, c.S("user_id"));
-				if (c.U.Friends.Contains(o.Id)) { throw new ApiException(ServerError.AlreadyFriends); }
-				c.U.ShakeFriendPartner = o.Id;
-				o.ShakeFriendPartner = c.U.Id;
+				var o = Target(c, c.Str("user_id"));
+				if (c.User.Friends.Contains(o.Id)) { throw new ApiException(ServerError.AlreadyFriends); }
+				c.User.ShakeFriendPartner = o.Id;
+				o.ShakeFriendPartner = c.User.Id;
 				return JsonTree.Dict();
 			};
 			r["shake_friend"] = ShakeFriend;
@@ -39,8 +39,8 @@ namespace DalledexServer
 
 		static UserData Target(Call c, string id)
 		{
-			var o = c.St.User(id) ?? throw new ApiException(ServerError.UserNotExist);
-			if (o == c.U) { throw new ApiException(ServerError.InvalidArgument); }
+			var o = c.State.User(id) ?? throw new ApiException(ServerError.UserNotExist);
+			if (o == c.User) { throw new ApiException(ServerError.InvalidArgument); }
 			return o;
 		}
 
@@ -54,21 +54,21 @@ namespace DalledexServer
 		/// <summary>Makes two players friends (dropping requests between them); the other player's rows go out with their next reply.</summary>
 		static void Befriend(Call c, UserData o)
 		{
-			var st = c.St;
-			var u = c.U;
+			var st = c.State;
+			var u = c.User;
 			foreach (var pair in new[] { new[] { u, o }, new[] { o, u } })
 			{
 				if (pair[0].Requested.Remove(pair[1].Id))
 				{
-					c.T("user_request_friend", Rows.RequestFriend(st, o, u, pair[0] == u ? 1 : 0, true));
+					c.AddRow("user_request_friend", Rows.RequestFriend(st, o, u, pair[0] == u ? 1 : 0, true));
 					o.Push("user_request_friend", Rows.RequestFriend(st, u, o, pair[0] == o ? 1 : 0, true));
 				}
 			}
 			u.Friends.Add(o.Id);
 			o.Friends.Add(u.Id);
-			c.T("user_friend", Rows.Friend(st, o, u));
-			c.T("user", Rows.User(st, u));
-			c.T("user_status", Rows.Status(st, u));
+			c.AddRow("user_friend", Rows.Friend(st, o, u));
+			c.AddRow("user", Rows.User(st, u));
+			c.AddRow("user_status", Rows.Status(st, u));
 			o.Push("user_friend", Rows.Friend(st, u, o));
 			o.Push("user", Rows.User(st, o));
 			o.Push("user_status", Rows.Status(st, o));
@@ -76,15 +76,15 @@ namespace DalledexServer
 
 		static Dictionary<string, object> RequestFriend(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
-			var o = Target(c, c.S("user_id"));
+			var st = c.State;
+			var u = c.User;
+			var o = Target(c, c.Str("user_id"));
 			CheckRoom(u, o);
 			// A request already standing is answered "already" (the client's request handlers know no other code for it; 50 is the search's own code).
 			if (u.Requested.Contains(o.Id)) { throw new ApiException(ServerError.AlreadyFriends); }
 			if (st.Incoming(o).Count >= st.Cfg("max_request_friend_count")) { throw new ApiException(ServerError.FriendRequestToOpponentFull); }
 			u.Requested.Add(o.Id);
-			c.T("user_request_friend", Rows.RequestFriend(st, o, u, 1));
+			c.AddRow("user_request_friend", Rows.RequestFriend(st, o, u, 1));
 			o.Push("user_request_friend", Rows.RequestFriend(st, u, o, 0));
 			o.Push("user", Rows.User(st, o));
 			o.Push("user_status", Rows.Status(st, o));
@@ -93,9 +93,9 @@ namespace DalledexServer
 
 		static Dictionary<string, object> AcceptRequestFriend(Call c)
 		{
-			var o = Target(c, c.S("user_id"));
-			if (!o.Requested.Contains(c.U.Id)) { throw new ApiException(ServerError.NotBeenRequestFriend); }
-			CheckRoom(c.U, o);
+			var o = Target(c, c.Str("user_id"));
+			if (!o.Requested.Contains(c.User.Id)) { throw new ApiException(ServerError.NotBeenRequestFriend); }
+			CheckRoom(c.User, o);
 			Befriend(c, o);
 			return JsonTree.Dict();
 		}
@@ -103,31 +103,31 @@ namespace DalledexServer
 		/// <summary>Withdraws the user's own requests (cancel) or turns down requests to the user (denied).</summary>
 		static Dictionary<string, object> DropRequests(Call c, bool own)
 		{
-			var st = c.St;
-			var u = c.U;
-			var others = c.A("user_id").Select(id => Target(c, JsonTree.Str(id))).ToList();
+			var st = c.State;
+			var u = c.User;
+			var others = c.ListOf("user_id").Select(id => Target(c, JsonTree.Str(id))).ToList();
 			if (others.Count == 0 || others.Any(o => !(own ? u.Requested.Contains(o.Id) : o.Requested.Contains(u.Id)))) { throw new ApiException(ServerError.NotBeenRequestFriend); }
 			foreach (var o in others)
 			{
 				(own ? u : o).Requested.Remove(own ? o.Id : u.Id);
-				c.T("user_request_friend", Rows.RequestFriend(st, o, u, own ? 1 : 0, true));
+				c.AddRow("user_request_friend", Rows.RequestFriend(st, o, u, own ? 1 : 0, true));
 				o.Push("user_request_friend", Rows.RequestFriend(st, u, o, own ? 0 : 1, true));
 				o.Push("user_status", Rows.Status(st, o));
 			}
-			c.T("user", Rows.User(st, u));
-			c.T("user_status", Rows.Status(st, u));
+			c.AddRow("user", Rows.User(st, u));
+			c.AddRow("user_status", Rows.Status(st, u));
 			return JsonTree.Dict("other_user", others.Select(o => (object)Rows.Other(st, o, u)).ToList());
 		}
 
 		static Dictionary<string, object> RejectFriend(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
-			var o = Target(c, c.S("user_id"));
+			var st = c.State;
+			var u = c.User;
+			var o = Target(c, c.Str("user_id"));
 			if (!u.Friends.Remove(o.Id)) { throw new ApiException(ServerError.NotAFriend); }
 			o.Friends.Remove(u.Id);
-			c.T("user_friend", Rows.Friend(st, o, u, true));
-			c.T("user", Rows.User(st, u));
+			c.AddRow("user_friend", Rows.Friend(st, o, u, true));
+			c.AddRow("user", Rows.User(st, u));
 			o.Push("user_friend", Rows.Friend(st, u, o, true));
 			o.Push("user", Rows.User(st, o));
 			return JsonTree.Dict("other_user", new List<object> { Rows.Other(st, o, u) });
@@ -135,82 +135,82 @@ namespace DalledexServer
 
 		static Dictionary<string, object> SendFriendMessage(Call c)
 		{
-			var st = c.St;
-			var o = Target(c, c.S("user_id"));
-			if (!c.U.Friends.Contains(o.Id)) { throw new ApiException(ServerError.NotAFriend); }
-			var text = c.S("message").Trim();
+			var st = c.State;
+			var o = Target(c, c.Str("user_id"));
+			if (!c.User.Friends.Contains(o.Id)) { throw new ApiException(ServerError.NotAFriend); }
+			var text = c.Str("message").Trim();
 			if (text.Length == 0) { throw new ApiException(ServerError.EmptyString); }
 			if (JsonTree.ListOf(st.Seed["banned_words"]).Any(w => text.Contains(JsonTree.Str(w)))) { throw new ApiException(ServerError.BannedWord); }
-			var row = Rows.Other(st, c.U, o);
+			var row = Rows.Other(st, c.User, o);
 			row["id"] = st.NewId();
 			row["message"] = text;
 			row["delete_flag"] = 0L;
 			o.Push("user_friend_message", row);
-			return JsonTree.Dict("other_user", new List<object> { Rows.Other(st, o, c.U) });
+			return JsonTree.Dict("other_user", new List<object> { Rows.Other(st, o, c.User) });
 		}
 
 		static Dictionary<string, object> StartShakeGacha(Call c)
 		{
-			var o = Target(c, c.S("user_id"));
-			if (c.U.ShakeGachaToday >= c.St.Cfg("shake_gacha_count")) { throw new ApiException(ServerError.ShakeFiveTimesADay); }
-			if (c.U.ShakenToday.Contains(o.Id)) { throw new ApiException(ServerError.ShakeWithUserOncePerDay); }
-			c.U.ShakePartner = o.Id;
-			o.ShakePartner = c.U.Id;
-			c.T("user_status", Rows.Status(c.St, c.U));
-			return JsonTree.Dict("other_user", new List<object> { Rows.Other(c.St, o, c.U) });
+			var o = Target(c, c.Str("user_id"));
+			if (c.User.ShakeGachaToday >= c.State.Cfg("shake_gacha_count")) { throw new ApiException(ServerError.ShakeFiveTimesADay); }
+			if (c.User.ShakenToday.Contains(o.Id)) { throw new ApiException(ServerError.ShakeWithUserOncePerDay); }
+			c.User.ShakePartner = o.Id;
+			o.ShakePartner = c.User.Id;
+			c.AddRow("user_status", Rows.Status(c.State, c.User));
+			return JsonTree.Dict("other_user", new List<object> { Rows.Other(c.State, o, c.User) });
 		}
 
 		/// <summary>The shake gacha (type 100) draws once for free with the partner the user started it with.</summary>
 		static Dictionary<string, object> DrawShakeGacha(Call c)
 		{
-			var o = Target(c, c.S("user_id"));
-			if (c.U.ShakePartner != o.Id) { throw new ApiException(ServerError.ShakeGachaNotStarted); }
-			var gacha = c.St.Rows("gachas").First(g => JsonTree.Long(g["type"]) == 100);
-			if (c.U.Monsters.Count + 1 > c.U.MaxMonsterBox) { throw new ApiException(ServerError.BoxNotExist); }
-			c.U.ShakePartner = "";
-			c.U.ShakeGachaToday++;
-			c.U.ShakeCount++;
-			c.U.ShakenToday.Add(o.Id);
+			var o = Target(c, c.Str("user_id"));
+			if (c.User.ShakePartner != o.Id) { throw new ApiException(ServerError.ShakeGachaNotStarted); }
+			var gacha = c.State.Rows("gachas").First(g => JsonTree.Long(g["type"]) == 100);
+			if (c.User.Monsters.Count + 1 > c.User.MaxMonsterBox) { throw new ApiException(ServerError.BoxNotExist); }
+			c.User.ShakePartner = "";
+			c.User.ShakeGachaToday++;
+			c.User.ShakeCount++;
+			c.User.ShakenToday.Add(o.Id);
 			var got = ShopRoutes.Draw(c, gacha, 1);
-			c.T("user_status", Rows.Status(c.St, c.U));
-			c.T("user", Rows.User(c.St, c.U));
-			return JsonTree.Dict("get_monsters", got, "other_user", new List<object> { Rows.Other(c.St, o, c.U) });
+			c.AddRow("user_status", Rows.Status(c.State, c.User));
+			c.AddRow("user", Rows.User(c.State, c.User));
+			return JsonTree.Dict("get_monsters", got, "other_user", new List<object> { Rows.Other(c.State, o, c.User) });
 		}
 
 		/// <summary>Both phones of a started shake send it: the first makes them friends, the partner's then finds them friends.</summary>
 		static Dictionary<string, object> ShakeFriend(Call c)
 		{
-			var o = Target(c, c.S("user_id"));
-			if (c.U.ShakeFriendPartner != o.Id) { throw new ApiException(ServerError.InvalidParams); }
-			bool made = c.U.Friends.Contains(o.Id) && o.ShakeFriendPartner != c.U.Id;
-			if (!made) { CheckRoom(c.U, o); }
-			c.U.ShakeFriendPartner = "";
-			c.U.ShakeCount++;
+			var o = Target(c, c.Str("user_id"));
+			if (c.User.ShakeFriendPartner != o.Id) { throw new ApiException(ServerError.InvalidParams); }
+			bool made = c.User.Friends.Contains(o.Id) && o.ShakeFriendPartner != c.User.Id;
+			if (!made) { CheckRoom(c.User, o); }
+			c.User.ShakeFriendPartner = "";
+			c.User.ShakeCount++;
 			if (!made) { Befriend(c, o); }
 			return JsonTree.Dict();
 		}
 
 		static Dictionary<string, object> StartTrade(Call c)
 		{
-			var u = c.U;
-			var m = u.Monster(c.S("user_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
+			var u = c.User;
+			var m = u.Monster(c.Str("user_monster_id")) ?? throw new ApiException(ServerError.MonsterNotExist);
 			if (m.Locked) { throw new ApiException(ServerError.MonsterLocked); }
 			if (u.InParty(m.Id)) { throw new ApiException(ServerError.MonsterInParty); }
-			if (c.S("trade_user_id") == u.Id) { throw new ApiException(ServerError.TradeSameUser); }
-			var o = Target(c, c.S("trade_user_id"));
-			if (u.ShakeTradeToday >= c.St.Cfg("shake_trade_count")) { throw new ApiException(ServerError.ShakeFiveTimesADay); }
-			foreach (var old in c.St.Trades.Values.Where(t => t.UserId == u.Id && t.PartnerId == o.Id && !t.Done).ToList()) { c.St.Trades.Remove(old.Id); }
-			var trade = new TradeData { Id = c.St.NewId(), UserId = u.Id, PartnerId = o.Id, MonsterId = m.Id };
-			c.St.Trades[trade.Id] = trade;
+			if (c.Str("trade_user_id") == u.Id) { throw new ApiException(ServerError.TradeSameUser); }
+			var o = Target(c, c.Str("trade_user_id"));
+			if (u.ShakeTradeToday >= c.State.Cfg("shake_trade_count")) { throw new ApiException(ServerError.ShakeFiveTimesADay); }
+			foreach (var old in c.State.Trades.Values.Where(t => t.UserId == u.Id && t.PartnerId == o.Id && !t.Done).ToList()) { c.State.Trades.Remove(old.Id); }
+			var trade = new TradeData { Id = c.State.NewId(), UserId = u.Id, PartnerId = o.Id, MonsterId = m.Id };
+			c.State.Trades[trade.Id] = trade;
 			return JsonTree.Dict("user_trade_id", trade.Id);
 		}
 
 		/// <summary>Both sides started a trade with each other: the first to end it swaps the two monsters; each side ends its own trade once.</summary>
 		static Dictionary<string, object> EndTrade(Call c)
 		{
-			var st = c.St;
-			var u = c.U;
-			if (!st.Trades.TryGetValue(c.S("user_trade_id"), out var trade) || trade.UserId != u.Id || trade.PartnerId != c.S("trade_user_id"))
+			var st = c.State;
+			var u = c.User;
+			if (!st.Trades.TryGetValue(c.Str("user_trade_id"), out var trade) || trade.UserId != u.Id || trade.PartnerId != c.Str("trade_user_id"))
 			{
 				throw new ApiException(ServerError.TradeNotExist);
 			}
@@ -230,8 +230,8 @@ namespace DalledexServer
 					move.M.IsNew = true;
 					move.M.IsFirst = move.To.Seen.Add(move.M.MonsterId);
 					move.From.ShakeTradeToday++;
-					if (move.From == u) { c.T("user_monster", gone); } else { move.From.Push("user_monster", gone); }
-					if (move.To == u) { c.T("user_monster", Rows.Monster(st, move.M)); } else { move.To.Push("user_monster", Rows.Monster(st, move.M)); }
+					if (move.From == u) { c.AddRow("user_monster", gone); } else { move.From.Push("user_monster", gone); }
+					if (move.To == u) { c.AddRow("user_monster", Rows.Monster(st, move.M)); } else { move.To.Push("user_monster", Rows.Monster(st, move.M)); }
 				}
 				trade.Done = other.Done = true;
 				trade.ReceivedId = theirs.Id;
@@ -240,8 +240,8 @@ namespace DalledexServer
 			}
 			trade.Ended = true;
 			var received = u.Monster(trade.ReceivedId);
-			c.T("user_status", Rows.Status(st, u));
-			c.T("user", Rows.User(st, u));
+			c.AddRow("user_status", Rows.Status(st, u));
+			c.AddRow("user", Rows.User(st, u));
 			return JsonTree.Dict("get_monster", received == null ? null : new List<object> { Rows.Monster(st, received) });
 		}
 
@@ -249,14 +249,14 @@ namespace DalledexServer
 		/// my_index: the user's place in the rows sent (from 1; 0 when not among them), where the ranking screens look for their row.</summary>
 		static Dictionary<string, object> GetRanking(Call c)
 		{
-			long type = c.L("type"), count = Math.Max(0, c.L("count"));
-			var list = Rows.Ranked(c.St, c.U, type, c.L("search_type") == 1);
-			int me = list.IndexOf(c.U);
-			long range = c.L("range_type");
-			long start = range == 1 ? 0 : range == 2 ? Math.Max(0, me - count / 2) : Math.Max(0, c.L("index"));
-			var page = list.Skip((int)start).Take((int)count).Select((o, i) => (object)Rows.Ranking(c.St, o, c.U, type, start + i + 1, Rows.Score(o, type))).ToList();
+			long type = c.Long("type"), count = Math.Max(0, c.Long("count"));
+			var list = Rows.Ranked(c.State, c.User, type, c.Long("search_type") == 1);
+			int me = list.IndexOf(c.User);
+			long range = c.Long("range_type");
+			long start = range == 1 ? 0 : range == 2 ? Math.Max(0, me - count / 2) : Math.Max(0, c.Long("index"));
+			var page = list.Skip((int)start).Take((int)count).Select((o, i) => (object)Rows.Ranking(c.State, o, c.User, type, start + i + 1, Rows.Score(o, type))).ToList();
 			long mine = me >= start && me < start + page.Count ? me - start + 1 : 0;
-			return JsonTree.Dict("my_index", mine, "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.St.Seed["ranking_gift_url"], "is_event", false);
+			return JsonTree.Dict("my_index", mine, "ranking_count", (long)list.Count, "ranking", page, "gift_url", c.State.Seed["ranking_gift_url"], "is_event", false);
 		}
 	}
 }

@@ -38,22 +38,22 @@ namespace DalledexServer
 	/// <summary>One request: the decoded body and data, the session's user, and the table rows the reply carries.</summary>
 	public class Call
 	{
-		public ServerState St;
-		public UserData U;
+		public ServerState State;
+		public UserData User;
 		public Dictionary<string, object> Body, Data;
 		public DateTime Now;
 		public bool NewDay;
 		public readonly Dictionary<string, object> Tables = new Dictionary<string, object>();
 
-		public void T(string table, object row)
+		public void AddRow(string table, object row)
 		{
 			if (!Tables.TryGetValue(table, out var list)) { Tables[table] = list = new List<object>(); }
 			((List<object>)list).Add(row);
 		}
-		public string S(string key) { return JsonTree.Str(JsonTree.Get(Data, key)); }
-		public long L(string key) { return JsonTree.Long(JsonTree.Get(Data, key)); }
-		public List<object> A(string key) { return JsonTree.ListOf(JsonTree.Get(Data, key)); }
-		public Dictionary<string, object> O(string key) { return JsonTree.Get(Data, key) as Dictionary<string, object> ?? new Dictionary<string, object>(); }
+		public string Str(string key) { return JsonTree.Str(JsonTree.Get(Data, key)); }
+		public long Long(string key) { return JsonTree.Long(JsonTree.Get(Data, key)); }
+		public List<object> ListOf(string key) { return JsonTree.ListOf(JsonTree.Get(Data, key)); }
+		public Dictionary<string, object> Obj(string key) { return JsonTree.Get(Data, key) as Dictionary<string, object> ?? new Dictionary<string, object>(); }
 	}
 
 	public static class Transport
@@ -93,40 +93,40 @@ namespace DalledexServer
 				if (body == null) { throw new ApiException(ServerError.Parse); }
 				lock (st)
 				{
-					var call = new Call { St = st, Body = body, Now = now };
+					var call = new Call { State = st, Body = body, Now = now };
 					if (!Open.Contains(path))
 					{
-						call.U = st.BySession(JsonTree.Str(JsonTree.Get(body, "session_id"))) ?? throw new ApiException(ServerError.SessionTimeOut);
-						call.NewDay = st.Touch(call.U, now);
+						call.User = st.BySession(JsonTree.Str(JsonTree.Get(body, "session_id"))) ?? throw new ApiException(ServerError.SessionTimeOut);
+						call.NewDay = st.Touch(call.User, now);
 					}
 					var data = JsonTree.Get(body, "data");
 					AesCryptObject aes = null;
 					if (data is string encrypted)
 					{
-						if (call.U == null) { throw new ApiException(ServerError.Parse); }
-						aes = new AesCryptObject(call.U.SharedKey, call.U.SharedKey);
+						if (call.User == null) { throw new ApiException(ServerError.Parse); }
+						aes = new AesCryptObject(call.User.SharedKey, call.User.SharedKey);
 						try { data = Json.Deserialize(aes.decrypt(Convert.FromBase64String(encrypted))); }
 						catch (FormatException) { throw new ApiException(ServerError.Parse); }
 						catch (CryptographicException) { throw new ApiException(ServerError.Parse); }
 					}
 					call.Data = data as Dictionary<string, object> ?? new Dictionary<string, object>();
-					st.Admit(JsonTree.Str(JsonTree.Get(body, "app_version")), call.U != null ? call.U.Device
-						: JsonTree.Get(call.Data, "device_unique_identifier") as string ?? JsonTree.Get(call.O("system_info"), "device_unique_identifier") as string);
+					st.Admit(JsonTree.Str(JsonTree.Get(body, "app_version")), call.User != null ? call.User.Device
+						: JsonTree.Get(call.Data, "device_unique_identifier") as string ?? JsonTree.Get(call.Obj("system_info"), "device_unique_identifier") as string);
 					var reply = Routes[path](call);
-					if (call.U != null && Uncommitted.Contains(path))
+					if (call.User != null && Uncommitted.Contains(path))
 					{
-						foreach (var table in call.Tables) { foreach (var row in (List<object>)table.Value) { call.U.Push(table.Key, row); } }
+						foreach (var table in call.Tables) { foreach (var row in (List<object>)table.Value) { call.User.Push(table.Key, row); } }
 					}
-					else if (call.U != null)
+					else if (call.User != null)
 					{
-						foreach (var pending in call.U.Pending)
+						foreach (var pending in call.User.Pending)
 						{
 							var rows = new List<object>(pending.Value);
 							if (call.Tables.TryGetValue(pending.Key, out var own)) { rows.AddRange((List<object>)own); }
 							call.Tables[pending.Key] = rows;
 						}
-						call.U.Pending.Clear();
-						call.T("update_time", JsonTree.Dict("name", "server_time", "time", JsonTree.Time(now)));
+						call.User.Pending.Clear();
+						call.AddRow("update_time", JsonTree.Dict("name", "server_time", "time", JsonTree.Time(now)));
 						reply["tables"] = call.Tables;
 					}
 					result = aes != null ? (object)aes.encrypt(Json.Serialize(reply)) : reply;

@@ -16,24 +16,24 @@ namespace DalledexServer
 			r["create_character"] = CreateCharacter;
 			r["takeover"] = Takeover;
 			r["tutorial"] = Tutorial;
-			r["change_name"] = c => { c.U.Name = Text(c, "name"); c.T("user", Rows.User(c.St, c.U)); return JsonTree.Dict(); };
-			r["change_comment"] = c => { c.U.Message = Text(c, "message"); c.T("user", Rows.User(c.St, c.U)); return JsonTree.Dict(); };
+			r["change_name"] = c => { c.User.Name = Text(c, "name"); c.AddRow("user", Rows.User(c.State, c.User)); return JsonTree.Dict(); };
+			r["change_comment"] = c => { c.User.Message = Text(c, "message"); c.AddRow("user", Rows.User(c.State, c.User)); return JsonTree.Dict(); };
 			r["change_bingo_flag"] = ChangeBingoFlag;
 			r["receive_gift"] = ReceiveGift;
-			r["receive_message"] = c => { foreach (var m in c.U.MessageBox) { c.T("user_message_box", m); } return JsonTree.Dict(); };
-			r["get_preregister_gift"] = c => Code(c, "preregister", JsonTree.Obj(c.St.Seed["preregister_gift"]));
-			r["get_invite_url"] = c => JsonTree.Dict("invite_code", c.U.InviteCode ?? (c.U.InviteCode = c.St.Token(8).ToUpperInvariant()));
+			r["receive_message"] = c => { foreach (var m in c.User.MessageBox) { c.AddRow("user_message_box", m); } return JsonTree.Dict(); };
+			r["get_preregister_gift"] = c => Code(c, "preregister", JsonTree.Obj(c.State.Seed["preregister_gift"]));
+			r["get_invite_url"] = c => JsonTree.Dict("invite_code", c.User.InviteCode ?? (c.User.InviteCode = c.State.Token(8).ToUpperInvariant()));
 			r["send_invite_code"] = SendInviteCode;
-			r["input_code"] = c => Code(c, c.S("code"), JsonTree.Get(JsonTree.Obj(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
-			r["input_campaign_code"] = c => Code(c, c.S("code"), JsonTree.Get(JsonTree.Obj(c.St.Seed["codes"]), c.S("code")) as Dictionary<string, object>);
+			r["input_code"] = c => Code(c, c.Str("code"), JsonTree.Get(JsonTree.Obj(c.State.Seed["codes"]), c.Str("code")) as Dictionary<string, object>);
+			r["input_campaign_code"] = c => Code(c, c.Str("code"), JsonTree.Get(JsonTree.Obj(c.State.Seed["codes"]), c.Str("code")) as Dictionary<string, object>);
 		}
 
 		/// <summary>A name or comment: not empty, no banned word.</summary>
 		static string Text(Call c, string key)
 		{
-			var text = c.S(key).Trim();
+			var text = c.Str(key).Trim();
 			if (text.Length == 0) { throw new ApiException(ServerError.EmptyString); }
-			if (JsonTree.ListOf(c.St.Seed["banned_words"]).Any(w => text.Contains(JsonTree.Str(w)))) { throw new ApiException(ServerError.BannedWord); }
+			if (JsonTree.ListOf(c.State.Seed["banned_words"]).Any(w => text.Contains(JsonTree.Str(w)))) { throw new ApiException(ServerError.BannedWord); }
 			return text;
 		}
 
@@ -41,17 +41,17 @@ namespace DalledexServer
 
 		static Dictionary<string, object> Launch(Call c)
 		{
-			return JsonTree.Dict("asset_bundle", AssetRoutes.Catalog(c.St), "is_exam", false,
-				"is_update", Ver(JsonTree.Str(JsonTree.Get(c.Body, "app_version"))) < Ver(c.St.AppVersion), "is_skip", false);
+			return JsonTree.Dict("asset_bundle", AssetRoutes.Catalog(c.State), "is_exam", false,
+				"is_update", Ver(JsonTree.Str(JsonTree.Get(c.Body, "app_version"))) < Ver(c.State.AppVersion), "is_skip", false);
 		}
 
 		static Dictionary<string, object> Login(Call c)
 		{
-			var device = JsonTree.Str(JsonTree.Get(c.O("system_info"), "device_unique_identifier"));
+			var device = JsonTree.Str(JsonTree.Get(c.Obj("system_info"), "device_unique_identifier"));
 			if (device.Length == 0) { throw new ApiException(ServerError.InvalidParams); }
-			var st = c.St;
+			var st = c.State;
 			var u = st.ByDevice(device) ?? st.NewUser(device);
-			c.U = u;
+			c.User = u;
 			c.NewDay = st.Touch(u, c.Now);
 			u.SessionId = Guid.NewGuid().ToString("N");
 			u.SharedKey = st.Token(16);
@@ -78,24 +78,24 @@ namespace DalledexServer
 		static Dictionary<string, object> KeepAlive(Call c)
 		{
 			var reply = JsonTree.Dict();
-			if (c.NewDay && c.U.Created)
+			if (c.NewDay && c.User.Created)
 			{
 				QuestRoutes.NewDailyBingo(c);
 				reply["daily_bingo"] = 2L;
 			}
-			c.T("user", Rows.User(c.St, c.U));
-			c.T("user_status", Rows.Status(c.St, c.U));
+			c.AddRow("user", Rows.User(c.State, c.User));
+			c.AddRow("user_status", Rows.Status(c.State, c.User));
 			return reply;
 		}
 
 		static Dictionary<string, object> InputTakeover(Call c)
 		{
-			var device = c.S("device_unique_identifier");
-			var u = c.St.Users.Values.FirstOrDefault(o => o.TakeoverId != "" && o.TakeoverId == c.S("takeover_id"));
+			var device = c.Str("device_unique_identifier");
+			var u = c.State.Users.Values.FirstOrDefault(o => o.TakeoverId != "" && o.TakeoverId == c.Str("takeover_id"));
 			// A wrong ID or password is answered as no such user: the title screen reads only that as a failed transfer.
-			if (u == null || u.TakeoverPassword != c.S("password")) { throw new ApiException(ServerError.UserNotExist); }
+			if (u == null || u.TakeoverPassword != c.Str("password")) { throw new ApiException(ServerError.UserNotExist); }
 			if (device.Length == 0) { throw new ApiException(ServerError.InvalidParams); }
-			foreach (var old in c.St.Users.Values.Where(o => o.Device == device)) { old.Device = null; old.SessionId = null; }
+			foreach (var old in c.State.Users.Values.Where(o => o.Device == device)) { old.Device = null; old.SessionId = null; }
 			u.Device = device;
 			u.SessionId = null;
 			u.TakeoverId = u.TakeoverPassword = "";
@@ -104,11 +104,11 @@ namespace DalledexServer
 
 		static Dictionary<string, object> CreateCharacter(Call c)
 		{
-			var u = c.U;
+			var u = c.User;
 			if (u.Created) { throw new ApiException(ServerError.UserAlreadyCreated); }
 			u.Name = Text(c, "name");
 			u.Created = true;
-			var st = c.St;
+			var st = c.State;
 			var start = JsonTree.Obj(st.Seed["starter"]);
 			u.Coin = JsonTree.Long(start["coin"]); u.Gem = JsonTree.Long(start["gem"]); u.FriendPoint = JsonTree.Long(start["friend_point"]); u.RaidTickets = JsonTree.Long(start["raid_tickets"]);
 			var party = new List<string>();
@@ -132,38 +132,38 @@ namespace DalledexServer
 
 		static Dictionary<string, object> Takeover(Call c)
 		{
-			string p1 = c.S("password1"), p2 = c.S("password2");
+			string p1 = c.Str("password1"), p2 = c.Str("password2");
 			if (p1 != "" || p2 != "")
 			{
 				if (p1 != p2) { throw new ApiException(ServerError.NotSamePasswd); }
-				if (c.U.TakeoverId == "") { c.U.TakeoverId = c.St.Token(10).ToUpperInvariant(); }
-				c.U.TakeoverPassword = p1;
+				if (c.User.TakeoverId == "") { c.User.TakeoverId = c.State.Token(10).ToUpperInvariant(); }
+				c.User.TakeoverPassword = p1;
 			}
-			return JsonTree.Dict("takeover_id", c.U.TakeoverId, "password", c.U.TakeoverPassword);
+			return JsonTree.Dict("takeover_id", c.User.TakeoverId, "password", c.User.TakeoverPassword);
 		}
 
 		/// <summary>Steps 1..10 are the opening's progress, 100 and up one-time flags; -1 (the raid menu's reset, sent on each visit
 		/// after its first page was seen) shows the raid pages (130 to 133) again, the opening and the other pages staying done.</summary>
 		static Dictionary<string, object> Tutorial(Call c)
 		{
-			long step = c.L("tutorial_step");
-			if (step == -1) { foreach (long flag in new long[] { 130, 131, 132, 133 }) { c.U.TutorialFlags.Remove(flag); } }
-			else if (step >= 1 && step <= 10) { c.U.TutorialProgress = Math.Max(c.U.TutorialProgress, step); }
-			else if (step >= 100) { c.U.TutorialFlags[step] = 1; }
+			long step = c.Long("tutorial_step");
+			if (step == -1) { foreach (long flag in new long[] { 130, 131, 132, 133 }) { c.User.TutorialFlags.Remove(flag); } }
+			else if (step >= 1 && step <= 10) { c.User.TutorialProgress = Math.Max(c.User.TutorialProgress, step); }
+			else if (step >= 100) { c.User.TutorialFlags[step] = 1; }
 			else { throw new ApiException(ServerError.InvalidArgument); }
-			c.T("user", Rows.User(c.St, c.U));
+			c.AddRow("user", Rows.User(c.State, c.User));
 			return JsonTree.Dict();
 		}
 
 		/// <summary>Newly cleared bingo conditions and lines (status 1) become seen (2).</summary>
 		static Dictionary<string, object> ChangeBingoFlag(Call c)
 		{
-			foreach (var card in c.St.Rows("bingo"))
+			foreach (var card in c.State.Rows("bingo"))
 			{
-				if (!c.U.Bingo.TryGetValue(JsonTree.Str(card["id"]), out var rec) || !rec.Condition.Concat(rec.Reward).Contains(1)) { continue; }
+				if (!c.User.Bingo.TryGetValue(JsonTree.Str(card["id"]), out var rec) || !rec.Condition.Concat(rec.Reward).Contains(1)) { continue; }
 				for (int i = 0; i < 9; i++) { if (rec.Condition[i] == 1) { rec.Condition[i] = 2; } }
 				for (int i = 0; i < 7; i++) { if (rec.Reward[i] == 1) { rec.Reward[i] = 2; } }
-				c.T("bingo", Rows.Bingo(c.St, c.U, card));
+				c.AddRow("bingo", Rows.Bingo(c.State, c.User, card));
 			}
 			return JsonTree.Dict();
 		}
@@ -171,9 +171,9 @@ namespace DalledexServer
 		/// <summary>Hands over a gift: an item, coins or a monster (a monster needs room in the box).</summary>
 		public static Dictionary<string, object> Give(Call c, long kind, string giftId, long count, long level)
 		{
-			var st = c.St;
-			var u = c.U;
-			if (kind == 1) { u.Items[giftId] = u.Item(giftId) + count; c.T("user_item", Rows.Item(st, giftId, u.Items[giftId])); return null; }
+			var st = c.State;
+			var u = c.User;
+			if (kind == 1) { u.Items[giftId] = u.Item(giftId) + count; c.AddRow("user_item", Rows.Item(st, giftId, u.Items[giftId])); return null; }
 			if (kind == 2) { u.Coin += count; return null; }
 			UserMonster last = null;
 			for (int i = 0; i < count; i++)
@@ -181,15 +181,15 @@ namespace DalledexServer
 				last = st.AddMonster(u, giftId);
 				last.Level = Math.Max(1, level);
 				last.Experience = st.MonsterNeed(giftId, last.Level);
-				c.T("user_monster", Rows.Monster(st, last));
+				c.AddRow("user_monster", Rows.Monster(st, last));
 			}
 			return last == null ? null : Rows.Monster(st, last);
 		}
 
 		static Dictionary<string, object> ReceiveGift(Call c)
 		{
-			var u = c.U;
-			var ids = c.A("gift_ids").Select(JsonTree.Str).ToList();
+			var u = c.User;
+			var ids = c.ListOf("gift_ids").Select(JsonTree.Str).ToList();
 			var gifts = u.Gifts.Where(g => ids.Contains(g.Id)).ToList();
 			if (gifts.Count == 0) { throw new ApiException(ServerError.BoxNotExist); }
 			var first = new List<object>();
@@ -199,11 +199,11 @@ namespace DalledexServer
 				bool isFirst = g.Kind == 3 && !u.Seen.Contains(g.GiftId);
 				var monster = Give(c, g.Kind, g.GiftId, g.Count, g.Level);
 				if (isFirst && monster != null) { first.Add(monster); }
-				got.Add(Rows.Gift(c.St, u, g));
-				c.T("user_gift_box", Rows.Gift(c.St, u, g, true));
+				got.Add(Rows.Gift(c.State, u, g));
+				c.AddRow("user_gift_box", Rows.Gift(c.State, u, g, true));
 				u.Gifts.Remove(g);
 			}
-			c.T("user", Rows.User(c.St, u));
+			c.AddRow("user", Rows.User(c.State, u));
 			return JsonTree.Dict("is_first_monster", first.Count > 0 ? first : null, "gift", got);
 		}
 
@@ -213,25 +213,25 @@ namespace DalledexServer
 		static Dictionary<string, object> Code(Call c, string code, Dictionary<string, object> gift)
 		{
 			if (gift == null) { throw new ApiException(ServerError.InvalidArgument); }
-			if (!c.U.Codes.Add(code)) { return JsonTree.Dict(); }
-			c.St.AddGift(c.U, JsonTree.Long(gift["kind"]), JsonTree.Str(gift["id"]), JsonTree.Long(gift["count"]), 1, JsonTree.Str(gift["message"]));
-			c.T("user_gift_box", Rows.Gift(c.St, c.U, c.U.Gifts.Last()));
+			if (!c.User.Codes.Add(code)) { return JsonTree.Dict(); }
+			c.State.AddGift(c.User, JsonTree.Long(gift["kind"]), JsonTree.Str(gift["id"]), JsonTree.Long(gift["count"]), 1, JsonTree.Str(gift["message"]));
+			c.AddRow("user_gift_box", Rows.Gift(c.State, c.User, c.User.Gifts.Last()));
 			return JsonTree.Dict();
 		}
 
 		/// <summary>An invited player enters the inviter's code once: both get the invite gift.</summary>
 		static Dictionary<string, object> SendInviteCode(Call c)
 		{
-			var code = c.S("invite_code").ToUpperInvariant();
-			var inviter = c.St.Users.Values.FirstOrDefault(o => o.InviteCode != null && o.InviteCode == code);
-			if (inviter == null || inviter == c.U || c.U.InvitedBy) { throw new ApiException(ServerError.InviteCodeInvalid); }
-			c.U.InvitedBy = true;
-			var gift = JsonTree.Obj(c.St.Seed["invite_gift"]);
-			foreach (var u in new[] { c.U, inviter })
+			var code = c.Str("invite_code").ToUpperInvariant();
+			var inviter = c.State.Users.Values.FirstOrDefault(o => o.InviteCode != null && o.InviteCode == code);
+			if (inviter == null || inviter == c.User || c.User.InvitedBy) { throw new ApiException(ServerError.InviteCodeInvalid); }
+			c.User.InvitedBy = true;
+			var gift = JsonTree.Obj(c.State.Seed["invite_gift"]);
+			foreach (var u in new[] { c.User, inviter })
 			{
-				c.St.AddGift(u, JsonTree.Long(gift["kind"]), JsonTree.Str(gift["id"]), JsonTree.Long(gift["count"]), 1, JsonTree.Str(gift["message"]));
-				var row = Rows.Gift(c.St, u, u.Gifts.Last());
-				if (u == c.U) { c.T("user_gift_box", row); } else { u.Push("user_gift_box", row); }
+				c.State.AddGift(u, JsonTree.Long(gift["kind"]), JsonTree.Str(gift["id"]), JsonTree.Long(gift["count"]), 1, JsonTree.Str(gift["message"]));
+				var row = Rows.Gift(c.State, u, u.Gifts.Last());
+				if (u == c.User) { c.AddRow("user_gift_box", row); } else { u.Push("user_gift_box", row); }
 			}
 			return JsonTree.Dict();
 		}
