@@ -140,9 +140,9 @@ public class ExpGauge : MonoBehaviour
 		}
 		set
 		{
-			if (value > 100f)
+			if (value > MaxEndGauge)
 			{
-				value = 100f;
+				value = MaxEndGauge;
 			}
 			else if (value < 0f)
 			{
@@ -164,9 +164,9 @@ public class ExpGauge : MonoBehaviour
 			{
 				value = 100f;
 			}
-			else if (value < 0f)
+			else if (value < MinStartGauge)
 			{
-				value = 0f;
+				value = MinStartGauge;
 			}
 			_startGauge = value;
 		}
