@@ -963,6 +963,9 @@ namespace Dalledex.Battle
 			turnData.DefeatLastWithAttack = controller.DefeatLastWithAttack;
 			turnData.DefeatLastWithTap = controller.DefeatLastWithTap;
 			turnData.DefeatLastWithChain = controller.DefeatLastWithChain;
+			turnData.DefeatWithAttack = controller.DefeatWithAttack;
+			turnData.DefeatWithTap = controller.DefeatWithTap;
+			turnData.DefeatWithChain = controller.DefeatWithChain;
 			turnData.DefeatWithAssistant = controller.DefeatWithAssistant;
 			turnData.DefeatWithHuge = controller.DefeatWithHuge;
 			turnData.PopItems = controller.PopItems;
