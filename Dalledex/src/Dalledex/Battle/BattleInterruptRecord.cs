@@ -326,6 +326,9 @@ namespace Dalledex.Battle
 					DefeatLastWithAttack = StringHelper.BooleanValue(data["DefeatLastWithAttack"] as string);
 					DefeatLastWithTap = StringHelper.BooleanValue(data["DefeatLastWithTap"] as string);
 					DefeatLastWithChain = StringHelper.BooleanValue(data["DefeatLastWithChain"] as string);
+					DefeatWithAttack = StringHelper.IntValue(data["DefeatWithAttack"] as string);
+					DefeatWithTap = StringHelper.IntValue(data["DefeatWithTap"] as string);
+					DefeatWithChain = StringHelper.IntValue(data["DefeatWithChain"] as string);
 					DefeatWithAssistant = StringHelper.IntValue(data["DefeatWithAssistant"] as string);
 					DefeatWithHuge = StringHelper.IntValue(data["DefeatWithHuge"] as string);
 
