@@ -208,6 +208,27 @@ namespace Dalledex.Tests
 			Assert.Equal(BattleController.Instance.ChainTotal, Director.GameData.InterruptRecord.CurrentTurnData.ChainTotal);
 		}
 
+		/// <summary>A battle left after a kill (stage 1-2: the first throw beats the enemy beside the treasure) and resumed on the
+		/// next start goes on with the kills by attack, tap and chain that the wave's challenges count.</summary>
+		[Fact]
+		public void KillCountsAreSavedWithTheTurnAndGoOnWhenResumed()
+		{
+			using var game = StageOneTwo(out _);
+			Assert.True(Idle(game));
+			Throw();
+			Assert.True(Idle(game));
+			var ctrl = BattleController.Instance;
+			var kills = (ctrl.DefeatWithAttack, ctrl.DefeatWithTap, ctrl.DefeatWithChain);
+			Assert.NotEqual((0, 0, 0), kills);
+			game.Restart();
+			game.Tap("StartBtn");
+			Assert.True(game.Until(() => UnityEngine.Object.FindObjectOfType<DialogCommon>()?.Id == "HomeInterruptConfirm", 900));
+			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => game.Scene == "Battle"));
+			Assert.True(Idle(game));
+			ctrl = BattleController.Instance;
+			Assert.Equal(kills, (ctrl.DefeatWithAttack, ctrl.DefeatWithTap, ctrl.DefeatWithChain));
+		}
+
 		/// <summary>The damage rules, as the game's hit commands apply them: an enemy's attack, tap and chain strike a party
 		/// monster standing in them (150% hits). Damage is the striker's offence (raised by its offence ratios) times the hit's
 		/// ratio, doubled when the striker's element beats the target's (water > fire > wood > water, light and dark beat each

@@ -1212,6 +1212,9 @@ namespace Dalledex.Battle
          DefeatLastWithAttack = turnData.DefeatLastWithAttack;
          DefeatLastWithTap = turnData.DefeatLastWithTap;
          DefeatLastWithChain = turnData.DefeatLastWithChain;
+         DefeatWithAttack = turnData.DefeatWithAttack;
+         DefeatWithTap = turnData.DefeatWithTap;
+         DefeatWithChain = turnData.DefeatWithChain;
          DefeatWithAssistant = turnData.DefeatWithAssistant;
          DefeatWithHuge = turnData.DefeatWithHuge;
          // Takes the saved list itself, so later pop-item writes change the record's list too.
