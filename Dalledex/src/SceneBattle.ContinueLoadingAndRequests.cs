@@ -257,7 +257,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
             {
                 State.Phase = 30;
             }
-            else if (type >= ErrorDealings.Warning)
+            else if (type >= ErrorDealings.Reboot)
             {
                 State.Phase += 1;
             }

@@ -314,5 +314,26 @@ namespace Dalledex.Tests
 			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => game.Scene == "QuestMenu"));
 			Assert.False(u.Stages.ContainsKey("1_1_1"));
 		}
+
+		/// <summary>A continue the server refuses with a warning (the gems the game showed were spent elsewhere) shows the error,
+		/// then offers the continue again.</summary>
+		[Fact]
+		public void ContinueRefusedForWantOfGemsOffersTheContinueAgain()
+		{
+			using var game = new Game();
+			var u = QuestTests.Veteran(game);
+			u.Gem = 1;
+			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "1")["turn"] = 1L;
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			u.Gem = 0;
+			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
+			while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueItemCon"));
+			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "ConnectionError"));
+			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinue"));
+		}
 	}
 }
