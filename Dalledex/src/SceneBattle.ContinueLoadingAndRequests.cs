@@ -235,16 +235,15 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
             {
                 State.Phase = 10;
             }
-            else if (type >= ErrorDealings.Warning)
+            else if (type >= ErrorDealings.Reboot)
             {
-                // For Warning or worse the phase moves to 51. No branch handles 51, so the loop
-                // then stays idle until something outside this state changes it.
+                // For Reboot or worse the phase moves to 51. No branch handles 51, so the loop
+                // stays idle while the error state restarts the game.
                 State.Phase += 1;
             }
             else if (type == ErrorDealings.Warning)
             {
-                // Because of the >= check above, this branch can only be reached when the error
-                // type is below Warning, so in practice it never runs.
+                // A Warning starts the loop again from its BattleContinue dialog.
                 State.Swap(StateContinueLoop_);
                 State.Push(StateConnectionError);
             }
