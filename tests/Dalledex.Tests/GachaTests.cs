@@ -92,6 +92,18 @@ namespace Dalledex.Tests
 			Assert.Equal((4, 50L), (u.Monsters.Count, u.RaidPoint));
 		}
 
+		/// <summary>The server offers the limited draw once but not ten times: the tab's ten-times button still answers, with its warning.</summary>
+		[Fact]
+		public void ALimitedTenDrawWithNoTenDrawInfoShowsItsWarning()
+		{
+			using var game = new Game();
+			MonsterBoxTests.Player(game);
+			JsonTree.ListOf(game.State.Seed["gachas"]).RemoveAll(g => JsonTree.Long(JsonTree.Obj(g)["type"]) == 42);
+			Open(game);
+			Assert.True(TapUntil(game, "_limitBtn", () => GameObject.Find("_limitCampaign/RenrarexTenTimesBtn") != null));
+			Assert.True(TapUntil(game, "_limitCampaign/RenrarexTenTimesBtn", () => GameObject.Find("WarningRenrarexNoTicket/Dialog/Base/YesBt") != null));
+		}
+
 		[Fact]
 		public void PremiumDrawsPayGemsOrATicketAndTenDrawsBringTen()
 		{

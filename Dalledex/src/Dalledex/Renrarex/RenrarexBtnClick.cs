@@ -1013,7 +1013,7 @@ namespace Dalledex.Renrarex
 
 
             /***** 消費ポイントを取得 *****/
-            long inst_point = this._renrarexData.RenrarexInfoLimOne.Price;
+            long inst_point = this._renrarexData.RenrarexInfoLimOne != null ? this._renrarexData.RenrarexInfoLimOne.Price : UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetPrice;
 
             /***** 初回ガシャの情報があるとき *****/
             if (this._renrarexData.RenrarexInfoLimOne != null && this._renrarexData.RenrarexInfoLimOne.IsFirstPrice)
@@ -1278,7 +1278,7 @@ namespace Dalledex.Renrarex
                 case RenrarexData.UnderBtnIdType.Pvp:
                     {
                         /***** 消費ポイントを取得 *****/
-                        inst_point = this._renrarexData.RenrarexInfoPvpTen.Price;
+                        inst_point = this._renrarexData.RenrarexInfoPvpTen != null ? this._renrarexData.RenrarexInfoPvpTen.Price : UniqueComponent<gv>.Instance.Config.PvpGachaPrice;
 
                         /***** 初回ガシャの情報があるとき *****/
                         if (this._renrarexData.RenrarexInfoPvpTen != null && this._renrarexData.RenrarexInfoPvpTen.IsFirstPrice)
@@ -1304,7 +1304,7 @@ namespace Dalledex.Renrarex
                 case RenrarexData.UnderBtnIdType.Raid:
                     {
                         /***** 消費ポイントを取得 *****/
-                        inst_point = this._renrarexData.RenrarexInfoRaidTen.Price;
+                        inst_point = this._renrarexData.RenrarexInfoRaidTen != null ? this._renrarexData.RenrarexInfoRaidTen.Price : UniqueComponent<gv>.Instance.Config.RaidGachaPrice;
 
                         /***** 初回ガシャの情報があるとき *****/
                         if (this._renrarexData.RenrarexInfoRaidTen != null && this._renrarexData.RenrarexInfoRaidTen.IsFirstPrice)
@@ -1330,7 +1330,7 @@ namespace Dalledex.Renrarex
                 default:
                     {
                         /***** 消費ポイントを取得 *****/
-                        inst_point = this._renrarexData.RenrarexInfoSpTen.Price;
+                        inst_point = this._renrarexData.RenrarexInfoSpTen != null ? this._renrarexData.RenrarexInfoSpTen.Price : UniqueComponent<gv>.Instance.Config.SpecialGachaPrice * 10;
 
                         /***** 初回ガシャの情報があるとき *****/
                         if (this._renrarexData.RenrarexInfoSpTen != null && this._renrarexData.RenrarexInfoSpTen.IsFirstPrice)
@@ -1409,7 +1409,7 @@ namespace Dalledex.Renrarex
 
 
             /***** 消費ポイントを取得 *****/
-            long inst_point = this._renrarexData.RenrarexInfoLimTen.Price;
+            long inst_point = this._renrarexData.RenrarexInfoLimTen != null ? this._renrarexData.RenrarexInfoLimTen.Price : UniqueComponent<gv>.Instance.Config.PremiumLimitedGachaTicetPrice * 10;
 
             /***** 初回ガシャの情報があるとき *****/
             if (this._renrarexData.RenrarexInfoLimTen != null && this._renrarexData.RenrarexInfoLimTen.IsFirstPrice)
