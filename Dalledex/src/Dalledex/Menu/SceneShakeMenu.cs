@@ -1099,7 +1099,8 @@ namespace Dalledex.Menu
 		{
 			GameHelper.Log("setCharData");
 			// Layout of data: [2] monster model id for the icon, [3] friend level, [4] name, [5]
-			// level, [6] message, [7] rank code. [7] must parse as an int, or int.Parse throws.
+			// level, [6] message, [7] rank code, [8] last login time. [7] must parse as an int, or
+			// int.Parse throws.
 			UILabel nameLabel = charObj.transform.Find("FriendListCellNemeFont").GetComponent<UILabel>();
 			nameLabel.text = data[4];
 			UILabel commentLabel = charObj.transform.Find("FriendListCellMessageFont").GetComponent<UILabel>();
@@ -1109,7 +1110,7 @@ namespace Dalledex.Menu
 			UILabel lastLoginTimeLabel = charObj.transform.Find("FriendListCellLastLoginFont").GetComponent<UILabel>();
 			String date1 = getNowToString();
 			DateTime dt1 = DateTime.Parse(date1);
-			DateTime dt2 = DateTime.Parse(date1);
+			DateTime dt2 = DateTime.Parse(data[8]);
 			TimeSpan sa = dt1 - dt2;
 			UILabel lastLoginTimeLabelJp = charObj.transform.Find("FriendListCellLastLoginDayFont").GetComponent<UILabel>();
 			if(0 < sa.Days){
