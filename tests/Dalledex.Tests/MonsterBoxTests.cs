@@ -232,6 +232,23 @@ namespace Dalledex.Tests
 			Assert.True(game.Until(() => LocalMonsters(game).Single(m => m.Id == baseMonster.Id).SkillUpCount == 1));
 		}
 
+		/// <summary>A material picked on the skill-up's material screen adds its rarity's attack gain (20 for monster 7), not its HP
+		/// gain (50), to the attack total; picked off again, it takes the same back.</summary>
+		[Fact]
+		public void ASkillUpMaterialPickedAndDroppedMovesTheAttackTotalByItsAttackGain()
+		{
+			using var game = new Game();
+			var u = Player(game, level: 5);
+			var baseMonster = Add(game, u, "1");
+			var material = Add(game, u, "7");
+			ToSkillUpMatSel(game, baseMonster, material);
+			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 1));
+			Assert.Equal(50, Data.GetHpAdd);
+			Assert.Equal(20, Data.GetAtkAdd);
+			Assert.True(TapUntil(game, "SkillUpMatSelIcon" + material.Id + "/Icon", () => Data.SelectMonsters.Count == 0));
+			Assert.Equal(0, Data.GetAtkAdd);
+		}
+
 		/// <summary>The skill-up's recommend button picks a monster of the base's element (not one of another); tapped again with a
 		/// slot still free and none left, its warning opens and its OK closes it; reset undoes the pick.</summary>
 		[Fact]

@@ -76,7 +76,7 @@ namespace Dalledex.Menu
 					break;
 				}
 				monsterBoxData.GetHpAdd += monsterBoxData.GetMonsterSkillUpHpAddMax(_monsterData);
-				monsterBoxData.GetAtkAdd += monsterBoxData.GetMonsterSkillUpHpAddMax(_monsterData);
+				monsterBoxData.GetAtkAdd += monsterBoxData.GetMonsterSkillUpAtkAddMax(_monsterData);
 				// Stored after Add, so the first selected icon gets 1, matching the "icon_select_"
 				// sprite number.
 				_monsterListId = monsterBoxData.SelectMonsters.Count;
@@ -129,7 +129,7 @@ namespace Dalledex.Menu
 					break;
 				}
 				monsterBoxData.GetHpAdd -= monsterBoxData.GetMonsterSkillUpHpAddMax(_monsterData);
-				monsterBoxData.GetAtkAdd -= monsterBoxData.GetMonsterSkillUpHpAddMax(_monsterData);
+				monsterBoxData.GetAtkAdd -= monsterBoxData.GetMonsterSkillUpAtkAddMax(_monsterData);
 				GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxCommon>().MonsterIconSetDefault(gameObject);
 				monsterBoxData.SelectMonsters.Remove(_monsterData);
 				monsterBoxData.SelectNumObj.Remove(gameObject);
@@ -168,7 +168,7 @@ namespace Dalledex.Menu
 					break;
 				}
 				monsterBoxData.GetHpAdd -= monsterBoxData.GetMonsterSkillUpHpAddMax(_monsterData);
-				monsterBoxData.GetAtkAdd -= monsterBoxData.GetMonsterSkillUpHpAddMax(_monsterData);
+				monsterBoxData.GetAtkAdd -= monsterBoxData.GetMonsterSkillUpAtkAddMax(_monsterData);
 				GameObject.Find("MonsterBoxData").GetComponent<MonsterBoxCommon>().MonsterIconSetDefault(gameObject);
 				monsterBoxData.SelectMonsters.Remove(_monsterData);
 				monsterBoxData.SelectNumObj.Remove(gameObject);
