@@ -558,6 +558,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 					}
 					if (m_eventUseData[i].bundleLoad.GetLoadFlg() == 2)
 					{
+						areaBundle.Remove(m_eventUseData[i].bundleLoad);
 						Destroy(m_eventUseData[i].bundleLoad.gameObject);
 						m_eventUseData[i].bundleLoad = null;
 						SetServerError(Dalledex.Network.ErrorCode.Error_AssetBundle_Load_Failed);
