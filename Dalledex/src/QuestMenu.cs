@@ -2053,6 +2053,12 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 				candidateInfoList.Add(info);
 			}
 		}
+		// 1000 is the value for an area with no QuestOpen info, which sorts it after areas that
+		// have one.
+		for (int i = 0;i < m_eventUseData.Length;i++)
+		{
+			m_eventUseData[i].areaData.areaPriority = 1000;
+		}
 		foreach (var info in candidateInfoList)
 		{
 			//ノーマル処理
@@ -2073,9 +2079,6 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 			//イベント処理
 			for (int i = 0;i < m_eventUseData.Length;i++)
 			{
-				// 1000 is the value for an area with no QuestOpen info, which sorts it after areas
-				// that have one.
-				m_eventUseData[i].areaData.areaPriority = 1000;
 				if (info.Type == gv.EventType.QuestOpen)
 				{
 					if (int.Parse(info.Object1) == m_eventUseData[i].areaData.areaID)

@@ -149,6 +149,27 @@ namespace Dalledex.Tests
 			Assert.Equal("1", Director.GameData.MissionInfo.StageId);
 		}
 
+		/// <summary>Two event areas, the later one first by the server's quest-open entry, which a campaign entry follows: the
+		/// event posters keep the quest-open order.</summary>
+		[Fact]
+		public void EventAreasKeepTheQuestOpenOrderWhenAnotherEventEntryFollows()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Level = 5;
+			JsonTree.ListOf(game.State.Seed["areas"]).Add(JsonTree.Dict("id", "11", "name", "areaName_11", "type", 10L, "pic", "area_11", "priority", 11L));
+			var stage = JsonTree.Rows(game.State.Seed["stages"]).Single(s => JsonTree.Str(s["area"]) == "10");
+			JsonTree.ListOf(game.State.Seed["stages"]).Add(new System.Collections.Generic.Dictionary<string, object>(stage) { ["area"] = "11" });
+			// Area 10's quest-open entry (priority 1) is the seed's; area 11's comes with priority 0, then a coin campaign.
+			foreach (var (id, type, object1, object2) in new[] { ("302", 201L, "11", "0"), ("303", 104L, "campaign_coin", "11") })
+				JsonTree.ListOf(game.State.Seed["events"]).Add(JsonTree.Dict("id", id, "type", type, "intro_sef", "", "detail_url", "", "description", "", "banner_asset_name", "",
+					"campaign_info", "", "object1", object1, "object2", object2, "object3", "5", "object4", "", "object5", "", "object6", "", "asset_priority", 0L));
+			game.Load("QuestMenu");
+			// The tab takes the press once the menu has settled on the normal areas.
+			Assert.True(game.Until(() => { game.Tap("NormalArea/Buttons/EventBt"); return Active("AreaData10") && Active("AreaData11"); }, 600));
+			Assert.True(GameObject.Find("AreaData11").transform.localPosition.x < GameObject.Find("AreaData10").transform.localPosition.x);
+		}
+
 		/// <summary>An area without a campaign chosen first, then, back on the areas, one the server runs a campaign for: its
 		/// banner shows the campaign's ribbon.</summary>
 		[Fact]
