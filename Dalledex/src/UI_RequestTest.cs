@@ -214,8 +214,8 @@ public class UI_RequestTest : MyMonoBehaviour
 		createButton("LaunchAPI", onClickLaunchAPI);
 
 		createButton("LoginAPI", onClickLoginAPI);
-		createButton("InputCodeAPI", onClickInputCampaignCodeAPI);
-		createButton("InputCampaignCodeAPI", onClickInputCodeAPI);
+		createButton("InputCodeAPI", onClickInputCodeAPI);
+		createButton("InputCampaignCodeAPI", onClickInputCampaignCodeAPI);
 		createButton("LoadMissionInterruption", onClickloadMissionInterruption);
 		createButton("SaveTurnInterruption", onClickSaveTurnInterruption);
 		createButton("LoadTurnInterruption", onClickLoadTurnInterruption);
@@ -1462,7 +1462,7 @@ public class UI_RequestTest : MyMonoBehaviour
 	//--------------
 	private void onClickInputCodeAPI()
 	{
-		RequestHelper.inputCampaignCode(this ,"19N7DTCCE9CK");
+		RequestHelper.inputCode(this ,"19N7DTCCE9CK");
 	}
 
 	//---------------

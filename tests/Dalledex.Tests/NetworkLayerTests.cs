@@ -77,6 +77,28 @@ namespace Dalledex.Tests
 			Assert.Equal("Tester", Me().Name);
 		}
 
+		/// <summary>The request test screen's two code buttons: each sends its own request, which its listener reports.</summary>
+		[Fact]
+		public void TheRequestTestScreensCodeButtonsSendTheInputCodeAndTheCampaignCodeRequests()
+		{
+			var console = System.Console.Out;
+			var log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
+			try
+			{
+				using var game = new Game();
+				game.Load("UI_RequestTest");
+				Assert.True(game.Tap("LoginAPI"));
+				Assert.True(game.Until(() => game.State.BySession(gv.Instance.SessionId) != null, 300));
+				Assert.True(game.Tap("InputCodeAPI"));
+				Assert.True(game.Until(() => log.ToString().Contains("onInputC"), 300));
+				Assert.Contains("onInputCode", log.ToString());
+				Assert.True(game.Tap("InputCampaignCodeAPI"));
+				Assert.True(game.Until(() => log.ToString().Contains("onInputCampaignCode"), 300));
+			}
+			finally { System.Console.SetOut(console); }
+		}
+
 		[Fact]
 		public void CipherRequestsReachTheListenerDecryptedAndARefusalReachesItsFailedCall()
 		{
