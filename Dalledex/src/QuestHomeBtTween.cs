@@ -9,8 +9,8 @@ public class QuestHomeBtTween : QuestTweenBase {
 	}
 	
 	/// <summary>
-	/// Enter plays only once; Leave does not clear the flag, so Enter won't play again after a
-	/// Leave.
+	/// Enter plays only once while the button is shown; Leave clears the flag, so Enter plays
+	/// again after a Leave.
 	/// </summary>
 	public void SetView( bool view )
 	{
@@ -25,6 +25,7 @@ public class QuestHomeBtTween : QuestTweenBase {
 		else
 		{
 			PlayTweenWithTagId("HomeBtLeave",true);
+			_viewFlg = false;
 		}
 	}
 }
