@@ -2020,6 +2020,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 
 			//Monsters Data Load
 			GameHelper.Log("Get monster list request.");
+			_monsterLoaded = false;
 			RequestHelper.getMonsterList(this, false);
 			yield return StartCoroutine(CoroutineTimeOut(() => {	//通信中
 				return (!_monsterLoaded);
@@ -2063,6 +2064,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				}
 				ClearServerError(true);
 
+				_teamCount = 0;
 				RequestHelper.getParty(this, i);
 				// The wait ends once _teamCount becomes positive, which onGetParty does by
 				// incrementing it for each response.

@@ -721,6 +721,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 			// in Director.GameData.
 			Director.GameData.ClearUserData();
 			GameHelper.Log("Get monster list request.");
+			_monsterLoaded = false;
 			RequestHelper.getMonsterList(this, false);
 			yield return StartCoroutine(CoroutineTimeOut(() =>{ return !_monsterLoaded;}));
 			if(_serverError == ErrorCode.Error_None)
@@ -739,10 +740,11 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 				}
 				ClearServerError(true);
 
+				_teamCount = 0;
 				RequestHelper.getParty(this, i);
 
-				// The wait ends once _teamCount is positive. _teamCount is never reset, so only
-				// the first party's request actually waits. Later ones go on at once.
+				// The wait ends once onGetParty makes _teamCount positive. It is reset before
+				// each request, so every party's request waits for its own reply.
 				yield return StartCoroutine(CoroutineTimeOut(() =>{ return _teamCount <= 0;}));
 				if(_serverError != ErrorCode.Error_None)
 				{
