@@ -50,6 +50,9 @@ namespace Dalledex.Tests
 			return game.Until(() => (up = Ready() ? up + 1 : 0) > 30 || game.Scene != "Battle", 1200) && game.Scene == "Battle";
 		}
 
+		/// <summary>The dialog up on the screen, if any.</summary>
+		static DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
+
 		/// <summary>Taps the object whenever it is up until the condition holds (a screen's steps take taps once their
 		/// animations end).</summary>
 		static bool Step(Game game, string name, Func<bool> done, int tries = 40)
@@ -222,7 +225,7 @@ namespace Dalledex.Tests
 			Assert.NotEqual((0, 0, 0), kills);
 			game.Restart();
 			game.Tap("StartBtn");
-			Assert.True(game.Until(() => UnityEngine.Object.FindObjectOfType<DialogCommon>()?.Id == "HomeInterruptConfirm", 900));
+			Assert.True(game.Until(() => Dialog()?.Id == "HomeInterruptConfirm", 900));
 			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => game.Scene == "Battle"));
 			Assert.True(Idle(game));
 			ctrl = BattleController.Instance;
@@ -266,6 +269,22 @@ namespace Dalledex.Tests
 			Assert.Equal(1, Hit("Attack", 1, 1, defence: 1000));    // at least 1
 		}
 
+		/// <summary>Stage 1-1 with only that many turns, from the quest menu through the sortie into its battle.</summary>
+		static void SortieStageOneOne(Game game, long turns)
+		{
+			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "1")["turn"] = turns;
+			QuestTests.ToSortie(game);
+			QuestTests.Sortie(game);
+			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+		}
+
+		/// <summary>Throws that fall short until the turns run out; false when the continue is never offered.</summary>
+		static bool RunOutOfTurns(Game game)
+		{
+			while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
+			return game.Until(() => Dialog()?.Id == "BattleContinue", 1200);
+		}
+
 		/// <summary>Each time the turns run out, a continue is offered: paid with the continue drink while one is held, then
 		/// with a gem (the used-up drink counts as none), then, with neither, the gem shop is offered.</summary>
 		[Fact]
@@ -274,20 +293,14 @@ namespace Dalledex.Tests
 			using var game = new Game();
 			var u = QuestTests.Veteran(game);
 			u.Items["4"] = 1; u.Gem = 1;
-			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "1")["turn"] = 1L;
-			QuestTests.ToSortie(game);
-			QuestTests.Sortie(game);
-			Assert.True(game.Until(() => game.Scene == "Battle", 300));
-			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
+			SortieStageOneOne(game, 1);
 			foreach (var (drinks, gems) in new[] { (0L, 1L), (0L, 0L) })
 			{
-				while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
-				Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+				Assert.True(RunOutOfTurns(game));
 				Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueItemCon"));
 				Assert.True(Step(game, "DialogCommon/Base/YesBt", () => u.Item("4") == drinks && u.Gem == gems));
 			}
-			while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
-			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+			Assert.True(RunOutOfTurns(game));
 			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueGemShop"));
 		}
 
@@ -298,17 +311,13 @@ namespace Dalledex.Tests
 		{
 			using var game = new Game();
 			var u = QuestTests.Veteran(game);
-			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "1")["turn"] = 3L;
-			QuestTests.ToSortie(game);
-			QuestTests.Sortie(game);
-			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			SortieStageOneOne(game, 3);
 			for (int turn = 3; turn > 0; turn--)
 			{
 				Assert.True(Idle(game));
 				Assert.Equal(turn, BattleController.Instance.Turn);
 				Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
 			}
-			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
 			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
 			Assert.True(Step(game, "DialogCommon/Base/NoBt", () => Dialog()?.Id == "BattleContinueSure"));
 			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => game.Scene == "QuestMenu"));
@@ -323,14 +332,9 @@ namespace Dalledex.Tests
 			using var game = new Game();
 			var u = QuestTests.Veteran(game);
 			u.Gem = 1;
-			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "1")["turn"] = 1L;
-			QuestTests.ToSortie(game);
-			QuestTests.Sortie(game);
-			Assert.True(game.Until(() => game.Scene == "Battle", 300));
+			SortieStageOneOne(game, 1);
 			u.Gem = 0;
-			DialogCommon Dialog() => UnityEngine.Object.FindObjectOfType<DialogCommon>();
-			while (Dialog()?.Id != "BattleContinue" && Idle(game)) Throw(GameObject.Find("Player").transform.position + new Vector3(3f, 0f, 0f));
-			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue", 1200));
+			Assert.True(RunOutOfTurns(game));
 			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinueItemCon"));
 			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "ConnectionError"));
 			Assert.True(Step(game, "DialogCommon/Base/YesBt", () => Dialog()?.Id == "BattleContinue"));
