@@ -1084,10 +1084,10 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 
 	public void onGetItemList(List<Item> result)
 	{
-		// The drink references are reset before the scan, so a drink the player no longer holds
-		// reads as null. ItemData is appended without clearing, so each reload adds the items
-		// again.
+		// The drink references and ItemData are reset before the scan, so a drink the player no
+		// longer holds reads as null and each reload lists every item once.
 		StaminaPvpDrinkItem = StaminaDrinkItem = null;
+		ItemData.Clear();
 
 		GameHelper.Log("item list " + result.Count.ToString());
 		foreach(var item in result)

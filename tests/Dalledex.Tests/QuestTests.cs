@@ -117,6 +117,23 @@ namespace Dalledex.Tests
 			Assert.Equal(17, u.Stamina);
 		}
 
+		/// <summary>Two drinks held, one taken when stamina is short: the sortie's item data, read again after the drink, lists
+		/// the drink once, with the one left.</summary>
+		[Fact]
+		public void TheItemDataListsTheDrinkOnceAfterOneIsTaken()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Stamina = 0; u.StaminaAt = game.State.Now; u.Items["10"] = 2;
+			ToSortie(game);
+			Sortie(game);
+			Assert.True(Press(game, "WarningStaminaUse/Dialog/Base/YesBt"));
+			Assert.True(game.Until(() => u.Item("10") == 1 && !Active("WarningStaminaUse"), 300));
+			var sortie = GameObject.Find("SortieData").GetComponent<SortieData>();
+			Assert.True(game.Until(() => !sortie.GetMaskDisp(), 300));
+			Assert.Equal(new[] { ("10", 1L) }, sortie.ItemData.Where(i => i.ItemId == "10").Select(i => (i.ItemId, i.Count)));
+		}
+
 		/// <summary>The party panels are dragged one panel to the left: the next party (the second) is the one that sorties.</summary>
 		[Fact]
 		public void PartyChosenByDraggingThePanelsSorties()
