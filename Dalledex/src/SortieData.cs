@@ -880,6 +880,7 @@ public class SortieData : SceneDalledexBase, Dalledex.Network.GetAssistantListen
 		_sceneBase.SetErrorCodeCrear();
 		if(_loadStep == 0)
 		{
+			_monsterLoaded = false;
 			GameHelper.Log("use stamina item  request.");
 			// Needs StaminaDrinkItem to be set by an earlier item list load. If the player holds
 			// none, the field is null.
