@@ -2185,9 +2185,11 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 
 			LevelUpUpdateFlag = false;
 
+			_monsterLoaded = false;
 			RequestHelper.strengthenMonster(this, SelectMonster, SelectMonsters);
 			// This wait polls every frame with no timeout, until the success or failure callback
-			// sets _monsterLoaded.
+			// sets _monsterLoaded. It is reset just before the request, so a retry after a failure
+			// waits for its own reply.
 			do {
 				yield return null;
 			} while(!_monsterLoaded);
@@ -2390,6 +2392,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		//Try to Evolve Monster
 		if(_loadStep == 0)
 		{
+			_monsterLoaded = false;
 			RequestHelper.evolveMonster(this, SelectMonster);
 			do {	//通信中
 				yield return null;
@@ -2543,6 +2546,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		if(_loadStep == 0)
 		{
 			GameHelper.Log("strengthen skill request.");
+			_monsterLoaded = false;
 			RequestHelper.strengthenSkill(this, SelectMonster, SelectMonsters);
 			do {	//通信中
 				yield return null;
@@ -2661,6 +2665,7 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 		//Try to Sell Monster
 		if(_loadStep == 0)
 		{
+			_monsterLoaded = false;
 			RequestHelper.sellMonster(this, SelectMonsters);
 			yield return StartCoroutine(CoroutineTimeOut(() => {
 				return (!_monsterLoaded);
