@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Dalledex.Network;
 using Dalledex.Menu;
 using Dalledex.Model;
@@ -3840,39 +3841,39 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 				switch(_sortPlace)
 				{
 				case SortPlaceMode.PartySel:
-					// Element must be 1 to 5 and TapSkillId must parse to 1 to 9. Both lists are
-					// indexed directly here, before the range check further down, and hold 5 and 9
-					// entries.
+					// Element must be 1 to 5 and TapSkillId must parse. The element list (5 entries)
+					// is indexed directly; a tap skill id outside 1 to 9 has no slot in the tap list
+					// (9 entries) and reads false, which the range check further down then ignores.
 					element = _sortElementFlag[(int)monster.Element - 1];
-					tap = _sortTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				case SortPlaceMode.PowerUpBase:
 					element = _sortPwBaElementFlag[(int)monster.Element - 1];
-					tap = _sortPwBaTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortPwBaTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				case SortPlaceMode.PowerUpMat:
 					element = _sortPwMaElementFlag[(int)monster.Element - 1];
-					tap = _sortPwMaTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortPwMaTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				case SortPlaceMode.EvolveBase:
 					element = _sortEvBaElementFlag[(int)monster.Element - 1];
-					tap = _sortEvBaTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortEvBaTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				case SortPlaceMode.SkillUpBase:
 					element = _sortSkBaElementFlag[(int)monster.Element - 1];
-					tap = _sortSkBaTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortSkBaTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				case SortPlaceMode.SkillUpMat:
 					element = _sortSkMaElementFlag[(int)monster.Element - 1];
-					tap = _sortSkMaTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortSkMaTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				case SortPlaceMode.Sell:
 					element = _sortSellElementFlag[(int)monster.Element - 1];
-					tap = _sortSellTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortSellTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				case SortPlaceMode.MonsterList:
 					element = _sortMoLiElementFlag[(int)monster.Element - 1];
-					tap = _sortMoLiTapFlag[int.Parse(monster.TapSkillId) - 1];
+					tap = _sortMoLiTapFlag.ElementAtOrDefault(int.Parse(monster.TapSkillId) - 1);
 					break;
 				}
 				if(element == false)
