@@ -4363,55 +4363,55 @@ public class MonsterBoxData : SceneDalledexBase, ChangeMonsterFlagListener.IEven
 			sortElementFlag = _sortElementFlag;
 			sortTapFlag = _sortTapFlag;
 			SortSelectAllFlag = SortSelectAllFlagDummy;
-			SortOrderFlagDummy = SortOrderFlag;
-			SortFlagIdDummy = SortFlagId;
+			SortOrderFlag = SortOrderFlagDummy;
+			SortFlagId = SortFlagIdDummy;
 			break;
 		case SortPlaceMode.PowerUpBase:
 			SortPwBaSelectAllFlag = SortSelectAllFlagDummy;
-			SortPwBaOrderFlag = SortOrderFlag;
-			SortPwBaFlagId = SortFlagId;
+			SortPwBaOrderFlag = SortOrderFlagDummy;
+			SortPwBaFlagId = SortFlagIdDummy;
 			sortElementFlag = _sortPwBaElementFlag;
 			sortTapFlag = _sortPwBaTapFlag;
 			break;
 		case SortPlaceMode.PowerUpMat:
 			SortPwMaSelectAllFlag = SortSelectAllFlagDummy;
-			SortPwMaOrderFlag = SortOrderFlag;
-			SortPwMaFlagId = SortFlagId;
+			SortPwMaOrderFlag = SortOrderFlagDummy;
+			SortPwMaFlagId = SortFlagIdDummy;
 			sortElementFlag = _sortPwMaElementFlag;
 			sortTapFlag = _sortPwMaTapFlag;
 			break;
 		case SortPlaceMode.EvolveBase:
 			SortEvBaSelectAllFlag = SortSelectAllFlagDummy;
-			SortEvBaOrderFlag = SortOrderFlag;
-			SortEvBaFlagId = SortFlagId;
+			SortEvBaOrderFlag = SortOrderFlagDummy;
+			SortEvBaFlagId = SortFlagIdDummy;
 			sortElementFlag = _sortEvBaElementFlag;
 			sortTapFlag = _sortEvBaTapFlag;
 			break;
 		case SortPlaceMode.SkillUpBase:
 			SortSkBaSelectAllFlag = SortSelectAllFlagDummy;
-			SortSkBaOrderFlag = SortOrderFlag;
-			SortSkBaFlagId = SortFlagId;
+			SortSkBaOrderFlag = SortOrderFlagDummy;
+			SortSkBaFlagId = SortFlagIdDummy;
 			sortElementFlag = _sortSkBaElementFlag;
 			sortTapFlag = _sortSkBaTapFlag;
 			break;
 		case SortPlaceMode.SkillUpMat:
 			SortSkMaSelectAllFlag = SortSelectAllFlagDummy;
-			SortSkMaOrderFlag = SortOrderFlag;
-			SortSkMaFlagId = SortFlagId;
+			SortSkMaOrderFlag = SortOrderFlagDummy;
+			SortSkMaFlagId = SortFlagIdDummy;
 			sortElementFlag = _sortSkMaElementFlag;
 			sortTapFlag = _sortSkMaTapFlag;
 			break;
 		case SortPlaceMode.Sell:
 			SortSellSelectAllFlag = SortSelectAllFlagDummy;
-			SortSellOrderFlag = SortOrderFlag;
-			SortSellFlagId = SortFlagId;
+			SortSellOrderFlag = SortOrderFlagDummy;
+			SortSellFlagId = SortFlagIdDummy;
 			sortElementFlag = _sortSellElementFlag;
 			sortTapFlag = _sortSellTapFlag;
 			break;
 		case SortPlaceMode.MonsterList:
 			SortMoLiSelectAllFlag = SortSelectAllFlagDummy;
-			SortMoLiOrderFlag = SortOrderFlag;
-			SortMoLiFlagId = SortFlagId;
+			SortMoLiOrderFlag = SortOrderFlagDummy;
+			SortMoLiFlagId = SortFlagIdDummy;
 			sortElementFlag = _sortMoLiElementFlag;
 			sortTapFlag = _sortMoLiTapFlag;
 			break;

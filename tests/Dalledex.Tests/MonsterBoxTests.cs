@@ -380,8 +380,10 @@ namespace Dalledex.Tests
 		}
 
 		/// <summary>The monster list's icons (those outside the party, which come first), in the order the list laid them out.</summary>
-		static string[] ListOrder(params UserMonster[] monsters) => (Find("MonsterListIconCreate")?.transform.Cast<Transform>() ?? Enumerable.Empty<Transform>())
-			.Select(t => t.name).Where(n => monsters.Any(m => n == "MonsterListIcon" + m.Id)).Select(n => n.Substring("MonsterListIcon".Length)).ToArray();
+		static string[] ListOrder(params UserMonster[] monsters) => IconOrder("MonsterListIconCreate", "MonsterListIcon", monsters);
+
+		static string[] IconOrder(string list, string icon, UserMonster[] monsters) => (Find(list)?.transform.Cast<Transform>() ?? Enumerable.Empty<Transform>())
+			.Select(t => t.name).Where(n => monsters.Any(m => n == icon + m.Id)).Select(n => n.Substring(icon.Length)).ToArray();
 
 		[Fact]
 		public void TheSortWindowOrdersTheMonsterListByTheKeyAndOrderPicked()
@@ -401,6 +403,54 @@ namespace Dalledex.Tests
 			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/AscendingBtn") != null));
 			Assert.True(TapUntil(game, "IconSortPanel/AscendingBtn", () => Find("IconSortPanel/AscendingBtn").GetComponent<UISprite>().spriteName == "btn_tab_on"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).SequenceEqual(new[] { a.Id, c.Id, b.Id })));
+		}
+
+		/// <summary>The sort window's cancel puts back the key and order the list had when it opened (level, descending), not the party
+		/// select's (by acquisition); the window opened again then turns the level order round.</summary>
+		[Fact]
+		public void CancellingTheSortWindowKeepsTheKeyAndOrderTheListHad()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var a = Add(game, u, "7", level: 3);
+			var b = Add(game, u, "5", level: 8);
+			var c = Add(game, u, "6", level: 5);
+			Open(game);
+			Assert.True(TapUntil(game, "ListBtn", () => ListOrder(a, b, c).Length == 3));
+			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/LevelBtn") != null));
+			Assert.True(TapUntil(game, "IconSortPanel/LevelBtn", () => Find("IconSortPanel/LevelBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).SequenceEqual(new[] { b.Id, c.Id, a.Id })));
+			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/AtkBtn") != null));
+			Assert.True(TapUntil(game, "IconSortPanel/AtkBtn", () => Find("IconSortPanel/AtkBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(TapUntil(game, "IconSortPanel/SortCancelBtn", () => Find("IconSortPanel/SortCancelBtn") == null));
+			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/AscendingBtn") != null));
+			Assert.True(TapUntil(game, "IconSortPanel/AscendingBtn", () => Find("IconSortPanel/AscendingBtn").GetComponent<UISprite>().spriteName == "btn_tab_on"));
+			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).Length == 3 && !ListOrder(a, b, c).SequenceEqual(new[] { b.Id, c.Id, a.Id })));
+			Assert.Equal(new[] { a.Id, c.Id, b.Id }, ListOrder(a, b, c));
+			Assert.Equal(Localization.Get("MO_63"), game.Label("SortUpFont"));
+		}
+
+		/// <summary>On the party's member list the sort window's cancel undoes the key picked in it: opened again and turned ascending,
+		/// the list goes by acquisition, not by level.</summary>
+		[Fact]
+		public void CancellingTheMemberListsSortWindowUndoesTheKeyPicked()
+		{
+			using var game = new Game();
+			var u = Player(game);
+			var a = Add(game, u, "4", level: 3);
+			var b = Add(game, u, "5", level: 8);
+			var c = Add(game, u, "6", level: 5);
+			string[] order() => IconOrder("MemberIconCreate", "MonsterMemberIcon", new[] { a, b, c });
+			Open(game);
+			Assert.True(TapUntil(game, "PartyBtn", () => Find("MonsterMenuIcon4/PartyNoIcon") != null));
+			Assert.True(TapUntil(game, "MonsterMenuIcon4/PartyNoIcon", () => order().SequenceEqual(new[] { c.Id, b.Id, a.Id })));
+			Assert.True(TapUntil(game, "MemberSel/MainSortBtn/SortBtn", () => Find("IconSortPanel/LevelBtn") != null));
+			Assert.True(TapUntil(game, "IconSortPanel/LevelBtn", () => Find("IconSortPanel/LevelBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(TapUntil(game, "IconSortPanel/SortCancelBtn", () => Find("IconSortPanel/SortCancelBtn") == null));
+			Assert.True(TapUntil(game, "MemberSel/MainSortBtn/SortBtn", () => Find("IconSortPanel/AscendingBtn") != null));
+			Assert.True(TapUntil(game, "IconSortPanel/AscendingBtn", () => Find("IconSortPanel/AscendingBtn").GetComponent<UISprite>().spriteName == "btn_tab_on"));
+			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => order().Length == 3 && !order().SequenceEqual(new[] { c.Id, b.Id, a.Id })));
+			Assert.Equal(new[] { a.Id, b.Id, c.Id }, order());
 		}
 
 		[Fact]
