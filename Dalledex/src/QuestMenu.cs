@@ -1801,7 +1801,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 				for (int k = 0; k < event_result2.Count(); k++)
 				{
 					//流す用のデータ見つけるまでループ
-					if (k == 0 && j == 0)
+					if (!m_eventUseData[i].areaData.initFlg)
 					{
 						m_eventUseData[i].areaData.areaID = int.Parse(eventStageIndex[k].AreaId);
 						m_eventUseData[i].areaData.areaNo = i;
@@ -1813,6 +1813,7 @@ public class QuestMenu : SceneDalledexBase, Dalledex.Network.KeepAliveListener.I
 						m_eventUseData[i].areaData.lastTime = eventStageIndex[k].CampaignTerminationTime;
 						m_eventUseData[i].areaData.lastCnt = (int)eventStageIndex[k].CampaignRemainingCount;
 						m_eventUseData[i].areaData.assetBundle = eventStageIndex[k].AreaPic;
+						m_eventUseData[i].areaData.initFlg = true;
 						m_eventUseData[i].areaData.bingoAchieve = new int[3] { (int)eventStageIndex[k].BingoAchievementEasyRate, (int)eventStageIndex[k].BingoAchievementNormalRate, (int)eventStageIndex[k].BingoAchievementHardRate };
 					}
 

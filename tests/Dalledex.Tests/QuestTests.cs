@@ -210,5 +210,18 @@ namespace Dalledex.Tests
 		}
 
 		static string[] Labels(string name) => UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == name).Select(l => l.text).ToArray();
+
+		/// <summary>An event area whose stages are all NORMAL: its poster is the area's, and its stages show the area's name.</summary>
+		[Fact]
+		public void AnEventAreaWithOnlyNormalStagesIsFilledFromItsFirstStage()
+		{
+			using var game = new Game();
+			var u = Veteran(game);
+			u.Level = 5;
+			JsonTree.Rows(game.State.Seed["stages"]).Single(s => JsonTree.Str(s["area"]) == "10")["difficulty"] = 2L;
+			game.Load("QuestMenu");
+			Assert.True(game.Until(() => { game.Tap("NormalArea/Buttons/EventBt"); return Active("AreaData10"); }, 600));
+			Assert.True(PressPoster(game, "AreaData10", () => game.Label("m_label_areaname") == "areaName_10"));
+		}
 	}
 }
