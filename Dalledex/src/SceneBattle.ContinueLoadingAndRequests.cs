@@ -1054,8 +1054,10 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
 
         if(State.Phase == 0)
         {
-            // The callback is never invoked by AutoBattleSearch, so Phase 2 is not reached through
-            // it. The search writes its result to _isTapClicked.
+            // AutoBattleSearch writes its result to _isTapClicked and then calls back with true,
+            // which moves on to Phase 2. It runs to its end inside StartCoroutine, so Phase 1 is
+            // set first, or it would overwrite the callback's Phase 2.
+            State.Phase = 1;
             StartCoroutine(AutoBattleSearch( (b) => { //After search
                 if( b ){
                     State.Phase = 2;
@@ -1064,7 +1066,6 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
             // A touch is started on the power gauge at its own position right away, without
             // waiting for the search to finish.
             _powerGauge.ApplyTouchBegin(_powerGauge.gameObject.transform.position);
-            State.Phase = 1;
         }
         else if(State.Phase == 1){
             //Wait search return
@@ -1079,6 +1080,13 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
     IEnumerator AutoBattleSearch(System.Action<bool> callback){
         RaycastHit2D hitResult;
 
+        // The ball is made only when it is thrown, so before the throw there is nothing to probe
+        // around and the search is done at once.
+        if (_ball == null)
+        {
+            callback(true);
+            yield break;
+        }
 
         // Four probe points: three corners at 30 UI-scaled units from the ball, and the ball's
         // centre. Only the first three are probed by raycast. For example, with a UI scale of 2
@@ -1150,6 +1158,7 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
             }
         }
         _isTapClicked = enemyHit;
+        callback(true);
         yield break;
     }
 
