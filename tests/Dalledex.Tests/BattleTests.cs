@@ -232,6 +232,22 @@ namespace Dalledex.Tests
 			Assert.Equal(kills, (ctrl.DefeatWithAttack, ctrl.DefeatWithTap, ctrl.DefeatWithChain));
 		}
 
+		/// <summary>A battle left mid-way (stage 1-2) whose background the game's data has since changed, so that it no longer
+		/// knows the asset the battle was saved with, is not offered for resuming on the next start: the save is dropped and
+		/// the home goes on to its notice page.</summary>
+		[Fact]
+		public void BattleSavedWithAnAssetTheGameDataNoLongerKnowsIsNotResumed()
+		{
+			using var game = StageOneTwo(out _);
+			Assert.True(Idle(game));
+			game.State.Rows("stages").First(s => DalledexServer.JsonTree.Str(s["area"]) == "1" && DalledexServer.JsonTree.Str(s["id"]) == "2")["bg"] = "9";
+			game.Restart();
+			game.Tap("StartBtn");
+			Assert.True(game.Until(() => GameObject.Find("WebViewObject") != null, 900));
+			Assert.Null(Dialog());
+			Assert.False(Director.GameData.InterruptRecord.IsInterrupt);
+		}
+
 		/// <summary>The damage rules, as the game's hit commands apply them: an enemy's attack, tap and chain strike a party
 		/// monster standing in them (150% hits). Damage is the striker's offence (raised by its offence ratios) times the hit's
 		/// ratio, doubled when the striker's element beats the target's (water > fire > wood > water, light and dark beat each

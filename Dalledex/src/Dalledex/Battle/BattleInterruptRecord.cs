@@ -1116,21 +1116,22 @@ namespace Dalledex.Battle
 			else
 			{
 				// Only reached when stage, difficulty, app version and server all match. Every
-				// asset saved at that time must still have the same version.
+				// asset saved at that time must still be known to the game data and have the same
+				// version.
 				var av = Director.GameData.FindAssetInfoWithName(stageData.stageBaseAssetName.AssetName);
-				if (av.Version != stageData.stageBaseAssetName.AssetVersion)
+				if (av == null || av.Version != stageData.stageBaseAssetName.AssetVersion)
 				{
 					result = false;
 				}
 
 				av = Director.GameData.FindAssetInfoWithName(stageData.stageAreaAssetName.AssetName);
-				if (av.Version != stageData.stageAreaAssetName.AssetVersion)
+				if (av == null || av.Version != stageData.stageAreaAssetName.AssetVersion)
 				{
 					result = false;
 				}
 
 				av = Director.GameData.FindAssetInfoWithName(stageData.stageDataAssetName.AssetName);
-				if (av.Version != stageData.stageDataAssetName.AssetVersion)
+				if (av == null || av.Version != stageData.stageDataAssetName.AssetVersion)
 				{
 					result = false;
 				}
@@ -1138,7 +1139,7 @@ namespace Dalledex.Battle
 				foreach (InterruptAssetsVersionData m in stageData.monstersAssetName)
 				{
 					av = Director.GameData.FindAssetInfoWithName(m.AssetName);
-					if (av.Version != m.AssetVersion)
+					if (av == null || av.Version != m.AssetVersion)
 					{
 						result = false;
 						// One mismatched monster asset is enough, so the remaining ones are not
