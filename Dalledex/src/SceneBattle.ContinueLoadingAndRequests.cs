@@ -908,9 +908,9 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
         yield return StartCoroutine(CoroutineTimeOut(() =>
         {
             bool error = true;
-            // Waiting stops once a monster has arrived or a server error has been recorded.
-            // ClearServerError above makes sure an old error does not end the wait early.
-            return _testMonster != null || IsServerError() == error;
+            // The wait goes on while no monster has arrived and no server error has been
+            // recorded. ClearServerError above makes sure an old error does not end the wait early.
+            return _testMonster == null && IsServerError() != error;
         }));
         callback(_lastServerError);
 
