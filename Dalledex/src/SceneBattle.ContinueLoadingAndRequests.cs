@@ -640,9 +640,11 @@ public partial class SceneBattle : SceneDalledexBase, ContinueMissionListener.IE
         {
         }
 
-        // The state is pulled on every frame, including the first one, so the request cycle above
-        // never gets past its first step.
-        State.Pull();
+        // The state is pulled once the enemy check has ended, well (12) or not (19).
+        if (State.Phase == 12 || State.Phase == 19)
+        {
+            State.Pull();
+        }
 
         return result;
     }
