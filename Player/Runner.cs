@@ -57,6 +57,9 @@ namespace DalledexPlayer
 			switch (parts[0])
 			{
 				case "tap":
+					// "tap X Y": a finger put down at a screen point (pixels, origin bottom-left) and lifted on the next frame.
+					var at = parts.Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+					if (at.Length == 2 && !at.Any(float.IsNaN)) { Input.SetTap(new Vector2(at[0], at[1]), true); Frames(1); Input.SetTap(new Vector2(at[0], at[1]), false); Frames(1); break; }
 					var target = Find(parts.Skip(1));
 					if (target != null) { EngineLoop.Post(() => UICamera.Tap(target)); Frames(1); }
 					else if (!Immediate(() => GUI.Press(string.Join(" ", parts.Skip(1))))) output.WriteLine("no active object " + string.Join(" ", parts.Skip(1)));
@@ -112,7 +115,7 @@ namespace DalledexPlayer
 					Application.Quit();
 					return false;
 				default:
-					output.WriteLine("commands: tap NAME, hold NAME FRAMES, type NAME TEXT, drag X1 Y1 X2 Y2 [FRAMES], drag NAME DX DY [FRAMES], wait N, look, load NAME, quit");
+					output.WriteLine("commands: tap NAME, tap X Y, hold NAME FRAMES, type NAME TEXT, drag X1 Y1 X2 Y2 [FRAMES], drag NAME DX DY [FRAMES], wait N, look, load NAME, quit");
 					break;
 			}
 			return true;

@@ -241,6 +241,10 @@ namespace DalledexPlayer
 				"*Dalledex.Battle.BattleSelectInfo{tapSprite=tap_1,tap_2,tap_3}", "*Dalledex.Battle.BattleDrops{_sprites=drop_coin,drop_expr,drop_monster,drop_treasure}",
 				"*SimpleDigit{_numbers=digit_0,digit_1,digit_2,digit_3,digit_4,digit_5,digit_6,digit_7,digit_8,digit_9}",
 				"Dalledex.Battle.BattleComboUI@SceneBattle/_comboUI{_comboNumber=Digit100,Digit10,Digit1}",
+				// The auto and fast buttons: static colliders on the UI layer at the bottom right of the state camera's screen, below the
+				// field's ground (a tap there toggles them).
+				"^Dalledex.Battle.BattleAutoModeUI+BoxCollider2D@_autoModeUI{layer=UI;localPosition=2.2 -4.4 0}",
+				"^Dalledex.Battle.BattleFastModeUI+BoxCollider2D@_fastModeUI{layer=UI;localPosition=1 -4.4 0}",
 				"SpriteRenderer@BattleUI/TreasureIcon", "@BattleUI/CoinIcon", "@BattleUI/ExprIcon", "@BattleUI/DropIcon", "@BattleUI/LifeGaugePool", "@BattleUI/BossGaugeRoot", "@BattleUI/ChallengeStar",
 				"~SpriteRenderer@EnemyIcon", "~Dalledex.Battle.BattleGoods@Coin", "~Dalledex.Battle.BattleGoods@ItemPotion", "~Dalledex.Battle.BattleGoods@ItemHuge",
 				"~Dalledex.Battle.BattleGoods@ItemGuard", "~@Locus", "~Dalledex.Battle.BattleDoppel@Doppel", "~Dalledex.Battle.BattleWeakPoint@WeakPoint",
@@ -976,7 +980,7 @@ namespace DalledexPlayer
 		/// object (made when missing; an entry naming an object made before adds its classes to it); {…} points fields of
 		/// its classes at objects (a ref is a path under this object, or from the top with a leading "/"; an array or list field
 		/// takes several; none leaves it empty), gives a number/text field (or property) or a Vector4 field ("x y z w") its value, or (field=&gt;Method) adds a call to an EventDelegate list;
-		/// localPosition=x y z places the object;
+		/// localPosition=x y z places the object; layer=NAME puts it on that layer;
 		/// "&gt;Method" = a UIButton whose onClick runs that method. "Method" is one of this object's classes' methods, or
 		/// "Class.Method" one of the nearest such object above it (else the scene's).
 		/// </summary>
@@ -1001,6 +1005,7 @@ namespace DalledexPlayer
 					int eq = assignment.IndexOf('=');
 					string name = assignment.Substring(0, eq), value = assignment.Substring(eq + 1);
 					if (name == "localPosition") go.transform.localPosition = V3(value);
+					else if (name == "layer") go.layer = LayerMask.NameToLayer(value);
 					else Links.Add(() => Assign(made, path, name, value));
 				}
 			if (handler != null) Links.Add(() => go.GetComponent<UIButton>().onClick.Add(Call(go, handler)));

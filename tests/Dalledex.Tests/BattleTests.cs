@@ -301,6 +301,20 @@ namespace Dalledex.Tests
 			return game.Until(() => Dialog()?.Id == "BattleContinue", 1200);
 		}
 
+		/// <summary>The auto button tapped in the player's turn (stage 1-1 with three turns) turns auto battle on: the balls are
+		/// thrown with no more touches, turn after turn, until the turns run out and the continue is offered (or the battle is won).</summary>
+		[Fact]
+		public void AutoButtonTappedThrowsByItselfUntilTheBattleEnds()
+		{
+			using var game = new Game();
+			QuestTests.Veteran(game);
+			SortieStageOneOne(game, 3);
+			Assert.True(Idle(game));
+			Vector2 p = BattleController.Instance.StateToScreenPoint(GameObject.Find("_autoModeUI").transform.position);
+			DalledexPlayer.Runner.Execute(FormattableString.Invariant($"tap {p.x} {p.y}"), System.IO.TextWriter.Null);
+			Assert.True(game.Until(() => Dialog()?.Id == "BattleContinue" || game.Scene == "ResultMenu", 3000));
+		}
+
 		/// <summary>Each time the turns run out, a continue is offered: paid with the continue drink while one is held, then
 		/// with a gem (the used-up drink counts as none), then, with neither, the gem shop is offered.</summary>
 		[Fact]
