@@ -49,6 +49,10 @@ namespace DalledexPlayer
 			EngineLoop.Step();
 		}
 
+		/// <summary>The line's words after the command as numbers (NaN for a word that is none).</summary>
+		static float[] Numbers(string line) => line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1)
+			.Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+
 		/// <summary>Runs one typed line; false once the player has quit.</summary>
 		public static bool Execute(string line, TextWriter output)
 		{
@@ -58,7 +62,7 @@ namespace DalledexPlayer
 			{
 				case "tap":
 					// "tap X Y": a finger put down at a screen point (pixels, origin bottom-left) and lifted on the next frame.
-					var at = parts.Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+					var at = Numbers(line);
 					if (at.Length == 2 && !at.Any(float.IsNaN)) { Input.SetTap(new Vector2(at[0], at[1]), true); Frames(1); Input.SetTap(new Vector2(at[0], at[1]), false); Frames(1); break; }
 					var target = Find(parts.Skip(1));
 					if (target != null) { EngineLoop.Post(() => UICamera.Tap(target)); Frames(1); }
@@ -93,7 +97,7 @@ namespace DalledexPlayer
 					Frames(parts.Length > 1 && int.TryParse(parts[1], out var n) ? n : 1);
 					break;
 				case "drag":
-					var p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+					var p = Numbers(line);
 					if (p.Length >= 3 && float.IsNaN(p[0]) && !p.Skip(1).Any(float.IsNaN))
 					{
 						var dragged = Find(parts.Skip(1).Take(1));

@@ -385,6 +385,10 @@ namespace Dalledex.Tests
 		static string[] IconOrder(string list, string icon, UserMonster[] monsters) => (Find(list)?.transform.Cast<Transform>() ?? Enumerable.Empty<Transform>())
 			.Select(t => t.name).Where(n => monsters.Any(m => n == icon + m.Id)).Select(n => n.Substring(icon.Length)).ToArray();
 
+		/// <summary>Opens the sort window with its button and taps one of its buttons until that button shows the sprite.</summary>
+		static bool Pick(Game game, string sortBtn, string button, string sprite) => TapUntil(game, sortBtn, () => Find("IconSortPanel/" + button) != null)
+			&& TapUntil(game, "IconSortPanel/" + button, () => Find("IconSortPanel/" + button).GetComponent<UISprite>().spriteName == sprite);
+
 		[Fact]
 		public void TheSortWindowOrdersTheMonsterListByTheKeyAndOrderPicked()
 		{
@@ -396,12 +400,10 @@ namespace Dalledex.Tests
 			Open(game);
 			Assert.True(TapUntil(game, "ListBtn", () => ListOrder(a, b, c).Length == 3));
 			Assert.Equal(new[] { c.Id, b.Id, a.Id }, ListOrder(a, b, c));
-			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/LevelBtn") != null));
-			Assert.True(TapUntil(game, "IconSortPanel/LevelBtn", () => Find("IconSortPanel/LevelBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(Pick(game, "MonsterList/MainSortBtn/SortBtn", "LevelBtn", "btn_bg_green_5"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).SequenceEqual(new[] { b.Id, c.Id, a.Id })));
 			Assert.Equal(Localization.Get("MO_63"), game.Label("SortUpFont"));
-			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/AscendingBtn") != null));
-			Assert.True(TapUntil(game, "IconSortPanel/AscendingBtn", () => Find("IconSortPanel/AscendingBtn").GetComponent<UISprite>().spriteName == "btn_tab_on"));
+			Assert.True(Pick(game, "MonsterList/MainSortBtn/SortBtn", "AscendingBtn", "btn_tab_on"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).SequenceEqual(new[] { a.Id, c.Id, b.Id })));
 		}
 
@@ -417,14 +419,11 @@ namespace Dalledex.Tests
 			var c = Add(game, u, "6", level: 5);
 			Open(game);
 			Assert.True(TapUntil(game, "ListBtn", () => ListOrder(a, b, c).Length == 3));
-			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/LevelBtn") != null));
-			Assert.True(TapUntil(game, "IconSortPanel/LevelBtn", () => Find("IconSortPanel/LevelBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(Pick(game, "MonsterList/MainSortBtn/SortBtn", "LevelBtn", "btn_bg_green_5"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).SequenceEqual(new[] { b.Id, c.Id, a.Id })));
-			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/AtkBtn") != null));
-			Assert.True(TapUntil(game, "IconSortPanel/AtkBtn", () => Find("IconSortPanel/AtkBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(Pick(game, "MonsterList/MainSortBtn/SortBtn", "AtkBtn", "btn_bg_green_5"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortCancelBtn", () => Find("IconSortPanel/SortCancelBtn") == null));
-			Assert.True(TapUntil(game, "MonsterList/MainSortBtn/SortBtn", () => Find("IconSortPanel/AscendingBtn") != null));
-			Assert.True(TapUntil(game, "IconSortPanel/AscendingBtn", () => Find("IconSortPanel/AscendingBtn").GetComponent<UISprite>().spriteName == "btn_tab_on"));
+			Assert.True(Pick(game, "MonsterList/MainSortBtn/SortBtn", "AscendingBtn", "btn_tab_on"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => ListOrder(a, b, c).Length == 3 && !ListOrder(a, b, c).SequenceEqual(new[] { b.Id, c.Id, a.Id })));
 			Assert.Equal(new[] { a.Id, c.Id, b.Id }, ListOrder(a, b, c));
 			Assert.Equal(Localization.Get("MO_63"), game.Label("SortUpFont"));
@@ -444,11 +443,9 @@ namespace Dalledex.Tests
 			Open(game);
 			Assert.True(TapUntil(game, "PartyBtn", () => Find("MonsterMenuIcon4/PartyNoIcon") != null));
 			Assert.True(TapUntil(game, "MonsterMenuIcon4/PartyNoIcon", () => order().SequenceEqual(new[] { c.Id, b.Id, a.Id })));
-			Assert.True(TapUntil(game, "MemberSel/MainSortBtn/SortBtn", () => Find("IconSortPanel/LevelBtn") != null));
-			Assert.True(TapUntil(game, "IconSortPanel/LevelBtn", () => Find("IconSortPanel/LevelBtn").GetComponent<UISprite>().spriteName == "btn_bg_green_5"));
+			Assert.True(Pick(game, "MemberSel/MainSortBtn/SortBtn", "LevelBtn", "btn_bg_green_5"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortCancelBtn", () => Find("IconSortPanel/SortCancelBtn") == null));
-			Assert.True(TapUntil(game, "MemberSel/MainSortBtn/SortBtn", () => Find("IconSortPanel/AscendingBtn") != null));
-			Assert.True(TapUntil(game, "IconSortPanel/AscendingBtn", () => Find("IconSortPanel/AscendingBtn").GetComponent<UISprite>().spriteName == "btn_tab_on"));
+			Assert.True(Pick(game, "MemberSel/MainSortBtn/SortBtn", "AscendingBtn", "btn_tab_on"));
 			Assert.True(TapUntil(game, "IconSortPanel/SortEnterBtn", () => order().Length == 3 && !order().SequenceEqual(new[] { c.Id, b.Id, a.Id })));
 			Assert.Equal(new[] { a.Id, b.Id, c.Id }, order());
 		}
